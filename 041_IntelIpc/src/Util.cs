@@ -1,0 +1,18 @@
+using Intel.Ipc.Interop;
+
+namespace Intel.Ipc
+{
+    static class Util
+    {
+        /// <summary>
+        /// Any code other than IPC_SUCCESS throws, with the message looked up for that code.
+        /// </summary>
+        internal static void CheckError(IPC_Error_Codes errorCode)
+        {
+            if (errorCode != IPC_Error_Codes.IPC_SUCCESS)
+            {
+                throw new IpcException(string.Format("IPC returned error: {0}", IpcConnection.GetLastErrorMessage(errorCode)));
+            }
+        }
+    }
+}

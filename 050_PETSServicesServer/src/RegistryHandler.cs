@@ -1,0 +1,142 @@
+using System;
+using log4net;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.Win32;
+using Grpc.Core;
+using PETSServicesCommon;
+
+namespace PETSServicesServer
+{
+    public class RegistryHandler : RegistryService.RegistryServiceBase
+    {
+
+        static ILog _logger = LogManager.GetLogger(typeof(RegistryHandler));
+        public override Task<GetValueFromRegistryResponse> GetValueFromRegistry(GetValueFromRegistryRequest request, ServerCallContext context)
+        {
+            GetValueFromRegistryResponse result = new GetValueFromRegistryResponse();
+
+            if (request.EntryPath.Contains("HKEY_USERS"))
+            {
+                request.EntryPath = updateRegistryEntryPath(request.EntryPath);
+            }
+
+            object value = Registry.GetValue(request.EntryPath, request.StringKey, false);
+
+            if (value != null)
+            {
+                result.ErrorMessage = string.Empty;
+                result.RegistryValue = value.ToString();
+                return Task.FromResult(result);
+            }
+
+            result.ErrorMessage = "A key with the name: " + request.StringKey + " does not exist under the path " + request.EntryPath + " at registry.";
+            return Task.FromResult(result);
+        }
+
+        private string updateRegistryEntryPath(string RegistryEntryPath)
+        {
+            string HKEY_USER = getHKEY_USER();
+            return RegistryEntryPath.Replace("HKEY_USERS", "HKEY_USERS\\" + HKEY_USER);
+        }
+
+        private string getHKEY_USER()
+        {
+            string[] temps = Microsoft.Win32.Registry.Users.GetSubKeyNames();
+            for (int i = 0; i < temps.Length; i++)
+            {
+                if (temps[i].Contains("S-1-5-21-") && !temps[i].Contains("S-1-5-21-12") && !temps[i].Contains("S-1-5-21-13"))
+                {
+
+                    return temps[i];
+                }
+            }
+            return "";
+        }
+
+        public override Task<SetValueAtRegistryResponse> SetValueAtRegistry(SetValueAtRegistryRequest request, ServerCallContext context)
+        {
+            SetValueAtRegistryResponse response = new SetValueAtRegistryResponse();
+            return SetValueAtRegistryWithValueKind(request, context);
+        }
+
+        public override Task<SetValueAtRegistryResponse> SetValueAtRegistryWithValueKind(SetValueAtRegistryRequest request, ServerCallContext context)
+        {
+            SetValueAtRegistryResponse response = new SetValueAtRegistryResponse();
+
+            if (request.RegistryEntryPath.Contains("HKEY_USERS"))
+            {
+                request.RegistryEntryPath = updateRegistryEntryPath(request.RegistryEntryPath);
+            }
+
+            if (string.IsNullOrEmpty(request.RegistryValueKind))
+            {
+                Registry.SetValue(request.RegistryEntryPath, request.KeyNameUnderEntry,
+                    request.ExpectedValue);
+            }
+            else
+            {
+                RegistryValueKind kind;
+                if (!Enum.TryParse(request.RegistryValueKind, out kind))
+                {
+                    response.ErrorMessage = string.Format("Invalid registry Value Kind {0}", request.RegistryValueKind);
+                    return Task.FromResult(response);
+                }
+                Registry.SetValue(request.RegistryEntryPath, request.KeyNameUnderEntry,
+                    request.ExpectedValue, kind);
+            }
+
+            if (request.RegistryEntryPath.Contains("Current_User"))
+            {
+                Registry.CurrentUser.Flush();
+            }
+            if (request.RegistryEntryPath.Contains("Local_Machine"))
+            {
+                Registry.LocalMachine.Flush();
+            }
+            if (request.RegistryEntryPath.Contains("Users"))
+            {
+                Registry.Users.Flush();
+            }
+            if (request.RegistryEntryPath.Contains("Current_Config"))
+            {
+                Registry.CurrentConfig.Flush();
+            }
+            if (request.RegistryEntryPath.Contains("Classes_Root"))
+            {
+                Registry.ClassesRoot.Flush();
+            }
+
+            GetValueFromRegistryRequest entry = new GetValueFromRegistryRequest { EntryPath = request.RegistryEntryPath, StringKey = request.KeyNameUnderEntry };
+            Task<GetValueFromRegistryResponse> textReceived = GetValueFromRegistry(entry, context);
+            response.AsExpected = textReceived.Result.RegistryValue == request.ExpectedValue;
+            response.ErrorMessage = textReceived.Result.ErrorMessage;
+
+            return Task.FromResult(response);
+
+        }
+
+        public override Task<CheckIfEntryExistAtRegistryResponse> CheckIfEntryExistAtRegistry(CheckIfEntryExistAtRegistryRequest request, ServerCallContext context)
+        {
+            CheckIfEntryExistAtRegistryResponse response = new CheckIfEntryExistAtRegistryResponse();
+
+
+
+            if (request.EntryPath.Contains("HKEY_USERS"))
+            {
+                request.EntryPath = updateRegistryEntryPath(request.EntryPath);
+            }
+
+            var value = Registry.LocalMachine.OpenSubKey(request.EntryPath);
+            if (value == null)
+            {
+                response.IsExist = false;
+            }
+            else
+            {
+                response.IsExist = true;
+            }
+            return Task.FromResult(response);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace PIGeneral.DataStruct
+{
+    public enum ResultID
+    {
+        BlaData,
+        WOLData
+    }
+}

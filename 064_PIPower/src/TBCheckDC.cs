@@ -1,0 +1,60 @@
+using Intel.PeTS.TDK;
+using PowerDataStructure;
+using Utils.ResultsLog;
+using Power;
+using System.ServiceProcess;
+using APSCommon.General;
+
+namespace PIPower
+{
+  /// <summary>
+  /// This Test block check of the platform is in DC
+  /// </summary>
+  /// <description>
+  /// Use PetsPowerProvider.GetPowerSource() for status check. 
+  /// </description>
+  [TDK.TestBlock(Name="CheckDC",
+      Description = "Check if SUTs power source is DC using PETS power provider")]
+  public class TBCheckDC : ITestBlock
+  {
+    #region Public Methods and Events
+    /// <returns>True - if SUT is in DC mode, false if not.</returns>
+    public bool Exec(ref IResultLogger logger)
+    {
+      // On DC, a platform in SLEEP gets a short power-button press. A platform still in SLEEP
+      // after the press is treated as a bad battery connection.
+      bool powerSourceIsOk = (PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.POWER_SOURCE_DC);
+      bool wasOk = true;
+      logger.LogAction("Check DC Signal");
+
+      if(powerSourceIsOk) 
+      {
+        if(PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.STATE_SLEEP)
+        {
+          PetsPowerProvider.CurrentProvider.ShortPowerButton(); 
+        }
+        
+        // The state is read again right after the press with no delay, so a slow wake may still
+        // read as SLEEP.
+        if(PetsPowerProvider.CurrentProvider.GetSystemState() != SystemState.STATE_SLEEP)
+        {
+          logger.LogResult("SUT is in DC mode");
+          wasOk = true;
+        }
+        else
+        {
+          logger.LogResult("Battery cable is not connected properly");
+          wasOk = false;
+        }
+      }
+      else
+      {
+        logger.LogResult("SUT is not in DC mode");
+        wasOk = false;
+      }
+
+      return wasOk;
+    }
+    #endregion
+  }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Threading;
+using Intel.PeTS.TDK;
+using BO.ConfigMe.Info;
+using Utils.ResultsLog;
+using log4net;
+using MePower.Engine;
+using MePower.Interfaces;
+using ConfigCore.DataStructure.Entiteis;
+using ConfigMe.DataStructure.Entiteis;
+using APSCommon.General;
+using ConfigCore.DataStructure.Blocks;
+using Power;
+using Power.Platform;
+using PetsPowerDataStructure;
+
+namespace PIPower
+{
+    [TestBlock(Name = "PollingMeOffBySignal", Description = "Polling and Waiting for ME signal to be OFF")]
+    public class TBPollingMeOffBySignal : StoppableTB, ITestBlock
+    {
+        #region Debug Log
+        private static readonly ILog _debugLog = LogManager.GetLogger(typeof(TBPollingMeOnBySignal));
+        #endregion
+
+        #region Externals
+
+        #region Members
+
+        [ConfigMember()]
+        public MeEntity ConfigMeEntity { get; set; }
+
+        [ConfigMember()]
+        public SystemBlock ConfigSystemBlock { get; set; }
+
+        const double DefaultPollingInterval = 250;//ms
+        const double DEFAULT_MANUAL_POLLING_INTERVAL = 2000; // ms Polling interval for manual Syscalls
+
+        private bool UpdatePollingInterval(DeviceBlock configDeviceBlock)
+        {
+            if (PowerProviderHelper.IsManualProvider(configDeviceBlock.Aps.ProviderType))
+            {
+                return true;
+            }
+          
+            return false;
+        }
+
+        public PowerPackage InputPowerPackage
+        {
+            get { return _inputPowerPackage; }
+            set { _inputPowerPackage = value; }
+        }
+        PowerPackage _currentPowerPackage = PowerPackage.G0;
+        PowerPackage _inputPowerPackage = PowerPackage.G0;
+        const double DefaultTimeout = 240000; //240 seconds  or 4 Minutes;
+        public TimeSpan PollingTime { get; set; }
+        public string MState { get; set; }
+        public bool Exec(ref IResultLogger logger)
+        {
+
+            bool result = false;
+            PollingInterval = PollingInterval.ToString() == 0.ToString() ? DefaultPollingInterval : PollingInterval;
+
+            Timeout = Timeout.ToString() == 0.ToString() ? DefaultTimeout : Timeout;
+            
+            if (UpdatePollingInterval(ConfigMeEntity.DeviceBlock))
+            {
+                PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
+            }
+            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
+            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+
+            logger.LogAction("Start Polling");
+            var startPollingTime = DateTime.Now;
+            TimeSpan diff = default(TimeSpan);
+            if (_debugLog.IsDebugEnabled) _debugLog.Debug("Start Polling");
+            while (!result && !AbortPending)
+            {
+                if (_debugLog.IsDebugEnabled) _debugLog.Debug("Polling");
+                result = !(PetsPowerProvider.CurrentProvider.GetMeState() == MeState.On);
+                diff = DateTime.Now - startPollingTime;
+                if (result)
+                {
+                    logger.LogResult("Done, ME state is OFF. Polling Time {0}", diff.ToString());
+                    return result;
+                }
+                if (_debugLog.IsDebugEnabled) _debugLog.DebugFormat("Got {0}", result);
+                if (Timeout.ToString() != 0.ToString() && diff.TotalMilliseconds >= Timeout)
+                {
+                    if (_debugLog.IsDebugEnabled) _debugLog.Debug("Polling Timeout");
+                    logger.LogResult("Polling Timeout! ME state is not OFF");
+                    MState = "failed";
+                    return false;
+                }
+                Wait((int)PollingInterval);
+            }
+            if (_debugLog.IsDebugEnabled) _debugLog.Debug("Done Polling");
+            MState = "M0/M3";
+            PollingTime = diff;
+            return true;
+        }
+
+     
+
+        public PowerPackage CurrentPowerPackage
+        {
+            get { return _currentPowerPackage; }
+            set { _currentPowerPackage = value; }
+        }
+
+        [StoppableTimeout()]
+        public double Timeout { get; set; }
+        public double PollingInterval { get; set; }
+
+        #endregion
+
+        #endregion
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.ServiceProcess;
+using Amt;
+using BO.ConfigMe.Info;
+using ConfigMe.DataStructure.Blocks;
+using ConfigMe.DataStructure.Entiteis;
+using Intel.Management.Interop.Amt.WS.Wmi;
+using Intel.Management.Wsman;
+using Intel.PeTS.TDK;
+using Utils;
+using Utils.RegistryHandler;
+using Utils.ResultsLog;
+using Intel.Manageability;
+
+namespace PIPower
+{
+    [TestBlock(Name = "RCOHibernate", Description = "Send Remote Control Command to Hibernate the SUT")]
+    public class TBRCOHibernate : ITestBlock
+    {
+        #region Externals
+
+        #region Memebers
+        [ConfigMember()]
+        public MeBlock ConfigMeBlock { get; set; }
+
+        #endregion
+
+        #region Exec
+        public bool Exec(ref IResultLogger logger)
+        {
+            try
+            {
+                using (var amtInstance = AMTInstanceFactory.CreateEX(ConfigMeBlock.GetConnectionEx()))
+                {
+                    amtInstance.Power.Hibernate();
+                    logger.LogActionAndResult("Sending Remote Control - Hibernate", "Succeeded");
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                logger.LogActionAndResult("Failed", "error details: {0}", ex.Message);
+                return false;
+            }
+        }
+
+
+        #endregion
+        #endregion
+    }
+}

@@ -1,0 +1,37 @@
+using ConfigCore.ConfigEngine;
+using ConfigCore.DataStructure.Entiteis;
+using Prerequisites.Core;
+using System.ComponentModel.Composition;
+
+namespace Prerequisites.Plugins.Configurations
+{
+    [PrerequisitAttribute(DisplayToUser = false, DisplayName = "Not Windows 10X", IsSelected = true, Name = "Configurations_Not_Windows10X")]
+    [Export(typeof(IPrerequisite))]
+    class PrerequisiteNotWCOS : IPrerequisite
+    {
+        /// <summary>
+        /// Ignores the entity argument and reads only the publisher entry the repository reports as
+        /// selected, or else its first one.
+        /// </summary>
+        public bool IsMatched(SystemEntity entity)
+        {
+            bool r = false;
+
+            var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.Publisher) as SystemEntity;
+
+            // No publisher entry, or ISWCOS false or null, leaves the result false.
+            if (data != null&&data.ISWCOS==true)
+            {
+                r = true;
+
+            }
+
+            return r;
+        }
+
+        public bool IsAvailable(SystemEntity entity)
+        {
+            return false;
+        }
+    }
+}

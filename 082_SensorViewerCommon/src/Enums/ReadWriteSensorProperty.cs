@@ -1,0 +1,21 @@
+#region Usings
+
+#endregion
+namespace SensorViewer.Common.Enums
+{
+    /// <summary>
+    /// Sensor settings that can be read and written; PollingInterval is handled by the view model
+    /// itself.
+    /// </summary>
+    public enum ReadWriteSensorProperty
+    {
+        None ,
+        ReadingTransform,
+        ReportInterval,
+        ReportLatency,
+        ReadingType,
+        Sensitivity,
+        PollingInterval,
+        SubscribedActivities
+    }
+}

@@ -1,0 +1,24 @@
+using Intel.SSR.Formats.Ini;
+using System.Windows.Forms;
+
+namespace tutilities.Versions
+{
+    public class Versions
+    {
+
+        /// <summary>
+        /// Builds "software.dll.other" from the VERSION section of update.ini. It returns an empty
+        /// string if the read does not give exactly three values or any of them is empty.
+        /// </summary>
+        public static string GetFullAppVersion()
+        {
+            string[] v = IniControl.IniReadValues("update.ini", "VERSION", new string[]{"software","dll","other"});
+            if (v.Length != 3)
+                return string.Empty;
+            if (v[0] != string.Empty && v[1] != string.Empty && v[2] != string.Empty)
+                return string.Format("{0}.{1}.{2}",v[0],v[1],v[2]);
+            else
+                return string.Empty;
+        }
+    }
+}
