@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace Utils.PlatfromDefinitions
+{
+    /// <summary>
+    /// One platform the program supports, as SupportedPlatforms.xml describes it.
+    /// </summary>
+    public class SupportedPlatform
+    {
+        [XmlAttribute]
+        public string ID { get; set; }
+        [XmlAttribute]
+        public string Title { get; set; }
+        [XmlAttribute]
+        public string APSPlatformVersion { get; set; }
+        [XmlAttribute]
+        public string Soc { get; set; }
+        [XmlAttribute]
+        public string RootPackagesDir { get; set; }
+        [XmlAttribute]
+        public string PackageDirectoryFormat { get; set; }
+        [XmlArrayItem("SKU")]
+        public List<SKU> SKUs { get; set; } = new List<SKU>();
+    }
+}
