@@ -28,9 +28,6 @@ namespace lanmeNia
         /// Var[2]  - Reserved           0
         /// </summary>
         
-        public const int MAX_NUM_SMBIOS_TEXT_STRINGS = 20;
-        public const uint ASF_SIGNATURE = 0x21465341; // "ASF!"
-        public const uint VPRO_SPECIFIC_TABLE_STRUCTURE_IDENTIFIER = 0x6F725076;  //"vPro"
 
         public static Object GetSmbiosTable(SMBIOS_TABLE_TYPE type, IntPtr virtualAddress, uint boundaryLength)
         {

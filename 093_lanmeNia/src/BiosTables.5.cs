@@ -633,30 +633,6 @@ namespace lanmeNia
         [StructLayout(LayoutKind.Sequential, Pack = 1)]   // Ensure all struct field in packing and alignment of 8 bit
         public partial class SMBIOS_BIOS_INFORMATION : IBiosTable
         {
-            /// <summary>
-            /// The 64-bit characteristics field comes right after single bytes; without Pack = 1 it
-            /// would be moved to an aligned offset and read the wrong bytes.
-            /// </summary>
-            [StructLayout(LayoutKind.Sequential, Pack = 1)]   // Ensure all struct field in packing and alignment of 8 bit
-            public struct TableData
-            {
-                /// <summary>
-                /// The header's Length is later used to find where the text strings start.
-                /// </summary>
-                public BiosTables.SMBIOS_TABLE_HEADER Header;           // This is a complex structure. Copy SMBIOS_TABLE_HEADER to get correct value.
-                /// <summary>
-                /// Vendor, version and release date are string numbers, not text; they are resolved
-                /// through the strings that follow the formatted area.
-                /// </summary>
-                public Byte Vendor;                                     // Vendor (unsigned int)
-                public Byte BIOSVersion;                                // BIOS Version (unsigned int)
-                public UInt16 BIOSStartingAddressSegment;               // BIOS Starting Address Segment (unsigned int)
-                public Byte BIOSReleaseDate;                            // BIOS Release Date (unsigned int)
-                public Byte BIOSROMSize;                                // BIOS ROM Size (unsigned int)
-                public UInt64 BIOSCharacteristics;                      // BIOS Characteristics (bit field. Note: Need 64bits)
-                [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
-                public byte[] BIOSCharacteristicsExtensionBytes;        // BIOS Characteristics Extension Bytes (unsigned int)
-            }
 
             public TableData _tableData;
 

@@ -587,40 +587,6 @@ namespace lanmeNia
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public partial class SMBIOS_PROCESSOR_INFORMATION : IBiosTable
         {
-            /// <summary>
-            /// Pack=1 keeps ProcessorID and the ushort fields at their firmware offsets with no
-            /// alignment gaps.
-            /// </summary>
-            [StructLayout(LayoutKind.Sequential, Pack = 1)]
-            public struct TableData
-            {
-                public SMBIOS_TABLE_HEADER Header;
-                public byte SocketDesignation;
-                public byte ProcessorType;
-                public byte ProcessorFamily;
-                public byte ProcessorManufacturer;
-                public ulong ProcessorID;
-                public byte ProcessorVersion;
-                public byte Voltage;
-                public ushort ExternalClock;
-                public ushort MaxSpeed;
-                public ushort CurrentSpeed;
-                public byte Status;
-                public byte ProcessorUpgrade;
-                public ushort L1CacheHandle;
-                public ushort L2CacheHandle;
-                public ushort L3CacheHandle;
-                public byte SerialNumber;
-                public byte AssetTag;
-                public byte PartNumber;
-                public byte CoreCount;
-                public byte CoreEnabled;
-                public byte ThreadCount;
-                public ushort ProcessorCharacteristics;
-                public ushort ProcessorFamily2;
-                [MarshalAs(UnmanagedType.ByValArray, SizeConst = 400)]
-                private byte[] padding;
-            }
 
             #region BIOS Methods
 

@@ -1,4 +1,4 @@
-using HeciHostIF;
+using static lanmeNia.HeciHostIF;
 using System;
 using System.Runtime.InteropServices;
 

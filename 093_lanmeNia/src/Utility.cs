@@ -205,7 +205,7 @@ namespace lanmeNia
         /// <returns>
         /// The bit field as an unsigned integer.
         /// </returns>
-        public static UInt64 GetBitField(UInt64 content, uint bfIndex, uint bfLength, uint cLength)
+        public static UInt64 GetBitField(UInt64 content, uint bfIndex, uint bfLength, uint cLength = 64)
         {
             // Verify the content unsigned integer's bit is not greater than 64 bits.
             if (cLength > 64)

@@ -1,11 +1,9 @@
-using APSCommon;
-
 namespace lanmeNia
 {
     /// <summary>
     /// Internal, so callers outside this assembly only see it as a StatusCodeException.
     /// </summary>
-    internal class lanmeNiaException : APSCommon.StatusCodeException
+    internal class lanmeNiaException : StatusCodeException
     {
         public lanmeNiaException(StatusCode statusCode) : base(statusCode) { }
 

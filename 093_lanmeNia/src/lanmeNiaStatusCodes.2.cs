@@ -15,7 +15,8 @@ namespace lanmeNia
         Ppt = 2,        // for PPT-based platforms and their descendants
         BayTrail = 3,   // for Bay Trail-M platforms
         Lpt = 4,        // for LincPoint
-        Wpt = 5         // for Wildcat Point
+        Wpt = 5,        // for Wildcat Point
+        SKYLAKE = 6     // for Sunrise Point (Skylake) and later
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using GARMENIXCommon;
 
 namespace lanmeNia
 {

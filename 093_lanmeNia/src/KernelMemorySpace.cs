@@ -1,0 +1,38 @@
+using System;
+using NALWIN;
+
+namespace lanmeNia
+{
+    /// <summary>
+    /// Reads and writes physical memory through the NAL driver; the driver must be started
+    /// (NalwinWrapper.Initialize) first.
+    /// </summary>
+    public static class KernelMemorySpace
+    {
+        /// <summary>
+        /// Copies length bytes of physical memory at physicalAddress into the buffer.
+        /// </summary>
+        public static void ReadProtectedPhysicalMemory(IntPtr buffer, UInt64 physicalAddress, UInt32 length)
+        {
+            uint status = Memory.ReadPhysicalMemory(buffer, physicalAddress, length);
+            if (status != StatusCodes.SUCCESS)
+            {
+                throw new lanmeNiaException(lanmeNiaStatusCodes.READ_KERNEL_VIRTUAL_MEMORY_FAILED,
+                    String.Format("Unable to read {0} bytes at physical address 0x{1:X}. {2}", length, physicalAddress, StatusCodes.GetStatusCodeDescription(status)));
+            }
+        }
+
+        /// <summary>
+        /// Copies length bytes from the buffer into physical memory at physicalAddress.
+        /// </summary>
+        public static void WriteProtectedPhysicalMemory(IntPtr buffer, UInt64 physicalAddress, UInt32 length)
+        {
+            uint status = Memory.WritePhysicalMemory(buffer, physicalAddress, length);
+            if (status != StatusCodes.SUCCESS)
+            {
+                throw new lanmeNiaException(lanmeNiaStatusCodes.WRITE_KERNEL_VIRTUAL_MEMORY_FAILED,
+                    String.Format("Unable to write {0} bytes at physical address 0x{1:X}. {2}", length, physicalAddress, StatusCodes.GetStatusCodeDescription(status)));
+            }
+        }
+    }
+}
