@@ -90,9 +90,8 @@ namespace AuthenticateCheck
             //Converts strings to lowercase before parsing because otherwise it will be case sensitive
             try
             {
-                // The whole argument list is lowercased, so values of -c and -o such as file paths
-                // are lowercased as well.
-                args = Array.ConvertAll(args, d => d.ToLower());
+                // Only the flags are lowercased, so values of -c and -o such as file paths keep their case.
+                args = Array.ConvertAll(args, d => options.Contains(d.TrimStart('-', '/').ToLower()) ? d.ToLower() : d);
                 options.Parse(args);
             }
             catch (OptionException e)
@@ -187,7 +186,7 @@ namespace AuthenticateCheck
 
                     FactorOutputManager factorOutputManager = new FactorOutputManager();
                     factorOutputManager.printHeader(version);
-                    factorOutputManager.Verbosity = outputVerbose ? FactorOutputMessage.Verbosity.Verbose : FactorOutputMessage.Verbosity.Concise;
+                    factorOutputManager.Verbosity = outputVerbose ? FactorOutputMessage.Verbosity.High : FactorOutputMessage.Verbosity.Low;
 
                     foreach (Factor factor in factorCheck_.factorCheckManager.factors.list)
                     {
@@ -262,7 +261,7 @@ namespace AuthenticateCheck
                     "An incompatible Intel Authenticate Engine component is already installed " +
                     "(it must be uninstalled before you can install Intel Authenticate)" });
 
-                statusSupported = statusSupported == PreCheck.CheckStatus.Supported ? PreCheck.CheckStatus.NotReady : statusSupported;
+                statusSupported = statusSupported == PreCheck.CheckStatus.Good ? PreCheck.CheckStatus.NotReady : statusSupported;
             }
             else
             {
@@ -443,7 +442,7 @@ namespace AuthenticateCheck
 
             switch (status)
             {
-                case PreCheck.CheckStatus.Supported:
+                case PreCheck.CheckStatus.Good:
                     authenticateWMI_System.UpdateWMI(new string[] { "Intel Authenticate Supported", "Supported", "N/A" });
                     break;
                 case PreCheck.CheckStatus.NotReady:

@@ -1,4 +1,4 @@
-using AuthenticateCheck.Common.PlatformDetectionWrapper;
+using static AuthenticateCheck.Common.PlatformDetectionWrapper;
 using System;
 
 namespace FactorCheckLibrary.Scanner

@@ -3,7 +3,7 @@ using System.Management;
 using Microsoft.Win32;
 using AuthenticateCheck.Common;
 using AuthenticateCheck.Common.Exceptions;
-using AuthenticateCheck.Common.PlatformDetectionWrapper;
+using static AuthenticateCheck.Common.PlatformDetectionWrapper;
 using FactorCheckLibrary.Output;
 using FactorCheckLibrary.Configuration.ProtectedPIN;
 using FactorCheckLibrary.ResourceStrings;

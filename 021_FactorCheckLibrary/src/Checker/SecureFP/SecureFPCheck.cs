@@ -1,7 +1,6 @@
 using AuthenticateCheck.Common;
 using AuthenticateCheck.Common.Exceptions;
 using FactorCheckLibrary.Configuration;
-using FactorCheckLibrary.Configuration.Fingerprint;
 using FactorCheckLibrary.Output;
 using FactorCheckLibrary.ResourceStrings;
 using FactorCheckLibrary.Scanner;

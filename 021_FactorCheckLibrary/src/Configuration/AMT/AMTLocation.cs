@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using FactorCheckLibrary.Common;
 using FactorCheckLibrary.Output;
 
 namespace FactorCheckLibrary.Configuration.AMT

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
-using FactorCheckLibrary.Common;
 using FactorCheckLibrary.Configuration;
 using AuthenticateCheck.Common;
 

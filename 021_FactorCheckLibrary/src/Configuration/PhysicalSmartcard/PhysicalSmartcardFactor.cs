@@ -1,5 +1,4 @@
 using FactorCheckLibrary.Configuration;
-using FactorCheckLibrary.Common;
 using FactorCheckLibrary.Output;
 
 

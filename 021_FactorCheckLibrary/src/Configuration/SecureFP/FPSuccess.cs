@@ -1,6 +1,4 @@
 using System.Xml.Serialization;
-using FactorCheckLibrary.Utilities;
-using FactorCheckLibrary.Common;
 using FactorCheckLibrary.Configuration;
 
 
