@@ -44,6 +44,20 @@ namespace ConfigCore.DataStructure.Entiteis
 		/// <summary>
 		/// Not used
 		/// </summary>
-		NONE = 0x100
+		NONE = 0x100,
+		/// <summary>
+		/// The manageability engine of the SUT
+		/// </summary>
+		Ce = 0x200,
+		/// <summary>
+		/// The provisioning part of the SUT
+		/// </summary>
+		Provisioning = 0x400,
+		Sut = SUT,
+		LocalManager = SUT,
+		Publisher = SUT,
+		System = SYSTEM_MACHINE,
+		SYSTEM = SYSTEM_MACHINE,
+		SystemEntity = SYSTEM_MACHINE
     }
 }

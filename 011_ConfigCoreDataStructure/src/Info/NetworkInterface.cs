@@ -16,6 +16,15 @@ namespace ConfigCore.DataStructure.Info
 		/// <summary>
 		/// Wireless LAN
 		/// </summary>
-		WLAN = 2
+		WLAN = 2,
+		/// <summary>
+		/// The interface the SKU makes the default
+		/// </summary>
+		Default = 3,
+		None = NONE,
+		none = NONE,
+		LocalAreaNetwork = LAN,
+		Wired = LAN,
+		Wireless = WLAN
 	}
 }

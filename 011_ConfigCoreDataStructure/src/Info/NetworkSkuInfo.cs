@@ -65,9 +65,10 @@ namespace ConfigCore.DataStructure.Info
 
             set
             {
-                // The default is derived from the level: LAN for NONE and both wired-and-wireless
-                // levels, WLAN for everything else, including WIRED_ONLY.
-                _defaultNetworkInterface = (value == SupportedNetworkInterfaces.WIRED_AND_WIRELESS||
+                // The default is derived from the level: LAN for NONE and the wired levels, WLAN
+                // for wireless only.
+                _defaultNetworkInterface = (value == SupportedNetworkInterfaces.WIRED_ONLY ||
+                                            value == SupportedNetworkInterfaces.WIRED_AND_WIRELESS||
                                             value== SupportedNetworkInterfaces.NONE || 
                                             value == SupportedNetworkInterfaces.WIRED_AND_MEWIRELESS) 
                                             ? NetworkInterface.LAN

@@ -24,6 +24,26 @@ namespace ConfigCore.DataStructure.Info
 		/// Wired and Me Wireless LAN
 		/// </summary>
 		[FieldName("Wired and Me Wireless")]
-		WIRED_AND_MEWIRELESS
+		WIRED_AND_MEWIRELESS,
+		/// <summary>
+		/// No network
+		/// </summary>
+		NONE,
+		Wired = WIRED_ONLY,
+		WiredLan = WIRED_ONLY,
+		LanOnly = WIRED_ONLY,
+		Wireless = WIRELESS_ONLY,
+		WirelessOnly = WIRELESS_ONLY,
+		WLAN = WIRELESS_ONLY,
+		WiFi = WIRELESS_ONLY,
+		Both = WIRED_AND_WIRELESS,
+		BOTH = WIRED_AND_WIRELESS,
+		Any = WIRED_AND_WIRELESS,
+		BothDefaultWired = WIRED_AND_WIRELESS,
+		BothWiredAndWireless = WIRED_AND_WIRELESS,
+		WiredAndWireless = WIRED_AND_WIRELESS,
+		WiFiAndWiredLan = WIRED_AND_WIRELESS,
+		WLANAndWiredLan = WIRED_AND_WIRELESS,
+		BothDefaultWireless = WIRED_AND_MEWIRELESS
     }
 }

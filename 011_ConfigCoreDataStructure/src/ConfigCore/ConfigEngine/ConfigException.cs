@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using ConfigCore.XMLProcessing;
-using ConfigCore.Utility;
 
 namespace ConfigCore.ConfigEngine
 {
@@ -22,31 +20,16 @@ namespace ConfigCore.ConfigEngine
         /// <param name="handleMode">A ConfigRepository.MissingDataHandlingType, for dealing with exception during a ConfigManager API Call</param>
         /// <param name="innerExceptionMessage">A string indicating the actual Exception message</param>
         public ConfigException(ConfigRepository.MissingDataHandlingType handleMode, String innerExceptionMessage)
+            // Only ThrowException puts the caller's message on the exception itself; every other
+            // mode gives "<mode>Exception is not implemented!" with the message on the inner
+            // exception.
+            : base(handleMode == ConfigRepository.MissingDataHandlingType.ThrowException
+                       ? innerExceptionMessage
+                       : handleMode.ToString() + EXCEPTION_NOT_IMPLEMENTED_MESSAGE,
+                   handleMode == ConfigRepository.MissingDataHandlingType.ThrowException
+                       ? null
+                       : new Exception(innerExceptionMessage))
         {
-            // Every branch throws, so this constructor never completes and never yields a
-            // ConfigException; callers receive a plain System.Exception and must catch that type.
-            switch (handleMode)
-            {
-                case ConfigRepository.MissingDataHandlingType.ThrowException:
-                    // Only this mode puts the caller's message on the thrown exception itself;
-                    // every other mode moves it to the inner exception.
-                    throw new Exception(innerExceptionMessage);
-                case ConfigRepository.MissingDataHandlingType.InformUser:
-                    // The mode name is joined to the constant with no separator: InformUser gives
-                    // "InformUserException is not implemented!", with the original message on the
-                    // inner exception.
-                    throw new Exception(handleMode.ToString() + EXCEPTION_NOT_IMPLEMENTED_MESSAGE, new Exception(innerExceptionMessage));
-                case ConfigRepository.MissingDataHandlingType.Ignore:
-                    throw new Exception(handleMode.ToString() + EXCEPTION_NOT_IMPLEMENTED_MESSAGE, new Exception(innerExceptionMessage));
-                case ConfigRepository.MissingDataHandlingType.PromptUser:
-                    throw new Exception(handleMode.ToString() + EXCEPTION_NOT_IMPLEMENTED_MESSAGE, new Exception(innerExceptionMessage));
-                default:
-                    // This also catches integers cast to the enum that match no named member;
-                    // ToString then yields the number, so 7 gives "7Exception is not
-                    // implemented!".
-                    throw new Exception(handleMode.ToString() + EXCEPTION_NOT_IMPLEMENTED_MESSAGE, new Exception(innerExceptionMessage));
-            }
-
         }
 
         /// <summary>

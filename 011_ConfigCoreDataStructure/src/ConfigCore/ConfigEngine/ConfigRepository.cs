@@ -238,8 +238,7 @@ namespace ConfigCore.ConfigEngine
         {
             bool result = false;
 
-            // OR with the nonzero target role is never zero, so every entity is visited.
-            foreach (SystemEntity systemEntity in AllEntities.Where(entity => (entity.Role | EntityRole.SUT) != 0))
+            foreach (SystemEntity systemEntity in AllEntities.Where(entity => (entity.Role & EntityRole.SUT) != 0))
             {
                 if (systemEntity != null && systemEntity.UniqueName == uniqueName)
                 {
@@ -325,9 +324,9 @@ namespace ConfigCore.ConfigEngine
             }
             foreach (GenericEntity systemEntity in AllEntities)
             {
-                // OR with a nonzero role is always nonzero, so every entity is reselected, leaving
-                // at most those equal to the given one.
-                if ((systemEntity.Role | entityRole) != 0)
+                // Only entities with the role are reselected, leaving at most those equal to the
+                // given one.
+                if ((systemEntity.Role & entityRole) != 0)
                 { systemEntity.Selected = selectedSut.Equals(systemEntity); }
             }
         }

@@ -4,7 +4,6 @@ using ConfigCore.DataStructure.Blocks;
 using ConfigTxe.DataStructure.Info;
 using ConfigCore.DataStructure.Info;
 using ConfigUtils;
-using ConfigUtils.Repository;
 
 namespace ConfigTxe.DataStructure.Blocks
 {

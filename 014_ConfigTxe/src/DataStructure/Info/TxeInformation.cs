@@ -1,6 +1,5 @@
 using System;
 using ConfigUtils;
-using ConfigUtils.Repository;
 
 namespace ConfigTxe.DataStructure.Info
 {
