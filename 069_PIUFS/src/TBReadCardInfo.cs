@@ -2,7 +2,7 @@ using Intel.PeTS.TDK;
 using System.Collections.Generic;
 using System.Linq;
 using Utils.ResultsLog;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 
 namespace PIUFS
 {    

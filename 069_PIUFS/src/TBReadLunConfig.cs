@@ -1,9 +1,8 @@
 using Intel.PeTS.TDK;
 using System.Collections.Generic;
 using System.Linq;
-using Utils.DataStructControls.ConversionHelpers;
 using Utils.ResultsLog;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 
 namespace PIUFS
 {

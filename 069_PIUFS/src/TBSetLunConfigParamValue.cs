@@ -1,7 +1,6 @@
 using Intel.PeTS.TDK;
-using Utils.DataStructControls.ConversionHelpers;
 using Utils.ResultsLog;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 
 namespace PIUFS
 {

@@ -8,6 +8,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Utils;
+using GlobalParameter = Utils.GlobalParameter;
 
 namespace PackagesManagerLib
 {

@@ -17,7 +17,31 @@ namespace Intel.PeTS.TDK
         FullyManual,
         NotRunning,
         Running,
-        Paused
+        Paused,
+        // Names the runner (TestCasesLib) and its front ends use.
+        INPROGRESS,
+        COMPLETED,
+        ERROR,
+        ABORTING,
+        PAUSING,
+        ABORT,
+        SKIPPED,
+        CONDITION,
+        NOTRUN_FAILURE,
+        NOTRUN_DISABLED,
+        NOTRUN_FULLYMANUAL,
+        Pass,
+        Fail,
+        Pause,
+        Stop,
+        Stopped,
+        Skip,
+        Skipped,
+        Wait,
+        NotRun,
+        Manual,
+        PartiallyFailed,
+        Ready
     }
 
     public enum ConditionSkipBehaviorEnum

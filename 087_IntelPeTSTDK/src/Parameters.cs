@@ -6,6 +6,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using Utils;
+using GlobalParameter = Utils.GlobalParameter;
 
 namespace Intel.PeTS.TDK
 {

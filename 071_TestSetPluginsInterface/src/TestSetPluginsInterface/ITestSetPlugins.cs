@@ -331,7 +331,7 @@ namespace TestSetPluginsInterface
             logRecords = null;
             // The slot order must match the remote signature, with logRecords last, because the
             // results are read back by index.
-            var args = new object[] { TestSetName, testblockName, parameters, logRecords };
+            var args = new object[] { TestSetName, testblockName, parameters, logRecords, exceptionOccur = false, runRemotely };
             // The member name comes from the running method, so renaming this method breaks
             // forwarding unless the remote contract is renamed too.
             _tryInvokeMember(MethodBase.GetCurrentMethod().Name, out result, args);

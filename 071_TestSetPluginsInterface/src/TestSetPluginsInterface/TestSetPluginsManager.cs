@@ -9,8 +9,6 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 
 using Utils;
-using Utils.Attributes;
-using Utils.Extensions;
 using Utils.ResultsLog;
 using Utils.GlobalParameter;
 using Utils.Exceptions;
@@ -20,6 +18,7 @@ using UtilsInterfaces;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Info;
 using Intel.PeTS.TDK;
+using ParameterInfo = Intel.PeTS.TDK.ParameterInfo;
 using TestSetPluginsInterface.ExePlugins;
 
 
@@ -1002,7 +1001,7 @@ namespace TestSetPluginsInterface
                 {
                     if (p.GetCustomAttributes(typeof(StoppableTimeout), false).Length > 0)
                     {
-                        p.SetValue(this.currentTestBlock, StoppableTimeoutStates.Disabled, null);
+                        p.SetValue(this.currentTestBlock, Convert.ChangeType(StoppableTimeoutStates.Disabled, p.PropertyType), null);
                     }
                 }
             }
@@ -1139,7 +1138,7 @@ namespace TestSetPluginsInterface
 
             // Works on a clone, so the "@@" values added below never reach the caller's
             // parameters.
-            Parameters paramclone = parameters.Clone();
+            Parameters paramclone = (Parameters)parameters.Clone();
             var sutRaw = paramclone["SutEntity"].ToSerializedObject();
             var sut = sutRaw as SystemEntity;
             if (sut == null) { throw new Exception("failed to retrieve SUT Entity from parameters"); }

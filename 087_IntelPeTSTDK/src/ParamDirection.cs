@@ -1,0 +1,7 @@
+namespace Intel.PeTS.TDK
+{
+    public enum ParamDirection
+    {
+        Input
+    }
+}
