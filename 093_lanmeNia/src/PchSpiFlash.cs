@@ -42,7 +42,7 @@ namespace lanmeNia
         /// </summary>
         public static uint GetSpiBar()
         {
-            return PciConfigSpace.Read(0, 31, 5, 0x4) & 0xFFFFF000;
+            return PciConfigSpace.Read(0, 31, 5, 0x4) & 0xFFFFFFF0;
         }
 
         public static uint GetHSFSRegisterValue(uint spiBar)

@@ -39,6 +39,7 @@ namespace NALWIN
         {
             if (!Initialization.IsInitialized) return StatusCodes.NOT_INITIALIZED;
             for (uint i = 0; i < length; i++) Platform.WriteMemory(address + i, Marshal.ReadByte(buffer, (int)i));
+            SpiController.AfterWrite(address, length);
             return StatusCodes.SUCCESS;
         }
     }

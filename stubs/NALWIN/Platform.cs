@@ -1,5 +1,5 @@
 // Stand-in for the NAL hardware-access driver: the platform it reaches (physical memory, PCI configuration
-// space, I/O ports) is held here as byte arrays, seeded from the image file platform.img beside this
+// space, I/O ports; the SPI controller and flash are in SpiController) is held here as byte arrays, seeded from the image file platform.img beside this
 // assembly (or the file named by NALWIN_IMAGE), so that what is written reads back.
 using System;
 using System.Collections.Generic;
@@ -32,7 +32,15 @@ namespace NALWIN
             }
         }
 
+        /// <summary>A write by the host: device registers mapped there may treat it specially.</summary>
         internal static void WriteMemory(ulong address, byte value)
+        {
+            Load();
+            lock (Sync) { WriteRawMemory(address, SpiController.Store(address, ReadMemory(address), value)); }
+        }
+
+        /// <summary>Stores the byte as it is.</summary>
+        internal static void WriteRawMemory(ulong address, byte value)
         {
             Load();
             lock (Sync)
@@ -63,8 +71,8 @@ namespace NALWIN
         }
 
         /// <summary>
-        /// Image lines: "mem ADDR BYTES", "pci BUS:DEV:FN OFFSET BYTES", "io PORT BYTES" (hex numbers,
-        /// bytes as hex pairs); '#' starts a comment.
+        /// Image lines: "mem ADDR BYTES", "pci BUS:DEV:FN OFFSET BYTES", "io PORT BYTES", and the SPI
+        /// lines of SpiController (hex numbers, bytes as hex pairs); '#' starts a comment.
         /// </summary>
         private static void Load()
         {
@@ -89,7 +97,7 @@ namespace NALWIN
                     {
                         case "mem":
                             ulong address = ulong.Parse(f[1], NumberStyles.HexNumber);
-                            foreach (byte b in Bytes(f, 2)) WriteMemoryUnlocked(address++, b);
+                            foreach (byte b in Bytes(f, 2)) WriteRawMemory(address++, b);
                             break;
                         case "pci":
                             uint[] bdf = f[1].Split(':').Select(s => uint.Parse(s, NumberStyles.HexNumber)).ToArray();
@@ -99,6 +107,13 @@ namespace NALWIN
                             int offset = int.Parse(f[2], NumberStyles.HexNumber);
                             foreach (byte b in Bytes(f, 3)) config[offset++] = b;
                             break;
+                        case "spi":
+                        case "jedec":
+                        case "flash":
+                            SpiController.Configure(f[0], f, Bytes(f, 2));
+                            break;
+                        case "cpuid":
+                            break;                  // read by the processor stand-in (stubs/ProcessorInterface)
                         case "io":
                             uint port = uint.Parse(f[1], NumberStyles.HexNumber);
                             foreach (byte b in Bytes(f, 2)) _ports[port++] = b;
@@ -108,13 +123,6 @@ namespace NALWIN
                     }
                 }
             }
-        }
-
-        private static void WriteMemoryUnlocked(ulong address, byte value)
-        {
-            byte[] page;
-            if (!_pages.TryGetValue(address / PageSize, out page)) _pages[address / PageSize] = page = new byte[PageSize];
-            page[address % PageSize] = value;
         }
 
         private static IEnumerable<byte> Bytes(string[] fields, int start)
