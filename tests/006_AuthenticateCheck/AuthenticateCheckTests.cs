@@ -1,0 +1,155 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests.AuthenticateCheck
+{
+    /// <summary>
+    /// Runs Authenticate_Check.exe as its README start command does, on a platform described to
+    /// the PlatformDetection stand-in, and reads its report and exit code (the result flags, of
+    /// which the process keeps the low byte).
+    /// </summary>
+    public class AuthenticateCheckTests : IDisposable
+    {
+        private static readonly string BinDir = AppDomain.CurrentDomain.BaseDirectory;
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "AuthCheck_" + Guid.NewGuid().ToString("N"), "Mixed Case");
+
+        private const string MePlatform =
+            "MeiInstalled=true\n" +
+            "MeSoftwareVersion=12.0.0.1\n" +
+            "PlatformSku=Corporate\n" +
+            "Vpro=true\n" +
+            "SupportedCapabilities=CAPABILITY_TYPE_TLS,AMT\n" +
+            "EnabledCapabilities=CAPABILITY_TYPE_TLS,AMT\n" +
+            "JhiVersion=12.0.0.1\n" +
+            "DalService=Ok\n" +
+            "GraphicsVersion=26.20.100.7000\n" +
+            "Sa00086Risk=NOTVULNERABLE\n" +
+            "CpuName=Intel(R) Core(TM) i7-8650U CPU @ 1.90GHz\n";
+
+        public AuthenticateCheckTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Path.GetDirectoryName(_dir), true);
+        }
+
+        private int Run(string arguments, string platform, out string output)
+        {
+            string state = Path.Combine(_dir, "Platform.state");
+            if (platform != null)
+            {
+                // The JHI check also wants its 64-bit library on disk.
+                File.WriteAllText(state, platform + "Jhi64Dll=" + state + "\n");
+            }
+            var start = new ProcessStartInfo("mono", "Authenticate_Check.exe " + arguments)
+            {
+                WorkingDirectory = BinDir,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            start.EnvironmentVariables["PLATFORM_DETECTION_STATE"] = state;
+            using (Process process = Process.Start(start))
+            {
+                output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        [Fact]
+        public void PreCheckWithoutMEFailsEveryCheck()
+        {
+            string output;
+            int exitCode = Run("/PreCheck", null, out output);
+
+            // CPU, ME software, firmware version, platform type, OS, DAL and JHI (0x7F); graphics,
+            // TLS and the three service bits lie above the low byte.
+            Assert.Equal(0x7F, exitCode);
+            Assert.Contains("Intel ME Software", output);
+            Assert.Contains("Install the Intel ME software (LMS, ICLS and the MEI driver)", output);
+            Assert.Contains("The Intel ME driver is missing", output);
+            Assert.Contains("The platform does not support Intel Authenticate", output);
+        }
+
+        [Fact]
+        public void PreCheckOnAnMEPlatformFailsOnlyTheOperatingSystem()
+        {
+            string output;
+            int exitCode = Run("/precheck", MePlatform + "MeFirmwareVersion=12.0.35.1427\n", out output);
+
+            Assert.Equal(0x10, exitCode);
+            Assert.Matches(@"CPU Type\s+Intel\(R\) Core\(TM\) i7-8650U CPU @ 1.90GHz\s+PASS", output);
+            Assert.Matches(@"Intel ME Firmware Version\s+12.0.35.1427\s+PASS", output);
+            Assert.Matches(@"Platform Type\s+Corporate \(Intel vPro\)\s+PASS", output);
+            Assert.Matches(@"Transport Layer Security\s+Enabled\s+PASS", output);
+            Assert.Matches(@"Graphics Driver\s+26.20.100.7000\s+PASS", output);
+            Assert.Matches(@"Operating System\s+.* found \(\d+\)\s+FAIL", output);
+        }
+
+        [Fact]
+        public void PreCheckReportsFirmwareBelowTheConfiguredMinimum()
+        {
+            string output;
+            int exitCode = Run("/precheck", MePlatform + "MeFirmwareVersion=10.0.0.1\n", out output);
+
+            Assert.Equal(0x10 | 0x4, exitCode);
+            Assert.Matches(@"Intel ME Firmware Version\s+10.0.0.1 \(\d+\)\s+FAIL", output);
+            Assert.Contains("Intel ME firmware version 11.0.0.1000 or later is required", output);
+        }
+
+        [Fact]
+        public void FactorsReportsEachFactorAsNotSupportedOnThisOS()
+        {
+            string output;
+            int exitCode = Run("/Factors", null, out output);
+
+            Assert.Equal(0x7F, exitCode);
+            foreach (string factor in new[] { "Bluetooth", "Bluetooth Low Energy", "Intel AMT Location", "Secure Fingerprint Software", "Protected PIN", "Face Sensor", "Physical Smartcard" })
+            {
+                Assert.Contains("Factor:\t" + factor + "\n" + "Status:\tNot Supported", output.Replace("\r", ""));
+            }
+            Assert.Contains("Unsupported operating system", output);
+            Assert.Contains("Note: run with /Verbose", output);
+        }
+
+        [Fact]
+        public void FactorsReadsTheGivenConfigFile()
+        {
+            // The path keeps its upper-case letters: only the flags are lower-cased.
+            string config = Path.Combine(_dir, "Factors.xml");
+            string defaults;
+            using (var reader = new StreamReader(typeof(FactorCheckLibary.FactorCheck).Assembly.GetManifestResourceStream("FactorCheckLibrary.FactorConfig.xml")))
+            {
+                defaults = reader.ReadToEnd();
+            }
+            File.WriteAllText(config, Regex.Replace(defaults, @"(<PhysicalSmartcard>\s*)<OperatingSystems>.*?</OperatingSystems>", "$1<OperatingSystems />", RegexOptions.Singleline));
+
+            string output;
+            int exitCode = Run("/factors -v -c \"" + config + "\"", null, out output);
+
+            // An empty OS list supports every OS, so only the smartcard (0x40) passes.
+            Assert.Equal(0x3F, exitCode);
+            Assert.Contains("Factor:\tPhysical Smartcard\nStatus:\tSupported", output.Replace("\r", ""));
+            Assert.DoesNotContain("Note: run with /Verbose", output);
+        }
+
+        [Theory]
+        [InlineData("/precheck /factors", "Incompatible flags: /PreCheck and /Factors")]
+        [InlineData("/wmi /sccm", "Incompatible flags: /wmi and /sccm")]
+        [InlineData("/factors -c", "Usage: Missing required value for option '-c'")]
+        public void RejectsBadArguments(string arguments, string message)
+        {
+            string output;
+            int exitCode = Run(arguments, null, out output);
+
+            Assert.Equal(255, exitCode);
+            Assert.Contains(message, output);
+        }
+    }
+}
