@@ -919,7 +919,7 @@ namespace TestSetPluginsInterface
             // step runs, so the setting holds for later steps too.
             Object o = parameters["SutEntity"].ToSerializedObject();
             ConfigCore.DataStructure.Entiteis.SystemEntity se = o as ConfigCore.DataStructure.Entiteis.SystemEntity;
-            lanmeNia.PchSpiFlash.PlatformVersion = se.SystemBlock.PlatformData.Platform;
+            lanmeNia.PchSpiFlash.PlatformVersion = (uint)se.SystemBlock.PlatformData.Platform;
             try
             {
                 res = ExecTestBlock(testSetName, testblockName, ref parameters, ref logger, runRemotely);
