@@ -79,8 +79,6 @@ namespace AgentInstall
 
             var targetFolder = Context.Parameters["target"];
 
-            var service = ServiceController.GetServices().Where(x => x.ServiceName == PeTsLocalAgentServiceName).FirstOrDefault();
-
             // Stop the running agent before unregistering it, so its executable is not locked when
             // the new files are unpacked over it.
             StopService();
@@ -100,9 +98,9 @@ namespace AgentInstall
             try
             {
                 var p = Process.GetProcessesByName(name);
-                if (p.Length != 0 && !isAgent)
+                if (p.Length != 0)
                 {
-                    if (!SilentInstaller)
+                    if (!SilentInstaller && !isAgent)
                         TopMostMessageBox.Show($"{name} is running and needs to close in order to finish installation. Please make sure you finish any tests that are currently in progress to avoid any data corruption, then press OK.",
                             name, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     p[0].Kill();
@@ -219,11 +217,11 @@ namespace AgentInstall
         {
             InstallerLogger.Instance.Info($"Run EnsureFastBootDisable");
             var valueName = "HiberbootEnabled";
-            var value = "0x00000000";
+            var value = 0;
             var registryPath = @"HKEY_LOCAL_MACHINE\System\CurrentControlSet\Control\Session Manager\Power";
             try
             {
-                Registry.SetValue(registryPath, valueName, value);
+                Registry.SetValue(registryPath, valueName, value, RegistryValueKind.DWord);
                 Registry.LocalMachine.Flush();
                 InstallerLogger.Instance.Info($"Finished EnsureFastBootDisable");
                 return true;

@@ -10,7 +10,7 @@ using System.Linq;
 using System.Management;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using Utils;
+using InstallerUtils;
 
 namespace PetsUninstall
 {

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Diagnostics;
 using System.Resources;
-using Utils;
+using InstallerUtils;
 using File = System.IO.File;
 using System.Security.Cryptography.X509Certificates;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
