@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
-using PelteRex.CommonResources.Logging;
+using Logging;
 
 namespace PelteRex.CommonResources
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using PelteRex.CommonResources;
-using PelteRex.CommonResources.SensorRecords;
 
 namespace PelteRex.CommonResources
 {

@@ -1,5 +1,4 @@
 using PelteRex.CommonResources;
-using PelteRex.CommonResources.SensorRecords;
 using System.Xml.Serialization;
 
 namespace PelteRex.CommonResources

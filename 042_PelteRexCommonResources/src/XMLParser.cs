@@ -15,6 +15,7 @@ namespace PelteRex.CommonResources
     public enum UnitsEnum
     {
         None = 0,
+        Unknown = None,
         meters__sec2,
         g0,
         mg0,
@@ -107,6 +108,7 @@ namespace PelteRex.CommonResources
         /// <summary>
         /// Numbering starts at 1; Unknown follows at 29.
         /// </summary>
+        None = 0,
         Accelerometer = 1,
 
         [Description("Gyroscope")]
@@ -152,7 +154,38 @@ namespace PelteRex.CommonResources
         Gravity = 26,
         RelativeOrientation = 27,
         GeomagneticOrientation = 28,
-        Unknown
+        Unknown,
+
+        // Names the Win7, WinRT and Win10 sensor back ends use.
+        Accelerometer3D,
+        Gyrometer3D,
+        Gyrometer,
+        Magnetometer3D,
+        Magnetometer,
+        Inclinometer3D,
+        INCLINOMETER,
+        Orientation,
+        OrientationSensor,
+        SimpleDeviceOrientation,
+        AggregatedSimpleDeviceOrientation,
+        RelativeOrientation3D,
+        LinearAccelerometer3D,
+        LinearAccelerationVector,
+        Gravity3D,
+        CalibratedGravityVector,
+        GameRotationVector,
+        VECTOR_SENSOR_OR_COMPUTED,
+        PressureBarometer,
+        TemperatureAmbient,
+        LIGHT_SENSOR,
+        ProximitySensor,
+        PresenceDetection,
+        ActivitySensor,
+        Walking,
+        Still,
+        SerialPortNMEA,
+        SmartPhone,
+        SmartAllCustom
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using JetBrains.Annotations;
 
 #endregion
 
@@ -490,7 +491,7 @@ namespace PelteRex.CommonResources.CSVDataFiles
                             Data = new[] { finalTimeStamp }
                         };
 
-                        UnitConvertions.ConvertSensordRecordUnitToDefault(tempRecord, convertRelativeOnly: false);
+                        UnitConvertions.ConvertSensordRecordUnitToDefault(tempRecord, false);
                         finalTimeStamp = tempRecord.Data[0];
                     }
 

@@ -219,7 +219,7 @@ namespace PelteRex.CommonResources.PNRHelpers
                 // BitConverter uses the machine's byte order, which is little-endian on the
                 // platforms .NET Framework runs on. The frame values are therefore read as
                 // little-endian.
-                if (sensorField.Signedness == Signedness.SIGNED)
+                if (sensorField.Signedness == DataFieldSignedness.Signed)
                 {
                     switch (sensorField.Length)
                     {
@@ -440,7 +440,7 @@ namespace PelteRex.CommonResources.PNRHelpers
         /// <returns>The real value in float format.</returns>
         private static float TransformValuesFromBinary(PhysicalSensor physicalSensor, byte[] rawSensorDataAxis)
         {
-            if (physicalSensor.Signedness == Signedness.SIGNED)
+            if (physicalSensor.Signedness == AxesSignedness.Signed)
             {
                 int signValue = BitConverter.ToInt32(rawSensorDataAxis, 0);
                 return signValue * (float)Math.Pow(10, physicalSensor.Exponent);
@@ -696,7 +696,7 @@ namespace PelteRex.CommonResources.PNRHelpers
         /// <returns> The value as Binary type.</returns>
         internal static IEnumerable<byte> TransformValuesToBinary(double value, PhysicalSensor sensorInfo)
         {
-            if (sensorInfo.Signedness == Signedness.SIGNED)
+            if (sensorInfo.Signedness == AxesSignedness.Signed)
             {
                 // This reverses the parsing scale. For example, 1.234 with Exponent -3 becomes
                 // 1234. Convert.ToInt32 rounds half to even and throws when the value falls

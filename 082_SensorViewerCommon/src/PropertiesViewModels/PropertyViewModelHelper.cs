@@ -81,7 +81,7 @@ namespace SensorViewer.Common.PropertiesViewModels
             {
                 // A channel whose status is not Ok gets -1, so that value means not available and
                 // not a real setting.
-                if (item.Value.FieldValueStatus == ISensorValue<object>.ValueStatus.Ok)
+                if (item.Value.FieldValueStatus == SensorFieldValueStatus.Success)
                 {
                     observableSensitivityProperty.Add(new ObservableSensitivityProperty(
                         displayName: item.Key.DisplayName,

@@ -88,19 +88,19 @@ namespace SensorViewer.Common.Utils
             #region DataFields
             var newDataFields = new List<string>
             {
-                QuaternionAxisNames.X.ToString(),
-                QuaternionAxisNames.Y.ToString(),
-                QuaternionAxisNames.Z.ToString(),
-                QuaternionAxisNames.W.ToString(),
-                RotationMatrix.M11.ToString(),
-                RotationMatrix.M12.ToString(),
-                RotationMatrix.M13.ToString(),
-                RotationMatrix.M21.ToString(),
-                RotationMatrix.M22.ToString(),
-                RotationMatrix.M23.ToString(),
-                RotationMatrix.M31.ToString(),
-                RotationMatrix.M32.ToString(),
-                RotationMatrix.M33.ToString()
+                QuaternionAxisNames.fX.ToString(),
+                QuaternionAxisNames.fY.ToString(),
+                QuaternionAxisNames.fZ.ToString(),
+                QuaternionAxisNames.fW.ToString(),
+                RotationMatrix.fRM11.ToString(),
+                RotationMatrix.fRM12.ToString(),
+                RotationMatrix.fRM13.ToString(),
+                RotationMatrix.fRM21.ToString(),
+                RotationMatrix.fRM22.ToString(),
+                RotationMatrix.fRM23.ToString(),
+                RotationMatrix.fRM31.ToString(),
+                RotationMatrix.fRM32.ToString(),
+                RotationMatrix.fRM33.ToString()
             };
             #endregion DataFields
             #region DataString

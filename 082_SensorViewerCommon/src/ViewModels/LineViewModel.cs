@@ -6,7 +6,6 @@ using System.Windows.Threading;
 using OxyPlot;
 using OxyPlot.Axes;
 using WpfResources.Utils;
-using WpfResources.Utils.Generic;
 using SensorViewer.Common.Utils;
 
 namespace SensorViewer.Common.ViewModels

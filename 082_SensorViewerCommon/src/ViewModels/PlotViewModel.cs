@@ -34,7 +34,7 @@ namespace SensorViewer.Common.ViewModels
         private readonly Timer _removeChartDataTimer;
         private double _minimum;
         private int _timeSpan = DEFAULT_TIMESPAN_FOR_CHART;
-        public event EventHandler<EventArgs> ResetChartEvaluation;
+        public event EventHandler<System.EventArgs> ResetChartEvaluation;
 
         private readonly ISet<string> _knownDisabledAxesInChart = new SortedSet<string>();
 
@@ -251,7 +251,7 @@ namespace SensorViewer.Common.ViewModels
         private void OnResetChartEvaluation()
         {
             var handler = ResetChartEvaluation;
-            if (handler != null) handler(this, EventArgs.Empty);
+            if (handler != null) handler(this, System.EventArgs.Empty);
         }
 
         public Config Serialize()

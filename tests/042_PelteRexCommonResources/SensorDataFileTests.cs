@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using PelteRex.CommonResources;
+using PelteRex.CommonResources.CSVDataFiles;
+using Xunit;
+
+namespace Tests.Sensors
+{
+    public class SensorDataFileTests
+    {
+        private static SensorRecord Accelerometer(double x, double y, double z, double ms)
+        {
+            return new SensorRecord
+            {
+                Sensor = new GeneralSensor(SensorType.Accelerometer, 1u),
+                Metadata = new[] { new Metadata("Accelerometer", "X", "Y", "Z") { DataFieldUnits = new[] { "g0", "g0", "g0" } } },
+                Data = new[] { x, y, z },
+                MilliSeconds = ms,
+                TimeStamp = new DateTime(2024, 1, 2, 3, 4, 5, 678),
+                SystemTimeStamp = new DateTime(2024, 1, 2, 3, 4, 5, 679)
+            };
+        }
+
+        [Fact]
+        public void RecordsWrittenToCsvAreReadBack()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "sensors-" + Guid.NewGuid() + ".csv");
+            try
+            {
+                using (var file = new SensorDataFile(path, overrideContent: true))
+                {
+                    file.AppendSensorRecords(Accelerometer(0.5, -1.25, 9.75, 10));
+                    file.AppendSensorRecords(Accelerometer(1, 2, 3, 20));
+                }
+
+                var header = File.ReadLines(path).First();
+                Assert.Contains("Accelerometer.X{1} [g0]", header);
+
+                using (var file = new SensorDataFile(path, doNotCreate: true))
+                {
+                    var records = file.ReadSensorRecords(SensorType.Accelerometer);
+                    Assert.Equal(2, records.Count);
+                    Assert.Equal(new[] { 0.5, -1.25, 9.75 }, records[0].Data);
+                    Assert.Equal(new[] { 1.0, 2.0, 3.0 }, records[1].Data);
+                    Assert.Equal(20, records[1].MilliSeconds);
+                    Assert.Equal(new[] { "X", "Y", "Z" }, records[0].Metadata[0].DataFields);
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
