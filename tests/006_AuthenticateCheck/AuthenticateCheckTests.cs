@@ -41,12 +41,10 @@ namespace Tests.AuthenticateCheck
 
         private int Run(string arguments, string platform, out string output)
         {
+            // The CPU name is given, so that this machine's own CPU can't change the results; the
+            // JHI check also wants its 64-bit library on disk.
             string state = Path.Combine(_dir, "Platform.state");
-            if (platform != null)
-            {
-                // The JHI check also wants its 64-bit library on disk.
-                File.WriteAllText(state, platform + "Jhi64Dll=" + state + "\n");
-            }
+            File.WriteAllText(state, "CpuName=\n" + platform + "Jhi64Dll=" + state + "\n");
             var start = new ProcessStartInfo("mono", "Authenticate_Check.exe " + arguments)
             {
                 WorkingDirectory = BinDir,
