@@ -62,7 +62,7 @@ namespace Amt
             if (!secure)
                 secure = meBlock.TlsUSe;
 
-            if (meBlock.MeUsers.DefaultUser.Authentication == UserInfo.AuthenticationType.Kerberos)
+            if (meBlock.MeUsers.DefaultUser.Authentication == UserInfo.AuthenticationType.KERBEROS)
             {
                 types = ConnectionInfoEX.AuthMethod.Kerberos;
             }
@@ -152,7 +152,7 @@ namespace Amt
             }
                         
 
-            retVal.AuthenticationScheme = meBlock.MeUsers.DefaultUser.Authentication == UserInfo.AuthenticationType.Kerberos ? KERBEROS_STRING : DIGEST_STRING;
+            retVal.AuthenticationScheme = meBlock.MeUsers.DefaultUser.Authentication == UserInfo.AuthenticationType.KERBEROS ? KERBEROS_STRING : DIGEST_STRING;
 
             // With TLS the address is rebuilt on the secure port, which overwrites the HTTP
             // address set above.
@@ -208,7 +208,7 @@ namespace Amt
                 Password = meBlock.MeUsers.DefaultUser.Password
             };
 
-            retVal.AuthenticationScheme = meBlock.MeUsers.DefaultUser.Authentication == UserInfo.AuthenticationType.Kerberos ? KERBEROS_STRING : DIGEST_STRING;
+            retVal.AuthenticationScheme = meBlock.MeUsers.DefaultUser.Authentication == UserInfo.AuthenticationType.KERBEROS ? KERBEROS_STRING : DIGEST_STRING;
 
             if (meBlock.TlsUSe)
             {

@@ -202,7 +202,7 @@ namespace ApplicationToolsBlockUI
         private bool IsWired()
         {
             // Both "Both" values enable the LAN side. LanOnly enables only this side.
-            if (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.BothDefaultWired || _block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.BothDefaultWireless || _block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.LanOnly)
+            if (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS || _block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_MEWIRELESS || _block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_ONLY)
                 return true;
             return false;
             
@@ -210,7 +210,7 @@ namespace ApplicationToolsBlockUI
         private bool IsWireless()
         {
             // Both "Both" values enable the WLAN side. WirelessOnly enables only this side.
-            if (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.BothDefaultWired || _block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WirelessOnly || _block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.BothDefaultWireless)
+            if (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS || _block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY || _block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_MEWIRELESS)
                 return true;
             return false;
         }
@@ -351,7 +351,7 @@ namespace ApplicationToolsBlockUI
                 }
                 if (panel_cred.Enabled)
                 {
-                    _block.OsData.Users.DefaultUser.Authentication = UserInfo.AuthenticationType.Credentials;
+                    _block.OsData.Users.DefaultUser.Authentication = UserInfo.AuthenticationType.DIGEST;
                     _block.OsData.Users.DefaultUser.Password = tb_pwd.Text;
                     _block.OsData.Users.DefaultUser.UserName = tb_UserName.Text;
                 }
@@ -363,7 +363,7 @@ namespace ApplicationToolsBlockUI
                 if (panel_wired.Enabled)
                 {
                     // Reuse the stored LAN entry if there is one, otherwise create it.
-                    var wired = _block.OsData.HostNetworks.Find(NetworkInterface.LocalAreaNetwork) ?? new NetworkDetails(NetworkInterface.LocalAreaNetwork);
+                    var wired = _block.OsData.HostNetworks.Find(NetworkInterface.LAN) ?? new NetworkDetails(NetworkInterface.LAN);
                     wired.Address = tb_wiredAddress.Text;
                     wired.MacAddress = tb_wiredMAC.Text;
                     _block.OsData.HostNetworks.List.Add(wired);
@@ -372,7 +372,7 @@ namespace ApplicationToolsBlockUI
                 if (panel_wireless.Enabled)
                 {     
                     // Reuse the stored WLAN entry if there is one, otherwise create it.
-                    var wireless = _block.OsData.HostNetworks.Find(NetworkInterface.Wireless) ?? new NetworkDetails(NetworkInterface.Wireless);
+                    var wireless = _block.OsData.HostNetworks.Find(NetworkInterface.WLAN) ?? new NetworkDetails(NetworkInterface.WLAN);
                     wireless.Address = tb_wirelessAddress.Text;
                     wireless.MacAddress = tb_wirelessMAC.Text;
                     _block.OsData.HostNetworks.List.Add(wireless);
@@ -392,7 +392,7 @@ namespace ApplicationToolsBlockUI
                 }
                 // The LAN entry becomes the default when the default interface is
                 // LocalAreaNetwork. In every other case the WLAN entry does.
-                _block.OsData.HostNetworks.SetDefault(_block.NetworkSkuData.DefaultNetworkInterface == NetworkInterface.LocalAreaNetwork ?
+                _block.OsData.HostNetworks.SetDefault(_block.NetworkSkuData.DefaultNetworkInterface == NetworkInterface.LAN ?
                 _block.OsData.HostNetworks.Wired : _block.OsData.HostNetworks.Wireless);
                 return true;
             }

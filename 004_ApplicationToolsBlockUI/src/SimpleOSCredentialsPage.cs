@@ -184,14 +184,14 @@ namespace ApplicationToolsBlockUI
         bool IsWired()
         {
             // Both and Any count as wired, and IsWireless treats them the same way.
-            if ((_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wired) || (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Both) || (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Any)) return true;
+            if ((_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_ONLY) || (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS) || (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS)) return true;
 
             return false;
         }
 
         bool IsWireless()
         {
-            if ((_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Both) || (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wireless) || (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Any)) return true;
+            if ((_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS) || (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY) || (_block.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS)) return true;
 
             return false;
         }
@@ -293,7 +293,7 @@ namespace ApplicationToolsBlockUI
 
                 if (panel_cred.Enabled)
                 {
-                    _block.OsData.Users.DefaultUser.Authentication = UserInfo.AuthenticationType.SimpleUserAndPassword;
+                    _block.OsData.Users.DefaultUser.Authentication = UserInfo.AuthenticationType.DIGEST;
                     _block.OsData.Users.DefaultUser.Password = tb_pwd.Text;
                     _block.OsData.Users.DefaultUser.UserName = tb_UserName.Text;
                 }
@@ -308,11 +308,11 @@ namespace ApplicationToolsBlockUI
                 // as a single Wireless entry and made the default.
                 _block.OsData.HostNetworks.List.Clear();
 
-                NetworkDetails wirelessDetails = new NetworkDetails(NetworkInterface.Wireless)
+                NetworkDetails wirelessDetails = new NetworkDetails(NetworkInterface.WLAN)
                 {
                     Address = tb_wirelessAddress.Text,
                     MacAddress = tb_wirelessMAC.Text,
-                    NetworkInterface = NetworkInterface.Wireless
+                    NetworkInterface = NetworkInterface.WLAN
                 };
                 _block.OsData.HostNetworks.List.Add(wirelessDetails);
                 _block.OsData.HostNetworks.SetDefault(wirelessDetails);

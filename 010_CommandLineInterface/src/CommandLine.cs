@@ -925,7 +925,7 @@ namespace CommandLineInterface
                 {
                     // -suts only requires that a selected-or-first SUT entity exists. The list
                     // itself is printed from every entity in the repository.
-                    if ((ConfigRepository.GetSelectedOrFirstEntity(EntityRole.Sut) as SystemEntity) == null)
+                    if ((ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity) == null)
                     {
                         WriteFailure(@"There is no DefaultSUT.xml in PETS root or empty");
                         return CLIExitCode.CodeError;
@@ -1827,7 +1827,7 @@ namespace CommandLineInterface
         /// </summary>
         private static SystemEntity SystemEntity
         {
-            get { return ConfigRepository.GetSelectedOrFirstEntity(EntityRole.Sut) as SystemEntity; }
+            get { return ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity; }
         }
 
         // Below are definitions of both Help() USAGE included commands

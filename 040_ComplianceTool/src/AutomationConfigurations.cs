@@ -100,7 +100,7 @@ namespace ComplianceTool
                 SystemEntity systemEntity = new SystemEntity();
                 if (openForms.Any())
                 {
-                    systemEntity = ConfigCore.ConfigEngine.ConfigRepository.Instance.GetSelectedOrFirstEntity(ConfigCore.DataStructure.Entiteis.EntityRole.System) as SystemEntity;
+                    systemEntity = ConfigCore.ConfigEngine.ConfigRepository.Instance.GetSelectedOrFirstEntity(ConfigCore.DataStructure.Entiteis.EntityRole.SYSTEM_MACHINE) as SystemEntity;
                 }
                 string fitPath = string.Empty;
                 if (systemEntity != null && systemEntity.SystemBlock != null && systemEntity.SystemBlock.PlatformData != null)

@@ -928,8 +928,8 @@ namespace ComplianceTool
                     // The wireless address is used whenever the SUT supports wireless; otherwise
                     // the default network address is used. With neither, the address stays empty
                     // and the ping fails.
-                    if ((SelectedSUT?.SystemBlock?.NetworkSkuData?.SupportedNetworkInterface == SupportedNetworkInterfaces.WirelessOnly) ||
-                        (SelectedSUT?.SystemBlock?.NetworkSkuData?.SupportedNetworkInterface == SupportedNetworkInterfaces.BothWiredAndWireless))
+                    if ((SelectedSUT?.SystemBlock?.NetworkSkuData?.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY) ||
+                        (SelectedSUT?.SystemBlock?.NetworkSkuData?.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS))
                     {
                         ip = SelectedSUT?.SystemBlock.OsData.HostNetworks.Wireless.Address;
                     }

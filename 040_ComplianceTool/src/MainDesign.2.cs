@@ -151,7 +151,7 @@ namespace ComplianceTool
                 if (testCase.UseWirelessAddress)
                 {
                     
-                    if (networkInterfaces == SupportedNetworkInterfaces.BOTH || networkInterfaces == SupportedNetworkInterfaces.WLAN)
+                    if (networkInterfaces == SupportedNetworkInterfaces.WIRED_AND_WIRELESS || networkInterfaces == SupportedNetworkInterfaces.WIRELESS_ONLY)
                     {                       
                         SetHostNetworkInterface(true);
                         SetMeNetworkInterface(true);
@@ -213,7 +213,7 @@ namespace ComplianceTool
                 // condition.
                 if (testCase.UseWirelessAddress)
                 {
-                    if (networkInterfaces == SupportedNetworkInterfaces.BOTH || networkInterfaces == SupportedNetworkInterfaces.WLAN)
+                    if (networkInterfaces == SupportedNetworkInterfaces.WIRED_AND_WIRELESS || networkInterfaces == SupportedNetworkInterfaces.WIRELESS_ONLY)
                     {
                         SetHostNetworkInterface(false);
                         SetMeNetworkInterface(false);
@@ -243,7 +243,7 @@ namespace ComplianceTool
         private void SetMeNetworkInterface(bool wlanDefault = false)
         {
             NetworkDetails details;
-            var me = ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SystemEntity) as MeEntity;
+            var me = ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SYSTEM_MACHINE) as MeEntity;
             if (me != null)
             {
                 if (wlanDefault)
@@ -259,7 +259,7 @@ namespace ComplianceTool
                 // follows whether the host has WLAN.
                 if (SelectedSUT.SystemBlock.OsData.HostNetworks.Wireless != null)
                 {
-                    ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SystemEntity);
+                    ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SYSTEM_MACHINE);
                     me.MeBlock.Networks.SetDefault(details);
                 }
             }
@@ -378,7 +378,7 @@ namespace ComplianceTool
                   
                     // The original default interface is saved so it can be put back after Exec.
                     // That restore only happens when Exec returns normally; an exception skips it.
-                    SystemEntity SUTEntity = (SystemEntity)ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SystemEntity);
+                    SystemEntity SUTEntity = (SystemEntity)ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SYSTEM_MACHINE);
                     NetworkInterface originalDefaultInterface = SUTEntity.SystemBlock.NetworkSkuData.DefaultNetworkInterface;
 
                     // Change interface to WLAN if needed

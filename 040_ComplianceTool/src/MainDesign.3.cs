@@ -274,7 +274,7 @@ namespace ComplianceTool
             {
                 if (ConfigRepository.AllEntities.Count > 0)
                 {
-                    var selectedSystemEntity = ConfigRepository.GetSelectedOrFirstEntity(EntityRole.System) as SystemEntity;
+                    var selectedSystemEntity = ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SYSTEM_MACHINE) as SystemEntity;
                     if(selectedSystemEntity == null)
                     {
                         // A repository with entities but no system entity is treated as an error
@@ -293,7 +293,7 @@ namespace ComplianceTool
             else if (ConfigRepository.AllEntities.Count > 0)
             {
                 _selectedSuts = new List<SystemEntity>();
-                var selectedSystemEntity = ConfigRepository.GetSelectedOrFirstEntity(EntityRole.System) as SystemEntity;
+                var selectedSystemEntity = ConfigRepository.GetSelectedOrFirstEntity(EntityRole.SYSTEM_MACHINE) as SystemEntity;
                 if (selectedSystemEntity == null)
                 {
                     throw new Exception("Unable to find a selected Entity with the specified role");

@@ -153,7 +153,7 @@ namespace MeBlockUI
                     txtTCPData.Text = _meBlock.TCPDataRetransmission.ToString();
                     infoProvider.SetError(tb_address, "Enter the ME LAN address.\nFor more details, see the User Manual");
 
-                    if (_systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wireless)
+                    if (_systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY)
                     {
                           TCPDataPanel.Visible = true;
                         // With wireless only, the WLAN panel is hidden, so the TCP panel moves up
@@ -165,7 +165,7 @@ namespace MeBlockUI
                         infoProvider.SetError(tb_address, "In wireless networks, ME inherits it's address from the host address.");
                         alertProvider.SetError(button_testWLANMeConnectivity, TEST_ME_CONNECTIVITY_TIP);
                     }
-                    else if (_systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Both)
+                    else if (_systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS)
                     {
                         WLAN_Panel.Visible = true;
                         TCPDataPanel.Visible = true;
@@ -174,7 +174,7 @@ namespace MeBlockUI
                         TCPDataPanel.Location = new Point(6, WLAN_Panel.Location.Y + WLAN_Panel.Size.Height + 6);
                         alertProvider.SetError(button_testWLANMeConnectivity, TEST_ME_CONNECTIVITY_TIP);
 
-                        NetworkDetails n = _systemBlock.OsData.HostNetworks.Find(NetworkInterface.Wireless);
+                        NetworkDetails n = _systemBlock.OsData.HostNetworks.Find(NetworkInterface.WLAN);
                         // If the host has no wireless entry, the WLAN field stays editable and
                         // keeps its text.
                         if (n != null)
@@ -281,7 +281,7 @@ namespace MeBlockUI
             }
             else if (!testDefaultMEConnectivity)
             {
-                NetworkDetails wireless = _meBlock.Networks.Find(NetworkInterface.Wireless);
+                NetworkDetails wireless = _meBlock.Networks.Find(NetworkInterface.WLAN);
                 if (wireless == null || string.IsNullOrEmpty(wireless.Address))
                 {
                      // TestConnectivity shows the message of any exception the progress window
@@ -421,7 +421,7 @@ namespace MeBlockUI
                     { IsDefault = true });
                 }
 
-                if (_systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Both || _systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wireless)
+                if (_systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS || _systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY)
                 {
                     int tcpData;
                     // Text that does not parse as an int leaves the stored retransmission value
@@ -434,7 +434,7 @@ namespace MeBlockUI
 
                     // Digest authentication matches the digest user and password checks in
                     // ValidateFormat.
-                    _meBlock.MeUsers.DefaultUser.Authentication = UserInfo.AuthenticationType.Digest;
+                    _meBlock.MeUsers.DefaultUser.Authentication = UserInfo.AuthenticationType.DIGEST;
                     _meBlock.MeUsers.DefaultUser.Password = tb_pwd.Text;
                     _meBlock.MeUsers.DefaultUser.UserName = tb_UserName.Text;
                 
@@ -452,20 +452,20 @@ namespace MeBlockUI
                     _meBlock.Networks.SetDefault(wired);
 
                     // Network manipulation
-                    if (_systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Both)
+                    if (_systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS)
                     {
 
                         NetworkDetails wireless = _meBlock.Networks.Wireless;
                         if (wireless == null)
                         {
-                            wireless = new NetworkDetails(NetworkInterface.Wireless);
+                            wireless = new NetworkDetails(NetworkInterface.WLAN);
                             _meBlock.Networks.List.Add(wireless);
                         }
 
                         NetworkDetails hostWireless = _systemBlock.OsData.HostNetworks.Wireless;
                         if (hostWireless == null)
                         {
-                            hostWireless = new NetworkDetails(NetworkInterface.Wireless);
+                            hostWireless = new NetworkDetails(NetworkInterface.WLAN);
                             _systemBlock.OsData.HostNetworks.List.Add(hostWireless);
                         }
                         
@@ -497,7 +497,7 @@ namespace MeBlockUI
             {
                 // On RB3 or wireless-only systems, the ME default network copies the host default
                 // address and MAC. If the host has no default, both become null.
-                if (_meBlock.MEPlatformSize == PetsPowerDataStructure.PlatformSize.RB3 || _systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wireless)
+                if (_meBlock.MEPlatformSize == PetsPowerDataStructure.PlatformSize.RB3 || _systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY)
                 {
                     NetworkDetails wired = _meBlock.Networks.Find(_systemBlock.NetworkSkuData.DefaultNetworkInterface);
                     if (wired == null)

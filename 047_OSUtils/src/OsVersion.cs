@@ -40,43 +40,43 @@ namespace OSUtils
         {
             if (majorVer == 10 && minorVer == 0)
             {
-                return OsVersionName.WINDOWS_10;
+                return OsVersionName.WIN10;
             }
             else if (majorVer == 6 && minorVer == 3)
             {
                 if (productType == OSProductType.VER_NT_WORKSTATION)
                 {
-                    return OsVersionName.WINDOWS_81;
+                    return OsVersionName.WIN8_1;
                 }
                 else
                 {
-                    return OsVersionName.WINDOWS_SERVER_2012_R2;
+                    return OsVersionName.SERVER_2012_R2;
                 }
             }
             else if (majorVer == 6 && minorVer == 2)
             {
-                return OsVersionName.WINDOWS_SERVER_2012;
+                return OsVersionName.SERVER_2012;
             }
             else if (majorVer == 6 && minorVer == 1)
             {
                 if (productType == OSProductType.VER_NT_WORKSTATION)
                 {
-                    return OsVersionName.WINDOWS_7;
+                    return OsVersionName.WIN7;
                 }
                 else
                 {
-                    return OsVersionName.WINDOWS_SERVER_2008_R2;
+                    return OsVersionName.SERVER_2008_R2;
                 }
             }
             else if (majorVer == 6 && minorVer == 0)
             {
                 if (productType == OSProductType.VER_NT_WORKSTATION)
                 {
-                    return OsVersionName.WINDOWS_VISTA;
+                    return OsVersionName.VISTA;
                 }
                 else
                 {
-                    return OsVersionName.WINDOWS_SERVER_2008;
+                    return OsVersionName.SERVER_2008;
                 }
             }
             else if ((majorVer == 5) && (minorVer == 2) && (productType == OSProductType.VER_NT_WORKSTATION) && (processorArchitecture == ProcessorArchitecture.PROCESSOR_ARCHITECTURE_AMD64))

@@ -152,7 +152,7 @@ namespace PIBootOptions
                 }
                 
                 // This is a workaround for Cougar Point lan PHY calibration issue which take 30 seconds
-                if (((SystemEntity)ConfigMeEntity).SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wired)
+                if (((SystemEntity)ConfigMeEntity).SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_ONLY)
                 {
                     // Adds 30 s only on wired network configurations.
                     Wait(30 * 1000);

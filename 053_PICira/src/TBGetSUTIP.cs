@@ -23,7 +23,7 @@ namespace PICira
 			// Stays false unless a default host network with an address source is found.
 			bool testRunStatus = false;
 			logger.LogAction("Getting SUT IP");
-			ConfigSystemEntity = ConfigRep.GetSelectedOrFirstEntity(EntityRole.LocalManager) as SystemEntity;
+			ConfigSystemEntity = ConfigRep.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity;
 			if (ConfigSystemEntity != null)
 			{
 				// A missing default network falls through and returns false with no result line

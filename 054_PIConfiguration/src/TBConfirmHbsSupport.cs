@@ -56,7 +56,7 @@ namespace PIConfiguration
                 entity.MeBlock.MeUsers.DefaultUser.UserName = UserName;
                 entity.MeBlock.MeUsers.DefaultUser.Password = Password;
                 // Digest authentication is forced whatever the configured type is.
-                entity.MeBlock.MeUsers.DefaultUser.Authentication = UserInfo.AuthenticationType.Digest;
+                entity.MeBlock.MeUsers.DefaultUser.Authentication = UserInfo.AuthenticationType.DIGEST;
                 var networkDetails = entity.MeBlock.Networks.Default;
                 if (networkDetails != null)
                 {

@@ -65,7 +65,7 @@ namespace PIGeneral
             logger.LogAction("Checking for ME Authentication exceptions");
             // Passwords shorter than 8 characters are rejected only for local (digest)
             // authentication; other types skip the length check.
-            if (ConfigMeEntity.MeBlock.MeUsers.DefaultUser.Authentication == UserInfo.AuthenticationType.Local && mePassword.Length < 8)
+            if (ConfigMeEntity.MeBlock.MeUsers.DefaultUser.Authentication == UserInfo.AuthenticationType.DIGEST && mePassword.Length < 8)
             {
                 logger.LogResult("Password is too short for Digest Authentication: {0} characters", mePassword.Length);
                 throw new Exception($"The ME password is too short: {mePassword.Length} characters").AddMessage(MePasswordToShort);

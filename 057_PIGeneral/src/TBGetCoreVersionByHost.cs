@@ -59,11 +59,11 @@ namespace PIGeneral
             }
             else
             {
-                if (HostNetwork == ConfigCore.DataStructure.Info.NetworkInterface.Wired)
+                if (HostNetwork == ConfigCore.DataStructure.Info.NetworkInterface.LAN)
                 {
                     remoteAddress = _configMeEntity.SystemBlock.OsData.HostNetworks.Wired.Address;
                 }
-                else if (HostNetwork == ConfigCore.DataStructure.Info.NetworkInterface.Wireless)
+                else if (HostNetwork == ConfigCore.DataStructure.Info.NetworkInterface.WLAN)
                 {
                     remoteAddress = _configMeEntity.SystemBlock.OsData.HostNetworks.Wireless.Address;
                 }

@@ -48,7 +48,7 @@ namespace PIPower
         {
             get
             {
-                var sys = (SystemEntity)ConfigRepository.Instance?.GetSelectedOrFirstEntity(EntityRole.System);
+                var sys = (SystemEntity)ConfigRepository.Instance?.GetSelectedOrFirstEntity(EntityRole.SYSTEM_MACHINE);
                 // Null when no repository or no system entity exists; in that case the step is
                 // reported as manual.
                 return sys == null || sys.DeviceBlock.Aps.ProviderType == PetsPowerDataStructure.PowerProviderType.Automatic;

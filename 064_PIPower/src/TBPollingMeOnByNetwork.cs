@@ -83,7 +83,7 @@ namespace PIPower
                     {
                         NetworkDetails defalut = ConfigMeEntity.MeBlock.Networks.Default;
                         address = defalut?.Address;
-                        if (defalut != null && defalut.NetworkInterface == NetworkInterface.Wireless)
+                        if (defalut != null && defalut.NetworkInterface == NetworkInterface.WLAN)
                         {
                             logger.LogActionAndResult("Using WLan Address for SUT", address);
                         }

@@ -602,7 +602,7 @@ namespace PIPower
         /// </summary>
         private void SetNetworkInterface()
         {
-            if (HostNetwork == NetworkInterface.None)
+            if (HostNetwork == NetworkInterface.NONE)
             {
                 HostNetwork = ConfigSystemBlock.NetworkSkuData.DefaultNetworkInterface;
             }

@@ -644,7 +644,7 @@ namespace PIPower
         {
             // An explicit LAN or WLAN setting wins. Only "none" falls back to the platform's
             // default interface.
-            if (HostNetwork == NetworkInterface.none)
+            if (HostNetwork == NetworkInterface.NONE)
             {
                 HostNetwork = ConfigSystemBlock.NetworkSkuData.DefaultNetworkInterface;
             }

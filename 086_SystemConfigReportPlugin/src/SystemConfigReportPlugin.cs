@@ -148,7 +148,7 @@ namespace SystemConfigReportPlugin
 
                 generalInfo.AddItem("Platform Type", meEntity.SystemBlock.PlatformData.PlatformType.ToString());
                 // Both is shown as the fixed label WIRED_AND_ME_WIRELESS instead of its enum name.
-                if (entity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Both)
+                if (entity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS)
                 {
                     generalInfo.AddItem("Manageability Interface", "WIRED_AND_ME_WIRELESS");
                 }
@@ -297,8 +297,8 @@ namespace SystemConfigReportPlugin
                 // For the dual-interface values, both Wired and Wireless are dereferenced and must
                 // both be non-null. The null checks on the next branch come after NetworkSkuData
                 // and OsData are already used, so they guard nothing.
-                if (systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Both ||
-                   systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WiredAndWireless)
+                if (systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS ||
+                   systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS)
                 {
                     generalSettings.AddItem("LAN IPv4 Address", systemBlock.OsData.HostNetworks.Wired.Address);
                     generalSettings.AddItem("LAN MAC Address", systemBlock.OsData.HostNetworks.Wired.MacAddress);
@@ -307,12 +307,12 @@ namespace SystemConfigReportPlugin
                 }
                 else if (systemBlock.NetworkSkuData != null && systemBlock.OsData != null)
                 {
-                    if (systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wired)
+                    if (systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_ONLY)
                     {
                         generalSettings.AddItem("LAN IPv4 Address", systemBlock.OsData.HostNetworks.Wired.Address);
                         generalSettings.AddItem("LAN MAC Address", systemBlock.OsData.HostNetworks.Wired.MacAddress);
                     }
-                    else if (systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wireless)
+                    else if (systemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY)
                     {
                         generalSettings.AddItem("WLAN IPv4 Address", systemBlock.OsData.HostNetworks.Wireless.Address);
                         generalSettings.AddItem("WLAN MAC Address", systemBlock.OsData.HostNetworks.Wireless.MacAddress);
@@ -458,14 +458,14 @@ namespace SystemConfigReportPlugin
 
             // For Both, the LAN address comes from the ME network data and the WLAN address comes
             // from the host wireless adapter.
-            if (meBlock.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Both)
+            if (meBlock.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS)
             {
                 meSettings.AddItem("LAN IPv4 Address", meBlock.MeBlock.Networks.Default?.Address);
                 meSettings.AddItem("WLAN IPv4 Address", meBlock.SystemBlock.OsData.HostNetworks.Wireless.Address);
             }
             else if (meBlock.MeBlock.MEPlatformSize == PlatformSize.corporate)
             {
-                if (meBlock.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wired)
+                if (meBlock.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_ONLY)
                 {
                     meSettings.AddItem("LAN IPv4 Address", meBlock.MeBlock.Networks.Default?.Address);
                 }
@@ -476,7 +476,7 @@ namespace SystemConfigReportPlugin
             }
 
             // The retransmission setting is shown for every interface except Wired alone.
-            if (meBlock.SystemBlock.NetworkSkuData.SupportedNetworkInterface != SupportedNetworkInterfaces.Wired)
+            if (meBlock.SystemBlock.NetworkSkuData.SupportedNetworkInterface != SupportedNetworkInterfaces.WIRED_ONLY)
             {
                 meSettings.AddItem("TCP Data Retransmission", meBlock.MeBlock.TCPDataRetransmission.ToString());
             }

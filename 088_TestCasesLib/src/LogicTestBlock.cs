@@ -275,7 +275,7 @@ namespace TestCasesLib
                     var isOsViaWireless = false;
                     //me45 remote wake test case is not dependent on testrig interface. it default takes the wired interface
                     bool condition46 = TestCaseManager.Instance.CurrentPacakgeFileName.ToLower().Contains("power_gating") || TestCaseManager.Instance.CurrentPacakgeFileName.ToLower().Contains("power_rst") && Parent.Name.ToLower().Contains("me_pm_46");
-                    if (sutEntity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WiredAndWireless || sutEntity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.Wireless)
+                    if (sutEntity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS || sutEntity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY)
                     {
                         // The first parameter whose key contains "hostnetwork", ignoring case,
                         // chooses the network. Only the exact Wireless name switches the address
@@ -284,7 +284,7 @@ namespace TestCasesLib
                         if (authState.Key != null)
                         {
                             //just to mitigate the side impacts according to the use-case here we are just looking at the wireless
-                            if (authState.Value.Value == NetworkInterface.Wireless.ToString())
+                            if (authState.Value.Value == NetworkInterface.WLAN.ToString())
                             {
                                 isOsViaWireless = true;
                             }

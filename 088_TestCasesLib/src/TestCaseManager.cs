@@ -826,7 +826,7 @@ namespace TestCasesLib
                 TestStepCommunicator.Me.Clear();
 
                 //Get details of System
-                SystemEntity se = ConfigRep.GetSelectedOrFirstEntity(EntityRole.SYSTEM) as SystemEntity;
+                SystemEntity se = ConfigRep.GetSelectedOrFirstEntity(EntityRole.SYSTEM_MACHINE) as SystemEntity;
 
                 //Save system info to thread context
                 TestStepCommunicator.Me["SutIPAddress", "SutInformation"] =

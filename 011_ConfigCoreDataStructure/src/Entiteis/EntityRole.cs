@@ -52,12 +52,6 @@ namespace ConfigCore.DataStructure.Entiteis
 		/// <summary>
 		/// The provisioning part of the SUT
 		/// </summary>
-		Provisioning = 0x400,
-		Sut = SUT,
-		LocalManager = SUT,
-		Publisher = SUT,
-		System = SYSTEM_MACHINE,
-		SYSTEM = SYSTEM_MACHINE,
-		SystemEntity = SYSTEM_MACHINE
+		Provisioning = 0x400
     }
 }

@@ -20,11 +20,6 @@ namespace ConfigCore.DataStructure.Info
 		/// <summary>
 		/// The interface the SKU makes the default
 		/// </summary>
-		Default = 3,
-		None = NONE,
-		none = NONE,
-		LocalAreaNetwork = LAN,
-		Wired = LAN,
-		Wireless = WLAN
+		Default = 3
 	}
 }

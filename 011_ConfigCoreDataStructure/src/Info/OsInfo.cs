@@ -64,15 +64,7 @@ namespace ConfigCore.DataStructure.Info
             [Description("Windows 10")]
             WIN10 = 15,
             SERVER_2012 = 16,
-            WINDOWS_XP_X64_EDITION = 17,
-            WINDOWS_VISTA = VISTA,
-            WINDOWS_7 = WIN7,
-            WINDOWS_81 = WIN8_1,
-            WINDOWS_10 = WIN10,
-            WINDOWS_SERVER_2008 = SERVER_2008,
-            WINDOWS_SERVER_2008_R2 = SERVER_2008_R2,
-            WINDOWS_SERVER_2012 = SERVER_2012,
-            WINDOWS_SERVER_2012_R2 = SERVER_2012_R2
+            WINDOWS_XP_X64_EDITION = 17
         }
 
         #endregion

@@ -28,22 +28,6 @@ namespace ConfigCore.DataStructure.Info
 		/// <summary>
 		/// No network
 		/// </summary>
-		NONE,
-		Wired = WIRED_ONLY,
-		WiredLan = WIRED_ONLY,
-		LanOnly = WIRED_ONLY,
-		Wireless = WIRELESS_ONLY,
-		WirelessOnly = WIRELESS_ONLY,
-		WLAN = WIRELESS_ONLY,
-		WiFi = WIRELESS_ONLY,
-		Both = WIRED_AND_WIRELESS,
-		BOTH = WIRED_AND_WIRELESS,
-		Any = WIRED_AND_WIRELESS,
-		BothDefaultWired = WIRED_AND_WIRELESS,
-		BothWiredAndWireless = WIRED_AND_WIRELESS,
-		WiredAndWireless = WIRED_AND_WIRELESS,
-		WiFiAndWiredLan = WIRED_AND_WIRELESS,
-		WLANAndWiredLan = WIRED_AND_WIRELESS,
-		BothDefaultWireless = WIRED_AND_MEWIRELESS
+		NONE
     }
 }

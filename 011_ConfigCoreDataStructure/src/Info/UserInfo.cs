@@ -8,7 +8,7 @@ namespace ConfigCore.DataStructure.Info
     [Serializable]
     public class UserInfo
     {
-        public enum AuthenticationType { DIGEST = 0, KERBEROS = 1, KERBEROS_GROUP = 2, OpenAnyway = 3, Digest = DIGEST, Local = DIGEST, Credentials = DIGEST, SimpleUserAndPassword = DIGEST, Kerberos = KERBEROS };
+        public enum AuthenticationType { DIGEST = 0, KERBEROS = 1, KERBEROS_GROUP = 2, OpenAnyway = 3 };
 
         #region Members
 

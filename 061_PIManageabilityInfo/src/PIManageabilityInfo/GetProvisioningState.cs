@@ -94,7 +94,7 @@ namespace PIManageabilityInfo
 
             localEntity.MeBlock.MeUsers.DefaultUser.UserName = UserName;
             localEntity.MeBlock.MeUsers.DefaultUser.Password = Password;
-            localEntity.MeBlock.MeUsers.DefaultUser.Authentication = UserInfo.AuthenticationType.Digest;
+            localEntity.MeBlock.MeUsers.DefaultUser.Authentication = UserInfo.AuthenticationType.DIGEST;
 
             NetworkDetails defaultNetwork = localEntity.MeBlock.Networks.Default;
             if (defaultNetwork != null)

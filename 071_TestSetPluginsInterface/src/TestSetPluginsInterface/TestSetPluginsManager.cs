@@ -426,12 +426,12 @@ namespace TestSetPluginsInterface
                 _debugLog.Debug("Geting Dll TestSetPlugins");
             // XML descriptors in a directory are scanned only when that directory holds no DLLs. A
             // folder that contains both loads only its DLLs.
-            string[] files = Directory.GetFiles(Path.GetFullPath(dir), String.Format("*.{0}", DllTestSetPluginExt));
+            string[] files = Directory.GetFiles(Path.GetFullPath(dir), String.Format("*.{0}", DllTestSetPluginExt.ToLower()));
             if (files == null || files.Length == 0)
             {
                 if (_debugLog.IsDebugEnabled)
                     _debugLog.Debug("Geting Exe TestSetPlugins");
-                files = Directory.GetFiles(Path.GetFullPath(dir), String.Format("*.{0}", XML_TEST_SET_PLUGIN_EXT));
+                files = Directory.GetFiles(Path.GetFullPath(dir), String.Format("*.{0}", XML_TEST_SET_PLUGIN_EXT.ToLower()));
             }
 
             foreach (string filename in files)
@@ -1151,7 +1151,7 @@ namespace TestSetPluginsInterface
             string authentication = sut.SystemBlock.OsData.Users.DefaultUser.Authentication.ToString();
             paramclone.SetParameter("@@Authentication", authentication, typeof(string), false);
 
-            bool useKerberos = sut.SystemBlock.OsData.Users.DefaultUser.Authentication == UserInfo.AuthenticationType.Kerberos;
+            bool useKerberos = sut.SystemBlock.OsData.Users.DefaultUser.Authentication == UserInfo.AuthenticationType.KERBEROS;
             paramclone.SetParameter("@@Kerberos", useKerberos.ToString(), typeof(string), false);
 
             paramclone.SetParameter("@@DigestUserName", sut.SystemBlock.OsData.Users.DefaultUser.UserName, typeof(string), false);

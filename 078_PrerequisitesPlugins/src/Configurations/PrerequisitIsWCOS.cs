@@ -15,7 +15,7 @@ namespace Prerequisites.Plugins.Configurations
             // match; the entity argument is ignored.
             bool r = true;
 
-            var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.Publisher) as SystemEntity;
+            var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity;
 
             if (data != null && data.ISWCOS == true)
             {

@@ -17,7 +17,7 @@ namespace Prerequisites.Plugins.Configurations
         {
             bool r = false;
 
-            var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.Publisher) as SystemEntity;
+            var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity;
 
             // No publisher entry, or ISWCOS false or null, leaves the result false.
             if (data != null&&data.ISWCOS==true)

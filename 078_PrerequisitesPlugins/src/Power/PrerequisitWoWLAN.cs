@@ -42,9 +42,9 @@ namespace Prerequisites.Plugins.Power
         public bool IsAvailable(SystemEntity entity)
         {
             // Wake up function depends on DUT's NIC implementation
-            if (entity?.SystemBlock?.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WiFi ||
-                entity?.SystemBlock?.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WLANAndWiredLan ||
-                entity?.SystemBlock?.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WiFiAndWiredLan)
+            if (entity?.SystemBlock?.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY ||
+                entity?.SystemBlock?.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS ||
+                entity?.SystemBlock?.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS)
             {
                 if (entity?.SystemBlock?.PlatformData?.Platform >= PlatformVersion.WIN8 &&
                     entity?.SystemBlock?.PlatformData?.Platform != PlatformVersion.WIN10 &&
