@@ -1,4 +1,4 @@
-using ConfigCore.DataStructure.Info.OsInfo;
+using static ConfigCore.DataStructure.Info.OsInfo;
 using System;
 using System.ComponentModel;
 using System.Reflection;

@@ -6,8 +6,8 @@ using PowerDataStructure;
 using System;
 using System.Collections.Generic;
 using lanmeNia;
-using lanmeNia.AMTHIMessages;
-using lanmeNia.FWUMessages;
+using static lanmeNia.AMTHIMessages;
+using static lanmeNia.FWUMessages;
 using MeInfoGrpcClient = PETSServicesCommon.MeInfoService.MeInfoServiceClient;
 
 namespace PETSServicesClients

@@ -2,7 +2,7 @@ using Utils.ResultsLog;
 using System;
 using System.Text;
 using lanmeNia;
-using lanmeNia.AMTHIMessages;
+using static lanmeNia.AMTHIMessages;
 using static log4net.LogManager;
 
 namespace PIConfiguration {

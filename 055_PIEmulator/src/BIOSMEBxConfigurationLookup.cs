@@ -12,7 +12,7 @@ using System.Linq;
 using Utils;
 using Utils.MeInfo;
 using Utils.ResultsLog;
-using lanmeNia.AMTHIMessages;
+using static lanmeNia.AMTHIMessages;
 using lanmeNia.CIMInterface;
 using lanmeNia.MKHIMessages;
 using Amt;

@@ -1,5 +1,5 @@
 using ConfigCore.DataStructure.Entiteis;
-using ConfigCore.DataStructure.Info.OsInfo;
+using static ConfigCore.DataStructure.Info.OsInfo;
 using ConfigMe.DataStructure.Blocks;
 using ConfigMe.DataStructure.Entiteis;
 using RemoteUtils;
