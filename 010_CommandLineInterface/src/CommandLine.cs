@@ -1731,7 +1731,7 @@ namespace CommandLineInterface
                 string errorMsg = ERROR_LOAD_FILE;
                 // These checks rely on the exact wording at the start of the exception messages.
                 // If that wording changes, the generic message is shown instead.
-                if (ex.Message.StartsWith("Could not find Suts file"))
+                if (ex.Message.StartsWith("Could not find SUTs file"))
                 {
                     errorMsg = ERROR_FILE_NOT_FOUND;
                     st.Append(errorMsg);
