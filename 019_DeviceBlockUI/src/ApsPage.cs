@@ -22,7 +22,7 @@ namespace DeviceBlockUI
     /// Settings page for the device's power provider. Delays are edited in seconds and stored in
     /// the DeviceBlock in milliseconds.
     /// </summary>
-    [ExtensionAttribute]
+    [Extension]
     public class ApsPage : UserControl, IConfigControl
     {
         /// <summary>
