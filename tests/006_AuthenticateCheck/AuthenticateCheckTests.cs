@@ -102,6 +102,17 @@ namespace Tests.AuthenticateCheck
         }
 
         [Fact]
+        public void PreCheckOnlyWarnsAboutVulnerableFirmware()
+        {
+            string output;
+            int exitCode = Run("/precheck", MePlatform + "MeFirmwareVersion=12.0.35.1427\nSa00086Risk=DISCOVERY_VULNERABLE_NOT_PATCHED\n", out output);
+
+            Assert.Equal(0x10, exitCode);
+            Assert.Matches(@"Intel ME Firmware Version\s+12.0.35.1427 \(\d+\)\s+WARNING", output);
+            Assert.Contains("This Intel ME firmware version is vulnerable: update the firmware", output);
+        }
+
+        [Fact]
         public void FactorsReportsEachFactorAsNotSupportedOnThisOS()
         {
             string output;
