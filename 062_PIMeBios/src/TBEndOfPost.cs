@@ -19,9 +19,10 @@ namespace PIMeBios
             bool success = false;
             try
             {
+                NalwinWrapper.Initialize();
                 logger.LogAction("Get BIOS Mode ");
-                // The firmware reply is obtained before any PCI access, so the EHL branch never
-                // calls NalwinWrapper.Initialize.
+                // The driver is started before either branch, so the Exit in finally always
+                // matches an Initialize.
                 MKHIMessages.FWU_BIOS_BOOT_STATE modeFwError = (MKHIMessages.FWU_BIOS_BOOT_STATE)(HeciHostIF.MKHI_GetEndOfPostReply());
                 logger.LogResult("" + modeFwError);
                 
@@ -42,9 +43,6 @@ namespace PIMeBios
                 else
                 {
                     logger.LogAction("Intel ME Manufacturing Mode (B0:D22:F0, offset 40h, bit 4) ");
-                    // Initialize is called only on this branch, but Exit in the finally block runs
-                    // on both.
-                    NalwinWrapper.Initialize();
                     // Dword index 0x10 is byte offset 40h; a one-bit field means the value is 0 or
                     // 1.
                     byte ManufModeBitFieldVal = (byte)(Utility.GetBitField(PciConfigSpace.Read(0x00, 0x16, 0x00, 0x10), 4, 1));
@@ -75,8 +73,7 @@ namespace PIMeBios
             }
             finally
             {
-                // Exit runs even when the EHL branch never initialized, and also when the firmware
-                // reply call throws.
+                // Exit runs on both branches, and also when the firmware reply call throws.
                 NalwinWrapper.Exit();
             }
         }

@@ -1,0 +1,4 @@
+// Stand-in for the HECI/MEI driver: the tests set the firmware's state (MeFirmware.State) as a platform would have it.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("Tests")]
