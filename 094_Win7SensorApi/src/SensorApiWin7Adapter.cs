@@ -45,7 +45,7 @@ namespace Win7SensorApi
             if (SensorEventReceived == null)
                 return;
 
-            SensorRecordCsvHelper.UpdateCsvSensorName(e.SensorRecord, CustomSensorOsType.Win7);
+            SensorRecordCsvHelper.UpdateCsvSensorName(e.SensorRecord, CustomSensorOsType.Windows);
             SensorEventReceived?.Invoke(sender, e);
         }
 
@@ -113,9 +113,9 @@ namespace Win7SensorApi
             {
                 // For an Active result the view model may be absent and the error is passed on.
                 // Any other status assumes SensorInitData is present.
-                action = result => sensorCreated.Invoke(this, result.InitStatus == AsyncSensorInitStatus.Active
-                    ?   new SensorViewModelAsyncInitResult(result.SensorInitData == null ? null : CreateViewModel(result.SensorInitData), result.Error, isConnected: true)
-                    :   new SensorViewModelAsyncInitResult(CreateViewModel(result.SensorInitData), isConnected: true));
+                action = result => sensorCreated.Invoke(this, result.InitStatus == AsyncSensorInitStatus.Error
+                    ?   new SensorViewModelAsyncInitResult(result.SensorInitData == null ? null : CreateViewModel(result.SensorInitData), result.Error)
+                    :   new SensorViewModelAsyncInitResult(CreateViewModel(result.SensorInitData)));
             }
 
             return await _win7ApiHelper.GetAllSensorsAsync(action, initCompleted, cancellationToken);
@@ -169,7 +169,7 @@ namespace Win7SensorApi
                             var newSensitivityValue = value.Keys.ToDictionary(
                                 sensitivityValue => sensitivityValue,
                                 sensitivityValue =>
-                                    props.FirstOrDefault(
+                                    (object)props.FirstOrDefault(
                                         e => e.Name.Equals(sensitivityValue.DisplayName))
                                         .Value);
 
@@ -268,7 +268,7 @@ namespace Win7SensorApi
 
         private void UpdateSensorRecord(SensorRecord sensorRecord)
         {
-            SensorRecordCsvHelper.UpdateCsvSensorName(sensorRecord, CustomSensorOsType.Win7);
+            SensorRecordCsvHelper.UpdateCsvSensorName(sensorRecord, CustomSensorOsType.Windows);
             UpdateDuplicatedAxes(sensorRecord);
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using PelteRex.CommonResources;
 using Windows7.Sensors;
+using SensorState = PelteRex.CommonResources.SensorState;
 
 namespace Win7SensorApi
 {
@@ -20,17 +21,17 @@ namespace Win7SensorApi
 			switch (sensorState)
 			{
 				case Windows7.Sensors.SensorState.SENSOR_STATE_ERROR:
-					return SensorState.SENSOR_STATE_ERROR;
+					return SensorState.Error;
 				case Windows7.Sensors.SensorState.SENSOR_STATE_NOT_AVAILABLE:
-					return SensorState.SENSOR_STATE_NOT_AVAILABLE;
+					return SensorState.NotAvailable;
 				case Windows7.Sensors.SensorState.SENSOR_STATE_NO_DATA:
-					return SensorState.SENSOR_STATE_NO_DATA;
+					return SensorState.NoData;
 				case Windows7.Sensors.SensorState.SENSOR_STATE_INITIALIZING:
-					return SensorState.SENSOR_STATE_INITIALIZING;
+					return SensorState.Initializing;
 				case Windows7.Sensors.SensorState.SENSOR_STATE_ACTIVE:
-					return SensorState.SENSOR_STATE_ACTIVE;
+					return SensorState.Ready;
                 case Windows7.Sensors.SensorState.SENSOR_STATE_INVALID:
-			        return SensorState.SENSOR_STATE_INVALID;
+			        return SensorState.Error;
                 default:
 					throw new ArgumentOutOfRangeException("sensorState");
 			}

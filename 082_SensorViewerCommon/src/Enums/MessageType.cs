@@ -11,6 +11,7 @@ namespace SensorViewer.Common.Enums
         Info,
         Error,
         Warning,
-        Success
+        Success,
+        Debug
     }
 }

@@ -20,6 +20,21 @@ namespace SensorViewer.Common.Utils
         /// Expects Metadata[0].DataFields to list one name per Data value first, then the text
         /// fields in DataString order.
         /// </summary>
+        /// <summary>
+        /// Takes the quaternion as x, y, z, w and the rotation matrix row by row.
+        /// </summary>
+        public DeviceOrientationSensorRecord(SensorRecord sensorRecord, IList<float> quaternion, IList<float> rotationMatrix)
+            : this(sensorRecord,
+                new Quaternion { fX = quaternion[0], fY = quaternion[1], fZ = quaternion[2], fW = quaternion[3] },
+                new RotationMatrixValue
+                {
+                    fRM11 = rotationMatrix[0], fRM12 = rotationMatrix[1], fRM13 = rotationMatrix[2],
+                    fRM21 = rotationMatrix[3], fRM22 = rotationMatrix[4], fRM23 = rotationMatrix[5],
+                    fRM31 = rotationMatrix[6], fRM32 = rotationMatrix[7], fRM33 = rotationMatrix[8]
+                })
+        {
+        }
+
         private DeviceOrientationSensorRecord(SensorRecord sensorRecord, Quaternion quaternion, RotationMatrixValue rotationMatrix)
         {
             _quaternion = quaternion;
