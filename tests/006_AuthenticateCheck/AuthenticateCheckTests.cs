@@ -148,6 +148,17 @@ namespace Tests.AuthenticateCheck
             Assert.DoesNotContain("Note: run with /Verbose", output);
         }
 
+        [Fact]
+        public void FactorsWithAMissingConfigFileEndsWithAFatalError()
+        {
+            string output;
+            int exitCode = Run("/factors -c \"" + Path.Combine(_dir, "Missing.xml") + "\"", null, out output);
+
+            Assert.Equal(255, exitCode);
+            Assert.Contains("Fatal Error: General failure", output);
+            Assert.DoesNotContain("Factor:", output);
+        }
+
         [Theory]
         [InlineData("/precheck /factors", "Incompatible flags: /PreCheck and /Factors")]
         [InlineData("/wmi /sccm", "Incompatible flags: /wmi and /sccm")]

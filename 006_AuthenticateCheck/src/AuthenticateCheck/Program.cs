@@ -188,7 +188,7 @@ namespace AuthenticateCheck
                     factorOutputManager.printHeader(version);
                     factorOutputManager.Verbosity = outputVerbose ? FactorOutputMessage.Verbosity.High : FactorOutputMessage.Verbosity.Low;
 
-                    foreach (Factor factor in factorCheck_.factorCheckManager.factors.list)
+                    foreach (Factor factor in factorCheck_.factorCheckManager.factors?.list ?? new List<Factor>())
                     {
                         factorOutputManager.OutputFactorMessages(factor);
                     }

@@ -55,7 +55,7 @@ namespace AuthenticateCheck.Common {
         /// </summary>
         public static int Win10OSUBRValue {
             get {
-                using (RegistryKey key = OpenLocalMachine(false).OpenSubKey(CURRENT_VERSION_KEY)) {
+                using (RegistryKey key = OpenLocalMachineKey(CURRENT_VERSION_KEY, false)) {
                     object value = key == null ? null : key.GetValue("UBR");
                     return value == null ? 0 : Convert.ToInt32(value);
                 }
@@ -63,7 +63,7 @@ namespace AuthenticateCheck.Common {
         }
 
         public static bool IsWindowsServer() {
-            using (RegistryKey key = OpenLocalMachine(false).OpenSubKey(CURRENT_VERSION_KEY)) {
+            using (RegistryKey key = OpenLocalMachineKey(CURRENT_VERSION_KEY, false)) {
                 string installationType = key == null ? null : key.GetValue("InstallationType") as string;
                 return installationType != null && installationType.IndexOf("Server", StringComparison.OrdinalIgnoreCase) >= 0;
             }
@@ -100,7 +100,7 @@ namespace AuthenticateCheck.Common {
         /// when the key or the value is missing.
         /// </summary>
         public static string readRegistryString(string subKey, string valueName, bool checking32Bit) {
-            using (RegistryKey key = OpenLocalMachine(checking32Bit).OpenSubKey(subKey)) {
+            using (RegistryKey key = OpenLocalMachineKey(subKey, checking32Bit)) {
                 return key == null ? null : key.GetValue(valueName) as string;
             }
         }
@@ -124,8 +124,10 @@ namespace AuthenticateCheck.Common {
             }
         }
 
-        private static RegistryKey OpenLocalMachine(bool view32Bit) {
-            return RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view32Bit ? RegistryView.Registry32 : RegistryView.Registry64);
+        private static RegistryKey OpenLocalMachineKey(string subKey, bool view32Bit) {
+            using (RegistryKey hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view32Bit ? RegistryView.Registry32 : RegistryView.Registry64)) {
+                return hklm.OpenSubKey(subKey);
+            }
         }
     }
 }
