@@ -141,7 +141,7 @@ namespace PIPower
             foreach (var rule in _rules)
             {
                 // Check Power Operations Match
-                if (!rule.PowerOperations.Equals(PowerOperation.NOT_SET))
+                if (!rule.PowerOperations.Equals(PowerOperation.None))
                 {
                     if ((!rule.PowerOperations.HasFlag(this.Trigger)))
                     {

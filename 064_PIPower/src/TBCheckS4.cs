@@ -57,7 +57,7 @@ namespace PIPower
             else
             {
                 logger.LogResult($"{stateToCheck} = Off");
-                SystemPowerState = PowerDataStructure.SystemState.UnknownState;
+                SystemPowerState = PowerDataStructure.SystemState.NONE;
                 result = false;
             }
             // The actual state is read and logged on success as well as failure.
@@ -68,7 +68,7 @@ namespace PIPower
             if (!result)
             {
                 // Firmware status is gathered only when the check fails.
-                FirmwareStatusLogger.LogFWSTS(logger, ConfigSystemEntity, false, PowerDataStructure.SystemState.UnknownState);
+                FirmwareStatusLogger.LogFWSTS(logger, ConfigSystemEntity, false, PowerDataStructure.SystemState.NONE);
             }
 
             return result;

@@ -87,7 +87,7 @@ namespace PIPower
                 // The actual state is read again only on failure, for the log.
                 var state = PetsPowerProvider.CurrentProvider.GetSystemState();
                 logger.LogActionAndResult("Actual power State:", state.ToString());
-                SystemPowerState = PowerDataStructure.SystemState.UnknownState;
+                SystemPowerState = PowerDataStructure.SystemState.NONE;
                 result = false;
             }
 

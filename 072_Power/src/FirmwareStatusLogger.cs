@@ -123,9 +123,9 @@ namespace Power
         /// <param name="configEntity">Entity thats retrieving FWSTS Registers</param>
         /// <param name="useWirelessAddress">boolean used to determine if the wireless IP Address should be used, instead of the default adapter</param>
         /// <param name="systemState">The target system state or Unknown to use the current.</param>
-        public static void LogFWSTS(this IResultLogger logger, SystemEntity configEntity, bool useWirelessAddress, SystemState systemState = SystemState.Unknown)
+        public static void LogFWSTS(this IResultLogger logger, SystemEntity configEntity, bool useWirelessAddress, SystemState systemState = SystemState.NONE)
         {
-            if (systemState == SystemState.Unknown)
+            if (systemState == SystemState.NONE)
             {
                 systemState = PetsPowerProvider.CurrentProvider.GetSystemState();
             }

@@ -53,7 +53,7 @@ namespace TxePower
                     }
 
                     // A rule whose PowerSources is Unknown matches any power source.
-                    if (!rule.PowerSources.Equals(PowerSource.Unknown) && !rule.PowerSources.HasFlag(powerSource))
+                    if (!rule.PowerSources.Equals(PowerSource.None) && !rule.PowerSources.HasFlag(powerSource))
                     {
                         continue;
                     }

@@ -3,14 +3,14 @@ using System;
 namespace PowerDataStructure
 {
     /// <summary>
-    /// Kind of platform; flags, so a rule may name several types at once.
+    /// Kind of platform; flags, so a rule may name several types at once. NONE (0) is not set (in a rule: any).
     /// </summary>
     [Flags]
     public enum PlatformType
     {
-        Unknown = 0,
-        NA = 1 << 0,
-        NONE = 1 << 1,
+        NONE = 0,
+        Unknown = 1 << 0,
+        NA = 1 << 1,
         NOT_SET = 1 << 2,
         Undefined = 1 << 3,
         Empty = 1 << 4,

@@ -1,31 +1,31 @@
 using System;
+
 namespace PetsPowerDataStructure
 {
     /// <summary>
-    /// ME platform size (SKU); flags, so a rule may name several. None (0) is not set.
+    /// ME platform size (SKU); flags, so a rule may name several. NONE (0) is not set (in a rule: any).
     /// </summary>
     [Flags]
     public enum PlatformSize
     {
-        None = 0,
-        NONE = 1 << 0,
-        Unknown = 1 << 1,
-        PETS_PLATFORM_SIZE_NOT_SET = 1 << 2,
-        AnySize = 1 << 3,
-        consumer = 1 << 4,
-        Consumer = 1 << 5,
-        corporate = 1 << 6,
-        Corporate = 1 << 7,
-        Client = 1 << 8,
-        Full = 1 << 9,
-        AMT = 1 << 10,
-        RB2 = 1 << 11,
-        RB3 = 1 << 12,
-        Size2 = 1 << 13,
-        Large = 1 << 14,
-        Mobile = 1 << 15,
-        Embedded = 1 << 16,
-        PLATFORM_SIZE_DESKTOP = 1 << 17,
-        PLATFORM_SIZE_MOBILE = 1 << 18
+        NONE = 0,
+        Unknown = 1 << 0,
+        PETS_PLATFORM_SIZE_NOT_SET = 1 << 1,
+        AnySize = 1 << 2,
+        consumer = 1 << 3,
+        Consumer = 1 << 4,
+        corporate = 1 << 5,
+        Corporate = 1 << 6,
+        Client = 1 << 7,
+        Full = 1 << 8,
+        AMT = 1 << 9,
+        RB2 = 1 << 10,
+        RB3 = 1 << 11,
+        Size2 = 1 << 12,
+        Large = 1 << 13,
+        Mobile = 1 << 14,
+        Embedded = 1 << 15,
+        PLATFORM_SIZE_DESKTOP = 1 << 16,
+        PLATFORM_SIZE_MOBILE = 1 << 17
     }
 }

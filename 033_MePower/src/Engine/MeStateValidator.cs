@@ -151,24 +151,24 @@ namespace MePower.Engine
                 // In each check below, a rule field equal to NONE or to the default acts as a
                 // wildcard. Otherwise the input matches through HasFlag, which means all of the
                 // input's bits must be present in the rule's field.
-                if (rule.PowerOperations.Equals(PowerOperation.NONE) || rule.PowerOperations.HasFlag(powerOperation))
+                if (rule.PowerOperations.Equals(PowerOperation.None) || rule.PowerOperations.HasFlag(powerOperation))
                 {
                     if (rule.PowerPolicies.Equals(default(PowerPackage)) || rule.PowerPolicies.HasFlag(powerPolicy))
                     {
                         if (rule.PlatformSizes.Equals(PlatformSize.NONE) || rule.PlatformSizes.HasFlag(platformSize))
                         {
-                            if (rule.LowPowerPolicies.Equals(LowPowerPolicy.NONE) || rule.LowPowerPolicies.HasFlag(lowPowerPolicy))
+                            if (rule.LowPowerPolicies.Equals(LowPowerPolicy.None) || rule.LowPowerPolicies.HasFlag(lowPowerPolicy))
                             {
                                 // Unlike the other checks, NONE is no wildcard here: HasFlag on a
                                 // NONE field matches only a NONE platform type. Only rules marked
                                 // FullFunctional are used.
                                 if (rule.SystemPlatformTypes.HasFlag(platformType) && rule.FullFunctional)
                                 {
-                                    if (rule.LowPowerConfigurations.Equals(LowPowerConfiguration.NONE) || rule.LowPowerConfigurations.HasFlag(lowPowerConfiguration))
+                                    if (rule.LowPowerConfigurations.Equals(LowPowerConfiguration.None) || rule.LowPowerConfigurations.HasFlag(lowPowerConfiguration))
                                     {
-                                        if (rule.PowerSources.Equals(PowerSource.NONE) || rule.PowerSources.HasFlag(powerSource))
+                                        if (rule.PowerSources.Equals(PowerSource.None) || rule.PowerSources.HasFlag(powerSource))
                                         {
-                                            if (rule.LowPowerSourcePolicies.Equals(PowerSource.NONE) || rule.LowPowerSourcePolicies.HasFlag(lowPowerSourcePolicy))
+                                            if (rule.LowPowerSourcePolicies.Equals(PowerSource.None) || rule.LowPowerSourcePolicies.HasFlag(lowPowerSourcePolicy))
                                             {
                                                 // A caller that passes NONE as the previous state
                                                 // matches every rule, because HasFlag(0) is always
@@ -200,23 +200,23 @@ namespace MePower.Engine
             List<Tuple<SystemState, DeepSleepState>> expectedSystemPowerStates = new List<Tuple<SystemState, DeepSleepState>>();
             foreach (var rule in _rules)
             {
-                if (rule.PowerOperations.Equals(PowerOperation.NONE) || rule.PowerOperations.HasFlag(powerOperation))
+                if (rule.PowerOperations.Equals(PowerOperation.None) || rule.PowerOperations.HasFlag(powerOperation))
                 {
                     if (rule.PowerPolicies.Equals(default(PowerPackage)) || rule.PowerPolicies.HasFlag(powerPolicy))
                     {
                         if (rule.PlatformSizes.Equals(PlatformSize.NONE) || rule.PlatformSizes.HasFlag(platformSize))
                         {
-                            if (rule.LowPowerPolicies.Equals(LowPowerPolicy.NONE) || rule.LowPowerPolicies.HasFlag(lowPowerPolicy))
+                            if (rule.LowPowerPolicies.Equals(LowPowerPolicy.None) || rule.LowPowerPolicies.HasFlag(lowPowerPolicy))
                             {
                                 if (rule.SystemPlatformTypes.Equals(PlatformType.NONE) || rule.SystemPlatformTypes.HasFlag(platformType))
                                 {
-                                    if (rule.LowPowerConfigurations.Equals(LowPowerConfiguration.NONE) || rule.LowPowerConfigurations.HasFlag(lowPowerConfiguration))
+                                    if (rule.LowPowerConfigurations.Equals(LowPowerConfiguration.None) || rule.LowPowerConfigurations.HasFlag(lowPowerConfiguration))
                                     {
-                                        if (rule.PowerSources.Equals(PowerSource.NONE) || rule.PowerSources.HasFlag(powerSource))
+                                        if (rule.PowerSources.Equals(PowerSource.None) || rule.PowerSources.HasFlag(powerSource))
                                         {
                                             if (!rule.FullFunctional)
                                             {
-                                                if (rule.LowPowerSourcePolicies.Equals(PowerSource.NONE) || rule.LowPowerSourcePolicies.HasFlag(lowPowerSourcePolicy))
+                                                if (rule.LowPowerSourcePolicies.Equals(PowerSource.None) || rule.LowPowerSourcePolicies.HasFlag(lowPowerSourcePolicy))
                                                 {
                                                     if (rule.PreviousSystemState.Equals(SystemState.NONE) || rule.PreviousSystemState.HasFlag(previousSystemPowerState))
                                                     {
@@ -247,13 +247,13 @@ namespace MePower.Engine
             List<Tuple<SystemState, DeepSleepState>> expectedSystemPowerStates = new List<Tuple<SystemState, DeepSleepState>>();
             foreach (var rule in _rules)
             {
-                if (rule.PowerOperations.Equals(PowerOperation.NONE) || rule.PowerOperations.HasFlag(powerOperation))
+                if (rule.PowerOperations.Equals(PowerOperation.None) || rule.PowerOperations.HasFlag(powerOperation))
                 {
                     if (rule.PowerPolicies.Equals(default(PowerPackage)) || rule.PowerPolicies.HasFlag(powerPolicy))
                     {
                         if (rule.PlatformSizes.Equals(PlatformSize.NONE) || rule.PlatformSizes.HasFlag(platformSize))
                         {
-                            if (rule.LowPowerPolicies.Equals(LowPowerPolicy.NONE) || rule.LowPowerPolicies.HasFlag(lowPowerPolicy))
+                            if (rule.LowPowerPolicies.Equals(LowPowerPolicy.None) || rule.LowPowerPolicies.HasFlag(lowPowerPolicy))
                             {
                                 if (rule.SystemPlatformTypes.Equals(PlatformType.NONE) || rule.SystemPlatformTypes.HasFlag(platformType))
                                 {
@@ -262,11 +262,11 @@ namespace MePower.Engine
                                     // NONE.
                                     if (rule.LowPowerConfigurations.HasFlag(lowPowerConfiguration))
                                     {
-                                        if (rule.PowerSources.Equals(PowerSource.NONE) || rule.PowerSources.HasFlag(powerSource))
+                                        if (rule.PowerSources.Equals(PowerSource.None) || rule.PowerSources.HasFlag(powerSource))
                                         {
                                             if (!rule.FullFunctional)
                                             {
-                                                if (rule.LowPowerSourcePolicies.Equals(PowerSource.NONE) || rule.LowPowerSourcePolicies.HasFlag(lowPowerSourcePolicy))
+                                                if (rule.LowPowerSourcePolicies.Equals(PowerSource.None) || rule.LowPowerSourcePolicies.HasFlag(lowPowerSourcePolicy))
                                                 {
                                                     if (rule.PreviousSystemState.Equals(SystemState.NONE) || rule.PreviousSystemState.HasFlag(previousSystemPowerState))
                                                     {

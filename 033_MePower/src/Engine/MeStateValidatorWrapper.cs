@@ -15,11 +15,11 @@ namespace MePower.Engine
     /// </summary>
     public static class MeStateValidatorWrapper
     {
-        public static Tuple<APSCommon.General.MeState, MeConnectivity> ExpectedMeState(this MeStateValidator stateValidator, MeOperation trigger, MeEntity sut, PowerPackage inputPowerPackage, PowerPackage policy = PowerPackage.NONE)
+        public static Tuple<APSCommon.General.MeState, MeConnectivity> ExpectedMeState(this MeStateValidator stateValidator, MeOperation trigger, MeEntity sut, PowerPackage inputPowerPackage, PowerPackage policy = PowerPackage.NOT_SET)
         {
             // If no policy is given, Size2 platforms are always evaluated as S3 and every other
             // size uses the input package.
-            if (policy == PowerPackage.NONE)
+            if (policy == PowerPackage.NOT_SET)
                 policy = sut.MeBlock.MEPlatformSize == PlatformSize.Size2 ? PowerPackage.S3 : inputPowerPackage;
 
             return ExpectedMeState(stateValidator,trigger, policy);
@@ -40,7 +40,7 @@ namespace MePower.Engine
         /// </summary>
         public static List<Tuple<SystemState, DeepSleepState>> ExpectedPowerState(this MeStateValidator stateValidator, PowerOperation trigger, MeEntity sut, PowerPackage inputPowerPackage, SystemState previousSystemPowerState, ref PowerPackage policy, out PowerSource powerSource)
         {
-            if (policy == PowerPackage.NONE)
+            if (policy == PowerPackage.NOT_SET)
                 policy = sut.MeBlock.MEPlatformSize == PlatformSize.Size2 ? PowerPackage.S3 : inputPowerPackage;
            return ExpectedPowerState(stateValidator, trigger, sut, policy, previousSystemPowerState, out powerSource);
         }
@@ -107,7 +107,7 @@ namespace MePower.Engine
         {
             // Starts at NONE so that the platform-size default policy is applied. Passing NONE as
             // the previous state makes that rule field match anything.
-            PowerPackage policy = PowerPackage.NONE;
+            PowerPackage policy = PowerPackage.NOT_SET;
             PowerSource powerSource;
 
             return ExpectedPowerState(stateValidator, trigger, sut, inputPowerPackage, SystemState.NONE

@@ -173,7 +173,7 @@ namespace Power.GuiPowerProvider
             System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace(); // get call stack
             System.Diagnostics.StackFrame[] stackFrames = stackTrace.GetFrames();  // get method calls (frames)
 
-            var currentState = SystemState.Unknown;
+            var currentState = SystemState.NONE;
 
             // in case the update status bar thread is calling this function
             // no need to ask from the engineer the SYS_STATE value
@@ -201,7 +201,7 @@ namespace Power.GuiPowerProvider
 
         public PowerSource GetPowerSource()
         {
-            var currentState = PowerSource.Unknown;
+            var currentState = PowerSource.None;
 
             System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();// get call stack
             System.Diagnostics.StackFrame[] stackFrames = stackTrace.GetFrames();  // get method calls (frames)
