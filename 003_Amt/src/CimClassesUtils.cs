@@ -69,6 +69,7 @@ namespace Amt
 
         //CIM_SoftwareIdentity
         public const string CIM_SOFTWARE_IDENTITY_NAME = "CIM_SoftwareIdentity";
+        public const string CIM_SoftwareIdentity = CIM_SOFTWARE_IDENTITY_NAME;
         public const string CIM_SOFTWARE_IDENTITY_CORE_VERSION_KEY = "InstanceID='AMT FW Core Version'";
         /// <summary>
         /// Uses != to select every software identity instance except the core version one.
@@ -84,10 +85,12 @@ namespace Amt
 
         //AMT_8021XProfile
         public const string AMT_8021_X_PROFILE_NAME = "AMT_8021XProfile";
+        public const string AMT_8021XProfile = AMT_8021_X_PROFILE_NAME;
         public const string AMT_8021_X_PROFILE_KEY = "InstanceID='Intel(r) AMT 802.1x Profile 0'";
 
         //CIM_BIOSElement
         public const string CIM_BIOS_ELEMENT_NAME = "CIM_BIOSElement";
+        public const string CIM_BIOSElement = CIM_BIOS_ELEMENT_NAME;
 
         //AMT_WebUIService
         public const string AMT_WEB_UI_SERVICE_NAME = "AMT_WebUIService";

@@ -5,8 +5,6 @@ using Intel.Management.Wsman;
 using ConfigMe.DataStructure.Blocks;
 using ConfigCore.DataStructure.Info;
 using System.Security.Cryptography.X509Certificates;
-using ExceptionEnum = ConfigCore.DataStructure.Info.AuditLogInfo.ExceptionEnum;
-using TpmManufacterType = ConfigMe.DataStructure.Blocks.Me.TpmManufacterType;
 using Intel.Manageability;
 using log4net;
 

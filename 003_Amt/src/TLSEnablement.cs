@@ -76,8 +76,8 @@ namespace Amt
             {
                 // Both files are read before the connection check, so a bad file path is reported
                 // first.
-                _certBlob = GetCert64String(Utility.GetAbsolutePath(_certPath), CertFileType.Certificate);
-                _keyBlob = GetCert64String(Utility.GetAbsolutePath(_keyPath), CertFileType.Key);
+                _certBlob = GetCert64String(Utils.Configuration.AppConfig.GetAbsolutePath(_certPath), CertFileType.Certificate);
+                _keyBlob = GetCert64String(Utils.Configuration.AppConfig.GetAbsolutePath(_keyPath), CertFileType.Key);
             }
             catch (Exception ex)
             {

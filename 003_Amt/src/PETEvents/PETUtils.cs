@@ -122,7 +122,7 @@ namespace Amt.PETEvents
         /// Returns false only when no local address is found. Firmware call failures propagate as
         /// exceptions.
         /// </summary>
-        public static bool SubscribeForPetAlerts(ref ResultsLog.IResultLogger logger, ConnectionInfoEX connectionInfoEx)
+        public static bool SubscribeForPetAlerts(ref Utils.ResultsLog.IResultLogger logger, ConnectionInfoEX connectionInfoEx)
         {
 
 

@@ -14,6 +14,7 @@ namespace Amt.WsmanCommands
         Hibernate = 7,
         PowerDown = 8,
         Reset = 10,
+        ResetByRCO = Reset,
         NMI = 11,
         GracefulOff = 12,
         GracefulReset = 14,

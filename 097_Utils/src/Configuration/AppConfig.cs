@@ -18,6 +18,41 @@ namespace Utils.Configuration
         public static string SutsFile => GetAbsolutePath(ConfigurationManager.AppSettings["SutsFile"] ?? DEFAULT_SUTS_FILE);
 
         /// <summary>
+        /// The folder searched, with its subfolders, for test-step plug-ins (appSettings key
+        /// "PluginsDir"); the program's own folder by default.
+        /// </summary>
+        public static string PluginsDir => GetAbsolutePath(ConfigurationManager.AppSettings["PluginsDir"] ?? ".");
+
+        /// <summary>
+        /// The folder searched for prerequisite plug-ins (appSettings key "PrerequisitePluginsDir");
+        /// the program's own folder by default.
+        /// </summary>
+        public static string PrerequisitePluginsDir => GetAbsolutePath(ConfigurationManager.AppSettings["PrerequisitePluginsDir"] ?? ".");
+
+        /// <summary>
+        /// The SUT configuration editor's layout file (appSettings key "ConfigLayoutSettingsPath").
+        /// </summary>
+        public static string ConfigLayoutSettingsPath => GetAbsolutePath(ConfigurationManager.AppSettings["ConfigLayoutSettingsPath"] ?? "ConfigLayoutSettings.xml");
+
+        /// <summary>
+        /// The folder where the add-in registry of the plug-in pages is kept (appSettings key
+        /// "AddinsParentDir"); the add-ins themselves are found in the program's folder.
+        /// </summary>
+        public static string AddinsParentDir => GetAbsolutePath(ConfigurationManager.AppSettings["AddinsParentDir"] ?? "addins");
+
+        /// <summary>
+        /// Seconds a WS-Management call to the AMT may take over the wired address (appSettings key
+        /// "WSMANTimeoutLAN"), 30 by default.
+        /// </summary>
+        public static int WSMANTimeoutLAN => int.TryParse(ConfigurationManager.AppSettings["WSMANTimeoutLAN"], out int t) ? t : 30;
+
+        /// <summary>
+        /// Seconds a WS-Management call to the AMT may take over the wireless address (appSettings key
+        /// "WSMANTimeoutWLAN"), 60 by default.
+        /// </summary>
+        public static int WSMANTimeoutWLAN => int.TryParse(ConfigurationManager.AppSettings["WSMANTimeoutWLAN"], out int t) ? t : 60;
+
+        /// <summary>
         /// Resolves a path against the program's folder; an absolute path is returned as it is.
         /// </summary>
         public static string GetAbsolutePath(string path)

@@ -1,0 +1,237 @@
+// Stand-in for the Intel AMT firmware of one platform: the management objects (class name ->
+// instances with properties) that both the high-level API stand-in and the WS-Man client
+// stand-in read and write, so that what one call sets the next one reads. One device is kept per
+// address for the life of the process; each starts from the state in amt.ini beside this assembly
+// (or the file named by AMT_STATE). The firmware methods the callers invoke are carried out here.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace HLAPI.Device
+{
+    internal partial class AmtDevice
+    {
+        public const string ReturnValue = "ReturnValue";
+        private const string Success = "0", Duplicate = "2058", NotFound = "2068", InvalidParameter = "36";
+
+        private static readonly Dictionary<string, AmtDevice> Devices = new Dictionary<string, AmtDevice>(StringComparer.OrdinalIgnoreCase);
+
+        private readonly List<CimInstance> _instances = new List<CimInstance>();
+        private int _nextHandle;
+
+        private AmtDevice(string address)
+        {
+            Address = address;
+            Load(StateFile());
+        }
+
+        public string Address { get; }
+
+        public object Sync => _instances;
+
+        /// <summary>
+        /// The device at this address; a missing address cannot be reached.
+        /// </summary>
+        public static AmtDevice At(string address)
+        {
+            if (string.IsNullOrEmpty(address))
+                throw new Intel.Management.Wsman.WsmanUnreachableException("Unable to connect: no address given");
+            lock (Devices)
+            {
+                if (!Devices.TryGetValue(address, out var device))
+                    Devices[address] = device = new AmtDevice(address);
+                return device;
+            }
+        }
+
+        private static string StateFile()
+        {
+            return Environment.GetEnvironmentVariable("AMT_STATE")
+                ?? Path.Combine(Path.GetDirectoryName(typeof(AmtDevice).Assembly.Location), "amt.ini");
+        }
+
+        /// <summary>
+        /// Reads "[Class]" sections, each one instance, with "Name = value" lines; a name given more
+        /// than once makes a list.
+        /// </summary>
+        private void Load(string path)
+        {
+            if (!File.Exists(path))
+                return;
+            CimInstance current = null;
+            foreach (var raw in File.ReadAllLines(path))
+            {
+                var line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                if (line.StartsWith("[") && line.EndsWith("]"))
+                {
+                    current = new CimInstance(line.Substring(1, line.Length - 2).Trim());
+                    _instances.Add(current);
+                    continue;
+                }
+                int eq = line.IndexOf('=');
+                if (current != null && eq > 0)
+                    current.Add(line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim());
+            }
+        }
+
+        public List<CimInstance> Find(string className, IEnumerable<CimSelector> selectors = null)
+        {
+            lock (Sync)
+                return _instances.Where(i => string.Equals(i.ClassName, className, StringComparison.OrdinalIgnoreCase)
+                                             && (selectors == null || i.Matches(selectors))).ToList();
+        }
+
+        public List<CimInstance> Find(CimReference reference)
+        {
+            return Find(reference.ClassName, reference.Selectors);
+        }
+
+        /// <summary>
+        /// The one settings instance of a class; created empty the first time it is written.
+        /// </summary>
+        public CimInstance Single(string className)
+        {
+            lock (Sync)
+            {
+                var found = Find(className).FirstOrDefault();
+                if (found == null)
+                    Add(found = new CimInstance(className));
+                return found;
+            }
+        }
+
+        public string Get(string className, string property)
+        {
+            return Find(className).FirstOrDefault()?[property];
+        }
+
+        public void Set(string className, string property, object value)
+        {
+            lock (Sync)
+                Single(className)[property] = value == null ? null : Text(value);
+        }
+
+        public void Add(CimInstance instance)
+        {
+            lock (Sync)
+                _instances.Add(instance);
+        }
+
+        public int Remove(CimReference reference)
+        {
+            lock (Sync)
+                return _instances.RemoveAll(i => string.Equals(i.ClassName, reference.ClassName, StringComparison.OrdinalIgnoreCase) && i.Matches(reference.Selectors));
+        }
+
+        public int Remove(string className)
+        {
+            lock (Sync)
+                return _instances.RemoveAll(i => string.Equals(i.ClassName, className, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public string NewHandle(string prefix)
+        {
+            lock (Sync)
+                return prefix + (_nextHandle++);
+        }
+
+        /// <summary>
+        /// Writes the given properties over the instances the reference picks.
+        /// </summary>
+        public void Put(CimReference reference, CimInstance values)
+        {
+            lock (Sync)
+            {
+                var targets = Find(reference);
+                if (targets.Count == 0)
+                    throw new Intel.Management.Wsman.WsmanException("DestinationUnreachable: no instance " + reference);
+                foreach (var target in targets)
+                    foreach (var p in values.Properties)
+                        target.Properties[p.Key] = new List<object>(p.Value);
+            }
+        }
+
+        /// <summary>
+        /// Carries out a firmware method on the instance the reference picks; the output holds
+        /// ReturnValue and any out parameters.
+        /// </summary>
+        public CimInstance Invoke(CimReference target, string method, CimInstance input)
+        {
+            var output = new CimInstance(method + "_OUTPUT");
+            lock (Sync)
+            {
+                var instance = Find(target).FirstOrDefault();
+                if (instance == null)
+                    throw new Intel.Management.Wsman.WsmanException("DestinationUnreachable: no instance " + target);
+                output[ReturnValue] = InvokeOn(instance, method, input, output);
+            }
+            return output;
+        }
+
+        private string InvokeOn(CimInstance instance, string method, CimInstance input, CimInstance output)
+        {
+            switch (instance.ClassName + "." + method)
+            {
+                case "AMT_PublicKeyManagementService.AddCertificate":
+                    return AddUnique("AMT_PublicKeyCertificate", "X509Certificate", input["CertificateBlob"], "Intel(r) AMT Certificate: Handle: ");
+                case "AMT_PublicKeyManagementService.AddKey":
+                    return AddUnique("AMT_PublicPrivateKeyPair", "DERKey", input["KeyBlob"], "Intel(r) AMT Key: Handle: ");
+                case "AMT_SetupAndConfigurationService.CommitChanges":
+                    return Success;
+                case "AMT_SetupAndConfigurationService.Unprovision":
+                    Unprovision();
+                    return Success;
+                case "CIM_PowerManagementService.RequestPowerStateChange":
+                    return RequestPowerStateChange(input["PowerState"]);
+                default:
+                    if (method == "RequestStateChange")
+                    {
+                        if (string.IsNullOrEmpty(input["RequestedState"]))
+                            return InvalidParameter;
+                        instance["EnabledState"] = input["RequestedState"];
+                        return Success;
+                    }
+                    throw new Intel.Management.Wsman.WsmanException("ActionNotSupported: " + instance.ClassName + "." + method);
+            }
+        }
+
+        private string AddUnique(string className, string property, string blob, string handlePrefix)
+        {
+            if (string.IsNullOrEmpty(blob))
+                return InvalidParameter;
+            if (Find(className).Any(i => i[property] == blob))
+                return Duplicate;
+            var created = new CimInstance(className);
+            created["InstanceID"] = NewHandle(handlePrefix);
+            created[property] = blob;
+            Add(created);
+            return Success;
+        }
+
+        /// <summary>
+        /// Back to the factory state: not provisioned, no control mode, TLS off, no subscriptions,
+        /// triggers or certificates.
+        /// </summary>
+        public void Unprovision()
+        {
+            Set("AMT_SetupAndConfigurationService", "ProvisioningState", "0");
+            Set("AMT_SetupAndConfigurationService", "ProvisioningMode", "0");
+            Set("IPS_HostBasedSetupService", "CurrentControlMode", "0");
+            foreach (var tls in Find("AMT_TLSSettingData"))
+                tls["Enabled"] = "false";
+            foreach (var cls in new[] { "AMT_PublicKeyCertificate", "AMT_PublicPrivateKeyPair", "AMT_TLSCredentialContext",
+                                        "PETSubscription", "AMT_RemoteAccessPolicyRule", "AMT_RemoteAccessPolicyAppliesToMPS", "AMT_ManagementPresenceRemoteSAP" })
+                Remove(cls);
+        }
+
+        public static string Text(object value)
+        {
+            if (value is bool b)
+                return b ? "true" : "false";
+            return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}

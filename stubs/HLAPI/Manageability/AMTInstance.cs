@@ -1,0 +1,38 @@
+// Stand-in for the AMT High Level API (HLAPI): the feature interfaces of one AMT, each reading and
+// writing the in-memory device.
+using HLAPI.Device;
+
+namespace Intel.Manageability
+{
+    internal class AMTInstance : IAMTInstance
+    {
+        private readonly AmtDevice _device;
+
+        public AMTInstance(AmtDevice device)
+        {
+            _device = device;
+            GeneralInfo = new GeneralInfo.GeneralInfoAdmin(device);
+            PowerPackages = new PowerPackages.PowerPackagesAdmin(device);
+            Config = new AMTConfig(device);
+            Events = new Events.EventsAdmin(device);
+        }
+
+        public uint MajorVersion => VersionPart(0);
+        public uint MinorVersion => VersionPart(1);
+
+        private uint VersionPart(int index)
+        {
+            var parts = (GeneralInfo.GetCoreVersion() ?? string.Empty).Split('.');
+            return parts.Length > index && uint.TryParse(parts[index], out var v) ? v : 0;
+        }
+
+        public GeneralInfo.IGeneralInfo GeneralInfo { get; }
+        public PowerPackages.IPowerPackages PowerPackages { get; }
+        public IAMTConfig Config { get; }
+        public Events.IEvents Events { get; }
+
+        public void Dispose()
+        {
+        }
+    }
+}

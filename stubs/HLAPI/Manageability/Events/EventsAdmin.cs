@@ -1,0 +1,15 @@
+// Stand-in for the AMT High Level API (HLAPI): the alert interfaces over the device.
+using HLAPI.Device;
+
+namespace Intel.Manageability.Events
+{
+    internal class EventsAdmin : IEvents
+    {
+        public EventsAdmin(AmtDevice device)
+        {
+            PETEvents = new PETEventsAdmin(device);
+        }
+
+        public IPETEvents PETEvents { get; }
+    }
+}

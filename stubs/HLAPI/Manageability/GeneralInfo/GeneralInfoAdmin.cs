@@ -1,0 +1,32 @@
+// Stand-in for the AMT High Level API (HLAPI): general facts read from the device
+// (AMT_GeneralSettings, CIM_SoftwareIdentity).
+using HLAPI.Device;
+
+namespace Intel.Manageability.GeneralInfo
+{
+    internal class GeneralInfoAdmin : IGeneralInfo
+    {
+        private readonly AmtDevice _device;
+
+        public GeneralInfoAdmin(AmtDevice device)
+        {
+            _device = device;
+        }
+
+        /// <summary>
+        /// The AMT's host name joined with its domain name; the device holds one FQDN.
+        /// </summary>
+        public string GetFQDN(FQDN which)
+        {
+            string host = _device.Get("AMT_GeneralSettings", "HostName") ?? string.Empty;
+            string domain = _device.Get("AMT_GeneralSettings", "DomainName");
+            return string.IsNullOrEmpty(domain) ? host : host + "." + domain;
+        }
+
+        public string GetCoreVersion()
+        {
+            return _device.Find("CIM_SoftwareIdentity", new[] { new CimSelector("InstanceID", "AMT FW Core Version") })
+                .Find(i => true)?["VersionString"];
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the AMT High Level API (HLAPI): one open AMT and its feature interfaces.
+using System;
+
+namespace Intel.Manageability
+{
+    public interface IAMTInstance : IDisposable
+    {
+        uint MajorVersion { get; }
+        uint MinorVersion { get; }
+        GeneralInfo.IGeneralInfo GeneralInfo { get; }
+        PowerPackages.IPowerPackages PowerPackages { get; }
+        IAMTConfig Config { get; }
+        Events.IEvents Events { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the AMT High Level API (HLAPI): the AMT's network settings.
+namespace Intel.Manageability.NetworkAdmin
+{
+    public interface INetworkAdmin
+    {
+        void GetGeneralSetting(ref NetworkSettings settings);
+        void SetGeneralSetting(NetworkSettings settings);
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the AMT High Level API (HLAPI): the AMT's wireless settings.
+namespace HLAPI.Wireless
+{
+    public interface IWirelessAdmin
+    {
+        WiFiLinkPolicy GetWiFiLinkPolicy();
+        void SetWiFiLinkPolicy(WiFiLinkPolicy policy);
+    }
+}

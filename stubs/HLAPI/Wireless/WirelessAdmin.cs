@@ -1,0 +1,33 @@
+// Stand-in for the AMT High Level API (HLAPI): wireless settings kept in the device's
+// AMT_WiFiPortConfigurationService.
+using System;
+using HLAPI.Device;
+using Intel.Manageability.Exceptions;
+
+namespace HLAPI.Wireless
+{
+    internal class WirelessAdmin : IWirelessAdmin
+    {
+        private const string Service = "AMT_WiFiPortConfigurationService";
+        private readonly AmtDevice _device;
+
+        public WirelessAdmin(AmtDevice device)
+        {
+            _device = device;
+        }
+
+        public WiFiLinkPolicy GetWiFiLinkPolicy()
+        {
+            return int.TryParse(_device.Get(Service, "WiFiLinkPolicy"), out int v) ? (WiFiLinkPolicy)v : WiFiLinkPolicy.Disable;
+        }
+
+        public void SetWiFiLinkPolicy(WiFiLinkPolicy policy)
+        {
+            if (!Enum.IsDefined(typeof(WiFiLinkPolicy), policy))
+                throw new ManageabilityException("Invalid link policy " + policy);
+            if (_device.Find(Service).Count == 0)
+                throw new ManageabilityException("The platform has no wireless interface");
+            _device.Set(Service, "WiFiLinkPolicy", (int)policy);
+        }
+    }
+}
