@@ -13,8 +13,6 @@ using ComplianceTool.PopUps;
 using ComplianceTool.PlatformConfigurations;
 using ComplianceTool.RTCs;
 #region Power 
-using PlatformBlock = PowerDataStructure.SUTDataContainers.PlatformBlock;
-using PowerSUT = PowerDataStructure.DataContainers.SUT;
 using AuxToolBlock = PowerDataStructure.SUTDataContainers.AuxToolBlock;
 using AutomatedGuiLib;
 using AMT_SW_GUI.Commands;

@@ -13,7 +13,6 @@ using System.Management;
 using System.ServiceProcess;
 using System.Text;
 using System.Threading.Tasks;
-using PetsPowerDataStructure = PowerDataStructure.PetsPowerDataStructure;
 
 namespace PETSServicesServer
 {

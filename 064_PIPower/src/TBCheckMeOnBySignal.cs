@@ -4,7 +4,6 @@ using ConfigMe.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
 using MePower.Engine;
 using PetsPowerDataStructure;
-using PowerDataStructure.DataStructure;
 using PowerDataStructure;
 using Power;
 using Utils;

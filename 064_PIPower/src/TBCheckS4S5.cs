@@ -4,7 +4,6 @@ using Intel.PeTS.TDK;
 using Utils;
 using Utils.ResultsLog;
 using PowerDataStructure;
-using PowerDataStructure.DataStructure;
 using APSCommon.General;
 using Power;
 using PetsPowerDataStructure;

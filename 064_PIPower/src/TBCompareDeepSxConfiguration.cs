@@ -4,7 +4,6 @@ using Intel.PeTS.TDK;
 using RemoteUtils;
 using Utils;
 using Utils.ResultsLog;
-using PowerDataStructure.DataStructure;
 using System;
 
 namespace PIPower

@@ -8,7 +8,6 @@ using log4net;
 using Mono.Addins;
 using Utils;
 using Utils.Exceptions;
-using PetsPowerDataStructure = PowerDataStructure.PetsDataModel;
 
 namespace SystemBlockUI
 {
