@@ -9,7 +9,16 @@ namespace PackagesManagerLib
         ContinueNextIteration = 4,
         ContinueNextSubTest = 5,
         ContinueNextTest = 6,
-        None = 7
+        None = 7,
+        // Answers of the ask-user dialog and the operator mode the runner (TestCasesLib) uses.
+        FixAndRetry,
+        FixAndContinue,
+        FailContinue,
+        FailStop,
+        FailMoveToNextTest,
+        FailSkipToNextIteration,
+        Operator,
+        Other
     }
 
     public enum TestItemFailureBehavior
@@ -20,7 +29,22 @@ namespace PackagesManagerLib
         NextTest,
         Stop,
         Manual,
-        Inherit
+        Inherit,
+        // Names the runner, the main window and the notifications use.
+        Default,
+        AskUser,
+        InformUltimatum,
+        ContinueOnFail,
+        ContinueOnStepError,
+        Ignore,
+        SkipAndContinue,
+        SkipAndContinueMoveToNextTest,
+        StopIteration,
+        OverrideChild,
+        DoNotOverrideChain,
+        PassFailFlag,
+        CONTINUE_TC_ON_FAILURE,
+        STOP_TP_ON_FAILURE
     }
 
     public enum StepType
@@ -29,6 +53,8 @@ namespace PackagesManagerLib
         TestType,
         InitType,
         CleanUpType,
-        VerifyType
+        VerifyType,
+        TEST_STEP,
+        setup
     }
 }

@@ -255,7 +255,9 @@ namespace PackagesManagerLib
                 {
                     // Runs even when serialization fails, and applies the file's current access
                     // rules again right after it is written.
-                    File.SetAccessControl(fileName, new System.Security.AccessControl.FileSecurity(fileName, System.Security.AccessControl.AccessControlSections.Access));
+                    // The rules are re-applied on Windows only; Mono has no file access rules.
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        File.SetAccessControl(fileName, new System.Security.AccessControl.FileSecurity(fileName, System.Security.AccessControl.AccessControlSections.Access));
                     writer.Close();
                 }
             }
