@@ -14,7 +14,7 @@ namespace Utils.ResultsLog
 
         void LogAction(string action, params object[] args);
         void LogResult(string result, params object[] args);
-        void LogActionAndResult(string action, string result, params object[] args);
+        void LogActionAndResult(string action, string result = "", params object[] args);
         void Merge(ILoggerRecord[] records);
         void Clear();
     }

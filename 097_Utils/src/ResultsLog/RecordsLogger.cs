@@ -60,7 +60,7 @@ namespace Utils.ResultsLog
             }
         }
 
-        public void LogActionAndResult(string action, string result, params object[] args)
+        public void LogActionAndResult(string action, string result = "", params object[] args)
         {
             LogAction(action);
             LogResult(result, args);
