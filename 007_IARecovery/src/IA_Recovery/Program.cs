@@ -60,7 +60,7 @@ namespace IA_Recovery
                             success = false;
                         }
                     }
-                    else if (args[0].Equals(RESTART_ARG, StringComparison.OrdinalIgnoreCase)) //restart only
+                    else if (args[0].Equals(RESTART_ARG, StringComparison.OrdinalIgnoreCase)) //restart, then collect the logs with the restart's own
                     {
                         success = ProvokeRestartFlag();
                     }
@@ -129,9 +129,8 @@ namespace IA_Recovery
 
         internal static bool IsElavated()
         {
-            // Checks whether the token's owner SID is the Administrators group. This is how an
-            // elevated admin process shows up.
-            return WindowsIdentity.GetCurrent().Owner.IsWellKnown(WellKnownSidType.BuiltinAdministratorsSid);
+            // The same check as the restart's: the process runs in the Administrators role.
+            return Restarter.IsElevated;
         }
 
         private static bool IsEngineInstalled()
@@ -173,6 +172,7 @@ namespace IA_Recovery
                 try
                 {
                     new Restarter().Restart();
+                    new LogRetriever(Restarter.Log).RetrieveAllLogs();
                 }
                 catch (Exception)
                 {

@@ -70,7 +70,7 @@ namespace IA_Recovery
         /// <summary>
         /// Returns if currently running with elevated permissions.
         /// </summary>
-        private static bool IsElevated
+        internal static bool IsElevated
         {
             get
             {
