@@ -50,6 +50,7 @@ namespace Intel.PeTS.TDK
         /// ContinueTest is 0, which makes it the default.
         /// </summary>
         ContinueTest,   
-        SkipTest     
+        SkipTest,
+        StopAndSkipTestCase
     }
 }

@@ -8,19 +8,12 @@ using Utils;
 using ConfigCore;
 using ConfigCore.ConfigEngine;
 using ConfigCore.DataStructure.Entiteis;
-using ConfigCore.Context;
 using Prerequisites.Core;
 using RemoteUtils;
 using ConfigCore.DataStructure;
-using ConfigCore.ConfigEngine.Persistence;
-using ConfigCore.Globals;
-using Utils.DataStructure;
-using TestCasesLib.Operations;
 using PackagesManagerLib;
 using Utils.Exceptions;
-using TestCasesLib.Events;
 using log4net;
-using ConfigCore.Exceptions;
 
 namespace TestCasesLib
 {

@@ -34,7 +34,6 @@ using Utils.Exceptions;
 using Utils.GlobalParameter;
 using Utils.ParametersConfiguration;
 using Utils.ResultsLog;
-using Utils.TestBlockConstrains;
 
 using UtilsInterfaces;
 
@@ -1058,7 +1057,7 @@ namespace TestCasesLib
 
                         if (tempValue != param.Value.Value)
                         {
-                            macroParamType = GlobalParameterManager.Instance.getTypeByName(ParseString.RemoveCharsFromString(paramVal));
+                            macroParamType = GlobalParameterManager.Instance.getTypeByName(new ParseString().RemoveCharsFromString(paramVal));
 
                             if (macroParamType == ParameterValueTypes.TimeInMS)
                             {

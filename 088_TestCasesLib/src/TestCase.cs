@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using TestCasesLib.Evaluator;
 using TestCasesLib.Evaluator.Interfaces;
 using Utils;
+using Utils.Exceptions;
 using Exceptions = Utils.Exceptions;
 
 namespace TestCasesLib

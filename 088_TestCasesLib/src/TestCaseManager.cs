@@ -332,7 +332,7 @@ namespace TestCasesLib
             // Let's not expand package level macros
             for (int ti = 0; ti < package.TestCases.Count; ti++)
             {                
-                TestCase tc = package.TestCases[ti];
+                PackagesManagerLib.TestCase tc = package.TestCases[ti];
                 // Test cases with no name are dropped without any flag or error.
                 if (!string.IsNullOrEmpty(tc.Name))
                 {
@@ -581,10 +581,10 @@ namespace TestCasesLib
             PackagesManager.Instance.Package.FailureBehavior = PacakgeFailureBehavior;
 
             // Update test cases
-            List<TestCase> testCases = new List<TestCase>();
+            List<PackagesManagerLib.TestCase> testCases = new List<PackagesManagerLib.TestCase>();
             foreach (ITestCase testcase in Instance.TestCases)
             {
-                TestCase tmpTc = new TestCase
+                PackagesManagerLib.TestCase tmpTc = new PackagesManagerLib.TestCase
                 {
                     Name            = testcase.Name,
                     Description     = testcase.Description,

@@ -1,14 +1,11 @@
 using System;
 using System.Reflection;
 
-using Log = Intel.PeTS.Log;
-using Intel.PeTS.ConfigEngine;
 using ConfigCore.ConfigEngine;
 using Utils;
 using Utils.Exceptions;
-using TDKEvent = Intel.PeTS.Events.Event;
 using Intel.PeTS.TDK;
-using Intel.PeTS.Events;
+using ParameterInfo = Intel.PeTS.TDK.ParameterInfo;
 
 using System.Windows;
 

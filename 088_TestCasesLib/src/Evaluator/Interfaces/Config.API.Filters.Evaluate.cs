@@ -1,7 +1,5 @@
 using Intel.PeTS.TDK;
 using Intel.PeTS.TDK.Plugins;
-using ConfigCore.DataStructure.ProductStructure.System;
-using ConfigCore.Context;
 
 
 
