@@ -37,24 +37,35 @@ namespace Tests.Installers
         }
 
         // In this process, answering each message box it shows (the answer chosen from the box's
-        // caption) and noting the captions.
+        // caption) and noting the captions. Boxes of other threads (other tests) are left alone.
         public static int Run(List<string> captions, Func<string, DialogResult> answer, params string[] args)
         {
             var done = false;
+            var installerThread = Thread.CurrentThread.ManagedThreadId;
             var watcher = new Thread(() =>
             {
-                var answered = new HashSet<Form>();
+                var seen = new HashSet<Form>();
                 while (!Volatile.Read(ref done))
                 {
                     Thread.Sleep(50);
                     foreach (var form in Snapshot())
                     {
-                        if (!form.Modal || !form.IsHandleCreated || !answered.Add(form))
+                        if (!form.Modal || !form.IsHandleCreated || !seen.Add(form))
                             continue;
-                        lock (captions)
-                            captions.Add(form.Text);
-                        var result = answer(form.Text);
-                        form.BeginInvoke(new Action(() => form.DialogResult = result));
+                        try
+                        {
+                            var asked = form.BeginInvoke(new Func<int>(() => Thread.CurrentThread.ManagedThreadId));
+                            if (!asked.AsyncWaitHandle.WaitOne(2000) || (int)form.EndInvoke(asked) != installerThread)
+                                continue;
+                            lock (captions)
+                                captions.Add(form.Text);
+                            var result = answer(form.Text);
+                            form.BeginInvoke(new Action(() => form.DialogResult = result));
+                        }
+                        catch (Exception ex) when (ex is InvalidOperationException || ex is ObjectDisposedException)
+                        {
+                            // Closed meanwhile.
+                        }
                     }
                 }
             }) { IsBackground = true };
