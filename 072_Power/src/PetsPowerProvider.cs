@@ -43,6 +43,14 @@ namespace Power
         private static IAPSDriver _singleton;
         private static object _lock = new object();
 
+        /// <summary>
+        /// The APS3 box's driver is this assembly's own; the program registers the others.
+        /// </summary>
+        static PetsPowerProvider()
+        {
+            APSDriverFactory.RegisterDriver(typeof(ApsPowerProvider.ApsPowerProvider));
+        }
+
         public static bool APSInitialized { get; set; }
 
         public static PlatformType CurrentPlatformType { get; set; }
@@ -197,7 +205,9 @@ namespace Power
             {
                 // Driver class names are matched to the enum name ignoring case, for example a
                 // class named n568001_gloria matches N568001_GLORIA.
-                if (candidateType.Name.ToLower().Equals(type.ToString().ToLower()))
+                // An APS3 box is driven by the driver that derives from APS3Driver.
+                if (candidateType.Name.ToLower().Equals(type.ToString().ToLower()) ||
+                    (type == PetsPowerDataStructure.PowerProviderType.APS3 && typeof(APS3Driver).IsAssignableFrom(candidateType)))
                 {
                     _currentType = candidateType;
                     // Dropping the cached instance makes the next CurrentProvider read build the

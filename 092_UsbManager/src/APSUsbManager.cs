@@ -62,11 +62,11 @@ public class APSUsbManager : IUsbManager, IDisposable
 
     private void setOuts(int initDrivesCount, int secDrivesCount, UsbSwitchOut initOut)
     {
-        UsbSwitchOut usbSwitchOut = ((initOut == UsbSwitchOut.A) ? UsbSwitchOut.B : UsbSwitchOut.A);
+        UsbSwitchOut usbSwitchOut = ((initOut == UsbSwitchOut.Out1) ? UsbSwitchOut.Out2 : UsbSwitchOut.Out1);
         // The side that shows more local drives is the management console, because the key adds a
-        // drive there. Example: initOut A shows 5 drives and B shows 4, so MC is A and SUT is B.
+        // drive there. Example: initOut Out1 shows 5 drives and Out2 shows 4, so MC is Out1 and SUT is Out2.
         _MCOut = ((initDrivesCount > secDrivesCount) ? initOut : usbSwitchOut);
-        _SUTOut = ((_MCOut == UsbSwitchOut.A) ? UsbSwitchOut.B : UsbSwitchOut.A);
+        _SUTOut = ((_MCOut == UsbSwitchOut.Out1) ? UsbSwitchOut.Out2 : UsbSwitchOut.Out1);
         _usbPortsDetermined = true;
     }
 
@@ -87,7 +87,7 @@ public class APSUsbManager : IUsbManager, IDisposable
                 managementEventWatcher.EventArrived += UsbEventHandler;
                 managementEventWatcher.Start();
                 initialOut = PetsPowerProvider.CurrentProvider.GetActiveUsbSwitchOut();
-                UsbSwitchOut usbSwitchOut = ((initialOut == UsbSwitchOut.A) ? UsbSwitchOut.B : UsbSwitchOut.A);
+                UsbSwitchOut usbSwitchOut = ((initialOut == UsbSwitchOut.Out1) ? UsbSwitchOut.Out2 : UsbSwitchOut.Out1);
                 // The event is reset before each switch so that an earlier disk event cannot end
                 // the wait at once.
                 _resetEvent.Reset();
@@ -111,9 +111,9 @@ public class APSUsbManager : IUsbManager, IDisposable
             }
             catch
             {
-                // On failure both lists are null and the starting port is reported as A.
+                // On failure both lists are null and the starting port is reported as Out1.
                 initialOutDrives = (secondOutDrives = null);
-                initialOut = UsbSwitchOut.A;
+                initialOut = UsbSwitchOut.Out1;
                 return false;
             }
             finally
@@ -150,7 +150,7 @@ public class APSUsbManager : IUsbManager, IDisposable
                 managementEventWatcher.EventArrived += UsbEventHandler;
                 managementEventWatcher.Start();
                 UsbSwitchOut activeUsbSwitchOut = PetsPowerProvider.CurrentProvider.GetActiveUsbSwitchOut();
-                UsbSwitchOut usbSwitchOut = ((activeUsbSwitchOut == UsbSwitchOut.A) ? UsbSwitchOut.B : UsbSwitchOut.A);
+                UsbSwitchOut usbSwitchOut = ((activeUsbSwitchOut == UsbSwitchOut.Out1) ? UsbSwitchOut.Out2 : UsbSwitchOut.Out1);
                 int num = DriveInfo.GetDrives().Length;
                 int drivesNum = RemoteUtils.RemoteSutInformation.GetDrivesNum(meEntity);
                 _resetEvent.Reset();

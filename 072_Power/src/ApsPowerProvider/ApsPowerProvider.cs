@@ -15,7 +15,7 @@ namespace Power.ApsPowerProvider
     /// All device state is held in static fields, so every instance shares one device name and one
     /// set of last-read states.
     /// </summary>
-    public class ApsPowerProvider : IAPSDriver, IDeviceComponent
+    public class ApsPowerProvider : APS3Driver, IAPSDriver, IDeviceComponent
     {
         private static readonly object locker = new object();
         private static string DeviceName = "";
@@ -376,11 +376,23 @@ namespace Power.ApsPowerProvider
 
         public UsbSwitchOut GetActiveUsbSwitchOut()
         {
-            return UsbSwitchOut.TARGET;
+            var apsThread = new Thread(RunApsExecutable) { IsBackground = true };
+            apsThread.Start("S");
+            apsThread.Join();
+
+            UsbSwitchOut usbSwitchOut;
+            Enum.TryParse(new ParseString().parseInfoOutput(output, "USB Switch:"), out usbSwitchOut);
+            return usbSwitchOut;
         }
 
+        /// <summary>
+        /// Joined, unlike the buttons, so the key has moved when this returns.
+        /// </summary>
         public void SetActiveUsbSwitchOut(UsbSwitchOut usbSwitchOut)
         {
+            var apsThread = new Thread(RunApsExecutable) { IsBackground = true };
+            apsThread.Start("USB " + usbSwitchOut);
+            apsThread.Join();
         }
 
         public short GetPlatformSignals()
@@ -486,7 +498,7 @@ namespace Power.ApsPowerProvider
 
             string APSPath = AppConfig.APSSoftwareInstallationPath;
             string app = "APS_Software.exe";
-            CMDUtility cmd = new CMDUtility();
+            CMD cmd = new CMD();
             string args = "";
             try
             {

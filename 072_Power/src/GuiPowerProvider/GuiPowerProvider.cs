@@ -5,6 +5,7 @@ using APSCommon;
 using APSCommon.Drivers;
 using APSCommon.General;
 using APSCommonUtils.Interfaces;
+using GUIPowerProvider.GuiPowerProvider;
 using Utils;
 using Utils.Exceptions;
 

@@ -41,6 +41,12 @@ namespace Utils.Configuration
         public static string AddinsParentDir => GetAbsolutePath(ConfigurationManager.AppSettings["AddinsParentDir"] ?? "addins");
 
         /// <summary>
+        /// The folder under which each run's result logs are written (appSettings key
+        /// "ResultsLogsLocation"), "Results" beside the program by default.
+        /// </summary>
+        public static string ResultsLogsLocation => GetAbsolutePath(ConfigurationManager.AppSettings["ResultsLogsLocation"] ?? "Results");
+
+        /// <summary>
         /// Seconds a WS-Management call to the AMT may take over the wired address (appSettings key
         /// "WSMANTimeoutLAN"), 30 by default.
         /// </summary>
@@ -51,6 +57,18 @@ namespace Utils.Configuration
         /// "WSMANTimeoutWLAN"), 60 by default.
         /// </summary>
         public static int WSMANTimeoutWLAN => int.TryParse(ConfigurationManager.AppSettings["WSMANTimeoutWLAN"], out int t) ? t : 60;
+
+        /// <summary>
+        /// The folder of the power box's control program APS_Software.exe (appSettings key
+        /// "APSSoftwareInstallationPath"); the program's own folder by default.
+        /// </summary>
+        public static string APSSoftwareInstallationPath => GetAbsolutePath(ConfigurationManager.AppSettings["APSSoftwareInstallationPath"] ?? ".");
+
+        /// <summary>
+        /// Whether the USB key is moved by the APS3 box's USB switch rather than by the operator
+        /// (appSettings key "EnableAps3UsbAutoSwitch"), true by default.
+        /// </summary>
+        public static bool EnableAps3UsbAutoSwitch => !bool.TryParse(ConfigurationManager.AppSettings["EnableAps3UsbAutoSwitch"], out bool b) || b;
 
         /// <summary>
         /// Resolves a path against the program's folder; an absolute path is returned as it is.

@@ -16,10 +16,17 @@ namespace Utils.PlatfromDefinitions
         public string APSPlatformVersion { get; set; }
         [XmlAttribute]
         public string Soc { get; set; }
+        /// <summary>
+        /// The platform's firmware major.minor version, e.g. "11.5", or "None".
+        /// </summary>
+        [XmlAttribute]
+        public string Version { get; set; }
         [XmlAttribute]
         public string RootPackagesDir { get; set; }
         [XmlAttribute]
         public string PackageDirectoryFormat { get; set; }
+        public RulesFileDefinition MePowerRules { get; set; }
+        public RulesFileDefinition FWSTSRules { get; set; }
         [XmlArrayItem("SKU")]
         public List<SKU> SKUs { get; set; } = new List<SKU>();
     }

@@ -6,9 +6,6 @@ namespace APSCommon.General
     public enum UsbSwitchOut
     {
         Out1,
-        Out2,
-        A,
-        B,
-        TARGET
+        Out2
     }
 }
