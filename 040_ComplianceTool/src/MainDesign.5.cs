@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using TDKLib;
 using Intel.PeTS.TDK;
 using PackagesManagerLib;
 using TestCasesLib;

@@ -12,7 +12,7 @@ using Utils;
 using PETSServicesCommon;
 using OSUtils;
 using log4net;
-using TDKLib;
+using Intel.PeTS.TDK;
 
 namespace PETSServicesServer
 {

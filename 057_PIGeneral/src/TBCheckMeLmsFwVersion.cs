@@ -7,7 +7,6 @@ using Intel.PTS.RDAT;
 using log4net;
 using ConfigMe.DataStructure.Entiteis;
 using RemoteUtils;
-using TDKLib;
 using Amt; 
 
 namespace PIGeneral

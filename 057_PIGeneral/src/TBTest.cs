@@ -5,7 +5,6 @@ using Intel.PTS.RDAT;
 using log4net;
 using ConfigMe.DataStructure.Entiteis;
 using RemoteUtils;
-using TDKLib;
 using Amt;
 
 namespace PIGeneral

@@ -8,7 +8,6 @@ using Utils.ResultsLog;
 using Power;
 using Utils.Concurrency;
 using Utils.Exceptions;
-using TDKLib;
 using Utils.Extensions;
 using PIGeneral;
 using ConfigCore.DataStructure.Info;
