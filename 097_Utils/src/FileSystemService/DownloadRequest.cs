@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace Utils.FileSystemService
+{
+    [MessageContract]
+    public class DownloadRequest
+    {
+        [MessageBodyMember]
+        public string FileName;
+    }
+}

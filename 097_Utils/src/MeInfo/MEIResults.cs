@@ -1,0 +1,8 @@
+namespace Utils.MeInfo
+{
+    public enum MEIResults
+    {
+        SUCCESS,
+        ERROR
+    }
+}

@@ -1,0 +1,9 @@
+namespace Utils
+{
+    public enum ServiceStatus
+    {
+        INVALID,
+        RUNNING,
+        STOPPED
+    }
+}
