@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Windows.Graphics.Display;
-using Windows.UI.Core;
 using PelteRex.CommonResources;
-using SensorViewer.Common.DataContainers;
 using SensorViewer.Common.PropertiesViewModels;
 using SensorViewer.Common.Enums;
 using SensorViewer.Common.Utils;
@@ -14,7 +12,6 @@ using WinRTActionProvider.Sensors;
 using Windows.Devices.Enumeration;
 using Windows.Devices.Sensors;
 using System.Reflection;
-using Windows.Devices.Geolocation;
 using Win10ActionProvider;
 
 namespace ActionManager.Win10ActionProvider.Sensors

@@ -1,9 +1,7 @@
 using Windows.Graphics.Display;
 using PelteRex.CommonResources;
-using SensorViewer.Common.DataContainers;
 using SensorViewer.Common.Utils;
 using Windows.Foundation;
-using Windows.Media.Capture;
 using WinRTActionProvider;
 using WinRTActionProvider.Abstract;
 using WinRTActionProvider.Sensors;

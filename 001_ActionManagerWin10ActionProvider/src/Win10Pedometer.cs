@@ -9,7 +9,6 @@ using SensorViewer.Common.PropertiesViewModels;
 using SensorViewer.Common.Utils;
 using WinRTActionProvider;
 using WinRTActionProvider.Abstract;
-using WinRTActionProvider.Extensions;
 
 namespace ActionManager.Win10ActionProvider.Sensors
 {

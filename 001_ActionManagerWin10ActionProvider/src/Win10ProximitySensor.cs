@@ -8,7 +8,6 @@ using SensorViewer.Common.PropertiesViewModels;
 using SensorViewer.Common.Utils;
 using WinRTActionProvider;
 using WinRTActionProvider.Abstract;
-using WinRTActionProvider.Extensions;
 using WinRTActionProvider.Sensors;
 using Windows.Devices.Sensors;
 

@@ -57,7 +57,7 @@ namespace SensorViewer.Mediator
             }
             catch (Exception exc)
             {
-                MainDataModel.PrintLog(exc.Message, MessageType.ERROR);
+                MainDataModel.PrintLog(exc.Message, MessageType.Error);
             }
         }
 
@@ -81,19 +81,19 @@ namespace SensorViewer.Mediator
                     MainDataModel.SettingsDataModel.LastMessage = string.Format(SETTINGS_SAVED, files.First());
                     foreach (var file in files)
                     {
-                        MainDataModel.PrintLog(string.Format(SETTINGS_SAVED, file), MessageType.INFORMATION);
+                        MainDataModel.PrintLog(string.Format(SETTINGS_SAVED, file), MessageType.Info);
                     }
                 }
                 else
                 {
                     Manager.SaveToFile(path, mainConfig);
                     MainDataModel.SettingsDataModel.LastMessage = string.Format(SETTINGS_SAVED, path);
-                    MainDataModel.PrintLog(string.Format(SETTINGS_SAVED, path), MessageType.INFORMATION);
+                    MainDataModel.PrintLog(string.Format(SETTINGS_SAVED, path), MessageType.Info);
                 }
             }
             catch (Exception exc)
             {
-                MainDataModel.PrintLog(exc.Message, MessageType.ERROR);
+                MainDataModel.PrintLog(exc.Message, MessageType.Error);
             }
         }
 

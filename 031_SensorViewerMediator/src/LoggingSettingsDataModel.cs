@@ -61,7 +61,7 @@ public abstract class LoggingSettingsDataModel : BaseViewModel, ISerializable
         {
             var type = ConfigurationManager.AppSettings["LoggingTimeStampType"];
             bool result = Enum.TryParse(type, out TimestampType parsedType);
-            return result ? parsedType : TimestampType.TIME;
+            return result ? parsedType : TimestampType.Relative;
         }
     }
 
@@ -117,9 +117,9 @@ public abstract class LoggingSettingsDataModel : BaseViewModel, ISerializable
     private DataLogger CreateConfiguredDataLogger()
     {
         LogPath = LogPathBuilder.BuildPath(LogRootPath, LogRecordName, IsLogFilenamesWithTimestamp, true);
-        // A configured ALL timestamp type is passed to the logger as ALL_NOW; any value that does
-        // not parse falls back to TIME.
-        return _mainDataModel.CreateDataLogger(LogPath, LoggingTimestampType.Equals(TimestampType.ALL) ? TimestampType.ALL_NOW : LoggingTimestampType);
+        // A configured All timestamp type is passed to the logger as All; any value that does
+        // not parse falls back to Relative.
+        return _mainDataModel.CreateDataLogger(LogPath, LoggingTimestampType.Equals(TimestampType.All) ? TimestampType.All : LoggingTimestampType);
     }
 
     private void LogPathChanged()

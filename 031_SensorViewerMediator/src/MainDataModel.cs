@@ -26,7 +26,7 @@ namespace SensorViewer.Mediator
         #region Fields
 
         private ISensorsApi _api;
-        protected ApiType _currentApiType = ApiType.Empty;
+        protected ApiType _currentApiType = ApiType.None;
         private CancellationTokenSource _cancelInitialization;
         private bool _isInitializationInProgress;
         private int _countOfAllPossibleSensors;
@@ -57,7 +57,7 @@ namespace SensorViewer.Mediator
         public void PrintLog(string message, MessageType messageType)
         {
             // Every log line is prefixed with the active API in brackets. While no API is loaded
-            // the prefix comes from ApiType.Empty.
+            // the prefix comes from ApiType.None.
             message = "[" + _currentApiType.GetDescriptionOrDefault() + "]" + message;
             SaveLog(message, messageType);
         }
@@ -204,7 +204,7 @@ namespace SensorViewer.Mediator
                 // Events are detached and the type reset before sensors are cleared, so late API
                 // callbacks no longer reach this model.
                 RemoveApiEvents();
-                _currentApiType = ApiType.Empty;
+                _currentApiType = ApiType.None;
 
                 // A snapshot is taken so the sensors can still be disposed after the observable
                 // collection is emptied.
@@ -269,17 +269,17 @@ namespace SensorViewer.Mediator
                     _currentApiType = apiType;
                     switch (apiType)
                     {
-                        case ApiType.Ssh7Core:
+                        case ApiType.Windows7:
                             _api = new Win7SensorApi.SensorApiWin7Adapter();
                             break;
-                        case ApiType.Winrt:
+                        case ApiType.Windows8:
                             _api = new Win8SensorDataProvider();
                             break;
-                        case ApiType.Ssh10Core:
+                        case ApiType.Windows10:
                             _api = new Win10SensorDataProvider();
                             break;
                         default:
-                            // Unknown values, including ApiType.Empty, abort the reload. ReloadApi
+                            // Unknown values, including ApiType.None, abort the reload. ReloadApi
                             // catches the exception and logs it.
                             throw new ArgumentOutOfRangeException("apiType", apiType, null);
                     }
@@ -424,7 +424,7 @@ namespace SensorViewer.Mediator
                 },
                null);
 
-            PrintLog($"New sensor added. Sensor name: {e.GeneralSensor.FriendlyName}", MessageType.Ok);
+            PrintLog($"New sensor added. Sensor name: {e.GeneralSensor.FriendlyName}", MessageType.Success);
         }
 
         private void InitCompleted(bool isSuccessfull)
@@ -436,7 +436,7 @@ namespace SensorViewer.Mediator
 
             if (isSuccessfull)
             {
-                PrintLog("Initialization ended", MessageType.Ok);
+                PrintLog("Initialization ended", MessageType.Success);
                 OnInitializationCompleted();
             }
             else
@@ -459,7 +459,7 @@ namespace SensorViewer.Mediator
                 return;
             }
           
-            if (obj.InitStatus == AsyncSensorInitStatus.Errored)
+            if (obj.InitStatus == AsyncSensorInitStatus.Error)
             {
                 if (obj.Error.GeneralSensor == null)
                 {
@@ -484,7 +484,7 @@ namespace SensorViewer.Mediator
             {
                 PrintLog(
                     $"Sensor {obj.SensorInitData.SensorName} successfull initialized\n",
-                    MessageType.Ok);
+                    MessageType.Success);
 
                 // The sensor is subscribed here, and ClearApi unsubscribes it during disposal,
                 // which keeps handler ownership symmetric.

@@ -16,7 +16,19 @@ namespace WinRTActionProvider
         SupportedActivities,
         MaxDistanceInMillimeters,
         MinDistanceInMillimeters,
-        ReadingType
+        ReadingType,
+
+        // Names the Win10 back end uses.
+        DeviceID,
+        DeviceName,
+        ID,
+        MaximalDistance,
+        MinimalDistance,
+        MinimalReportInterval,
+        MinimumReportInterval,
+        PowerConsumptionInMilliwatts,
+        SensorID,
+        SensorType
     }
 
     /// <summary>
@@ -30,6 +42,38 @@ namespace WinRTActionProvider
         READING_NULL,
         READING_EMPTY,
         SENSOR_INIT_FAILED,
-        UNKNOWN
+        UNKNOWN,
+
+        // Names the Win10 back end uses.
+        ArgumentOutOfRange,
+        CreationFailed,
+        FailedCreatingSensor,
+        GeneralNullObject,
+        GenericException,
+        InitFailed,
+        InvalidParameter,
+        InvalidProperty,
+        InvalidPropertyValue,
+        InvalidValue,
+        NullReading,
+        PollingFailed,
+        PropertyChangeFailed,
+        PropertyDoesNotExist,
+        PropertyNotExists,
+        PropertyNotFound,
+        PropertyValueNotAccepted,
+        PropertyValueNotSupported,
+        PropertyValueNotValid,
+        ReadingFailed,
+        ReadingIsEmpty,
+        ReadingIsNull,
+        ReadingNotAvailable,
+        SensorInitFailed,
+        SensorInitializationFailed,
+        SensorInitializeError,
+        SensorNotFound,
+        SensorNotSupported,
+        SensorUnsupport,
+        WrongPropertyName
     }
 }

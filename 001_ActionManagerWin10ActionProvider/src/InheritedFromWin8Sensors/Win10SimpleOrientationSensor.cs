@@ -7,7 +7,6 @@ using WinRTActionProvider.Sensors;
 using Windows.Graphics.Display;
 using SensorViewer.Common.Enums;
 using SensorViewer.Common.PropertiesViewModels;
-using WinRTActionProvider.Extensions;
 
 namespace ActionManager.Win10ActionProvider.Sensors.InheritedFromWin8Sensors
 {

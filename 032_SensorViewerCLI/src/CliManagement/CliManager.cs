@@ -34,13 +34,17 @@ namespace SensorViewer.CLI.CliManagement
                 case ArgsType.ConfigCreation:
                     _outputFilePath = args.OutputConfigFilePath;
 
-                    _mainCliDataModel = new MainCliDataModel(args.InputConfigFilePath, args.ApiType);
-                    // The subscription is made only after the constructor has returned, so it
-                    // catches completion only if the event is raised later, not during
-                    // construction.
-                    _mainCliDataModel.InitializationCompleted += MainCliDataModelOnInitializationCompleted;
-
                     _waitHandle = new AutoResetEvent(false);
+                    _mainCliDataModel = new MainCliDataModel(args.InputConfigFilePath, args.ApiType);
+                    // The subscription is made only after the constructor has returned; loading
+                    // that already ended inside the constructor raised the event before it, so the
+                    // file is saved here instead.
+                    _mainCliDataModel.InitializationCompleted += MainCliDataModelOnInitializationCompleted;
+                    if (!_mainCliDataModel.IsInitializationInProgress)
+                    {
+                        MainCliDataModelOnInitializationCompleted(_mainCliDataModel, EventArgs.Empty);
+                    }
+
                     // Blocks the calling thread until the completion handler has saved the file;
                     // there is no timeout.
                     _waitHandle.WaitOne();

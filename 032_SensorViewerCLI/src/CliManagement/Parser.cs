@@ -64,13 +64,13 @@ namespace SensorViewer.CLI.CliManagement
           );
 
 
-            // Lists every ApiType except Unknown for the help text. An enum member whose
+            // Lists every ApiType except None for the help text. An enum member whose
             // description differs from its name is shown as "description" (Name), so both forms
             // appear.
             string possibleApiValues = string.Join(", ",
                 Enum.GetValues(typeof (ApiType))
                     .Cast<ApiType>()
-                    .Where(type => type != ApiType.Unknown)
+                    .Where(type => type != ApiType.None)
                     .Select(apiType =>
                     {
                         var description = apiType.GetDescriptionOrDefault();
@@ -185,7 +185,7 @@ namespace SensorViewer.CLI.CliManagement
         public ParsedArgs(ParsedArgsBuilder args)
         {
             Timeout = -1L;
-            ApiType = ApiType.Unknown;
+            ApiType = ApiType.None;
 
             InputConfigFilePath = args.SensorsConfig;
             OutputConfigFilePath = args.ConfigToCreate;
@@ -194,7 +194,7 @@ namespace SensorViewer.CLI.CliManagement
 
             // If createConfig is given without a usable api type, the run falls back to Standard
             // mode.
-            if ((ApiType == ApiType.Unknown) || string.IsNullOrEmpty(OutputConfigFilePath))
+            if ((ApiType == ApiType.None) || string.IsNullOrEmpty(OutputConfigFilePath))
             {
                 return;
             }

@@ -16,6 +16,13 @@ namespace SensorViewer.Common.Enums
         ReadingType,
         Sensitivity,
         PollingInterval,
-        SubscribedActivities
+        SubscribedActivities,
+
+        // Names the WinRT and Win10 back ends use.
+        SENSOR_STATUS,
+        DesiredDisplayOrientation,
+        MinimumReportInterval,
+        SubscribeActivity,
+        SensorType
     }
 }

@@ -9,6 +9,13 @@ namespace SensorViewer.Common.Enums
     public enum SensorEventType
     {
         DataUpdated,
-        Shaken
+        Shaken,
+
+        // Names the WinRT and Win10 back ends use.
+        ReadingChanged,
+        DataChanged,
+        Data,
+        ON_DATA_EVENT,
+        Unknown
     }
 }

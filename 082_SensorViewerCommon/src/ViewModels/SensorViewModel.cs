@@ -112,11 +112,30 @@ namespace SensorViewer.Common.ViewModels
 
             // The collection and its sorted default view are created on the UI context, because
             // collection views have affinity to the dispatcher thread.
+            // Collection views exist only under a WPF dispatcher; the command line has none.
             GlobalSynchronizationContext.InterfaceSynchronizationContext.Send(o =>
             {
                 ReadWriteProperties = new ObservableCollection<ReadWritePropertyViewModel>(propertyList.OfType<ReadWritePropertyViewModel>());
-                CollectionViewSource.GetDefaultView(ReadWriteProperties).SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
+                if (IsUnderWpfDispatcher)
+                {
+                    SortViewByName();
+                }
             }, null);
+        }
+
+        private static bool IsUnderWpfDispatcher
+        {
+            get { return GlobalSynchronizationContext.InterfaceSynchronizationContext is System.Windows.Threading.DispatcherSynchronizationContext; }
+        }
+
+        private void EnableViewSynchronization()
+        {
+            BindingOperations.EnableCollectionSynchronization(_readWriteProperties, _observableCollectionLock);
+        }
+
+        private void SortViewByName()
+        {
+            CollectionViewSource.GetDefaultView(ReadWriteProperties).SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
         }
         #endregion
 
@@ -297,7 +316,10 @@ namespace SensorViewer.Common.ViewModels
             {
                 _readWriteProperties = value;
                 // Lets WPF read the collection while other threads change it under the same lock.
-                BindingOperations.EnableCollectionSynchronization(_readWriteProperties, _observableCollectionLock);
+                if (IsUnderWpfDispatcher)
+                {
+                    EnableViewSynchronization();
+                }
             }
         }
 

@@ -76,7 +76,7 @@ namespace WinRTActionProvider.Abstract
                     return;
                 // A failed result still falls through to the Add below; the mapping entry and view
                 // model are then built from whatever SensorInitData the failed result carries.
-                if (generalSensorAsyncInitResult.InitStatus == AsyncSensorInitStatus.Failed)
+                if (generalSensorAsyncInitResult.InitStatus == AsyncSensorInitStatus.Error)
                 {
                     // Platform API failures are only logged, while any other failure is passed to
                     // the caller as an already initialized error result, so the viewer shows it.
@@ -87,7 +87,7 @@ namespace WinRTActionProvider.Abstract
                     }
                     else 
                     {
-                        sensorCreated(this, new SensorViewModelAsyncInitResult(generalSensorAsyncInitResult.Error, initialized: true));
+                        sensorCreated(this, new SensorViewModelAsyncInitResult(generalSensorAsyncInitResult.Error));
                     }
                 }
                 _generalSensorMapping.Add(generalSensorAsyncInitResult.SensorInitData);
@@ -97,10 +97,7 @@ namespace WinRTActionProvider.Abstract
                 //   to be able to choose if to enable them or not, and not as long as they are not really supported,
                 //   simple because the device doesn't fully support it. 
                 var sensorViewModel = new SensorViewModel(this, generalSensorAsyncInitResult.SensorInitData.Key, proprties, null);
-                // Vector or computed sensors are still created and listed but start disabled;
-                // every other sensor type starts enabled.
-                sensorCreated(this, new SensorViewModelAsyncInitResult(sensorViewModel
-                        , enabled: generalSensorAsyncInitResult.SensorInitData.Key.SensorType != SensorType.VECTOR_SENSOR_OR_COMPUTED));
+                sensorCreated(this, new SensorViewModelAsyncInitResult(sensorViewModel));
 
             });
           
@@ -126,7 +123,7 @@ namespace WinRTActionProvider.Abstract
             // Wait the result
             var tasks = InitializeListOfSupportedSensors(generalSensor =>
             {
-                if (generalSensor.InitStatus == AsyncSensorInitStatus.Failed)
+                if (generalSensor.InitStatus == AsyncSensorInitStatus.Error)
                 {
                     SendSensorInitializationError(generalSensor.Error.GeneralSensor.SensorType, generalSensor.Error);
                 }
@@ -603,7 +600,7 @@ namespace WinRTActionProvider.Abstract
                 return;
             // The CSV sensor name is refreshed only when someone is listening, right before the
             // record is handed out.
-            e.SensorRecord.UpdateCsvSensorName();
+            SensorRecordCsvHelper.UpdateCsvSensorName(e.SensorRecord, CustomSensorOsType.Windows);
             eventHandler(this, e);
         }
 
@@ -656,10 +653,10 @@ namespace WinRTActionProvider.Abstract
                 case WinRTFailureReason.READING_NULL:
                 case WinRTFailureReason.READING_EMPTY:
                 case WinRTFailureReason.SENSOR_INIT_FAILED:
-                    SendLoggingEvent(MessageType.INFORMATION, winRTApiException.Message);
+                    SendLoggingEvent(MessageType.Info, winRTApiException.Message);
                     return;
                 default:
-                    SendLoggingEvent(MessageType.ERROR, winRTApiException.Message);
+                    SendLoggingEvent(MessageType.Error, winRTApiException.Message);
                     return;
             }
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using PelteRex.CommonResources;
 using SensorViewer.Common;
 using SensorViewer.Common.Enums;
+using SensorViewer.Common.PropertiesViewModels;
 using SensorViewer.Common.Utils;
 using Windows.Devices.Sensors;
 using Windows.Foundation;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Windows.Foundation;
 using PelteRex.CommonResources;
-using SensorViewer.Common.Data_Structures;
 using SensorViewer.Common.Enums;
 using SensorViewer.Common.PropertiesViewModels;
 using SensorViewer.Common.Utils;

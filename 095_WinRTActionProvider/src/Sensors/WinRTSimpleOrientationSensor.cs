@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Windows.Foundation;
 using Windows.Graphics.Display;
 using PelteRex.CommonResources;
-using SensorViewer.Common.Data_Structures;
 using SensorViewer.Common.Enums;
 using SensorViewer.Common.PropertiesViewModels;
 using SensorViewer.Common.Utils;
