@@ -7,7 +7,6 @@ using System.ServiceModel;
 using ConfigCore;
 using log4net;
 using Utils;
-using Utils.ConfigTool;
 using Utils.Exceptions;
 using Utils.OSUtilities;
 
@@ -184,6 +183,7 @@ namespace RemoteUtils
                 {
                     ex.ReportToDebugLog(_debugLog);
                     TryAbortClient(_activeChannel);
+                    throw;
                 }
                 catch
                 {

@@ -6,13 +6,9 @@ using ConfigMe;
 using ConfigMe.DataStructure.Entiteis;
 using System.Threading;
 using Utils;
-using Utils.ConfigTool;
-using Utils.Devices;
 using Utils.Exceptions;
 using ConfigMe.DataStructure;
-using Utils.Linux;
 using Microsoft.Win32;
-using HLAPI.DataStructures;
 
 namespace RemoteUtils
 {

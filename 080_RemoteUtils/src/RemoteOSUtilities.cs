@@ -3,7 +3,6 @@ using ConfigCore;
 using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
 using Utils;
-using Utils.ConfigTool;
 using Utils.OSUtilities;
 
 namespace RemoteUtils

@@ -1,5 +1,4 @@
 using ConfigCore;
-using ConfigCore.Com;
 using ConfigCore.DataStructure.Entiteis;
 using Utils;
 

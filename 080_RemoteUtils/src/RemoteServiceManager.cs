@@ -1,7 +1,6 @@
 using System;
 using System.ServiceModel;
 using ConfigCore;
-using ConfigCore.ConnectionManagement;
 using ConfigCore.DataStructure;
 using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;

@@ -317,7 +317,7 @@ namespace RemoteUtils
                 string fqdn = "N/A";
                 // FQDN is skipped in the Pre provisioning state and recorded as "N/A". When the
                 // state read failed (Unknown), the AMT connection is still attempted.
-                if (provState != ProvisioningState.Pre)
+                if (provState != ProvisioningState.NotStarted)
                 {
                     try
                     {
