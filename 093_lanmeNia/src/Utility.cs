@@ -21,6 +21,11 @@ namespace lanmeNia
         private const String OID_AMT = "2.16.840.1.113741.1.2.1";
 
         /// <summary>
+        /// The number of bits in a byte, the content length to pass to GetBitField for a byte.
+        /// </summary>
+        public const uint BYTE_SIZE_BITS = 8;
+
+        /// <summary>
         /// This static function copies a bit field from source to destination locations both within unsigned integers.
         /// </summary>
         /// <param name="content">

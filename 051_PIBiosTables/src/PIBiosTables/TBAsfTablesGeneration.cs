@@ -21,7 +21,6 @@ using ConfigMe.DataStructure.Blocks;
 using ConfigCore.DataStructure.Blocks;
 using Amt;
 using ConfigMe.DataStructure;
-using ConfigMe.DataStructure.Me;
 
 namespace PIBiosTables
 {
@@ -290,7 +289,7 @@ namespace PIBiosTables
                         Directory.CreateDirectory(SutTestCaseSharePath);
 
                         WindowsShare.SHARE_STATUS_CODE outputStatus;
-                        WindowsShare windowOutputShare = new WindowsShare(SutTestCaseSharePath, SutTestCaseShareName, WindowsShare.SHARE_TYPE.STYPE_DISKTREE, "", out outputStatus, WindowsShare.AccessLevel.Normal);
+                        WindowsShare windowOutputShare = new WindowsShare(SutTestCaseSharePath, SutTestCaseShareName, WindowsShare.SHARE_TYPE.DISK_DRIVE, "", out outputStatus, WindowsShare.AccessLevel.Read);
                         // The file sits in the share under AsfDescBinFileName, which is the name
                         // steps 2 and 18 copy over the share.
                         string filePath = string.Format(@"{0}\{1}", windowOutputShare.Path, AsfDescBinFileName);
@@ -538,7 +537,7 @@ namespace PIBiosTables
                         string verifyStr = "";
                         try
                         {
-                            testPass &= verifyAsfRCTLControlArray(ref verifyStr, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC.ResetFunc, 0, 3);
+                            testPass &= verifyAsfRCTLControlArray(ref verifyStr, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC.RESET, 0, 3);
                         }
                         catch (Exception ex)
                         {
@@ -563,7 +562,7 @@ namespace PIBiosTables
                         verifyStr = "";
                         try
                         {
-                            testPass &= verifyAsfRCTLControlArray(ref verifyStr, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC.PowerDownFunc, 0, 2);
+                            testPass &= verifyAsfRCTLControlArray(ref verifyStr, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC.POWER_OFF, 0, 2);
                         }
                         catch (Exception ex)
                         {
@@ -588,7 +587,7 @@ namespace PIBiosTables
                         verifyStr = "";
                         try
                         {
-                            testPass &= verifyAsfRCTLControlArray(ref verifyStr, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC.PowerUpFunc, 0, 1);
+                            testPass &= verifyAsfRCTLControlArray(ref verifyStr, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC.POWER_ON, 0, 1);
                         }
                         catch (Exception ex)
                         {
@@ -613,7 +612,7 @@ namespace PIBiosTables
                         verifyStr = "";
                         try
                         {
-                            testPass &= verifyAsfRCTLControlArray(ref verifyStr, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC.PowerCycleAssertFunc, 0, 4);
+                            testPass &= verifyAsfRCTLControlArray(ref verifyStr, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC.POWER_CYCLE_RESET, 0, 4);
                         }
                         catch (Exception ex)
                         {
@@ -1460,6 +1459,33 @@ namespace PIBiosTables
             }
             return Gui_res;
         }
+        /// <summary>
+        /// Checks the ASF_RCTL control array entry of the given function: it must exist and send
+        /// the expected command and data value. A mismatch is described in failure.
+        /// </summary>
+        private bool verifyAsfRCTLControlArray(ref string failure, ASF_CONTROLDATA.ASF_CONTROLDATA_FUNC function, byte command, byte dataValue)
+        {
+            ASF_RCTL rctl = (ASF_RCTL)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RCTL];
+            if (rctl == null)
+            {
+                failure = "Missing ASF_RCTL table";
+                return false;
+            }
+            for (int i = 0; i < rctl._tableData.NumberOfControls; i++)
+            {
+                ASF_CONTROLDATA control = rctl._tableData.ASFControlData[i];
+                if (control.Function != (byte)function)
+                    continue;
+                if (control.Command == command && control.DataValue == dataValue)
+                    return true;
+                failure = string.Format("{0} control sends command 0x{1:X2}, data 0x{2:X2}; expected command 0x{3:X2}, data 0x{4:X2}",
+                    function, control.Command, control.DataValue, command, dataValue);
+                return false;
+            }
+            failure = string.Format("No {0} control in ASF_RCTL", function);
+            return false;
+        }
+
 
         private bool verifySensors(ref string outStr, ref IResultLogger logger)
         {

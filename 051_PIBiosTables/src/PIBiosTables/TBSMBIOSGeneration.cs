@@ -4,7 +4,6 @@ using System.IO;
 using Utils.ResultsLog;
 using lanmeNia;
 using Microsoft.Win32;
-using static OSUtils.OSUtilitiesWMI;
 
 namespace PIBiosTables
 {

@@ -53,13 +53,13 @@ namespace PIBiosTables {
     /// Step 3 requires at least one entry of each of these types.
     /// </summary>
     private readonly BiosTables.SMBIOS_TABLE_TYPE[] SmbiosTablesCheckExists = new BiosTables.SMBIOS_TABLE_TYPE[] {
-      BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_BIOS_INFORMATION,
-      BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_SYSTEM_INFORMATION,
-      BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_BASE_BOARD_INFORMATION,
-      BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_SYSTEM_ENCLOSURE,
-      BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_PROCESSOR_INFORMATION,
-      BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_MEMORY_DEVICE,
-      BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_MEMORY_ARRAY_MAPPED_ADDRESS,
+      BiosTables.SMBIOS_TABLE_TYPE.BIOS_INFORMATION,
+      BiosTables.SMBIOS_TABLE_TYPE.SYSTEM_INFORMATION,
+      BiosTables.SMBIOS_TABLE_TYPE.BASE_BOARD_INFORMATION,
+      BiosTables.SMBIOS_TABLE_TYPE.SYSTEM_ENCLOSURE,
+      BiosTables.SMBIOS_TABLE_TYPE.PROCESSOR_INFORMATION,
+      BiosTables.SMBIOS_TABLE_TYPE.MEMORY_DEVICE,
+      BiosTables.SMBIOS_TABLE_TYPE.MEMORY_ARRAY_MAPPED_ADDRESS,
     };
 
     private const string testBlockTitle = "SMBIOS Tables Generation";
@@ -247,7 +247,7 @@ namespace PIBiosTables {
 
             Directory.CreateDirectory(SutTestCaseSharePath);
 
-            var share = new WindowsShare(SutTestCaseSharePath, SutTestCaseShareName, WindowsShare.SHARE_TYPE.STYPE_DISKTREE,
+            var share = new WindowsShare(SutTestCaseSharePath, SutTestCaseShareName, WindowsShare.SHARE_TYPE.DISK_DRIVE,
               "SMBIOS Tables Generation shared test case folder.", out WindowsShare.SHARE_STATUS_CODE statusCode);
 
             string fileNameBin = share.Path + "\\" + SmbiosBinFileName;
@@ -548,11 +548,11 @@ namespace PIBiosTables {
       int errorCount = 0;
 
       ui.AppendData("\nBIOS Information\n", _subTitleFont, _subTitleColor);
-      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_BIOS_INFORMATION)), _headingFont, _headingColor);
+      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.BIOS_INFORMATION)), _headingFont, _headingColor);
       ui.AppendData(string.Format("{0,-60}", "# of Types Found"), _headingFont, _headingColor);
 
       BIOSInfo[] biosesInfo = _amtOriginatedHAInfo.BIOSesInfo;
-      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_BIOS_INFORMATION];
+      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.BIOS_INFORMATION];
       ui.AppendData(string.Format("{0,-10}{1,-40}{2,-40}\n", biosesInfo.Length == smbiosTypes.Count, biosesInfo.Length, smbiosTypes.Count), _normalFont, _normalColor);
       errorCount += (biosesInfo.Length == smbiosTypes.Count) ? 0 : 1;
 
@@ -591,12 +591,12 @@ namespace PIBiosTables {
       int errorCount = 0;
 
       ui.AppendData("\nComputer System\n", _subTitleFont, _subTitleColor);
-      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_SYSTEM_INFORMATION)), _headingFont, _headingColor);
+      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.SYSTEM_INFORMATION)), _headingFont, _headingColor);
       ui.AppendData(string.Format("{0,-60}", "# of Types Found"), _headingFont, _headingColor);
 
       ComputerSystem systemInfo = _amtOriginatedHAInfo.ComputerSystem;
       const int cSystemInfoCount = 1;
-      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_SYSTEM_INFORMATION];
+      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.SYSTEM_INFORMATION];
       ui.AppendData(string.Format("{0,-10}{1,-40}{2,-40}\n", cSystemInfoCount == smbiosTypes.Count, cSystemInfoCount, smbiosTypes.Count), _normalFont, _normalColor);
       // The engine reports a single ComputerSystem, so exactly one SMBIOS entry is expected.
       errorCount += (cSystemInfoCount == smbiosTypes.Count) ? 0 : 1;
@@ -628,11 +628,11 @@ namespace PIBiosTables {
       int errorCount = 0;
 
       ui.AppendData("\nBaseboard\n", _subTitleFont, _subTitleColor);
-      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_BASE_BOARD_INFORMATION)), _headingFont, _headingColor);
+      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.BASE_BOARD_INFORMATION)), _headingFont, _headingColor);
       ui.AppendData(string.Format("{0,-60}", "# of Types Found"), _headingFont, _headingColor);
 
       BaseBoard[] baseBoards = _amtOriginatedHAInfo.BaseBoards;
-      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_BASE_BOARD_INFORMATION];
+      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.BASE_BOARD_INFORMATION];
       ui.AppendData(string.Format("{0,-10}{1,-40}{2,-40}\n", baseBoards.Length == smbiosTypes.Count, baseBoards.Length, smbiosTypes.Count), _normalFont, _normalColor);
       errorCount += (baseBoards.Length == smbiosTypes.Count) ? 0 : 1;
 
@@ -666,11 +666,11 @@ namespace PIBiosTables {
       int errorCount = 0;
 
       ui.AppendData("\nProcessor\n", _subTitleFont, _subTitleColor);
-      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_PROCESSOR_INFORMATION)), _headingFont, _headingColor);
+      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.PROCESSOR_INFORMATION)), _headingFont, _headingColor);
       ui.AppendData(string.Format("{0,-60}", "# of Types Found"), _headingFont, _headingColor);
 
       Processor[] processors = _amtOriginatedHAInfo.CPUs;
-      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_PROCESSOR_INFORMATION];
+      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.PROCESSOR_INFORMATION];
       ui.AppendData(string.Format("{0,-10}{1,-40}{2,-40}\n", processors.Length == smbiosTypes.Count, processors.Length, smbiosTypes.Count), _normalFont, _normalColor);
       errorCount += (processors.Length == smbiosTypes.Count) ? 0 : 1;
 
@@ -704,7 +704,7 @@ namespace PIBiosTables {
       int errorCount = 0;
 
       ui.AppendData("\nMemory Modules\n", _subTitleFont, _subTitleColor);
-      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_MEMORY_DEVICE)), _headingFont, _headingColor);
+      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.MEMORY_DEVICE)), _headingFont, _headingColor);
       ui.AppendData(string.Format("{0,-60}", "# of Types Found"), _headingFont, _headingColor);
 
       // Create memory module type dictionary with bank label as a key:
@@ -725,7 +725,7 @@ namespace PIBiosTables {
       }
 
       // Create SMBIOS memory module type dictionary with bank label as a key:
-      ArrayList biosMemModules = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_MEMORY_DEVICE];
+      ArrayList biosMemModules = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.MEMORY_DEVICE];
 
       var smbiosMemModules = new Dictionary<string, BiosTables.SMBIOS_MEMORY_DEVICE>();
       foreach (BiosTables.SMBIOS_MEMORY_DEVICE module in biosMemModules) {
@@ -821,12 +821,12 @@ namespace PIBiosTables {
       ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match",
           "Hardware Asset Information",
           string.Format("SMBIOS Table (vPro Specific Type {0})",
-              (uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_INTEL_VPRO)),
+              (uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_VPRO)),
           _headingFont, _headingColor);
       ui.AppendData(string.Format("{0,-60}", "# of Types Found"), _headingFont, _headingColor);
 
       VproVerificationTable vvt = _amtOriginatedHAInfo.VproTable;
-      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_INTEL_VPRO];
+      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_VPRO];
       ArrayList types = new ArrayList();
       foreach (BiosTables.SMBIOS_INTEL_VPRO type in smbiosTypes) {
         // Only entries whose StructureIdentifier equals this constant are kept. Other entries of
@@ -868,12 +868,12 @@ namespace PIBiosTables {
       int errorCount = 0;
 
       ui.AppendData("\nIntel AMT Information\n", _subTitleFont, _subTitleColor);
-      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_INTEL_AMT)), _headingFont, _headingColor);
+      ui.AppendData(string.Format("\n{0,-60}{1,-10}{2,-40}{3,-40}\n", "", "Match", "Hardware Asset Information", string.Format("SMBIOS Table (Type {0})", (uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_AMT)), _headingFont, _headingColor);
       ui.AppendData(string.Format("{0,-60}", "# of Types Found"), _headingFont, _headingColor);
 
       AmtInformation amt = _amtOriginatedHAInfo.AmtInfo;
       const int cAmtInfoCount = 1;
-      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.SMBIOS_TABLE_TYPE_INTEL_AMT];
+      ArrayList smbiosTypes = _smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_AMT];
       ui.AppendData(string.Format("{0,-10}{1,-40}{2,-40}\n", cAmtInfoCount == smbiosTypes.Count, cAmtInfoCount, smbiosTypes.Count), _normalFont, _normalColor);
       errorCount += (cAmtInfoCount == smbiosTypes.Count) ? 0 : 1;
 
@@ -993,10 +993,10 @@ namespace PIBiosTables {
       // share created in step 1, using the default OS user's credentials from ConfigSystemBlock.
       FileManagement.CopyRemoteFileToLocalFile(filePathRemote,
           fileNameLocalBin,
-          networkShareName: SutTestCaseShareName,
-          remoteHostAddress: this.ConfigSystemBlock?.OsData?.HostNetworks?.Default?.Address,
-          remoteHostUser: this.ConfigSystemBlock.OsData.Users.DefaultUser.UserName,
-          remoteHostPassword: this.ConfigSystemBlock.OsData.Users.DefaultUser.Password);
+          remoteShareName: SutTestCaseShareName,
+          remoteAddress: this.ConfigSystemBlock?.OsData?.HostNetworks?.Default?.Address,
+          remoteUserName: this.ConfigSystemBlock.OsData.Users.DefaultUser.UserName,
+          remoteUserPassword: this.ConfigSystemBlock.OsData.Users.DefaultUser.Password);
 
       //display from local TMS
       string smbiosFileName = TmsTestCaseLocalPath + "\\" + SmbiosBinFileName;

@@ -318,7 +318,7 @@ namespace PIBiosTables
                 Intel.Manageability.HardwareAssets.Processor hwValue = hwProcInfo[entry];
                 SMBIOS_PROCESSOR_INFORMATION smbiosValue = (SMBIOS_PROCESSOR_INFORMATION)smbiosProcInfoArray[entry];
                 int noOfErrors;
-                AssetFieldValidationResult[] results = AssetValidation(hwValue, smbiosValue, out noOfErrors);
+                AssetFieldValidationResult[] results = HardwareAssetInterface.AssetValidation(hwValue, smbiosValue, out noOfErrors);
                 for (int i = 0; i < results.Length; i++)
                 {
                     ui.AppendData($"{"  " + results[i].FieldName,-60}{results[i].Valid,-10}{results[i].AssetValue,-40}{results[i].SmbiosValue,-40}\n", _normalFont, _normalColor);
@@ -411,7 +411,7 @@ namespace PIBiosTables
                     entry++;
                     ui.AppendData($"\n{"Type Entry " + (entry).ToString() + " Fields:"}\n", _headingFont, _headingColor);
                     
-                    AssetFieldValidationResult[] results = AssetValidation(asset.Value, smbiosMemoryModule, out int noOfErrors);
+                    AssetFieldValidationResult[] results = HardwareAssetInterface.AssetValidation(asset.Value, smbiosMemoryModule, out int noOfErrors);
                     for (int i = 0; i < results.Length; i++)
                     {
                         ui.AppendData($"{"  " + results[i].FieldName,-60}{results[i].Valid,-10}{results[i].AssetValue,-40}{results[i].SmbiosValue,-40}\n", _normalFont, _normalColor);
@@ -475,7 +475,7 @@ namespace PIBiosTables
             // Throws when no Type 130 entry exists, which ends the report the same way as the
             // other single-entry tables.
             SMBIOS_INTEL_AMT smbiosValue = (SMBIOS_INTEL_AMT)smbiosAmtInfoArray[0];
-            AssetFieldValidationResult[] results = AssetValidation(hwAmtInfo, smbiosValue, out int noOfErrors);
+            AssetFieldValidationResult[] results = HardwareAssetInterface.AssetValidation(hwAmtInfo, smbiosValue, out int noOfErrors);
             for (int i = 0; i < results.Length; i++)
             {
                 ui.AppendData($"{"  " + results[i].FieldName,-60}{results[i].Valid,-10}{results[i].AssetValue,-40}{results[i].SmbiosValue,-40}\n", _normalFont, _normalColor);
@@ -515,7 +515,7 @@ namespace PIBiosTables
                 ui.AppendData($"\n{"Type Entry " + (entry + 1).ToString() + " Fields:"}\n", _headingFont, _headingColor);
                 Intel.Manageability.HardwareAssets.BaseBoard hwValue = hwBaseBoardInfo[entry];
                 SMBIOS_BASE_BOARD_INFORMATION smbiosValue = (SMBIOS_BASE_BOARD_INFORMATION)smbiosBaseBoardInfoArray[entry];
-                AssetFieldValidationResult[] results = AssetValidation(hwValue, smbiosValue, out int noOfErrors);
+                AssetFieldValidationResult[] results = HardwareAssetInterface.AssetValidation(hwValue, smbiosValue, out int noOfErrors);
                 for (int i = 0; i < results.Length; i++)
                 {
                     ui.AppendData($"{"  " + results[i].FieldName,-60}{results[i].Valid,-10}{results[i].AssetValue,-40}{results[i].SmbiosValue,-40}\n", _normalFont, _normalColor);
@@ -567,7 +567,7 @@ namespace PIBiosTables
             // DisplayHardwareAssetValidation rethrows that, and ValidateHWAsset then records a
             // failure.
             SMBIOS_INTEL_VPRO smbiosValue = (SMBIOS_INTEL_VPRO)smbiosvProInfoArray[0];
-            AssetFieldValidationResult[] results = AssetValidation(hwvProInfo, smbiosValue, out int noOfErrors);
+            AssetFieldValidationResult[] results = HardwareAssetInterface.AssetValidation(hwvProInfo, smbiosValue, out int noOfErrors);
             for (int i = 0; i < results.Length; i++)
             {
                 ui.AppendData($"{"  " + results[i].FieldName,-60}{results[i].Valid,-10}{results[i].AssetValue,-40}{results[i].SmbiosValue,-40}\n", _normalFont, _normalColor);
