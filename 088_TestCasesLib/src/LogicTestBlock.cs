@@ -13,7 +13,6 @@ using PowerDataStructure;
 
 using RemoteUtils;
 
-using SoftwareServices;
 
 using System;
 using System.Collections.Generic;
@@ -799,7 +798,7 @@ namespace TestCasesLib
                             {
                                 // The arguments 10, 1500 and 10, 2000 below are passed as is to
                                 // WaitForServiceStatus.
-                                if (!_remoteWinServiceManger.WaitForServiceStatus(LogicTestBlock.AGENT_SERVICE_NAME, ServiceStatus.Stopped, 10, 1500))
+                                if (!_remoteWinServiceManger.WaitForServiceStatus(LogicTestBlock.AGENT_SERVICE_NAME, ServiceStatus.STOPPED, 10, 1500))
                                 {
                                     if (_debugLog.IsDebugEnabled) _debugLog.Error(string.Format("Unable to stop the agent service on the SUT with IP {0}", sut.SystemBlock.OsData.HostNetworks.Default?.Address));
                                 }
@@ -820,7 +819,7 @@ namespace TestCasesLib
 
                                 if (Pinger.SendPing(sut.SystemBlock.OsData.HostNetworks.Default?.Address ?? String.Empty, Pinger.PingDestination.RemoteHost))
                                 {
-                                    if (!_remoteWinServiceManger.WaitForServiceStatus(LogicTestBlock.AGENT_SERVICE_NAME, ServiceStatus.Running, 10, 2000))
+                                    if (!_remoteWinServiceManger.WaitForServiceStatus(LogicTestBlock.AGENT_SERVICE_NAME, ServiceStatus.RUNNING, 10, 2000))
                                     {
                                         if (_debugLog.IsDebugEnabled) _debugLog.Error(string.Format("Unable to stop the agent service on the SUT with IP {0}", sut.SystemBlock.OsData.HostNetworks.Default?.Address));
                                     }
