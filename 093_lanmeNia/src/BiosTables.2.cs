@@ -338,7 +338,9 @@ namespace lanmeNia
                     using (BinaryWriter asfDatabaseBinaryWriter = new BinaryWriter(asfDatabaseFileStream))
                     {
                         //Restrict admin user from accessing the asf database binary file - thereby, SYSTEM has full control, admin have no access!
-                        File.SetAccessControl(binFileName, new FileSecurity(binFileName, AccessControlSections.Access));
+                        // Windows file ACLs; Mono has none to set.
+                        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                            File.SetAccessControl(binFileName, new FileSecurity(binFileName, AccessControlSections.Access));
                         // Writes the length as a 4-byte uint ahead of the raw table, so a reader
                         // can size its buffer before reading the table bytes.
                         asfDatabaseBinaryWriter.Write(header.Length);
@@ -384,7 +386,9 @@ namespace lanmeNia
                 using (BinaryWriter smbiosDatabaseBinaryWriter = new BinaryWriter(smbiosDatabaseFileStream))
                 {
                     //Restrict admin user from accessing the asf database binary file - thereby, SYSTEM has full control, admin have no access!
-                    File.SetAccessControl(binFileName, new FileSecurity(binFileName, AccessControlSections.Access));
+                    // Windows file ACLs; Mono has none to set.
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        File.SetAccessControl(binFileName, new FileSecurity(binFileName, AccessControlSections.Access));
                     smbiosDatabaseBinaryWriter.Write(StringToByteArray(hexValues));
                 }
             }

@@ -800,7 +800,9 @@ namespace lanmeNia
                     using (BinaryWriter binaryWriter = new BinaryWriter(fileStream))
                     {
                         // The ACL is set while the file is still open, right after it is created.
-                        File.SetAccessControl(binFileName, new FileSecurity(binFileName, AccessControlSections.Access));
+                        // Windows file ACLs; Mono has none to set.
+                        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                            File.SetAccessControl(binFileName, new FileSecurity(binFileName, AccessControlSections.Access));
 
                         binaryWriter.Write(spiFlashManufSpecs.Length);
 
@@ -1285,7 +1287,9 @@ namespace lanmeNia
                 {
                     using (BinaryWriter binaryWriter = new BinaryWriter(fileStream))
                     {
-                        File.SetAccessControl(binFileName, new FileSecurity(binFileName, AccessControlSections.Access));
+                        // Windows file ACLs; Mono has none to set.
+                        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                            File.SetAccessControl(binFileName, new FileSecurity(binFileName, AccessControlSections.Access));
 
                         binaryWriter.Write(ibxHwSkus.Length);
 
