@@ -9,7 +9,7 @@ namespace SensorViewer.CLI
     /// it is given arguments, but it also holds the WPF window, so it cannot start where WPF is
     /// missing.
     /// </summary>
-    internal static class Program
+    public static class Program
     {
         public static int Main(string[] args)
         {

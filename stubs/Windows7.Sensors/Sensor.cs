@@ -24,7 +24,8 @@ namespace Windows7.Sensors
             TypeID = typeId;
             _dataFields = dataFields;
             _offsets = offsets;
-            var uniqueId = Guid.NewGuid();
+            // Persistent: the same sensor has the same id in every run.
+            var uniqueId = new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(serialNumber)));
             _properties[SensorPropertyKeys.SENSOR_PROPERTY_TYPE] = typeId.ToString("B");
             _properties[SensorPropertyKeys.SENSOR_PROPERTY_STATE] = (uint)SensorState.SENSOR_STATE_ACTIVE;
             _properties[SensorPropertyKeys.SENSOR_PROPERTY_PERSISTENT_UNIQUE_ID] = uniqueId;

@@ -546,6 +546,7 @@ namespace WinRTActionProvider.Abstract
             switch (propertyType)
             {
                 case ReadWriteSensorProperty.SENSOR_STATUS:
+                case ReadWriteSensorProperty.ReportInterval:
                     // A null value becomes 0 so the view model always has a number to show.
                     return new UintPropertyViewModel(propertyType, (uint?) property ?? 0, this, generalSensor, ex);
                 default:

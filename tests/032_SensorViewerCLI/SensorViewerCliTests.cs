@@ -1,0 +1,139 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Tests.Sensors
+{
+    /// <summary>
+    /// Runs the sensor viewer's command line as its README start does, in a folder of its own, so
+    /// its CSV logs land there.
+    /// </summary>
+    public class SensorViewerCliTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "sensorcli-" + Guid.NewGuid().ToString("N"));
+
+        public SensorViewerCliTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        private int Run(out string output, params string[] args)
+        {
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SensorViewerCLI.exe");
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args))
+            {
+                WorkingDirectory = _folder,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var process = Process.Start(info))
+            {
+                // Standard input stays open, so only the timeout ends a monitoring run.
+                output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(60000), "the command line did not end");
+                return process.ExitCode;
+            }
+        }
+
+        private string CreateConfig(string api)
+        {
+            string output;
+            Assert.Equal(0, Run(out output, "-a", api, "-x", "config.xml"));
+            Assert.Contains("Settings saved to file: config.xml", output);
+            return Path.Combine(_folder, "config.xml");
+        }
+
+        [Fact]
+        public void HelpListsTheOptions()
+        {
+            string output;
+            Assert.Equal(1, Run(out output, "-?"));
+            Assert.Contains("Possible CLI parameters:", output);
+            Assert.Contains("--createConfig", output);
+        }
+
+        [Theory]
+        [InlineData("Windows7", 4)]
+        [InlineData("\"Windows RT API\"", 7)]
+        public void ConfigIsCreatedWithEverySensorOfTheApi(string api, int sensors)
+        {
+            var config = XDocument.Load(CreateConfig(api));
+            Assert.Equal(sensors, config.Descendants("SensorConfig").Count());
+            Assert.False((bool)config.Root.Element("LoggingConfig").Element("IsLoggingEnabled"));
+        }
+
+        [Fact]
+        public void ApiThatThisMachineLacksIsRefused()
+        {
+            string output;
+            Assert.Equal(1, Run(out output, "-a", "Windows10", "-x", "w10.xml"));
+            Assert.Contains("Loaded Api is not supported.", output);
+            Assert.False(File.Exists(Path.Combine(_folder, "w10.xml")));
+        }
+
+        [Fact]
+        public void BadApiNameIsAnArgumentError()
+        {
+            string output;
+            Assert.Equal(1, Run(out output, "-a", "Windows99", "-x", "out.xml"));
+            Assert.StartsWith("Incorrect api type.", output);
+        }
+
+        [Fact]
+        public void MissingConfigFileIsReported()
+        {
+            string output;
+            Assert.Equal(0, Run(out output, "-c", "missing.xml", "-t", "1"));
+            Assert.Contains("File was not found", output);
+        }
+
+        [Fact]
+        public void ConfiguredSensorsAreStreamedToCsvForTheGivenTime()
+        {
+            var path = CreateConfig("Windows7");
+            var config = XDocument.Load(path);
+            foreach (var streaming in config.Descendants("IsStreaming"))
+            {
+                streaming.Value = "true";
+            }
+
+            config.Root.Element("LoggingConfig").Element("IsLoggingEnabled").Value = "true";
+            config.Save(path);
+
+            string output;
+            Assert.Equal(0, Run(out output, "-c", "config.xml", "-t", "3"));
+            var csv = Directory.GetFiles(_folder, "*.csv", SearchOption.AllDirectories);
+            Assert.Equal(4, csv.Length);
+            var accelerometer = File.ReadAllLines(csv.Single(f => f.Contains("Accelerometer")));
+            Assert.Contains("SENSOR_DATA_TYPE_ACCELERATION_X_G", accelerometer[0]);
+            Assert.True(accelerometer.Length > 5, "too few readings: " + accelerometer.Length);
+        }
+
+        [Fact]
+        public void WithLoggingOffNothingIsWritten()
+        {
+            var path = CreateConfig("Windows7");
+            var config = XDocument.Load(path);
+            foreach (var streaming in config.Descendants("IsStreaming"))
+            {
+                streaming.Value = "true";
+            }
+
+            config.Save(path);
+
+            string output;
+            Assert.Equal(0, Run(out output, "-c", "config.xml", "-t", "2"));
+            Assert.Empty(Directory.GetFiles(_folder, "*.csv", SearchOption.AllDirectories));
+        }
+    }
+}
