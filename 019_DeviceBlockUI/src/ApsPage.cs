@@ -124,6 +124,11 @@ namespace DeviceBlockUI
                     ((dynamic)_parentForm).SaveClick();
                 }
 
+                // Checking a radio here raises its CheckedChanged handler only when the value
+                // actually changes. The designer starts rb_APS3 checked.
+                rb_APS3.Checked = (_block.Aps.ProviderType == PowerProviderType.APS3);
+                rb_ttk2.Checked = _block.Aps.ProviderType == PowerProviderType.TTK2Device;
+
                 // Milliseconds to seconds. For example, 2500 becomes "2.5". Convert.ToString uses
                 // the current culture, the same culture double.Parse uses on save, so the text
                 // round-trips.
@@ -131,7 +136,7 @@ namespace DeviceBlockUI
                 tb_pwbtndelay.Text = Convert.ToString((double)_block.Aps.ApsConfiguration.ShortPowerHoldTime / 1000);
                 tb_rstDelay.Text = Convert.ToString((double)_block.Aps.ApsConfiguration.ShortResetHoldTime / 1000);
                 tb_CmosDelaySecondG3.Text = Convert.ToString((double)_block.Aps.ApsConfiguration.ClearCmosDelayAfterSecondG3 / 1000);
-                
+                APS_UnconditionalPowerHoldTime = _block.Aps.ApsConfiguration.UnconditionalPowerHoldTime;
                 if (APS_UnconditionalPowerHoldTime != PBO_DEFAULT_UPWRD_BUTTON_HOLD_TIME && !(rb_manual.Checked))
                 {
                     rb_PBODelay.Checked = true;
@@ -146,13 +151,9 @@ namespace DeviceBlockUI
                     tb_pwbtnoverrideDelay.Text = Convert.ToString((double)_pboDefaultDelay / 1000);
                 }
 
-                // Checking a radio here raises its CheckedChanged handler only when the value
-                // actually changes. The designer starts rb_APS3 checked.
-                rb_APS3.Checked = (_block.Aps.ProviderType == PowerProviderType.APS3);
                 txtRefreshRate.Text = Convert.ToString((double)(_block.Aps.APSRefreshFrequencyInMilliSeconds) / 1000);
                 chkEnable.Checked = _block.Aps.APSRefreshEnabled;
                 txtRefreshRate.Enabled = chkEnable.Checked;
-                rb_ttk2.Checked = _block.Aps.ProviderType == PowerProviderType.TTK2Device;
                 
 
             }
