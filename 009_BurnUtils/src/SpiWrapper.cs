@@ -46,7 +46,7 @@ namespace BurnUtils
                 process.StartInfo.CreateNoWindow = true;
                 process.StartInfo.WorkingDirectory = Path.GetDirectoryName(SPIToolPath);
                 process.StartInfo.UseShellExecute = false;
-                process.StartInfo.FileName = Path.GetFileName(SPIToolPath);
+                process.StartInfo.FileName = SPIToolPath;
                 process.Start();
                 // There is no timeout here, so a programmer that never exits blocks this call
                 // forever.

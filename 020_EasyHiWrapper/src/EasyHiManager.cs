@@ -20,9 +20,7 @@ namespace EasyHiWrapper
         
         public EasyHiManager()
         {
-            // BaseDirectory is concatenated without a separator, so the path only resolves when it
-            // ends in a backslash.
-            string directory = AppDomain.CurrentDomain.BaseDirectory + @"Extensions\Bin\EasyHi";
+            string directory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Extensions\Bin\EasyHi");
             if (Directory.Exists(directory))
             {
                 string file = Path.Combine(directory, "default.bin");
@@ -77,7 +75,7 @@ namespace EasyHiWrapper
             }
         }
 
-        public XmlNode invoke(string client, string Command, Dictionary<string, object> args = null)
+        public static XmlNode Invoke(string client, string Command, Dictionary<string, object> args = null)
         {
             try
             {
@@ -89,12 +87,12 @@ namespace EasyHiWrapper
             }
         }
 
-        public CommandDetails GetCommandDetails(HiCommand command)
+        public static CommandDetails GetCommandDetails(HiCommand command)
         {
             return hapi.GetCommandDetails(command.Client, (CmdId)command.IntCommandID);
         }
 
-        public Dictionary<string,XmlNode> invoke(List<HiCommand> Commands)
+        public static Dictionary<string,XmlNode> Invoke(List<HiCommand> Commands)
         {
             try
             {

@@ -38,6 +38,8 @@ namespace EasyHiWrapper
         NFC,
         NFC_INFO,
         MECP,
-        MKHI
+        MKHI,
+        MRC,
+        GEN
     }
 }
