@@ -2,16 +2,10 @@ using System;
 using Intel.PeTS.TDK;
 using Utils.ResultsLog;
 using Amt;
-using TDKLib;
-using utils;
 using Utils.Exceptions;
 using ConfigMe.DataStructure.Blocks;
-using LoggerLibrary;
 using log4net;
 using log4net.Config;
-using LoggerLibrary.DataStructure.Config;
-using Utils.Debugger;
-using Utils.LogManager;
 using Intel.Manageability;
 
 

@@ -6,15 +6,10 @@ using Intel.Manageability.Exceptions;
 using Intel.Manageability.HardwareAssets;
 using Intel.Manageability.WSManagement;
 using Intel.PeTS.TDK;
-using Log4NetConfig;
-using Utils.ConfigsMe;
 using Utils.ResultsLog;
 using log4net;
 using Amt;
 using Utils.Exceptions;
-using InterfaceUtils.ResultFile.ResultsTable;
-using Utils.Report;
-using ConfigMe.DataStructure.Blocks.HardwareAsset;
 
 namespace PIHardwareAsset
 {

@@ -4,13 +4,10 @@ using ConfigMe.DataStructure.Blocks;
 using Intel.Manageability;
 using Intel.Manageability.Exceptions;
 using Intel.PeTS.TDK;
-using Utils.ConfigsMe;
 using Utils.ResultsLog;
 using Utils.Exceptions;
-using Utils.Report;
 using log4net;
 using Amt;
-using InterfaceUtils.ResultFile.ResultsTable;
 
 namespace PIHardwareAsset
 {

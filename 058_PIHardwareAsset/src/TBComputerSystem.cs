@@ -3,22 +3,10 @@ using System.Text;
 using ConfigMe.DataStructure.Blocks;
 using Intel.Manageability;
 using Intel.Manageability.Exceptions;
-using Intel.Manageability.Organization;
-using Intel.Manageability.Security;
-using Intel.Manageability.Modules.FilterSets;
-using Intel.Manageability.SystemDefence;
-using Intel.Manageability.Modules.Pull;
-using Intel.Manageability.UserNotification;
 using Intel.PeTS.TDK;
 using Amt;
-using Utils.ConfigsMe;
 using Utils.ResultsLog;
-using Utils.Report;
 using Utils.Exceptions;
-using Intel.Manageability.Modules.AdministrativeTools;
-using Intel.Manageability.Services.Public.AdministrativeTools.Lib;
-using Intel.Manageability.Modules.MEBX;
-using InterfaceUtils.ResultFile.ResultsTable;
 
 namespace PIHardwareAsset
 {

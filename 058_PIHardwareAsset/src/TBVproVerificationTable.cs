@@ -1,17 +1,10 @@
 using System;
 using Intel.PeTS.TDK;
 using Utils.ResultsLog;
-using TDKLib;
 using System.Text;
-using utils;
 using Amt;
-using Utils.WSManClient;
-using Utils.WSManClient.DataStructures;
 using Intel.Manageability;
-using Utils.LogManager;
-using LoggerLibrary;
 using log4net.Config;
-using LoggerLibrary.DataStructure.Config;
 using log4net;
 using ConfigMe.DataStructure.Blocks;
 using Intel.Manageability.HardwareAssets;

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Security.AccessControl;
 using System.Text;
 using System.Threading;
-using ConfigCore.Globals;
 using ConfigMe.DataStructure.Blocks;
 using log4net;
 using Utils.PrerequesDownload;

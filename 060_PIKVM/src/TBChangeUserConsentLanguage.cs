@@ -2,7 +2,6 @@ using System;
 using log4net;
 using Intel.PeTS.TDK;
 using Intel.Manageability;
-using Intel.Manageability.AMT;
 using Intel.Manageability.UserConsent;
 using Utils.ResultsLog;
 using System.Reflection;

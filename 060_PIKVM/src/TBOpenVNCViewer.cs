@@ -7,7 +7,6 @@ using Utils;
 using Utils.Configuration;
 using Utils.ResultsLog;
 using static System.Console;
-using ConfigCore.Globals;
 using System.ComponentModel;
 
 namespace PIKVM

@@ -5,7 +5,6 @@ using log4net;
 using Utils;
 using Utils.ResultsLog;
 using static System.Console;
-using ConfigCore.Globals;
 using System.ComponentModel;
 
 namespace PIKVM

@@ -24,6 +24,8 @@ namespace PIKVM
         {
             ME = 1,
             HOST,
+            SetMEPrefState_Local = ME,
+            SetMEPrefState_Remote = HOST
         }
 
         public enum OptINstatus

@@ -24,5 +24,18 @@ namespace Intel.Manageability.HardwareAssets
         public bool Boot_from_PC_card { get; set; }
         public bool EDD_spec { get; set; }
         public bool NEC_PC_98 { get; set; }
+        public bool PC_card { get; set; }
+        public bool LS_120_Boot { get; set; }
+        public bool ACPI { get; set; }
+        public bool I2O_Boot { get; set; }
+        public bool USB_Legacy { get; set; }
+        public bool AGP { get; set; }
+        public bool IR { get; set; }
+        public bool IEEE_1394 { get; set; }
+        public bool I2C { get; set; }
+        public bool Smart_Battery { get; set; }
+        public bool ATAPI_ZIP_Drive_Boot { get; set; }
+        public bool IEEE_1394_Boot { get; set; }
+        public bool Enable_Targeted_Content_Distribution { get; set; }
     }
 }

@@ -3,5 +3,9 @@ namespace Intel.Manageability.HardwareAssets
 {
     public class Fan
     {
+        public string DeviceID { get; set; }
+        public ulong DesiredSpeed { get; set; }
+        public bool ActiveCooling { get; set; }
+        public bool VariableSpeed { get; set; }
     }
 }

@@ -26,5 +26,8 @@ namespace Intel.Manageability.HardwareAssets
         public MemoryType Type { get; set; }
         public string Manufacturer { get; set; }
         public string SerialNumber { get; set; }
+        public uint Speed { get; set; }
+        public string PartNumber { get; set; }
+        public string BankLabel { get; set; }
     }
 }

@@ -3,5 +3,7 @@ namespace Intel.Manageability.HardwareAssets
 {
     public class PowerSupply
     {
+        public string DeviceID { get; set; }
+        public uint TotalOutputPower { get; set; }
     }
 }

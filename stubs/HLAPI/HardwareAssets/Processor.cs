@@ -36,6 +36,7 @@ namespace Intel.Manageability.HardwareAssets
         public ProcessorFamily Family { get; set; }
         public string Stepping { get; set; }
         public int MaxClockSpeed { get; set; }
+        public int ExternalBusClockSpeed { get; set; }
         public ProcessorStatus Status { get; set; }
         public string Role { get; set; }
         public ProcessorUpgrade UpgradeInformation { get; set; }

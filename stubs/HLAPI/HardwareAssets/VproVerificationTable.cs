@@ -11,6 +11,7 @@ namespace Intel.Manageability.HardwareAssets
             public bool LT_TXT_enabled { get; set; }
             public bool VTx_available { get; set; }
             public bool VTx_enabled { get; set; }
+            public uint NumReserved { get; set; }
         }
 
         public class VersionInfo
@@ -31,6 +32,13 @@ namespace Intel.Manageability.HardwareAssets
             public uint Wireless_PCI_Device_Device_Number { get; set; }
             public uint Wireless_PCI_Device_Bus_Number { get; set; }
             public uint Wireless_PCI_Device_ID_Number { get; set; }
+            public bool VTd_available { get; set; }
+            public bool VTd_enabled { get; set; }
+            public bool TXT_available { get; set; }
+            public bool TXT_enabled { get; set; }
+            public bool WiredNIC { get; set; }
+            public bool WirelessNIC1 { get; set; }
+            public bool WirelessNIC2 { get; set; }
         }
 
         public class MeCapabilities
@@ -43,6 +51,8 @@ namespace Intel.Manageability.HardwareAssets
             public bool AT_supported { get; set; }
             public bool KVM_supported { get; set; }
             public bool Local_Wakeup_Timer_supported { get; set; }
+            public bool QST_FW_supported { get; set; }
+            public bool ASF_FW_supported { get; set; }
             public VersionInfo FWVersion { get; set; }
         }
 
@@ -58,6 +68,26 @@ namespace Intel.Manageability.HardwareAssets
             public bool Can_Setup_VTx { get; set; }
             public bool Supports_PBA_for_Recovery { get; set; }
             public bool Supports_WWAN { get; set; }
+            public bool Can_Setup_TPM { get; set; }
+            public bool Can_Setup_ME { get; set; }
+            public bool VA_Extensions { get; set; }
+            public bool SPI_Flash_Reserves_Platform_Data_Region { get; set; }
+            public VA_VersionEnum VA_Version { get; set; }
+            public uint Raw_VA_Version { get; set; }
+
+            public enum VA_VersionEnum
+            {
+                Disabled = 0,
+                NotDisabled = 1
+            }
+        }
+
+        public class TpmCapabilities
+        {
+            public bool TPM_on_board { get; set; }
+            public bool TPM_enabled { get; set; }
+            public byte TCG_Spec_Major_Version { get; set; }
+            public byte TCG_Spec_Minor_Version { get; set; }
         }
 
         public CpuCapabilities Cpu { get; set; }
@@ -67,5 +97,8 @@ namespace Intel.Manageability.HardwareAssets
         public MeConfigurationState ConfigurationState { get; set; }
         public PciDevice NetDevs { get; set; }
         public BiosCapabilities Bios { get; set; }
+        public PciDevice Ich { get; set; }
+        public TpmCapabilities Tpm { get; set; }
+        public bool TableValid { get; set; }
     }
 }

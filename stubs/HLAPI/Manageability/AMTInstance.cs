@@ -15,6 +15,9 @@ namespace Intel.Manageability
             PowerPackages = new PowerPackages.PowerPackagesAdmin(device);
             Config = new AMTConfig(device);
             Events = new Events.EventsAdmin(device);
+            HardwareAsset = new HardwareAssets.HardwareAssetAdmin(device);
+            KVMSetup = new KVM.KVMSetup(device);
+            UserConsent = new UserConsent.UserConsentAdmin(device);
         }
 
         public uint MajorVersion => VersionPart(0);
@@ -30,6 +33,9 @@ namespace Intel.Manageability
         public PowerPackages.IPowerPackages PowerPackages { get; }
         public IAMTConfig Config { get; }
         public Events.IEvents Events { get; }
+        public HardwareAssets.IHardwareAsset HardwareAsset { get; }
+        public KVM.IKVMSetup KVMSetup { get; }
+        public UserConsent.IUserConsent UserConsent { get; }
 
         public void Dispose()
         {

@@ -11,5 +11,8 @@ namespace Intel.Manageability
         PowerPackages.IPowerPackages PowerPackages { get; }
         IAMTConfig Config { get; }
         Events.IEvents Events { get; }
+        HardwareAssets.IHardwareAsset HardwareAsset { get; }
+        KVM.IKVMSetup KVMSetup { get; }
+        UserConsent.IUserConsent UserConsent { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace HLAPI.Wireless
     {
         WiFiLinkPolicy GetWiFiLinkPolicy();
         void SetWiFiLinkPolicy(WiFiLinkPolicy policy);
+        void SetLinkPreferenceToMe(uint timeoutSeconds);
+        void SetLinkPreferenceToHost();
     }
 }

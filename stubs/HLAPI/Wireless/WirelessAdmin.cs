@@ -1,5 +1,6 @@
 // Stand-in for the AMT High Level API (HLAPI): wireless settings kept in the device's
-// AMT_WiFiPortConfigurationService.
+// AMT_WiFiPortConfigurationService (LinkPreference: 1 the AMT for LinkPreferenceTimeout seconds,
+// 2 the host).
 using System;
 using HLAPI.Device;
 using Intel.Manageability.Exceptions;
@@ -28,6 +29,24 @@ namespace HLAPI.Wireless
             if (_device.Find(Service).Count == 0)
                 throw new ManageabilityException("The platform has no wireless interface");
             _device.Set(Service, "WiFiLinkPolicy", (int)policy);
+        }
+
+        public void SetLinkPreferenceToMe(uint timeoutSeconds)
+        {
+            SetLinkPreference(1, timeoutSeconds);
+        }
+
+        public void SetLinkPreferenceToHost()
+        {
+            SetLinkPreference(2, 0);
+        }
+
+        private void SetLinkPreference(int preference, uint timeoutSeconds)
+        {
+            if (_device.Find(Service).Count == 0)
+                throw new ManageabilityException("The platform has no wireless interface");
+            _device.Set(Service, "LinkPreference", preference);
+            _device.Set(Service, "LinkPreferenceTimeout", timeoutSeconds);
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the Intel AMT WS-Management client: one value read from the firmware (a property's
-// values, an object of an enumeration, or a reference).
+// values, an object of an enumeration, or a reference); enumerating it gives each value as an item.
+using System.Collections.Generic;
+
 namespace Intel.Management.Wsman
 {
-    public interface IWsmanItem
+    public interface IWsmanItem : IEnumerable<IWsmanItem>
     {
         IManagedInstance Object { get; }
         IManagedReference Ref { get; }

@@ -1,4 +1,5 @@
 // Stand-in for the Intel AMT WS-Management client: a property's values or an enumerated object.
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using HLAPI.Device;
@@ -36,6 +37,15 @@ namespace Intel.Management.Wsman
         {
             return _object != null && string.Equals(_object.Data.ClassName, className, System.StringComparison.OrdinalIgnoreCase);
         }
+
+        public IEnumerator<IWsmanItem> GetEnumerator()
+        {
+            return _object != null
+                ? new List<IWsmanItem> { this }.GetEnumerator()
+                : _values.Select(v => (IWsmanItem)new WsmanItem(_connection, new List<object> { v })).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public override string ToString()
         {

@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using Amt;
+using ConfigCore.DataStructure.Info;
+using ConfigMe.DataStructure.Blocks;
+using ConfigMe.DataStructure.Entiteis;
+using Intel.Management.Wsman;
+using Utils.ResultsLog;
+
+namespace Tests.Amt
+{
+    /// <summary>
+    /// The SUT whose AMT (the in-memory stand-in at 127.0.0.1) the AMT tests use, and running a
+    /// plug-in step as the runner does: found by its TestBlock name, properties set, Exec.
+    /// </summary>
+    internal static class AmtSut
+    {
+        public static MeEntity Entity()
+        {
+            var me = new MeEntity();
+            me.MeBlock.MeUsers.Add(new UserInfo { UserName = "admin", Password = "P@ssw0rd", Authentication = UserInfo.AuthenticationType.DIGEST });
+            me.MeBlock.MeUsers.SetDefaultUser(0);
+            var lan = new NetworkDetails(NetworkInterface.LAN, "127.0.0.1", null, null);
+            me.MeBlock.Networks.List.Add(lan);
+            me.MeBlock.Networks.SetDefault(lan);
+            return me;
+        }
+
+        public static MeBlock Block() => Entity().MeBlock;
+
+        /// <summary>One property of the AMT's object, read over WS-Man.</summary>
+        public static string Read(string className, string key, string property)
+        {
+            IWsmanConnection wsman = Block().GetWsmanConnection();
+            return wsman.NewReference(CimClassesUtils.GetQueryString(className, key)).Get().GetProperty(property).ToString();
+        }
+
+        public static bool Run(Type anyStep, string name, out RecordsLogger log, params (string, object)[] properties)
+        {
+            return Tests.PIMeBios.PIMeBiosTests.Run(anyStep, name, out log, properties);
+        }
+
+        public static string Text(RecordsLogger log)
+        {
+            return string.Join("\n", log.Records.Select(r => r.Action + " " + r.Result));
+        }
+    }
+}
