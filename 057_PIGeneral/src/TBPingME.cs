@@ -117,8 +117,8 @@ namespace PIGeneral
             {
                 var meStateValidator = new MePower.Engine.MeStateValidator(ConfigMeEntity.SystemBlock.PlatformData.Platform);
                 // If the expected ME connectivity for this platform and power transition is
-                // Unavailable, no ping is needed and the block passes.
-                if (MePower.Engine.MeStateValidatorWrapper.ExpectedMeState(meStateValidator, MePower.DataStructure.MeOperation.FullFlow, ConfigMeEntity, InputPowerPackage, CurrentPowerPackage).Item2 == MePower.DataStructure.MeConnectivity.Unavailable)
+                // OFF, no ping is needed and the block passes.
+                if (MePower.Engine.MeStateValidatorWrapper.ExpectedMeState(meStateValidator, MePower.DataStructure.MeOperation.ME_COMMAND, ConfigMeEntity, InputPowerPackage, CurrentPowerPackage).Item2 == MePower.DataStructure.MeConnectivity.OFF)
                 {
                     logger.LogActionAndResult("ME is not supposed to be on with current configuration", "Pass - No ME check required");
                     return true;

@@ -85,7 +85,7 @@ namespace PIPower
             // When the validator expects ME off for power-up under these packages, the block
             // passes without touching the network.
             if (MeStateValidatorWrapper.ExpectedMeState(new MeStateValidator(ConfigMeEntity.SystemBlock.PlatformData.Platform),
-                MePower.DataStructure.MeOperation.HOST_POWER_UP, ConfigMeEntity, InputPowerPackage, CurrentPowerPackage).Item2 == MeConnectivity.MOFF_EXPECTED)
+                MePower.DataStructure.MeOperation.SYSTEM_STATE_CHANGE, ConfigMeEntity, InputPowerPackage, CurrentPowerPackage).Item2 == MeConnectivity.OFF)
             {
                 logger.LogActionAndResult("ME is not supposed to be on with current configuration", "Pass - No ME check required");
                 return true;

@@ -60,7 +60,7 @@ namespace PIPower
             var expectedMeState = MeStateValidatorWrapper.ExpectedMeState
                 (
                 new MeStateValidator(ConfigMeEntity.SystemBlock.PlatformData.Platform),
-                MePower.DataStructure.MeOperation.None,
+                MePower.DataStructure.MeOperation.NONE,
                 ConfigMeEntity,
                 InputPowerPackage,
                 CurrentPowerPackage            

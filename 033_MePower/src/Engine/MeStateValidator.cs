@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using APSCommon.General;
-using Common.OperatingSystem;
 using ConfigMe.DataStructure.Entiteis;
 using PowerDataStructure;
 using Utils.PlatfromDefinitions;

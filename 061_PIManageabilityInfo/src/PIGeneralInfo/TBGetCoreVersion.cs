@@ -65,7 +65,7 @@ namespace PIGeneralInfo
             try
             {
                 MeStateValidator validator = new MeStateValidator(((SystemEntity)ConfigMeEntity).SystemBlock.PlatformData.Platform);
-                if (MeStateValidatorWrapper.ExpectedMeState(validator, MeOperation.None, ConfigMeEntity, InputPowerPackage, CurrentPowerPackage).Item2 == MeConnectivity.Disconnected)
+                if (MeStateValidatorWrapper.ExpectedMeState(validator, MeOperation.NONE, ConfigMeEntity, InputPowerPackage, CurrentPowerPackage).Item2 == MeConnectivity.OFF)
                 {
                     logger.LogActionAndResult("ME is not supposed to be on with current configuration", "Pass - No ME check required");
                     return true;
