@@ -14,7 +14,6 @@ using System.ComponentModel;
 using System.Windows.Data;
 using System.Windows;
 using System.Diagnostics;
-using SensorViewer.Common.Commands;
 using System.Linq;
 using System.Threading.Tasks;
 using System.IO;

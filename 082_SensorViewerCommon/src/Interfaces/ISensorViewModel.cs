@@ -17,6 +17,7 @@ namespace SensorViewer.Common.Interfaces
         GeneralSensor GeneralSensor { get; }
         string SensorName { get; }
         SensorState? SensorState { get; set; }
+        bool IsSelected { get; set; }
         void SensorDataUpdated(SensorRecord sensorRecord);
     }
 }
