@@ -3,7 +3,7 @@ using Utils.ResultsLog;
 using Utils.Exceptions;
 using Intel.PeTS.TDK;
 using log4net;
-using lanmeNia.MKHIMessages;
+using static lanmeNia.MKHIMessages;
 using lanmeNia;
 
 

@@ -92,18 +92,24 @@ namespace lanmeNia
             return new ICCClientMessages.GET_Profile_RESPONSE(Call(ICC_CLIENT_GUID, new ICCClientMessages.GET_Profile_REQUEST(header)));
         }
 
-        /// <summary>The firmware capabilities rule, as one MKHI_SKU.</summary>
+        /// <summary>The firmware capabilities and enabled-features rules, as two MKHI_SKU.</summary>
         public static List<MKHIMessages.MKHI_SKU> MKHI_GetFwCapabilities()
         {
+            // Entry 0: the features the firmware is capable of; entry 1: those enabled.
+            return new List<MKHIMessages.MKHI_SKU> { MkhiRule(MKHIMessages.FW_CAPABILITIES_RULE_ID), MkhiRule(MKHIMessages.FW_FEATURE_STATE_RULE_ID) };
+        }
+
+        private static MKHIMessages.MKHI_SKU MkhiRule(uint ruleId)
+        {
             byte[] request = Concat(new MKHIMessages.MKHI_MESSAGE_HEADER(MKHIMessages.MKHI_FWCAPS_GROUP_ID, MKHIMessages.FWCAPS_GET_RULE_CMD).GetMessage(),
-                BitConverter.GetBytes(MKHIMessages.FW_CAPABILITIES_RULE_ID));
+                BitConverter.GetBytes(ruleId));
             byte[] reply = MkhiCall(request);
             // The reply data are the rule id (4 bytes), the data length (1 byte) and the rule data.
             if (reply.Length < 13 || reply[8] < 4)
             {
                 throw new lanmeNiaException(lanmeNiaStatusCodes.HECI_STATUS_UNEXPECTED_RESPONSE, "Short firmware capabilities reply.");
             }
-            return new List<MKHIMessages.MKHI_SKU> { new MKHIMessages.MKHI_SKU(BitConverter.ToUInt32(reply, 9)) };
+            return new MKHIMessages.MKHI_SKU(BitConverter.ToUInt32(reply, 9));
         }
 
         /// <summary>The BIOS boot state (MKHIMessages.FWU_BIOS_BOOT_STATE) that the firmware holds since the BIOS's END_OF_POST.</summary>

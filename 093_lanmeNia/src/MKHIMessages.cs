@@ -16,6 +16,7 @@ namespace lanmeNia
         public const byte GEN_GET_BIOS_BOOT_STATE_CMD = 0x0D;
         public const byte GEN_GLOBAL_RESET_CMD = 0x0B;
         public const uint FW_CAPABILITIES_RULE_ID = 0;
+        public const uint FW_FEATURE_STATE_RULE_ID = 0x20;
 
         /// <summary>
         /// The BIOS boot state that the firmware reports: the BIOS sends END_OF_POST when it

@@ -196,11 +196,13 @@ namespace HeciDriver
             var data = new MemoryStream();
             var w = new BinaryWriter(data);
             uint result = 0;
-            if (group == 0x03 && command == 0x02 && BitConverter.ToUInt32(request, 4) == 0)
+            if (group == 0x03 && command == 0x02 && (BitConverter.ToUInt32(request, 4) == 0 || BitConverter.ToUInt32(request, 4) == 0x20))
             {
-                w.Write(0u);
+                // Rule 0: the features the firmware is capable of; rule 0x20: the features enabled.
+                uint rule = BitConverter.ToUInt32(request, 4);
+                w.Write(rule);
                 w.Write((byte)4);
-                w.Write(Number("FwCapabilities"));
+                w.Write(Number(rule == 0 ? "FwCapabilities" : "FwEnabledFeatures"));
             }
             else if (group == 0xFF && command == 0x0D)
             {

@@ -5,6 +5,8 @@ namespace Intel.Dal
     {
         JHI_SUCCESS = 0,
         JHI_FILE_NOT_FOUND,
-        JHI_APPLET_NOT_INSTALLED
+        JHI_APPLET_NOT_INSTALLED,
+        JHI_INVALID_SESSION_HANDLE,
+        JHI_INVALID_COMMAND
     }
 }

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Linq;
+using HeciDriver;
+using Intel.Dal;
+using Intel.PeTS.TDK;
+using TestSetPluginsInterface;
+using Utils;
+using Utils.Configuration;
+using Utils.ResultsLog;
+using Xunit;
+
+namespace Tests.PIDALTXE
+{
+    // The DAL steps as the runner runs them (TestSetPluginsManager.ExecTestBlock of plug-in PIDALTXE), against
+    // the JHI stand-in (applets in a folder of the test's own) and the HECI stand-in (me.ini).
+    [Collection("Platform")]
+    public class DalStepTests : IDisposable
+    {
+        private static readonly string AppletFolder = Path.Combine(AssemblyVersionAndPath.GetApplicationPath(), "Plugins", "TXE", "DALTXE", "Applets");
+        private readonly string _store = Path.Combine(Path.GetTempPath(), "jhi-" + Guid.NewGuid().ToString("N"));
+
+        public DalStepTests()
+        {
+            Environment.SetEnvironmentVariable("JHI_APPLETS", _store);
+            Directory.CreateDirectory(AppletFolder);
+            File.WriteAllBytes(Path.Combine(AppletFolder, "PreProductionTestApplet.dalp"), new byte[] { 1, 2, 3 });
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Path.Combine(AssemblyVersionAndPath.GetApplicationPath(), "Plugins", "TXE"), true);
+            if (Directory.Exists(_store)) Directory.Delete(_store, true);
+            Environment.SetEnvironmentVariable("JHI_APPLETS", null);
+        }
+
+        private static bool Run(string step, out RecordsLogger log)
+        {
+            var manager = TestSetPluginsManager.Me;
+            if (!manager.IsTestSetPluginExists("PIDALTXE"))
+                manager.AddTestSetPlugins(AppConfig.PluginsDir);
+            var parameters = new Parameters();
+            log = new RecordsLogger();
+            IResultLogger logger = log;
+            return manager.ExecTestBlock("PIDALTXE", step, ref parameters, ref logger, false);
+        }
+
+        private static string Text(RecordsLogger log)
+        {
+            return string.Join("\n", log.Records.Select(r => r.Action + ": " + r.Result));
+        }
+
+        [Fact]
+        public void AppletDownloadedUsedAndDeleted()
+        {
+            RecordsLogger log;
+            Assert.True(Run("DownloadApplet", out log), Text(log));
+            Assert.Contains(log.Records, r => r.Result == "Production test applet downloaded: False - Error code: JHI_FILE_NOT_FOUND");
+            Assert.Contains(log.Records, r => r.Result == "Pre-Production test applet downloaded: True");
+            Assert.True(Run("CheckDalAppletFlow", out log), Text(log));
+            Assert.True(Run("CheckDalCommunicationFlow", out log), Text(log));
+            Assert.True(Run("DeleteApplet", out log), Text(log));
+            Assert.False(Run("DeleteApplet", out log));
+            Assert.Contains(log.Records, r => r.Result == "Failed to delete the applet from FW - Error code: JHI_APPLET_NOT_INSTALLED");
+            Assert.False(Run("CheckDalCommunicationFlow", out log));
+            Assert.Contains(log.Records, r => r.Result.StartsWith("Failed to open a session to the applet"));
+        }
+
+        [Fact]
+        public void CleanUpRemovesAnAppletWithOpenSessions()
+        {
+            RecordsLogger log;
+            Assert.True(Run("DalCleanUp", out log), Text(log));
+            Assert.Contains(log.Records, r => r.Result == "Nothing to clean - Test applet wasn't downloaded");
+
+            Assert.True(Run("DownloadApplet", out log), Text(log));
+            JhiSession stale;
+            Jhi.Instance.CreateSession(global::PIDALTXE.DalConsts.TEST_APPLET_GUID, JHI_SESSION_FLAGS.None, null, out stale);
+            Jhi.Instance.CreateSession(global::PIDALTXE.DalConsts.TEST_APPLET_GUID, JHI_SESSION_FLAGS.None, null, out stale);
+            Assert.False(Run("DeleteApplet", out log));
+            Assert.Contains(log.Records, r => r.Result == "Can't delete the applet since there are opened-sessions to it!");
+
+            Assert.True(Run("DalCleanUp", out log), Text(log));
+            Assert.False(File.Exists(Path.Combine(_store, global::PIDALTXE.DalConsts.TEST_APPLET_GUID + ".dalp")));
+        }
+
+        [Fact]
+        public void DalStateNeedsCapableAndEnabled()
+        {
+            RecordsLogger log;
+            Assert.True(Run("CheckDalState", out log), Text(log));
+            string enabled = MeFirmware.State["FwEnabledFeatures"];
+            MeFirmware.State["FwEnabledFeatures"] = "0";
+            try
+            {
+                Assert.False(Run("CheckDalState", out log));
+                Assert.Equal("DAL is disabled", log.Records.Last().Result);
+            }
+            finally
+            {
+                MeFirmware.State["FwEnabledFeatures"] = enabled;
+            }
+        }
+
+        [Fact]
+        public void MissingJhiServiceFails()
+        {
+            RecordsLogger log;
+            Assert.False(Run("CheckDalService", out log));
+        }
+    }
+}
