@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.Threading;
 using Utils;
 using log4net;
-using Utils.EntityDetailsParser;
 using Utils.MeInfo;
 using Power.Properties;
 using Utils.ResultsLog;
@@ -123,7 +122,7 @@ namespace Power
         /// <param name="configEntity">Entity thats retrieving FWSTS Registers</param>
         /// <param name="useWirelessAddress">boolean used to determine if the wireless IP Address should be used, instead of the default adapter</param>
         /// <param name="systemState">The target system state or Unknown to use the current.</param>
-        public static void LogFWSTS(this IResultLogger logger, SystemEntity configEntity, bool useWirelessAddress, SystemState systemState = SystemState.NONE)
+        public static void LogFWSTS(this IResultLogger logger, SystemEntity configEntity, bool useWirelessAddress = false, SystemState systemState = SystemState.NONE)
         {
             if (systemState == SystemState.NONE)
             {
