@@ -193,7 +193,7 @@ namespace ActionManager.Win10ActionProvider.Sensors
             // throwing.
             if (_dataReceived != null)
             {
-                _dataReceived(GetSensorRecord(e.Reading), null, SensorEventType.DataChanged);
+                _dataReceived(GetSensorRecord(e.Reading), null, SensorEventType.ReadingChanged);
             }
         }
 

@@ -199,7 +199,7 @@ namespace ActionManager.Win10ActionProvider.Sensors
 			// Readings that arrive after Clear are discarded.
 			if (_dataReceived == null) return;
 			var record = GetSensorRecord(e.Reading);
-			_dataReceived(record, null, SensorEventType.Data);
+			_dataReceived(record, null, SensorEventType.ReadingChanged);
 		}
 
 		private SensorRecord GetSensorRecord(Windows.Devices.Sensors.PedometerReading reading, DateTime? systemTimeStamp = null)

@@ -125,7 +125,7 @@ namespace ActionManager.Win10ActionProvider.Sensors
 		{
 			if (_dataReceived == null) return;
 			var record = GetSensorRecord(e.Reading);
-			_dataReceived(record, null, SensorEventType.Data);
+			_dataReceived(record, null, SensorEventType.ReadingChanged);
 		}
 
 		private SensorRecord GetSensorRecord(ProximitySensorReading reading)

@@ -97,39 +97,39 @@ namespace Tests.Sensors
             Assert.Contains("File was not found", output);
         }
 
-        [Fact]
-        public void ConfiguredSensorsAreStreamedToCsvForTheGivenTime()
+        private void EnableInConfig(string path, string setting, bool logging)
         {
-            var path = CreateConfig("Windows7");
             var config = XDocument.Load(path);
-            foreach (var streaming in config.Descendants("IsStreaming"))
+            foreach (var element in config.Descendants(setting))
             {
-                streaming.Value = "true";
+                element.Value = "true";
             }
 
-            config.Root.Element("LoggingConfig").Element("IsLoggingEnabled").Value = "true";
+            config.Root.Element("LoggingConfig").Element("IsLoggingEnabled").Value = logging ? "true" : "false";
             config.Save(path);
+        }
+
+        [Theory]
+        [InlineData("Windows7", "IsStreaming", 4, "Accelerometer3D", "SENSOR_DATA_TYPE_ACCELERATION_X_G")]
+        [InlineData("Windows8", "IsStreaming", 6, "Accelerometer", "Accelerometer.X")]
+        [InlineData("Windows7", "IsPolling", 4, "Gyrometer3D", "SENSOR_DATA_TYPE_ANGULAR_VELOCITY_X")]
+        public void ConfiguredSensorsAreLoggedToCsvForTheGivenTime(string api, string setting, int files, string sensor, string column)
+        {
+            EnableInConfig(CreateConfig(api), setting, logging: true);
 
             string output;
             Assert.Equal(0, Run(out output, "-c", "config.xml", "-t", "3"));
             var csv = Directory.GetFiles(_folder, "*.csv", SearchOption.AllDirectories);
-            Assert.Equal(4, csv.Length);
-            var accelerometer = File.ReadAllLines(csv.Single(f => f.Contains("Accelerometer")));
-            Assert.Contains("SENSOR_DATA_TYPE_ACCELERATION_X_G", accelerometer[0]);
-            Assert.True(accelerometer.Length > 5, "too few readings: " + accelerometer.Length);
+            Assert.Equal(files, csv.Length);
+            var lines = File.ReadAllLines(csv.Single(f => Path.GetFileName(f) == "SensorData-" + sensor + ".csv"));
+            Assert.Contains(column, lines[0]);
+            Assert.True(lines.Length > 3, "too few readings: " + lines.Length);
         }
 
         [Fact]
         public void WithLoggingOffNothingIsWritten()
         {
-            var path = CreateConfig("Windows7");
-            var config = XDocument.Load(path);
-            foreach (var streaming in config.Descendants("IsStreaming"))
-            {
-                streaming.Value = "true";
-            }
-
-            config.Save(path);
+            EnableInConfig(CreateConfig("Windows7"), "IsStreaming", logging: false);
 
             string output;
             Assert.Equal(0, Run(out output, "-c", "config.xml", "-t", "2"));

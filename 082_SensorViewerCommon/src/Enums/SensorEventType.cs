@@ -11,11 +11,7 @@ namespace SensorViewer.Common.Enums
         DataUpdated,
         Shaken,
 
-        // Names the WinRT and Win10 back ends use.
-        ReadingChanged,
-        DataChanged,
-        Data,
-        ON_DATA_EVENT,
-        Unknown
+        // The name the WinRT and Win10 back ends use for a new reading.
+        ReadingChanged
     }
 }

@@ -560,14 +560,14 @@ namespace WinRTActionProvider.Abstract
         {
             // A data event with neither Data nor DataString set is reported on SpecialEvents
             // instead of being passed on; events of other types are dropped.
-            if (eventType == SensorEventType.ON_DATA_EVENT && (data.Data == null && data.DataString == null))
+            if (eventType == SensorEventType.ReadingChanged && (data.Data == null && data.DataString == null))
             {
                 if (_specialEvents != null)
                 {
                     _specialEvents(this, new ExceptionEventArgs(new NullReferenceException("Get null readings from sensor"), data.Sensor, "Read Data"));
                 }
             }
-            else if (eventType == SensorEventType.ON_DATA_EVENT)
+            else if (eventType == SensorEventType.ReadingChanged)
             {
                 OnSensorDataUpdated(new SensorDataEventArgs(data.Sensor, data));
             }

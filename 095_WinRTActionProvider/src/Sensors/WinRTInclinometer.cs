@@ -186,7 +186,7 @@ namespace WinRTActionProvider.Sensors
         private void ReadingChanged(Inclinometer sender, InclinometerReadingChangedEventArgs e)
         {
             // Readings that arrive after Clear are discarded rather than raising a null reference.
-            _dataReceived?.Invoke(GetSensorRecord(e.Reading), null, SensorEventType.Unknown);
+            _dataReceived?.Invoke(GetSensorRecord(e.Reading), null, SensorEventType.ReadingChanged);
         }
         #endregion
         #region Helper methods

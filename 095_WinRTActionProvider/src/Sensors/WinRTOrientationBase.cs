@@ -66,7 +66,7 @@ namespace WinRTActionProvider.Sensors
         private void ReadingChanged(OrientationSensor sender, OrientationSensorReadingChangedEventArgs e)
         {
             // Readings that arrive after Clear are discarded rather than raising a null reference.
-            DataReceived?.Invoke(GetSensorRecord(e.Reading), null, SensorEventType.Unknown);
+            DataReceived?.Invoke(GetSensorRecord(e.Reading), null, SensorEventType.ReadingChanged);
         }
 
         #endregion
