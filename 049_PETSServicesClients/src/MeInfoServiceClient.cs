@@ -1,7 +1,7 @@
 using Intel.Manageability;
 using PetsPowerDataStructure;
 using PETSServicesCommon;
-using PETSServicesCommon.MeInfoService;
+using static PETSServicesCommon.MeInfoService;
 using PowerDataStructure;
 using System;
 using System.Collections.Generic;

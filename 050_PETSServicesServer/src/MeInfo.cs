@@ -19,7 +19,7 @@ namespace PETSServicesServer
     /// <summary>
     /// Provides methods to retrieve information about Intel ME.
     /// </summary>
-    public class MeInfo : PETSServicesCommon.MeInfoService.MeInfoServiceBase
+    public partial class MeInfo : PETSServicesCommon.MeInfoService.MeInfoServiceBase
     {
         private static ILog _logger = LogManager.GetLogger(typeof(MeInfo));
 
@@ -792,7 +792,7 @@ namespace PETSServicesServer
 
             try
             {
-                isInitialized = Utils.NalwinWrapper.Initialize();
+                isInitialized = lanmeNia.NalwinWrapper.Initialize();
 
                 uint FWSTS1 = lanmeNia.PciConfigSpace.Read(0u, 22u,
                 0u, FWSTS1Reg / 4u);

@@ -16,7 +16,7 @@ using Intel.PeTS.TDK;
 
 namespace PETSServicesServer
 {
-    public class OSUtilities : OSUtilitiesService.OSUtilitiesServiceBase
+    public partial class OSUtilities : OSUtilitiesService.OSUtilitiesServiceBase
     {
         static ILog _logger = LogManager.GetLogger(typeof(OSUtilities));
 
@@ -139,7 +139,7 @@ namespace PETSServicesServer
                 sysTimeAgentDateTimeUTC.Milliseconds = (short)timeAgentDateTimeUTC.Millisecond;
                 SetSystemTime(ref sysTimeAgentDateTimeUTC);
 
-                CMDUtility cmd = new CMDUtility();
+                CMD cmd = new CMD();
 
                 string output, errOutput;
 

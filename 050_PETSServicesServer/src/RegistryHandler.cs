@@ -8,7 +8,7 @@ using PETSServicesCommon;
 
 namespace PETSServicesServer
 {
-    public class RegistryHandler : RegistryService.RegistryServiceBase
+    public partial class RegistryHandler : RegistryService.RegistryServiceBase
     {
 
         static ILog _logger = LogManager.GetLogger(typeof(RegistryHandler));
@@ -37,6 +37,10 @@ namespace PETSServicesServer
         private string updateRegistryEntryPath(string RegistryEntryPath)
         {
             string HKEY_USER = getHKEY_USER();
+            if (RegistryEntryPath.Contains("HKEY_USERS\\" + HKEY_USER + "\\"))
+            {
+                return RegistryEntryPath;
+            }
             return RegistryEntryPath.Replace("HKEY_USERS", "HKEY_USERS\\" + HKEY_USER);
         }
 

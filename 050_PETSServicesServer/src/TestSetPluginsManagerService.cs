@@ -9,6 +9,8 @@ using System.ServiceProcess;
 using System.Globalization;
 using TestSetPluginsInterface;
 using UtilsInterfaces;
+using LoggerRecord = PETSServicesCommon.LoggerRecord;
+using ParameterInfo = PETSServicesCommon.ParameterInfo;
 
 namespace PETSServicesServer
 {
@@ -27,7 +29,7 @@ namespace PETSServicesServer
                         Changed = param.Changed,
                         Value = param.Value,
                         ValueSerialized = param.ValueSerialized,
-                        ParameterType = param.ParameterType,
+                        ParameterType = (int)param.ParameterType,
                         ValueType = param.ValueType
                     });
 
@@ -60,7 +62,7 @@ namespace PETSServicesServer
                     Changed = param.Changed,
                     Value = param.Value,
                     ValueSerialized = param.ValueSerialized,
-                    ParameterType = param.ParameterType,
+                    ParameterType = (Utils.GlobalParameter.ParameterValueTypes)param.ParameterType,
                     ValueType = param.ValueType
                 });
             }
@@ -82,7 +84,7 @@ namespace PETSServicesServer
 
             blnReturnValue = TestSetPluginsManager.Me.ExecTestBlock(request.PluginName, request.TestblockName,
                                                                     ref tbParameters, out logRecordsTemp,
-                                                                    out blnExceptionOccur);
+                                                                    out blnExceptionOccur, false);
 
             response = new ExecTestBlockResponse
             {

@@ -7,7 +7,7 @@ namespace Utils
     /// <summary>
     /// Runs a command line and collects its output and exit code.
     /// </summary>
-    public class CMD : IDisposable
+    public class CMD : IDisposable, ICMD
     {
         private Process _process;
 

@@ -2,7 +2,10 @@
    It keeps the power policy in a text file ($POWRPROF_FILE, else ~/.powrprof): the first line names the
    active scheme, each further line holds "<scheme> <subgroup> <setting> <AC index> <DC index>".
    Only the functions that PowerButtonSettings calls are here; the XP-era calls read and write the
-   power-button action of the active scheme, as later Windows versions do. */
+   power-button action of the active scheme, as later Windows versions do.
+   The agent's sleep, hibernate, shutdown and restart requests (SetSuspendState, and ExitWindowsEx of
+   user32.dll mapped here) do not change the machine: each appends S3, S4, S5 or Reset to the store
+   file's name + ".requests". */
 #include <errno.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -180,5 +183,29 @@ int32_t SetActivePwrScheme(uint32_t id, const uint8_t *global, const void *power
     e->dc = index[1];
     if (save() == 0) return 1;
     errno = ERROR_ACCESS_DENIED;
+    return 0;
+}
+
+static int32_t record_request(const char *state)
+{
+    char path[4200];
+    snprintf(path, sizeof path, "%s.requests", store_path());
+    FILE *f = fopen(path, "a");
+    if (!f) { errno = ERROR_ACCESS_DENIED; return 0; }
+    fprintf(f, "%s\n", state);
+    return fclose(f) == 0;
+}
+
+int32_t SetSuspendState(int32_t hibernate, int32_t force, int32_t disable_wake)
+{
+    return record_request(hibernate ? "S4" : "S3");
+}
+
+/* EWX_REBOOT (2) restarts; EWX_SHUTDOWN (1) and EWX_POWEROFF (8) turn the machine off. */
+int32_t ExitWindowsEx(uint32_t flags, uint32_t reason)
+{
+    if (flags & 2) return record_request("Reset");
+    if (flags & 9) return record_request("S5");
+    errno = ERROR_INVALID_PARAMETER;
     return 0;
 }
