@@ -41,7 +41,7 @@ namespace PackagesManagerLib
         private StepType _stepType;
 
         [XmlIgnore]
-        private TestItemFailureBehavior _defaultFailureBehaviourForStep = TestItemFailureBehavior.Inherit;
+        private TestItemFailureBehavior _defaultFailureBehaviourForStep = TestItemFailureBehavior.Default;
 
         [XmlIgnore]
         private bool _runTest;

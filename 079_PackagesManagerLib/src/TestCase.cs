@@ -17,7 +17,7 @@ namespace PackagesManagerLib
         [XmlIgnore]
         private string _description;
 
-        private TestItemFailureBehavior _defaultTestFailureBehaviour = TestItemFailureBehavior.Inherit;
+        private TestItemFailureBehavior _defaultTestFailureBehaviour = TestItemFailureBehavior.Default;
 
         [XmlIgnore]
         private uint _loop;

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using ConfigCore.ConfigEngine;
+using Intel.PeTS.TDK;
+using Intel.PeTS.TDK.Plugins;
+using PackagesManagerLib;
+using TestCasesLib;
+using TestSetPluginsInterface;
+using Utils;
+using Utils.Configuration;
+using Utils.GlobalParameter;
+using Utils.ResultsLog;
+using Xunit;
+
+namespace Tests.TestCases
+{
+    /// <summary>
+    /// Packages loaded, saved and run through TestCaseManager as the program does: the SUT file
+    /// loaded, the plug-ins found in the plug-ins folder, then Load and Exec. The package reads a
+    /// UFS card with PIUFS, passes the LUN list to the next step with !GetValue(...)! and reads the
+    /// size of the LUN that the global parameter LunId names.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class TestCaseManagerTests : IDisposable
+    {
+        private static readonly string Package = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "088_TestCasesLib", "UfsLuns.pkg");
+        private readonly List<ITestItem> _ended = new List<ITestItem>();
+        private readonly List<string> _sizesRead = new List<string>();
+        private readonly TestCaseManager _manager = TestCaseManager.Instance;
+
+        public TestCaseManagerTests()
+        {
+            UseSut("ConfigTestSut");
+            if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PIUFS"))
+                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
+            _manager.Load(Package);
+            _manager.EventUtils.StepEnd += OnStepEnd;
+        }
+
+        /// <summary>
+        /// Puts the SUT of the config tests' SUT file into the repository the runner reads.
+        /// </summary>
+        private static void UseSut(string name)
+        {
+            if (ConfigRepository.Instance.GetEntityByName(name) != null)
+                return;
+            ConfigRepository file = ConfigRepository.Instance;
+            file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
+            ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName(name));
+        }
+
+        public void Dispose()
+        {
+            _manager.EventUtils.StepEnd -= OnStepEnd;
+        }
+
+        private void OnStepEnd(object sender, StepEndEventArgs e)
+        {
+            _ended.Add(e.Step);
+            // Values passed between steps live until the end of the iteration.
+            _sizesRead.Add(TestStepCommunicator.Me["ParamValue", "GetLunParamValue"]?.Value);
+        }
+
+        private ITestCase Test => _manager.TestCases.Single();
+
+        private ILogicTestBlock Step(int index) => Test.TestBlocks[index];
+
+        [Fact]
+        public void PackageIsSavedAndReadBack()
+        {
+            string copy = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pkg");
+            try
+            {
+                _manager.Save(copy, true);
+                _manager.Load(copy);
+                Assert.Equal(new[] { "PIUFS.ReadCardInfo", "PIUFS.GetLunParamValue", "PIUFS.GetLunParamValue", "PIUFS.ReadCardInfo" }, Test.TestBlocks.Select(tb => tb.Fullname));
+                Assert.Equal("!GetValue(ReadCardInfo,LunsInfo)!", Step(1).GetParameterValue("LunsInfo"));
+                Assert.Equal("GlobalParameter.LunId==0", Step(2).Condition);
+                Assert.Equal("1", GlobalParameterManager.Instance["LunId"]);
+            }
+            finally
+            {
+                File.Delete(copy);
+            }
+        }
+
+        [Fact]
+        public void StepOutputReachesTheNextStepAndResultsAreLogged()
+        {
+            _manager.Exec();
+
+            Assert.True(Test.IsPass);
+            Assert.Equal("1024", _sizesRead.Last());
+            Assert.Contains(_ended.Single(s => s == Step(1)) is ILogicTestBlock tb ? ((IResultReader)tb.Logger).Records : null,
+                r => r.Action == "Get Lun param value completed" && r.Result == "Success");
+            // The third step runs only if LunId is 0.
+            Assert.Equal(Status.SKIPPED, Step(2).CurrentStatus);
+            Assert.Contains(Step(3), _ended);
+        }
+
+        [Fact]
+        public void FailedStepWithStopEndsTheTest()
+        {
+            GlobalParameterManager.Instance.SetGlobalParameter("LunId", "7");
+            Step(1).FailureBehavior = TestItemFailureBehavior.Stop;
+
+            _manager.Exec();
+
+            Assert.False(Test.IsPass);
+            Assert.False(Step(1).IsPass);
+            Assert.DoesNotContain(Step(3), _ended);
+        }
+
+        [Fact]
+        public void FailedStepWithSkipAndContinueGoesOnToTheNextStep()
+        {
+            GlobalParameterManager.Instance.SetGlobalParameter("LunId", "7");
+            Step(1).FailureBehavior = TestItemFailureBehavior.SkipAndContinue;
+
+            _manager.Exec();
+
+            Assert.False(Step(1).IsPass);
+            Assert.Contains(Step(3), _ended);
+        }
+
+        [Fact]
+        public void FailedStepAsksTheUserWhoFailsItWithNotes()
+        {
+            GlobalParameterManager.Instance.SetGlobalParameter("LunId", "7");
+            Step(1).FailureBehavior = TestItemFailureBehavior.AskUser;
+            Task answer = Task.Run(() => Answer("btnFailContinue", "LUN 7 is not on this card"));
+
+            _manager.Exec();
+            answer.Wait();
+
+            Assert.False(Test.IsPass);
+            Assert.Contains(((IResultReader)Step(1).Logger).Records, r => r.Action == "Test Operator Notes" && r.Result == "LUN 7 is not on this card");
+            Assert.DoesNotContain(Step(3), _ended);
+        }
+
+        /// <summary>
+        /// Waits for the ask-user dialog, writes the notes and presses the button, as the operator does.
+        /// </summary>
+        private static void Answer(string button, string notes)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                Form form = null;
+                try
+                {
+                    form = Application.OpenForms.OfType<UserModeFrm>().FirstOrDefault(f => f.Visible);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                if (form != null)
+                {
+                    form.Invoke((Action)(() =>
+                    {
+                        form.Controls.Find("txtNotes", true).Single().Text = notes;
+                        ((Button)form.Controls.Find(button, true).Single()).PerformClick();
+                    }));
+                    return;
+                }
+                Thread.Sleep(100);
+            }
+        }
+    }
+}
