@@ -9,7 +9,6 @@ using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Info;
 using ConfigCore.DataStructure;
-using ConfigCore.Interfaces;
 using Mono.Addins;
 using Utils;
 using Utils.Exceptions;

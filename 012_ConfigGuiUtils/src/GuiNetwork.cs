@@ -11,7 +11,7 @@ using AMT_SW_GUI;
 using log4net;
 using Utils;
 using ConfigCore.DataStructure.Entiteis;
-using Utils.Network;
+using static Utils.Network;
 using Utils.MeInfo;
 using RemoteUtils;
 
@@ -496,6 +496,12 @@ namespace ConfigGuiUtils
 	{
 		LocalAgent,
 		Android,
-        None
+        None,
+
+		// The names the OS credential pages (004) pass for the same tests.
+		Service = LocalAgent,
+		WebServiceKwgAgent = LocalAgent,
+		AndroidService = Android,
+		Http = Android
 	}
 }

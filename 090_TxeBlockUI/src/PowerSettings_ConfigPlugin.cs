@@ -6,9 +6,11 @@ using ConfigGuiPluginInterface;
 using Utils.Exceptions;
 using PowerDataStructure;
 using ConfigCore.DataStructure.Blocks;
+using Mono.Addins;
 
 namespace TxeBlockUI
 {
+    [Extension]
     public partial class PowerSettings : UserControl, IConfigControl
     {
         private static log4net.ILog _logger = log4net.LogManager.GetLogger(typeof(PowerSettings));

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
-using ConfigCore.DataStructure.Info.OsInfo;
+using static ConfigCore.DataStructure.Info.OsInfo;
 using ConfigGuiPluginInterface;
 using Mono.Addins;
 using RemoteUtils;
@@ -16,7 +16,7 @@ using ConfigTxe.DataStructure.Blocks;
 
 namespace TxeBlockUI
 {
-    [ExtensionAttribute]
+    [Extension]
     public partial class SystemInfoPage : UserControl, IConfigControl
     {
         private GenericEntity _entity;
