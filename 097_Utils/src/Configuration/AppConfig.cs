@@ -71,6 +71,11 @@ namespace Utils.Configuration
         public static bool EnableAps3UsbAutoSwitch => !bool.TryParse(ConfigurationManager.AppSettings["EnableAps3UsbAutoSwitch"], out bool b) || b;
 
         /// <summary>
+        /// The automation parameters file (appSettings key "AutomationParametersXML").
+        /// </summary>
+        public static string AutomationParametersXML => GetAbsolutePath(ConfigurationManager.AppSettings["AutomationParametersXML"] ?? "AutomationParameters.xml");
+
+        /// <summary>
         /// Resolves a path against the program's folder; an absolute path is returned as it is.
         /// </summary>
         public static string GetAbsolutePath(string path)
