@@ -127,6 +127,25 @@ namespace Tests.Sensors
         }
 
         [Fact]
+        public void ReportIntervalFromTheConfigIsSetOnTheSensors()
+        {
+            var path = CreateConfig("Windows7");
+            EnableInConfig(path, "IsStreaming", logging: true);
+            var config = XDocument.Load(path);
+            foreach (var interval in config.Descendants("PropertyType").Where(p => p.Value == "ReportInterval"))
+            {
+                interval.Parent.Element("Value").Value = "1000";
+            }
+
+            config.Save(path);
+
+            string output;
+            Assert.Equal(0, Run(out output, "-c", "config.xml", "-t", "3"));
+            var lines = File.ReadAllLines(Directory.GetFiles(_folder, "SensorData-Accelerometer3D.csv", SearchOption.AllDirectories).Single());
+            Assert.InRange(lines.Length, 2, 5);
+        }
+
+        [Fact]
         public void WithLoggingOffNothingIsWritten()
         {
             EnableInConfig(CreateConfig("Windows7"), "IsStreaming", logging: false);
