@@ -34,6 +34,11 @@ namespace Tests.Sensors
             Assert.Equal(new[] { 0.25, 0, -1 }, records[0].Data.Select(d => Math.Round(d, 3)));
             Assert.Equal(new[] { 0.5, -1.25, 1 }, records[1].Data.Select(d => Math.Round(d, 3)));
 
+            // The sensor hub's format definitions read the same frames field by field.
+            var ishRecords = PNRFormatParsing.ParsePNRDataForISHSensor(pnr, out error);
+            Assert.Equal(string.Empty, error);
+            Assert.Equal(new[] { 0.5, -1.25, 1 }, ishRecords[1].Data.Select(d => Math.Round(d, 3)));
+
             var path = Path.Combine(Path.GetTempPath(), "pnr-" + Guid.NewGuid() + ".csv");
             try
             {
