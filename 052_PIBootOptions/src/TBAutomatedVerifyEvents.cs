@@ -5,12 +5,7 @@ using Utils.ResultsLog;
 using Amt;
 using Amt.PETEvents;
 using Intel.Manageability.Exceptions;
-using ConfigMe.Validator;
 using Utils.Exceptions;
-using Pi;
-using Pi.PiExceptions;
-using Pi.PiSerialTeeAction;
-using Pi.ImageFileCreator;
 using ConfigCore.DataStructure.Blocks;
 
 namespace PIBootOptions
@@ -67,7 +62,7 @@ namespace PIBootOptions
         {
                 
             // AutomatedVerifyEvents configuration
-            using (Amt.TBVerifyEvents test_block_verify_evetns = new Amt.TBVerifyEvents())
+            using (TBVerifyEvents test_block_verify_evetns = new TBVerifyEvents())
             {
                 // The inner block receives its own config and context, since it is built here and
                 // not filled by the harness.

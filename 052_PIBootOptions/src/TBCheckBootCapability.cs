@@ -3,7 +3,6 @@ using ConfigMe.DataStructure.Entiteis;
 using Intel.Manageability;
 using Intel.Manageability.BootControl;
 using Intel.PeTS.TDK;
-using Intel.TestTools.ResultsAdapter;
 using System;
 using System.ComponentModel;
 using Utils;

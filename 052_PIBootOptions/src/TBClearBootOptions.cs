@@ -5,7 +5,6 @@ using Intel.PeTS.TDK;
 using Amt;
 using System;
 using System.ComponentModel;
-using Intel.TestTools.ResultsAdapter;
 using Utils.ResultsLog;
 
 namespace PIBootOptions

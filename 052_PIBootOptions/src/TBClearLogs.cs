@@ -2,12 +2,10 @@ using ConfigMe.DataStructure.Entiteis;
 using Intel.Manageability;
 using Intel.Manageability.Events;
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.Core;
 using Amt;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Intel.TestTools.ResultsAdapter;
 using Utils.ResultsLog;
 
 namespace PIBootOptions

@@ -6,7 +6,6 @@ using Amt;
 using System;
 using System.ComponentModel;
 using System.Linq;
-using Intel.TestTools.ResultsAdapter;
 using Utils.ResultsLog;
 
 namespace PIBootOptions

@@ -11,7 +11,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using Utils;
-using Intel.TestTools.ResultsAdapter;
 using Utils.ResultsLog;
 
 namespace PIBootOptions {

@@ -7,7 +7,6 @@ using Utils.ResultsLog;
 using Amt;
 using Amt.PETEvents;
 using Intel.Manageability.Exceptions;
-using ConfigMe.Validator;
 using ConfigMe.DataStructure.Entiteis;
 
 

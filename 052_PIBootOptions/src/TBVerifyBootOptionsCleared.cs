@@ -8,7 +8,6 @@ using Amt;
 using Amt.PETEvents;
 using Intel.Manageability.Exceptions;
 using Intel.Manageability.BootControl;
-using ConfigMe.Validator;
 using ConfigMe.DataStructure.Entiteis;
 
 

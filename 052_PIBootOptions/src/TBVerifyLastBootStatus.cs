@@ -45,8 +45,8 @@ namespace PIBootOptions
                 {
                     // Status is requested twice, so the general and detailed values come from two
                     // separate queries.
-                    BootControl.GeneralBIOSStatus generalLastBootStatus = amt.BootControl.GetBiosLastStatus().GeneralStatus;
-                    BootControl.DetailedBIOSErrorStatus detailedLastBootStatus = amt.BootControl.GetBiosLastStatus().DetailedErrorStatus;;
+                    Intel.Manageability.BootControl.GeneralBIOSStatus generalLastBootStatus = amt.BootControl.GetBiosLastStatus().GeneralStatus;
+                    Intel.Manageability.BootControl.DetailedBIOSErrorStatus detailedLastBootStatus = amt.BootControl.GetBiosLastStatus().DetailedErrorStatus;;
 
                     bool testResult = false;
 

@@ -43,24 +43,24 @@ namespace Amt.PETEvents
                     // The cell order here fixes the CSV column order: name, then the 14 fields in
                     // this sequence.
                     pdef.Name = fields[0];
-                    // The ref arguments write straight into the definition's Ignore fields, which
+                    // The out arguments write straight into the definition's Ignore fields, which
                     // is why those are fields and not properties.
-                    pdef.EventSensorType = PetDefinition.Parse(fields[1], ref pdef.IgnoreEventSensorType);
-                    pdef.EventType = PetDefinition.Parse(fields[2], ref pdef.IgnoreEventType);
-                    pdef.EventOffset = PetDefinition.Parse(fields[3], ref pdef.IgnoreEventOffset);
+                    pdef.EventSensorType = PetDefinition.Parse(fields[1], out pdef.IgnoreEventSensorType);
+                    pdef.EventType = PetDefinition.Parse(fields[2], out pdef.IgnoreEventType);
+                    pdef.EventOffset = PetDefinition.Parse(fields[3], out pdef.IgnoreEventOffset);
                     // Stored as the decimal text of the parsed byte, so ToString must parse it
                     // back.
-                    pdef.EventSourceType = PetDefinition.Parse(fields[4], ref pdef.IgnoreEventSourceType).ToString();
-                    pdef.EventSeverity = PetDefinition.Parse(fields[5], ref pdef.IgnoreEventSeverity);
-                    pdef.DeviceAddress = PetDefinition.Parse(fields[6], ref pdef.IgnoreDeviceAddress);
-                    pdef.SensorNumber = PetDefinition.Parse(fields[7], ref pdef.IgnoreSensorNumber);
-                    pdef.Entity = PetDefinition.Parse(fields[8], ref pdef.IgnoreEntity);
-                    pdef.EntityInstance = PetDefinition.Parse(fields[9], ref pdef.IgnoreEntityInstance);
-                    pdef.EventData[0] = PetDefinition.Parse(fields[10], ref pdef.IgnoreEventData1);
-                    pdef.EventData[1] = PetDefinition.Parse(fields[11], ref pdef.IgnoreEventData2);
-                    pdef.EventData[2] = PetDefinition.Parse(fields[12], ref pdef.IgnoreEventData3);
-                    pdef.EventData[3] = PetDefinition.Parse(fields[13], ref pdef.IgnoreEventData4);
-                    pdef.EventData[4] = PetDefinition.Parse(fields[14], ref pdef.IgnoreEventData5);
+                    pdef.EventSourceType = PetDefinition.Parse(fields[4], out pdef.IgnoreEventSourceType).ToString();
+                    pdef.EventSeverity = PetDefinition.Parse(fields[5], out pdef.IgnoreEventSeverity);
+                    pdef.DeviceAddress = PetDefinition.Parse(fields[6], out pdef.IgnoreDeviceAddress);
+                    pdef.SensorNumber = PetDefinition.Parse(fields[7], out pdef.IgnoreSensorNumber);
+                    pdef.Entity = PetDefinition.Parse(fields[8], out pdef.IgnoreEntity);
+                    pdef.EntityInstance = PetDefinition.Parse(fields[9], out pdef.IgnoreEntityInstance);
+                    pdef.EventData[0] = PetDefinition.Parse(fields[10], out pdef.IgnoreEventData1);
+                    pdef.EventData[1] = PetDefinition.Parse(fields[11], out pdef.IgnoreEventData2);
+                    pdef.EventData[2] = PetDefinition.Parse(fields[12], out pdef.IgnoreEventData3);
+                    pdef.EventData[3] = PetDefinition.Parse(fields[13], out pdef.IgnoreEventData4);
+                    pdef.EventData[4] = PetDefinition.Parse(fields[14], out pdef.IgnoreEventData5);
 
                     petsList.Add(pdef);
 

@@ -50,7 +50,7 @@ namespace Amt.PETEvents
         /// Otherwise the last character is dropped and the rest is read as hex, e.g. "1Fh" gives
         /// 31.
         /// </summary>
-        public static uint Parse(string petFieldValue, ref bool ignoreField)
+        public static uint Parse(string petFieldValue, out bool ignoreField)
         {
             if ((string.Compare(petFieldValue, "N/A", true) == 0) || (string.IsNullOrEmpty(petFieldValue)) )
             {

@@ -1,7 +1,8 @@
 // Stand-in for the Intel AMT firmware: what a host boot does. The BIOS reports its progress as
 // platform events (system firmware progress: sensor type 0x0F, event type 0x6F, offset 2, the
 // progress code in the second data byte); with the boot option ForceProgressEvents it reports every
-// stage, else only the start of the OS boot. The boot reason becomes a remote (AMT) boot.
+// stage, else only the start of the OS boot. The boot reason becomes a remote (AMT) boot, the BIOS
+// reports success, and the one-time boot settings are used up.
 namespace HLAPI.Device
 {
     internal partial class AmtDevice
@@ -21,6 +22,12 @@ namespace HLAPI.Device
                 });
             Set("IPS_HostBootReason", "Reason", 1);
             Set("IPS_HostBootReason", "ReasonDetails", "Remote power action");
+            Set("IPS_BIOSLastStatus", "GeneralStatus", "Success");
+            Set("IPS_BIOSLastStatus", "DetailedErrorStatus", "Success");
+            foreach (var setting in new[] { "BootOptions", "BootSourceIndex" })
+                Set("AMT_BootSettingData", setting, 0);
+            Set("AMT_BootSettingData", "BootSource", "NoForceEnum");
+            Set("AMT_BootSettingData", "ForcedProgressEvents", false);
         }
     }
 }

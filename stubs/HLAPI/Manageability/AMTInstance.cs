@@ -18,6 +18,8 @@ namespace Intel.Manageability
             HardwareAsset = new HardwareAssets.HardwareAssetAdmin(device);
             KVMSetup = new KVM.KVMSetup(device);
             UserConsent = new UserConsent.UserConsentAdmin(device);
+            BootControl = new BootControl.BootControlAdmin(device);
+            Power = new Power.PowerAdmin(device);
         }
 
         public uint MajorVersion => VersionPart(0);
@@ -36,6 +38,8 @@ namespace Intel.Manageability
         public HardwareAssets.IHardwareAsset HardwareAsset { get; }
         public KVM.IKVMSetup KVMSetup { get; }
         public UserConsent.IUserConsent UserConsent { get; }
+        public BootControl.IBootControl BootControl { get; }
+        public Power.IPower Power { get; }
 
         public void Dispose()
         {

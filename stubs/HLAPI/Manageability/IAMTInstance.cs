@@ -14,5 +14,7 @@ namespace Intel.Manageability
         HardwareAssets.IHardwareAsset HardwareAsset { get; }
         KVM.IKVMSetup KVMSetup { get; }
         UserConsent.IUserConsent UserConsent { get; }
+        BootControl.IBootControl BootControl { get; }
+        Power.IPower Power { get; }
     }
 }

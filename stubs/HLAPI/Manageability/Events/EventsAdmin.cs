@@ -8,8 +8,10 @@ namespace Intel.Manageability.Events
         public EventsAdmin(AmtDevice device)
         {
             PETEvents = new PETEventsAdmin(device);
+            Log = new EventLog(device);
         }
 
         public IPETEvents PETEvents { get; }
+        public IEventLog Log { get; }
     }
 }

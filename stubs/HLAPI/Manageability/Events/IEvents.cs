@@ -4,5 +4,6 @@ namespace Intel.Manageability.Events
     public interface IEvents
     {
         IPETEvents PETEvents { get; }
+        IEventLog Log { get; }
     }
 }

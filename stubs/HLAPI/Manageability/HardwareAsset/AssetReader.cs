@@ -28,6 +28,17 @@ namespace Intel.Manageability.HardwareAssets
             return (T)Fill(typeof(T), instance, string.Empty);
         }
 
+        /// <summary>
+        /// The first instance of any device class as a T.
+        /// </summary>
+        public static T Read<T>(AmtDevice device, string className)
+        {
+            var instance = device.Find(className).FirstOrDefault();
+            if (instance == null)
+                throw new Exceptions.ManageabilityException("The platform reports no " + className);
+            return (T)Fill(typeof(T), instance, string.Empty);
+        }
+
         private static object Fill(Type type, CimInstance source, string prefix)
         {
             var target = Activator.CreateInstance(type, true);
