@@ -28,9 +28,9 @@ namespace PIICC.ICCSDKTBs{
             // The command must run before Settings and Status are read.
             getICCBCLKSettings.RunICCSDKCommand();
             bclkSettings = getICCBCLKSettings.Settings;
-            if (getICCBCLKSettings.Status == ICC_Status.ICC_SUCCESS)
+            if (getICCBCLKSettings.Status == ICC_Status.SUCCESS)
             {
-                if (ProfileType == ICC_PROFILE.ICC_PROFILE_Standard)
+                if (ProfileType == ICC_PROFILE.STANDARD)
                 {
                     logger.LogAction("Checking Standard profile Configuration");
                     // Frequency is cast to UInt32 and then compared with an int, so both are
@@ -46,7 +46,7 @@ namespace PIICC.ICCSDKTBs{
                         return false;
                     }
                 }
-                else if (ProfileType != ICC_PROFILE.ICC_PROFILE_Standard)
+                else if (ProfileType != ICC_PROFILE.STANDARD)
                 {
                     logger.LogAction("Checking Adaptive profile Consfiguration");
                     // The Frequency and SSC readings are logged here, but only the min and max

@@ -34,7 +34,7 @@ namespace PIICC.ICCSDKTBs
                 mPHYSettings.RunICCSDKCommand();
                 logger.LogAction( "Get MPHY Settings");
 
-                if (mPHYSettings.Status == ICC_Status.ICC_SUCCESS)
+                if (mPHYSettings.Status == ICC_Status.SUCCESS)
                 {
                     logger.LogResult("Passed {0}", mPHYSettings.ErrorString);
                     logger.LogActionAndResult("Data read length: ", string.Format("{0}", mPHYSettings.BytesRead));

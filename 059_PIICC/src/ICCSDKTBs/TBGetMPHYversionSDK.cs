@@ -22,7 +22,7 @@ namespace PIICC.ICCSDKTBs
 
             // Success requires both the status and "Success" in ErrorString; the case-sensitive
             // Contains throws if ErrorString is null.
-            if (mPHYVersion.Status == ICC_Status.ICC_SUCCESS && mPHYVersion.ErrorString.Contains("Success"))
+            if (mPHYVersion.Status == ICC_Status.SUCCESS && mPHYVersion.ErrorString.Contains("Success"))
             {   
                 var crc = mPHYVersion.MPHYFields.Base_CRC;
                 var ver = mPHYVersion.MPHYFields.Ver;

@@ -3,7 +3,7 @@ using lanmeNia;
 using Utils;
 using Intel.PeTS.TDK;
 using Utils.ResultsLog;
-using UtilsICC.ICCSDK.ICCWrapper;
+using static UtilsICC.ICCSDK.ICCWrapper;
 using UtilsICC.ICCSDK;
 
 namespace PIICC.ICCSDKTBs
@@ -46,7 +46,7 @@ namespace PIICC.ICCSDKTBs
             logger.LogAction("Setting ICC BCLK");
 
             // Review Output
-            if (Command.Status == ICC_Status.Successfull)
+            if (Command.Status == ICC_Status.SUCCESS)
             {
 
                 logger.LogResult("Passed {0}", Command.ErrorString);

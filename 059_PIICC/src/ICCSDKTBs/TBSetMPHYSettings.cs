@@ -34,7 +34,7 @@ namespace PIICC.ICCSDKTBs
 
                 // Any status other than Successfull counts as failure, and the SDK output string
                 // is logged either way.
-                if (MPHYCommand.Status == ICC_Status.Successfull)
+                if (MPHYCommand.Status == ICC_Status.SUCCESS)
                 {
                     logger.LogResult("Passed, ICC SDK output: {0}", MPHYCommand.ErrorString);
                     return true;
