@@ -5,9 +5,7 @@ using Intel.Manageability.RemoteAccess;
 using Intel.Manageability.Exceptions;
 using Intel.Manageability;
 using ConfigMe.DataStructure.Blocks;
-using ConfigMe.DataStructure.Blocks.User;
 using ConfigMe.DataStructure.Entiteis;
-using ConfigMe.DataStructure.Blocks.Network;
 using Utils.App;
 using Intel.Manageability.PlatformInfo;
 

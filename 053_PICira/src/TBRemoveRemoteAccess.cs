@@ -5,7 +5,6 @@ using Intel.Manageability.RemoteAccess;
 using Intel.Manageability;
 using ConfigMe.DataStructure.Entiteis;
 using Utils.App;
-using Intel.PeTS.TDK.Common;
 
 namespace PICira
 {

@@ -10,7 +10,6 @@ using ConfigMe.DataStructure.Blocks;
 using Amt;
 using log4net;
 using System.Linq;
-using ConfigMe.DataStructure.Blocks.Network;
 using Intel.Manageability.Exceptions;
 using Intel.Management.Wsman;
 

@@ -138,7 +138,7 @@ namespace PIManageabilityInfo
         private void GetIPv6Settings(IResultLogger logger)
         {
             var resultString = new StringBuilder();
-            Amt.Connection amtConnection = ConfigMeBlock.GetConnectionEx();
+            ConnectionInfoEX amtConnection = ConfigMeBlock.GetConnectionEx();
             using (IAMTInstance instance = AMTInstanceFactory.CreateEX(amtConnection))
             {
                 logger.LogAction("Trying to get IPv6 Settings(when available)");
@@ -228,7 +228,7 @@ namespace PIManageabilityInfo
         {
             try
             {
-                Amt.Connection amtConnection = ConfigMeBlock.GetConnectionEx();
+                ConnectionInfoEX amtConnection = ConfigMeBlock.GetConnectionEx();
                 using (IAMTInstance instance = AMTInstanceFactory.CreateEX(amtConnection))
                 {
                     logger.LogActionAndResult("Retrieving LAN IPv4 state:", "{0}", GetNetworkInterfaceState(instance, NetworkInterface.GigabitEthernet));

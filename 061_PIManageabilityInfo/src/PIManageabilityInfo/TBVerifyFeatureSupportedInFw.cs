@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Utils.ResultsLog;
 using lanmeNia;
-using lanmeNia.MKHIMessages;
+using static lanmeNia.MKHIMessages;
 
 namespace PIManageabilityInfo
 {
