@@ -701,7 +701,7 @@ namespace TestCasesLib
 
                     // abort the test block only when the test block is running
                     if (CurrentTestBlock.CurrentStatus == Status.Pass ||  // when abortion is requested when TB is exeuting, send "Abort" request again
-                        CurrentTestBlock.CurrentStatus == Status.Running ||
+                        CurrentTestBlock.CurrentStatus == Status.INPROGRESS ||
                         CurrentTestBlock.CurrentStatus == Status.Paused   // when abortion is requested when TB is paused, send "Abort" request again
                         )
                     {
@@ -763,7 +763,7 @@ namespace TestCasesLib
                         _debugLog.DebugFormat("TestBlock obj = {0}", CurrentTestBlock);
                     }
 
-                    if (CurrentTestBlock.CurrentStatus == Status.Running ||
+                    if (CurrentTestBlock.CurrentStatus == Status.INPROGRESS ||
                         CurrentTestBlock.CurrentStatus == Status.Pass)
                     {
                         CurrentTestBlock.Pause();
