@@ -1,0 +1,39 @@
+using System.IO;
+using tutilities;
+using Xunit;
+
+namespace Tests.Tutilities
+{
+    public class SystemIniTests
+    {
+        [Fact]
+        public void AppendedDeviceIsFoundByItsIdBesideTheOnesInTheFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "system-" + Path.GetRandomFileName() + ".ini");
+            File.WriteAllLines(path, new[]
+            {
+                "[general]", "devices=1", "",
+                "[Device1]", "Name=host-1", "Bus=0x0", "Device=0x1F", "Function=0x3", "DeviceID=0x8C22", "VendorID=0x8086",
+                "MemSpace=Memory", "BaseAddress0=0xF7D1A000", "BaseAddress4=0xF040",
+            });
+            try
+            {
+                SytemINIoperations.PathToIni = path;
+                SytemINIoperations.DevicesList = null;
+                SytemINIoperations.AppendDevice(new DeviceSectionTemplate("", "nic-1", "0x3", "0x0", "0x0", "0x10D3", "0x8086",
+                    "Memory", "0xF7C00000", "", "", "", "", "", "0x0", ""));
+                SytemINIoperations.DevicesList = null;
+
+                Assert.Equal(2, SytemINIoperations.GetNumberOfDevices());
+                Assert.Equal(0xF7C00000UL, SytemINIoperations.GetDeviceValue("0x10D3", "BaseAddress0"));
+                Assert.Equal(0xF040UL, SytemINIoperations.GetDeviceValue("8C22", "BaseAddress4"));
+                Assert.Equal(new byte[] { 0x3, 0x0, 0x0 }, SytemINIoperations.GetBusDeviceFunction("10D3"));
+            }
+            finally
+            {
+                SytemINIoperations.DevicesList = null;
+                File.Delete(path);
+            }
+        }
+    }
+}
