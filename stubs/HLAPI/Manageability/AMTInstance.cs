@@ -41,6 +41,22 @@ namespace Intel.Manageability
         public BootControl.IBootControl BootControl { get; }
         public Power.IPower Power { get; }
 
+        /// <summary>
+        /// The features whose settings the device holds.
+        /// </summary>
+        public System.Collections.Generic.List<AMTFeatures> SupportedFeatures
+        {
+            get
+            {
+                var features = new System.Collections.Generic.List<AMTFeatures>();
+                if (_device.Find("IPS_KVMRedirectionSettingData").Count > 0) features.Add(AMTFeatures.KVM);
+                if (_device.Find("AMT_WiFiPortConfigurationService").Count > 0) features.Add(AMTFeatures.WirelessManageability);
+                if (_device.Find("IPS_ScreenSettingData").Count > 0 || _device.Find("IPS_KVMRedirectionSettingData").Count > 0) features.Add(AMTFeatures.UserConsent);
+                if (_device.Find("AMT_EthernetPortSettings").Exists(p => p["IPv6Enabled"] != null)) features.Add(AMTFeatures.IPv6);
+                return features;
+            }
+        }
+
         public void Dispose()
         {
         }

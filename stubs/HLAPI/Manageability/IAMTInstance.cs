@@ -16,5 +16,6 @@ namespace Intel.Manageability
         UserConsent.IUserConsent UserConsent { get; }
         BootControl.IBootControl BootControl { get; }
         Power.IPower Power { get; }
+        System.Collections.Generic.List<AMTFeatures> SupportedFeatures { get; }
     }
 }

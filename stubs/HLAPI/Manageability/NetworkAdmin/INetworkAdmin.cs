@@ -5,5 +5,9 @@ namespace Intel.Manageability.NetworkAdmin
     {
         void GetGeneralSetting(ref NetworkSettings settings);
         void SetGeneralSetting(NetworkSettings settings);
+        InterfaceSettings GetNetworkInterfaceSettings(NetworkInterface networkInterface);
+        bool GetIPv6State(NetworkInterface networkInterface);
+        WiredIPv6Settings GetWiredIPv6Setting();
+        WirelessIPv6Settings GetWirelessIPv6Setting();
     }
 }

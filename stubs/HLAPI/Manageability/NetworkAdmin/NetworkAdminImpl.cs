@@ -1,6 +1,9 @@
 // Stand-in for the AMT High Level API (HLAPI): network settings kept in the device's
-// AMT_GeneralSettings.
+// AMT_GeneralSettings; each interface is an AMT_EthernetPortSettings instance ("... 0" wired,
+// "... 1" wireless: LinkIsUp, IPv6Enabled, IPv6Address values).
+using System.Linq;
 using HLAPI.Device;
+using Intel.Manageability.Exceptions;
 
 namespace Intel.Manageability.NetworkAdmin
 {
@@ -23,6 +26,40 @@ namespace Intel.Manageability.NetworkAdmin
         public void SetGeneralSetting(NetworkSettings settings)
         {
             _device.Set(General, "PingResponseEnabled", settings.PingResponseEnabled);
+        }
+
+        private CimInstance Port(NetworkInterface networkInterface)
+        {
+            return _device.Find("AMT_EthernetPortSettings", new[] { new CimSelector("InstanceID", "Intel(r) AMT Ethernet Port Settings " + (int)networkInterface) }).FirstOrDefault()
+                ?? throw new ManageabilityException("The platform has no " + networkInterface + " interface");
+        }
+
+        public InterfaceSettings GetNetworkInterfaceSettings(NetworkInterface networkInterface)
+        {
+            return new InterfaceSettings { LinkIsUp = Port(networkInterface)["LinkIsUp"] == "true" };
+        }
+
+        public bool GetIPv6State(NetworkInterface networkInterface)
+        {
+            return Port(networkInterface)["IPv6Enabled"] == "true";
+        }
+
+        public WiredIPv6Settings GetWiredIPv6Setting()
+        {
+            return new WiredIPv6Settings { CurrentAddressInfo = Addresses(NetworkInterface.GigabitEthernet) };
+        }
+
+        public WirelessIPv6Settings GetWirelessIPv6Setting()
+        {
+            return new WirelessIPv6Settings { CurrentAddressInfo = Addresses(NetworkInterface.Wireless) };
+        }
+
+        private System.Collections.Generic.List<AddressInfo> Addresses(NetworkInterface networkInterface)
+        {
+            var port = Port(networkInterface);
+            if (port["IPv6Enabled"] != "true")
+                return new System.Collections.Generic.List<AddressInfo>();
+            return port.Values("IPv6Address").Select(a => new AddressInfo { IPAddress = a.ToString() }).ToList();
         }
     }
 }
