@@ -8,7 +8,6 @@ using System.IO;
 using System.Windows.Forms;
 using Power;
 using Prerequisites.Core;
-using Prerequisites.Core.Base;
 using ConfigTxe.DataStructures.Entities;
 using ConfigMe.DataStructure.Entiteis;
 using ConfigMe.DataStructure.Blocks;
@@ -23,10 +22,7 @@ using System.Reflection;
 using ConfigCore.DataStructure.Info;
 using System.Security.AccessControl;
 using APSCommon;
-using Extensions;
 using ExtensionLib;
-using ApplicationToolsPlugins.ApplicationInterface;
-using Power.APSPower;
 using Intel.PeTS.TDK.Plugins;
 using PackagesManagerLib;
 using ReportPluginInterface;
@@ -154,7 +150,7 @@ namespace CommandLineInterface
 
         private void OnTestStepEnd(Object arg1, Intel.PeTS.TDK.Plugins.StepEndEventArgs arg2)
         {
-            _report.SaveTestStepReport(arg2.Step);
+            _report.SaveTestStepReport(arg2.Step as ILogicTestBlock);
         }
 
         private void OnTestStepStart(Object arg1, Intel.PeTS.TDK.Plugins.StepStartEventArgs arg2)
@@ -1021,9 +1017,7 @@ namespace CommandLineInterface
                     SystemEntity systemEntity = ConfigRepository.GetEntityByName(Params[SUT_SELECT]);
                     if (systemEntity == null)
                     {
-                        // The name printed in this message comes from the SUTSETTINGS argument,
-                        // which takes no value, rather than from -sutselect.
-                        WriteFailure("\nSUT \"" + Params[CommandLine.SUTSETTINGS] + "\" was not found. \r\nMake sure to enter a case sensitive SUT name\r\n (as shown while using -suts argument)\n");
+                        WriteFailure("\nSUT \"" + Params[SUT_SELECT] + "\" was not found. \r\nMake sure to enter a case sensitive SUT name\r\n (as shown while using -suts argument)\n");
                         return CLIExitCode.CodeError;
                     }
 
@@ -1437,9 +1431,7 @@ namespace CommandLineInterface
                 ITestCase tc = TestCaseManager.Instance.GetTestCase(Params[TESTCASE]);
                 if (tc == null)
                 {
-                    // The message uses the RUN_TESTCASE argument, which is not set in the subtest
-                    // path, so the test name may print empty.
-                    WriteFailure($"\nThe requested test : {Params[RUN_TESTCASE]}, can not be found.\nPlease enter the (case sensitive) test name");
+                    WriteFailure($"\nThe requested test : {Params[TESTCASE]}, can not be found.\nPlease enter the (case sensitive) test name");
                     return CLIExitCode.CodeError;
                 }
 

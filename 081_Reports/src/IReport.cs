@@ -1,7 +1,5 @@
 using ConfigCore.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.Exceptions;
-using Reports.Objects.Classes;
 using Reports.Structs;
 using System;
 

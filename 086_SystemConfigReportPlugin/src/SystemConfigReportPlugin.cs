@@ -21,7 +21,7 @@ namespace SystemConfigReportPlugin
     /// <summary>
     /// System Report Plugin.
     /// </summary>
-    [ExtensionAttribute]
+    [Extension]
     public class SystemConfigReportPlugin : IReportConfigPlugin
     {
         /// <summary>

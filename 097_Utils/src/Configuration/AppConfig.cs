@@ -47,6 +47,26 @@ namespace Utils.Configuration
         public static string ResultsLogsLocation => GetAbsolutePath(ConfigurationManager.AppSettings["ResultsLogsLocation"] ?? "Results");
 
         /// <summary>
+        /// File name of a run's main XML report in its report folder (appSettings key "ResultsLogsBaseFileName").
+        /// </summary>
+        public static string ResultsLogsBaseFileName => ConfigurationManager.AppSettings["ResultsLogsBaseFileName"] ?? "RunReport.xml";
+
+        /// <summary>
+        /// Folder of the HTML report templates LogHeader.html, TestCase.html and LogFooter.html (key "HTMLLogsFormatLocation").
+        /// </summary>
+        public static string HTMLLogsFormatLocation => GetAbsolutePath(ConfigurationManager.AppSettings["HTMLLogsFormatLocation"] ?? "ReportFormats");
+
+        /// <summary>
+        /// The spreadsheet (SpreadsheetML) template the run's spreadsheet is filled from (key "SpreadSheetDefinitionFile").
+        /// </summary>
+        public static string SpreadSheetDefinitionFile => GetAbsolutePath(ConfigurationManager.AppSettings["SpreadSheetDefinitionFile"] ?? "ReportFormats/SpreadsheetDefinition.xml");
+
+        /// <summary>
+        /// File name of the System Scope log in a report folder.
+        /// </summary>
+        public static string SystemScopeOutputFileName => ConfigurationManager.AppSettings["SystemScopeOutputFileName"] ?? "SystemScopeLog.html";
+
+        /// <summary>
         /// Seconds a WS-Management call to the AMT may take over the wired address (appSettings key
         /// "WSMANTimeoutLAN"), 30 by default.
         /// </summary>
