@@ -106,10 +106,10 @@ namespace Utils
             return false;
         }
 
-        /// <summary>Six hex pairs, separated by ':' or '-' or not at all.</summary>
+        /// <summary>Six hex pairs, separated by ':' or '-' or not at all; empty when not known yet.</summary>
         public static bool validateMACAddress(string mac, ref string msg)
         {
-            if (!string.IsNullOrEmpty(mac) && MacRegex.IsMatch(mac))
+            if (string.IsNullOrEmpty(mac) || MacRegex.IsMatch(mac))
             {
                 return true;
             }

@@ -21,11 +21,15 @@ namespace Tests.ConfigEditor
     /// </summary>
     internal static class EditorDriver
     {
-        /// <summary>An ME SUT that the SUTs file accepts: named, selected, with its host at 127.0.0.1.</summary>
+        /// <summary>An ME SUT that the SUTs file and every page accept: named, selected, host at 127.0.0.1, an OS user, manual power.</summary>
         public static MeEntity NewMeSut(string name)
         {
             var sut = new MeEntity { UniqueName = name, Selected = true };
             sut.Role |= EntityRole.SUT;
+            sut.SystemBlock.PlatformData.PlatformType = PowerDataStructure.PlatformType.MT;
+            sut.DeviceBlock.Aps.ProviderType = PetsPowerDataStructure.PowerProviderType.Manual;
+            sut.SystemBlock.OsData.Users.Add(new UserInfo { UserName = "osadmin", Password = "OsPass01!", Authentication = UserInfo.AuthenticationType.DIGEST });
+            sut.SystemBlock.OsData.Users.SetDefaultUser(0);
             var lan = new NetworkDetails(NetworkInterface.LAN, "127.0.0.1", null, null);
             sut.SystemBlock.OsData.HostNetworks.List.Add(lan);
             sut.SystemBlock.OsData.HostNetworks.SetDefault(lan);

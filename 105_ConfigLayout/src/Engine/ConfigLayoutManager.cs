@@ -34,6 +34,9 @@ namespace ConfigLayout.Engine
 
         public Type TxeEntityType { get; private set; }
 
+        /// <summary>For each page type named in the layout, the entity types it is shown for.</summary>
+        private ILookup<string, Type> _pageEntities = Enumerable.Empty<string>().ToLookup(page => page, page => typeof(object));
+
         public void SetIsRequiredPackageRefresh(bool isRequired)
         {
             IsRequiredPackageRefresh = isRequired;
@@ -45,6 +48,9 @@ namespace ConfigLayout.Engine
             XElement layout = XDocument.Load(settingsPath).Root;
             MeEntityType = Type.GetType((string)layout.Element("MeEntityType"), true);
             TxeEntityType = Type.GetType((string)layout.Element("TxeEntityType"), true);
+            _pageEntities = layout.Elements("PagesOf")
+                .SelectMany(pages => pages.Elements("Page").Select(page => new { Page = page.Value, Entity = Type.GetType((string)pages.Attribute("Entity"), true) }))
+                .ToLookup(pair => pair.Page, pair => pair.Entity);
             if (LoadPages().Count == 0)
             {
                 throw new InvalidOperationException("No SUT configuration pages were found");
@@ -71,7 +77,8 @@ namespace ConfigLayout.Engine
                 entity = sut;
                 mode = ConfigTabMode.New;
             }
-            using (var tabs = new ConfigTabs(entity, mode, !runningState, LoadPages(), pageName))
+            List<IConfigControl> pages = LoadPages().Where(page => IsPageOf(page, entity)).ToList();
+            using (var tabs = new ConfigTabs(entity, mode, !runningState, pages, pageName))
             {
                 tabs.ShowDialog();
             }
@@ -91,6 +98,12 @@ namespace ConfigLayout.Engine
                 return false;
             }
             return true;
+        }
+
+        private bool IsPageOf(IConfigControl page, GenericEntity entity)
+        {
+            string pageType = page.GetType().FullName;
+            return !_pageEntities.Contains(pageType) || _pageEntities[pageType].Any(type => type.IsInstanceOfType(entity));
         }
 
         private static List<IConfigControl> LoadPages()

@@ -1,0 +1,44 @@
+using System.Linq;
+using System.Windows.Forms;
+using ConfigMe.DataStructure.Entiteis;
+using Tests.ConfigEditor;
+using Xunit;
+
+namespace Tests.ApplicationToolsBlockUI
+{
+    /// <summary>
+    /// The OS credentials page of the SUT editor: a bad agent port is refused with its reason,
+    /// a good one is saved to the SUTs file.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class OSCredentialsPageTests
+    {
+        private const string PAGE = "General Host Settings";
+
+        [Fact]
+        public void BadPortIsShownAndGoodPortIsSaved()
+        {
+            MeEntity sut = EditorDriver.NewMeSut("OsSut");
+            EditorDriver.WriteSuts(sut);
+            string shown = null;
+            EditorDriver.Run(PAGE,
+                () =>
+                {
+                    Assert.Equal("12000", EditorDriver.Find<TextBox>("tb_Port").Text);
+                    EditorDriver.Find<TextBox>("tb_Port").Text = "70000";
+                    return EditorDriver.Click(() => EditorDriver.Editor.ButtonSave);
+                },
+                () => EditorDriver.CloseMessage(text => shown = text),
+                () =>
+                {
+                    EditorDriver.Find<TextBox>("tb_Port").Text = "12345";
+                    return EditorDriver.Click(() => EditorDriver.Editor.ButtonSave);
+                },
+                () => ((MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("OsSut")).ApplicationToolsBlock.Agent.CommunicationPort == 12345
+                    && EditorDriver.CloseEditor());
+
+            Assert.Contains("Invalid port", shown);
+            Assert.Equal(12345, EditorDriver.ReadSut<MeEntity>("OsSut").ApplicationToolsBlock.Agent.CommunicationPort);
+        }
+    }
+}
