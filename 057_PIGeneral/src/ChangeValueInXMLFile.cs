@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using Intel.PeTS.TDK;
 using Utils.ResultsLog;
-using Utils.Xml;
 
 namespace PIGeneral
 {

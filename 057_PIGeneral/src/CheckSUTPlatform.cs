@@ -6,7 +6,6 @@ using ConfigCore.DataStructure.Blocks;
 using Intel.PeTS.TDK;
 using RemoteUtils;
 using Utils;
-using Utils.RemoteSUT;
 using Utils.ResultsLog;
 
 namespace PIGeneral

@@ -4,7 +4,6 @@ using Intel.PeTS.TDK;
 using System.Xml.Linq;
 using Utils.PlatfromDefinitions;
 using Utils.ResultsLog;
-using Utils.Xml;
 
 namespace PIGeneral
 {

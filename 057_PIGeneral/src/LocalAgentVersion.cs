@@ -4,8 +4,6 @@ using ConfigCore.DataStructure.Entiteis;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
 using log4net;
-using PI.ConfigCore.Common.Info;
-using PI.ConfigMe.Common.Utils;
 using RemoteUtils;
 using Utils;
 using Utils.Exceptions;

@@ -4,10 +4,9 @@ using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Info;
 using ConfigMe.DataStructure.Blocks;
 using Intel.PeTS.TDK;
-using PI.ConfigCore.Common.Info;
 using Utils;
 using Utils.MessagesManager;
-using Utils.Pinger;
+using static Utils.Pinger;
 using Utils.ResultsLog;
 
 namespace PIGeneral
@@ -17,7 +16,7 @@ namespace PIGeneral
     /// when the timeout expires, and returns the current result if aborted.
     /// </summary>
     [TestBlock(Name = "NegativePing", Description = "Perform a negative ping to the SUT")]
-    public class NegativePing : StoppableTB
+    public class NegativePing : StoppableTB, ITestBlock
     {
         private const double DefaultPollingInterval = 250; // In milliseconds
         private const double DefaultTimeout = 300000;      // In milliseconds

@@ -2,7 +2,6 @@ using System;
 using Utils;
 using Utils.ResultsLog;
 using Intel.PeTS.TDK;
-using Intel.PeTS.TestWrapper;
 using System.Threading;
 using System.Management;
 

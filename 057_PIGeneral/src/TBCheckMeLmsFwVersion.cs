@@ -1,9 +1,6 @@
 using Intel.PeTS.TDK;
 using System;
 using System.Text;
-using Utils.WrapperUtils;
-using Intel.Testing.Logs;
-using Intel.PTS.RDAT;
 using log4net;
 using ConfigMe.DataStructure.Entiteis;
 using RemoteUtils;

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Intel.PeTS.TDK;
 using Microsoft.Win32;
 using Utils;
-using Utils.RemoteSUT;
 using Utils.ResultsLog;
 
 

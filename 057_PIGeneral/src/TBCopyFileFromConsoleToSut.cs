@@ -7,7 +7,6 @@ using OSUtils;
 using log4net;
 using ConfigCore.DataStructure.Blocks;
 using RemoteUtils;
-using RemoteUtils.DataStructure;
 using lanmeNia;
 
 namespace PIGeneral

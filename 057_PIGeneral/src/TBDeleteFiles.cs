@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 using Utils;
 using Utils.Configuration;
 using Utils.ResultsLog;
-using Utils.SPC;
 using DialogBox = System.Windows.Forms.MessageBox;
 using DialogResult = System.Windows.Forms.DialogResult;
 using static Utils.MsgBoxPopup;

@@ -1,5 +1,4 @@
 using BurnUtils;
-using Intel.ConfigMgrServiceWF.ServiceUtils;
 using Intel.PeTS.TDK;
 using System;
 using System.ComponentModel;

@@ -79,7 +79,7 @@ namespace PIGeneral
                     {
                         try
                         {
-                            new RemoteUtils.PETSServicesClient(configEntity).Using(proxy =>
+                            new RemoteUtils.PETSServicesClient(configEntity).Using<Utils.MeInfo.IMeInfo>(proxy =>
                             {
                                 proxy.UpdateFirmwareVersion(RemoteUtils.RemoteSutInformation.GetFwVersionByPlatformVersion(configEntity.SystemBlock.PlatformData.Platform));
                                 proxy.UpdatePlatformID(configEntity.SystemBlock.PlatformData.PlatformID);

@@ -9,7 +9,6 @@ using RemoteUtils;
 using Utils;
 using Utils.Configuration;
 using Utils.ResultsLog;
-using Utils.SPC;
 using static Utils.MsgBoxPopup;
 using ConfigCore.DataStructure.Entiteis;
 

@@ -3,16 +3,14 @@ using System.Net.NetworkInformation;
 using ConfigCore.DataStructure.Blocks;
 using Intel.PeTS.TDK;
 using log4net;
-using PI.ConfigCore.Common.Info;
 using Utils;
-using Utils.Pinger;
+using static Utils.Pinger;
 using Utils.ResultsLog;
-using NetworkInformation = ConfigCore.DataStructure.Info.NetworkInformation;
 
 namespace PIGeneral
 {
     [TestBlock(Name = "PingHost", Description = "Preform a ping to the SUT's operating System")]
-    public class TBPingHost : StoppableTB
+    public class TBPingHost : StoppableTB, ITestBlock
     {
         private const double DefaultPollingInterval = 250; // In milliseconds
         private const double DefaultTimeout = 150000;      // In milliseconds

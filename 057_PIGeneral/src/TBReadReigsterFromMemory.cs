@@ -4,10 +4,8 @@ using Intel.PeTS.TDK;
 using Utils;
 using ConfigCore.DataStructure.Entiteis;
 using lanmeNia;
-using Intel.PeTS.TestWrapper;
 using System.Runtime.InteropServices;
 using System.Management;
-using AMT_SW_GUI.Blocks;
 using RemoteUtils;
 using Utils.Wmi;
 
@@ -209,7 +207,7 @@ namespace PIGeneral
                 PointerStructureManager.SetValueToPointer<uint>(ptr, ValueToWrite);
                 logger.LogActionAndResult("Write to memory","Start writing to memory,  ValueToWrite=" + ValueToWrite.ToString());
                 this.Wait(1);
-                KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(Address + Offset), ptr, 4);
+                KernelMemorySpace.WriteProtectedPhysicalMemory(ptr, (ulong)(Address + Offset), 4);
 
                 if (CheckAfterWrite)
                 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Xml.Serialization;
-using Intel.ConfigMgrServiceWF.ServiceUtils;
 using Intel.PeTS.TDK;
 using Utils;
 using Utils.Configuration;

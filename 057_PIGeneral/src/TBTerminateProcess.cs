@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Xml.Serialization;
-using Intel.ConfigMgrServiceWF.ServiceUtils;
 using Intel.PeTS.TDK;
 using Utils;
 using Utils.ResultsLog;

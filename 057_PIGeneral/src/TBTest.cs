@@ -1,7 +1,4 @@
 using Intel.PeTS.TDK;
-using Utils.WrapperUtils;
-using Intel.Testing.Logs;
-using Intel.PTS.RDAT;
 using log4net;
 using ConfigMe.DataStructure.Entiteis;
 using RemoteUtils;

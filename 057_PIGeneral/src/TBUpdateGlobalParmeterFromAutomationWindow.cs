@@ -1,7 +1,6 @@
 using System;
 using Intel.PeTS.TDK;
 using TestCasesLib;
-using TestCasesLib.Common.Macros;
 using Utils.ResultsLog;
 using Utils;
 using PIGeneral.DataStruct;

@@ -10,8 +10,6 @@ using Intel.Manageability.Exceptions;
 using Intel.PeTS.TDK;
 using ConfigCore.DataStructure.Info;
 using ConfigMe.DataStructure.Entiteis;
-using TestSteps.ResultsLog;
-using TestSteps;
 using Amt;
 using Utils.ResultsLog;
 

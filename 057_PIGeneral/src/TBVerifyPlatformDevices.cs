@@ -4,12 +4,8 @@ using ConfigCore.DataStructure.Info;
 using Intel.PeTS.TDK;
 
 using RemoteUtils;
-using RemoteUtils.Trigger.WSMan.Info;
 
 using TestCasesLib;
-using TestSteps;
-using TestSteps.OsAndRemoteUtils;
-using TestSteps.ResultsLog;
 
 using Utils;
 using Utils.Properties;
@@ -54,7 +50,7 @@ namespace PIGeneral
 
             string issues = string.Empty;
             // A true result means problem devices were found, so true here leads to a failure.
-            if (RemoteSutInformation.CheckPlatformDevicesStatus(ConfigEntity, out issues, SkippedStatusCodes))
+            if (RemoteSutInformation.CheckPlatformDevicesStatus(ConfigEntity, ref issues, SkippedStatusCodes))
             {
                 logger.LogActionAndResult("Check Platform Devices", "Failed: There are issues in the device manager.");
                 logger.LogActionAndResult("Platform Devices Issues:", issues);

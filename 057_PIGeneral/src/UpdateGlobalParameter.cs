@@ -5,10 +5,8 @@ using Utils;
 using Utils.GlobalParameter;
 using Utils.ResultsLog;
 
-using TestSteps;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Info;
-using RemoteUtils.Trigger.WSMan.Info;
 using RemoteUtils;
 using Utils.Properties;
 using System.Management;

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
+using Utils.ResultsLog;
 
 namespace Utils
 {
@@ -10,8 +12,35 @@ namespace Utils
     public class CMD : IDisposable, ICMD
     {
         private Process _process;
+        private readonly bool _synchronous;
+        private readonly string _outputFile;
+        private readonly string _stdin;
+        private static string _lastOutput;
+        private static int _lastExitCode;
 
         public int ExitCode { get; private set; }
+
+        /// <summary>Whether the Verify methods check the last synchronous run or the listed asynchronous process.</summary>
+        public static bool Synchronous { get; set; } = true;
+
+        /// <summary>The asynchronous process (AsyncProcessList) that the Verify methods check.</summary>
+        public static string ProcessName { get; set; }
+
+        public CMD() : this(true, null, null)
+        {
+        }
+
+        /// <summary>
+        /// An asynchronous command is started and listed in AsyncProcessList under its file name
+        /// without waiting; its output is written to outputFile when one is given; stdin is written to its input.
+        /// </summary>
+        public CMD(bool synchronous, string outputFile, string stdin)
+        {
+            _synchronous = synchronous;
+            _outputFile = outputFile;
+            _stdin = stdin;
+            Synchronous = synchronous;
+        }
 
         public bool RunCommandLine(string path, string command, string arguments, out string stdOut, out string stdErr)
         {
@@ -35,11 +64,26 @@ namespace Utils
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
                     RedirectStandardError = true,
+                    RedirectStandardInput = _stdin != null,
                     CreateNoWindow = true,
                     WorkingDirectory = Directory.Exists(path) ? path : Directory.GetCurrentDirectory()
                 }
             };
             _process.Start();
+            if (_stdin != null)
+            {
+                _process.StandardInput.WriteLine(_stdin);
+                _process.StandardInput.Close();
+            }
+            if (!_synchronous)
+            {
+                string name = Path.GetFileNameWithoutExtension(command);
+                AsyncProcessList.Add(name, _process);
+                ProcessName = name;
+                _process = null;
+                stdOut = stdErr = string.Empty;
+                return true;
+            }
             var output = _process.StandardOutput.ReadToEndAsync();
             var error = _process.StandardError.ReadToEndAsync();
             bool ended = _process.WaitForExit(timeout ?? -1);
@@ -52,7 +96,54 @@ namespace Utils
             stdOut = output.Result;
             stdErr = error.Result;
             ExitCode = _process.ExitCode;
+            _lastOutput = stdOut;
+            _lastExitCode = ExitCode;
+            if (!string.IsNullOrEmpty(_outputFile))
+                File.WriteAllText(_outputFile, stdOut);
             return ended;
+        }
+
+        /// <summary>Output and exit code of the checked run: the last synchronous one, or the listed asynchronous process once it ended.</summary>
+        private static bool GetCheckedRun(out string output, out int exitCode)
+        {
+            output = _lastOutput;
+            exitCode = _lastExitCode;
+            if (Synchronous)
+                return true;
+            Process process = AsyncProcessList.Get(ProcessName);
+            if (process == null || !process.HasExited)
+                return false;
+            output = process.StandardOutput.ReadToEnd();
+            exitCode = process.ExitCode;
+            return true;
+        }
+
+        public static bool VerifyOutputbyRegex(string expectedOutputRegEx, ref IResultLogger logger)
+        {
+            if (string.IsNullOrEmpty(expectedOutputRegEx))
+                return true;
+            string output; int exitCode;
+            bool ok = GetCheckedRun(out output, out exitCode) && Regex.IsMatch(output ?? string.Empty, expectedOutputRegEx);
+            logger.LogActionAndResult("Verify output by regular expression " + expectedOutputRegEx, ok ? "Matched" : "Not matched");
+            return ok;
+        }
+
+        public static bool VerifyOutput(string expectedOutput, ref IResultLogger logger)
+        {
+            if (string.IsNullOrEmpty(expectedOutput))
+                return true;
+            string output; int exitCode;
+            bool ok = GetCheckedRun(out output, out exitCode) && (output ?? string.Empty).Contains(expectedOutput);
+            logger.LogActionAndResult("Verify output contains " + expectedOutput, ok ? "Found" : "Not found");
+            return ok;
+        }
+
+        public static bool VerifyExitCode(int expectedExitCode, ref IResultLogger logger)
+        {
+            string output; int exitCode;
+            bool ok = GetCheckedRun(out output, out exitCode) && exitCode == expectedExitCode;
+            logger.LogActionAndResult("Verify exit code " + expectedExitCode, "Exit code " + exitCode);
+            return ok;
         }
 
         public void Dispose()

@@ -54,13 +54,19 @@ namespace Utils
         /// </summary>
         public static bool SendPing(string address, PingDestination destination, out PingReply reply)
         {
+            return SendPing(address, destination, out reply, null);
+        }
+
+        /// <summary>As above, waiting timeout milliseconds for the reply (the default when null).</summary>
+        public static bool SendPing(string address, PingDestination destination, out PingReply reply, int? timeout)
+        {
             reply = null;
             if (string.IsNullOrEmpty(address))
                 return false;
             try
             {
                 using (var ping = new Ping())
-                    reply = ping.Send(address, PING_TIMEOUT);
+                    reply = ping.Send(address, timeout ?? PING_TIMEOUT);
             }
             catch (Exception ex) when (ex is PingException || ex is InvalidOperationException)
             {

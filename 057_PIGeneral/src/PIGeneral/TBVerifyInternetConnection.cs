@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System;
 using Intel.PeTS.TDK;
 using TestCasesLib;
-using TestCasesLib.Common.Macros;
 using Utils;
 using Utils.ResultsLog;
 using PIGeneral.DataStruct;
