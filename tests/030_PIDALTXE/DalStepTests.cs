@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using ConfigCore.ConfigEngine;
 using HeciDriver;
 using Intel.Dal;
 using Intel.PeTS.TDK;
+using TestCasesLib;
 using TestSetPluginsInterface;
 using Utils;
 using Utils.Configuration;
@@ -12,9 +14,10 @@ using Xunit;
 
 namespace Tests.PIDALTXE
 {
-    // The DAL steps as the runner runs them (TestSetPluginsManager.ExecTestBlock of plug-in PIDALTXE), against
-    // the JHI stand-in (applets in a folder of the test's own) and the HECI stand-in (me.ini).
-    [Collection("Platform")]
+    // The DAL steps as the runner runs them (a package through TestCaseManager, single steps through
+    // TestSetPluginsManager.ExecTestBlock of plug-in PIDALTXE), against the JHI stand-in (applets in a folder of
+    // the test's own) and the HECI stand-in (me.ini).
+    [Collection("ConfigRepository")]
     public class DalStepTests : IDisposable
     {
         private static readonly string AppletFolder = Path.Combine(AssemblyVersionAndPath.GetApplicationPath(), "Plugins", "TXE", "DALTXE", "Applets");
@@ -51,15 +54,26 @@ namespace Tests.PIDALTXE
         }
 
         [Fact]
-        public void AppletDownloadedUsedAndDeleted()
+        public void AppletPackageDownloadsUsesAndDeletesTheApplet()
         {
+            if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
+            {
+                ConfigRepository file = ConfigRepository.Instance;
+                file.LoadConfiguration(Path.Combine(AssemblyVersionAndPath.GetApplicationPath(), "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
+                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
+            }
+            if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PIDALTXE"))
+                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
+            TestCaseManager manager = TestCaseManager.Instance;
+            manager.Load(Path.Combine(AssemblyVersionAndPath.GetApplicationPath(), "TestData", "030_PIDALTXE", "Dal.pkg"));
+
+            manager.Exec();
+
+            ITestCase test = manager.TestCases.Single();
+            Assert.True(test.IsPass, string.Join("\n", test.TestBlocks.Select(tb => tb.Fullname + " " + tb.IsPass)));
+            Assert.False(File.Exists(Path.Combine(_store, global::PIDALTXE.DalConsts.TEST_APPLET_GUID + ".dalp")));
+
             RecordsLogger log;
-            Assert.True(Run("DownloadApplet", out log), Text(log));
-            Assert.Contains(log.Records, r => r.Result == "Production test applet downloaded: False - Error code: JHI_FILE_NOT_FOUND");
-            Assert.Contains(log.Records, r => r.Result == "Pre-Production test applet downloaded: True");
-            Assert.True(Run("CheckDalAppletFlow", out log), Text(log));
-            Assert.True(Run("CheckDalCommunicationFlow", out log), Text(log));
-            Assert.True(Run("DeleteApplet", out log), Text(log));
             Assert.False(Run("DeleteApplet", out log));
             Assert.Contains(log.Records, r => r.Result == "Failed to delete the applet from FW - Error code: JHI_APPLET_NOT_INSTALLED");
             Assert.False(Run("CheckDalCommunicationFlow", out log));

@@ -10,7 +10,9 @@ using Xunit;
 namespace Tests.PIICC
 {
     // The ICC SDK steps as the runner runs them (TestSetPluginsManager.ExecTestBlock of plug-in PIICC), against
-    // the ICC SDK library stand-in (stubs/IccLib) with a clock state file of the test's own.
+    // the ICC SDK library stand-in (stubs/IccLib) with a clock state file of the test's own. The runner's plug-in
+    // manager runs one step at a time, so these share the collection of the other runner tests.
+    [Collection("ConfigRepository")]
     public class IccSdkStepTests : IDisposable
     {
         private readonly string _state = Path.Combine(Path.GetTempPath(), "icc-" + Guid.NewGuid().ToString("N"));
