@@ -1,4 +1,3 @@
-using Configuration.Core.Extensions;
 using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Info;
@@ -20,7 +19,7 @@ namespace SystemBlockUI
     /// Tab registered as a Mono.Addins extension; it lists platform prerequisites as checkboxes and
     /// writes the checked ones into the SystemBlock's FeatureSelected list.
     /// </summary>
-    [ExtensionAttribute]
+    [Extension]
     public class FeatureSelection : UserControl, IConfigControl
     {
         private static readonly ILog _debugLog = LogManager.GetLogger(typeof(FeatureSelection));

@@ -11,6 +11,7 @@ using Utils.Exceptions;
 using Utils;
 using PetsPowerDataStructure;
 using RemoteUtils;
+using APSCommon.General;
 
 namespace SystemBlockUI
 {
@@ -44,9 +45,9 @@ namespace SystemBlockUI
 
             cb_S4S5_policy.Items.Clear();
 
-            // The comparison depends on the order of the EPlatform values. From Piketon630 on, the
+            // The comparison depends on the order of the PlatformVersion values. From Piketon630 on, the
             // S5-only entry is not offered.
-            if ((int)localBlock.PlatformData.Platform >= (int)EPlatform.Piketon630)
+            if ((int)localBlock.PlatformData.Platform >= (int)PlatformVersion.Piketon630)
             {
                 cb_S4S5_policy.Items.Add(DEEP_SX_DISABLED);
                 cb_S4S5_policy.Items.Add(DEEP_S5_S4_DESKTOP_Workstation);
@@ -58,7 +59,7 @@ namespace SystemBlockUI
                 cb_S4S5_policy.Items.Add(DEEP_S5_S4_DESKTOP_Workstation);
             }
 
-            if (((int)localBlock.PlatformData.Platform >= (int)EPlatform.Whitley &&
+            if (((int)localBlock.PlatformData.Platform >= (int)PlatformVersion.Whitley &&
                 localBlock.PlatformData.PlatformType == PlatformType.Server))
             {
                 rb_SUSWellDown.Visible = true;
@@ -72,7 +73,7 @@ namespace SystemBlockUI
 
             // This uses strictly later than Whitley, while the SUS controls above use Whitley and
             // later. On Whitley itself the SUS options show but this group does not.
-            if ((int)localBlock.PlatformData.Platform > (int)EPlatform.Whitley &&
+            if ((int)localBlock.PlatformData.Platform > (int)PlatformVersion.Whitley &&
                 localBlock.PlatformData.PlatformType == PlatformType.Server)
             {
                 gbxDontDistinguishS4S5.Visible = true;

@@ -3,7 +3,6 @@ using Microsoft.Win32;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ConfigCore.DataStructure.Blocks;
-using ConfigCore.DataStructure.Utilities.UI;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigGuiPluginInterface;
 using System.Drawing;

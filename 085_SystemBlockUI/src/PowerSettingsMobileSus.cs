@@ -2,7 +2,6 @@ using System;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using ConfigCore.DataStructure.Blocks;
-using ConfigCore.DataStructure.Utilities.UI;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigGuiPluginInterface;
 using PetsPowerDataStructure;

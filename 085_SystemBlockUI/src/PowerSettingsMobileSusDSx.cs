@@ -12,7 +12,7 @@ using LogManager = log4net.LogManager;
 
 namespace SystemBlockUI
 {
-    [ExtensionAttribute]
+    [Extension]
     public partial class PowerSettingsMobileSusDSx : UserControl, IConfigControl
     {
         private static readonly ILog _debugLog = LogManager.GetLogger(typeof(PowerSettingsMobileSusDSx));

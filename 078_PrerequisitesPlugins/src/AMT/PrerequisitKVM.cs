@@ -33,7 +33,7 @@ namespace Prerequisites.Plugins.AMT
             // Offered only with a full-size ME block on Comet_Lake or later. This relies on the
             // enum order of TestPlatform. A null entity or missing ME block gives false instead of
             // throwing.
-            if (meBlock != null && meBlock.MEPlatformSize == PlatformSize.Full && entity != null && entity.SystemBlock.PlatformData.Platform >= TestPlatform.Comet_Lake)
+            if (meBlock != null && meBlock.MEPlatformSize == PlatformSize.Full && entity != null && entity.SystemBlock.PlatformData.Platform >= APSCommon.General.PlatformVersion.Comet_Lake)
             {
                 return true;
             }

@@ -11,13 +11,13 @@ namespace Prerequisites.Plugins.Configurations
     {
         public bool IsMatched(SystemEntity entity)
         {
-            // Starts true, so a missing publisher entry, or ISWCOS false or null, still reports a
+            // Starts true, so a missing publisher entry, or an OS other than MCFW (WCOS), still reports a
             // match; the entity argument is ignored.
             bool r = true;
 
             var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity;
 
-            if (data != null && data.ISWCOS == true)
+            if (data != null && data.SystemBlock.OsData.OsType == ConfigCore.DataStructure.Info.OsInfo.OSType.MCFW)
             {
                 r = false;
             }

@@ -19,7 +19,7 @@ namespace Prerequisites.Plugins.Configurations
 
             // Returns false only when the answer source is Image, and true for every other parsed
             // value.
-            if (answerSource == TestAnswersSource.Image)
+            if (answerSource == TestAnswersSource.ImageValues)
             {
                 imageAnswerSource = true;
             }

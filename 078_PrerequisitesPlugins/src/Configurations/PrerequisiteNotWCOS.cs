@@ -19,8 +19,8 @@ namespace Prerequisites.Plugins.Configurations
 
             var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity;
 
-            // No publisher entry, or ISWCOS false or null, leaves the result false.
-            if (data != null&&data.ISWCOS==true)
+            // No publisher entry, or an OS other than MCFW (WCOS), leaves the result false.
+            if (data != null&&data.SystemBlock.OsData.OsType == ConfigCore.DataStructure.Info.OsInfo.OSType.MCFW)
             {
                 r = true;
 
