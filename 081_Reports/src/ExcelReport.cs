@@ -560,9 +560,9 @@ namespace Reports
         {
             try
             {
-                // The output name always ends in "Spreadsheet.xls", joined with a backslash. The
-                // content is the template's Excel XML, not a binary workbook.
-                string filePath = string.Format(@"{0}\{1}Spreadsheet.xls", directory, fileName);
+                // The output name always ends in "Spreadsheet.xls". The content is the template's
+                // Excel XML, not a binary workbook.
+                string filePath = Path.Combine(directory, string.Format("{0}Spreadsheet.xls", fileName));
 
 
                 string fileToLoad = AppConfig.SpreadSheetDefinitionFile;

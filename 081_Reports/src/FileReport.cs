@@ -98,7 +98,7 @@ namespace Reports
                 RetriedOrContinued = tc.isWarning,
                 IterationNumber = tc.LoopIteration,
                 Loops = tc.LoopCounter,
-                Status = tc.CurrentStatus.ToString(),
+                Status = ReportStatus(tc, "NotRunning", "Done"),
                 Link = Uri.EscapeDataString(name) + ".xml"
             };
             int index = _run.TestCases.FindIndex(t => t.Link == title.Link);
@@ -133,7 +133,7 @@ namespace Reports
                 Result = tb.IsPass,
                 RetriedOrContinued = tb.isWarning,
                 SubTestName = tb.SubTestName,
-                Status = tb.CurrentStatus.ToString(),
+                Status = ReportStatus(tb, "NotRun", "Done"),
                 isMandatory = tb.isMandatory,
                 ActionsLog = records.Select(r => new ReportActionsLogEntry
                 {
@@ -142,6 +142,39 @@ namespace Reports
                     Result = r.Result
                 }).ToList()
             };
+        }
+
+        /// <summary>
+        /// The status names the HTML and spreadsheet reports read, from the runner's status: an
+        /// ended item (its outcome in IsPass) is Done.
+        /// </summary>
+        private static string ReportStatus(ITestItem item, string notRun, string done)
+        {
+            switch (item.CurrentStatus)
+            {
+                case Status.Aborted:
+                case Status.ABORT:
+                case Status.ABORTING:
+                case Status.Stopped:
+                    return "Aborted";
+                case Status.Skipped:
+                case Status.SKIPPED:
+                case Status.CONDITION:
+                case Status.ConditionSkip:
+                    return "ConditionSkip";
+                case Status.FullyManual:
+                case Status.NOTRUN_FULLYMANUAL:
+                    return "FullyManual";
+                case Status.NotRun:
+                case Status.NotRunning:
+                case Status.NOTRUN_FAILURE:
+                case Status.NOTRUN_DISABLED:
+                case Status.Unknown:
+                case Status.Ready:
+                    return item.RunTest ? notRun : "Deselected";
+                default:
+                    return done;
+            }
         }
 
         public void SaveMainReport()
