@@ -95,7 +95,7 @@ namespace ResultAnalyzers
         /// When given a List of Lists, transpose the rows and coideces (used to transpose a row of data vectors)
         /// </summary>
         /// <param name="inputList">List of Lists</param>
-        public static List<List<double>> ListTranspose(List<List<double>> inputList)
+        public static List<List<double>> ListTranspose(this List<List<double>> inputList)
         {
             if (inputList != null)
             {

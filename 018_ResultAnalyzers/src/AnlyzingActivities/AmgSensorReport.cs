@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ResultAnalyzers.AnlyzingActivities;
-using ResultAnalyzers.Types;
 
 namespace ResultAnalyzers.AnlyzingActivities
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ResultAnalyzer.Data_Types;
-using ResultAnalyzers.Constants;
 
 namespace ResultAnalyzers.AnlyzingActivities
 {
