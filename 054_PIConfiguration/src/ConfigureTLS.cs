@@ -1,7 +1,6 @@
 using System.Security.Cryptography.X509Certificates;
 using Utils.Exceptions;
 using Utils.ResultsLog;
-using Utils.Messaging;
 using Amt;
 using ConfigCore.DataStructure.Blocks;
 using Intel.PeTS.TDK;

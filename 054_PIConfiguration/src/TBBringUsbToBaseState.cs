@@ -4,10 +4,8 @@ using Intel.PeTS.TDK;
 using UsbManager;
 using ConfigMe.DataStructure.Entiteis;
 using Utils;
-using Utils.Messaging;
 using Utils.ResultsLog;
 using Utils.Exceptions;
-using Utils.GuiElementDescription;
 
 namespace PIConfiguration
 {

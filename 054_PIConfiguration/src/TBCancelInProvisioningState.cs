@@ -19,7 +19,7 @@ namespace PIConfiguration
             
             // This runs outside the try, so an exception from the state check reaches the caller
             // instead of returning false.
-            var status = new TBConfirmProvisioningState { ProvisioningState = ProvisioningState.InProvisioning.ToString() }.Exec(ref logger);
+            var status = new TBConfirmProvisioningState { ProvisioningState = ProvisioningState.InProcess.ToString() }.Exec(ref logger);
             try
             {
                 logger.LogAction("Applying 'Pre-Provisioning' state to the SUT");
@@ -30,7 +30,7 @@ namespace PIConfiguration
                     // AMT_STATUS_SUCCESS fails the step and logs the status name.
                     var AMT_Settings = HeciHostIF.StopConfiguration();
                      
-                    if (AMT_Settings.Status != AMTHIMessages.AMT_STATUS.AMT_STATUS_SUCCESS)
+                    if (AMT_Settings.Status != AMTHIMessages.AMT_STATUS.SUCCESS)
                     {
                         var errorMsg = AMT_Settings.Status.ToString();
                         logger.LogActionAndResult("Cancel activation", " failed.\n\r error code: " + errorMsg + "\n\r For more details about the error, you can refer to the AMT SDK API reference.");

@@ -12,7 +12,7 @@ namespace PIConfiguration
 
 		public string ProvisioningState { get; set; }
 
-		private Utils.MeInfo.ProvisioningState defaultProvState = Utils.MeInfo.ProvisioningState.ProvisioningStateUnknown;
+		private Utils.MeInfo.ProvisioningState defaultProvState = Utils.MeInfo.ProvisioningState.Unknown;
 
 		/// <summary>
 		/// Returns true only when the engine reports a state other than ProvisioningStateUnknown.

@@ -9,13 +9,12 @@ using Intel.PeTS.TDK;
 using log4net;
 using Utils;
 using Utils.ResultsLog;
-using Utils.License;
 using lanmeNia;
 
 namespace PIConfiguration
 {
 	[TestBlock(Name = "ClearTLSConfiguration", Description = "Clear TLS Configuration")]
-	public class TBClearTLSConfiguration : StoppableTB
+	public class TBClearTLSConfiguration : StoppableTB, ITestBlock
 	{
 		[ConfigMember]
 		public MeBlock ConfigMeBlock { get; set; }

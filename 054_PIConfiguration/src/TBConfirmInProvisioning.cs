@@ -2,7 +2,7 @@ using log4net;
 using Utils.ResultsLog;
 using System;
 using lanmeNia;
-using static Utils.MeInfo;
+using Utils.MeInfo;
 
 namespace PIConfiguration {
     [Intel.PeTS.TDK.TestBlockAttribute(Name = "ConfirmInProvisioning", Description = "Confirm that SUT has entered to \"in provisioning\" status")]
@@ -11,7 +11,7 @@ namespace PIConfiguration {
         /// Undefined is treated as "could not read the state" below, so a device that reports
         /// Undefined fails here.
         /// </summary>
-        private ProvisioningState defaultProvState = ProvisioningState.ProvisioningStateUndefined;
+        private ProvisioningState defaultProvState = ProvisioningState.Unknown;
         public bool Exec(ref IResultLogger logger) {
             ProvisioningState provState = defaultProvState;
             try {
@@ -31,7 +31,7 @@ namespace PIConfiguration {
                 }
 
                 // Only InProvisioning passes.
-                if (provState != ProvisioningState.ProvisioningStateInProvisioning) {
+                if (provState != ProvisioningState.InProcess) {
                     logger.LogActionAndResult("Verifying \"in provisioning\" status", " failed");
                     return false;
                 } else {

@@ -2,12 +2,12 @@ using log4net;
 using Utils.ResultsLog;
 using System;
 using lanmeNia;
-using static Utils.MeInfo;
+using Utils.MeInfo;
 
 namespace PIConfiguration {
     [Intel.PeTS.TDK.TestBlockAttribute(Name = "ConfirmProvisioningState", Description = "Confirm Provisioning State of AMT")]
     class TBConfirmProvisioningState : Intel.PeTS.TDK.ITestBlock {
-        private ProvisioningState defaultProvState = Utils.MeInfo.ProvisioningState.ProvisioningStateUndefined;
+        private ProvisioningState defaultProvState = Utils.MeInfo.ProvisioningState.Unknown;
         public string ProvisioningState { get; set; }
         public bool Exec(ref IResultLogger logger) {
             // This runs outside the try, so a missing or unparseable expected state throws out of

@@ -9,7 +9,7 @@ using Utils.ResultsLog;
 namespace PIConfiguration
 {
 	[TestBlock(Name = "GetActiveBus", Description = "Get Active Bus")]
-	internal class TBGetActiveBus : StoppableTB
+	internal class TBGetActiveBus : StoppableTB, ITestBlock
 	{
 		private static ILog _logger = LogManager.GetLogger(typeof(TBGetActiveBus));
 		/// <summary>

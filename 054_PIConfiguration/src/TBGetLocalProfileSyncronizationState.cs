@@ -11,7 +11,7 @@ using Utils.ResultsLog;
 namespace PIConfiguration
 {
 	[TestBlock(Name = "GetLocalProfileSyncronizationState", Description = "Get Local Profile Syncronization State")]
-	internal class TBGetLocalProfileSyncronizationState : StoppableTB
+	internal class TBGetLocalProfileSyncronizationState : StoppableTB, ITestBlock
 	{
 		public string State { get; set; }
 		[ConfigMember]

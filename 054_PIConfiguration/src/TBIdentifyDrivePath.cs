@@ -13,7 +13,7 @@ namespace PIConfiguration
 	[TestBlock(Name = "IdentifyDrivePath", Description = "Identify drives paths on the machine")]
 	internal class TBIdentifyDrivePath : ITestBlock
 	{
-		private static readonly log4net.ILog _debugLog = LogManager.GetLogger(typeof(TBIdentifyUSBKeyPathWithoutAPS));
+		private static readonly log4net.ILog _debugLog = LogManager.GetLogger(typeof(TBIdentifyDrivePath));
 		public string DrivesKeyPath { get; set; }
 
 		public bool Exec(ref IResultLogger logger)

@@ -31,7 +31,7 @@ namespace PIConfiguration
                 {
                     // Only DDNSUpdateEnabled is set on a new settings object. The other DDNS
                     // fields are left at their defaults when it is applied.
-                    var setting = new NetworkAdmin.DDNSSettings();
+                    var setting = new Intel.Manageability.NetworkAdmin.DDNSSettings();
 
                     setting.DDNSUpdateEnabled = DDNSUpdateEnabled;
                     amt.Config.NetworkAdmin.SetGeneralSetting(setting);

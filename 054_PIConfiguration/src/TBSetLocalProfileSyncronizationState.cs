@@ -11,7 +11,7 @@ using Utils.ResultsLog;
 namespace PIConfiguration
 {
 	[TestBlock(Name = "SetLocalProfileSyncronizationState", Description = "Set Local Profile Syncronization State")]
-	internal class TBSetLocalProfileSyncronizationState : StoppableTB
+	internal class TBSetLocalProfileSyncronizationState : StoppableTB, ITestBlock
 	{
 		public string State { get; set; }
 		[ConfigMember]

@@ -4,7 +4,6 @@ using ConfigMe.DataStructure.Blocks;
 using Intel.Management.Wsman;
 using Amt;
 using Utils.ResultsLog;
-using Utils.NetUtils;
 using Utils;
 using Utils.Exceptions;
 using Utils.MeInfo;
@@ -75,7 +74,7 @@ namespace PIConfiguration
         /// The debug logger is named after TBAddAlarm, so these entries appear under that logger's
         /// name.
         /// </summary>
-        private static readonly ILog _debugLog = LogManager.GetLogger(typeof(TBAddAlarm));
+        private static readonly ILog _debugLog = LogManager.GetLogger(typeof(TBSetMEIdleWaitTimeout));
 
         #endregion
     }

@@ -19,7 +19,7 @@ namespace PIConfiguration
             AMTHIMessages.CFG_RESPONSE response = HeciHostIF.UnProvision();
             // Any status other than success fails the step, and the raw status is logged for
             // diagnosis.
-            if (response.Status != AMTHIMessages.AMT_STATUS.AMT_STATUS_SUCCESS)
+            if (response.Status != AMTHIMessages.AMT_STATUS.SUCCESS)
             {
                 logger.LogActionAndResult("UnProvisioning By Host Failed", "Error Status: " + response.Status);
                 return false;

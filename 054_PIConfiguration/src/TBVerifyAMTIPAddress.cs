@@ -57,22 +57,22 @@ namespace PIConfiguration
                     if (IsWired && IsWireLess)
                     {
                         logger.LogActionAndResult("SUT Network", "LAN+WLAN");
-                        result = CheckIPAddressValue(amt, NetworkInterface.Primary, ref logger);
+                        result = CheckIPAddressValue(amt, NetworkInterface.GigabitEthernet, ref logger);
                         // With both interfaces present, both must pass. The second check still
                         // runs, and logs, even when the first fails.
-                        result &= CheckIPAddressValue(amt, NetworkInterface.Secondary, ref logger);
+                        result &= CheckIPAddressValue(amt, NetworkInterface.Wireless, ref logger);
                     }
                     else if (IsWired)
                     {
                         logger.LogActionAndResult("SUT Network", "LAN");
                         result = CheckIPAddressValue(amt,
-                            NetworkInterface.Primary, ref logger);
+                            NetworkInterface.GigabitEthernet, ref logger);
                     }
                     else if (IsWireLess)
                     {
                         logger.LogActionAndResult("SUT Network", "WLAN");
                         result = CheckIPAddressValue(amt,
-                            NetworkInterface.Secondary, ref logger);
+                            NetworkInterface.Wireless, ref logger);
                     }
                 }
                 return result;
@@ -97,7 +97,7 @@ namespace PIConfiguration
         private bool CheckIPAddressValue(IAMTInstance amt, NetworkInterface networkInterface, ref IResultLogger logger)
         {
             logger.LogActionAndResult("starting getting network status", "done");
-            NetworkInterfaceSettings networkInterfaceSettings = amt.Config.NetworkAdmin.GetNetworkInterfaceSettings(networkInterface);
+            InterfaceSettings networkInterfaceSettings = amt.Config.NetworkAdmin.GetNetworkInterfaceSettings(networkInterface);
             bool linkIsUp = networkInterfaceSettings.LinkIsUp;
             logger.LogActionAndResult("checking if link is Up", "link status {0}", linkIsUp);
 

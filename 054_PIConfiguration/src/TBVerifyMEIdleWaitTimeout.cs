@@ -40,7 +40,7 @@ namespace PIConfiguration
 
         #region --- Debug Logger ---
         /// <summary>Debug logger</summary>
-        private static readonly ILog _debugLog = LogManager.GetLogger(typeof(TBAddAlarm));
+        private static readonly ILog _debugLog = LogManager.GetLogger(typeof(TBVerifyMEIdleWaitTimeout));
         #endregion --- Debug Logger ---
         #region --- ITestBlock methods ---
 

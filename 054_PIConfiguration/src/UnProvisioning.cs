@@ -148,7 +148,7 @@ namespace PIConfiguration
 
                     // Already being in pre-provisioning counts as success, so the block returns
                     // before connecting and never changes TLS or the hosts file.
-                    if (provState == ProvisioningState.Pre_Provisioning)
+                    if (provState == ProvisioningState.NotStarted)
                     {
                         logger.LogActionAndResult("Un-Provisioning Intel(R) ME", "Intel(R) ME is already un-provisioned, no further action taken");
                         return true; //did not fail the test because SUT is in un-provisioned already.
@@ -236,7 +236,7 @@ namespace PIConfiguration
 
                 // A non-zero status is logged as a PT_STATUS code and fails the block. It is not
                 // retried, because these blocks run customer flows.
-                int status = WsmanCommands.ConfigurationsCommands.FullUnprovision(amt);
+                int status = Amt.WsmanCommands.ConfigurationsCommands.FullUnprovision(amt);
                 //if need retry then the full unprovisioning will not return 0. the retry shouldn't be done in the Blcoks as these Blocks are performing customer flows.
 
                 if (status == 0)

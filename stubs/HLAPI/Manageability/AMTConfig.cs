@@ -9,9 +9,11 @@ namespace Intel.Manageability
         {
             NetworkAdmin = new NetworkAdmin.NetworkAdminImpl(device);
             Wireless = new global::HLAPI.Wireless.WirelessAdmin(device);
+            CertificateManagement = new CertificateManagement.CertificateManagementImpl(device);
         }
 
         public NetworkAdmin.INetworkAdmin NetworkAdmin { get; }
         public global::HLAPI.Wireless.IWirelessAdmin Wireless { get; }
+        public CertificateManagement.ICertificateManagement CertificateManagement { get; }
     }
 }

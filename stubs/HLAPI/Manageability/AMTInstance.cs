@@ -40,6 +40,8 @@ namespace Intel.Manageability
         public UserConsent.IUserConsent UserConsent { get; }
         public BootControl.IBootControl BootControl { get; }
         public Power.IPower Power { get; }
+        public AlarmClock.IAlarmClock AlarmClock => new AlarmClock.AlarmClockImpl(_device);
+        public TimeSynchronization.ITimeSynchronization TimeSynchronization => new TimeSynchronization.TimeSynchronizationImpl(_device);
 
         /// <summary>
         /// The features whose settings the device holds.

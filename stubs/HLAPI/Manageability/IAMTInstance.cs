@@ -16,6 +16,8 @@ namespace Intel.Manageability
         UserConsent.IUserConsent UserConsent { get; }
         BootControl.IBootControl BootControl { get; }
         Power.IPower Power { get; }
+        AlarmClock.IAlarmClock AlarmClock { get; }
+        TimeSynchronization.ITimeSynchronization TimeSynchronization { get; }
         System.Collections.Generic.List<AMTFeatures> SupportedFeatures { get; }
     }
 }

@@ -7,5 +7,7 @@ namespace HLAPI.Wireless
         void SetWiFiLinkPolicy(WiFiLinkPolicy policy);
         void SetLinkPreferenceToMe(uint timeoutSeconds);
         void SetLinkPreferenceToHost();
+        void GetProfiles(out System.Collections.Generic.List<Profile> profiles);
+        void DeleteAdminProfile(string profileName);
     }
 }

@@ -10,6 +10,7 @@ namespace HLAPI.Wireless
     internal class WirelessAdmin : IWirelessAdmin
     {
         private const string Service = "AMT_WiFiPortConfigurationService";
+        private const string Profiles = "CIM_WiFiEndpointSettings";
         private readonly AmtDevice _device;
 
         public WirelessAdmin(AmtDevice device)
@@ -47,6 +48,17 @@ namespace HLAPI.Wireless
                 throw new ManageabilityException("The platform has no wireless interface");
             _device.Set(Service, "LinkPreference", preference);
             _device.Set(Service, "LinkPreferenceTimeout", timeoutSeconds);
+        }
+
+        public void GetProfiles(out System.Collections.Generic.List<Profile> profiles)
+        {
+            profiles = _device.Find(Profiles).ConvertAll(p => new Profile { ProfileName = p["ElementName"] });
+        }
+
+        public void DeleteAdminProfile(string profileName)
+        {
+            if (_device.Remove(new CimReference(Profiles, new[] { new CimSelector("ElementName", profileName) })) == 0)
+                throw new ManageabilityException("No wireless profile " + profileName);
         }
     }
 }

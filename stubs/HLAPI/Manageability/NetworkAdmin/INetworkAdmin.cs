@@ -5,6 +5,8 @@ namespace Intel.Manageability.NetworkAdmin
     {
         void GetGeneralSetting(ref NetworkSettings settings);
         void SetGeneralSetting(NetworkSettings settings);
+        void SetGeneralSetting(DDNSSettings settings);
+        IPv4Settings GetIPv4Settings(NetworkInterface networkInterface);
         InterfaceSettings GetNetworkInterfaceSettings(NetworkInterface networkInterface);
         bool GetIPv6State(NetworkInterface networkInterface);
         WiredIPv6Settings GetWiredIPv6Setting();

@@ -28,6 +28,16 @@ namespace Intel.Manageability.NetworkAdmin
             _device.Set(General, "PingResponseEnabled", settings.PingResponseEnabled);
         }
 
+        public void SetGeneralSetting(DDNSSettings settings)
+        {
+            _device.Set(General, "DDNSUpdateEnabled", settings.DDNSUpdateEnabled);
+        }
+
+        public IPv4Settings GetIPv4Settings(NetworkInterface networkInterface)
+        {
+            return new IPv4Settings { IPAddress = Port(networkInterface)["IPAddress"] };
+        }
+
         private CimInstance Port(NetworkInterface networkInterface)
         {
             return _device.Find("AMT_EthernetPortSettings", new[] { new CimSelector("InstanceID", "Intel(r) AMT Ethernet Port Settings " + (int)networkInterface) }).FirstOrDefault()

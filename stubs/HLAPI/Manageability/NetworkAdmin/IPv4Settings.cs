@@ -1,0 +1,8 @@
+// Stand-in for the AMT High Level API (HLAPI): the IPv4 address of an AMT interface.
+namespace Intel.Manageability.NetworkAdmin
+{
+    public class IPv4Settings
+    {
+        public string IPAddress { get; set; }
+    }
+}
