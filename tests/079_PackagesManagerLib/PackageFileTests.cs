@@ -7,7 +7,7 @@ namespace Tests.PackagesManager
 {
     public class PackageFileTests
     {
-        private static readonly string Sample = Path.Combine("TestData", "079_PackagesManagerLib", "UfsLuns.pkg");
+        private static readonly string Sample = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "TestData", "079_PackagesManagerLib", "UfsLuns.pkg");
 
         [Fact]
         public void PackageLoadsValidatesSavesAndReadsBack()

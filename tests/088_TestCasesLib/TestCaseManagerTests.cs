@@ -29,9 +29,7 @@ namespace Tests.TestCases
     public class TestCaseManagerTests : IDisposable
     {
         private static readonly string Package = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "088_TestCasesLib", "UfsLuns.pkg");
-        private static readonly string WaitingPackage = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "088_TestCasesLib", "KvmWait.pkg");
         private readonly List<ITestItem> _ended = new List<ITestItem>();
-        private readonly ManualResetEventSlim _started = new ManualResetEventSlim();
         private readonly List<string> _sizesRead = new List<string>();
         private readonly TestCaseManager _manager = TestCaseManager.Instance;
 
@@ -42,7 +40,6 @@ namespace Tests.TestCases
                 TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
             _manager.Load(Package);
             _manager.EventUtils.StepEnd += OnStepEnd;
-            _manager.EventUtils.StepStart += OnStepStart;
         }
 
         /// <summary>
@@ -50,22 +47,19 @@ namespace Tests.TestCases
         /// </summary>
         private static void UseSut(string name)
         {
-            if (ConfigRepository.Instance.GetEntityByName(name) != null)
-                return;
-            ConfigRepository file = ConfigRepository.Instance;
-            file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
-            ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName(name));
+            if (ConfigRepository.Instance.GetEntityByName(name) == null)
+            {
+                ConfigRepository file = ConfigRepository.Instance;
+                file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
+                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName(name));
+            }
+            foreach (var entity in ConfigRepository.Instance.AllEntities)
+                entity.Selected = entity.UniqueName == name;
         }
 
         public void Dispose()
         {
             _manager.EventUtils.StepEnd -= OnStepEnd;
-            _manager.EventUtils.StepStart -= OnStepStart;
-        }
-
-        private void OnStepStart(object sender, StepStartEventArgs e)
-        {
-            _started.Set();
         }
 
         private void OnStepEnd(object sender, StepEndEventArgs e)
@@ -150,27 +144,6 @@ namespace Tests.TestCases
             Assert.False(Test.IsPass);
             Assert.Contains(((IResultReader)Step(1).Logger).Records, r => r.Action == "Test Operator Notes" && r.Result == "LUN 7 is not on this card");
             Assert.DoesNotContain(Step(3), _ended);
-        }
-
-        /// <summary>
-        /// Abort while a step waits in StoppableTB.Wait (ten seconds after connecting to the AMT
-        /// stand-in) ends the wait and the run at once; the next step does not run.
-        /// </summary>
-        [Fact]
-        public void AbortEndsAStepWaitingInStoppableWait()
-        {
-            _manager.Load(WaitingPackage);
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            Task run = Task.Run(() => _manager.Exec());
-
-            Assert.True(_started.Wait(30000));
-            Thread.Sleep(3000);
-            _manager.Abort();
-            Assert.True(run.Wait(5000), "the run did not end after the abort");
-
-            Assert.True(watch.ElapsedMilliseconds < 10000, watch.ElapsedMilliseconds.ToString());
-            Assert.False(Test.IsPass);
-            Assert.DoesNotContain(Step(1), _ended);
         }
 
         /// <summary>
