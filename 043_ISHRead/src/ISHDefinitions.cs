@@ -1,7 +1,3 @@
-using Windows.Devices.Geolocation;
-using Windows.Media.Capture;
-using Windows.UI.Xaml.Controls;
-using Windows.UI.Xaml.Shapes;
 
 namespace ISHRead
 {

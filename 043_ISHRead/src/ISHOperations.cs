@@ -8,11 +8,8 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Windows.Devices.Enumeration;
-using Windows.Devices.HumanInterfaceDevice;
 using Windows.Devices.Sensors;
-using Windows.Devices.SmartCards;
 using Windows.Foundation;
-using Windows.UI.ViewManagement;
 
 namespace ISHRead
 {

@@ -7,9 +7,7 @@ using System.Security;
 using System.Security.AccessControl;
 using System.Threading;
 using System.Threading.Tasks;
-using Windows.Devices.Geolocation;
 using Windows.Devices.Sensors;
-using Windows.Graphics.Imaging;
 
 namespace ISHRead.Utill
 {

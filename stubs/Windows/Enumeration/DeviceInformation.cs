@@ -17,6 +17,11 @@ namespace Windows.Devices.Enumeration
         public string Name { get; private set; }
         public IReadOnlyDictionary<string, object> Properties { get; private set; }
 
+        public static DeviceWatcher CreateWatcher(string aqsFilter)
+        {
+            return new DeviceWatcher(aqsFilter);
+        }
+
         public static DeviceWatcher CreateWatcher(string aqsFilter, IEnumerable<string> additionalProperties)
         {
             return new DeviceWatcher(aqsFilter);

@@ -1,4 +1,3 @@
-using ISHRead.Utill.FileIO;
 
 using System.Collections.Generic;
 using System.Text;

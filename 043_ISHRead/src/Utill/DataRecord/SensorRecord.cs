@@ -1,4 +1,3 @@
-using ISHRead.Utill.FileIO;
 
 using System;
 using System.Collections.Generic;

@@ -12,6 +12,11 @@ namespace Windows.Devices.Sensors.Custom
         {
         }
 
+        public static string GetDeviceSelector(Guid interfaceId)
+        {
+            return SensorDevices.Selector(interfaceId.ToString("B"));
+        }
+
         public static IAsyncOperation<CustomSensor> FromIdAsync(string deviceId)
         {
             return SensorDevices.FromId<CustomSensor>(deviceId);
