@@ -64,13 +64,13 @@ namespace Utils
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
                     RedirectStandardError = true,
-                    RedirectStandardInput = _stdin != null,
+                    RedirectStandardInput = !string.IsNullOrEmpty(_stdin),
                     CreateNoWindow = true,
                     WorkingDirectory = Directory.Exists(path) ? path : Directory.GetCurrentDirectory()
                 }
             };
             _process.Start();
-            if (_stdin != null)
+            if (!string.IsNullOrEmpty(_stdin))
             {
                 _process.StandardInput.WriteLine(_stdin);
                 _process.StandardInput.Close();
@@ -138,8 +138,11 @@ namespace Utils
             return ok;
         }
 
+        /// <summary>int.MinValue (the step's default) means no exit code is expected.</summary>
         public static bool VerifyExitCode(int expectedExitCode, ref IResultLogger logger)
         {
+            if (expectedExitCode == int.MinValue)
+                return true;
             string output; int exitCode;
             bool ok = GetCheckedRun(out output, out exitCode) && exitCode == expectedExitCode;
             logger.LogActionAndResult("Verify exit code " + expectedExitCode, "Exit code " + exitCode);
