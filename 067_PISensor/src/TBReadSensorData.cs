@@ -300,7 +300,7 @@ namespace PISensor
             {
                 Directory.CreateDirectory(SutSharePath);
                 WindowsShare.SHARE_STATUS_CODE status;
-                var winShareSUT = new WindowsShare(SutSharePath, SutShareName, WindowsShare.SHARE_TYPE.STYPE_DISKTREE, "", out status);
+                var winShareSUT = new WindowsShare(SutSharePath, SutShareName, WindowsShare.SHARE_TYPE.DISK_DRIVE, "", out status);
                 _sharePath = winShareSUT.Path;
             }
             else

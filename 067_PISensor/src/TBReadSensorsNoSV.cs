@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Remoting;
-using Utils.Execution;
 using Utils.ResultsLog;
 using Intel.PeTS.TDK;
 using OSUtils;
@@ -244,7 +243,7 @@ namespace PISensor
 
                 SutPath = new WindowsShare(SutSharePath,
                     SutShareName,
-                    WindowsShare.SHARE_TYPE.STYPE_DISKTREE,
+                    WindowsShare.SHARE_TYPE.DISK_DRIVE,
                     string.Empty,
                     out status).Path;
             }
