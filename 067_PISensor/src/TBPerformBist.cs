@@ -57,7 +57,7 @@ namespace PISensor
                     Path = pathCmd,
                     Command = ISSU_Command,
                     Arguments = string.Format("-bist -test {0} -verbose", TestLevel),
-                    ExitCode = "0",
+                    ExpectedExitCode = 0,
                     Verbose = true
 
                 })

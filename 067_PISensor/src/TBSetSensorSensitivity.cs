@@ -88,7 +88,7 @@ namespace PISensor
                     Path = SensorViewerPath,
                     Command = _sensorViewerCommand,
                     Arguments = string.Format("-timeout 5 -config \"{0}\"", configFullPath),
-                    ExitCode = "0",
+                    ExpectedExitCode = 0,
                     Verbose = true
                 })
                 {
