@@ -30,6 +30,8 @@ namespace Tests.Power
                 file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
                 ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName(name));
             }
+            foreach (var entity in ConfigRepository.Instance.AllEntities)
+                entity.Selected = entity.UniqueName == name;
             var sut = (SystemEntity)ConfigRepository.Instance.GetEntityByName(name);
             var aps = sut.DeviceBlock.Aps;
             var (type, enabled, frequency) = (aps.ProviderType, aps.APSRefreshEnabled, aps.APSRefreshFrequencyInMilliSeconds);
