@@ -28,5 +28,15 @@ namespace Intel.Manageability.GeneralInfo
             return _device.Find("CIM_SoftwareIdentity", new[] { new CimSelector("InstanceID", "AMT FW Core Version") })
                 .Find(i => true)?["VersionString"];
         }
+
+        /// <summary>
+        /// The core version with the build number as its fourth part.
+        /// </summary>
+        public System.Version GetFWVersion()
+        {
+            string build = _device.Find("CIM_SoftwareIdentity", new[] { new CimSelector("InstanceID", "Build Number") })
+                .Find(i => true)?["VersionString"];
+            return System.Version.Parse(GetCoreVersion() + "." + build);
+        }
     }
 }

@@ -5,5 +5,6 @@ namespace Intel.Manageability.GeneralInfo
     {
         string GetFQDN(FQDN which);
         string GetCoreVersion();
+        System.Version GetFWVersion();
     }
 }

@@ -6,6 +6,7 @@ namespace Intel.Manageability.NetworkAdmin
         void GetGeneralSetting(ref NetworkSettings settings);
         void SetGeneralSetting(NetworkSettings settings);
         void SetGeneralSetting(DDNSSettings settings);
+        IPv4Settings GetIPv4Settings();
         IPv4Settings GetIPv4Settings(NetworkInterface networkInterface);
         InterfaceSettings GetNetworkInterfaceSettings(NetworkInterface networkInterface);
         bool GetIPv6State(NetworkInterface networkInterface);

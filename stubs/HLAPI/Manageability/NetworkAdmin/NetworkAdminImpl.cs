@@ -1,6 +1,6 @@
 // Stand-in for the AMT High Level API (HLAPI): network settings kept in the device's
 // AMT_GeneralSettings; each interface is an AMT_EthernetPortSettings instance ("... 0" wired,
-// "... 1" wireless: LinkIsUp, IPv6Enabled, IPv6Address values).
+// "... 1" wireless: LinkIsUp, DHCPEnabled, IPAddress, IPv6Enabled, IPv6Address values).
 using System.Linq;
 using HLAPI.Device;
 using Intel.Manageability.Exceptions;
@@ -33,15 +33,24 @@ namespace Intel.Manageability.NetworkAdmin
             _device.Set(General, "DDNSUpdateEnabled", settings.DDNSUpdateEnabled);
         }
 
+        /// <summary>
+        /// The wired interface's settings.
+        /// </summary>
+        public IPv4Settings GetIPv4Settings()
+        {
+            return GetIPv4Settings(NetworkInterface.GigabitEthernet);
+        }
+
         public IPv4Settings GetIPv4Settings(NetworkInterface networkInterface)
         {
-            return new IPv4Settings { IPAddress = Port(networkInterface)["IPAddress"] };
+            var port = Port(networkInterface);
+            return new IPv4Settings { IPAddress = port["IPAddress"], IPv4ConfigMode = port["DHCPEnabled"] == "true" ? IPv4ConfigMode.DHCP : IPv4ConfigMode.Static };
         }
 
         private CimInstance Port(NetworkInterface networkInterface)
         {
             return _device.Find("AMT_EthernetPortSettings", new[] { new CimSelector("InstanceID", "Intel(r) AMT Ethernet Port Settings " + (int)networkInterface) }).FirstOrDefault()
-                ?? throw new ManageabilityException("The platform has no " + networkInterface + " interface");
+                ?? throw new NetworkAdminManageabilityException("The platform has no " + networkInterface + " interface");
         }
 
         public InterfaceSettings GetNetworkInterfaceSettings(NetworkInterface networkInterface)
