@@ -82,10 +82,10 @@ namespace PIGeneral
                         // creation returned an error code.
                         var windowsShare = new WindowsShare(SharePath,
                             ShareName,
-                            WindowsShare.SHARE_TYPE.STYPE_DISKTREE,
+                            WindowsShare.SHARE_TYPE.DISK_DRIVE,
                             "shared directory for RemoteFileName copy test",
                             out status,
-                            WindowsShare.AccessLevel.ReadWrite);
+                            WindowsShare.AccessLevel.Write);
                         logger.LogResult("SUCCESS");
                         // Step 1 returns directly, while steps 2 and 3 fall through to the common
                         // SUCCESS log after the switch.

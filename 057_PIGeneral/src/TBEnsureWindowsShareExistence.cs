@@ -62,7 +62,7 @@ namespace PIGeneral
                 // The returned share status is not checked, so this step reports success whatever
                 // the share call reported.
                 WindowsShare folderToShare = new WindowsShare(SutTestCaseSharePath, SutTestCaseShareName,
-                                                                  WindowsShare.SHARE_TYPE.DISK_TREE, "", out shareStatus);
+                                                                  WindowsShare.SHARE_TYPE.DISK_DRIVE, "", out shareStatus);
                 logger.LogResult("Success");
                 return true;
             }

@@ -78,7 +78,7 @@ namespace PIGeneral
                 Directory.Delete(SutTestCaseSharePath, true);
             }
             Directory.CreateDirectory(SutTestCaseSharePath);
-            WindowsShare.SHARE_TYPE stype = WindowsShare.SHARE_TYPE.STYPE_DISKTREE;
+            WindowsShare.SHARE_TYPE stype = WindowsShare.SHARE_TYPE.DISK_DRIVE;
             // Read uses the default share permissions, and Full uses CreateWithFullControl.
             if (ShareType != "Full")
             {

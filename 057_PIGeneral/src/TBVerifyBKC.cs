@@ -67,15 +67,15 @@ namespace PIGeneral
                     // Any other returned value leaves bSuccess false.
                     switch (BKCUtils.GetBKCDriverValue(ref logger, bkcDataSource, Driver, ConfigSystemEntity))
                     {
-                        case BKCResults.BKC_TRUE:
+                        case BKCResults.PASS:
                             bSuccess = true;
                             break;
 
-                        case BKCResults.BKC_FALSE:
+                        case BKCResults.FAIL:
                             bSuccess = false;
                             break;
 
-                        case BKCResults.BKC_WARNING:
+                        case BKCResults.WARNING:
                             TestCaseManager.Instance.CurrentTestBlock.isWarning = true;
                             bSuccess = true;
                             break;

@@ -1,3 +1,5 @@
+using System.Xml;
+
 namespace Utils
 {
     /// <summary>
@@ -43,6 +45,17 @@ namespace Utils
             foreach (string c in new[] { " ", "\t", "\r", "\n", ",", ";" })
                 str = str.Replace(c, string.Empty);
             return str;
+        }
+
+        /// <summary>
+        /// The text of the index-th element named nodeName in the XML text; null when there is none.
+        /// </summary>
+        public static string GetXMLNodeValue(string xml, string nodeName, int index)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xml);
+            XmlNodeList nodes = document.GetElementsByTagName(nodeName);
+            return index < nodes.Count ? nodes[index].InnerText : null;
         }
     }
 }

@@ -96,6 +96,47 @@ namespace Utils.Configuration
         public static string AutomationParametersXML => GetAbsolutePath(ConfigurationManager.AppSettings["AutomationParametersXML"] ?? "AutomationParameters.xml");
 
         /// <summary>
+        /// The folder where the flash image steps keep the images they build with FIT (appSettings
+        /// key "BinsFromFITConstPath"), "BinsFromFIT" beside the program by default.
+        /// </summary>
+        public static string BinsFromFITConstPath => GetAbsolutePath(ConfigurationManager.AppSettings["BinsFromFITConstPath"] ?? "BinsFromFIT");
+
+        /// <summary>
+        /// The folder where images dumped from the flash chip are kept (appSettings key
+        /// "DumpedImagesConstPath"), "DumpedImages" beside the program by default.
+        /// </summary>
+        public static string DumpedImagesConstPath => GetAbsolutePath(ConfigurationManager.AppSettings["DumpedImagesConstPath"] ?? "DumpedImages");
+
+        /// <summary>
+        /// The folder where the XML files FIT writes from images are kept (appSettings key
+        /// "XmlsFromFITConstPath"), "XmlsFromFIT" beside the program by default.
+        /// </summary>
+        public static string XmlsFromFITConstPath => GetAbsolutePath(ConfigurationManager.AppSettings["XmlsFromFITConstPath"] ?? "XmlsFromFIT");
+
+        /// <summary>
+        /// The platform's flash image (appSettings key "ImagePath"); empty when not set.
+        /// </summary>
+        public static string ImagePath => GetKey(true, "ImagePath");
+
+        /// <summary>
+        /// The OS versions and languages the program supports (appSettings key
+        /// "OsConfigurationsXmlFile"), OsConfigurations.xml beside the program by default.
+        /// </summary>
+        public static string OsConfigurationsXmlFile => GetAbsolutePath(ConfigurationManager.AppSettings["OsConfigurationsXmlFile"] ?? "OsConfigurations.xml");
+
+        /// <summary>
+        /// The value of an appSettings key, empty when it is not set; a path is resolved against the
+        /// program's folder.
+        /// </summary>
+        public static string GetKey(bool isPath, string keyName)
+        {
+            string value = ConfigurationManager.AppSettings[keyName];
+            if (string.IsNullOrEmpty(value))
+                return string.Empty;
+            return isPath ? GetAbsolutePath(value) : value;
+        }
+
+        /// <summary>
         /// Resolves a path against the program's folder; an absolute path is returned as it is.
         /// </summary>
         public static string GetAbsolutePath(string path)

@@ -25,9 +25,16 @@ namespace Utils.PlatfromDefinitions
         public string RootPackagesDir { get; set; }
         [XmlAttribute]
         public string PackageDirectoryFormat { get; set; }
+        /// <summary>
+        /// The platform's BKC (best known configuration) drivers file; relative to the program's folder.
+        /// </summary>
+        [XmlAttribute]
+        public string BKCFileSource { get; set; }
         public RulesFileDefinition MePowerRules { get; set; }
         public RulesFileDefinition FWSTSRules { get; set; }
         [XmlArrayItem("SKU")]
         public List<SKU> SKUs { get; set; } = new List<SKU>();
+        [XmlArrayItem("SystemTool")]
+        public List<SystemTool> SystemTools { get; set; } = new List<SystemTool>();
     }
 }

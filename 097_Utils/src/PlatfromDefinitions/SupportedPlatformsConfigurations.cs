@@ -23,6 +23,16 @@ namespace Utils.PlatfromDefinitions
         [XmlArrayItem("SupportedPlatform")]
         public List<SupportedPlatform> SupportedPlatforms { get; set; } = new List<SupportedPlatform>();
 
+        /// <summary>
+        /// The tool of the given type (e.g. "FIT") of the platform with the given ID; null when the
+        /// platform or its tool is not listed.
+        /// </summary>
+        public SystemTool SelectSystemTool(string systemToolType, string platformID)
+        {
+            SupportedPlatform platform = SupportedPlatforms.Find(p => p.ID == platformID);
+            return platform?.SystemTools.Find(t => t.Type == systemToolType);
+        }
+
         private static SupportedPlatformsConfigurations Load()
         {
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileName);

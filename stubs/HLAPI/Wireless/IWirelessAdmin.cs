@@ -8,6 +8,8 @@ namespace HLAPI.Wireless
         void SetLinkPreferenceToMe(uint timeoutSeconds);
         void SetLinkPreferenceToHost();
         void GetProfiles(out System.Collections.Generic.List<Profile> profiles);
+        void GetProfiles(out System.Collections.Generic.List<AdminProfile> profiles);
+        Profile GetActiveProfile();
         void DeleteAdminProfile(string profileName);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the AMT High Level API (HLAPI): wireless settings kept in the device's
 // AMT_WiFiPortConfigurationService (LinkPreference: 1 the AMT for LinkPreferenceTimeout seconds,
-// 2 the host).
+// 2 the host); the profiles are CIM_WiFiEndpointSettings instances (ElementName, SSID,
+// AuthenticationMethod, EncryptionMethod, Priority, IsCurrent for the one connected).
 using System;
 using HLAPI.Device;
 using Intel.Manageability.Exceptions;
@@ -53,6 +54,31 @@ namespace HLAPI.Wireless
         public void GetProfiles(out System.Collections.Generic.List<Profile> profiles)
         {
             profiles = _device.Find(Profiles).ConvertAll(p => new Profile { ProfileName = p["ElementName"] });
+        }
+
+        /// <summary>
+        /// The profiles with their network (SSID), authentication, encryption and priority (1 is
+        /// the primary profile).
+        /// </summary>
+        public void GetProfiles(out System.Collections.Generic.List<AdminProfile> profiles)
+        {
+            profiles = _device.Find(Profiles).ConvertAll(p => new AdminProfile
+            {
+                ProfileName = p["ElementName"],
+                SSID = p["SSID"],
+                AuthenticationMethod = (AuthenticationMethod)int.Parse(p["AuthenticationMethod"] ?? "1"),
+                EncryptionMethod = (EncryptionMethod)int.Parse(p["EncryptionMethod"] ?? "1"),
+                IsPrimary = p["Priority"] == "1"
+            });
+        }
+
+        /// <summary>
+        /// The profile the AMT is connected with (IsCurrent), or null when it is connected with none.
+        /// </summary>
+        public Profile GetActiveProfile()
+        {
+            GetProfiles(out System.Collections.Generic.List<AdminProfile> profiles);
+            return profiles.Find(p => _device.Find(Profiles, new[] { new CimSelector("ElementName", p.ProfileName) })[0]["IsCurrent"] == "true");
         }
 
         public void DeleteAdminProfile(string profileName)
