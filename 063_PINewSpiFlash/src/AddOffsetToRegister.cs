@@ -1,7 +1,7 @@
 using ConfigCore.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
 using Utils.ResultsLog;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 namespace PINewSpiFlash
 {
     [TestBlock(Name = "TBAddOffsetToRegister", Description = "Add offset to address to read specific register value. This step will update RegisterValue parameter value to be used in the next steps.")]

@@ -2,7 +2,7 @@ using ConfigCore.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
 using lanmeNia;
 using Utils.ResultsLog;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 namespace PINewSpiFlash
 {
     [TestBlock(Name = "TBCheckEraseBlock", Description = "Verify SPI flash device(s) provides 4 KBytes erasable blocks using manufacturer specifications. This step should take the SpiFlashCount (NC) and SpiFlashManufSpecsPlatform from TBReadSPIFlashInfoFile step.")]

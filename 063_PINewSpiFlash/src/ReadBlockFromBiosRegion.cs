@@ -3,7 +3,7 @@ using Intel.PeTS.TDK;
 using System;
 using lanmeNia;
 using Utils.ResultsLog;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 namespace PINewSpiFlash
 {
     [TestBlock(Name = "TBReadBlockFromBiosRegion", Description = "Read block from Bios Region. This step save the DataReadFromBios parameter value for next steps.")]

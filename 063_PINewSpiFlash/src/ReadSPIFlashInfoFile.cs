@@ -9,7 +9,7 @@ using ConfigMe.DataStructure.Entiteis;
 using ConfigMe.DataStructure;
 using static lanmeNia.Utility;
 using static lanmeNia.PchSpiFlash;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 
 namespace PINewSpiFlash
 {

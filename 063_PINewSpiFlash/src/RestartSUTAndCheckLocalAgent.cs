@@ -5,7 +5,7 @@ using System;
 using System.ServiceModel;
 using Intel.PeTS.TDK;
 using Utils.ResultsLog;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 using RemoteUtils;
 using Utils.OSUtilities;
 

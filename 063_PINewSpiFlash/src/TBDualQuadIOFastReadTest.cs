@@ -1,7 +1,5 @@
 using System;
 using Intel.PeTS.TDK;
-using APSCommon.Messaging;
-using ConfigCore.HL;
 using ConfigMe.DataStructure.Entiteis;
 using Utils;
 using APSCommon;

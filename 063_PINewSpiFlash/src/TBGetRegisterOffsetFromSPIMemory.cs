@@ -2,7 +2,7 @@ using Intel.PeTS.TDK;
 using System;
 using lanmeNia;
 using Utils.ResultsLog;
-using Utils.TestStepCommunicator;
+using static Utils.TestStepCommunicator;
 
 namespace PINewSpiFlash
 {

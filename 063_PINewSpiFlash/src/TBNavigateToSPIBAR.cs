@@ -1,6 +1,5 @@
 using System;
 using Intel.PeTS.TDK;
-using Utils.Tools;
 using Utils.ResultsLog;
 using lanmeNia;
 using System.Linq;

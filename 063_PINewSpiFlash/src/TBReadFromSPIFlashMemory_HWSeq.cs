@@ -1,7 +1,6 @@
 using System;
 using Intel.PeTS.TDK;
 using Utils.ResultsLog;
-using ConfigCore.DataStructure.PtaCommon;
 using System.Runtime.InteropServices;
 using lanmeNia;
 using log4net;

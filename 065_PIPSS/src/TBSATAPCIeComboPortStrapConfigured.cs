@@ -6,7 +6,6 @@ using System.Linq;
 using Intel.PeTS.TDK;
 using Utils;
 using Utils.FIT;
-using Utils.Attributes;
 using Utils.ResultsLog;
 using PIPSS.PSSForms;
 

@@ -2,15 +2,9 @@ using System;
 using System.Linq;
 using Intel.PeTS.TDK;
 using System.ComponentModel;
-using Intel.Transport;
 using Utils.ResultsLog;
-using Intel.PCHCommon;
-using Utils.Threads;
 using Utils;
-using Utils.FoundationGlobal;
-using Intel.AMT;
 using Utils.FIT;
-using Utils.AmtFunctions;
 
 
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Utils.FIT;
 using Utils.ResultsLog;
-using Utils.SPI;
 using Utils;
 
 namespace PIPSS

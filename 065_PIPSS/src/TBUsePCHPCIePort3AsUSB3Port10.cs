@@ -1,7 +1,6 @@
 using System;
 using Intel.PeTS.TDK;
 using Utils;
-using Utils.ManualOrAutomated;
 using Utils.ResultsLog;
 
 namespace PIPSS

@@ -2,7 +2,6 @@ using System;
 using Intel.PeTS.TDK;
 using Utils;
 using Utils.FIT;
-using Utils.ManualOrAutomated;
 using Utils.ResultsLog;
 
 namespace PIPSS

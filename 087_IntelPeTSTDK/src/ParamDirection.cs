@@ -2,6 +2,7 @@ namespace Intel.PeTS.TDK
 {
     public enum ParamDirection
     {
-        Input
+        Input,
+        Output
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the NAL hardware-access driver: the platform it reaches (physical memory, PCI configuration
 // space, I/O ports; the SPI controller and flash are in SpiController) is held here as byte arrays, seeded from the image file platform.img beside this
-// assembly (or the file named by NALWIN_IMAGE), so that what is written reads back.
+// assembly (or the file named by NALWIN_IMAGE), so that what is written reads back. The PCIe memory-mapped configuration window
+// (ECAM: bus << 20 | device << 15 | function << 12 from its base) reaches the same configuration space.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,6 +17,7 @@ namespace NALWIN
         private static Dictionary<ulong, byte[]> _pages;
         private static SortedDictionary<uint, byte[]> _pci;
         private static Dictionary<uint, byte> _ports;
+        private static ulong _ecam;
 
         /// <summary>PCI functions present, keyed bus &lt;&lt; 16 | device &lt;&lt; 8 | function, each 4 KB of config space.</summary>
         internal static SortedDictionary<uint, byte[]> Pci { get { Load(); return _pci; } }
@@ -28,6 +30,7 @@ namespace NALWIN
             lock (Sync)
             {
                 byte[] page;
+                if (Ecam(address, out page)) return page == null ? (byte)0xFF : page[address % PageSize];
                 return _pages.TryGetValue(address / PageSize, out page) ? page[address % PageSize] : (byte)0;
             }
         }
@@ -46,12 +49,27 @@ namespace NALWIN
             lock (Sync)
             {
                 byte[] page;
+                if (Ecam(address, out page))
+                {
+                    if (page != null) page[address % PageSize] = value;
+                    return;
+                }
                 if (!_pages.TryGetValue(address / PageSize, out page))
                 {
                     _pages[address / PageSize] = page = new byte[PageSize];
                 }
                 page[address % PageSize] = value;
             }
+        }
+
+        /// <summary>Whether the address is in the ECAM window; config is that function's space, or null when it is absent.</summary>
+        private static bool Ecam(ulong address, out byte[] config)
+        {
+            config = null;
+            if (_ecam == 0 || address < _ecam || address >= _ecam + 0x10000000) return false;
+            uint offset = (uint)(address - _ecam);
+            _pci.TryGetValue(PciKey(offset >> 20, (offset >> 15) & 0x1F, (offset >> 12) & 0x7), out config);
+            return true;
         }
 
         internal static byte ReadPort(uint port)
@@ -71,7 +89,7 @@ namespace NALWIN
         }
 
         /// <summary>
-        /// Image lines: "mem ADDR BYTES", "pci BUS:DEV:FN OFFSET BYTES", "io PORT BYTES", and the SPI
+        /// Image lines: "mem ADDR BYTES", "pci BUS:DEV:FN OFFSET BYTES", "ecam BASE", "io PORT BYTES", and the SPI
         /// lines of SpiController (hex numbers, bytes as hex pairs); '#' starts a comment.
         /// </summary>
         private static void Load()
@@ -106,6 +124,9 @@ namespace NALWIN
                             if (!_pci.TryGetValue(key, out config)) _pci[key] = config = new byte[PageSize];
                             int offset = int.Parse(f[2], NumberStyles.HexNumber);
                             foreach (byte b in Bytes(f, 3)) config[offset++] = b;
+                            break;
+                        case "ecam":
+                            _ecam = ulong.Parse(f[1], NumberStyles.HexNumber);
                             break;
                         case "spi":
                         case "jedec":

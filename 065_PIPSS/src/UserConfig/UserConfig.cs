@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
 using Utils;
-using Utils.FileUtils;
 
 namespace PIPSS.UserConfig
 {
