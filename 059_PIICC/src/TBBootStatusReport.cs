@@ -6,7 +6,6 @@ using System.Globalization;
 
 using UtilsICC.ICC;
 using ConfigMe.DataStructure.Entiteis;
-using ConfigMe.DataStructure.ParameterStructure;
 using Utils.ResultsLog;
 
 namespace PIICC

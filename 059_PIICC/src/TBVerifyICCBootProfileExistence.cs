@@ -4,7 +4,6 @@ using Intel.PeTS.TDK;
 
 using UtilsICC.ICC;
 using ConfigMe.DataStructure.Entiteis;
-using ConfigMe.DataStructure.ParameterStructure;
 using Utils.ResultsLog;
 
 namespace PIICC

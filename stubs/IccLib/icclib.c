@@ -1,7 +1,8 @@
 /* Stand-in for the ICC SDK library (IccLib): the integrated clock controller, reached through the
  * ME on a real platform, is a state file ($ICC_STATE, else ~/.iccstate) of "name value" lines: the
  * BCLK frequency (kHz) and spread (percent), their defaults, the allowed range, whether the clock
- * may be changed, and the MPHY (chipset init) table as hex. What is set is saved and read back.
+ * may be changed, and the MPHY (chipset init) table as hex. What is set is saved and read back; the
+ * lines of the clock configuration tool's stand-in (stubs/CCT) are kept as they are.
  * Built by gcc with 037 into bin/libIccLib.so. */
 #include <stdio.h>
 #include <stdlib.h>
@@ -18,7 +19,7 @@ typedef struct { uint32_t UserFrequency; uint8_t SscPercent; uint8_t SetToDefaul
 typedef struct { uint16_t Base_CRC; uint8_t Ver; uint8_t Product; uint8_t Stepping; } MPHY_VERSION;
 #pragma pack(pop)
 
-static struct { unsigned frequency, ssc, defaultfrequency, defaultssc, min, max, maxssc, changeallowed, mphylength; uint8_t mphy[4096]; } s;
+static struct { unsigned frequency, ssc, defaultfrequency, defaultssc, min, max, maxssc, changeallowed, mphylength; uint8_t mphy[4096]; char other[16384]; } s;
 
 static const char *path(void)
 {
@@ -33,11 +34,14 @@ static void load(void)
 {
     char name[32], value[8200];
     FILE *f = fopen(path(), "r");
-    /* A platform that was never changed: 100 MHz, 0.5 % spread, 32-byte table (CRC 0x1A2B, version 3, product 0x41, stepping 0x10). */
+    /* A platform that was never changed: 100 MHz, 0.5 % spread, a 32-byte table: CRC 0x1A2B, version 3, product 0x41,
+     * stepping 0x10, length, 2 groups (id << 16 | first entry), 2 entries (IOSF sideband address, value), little-endian. */
+    static const uint8_t table[32] = { 0x2B, 0x1A, 3, 0x41, 0x10, 32, 0, 2, 0, 0, 1, 0, 1, 0, 2, 0,
+        0x10, 0x00, 0xC0, 0xA0, 0x00, 0x01, 0x00, 0x00, 0x14, 0x00, 0xC0, 0xA0, 0x44, 0x33, 0x22, 0x11 };
     s.frequency = s.defaultfrequency = 100000; s.ssc = s.defaultssc = 5; s.min = 99000; s.max = 105000; s.maxssc = 20; s.changeallowed = 1;
-    s.mphylength = 32;
-    for (unsigned i = 0; i < s.mphylength; i++) s.mphy[i] = (uint8_t)(i * 7 + 1);
-    s.mphy[0] = 0x2B; s.mphy[1] = 0x1A; s.mphy[2] = 3; s.mphy[3] = 0x41; s.mphy[4] = 0x10;
+    s.mphylength = sizeof table;
+    memcpy(s.mphy, table, sizeof table);
+    s.other[0] = 0;
     if (!f) return;
     while (fscanf(f, "%31s %8199s", name, value) == 2) {
         unsigned n = (unsigned)strtoul(value, NULL, 0);
@@ -54,6 +58,8 @@ static void load(void)
             if (s.mphylength > sizeof s.mphy) s.mphylength = sizeof s.mphy;
             for (unsigned i = 0; i < s.mphylength; i++) { char b[3] = { value[2 * i], value[2 * i + 1], 0 }; s.mphy[i] = (uint8_t)strtoul(b, NULL, 16); }
         }
+        else if (strlen(s.other) + strlen(name) + strlen(value) + 3 < sizeof s.other)
+            strcat(strcat(strcat(strcat(s.other, name), " "), value), "\n");
     }
     fclose(f);
 }
@@ -65,7 +71,7 @@ static uint32_t save(void)
     fprintf(f, "frequency %u\nssc %u\ndefaultfrequency %u\ndefaultssc %u\nmin %u\nmax %u\nmaxssc %u\nchangeallowed %u\nmphy ",
             s.frequency, s.ssc, s.defaultfrequency, s.defaultssc, s.min, s.max, s.maxssc, s.changeallowed);
     for (unsigned i = 0; i < s.mphylength; i++) fprintf(f, "%02X", s.mphy[i]);
-    fprintf(f, "\n");
+    fprintf(f, "\n%s", s.other);
     fclose(f);
     return OK;
 }

@@ -38,9 +38,9 @@ namespace PIICC.ICCSDKTBs
             try
             {
                 lanmeNia.ICCClientMessages.GET_Profile_RESPONSE goodMessage = HeciHostIF.ICC_Get_Profile();
-                int Length = goodMessage.GetMessageLength();
+                uint Length = goodMessage.GetMessageLength();
 
-                if (goodMessage.Header.Status == ICCClientMessages.ICC_STATUS.ICC_STATUS_SUCCESS)
+                if (goodMessage.Header.Status == ICCClientMessages.ICC_STATUS.SUCCESS)
                 {
                     // The active profile id is used directly as an index into the descriptor
                     // array, so an id outside that array throws and is reported as a failure.
