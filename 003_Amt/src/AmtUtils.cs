@@ -28,7 +28,7 @@ namespace Amt
                     // The current power package is read back so only the idle timeout changes and
                     // the selected package is kept as it is.
                     Intel.Manageability.PowerPackages.LegacyPowerPackageDetails currentSettings = amt.PowerPackages.GetPowerPackage();
-                    Intel.Manageability.PowerPackages.SupportedSetPowerPackage currentPowerPackage = currentSettings.PowerPackage;
+                    Intel.Manageability.PowerPackages.SupportedSetPowerPackage currentPowerPackage = (Intel.Manageability.PowerPackages.SupportedSetPowerPackage)Enum.Parse(typeof(Intel.Manageability.PowerPackages.SupportedSetPowerPackage), currentSettings.PowerPackage.ToString());
                     Intel.Manageability.PowerPackages.PowerPackageDetails newSettings = new Intel.Manageability.PowerPackages.PowerPackageDetails(minutes, currentPowerPackage);
                     amt.PowerPackages.SetPowerPackage(newSettings);
                 }

@@ -620,7 +620,7 @@ namespace PETSServicesServer
                 {
                     IAMTInstance amt = AMTInstanceFactory.CreateEX(new Intel.Manageability.ConnectionInfoEX(request.Ip, request.Username, request.Password));
                     LegacyPowerPackageDetails legacyPowerDetails = amt.PowerPackages.GetPowerPackage();
-                    SupportedSetPowerPackage powerPackage = legacyPowerDetails.PowerPackage;
+                    SupportedSetPowerPackage powerPackage = (SupportedSetPowerPackage)Enum.Parse(typeof(SupportedSetPowerPackage), legacyPowerDetails.PowerPackage.ToString());
                     PowerPackageDetails powerDetails = new PowerPackageDetails(request.Minutes, powerPackage);
                     amt.PowerPackages.SetPowerPackage(powerDetails);
 

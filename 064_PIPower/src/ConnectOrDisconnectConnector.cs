@@ -1,6 +1,6 @@
 using Intel.PeTS.TDK;
+using TDK = Intel.PeTS.TDK;
 using PetsPowerDataStructure;
-using Utils.PetsLogger.ResultLog;
 using Utils.ResultsLog;
 using System.ServiceProcess;
 using Power;

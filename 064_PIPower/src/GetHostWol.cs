@@ -1,6 +1,5 @@
 using System;
 using System.Net.NetworkInformation;
-using ConfigCore.DataStructure.Entiteis.DevicesEntities;
 using ConfigCore.DataStructure.DevicesData;
 using ConfigCore.DataStructure.Entiteis;
 using log4net;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using ConfigMe.DataStructure.DevicesData;
 using ConfigMe.DataStructure.Entiteis;
 using log4net;
 using Intel.PeTS.TDK;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Intel.PeTS.TDK;
+using TDK = Intel.PeTS.TDK;
 using Utils.ResultsLog;
 using ConfigCore.DataStructure.Blocks;
 using ConfigMe.DataStructure.Entiteis;

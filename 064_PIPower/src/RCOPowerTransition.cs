@@ -1,4 +1,5 @@
 using Intel.PeTS.TDK;
+using TDK = Intel.PeTS.TDK;
 using Utils.ResultsLog;
 using Amt;
 using ConfigMe.DataStructure.Blocks;

@@ -1,4 +1,5 @@
 using APSCommon.General;
+using Amt;
 using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Info;
@@ -766,7 +767,7 @@ namespace PIPower
                         // not yet answered and the loop retries.
                         res = new lanmeNia.AMTHIMessages.GET_CONFIGURATION_INFO_RESPONSE
                         {
-                            Status = lanmeNia.AMTHIMessages.AMT_STATUS.AMT_STATUS_INTERNAL_ERROR
+                            Status = lanmeNia.AMTHIMessages.AMT_STATUS.INTERNAL_ERROR
                         };
                         try
                         {
@@ -780,7 +781,7 @@ namespace PIPower
                             _logger.Error(ex);
                             _logger.ErrorFormat("Retry to GetConfigurationInfo by HECI command fail {0}", ex.Message);
                         }
-                        if (res.Status == lanmeNia.AMTHIMessages.AMT_STATUS.AMT_STATUS_SUCCESS)
+                        if (res.Status == lanmeNia.AMTHIMessages.AMT_STATUS.SUCCESS)
                         {
                             provisioningState = (Utils.MeInfo.ProvisioningState)res.ProvisioningState;
                             break;
@@ -810,7 +811,7 @@ namespace PIPower
                     }
                 }
 
-                if (provisioningState != Utils.MeInfo.ProvisioningState.Post_Provisioning)
+                if (provisioningState != Utils.MeInfo.ProvisioningState.Completed)
                 {
                     logger.LogActionAndResult("Checking SUT Provisioning state", "SUT is not in Post-Provisioning state");
                     CheckAmtConfigured = false;
@@ -896,12 +897,12 @@ namespace PIPower
 
             try
             {
-                if (remoteServiceUtils.GetServiceStatus() != ServiceStatus.Running)
+                if (remoteServiceUtils.GetServiceStatus() != ServiceStatus.RUNNING)
                 {
                     remoteServiceUtils.StartService();
                 }
 
-                if (remoteServiceUtils.GetServiceStatus() != ServiceStatus.Running)
+                if (remoteServiceUtils.GetServiceStatus() != ServiceStatus.RUNNING)
                 {
                     logger.LogActionAndResult("Checking LMS service", "Failed, can not start LMS Service");
                     return false;
@@ -1123,13 +1124,13 @@ namespace PIPower
                 ServiceStatus res = myServiceMgr.GetServiceStatus(serviceName);
                 logger.LogResult("The PETS Agent service status is {0}", res);
 
-                if (res != ServiceStatus.Running)
+                if (res != ServiceStatus.RUNNING)
                 {
                     logger.LogAction("Trying to start the agent service ");
                     myServiceMgr.StartService(serviceName);
                     // Waits up to 15 retries at one second each, about 15 seconds, for the service
                     // to reach Running.
-                    if (!myServiceMgr.WaitForServiceStatus(serviceName, ServiceStatus.Running, retries: 15, delayBetweenRetriesInMilliSec: Const.SECOND))
+                    if (!myServiceMgr.WaitForServiceStatus(serviceName, ServiceStatus.RUNNING, 15, Const.SECOND))
                     {
                         serviceRunning = false;
                         logger.LogResult(string.Format("Unable to start the agent service on the SUT with IP {0}", hostIp));

@@ -1,4 +1,6 @@
 using Intel.PeTS.TDK;
+using Power;
+using TDK = Intel.PeTS.TDK;
 using PowerDataStructure;
 using Utils.ResultsLog;
 

@@ -8,7 +8,6 @@ using Utils;
 using log4net;
 using RemoteUtils;
 using APSCommon.General;
-using RemoteUtils.TbmUtil.RemoteUtilsWrapper;
 using Amt;
 using Intel.Manageability;
 using Utils.MeInfo;

@@ -1,5 +1,6 @@
 using System;
 using Intel.PeTS.TDK;
+using TDK = Intel.PeTS.TDK;
 using PetsPowerDataStructure;
 using PowerDataStructure;
 using Utils.ResultsLog;
@@ -16,11 +17,8 @@ using Power;
 using log4net;
 using System.Threading;
 using Utils.MeInfo;
-using RemoteUtils.RemoteUtilsProcessWrapper;
 using System.Text;
-using RemoteUtils.TbmUtil.RemoteUtilsWrapper;
 using MePower.Engine;
-using Utils.PetsLogger.ResultLog;
 
 namespace PIPower
 {
@@ -276,7 +274,7 @@ namespace PIPower
                 // Get Current FWSTS values
                 try
                 {
-                    (new PETSServicesClient(this.ConfigMeEntity)).Using(proxy =>
+                    (new PETSServicesClient(this.ConfigMeEntity)).Using<Utils.MeInfo.IMeInfo>(proxy =>
                     {
                         proxy.UpdateFirmwareVersion(RemoteSutInformation.GetFwVersionByPlatformVersion(this.ConfigMeEntity.SystemBlock.PlatformData.Platform));
                         proxy.UpdatePlatformID(this.ConfigMeEntity.SystemBlock.PlatformData.PlatformID);

@@ -1,5 +1,5 @@
 using Intel.PeTS.TDK;
-using Utils.PetsLogger.ResultLog;
+using TDK = Intel.PeTS.TDK;
 using Utils.ResultsLog;
 using Utils;
 using PowerDataStructure;

@@ -1,4 +1,5 @@
 using Intel.PeTS.TDK;
+using TDK = Intel.PeTS.TDK;
 using PowerDataStructure;
 using Utils.ResultsLog;
 using System.ServiceProcess;

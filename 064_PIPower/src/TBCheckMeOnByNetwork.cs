@@ -5,6 +5,7 @@ using ConfigMe.DataStructure.Blocks;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.Management.Wsman;
 using Intel.PeTS.TDK;
+using TDK = Intel.PeTS.TDK;
 using MePower.DataStructure;
 using MePower.Engine;
 using PetsPowerDataStructure;

@@ -1,9 +1,7 @@
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.TBUtils;
 
 using PetsPowerDataStructure;
 
-using PIPower.Properties;
 
 using Power;
 
@@ -12,7 +10,6 @@ using PowerDataStructure;
 
 using Utils;
 using Utils.ResultsLog;
-using Utils.Concurrency;
 
 namespace PIPower
 {

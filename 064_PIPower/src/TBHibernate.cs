@@ -1,19 +1,13 @@
 using Intel.PeTS.TDK;
 
-using Intel.PeTS.TDK.TBUtils;
 
-using PIPower.Properties;
 
 using RemoteUtils;
 using Utils;
 using Utils.ResultsLog;
 using Power;
-using Utils.Concurrency;
 using Utils.Exceptions;
 using log4net;
-using Utils.Ace;
-using Utils.Algo;
-using Intel.Intel_ME_SW;
 using lanmeNia;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Blocks;

@@ -6,9 +6,7 @@ using ConfigCore.DataStructure.Blocks;
 using Utils;
 using Utils.ResultsLog;
 using Power;
-using Utils.Concurrency;
 using Utils.Exceptions;
-using Utils.Extensions;
 using PIGeneral;
 using ConfigCore.DataStructure.Info;
 

@@ -11,7 +11,7 @@ using Power;
 using PowerDataStructure;
 using RemoteUtils;
 using Utils;
-using Utils.Pinger;
+using static Utils.Pinger;
 using Utils.ResultsLog;
 
 namespace PIPower

@@ -1,17 +1,14 @@
 using System;
 using System.Threading;
 using Intel.PeTS.TDK;
-using BO.ConfigMe.Info;
 using Utils.ResultsLog;
 using log4net;
 using MePower.Engine;
-using MePower.Interfaces;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigMe.DataStructure.Entiteis;
 using APSCommon.General;
 using ConfigCore.DataStructure.Blocks;
 using Power;
-using Power.Platform;
 using PetsPowerDataStructure;
 
 namespace PIPower

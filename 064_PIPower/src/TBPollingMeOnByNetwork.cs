@@ -1,8 +1,8 @@
 using System;
 using System.Threading;
 using Amt;
-using BO.ConfigMe.Info;
 using ConfigCore.DataStructure.Entiteis;
+using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Info;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.Management.Wsman;
@@ -114,7 +114,7 @@ namespace PIPower
 
                         Wait((int)PollingInterval);
                         wsman = ConfigMeEntity.MeBlock.GetWsmanConnection(address, UseWirelessAddress);
-                        IResource res = wsman.NewReference(CimClassesUtils.GetQueryString("InstanceID='AMT FW Core Version'"));
+                        IManagedReference res = wsman.NewReference(CimClassesUtils.GetQueryString("InstanceID='AMT FW Core Version'"));
                         res.Get();
 
                         logger.LogResult("Success! ME is alive and responding, closing connection now.");

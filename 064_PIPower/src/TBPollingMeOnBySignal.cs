@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using Intel.PeTS.TDK;
-using BO.ConfigMe.Info;
 using Utils.ResultsLog;
 using log4net;
 using MePower;

@@ -1,15 +1,10 @@
 using Intel.PeTS.TDK;
 
-using PIPower.Properties;
 
 using Power;
 
 using Utils;
 using Utils.ResultsLog;
-using ConfigCore.DataStructure.Led;
-using PIGeneral.PowerPeripherals.Led;
-using Utils.Concurrecy;
-using Utils.Concurrency;
 using ConfigCore.DataStructure.Blocks;
 using log4net;
 using PIGeneral;

@@ -2,13 +2,11 @@ using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
 
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.TBUtils;
 
 using PetsPowerDataStructure;
 
 using PIGeneral;
 
-using PIPower.Properties;
 using Power;
 
 using PowerDataStructure;
@@ -18,7 +16,6 @@ using RemoteUtils;
 
 using Utils;
 using Utils.ResultsLog;
-using Utils.Serial;
 
 namespace PIPower
 {

@@ -1,9 +1,7 @@
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.TBUtils;
 
 using PetsPowerDataStructure;
 
-using PIPower.Properties;
 
 using PowerDataStructure;
 
@@ -14,7 +12,6 @@ using Utils;
 using System.Threading;
 using Utils.ResultsLog;
 using Power;
-using Utils.Concurrency;
 using ConfigCore.DataStructure.Blocks;
 using Utils.Exceptions;
 using ConfigCore.DataStructure.Entiteis;

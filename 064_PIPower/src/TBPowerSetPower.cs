@@ -1,7 +1,6 @@
 using System;
 
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.TBUtils;
 
 using PetsPowerDataStructure;
 
@@ -77,7 +76,7 @@ namespace PIPower
                         logger.LogResult("Current provisioning state is {0} state", provState);
                         // A state other than Post skips the change but still returns true, so the
                         // step does not fail on unprovisioned systems.
-                        if (provState != Utils.MeInfo.ProvisioningState.Post.ToString())
+                        if (provState != Utils.MeInfo.ProvisioningState.Completed.ToString())
                         {
                             logger.LogActionAndResult("Setting Power Package to MEisActiveOnlyInS0", "SUT is not in PostProvisioning state, Can't Set to Pp1");
                             return true;

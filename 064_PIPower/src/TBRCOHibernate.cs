@@ -1,10 +1,8 @@
 using System;
 using System.ServiceProcess;
 using Amt;
-using BO.ConfigMe.Info;
 using ConfigMe.DataStructure.Blocks;
 using ConfigMe.DataStructure.Entiteis;
-using Intel.Management.Interop.Amt.WS.Wmi;
 using Intel.Management.Wsman;
 using Intel.PeTS.TDK;
 using Utils;

@@ -2,17 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.FileData;
-using BO.ConfigMe;
-using BO.ConfigMe.Interfaces;
-using BO.ConfigMe.Info;
-using BO.ConfigMe.LogPlugins;
 using ConfigCore.DataStructure.Blocks;
-using ConfigMe.Configurations.Me;
 using Utils.ResultsLog;
 using Amt;
 using ConfigCore.DataStructure.Entiteis;
-using StaticMgr;
 using RemoteUtils;
 
 

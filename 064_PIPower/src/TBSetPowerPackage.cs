@@ -4,7 +4,6 @@ using System.Threading;
 using Utils.ResultsLog;
 using Utils;
 using Intel.Manageability.Exceptions;
-using Intel.Manageability.Utilities.LoggingExtensions;
 using log4net;
 using Intel.PeTS.TDK;
 using ConfigMe.DataStructure.Blocks;

@@ -1,7 +1,5 @@
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.TBUtils;
 
-using PIPower.Properties;
 
 using RemoteUtils;
 

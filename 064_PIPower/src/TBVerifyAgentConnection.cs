@@ -4,7 +4,6 @@ using Intel.PeTS.TDK;
 using Utils.ResultsLog;
 using log4net;
 using MePower.Engine;
-using MePower.Interfaces;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigMe.DataStructure.Entiteis;
 using APSCommon.General;

@@ -5,9 +5,6 @@ using System.Xml.Serialization;
 using Intel.PeTS.TDK;
 using log4net;
 using MePower.Engine;
-using MePower.Engine.EngineAccess;
-using MePower.MeFwSts.DataStructures;
-using MePower.StatusRegisters.Sets.M;
 using PetsPowerDataStructure;
 using PowerDataStructure;
 using ConfigMe.DataStructure.Entiteis;
@@ -15,7 +12,6 @@ using ConfigMe.DataStructure.Blocks;
 using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
 using lanmeNia;
-using PINewSpiFlash;
 using Utils.ResultsLog;
 
 namespace PIPower
@@ -23,7 +19,7 @@ namespace PIPower
     /// <summary>
     /// Verify that ME in M0_PG
     /// </summary>
-    [TestBlock("VerifyMEinM0_PG", Description = "Verify that ME in in CM0_PG", Manual = false)]
+    [TestBlock(Name = "VerifyMEinM0_PG", Description = "Verify that ME in in CM0_PG", Manual = false)]
     internal class TBVerifyMEinM0_PG : StoppableTB, ITestBlock
     {
         /// <summary>

@@ -1,30 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using APSCommon.General;
 using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
 using log4net;
 using MePower.Engine;
-using MePower.Engine.EngineAccess;
-using MePower.MeFwSts.DataStructures;
-using MePower.StatusRegisters.Sets.M;
 using Power;
 using PetsPowerDataStructure;
 using PowerDataStructure;
 using Utils;
 using Utils.Exceptions;
-using Intel.PeTS.TDK.ErrorObjects;
 using Utils.ResultsLog;
-using PINewSpiFlash;
 
 namespace PIPower
 {
     /// <summary>
     /// Verify that SUTs power state is in the expected state
     /// </summary>
-    [TestBlock("VerifyMeSystemState", Description = "Verify that SUTs power state is in the expected state")]
+    [TestBlock(Name = "VerifyMeSystemState", Description = "Verify that SUTs power state is in the expected state")]
     internal class TBVerifyMeSystemState : StoppableTB, ITestBlock
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace PIPower
     /// Verify that the option S0 Low Power Idle within SUT configuration is matched with the SUT settings.
     /// </summary>
 
-    [TestBlock("VerifyS0LowPowerIdle", Description = "Verify that the option S0 Low Power Idle within SUT configuration is matched with the SUT settings.")]
+    [TestBlock(Name = "VerifyS0LowPowerIdle", Description = "Verify that the option S0 Low Power Idle within SUT configuration is matched with the SUT settings.")]
     internal class TBVerifyS0LowPowerIdle : ITestBlock
     {
         [ConfigMember]

@@ -10,8 +10,6 @@ using PetsPowerDataStructure;
 using TxePower;
 using Utils.ResultsLog;
 using Utils;
-using Utils.ProcessManager;
-using Utils.Processes.ProcessArgs;
 using Utils.Exceptions;
 
 namespace PIPower

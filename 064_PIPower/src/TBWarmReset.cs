@@ -4,7 +4,6 @@ using System.Threading;
 using Intel.PeTS.TDK;
 
 using lanmeNia;
-using Utils.Concurrency;
 
 namespace PIPower
 {

@@ -2,7 +2,6 @@ using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Info;
 using Intel.PeTS.TDK;
 using log4net;
-using RemoteUtils.ExecBlocks;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -208,7 +207,7 @@ namespace PIPower
             bool succeeded;
             using (CMD cmd = new CMD())
             {
-                succeeded = cmd.RunCommandLine(workingDirectory, GetWakeOnSettingsCommand, out output, out error);
+                succeeded = cmd.RunCommandLine(workingDirectory, GetWakeOnSettingsCommand, null, out output, out error);
             }
             // if command success then, check wol output, otherwise we continue with the hardcoded settings
             if (succeeded && File.Exists(Path.Combine(workingDirectory, WOLOutput)))
@@ -272,7 +271,7 @@ namespace PIPower
 
             using (CMD cmd = new CMD())
             {
-                succeeded = cmd.RunCommandLine(workingDirectory, GetPowerUsageOptionsCommand, out output, out error);
+                succeeded = cmd.RunCommandLine(workingDirectory, GetPowerUsageOptionsCommand, null, out output, out error);
             }
             // if command success then, check Power usage options output, otherwise we continue with the hardcoded settings
             if (succeeded && File.Exists(Path.Combine(workingDirectory, WOLPowerUsageOptionOutput)))
@@ -341,7 +340,7 @@ namespace PIPower
             bool devicesFound;
             using (CMD cmd = new CMD())
             {
-                devicesFound = cmd.RunCommandLine(workingDirectory, PowerCfgGetDevicesCommand, out output,
+                devicesFound = cmd.RunCommandLine(workingDirectory, PowerCfgGetDevicesCommand, null, out output,
                     out error);
             }
             _debugLog.Info($"succeedd : {devicesFound}");
@@ -355,7 +354,7 @@ namespace PIPower
                     using (CMD cmd = new CMD())
                     {
                         // Getting all hostwake device details.
-                        devicesFound = cmd.RunCommandLine(workingDirectory, IpConfigCommand, out output, out error);
+                        devicesFound = cmd.RunCommandLine(workingDirectory, IpConfigCommand, null, out output, out error);
                     }
                     if (devicesFound && File.Exists(Path.Combine(workingDirectory, IpConfigOutput)))
                     {
@@ -636,7 +635,7 @@ namespace PIPower
             bool devicesFound;
             using (CMD cmd = new CMD())
             {
-                devicesFound = cmd.RunCommandLine(workingDirectory, PowerCfgGetDevicesCommand, out output,
+                devicesFound = cmd.RunCommandLine(workingDirectory, PowerCfgGetDevicesCommand, null, out output,
                     out error);
             }
             _debugLog.Info($"succeedd : {devicesFound}");
@@ -650,7 +649,7 @@ namespace PIPower
                     using (CMD cmd = new CMD())
                     {
                         // Getting all hostwake device details.
-                        devicesFound = cmd.RunCommandLine(workingDirectory, IpConfigCommand, out output, out error);
+                        devicesFound = cmd.RunCommandLine(workingDirectory, IpConfigCommand, null, out output, out error);
                     }
 
                     if (devicesFound && File.Exists(Path.Combine(workingDirectory, IpConfigOutput)))
@@ -773,7 +772,7 @@ namespace PIPower
                                             sw4.Close();
                                             using (CMD cmd = new CMD())
                                             {
-                                                cmd.RunCommandLine(workingDirectory, DisableDeviceCommandPath,
+                                                cmd.RunCommandLine(workingDirectory, DisableDeviceCommandPath, null,
                                                     out output, out error);
                                             }
                                             // output and error are read after RunCommandLine,
@@ -791,7 +790,7 @@ namespace PIPower
                                             sw3.Close();
                                             using (CMD cmd = new CMD())
                                             {
-                                                cmd.RunCommandLine(workingDirectory, EnableDeviceCommandPath,
+                                                cmd.RunCommandLine(workingDirectory, EnableDeviceCommandPath, null,
                                                     out output, out error);
                                             }
 

@@ -5,9 +5,7 @@ namespace PIPower
     using System.IO;
     using Intel.PeTS.TDK;
     using ConfigCore.DataStructure.Blocks;
-    using ConfigCore.TestBlocks.TestFramework;
     using Utils;
-    using Utils.ErrorHandeling;
     using Utils.RegistryHandler;
     using Utils.ResultsLog;
     using System.Threading;

@@ -19,7 +19,7 @@ namespace PIPower
             bool testStatus = false;
             // A true result from this register bit check is treated as the platform being set to
             // stay in S5 after G3.
-            bool getS5BitCleared = new MeInfo().GetStateAfterG3(registerValue, offset, bit);
+            bool getS5BitCleared = new SUTInfoEntity().ReadFromMemory(registerValue, offset, bit);
 
             logger.LogAction("Checking the state after G3 configured in Bios");
 

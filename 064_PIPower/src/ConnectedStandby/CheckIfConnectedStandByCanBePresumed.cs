@@ -8,7 +8,6 @@ using log4net;
 using Utils;
 using Utils.ResultsLog;
 using Power;
-using Utils.Concurrency;
 using Utils.Exceptions;
 using ConfigCore.DataStructure.Entiteis;
 

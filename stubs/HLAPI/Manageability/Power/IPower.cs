@@ -11,5 +11,6 @@ namespace Intel.Manageability.Power
         void Hibernate();
         void GracefulShutDown();
         void GracefulReset();
+        OSPowerState CurrentOSPowerState { get; }
     }
 }

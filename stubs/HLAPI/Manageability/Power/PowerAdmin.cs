@@ -1,5 +1,6 @@
 // Stand-in for the AMT High Level API (HLAPI): power actions are the device's
-// RequestPowerStateChange with the same power state numbers; a refused change throws.
+// RequestPowerStateChange with the same power state numbers; a refused change throws. The OS power
+// state is the device's power state (2 on, 4 sleep, 7 hibernate, 8 off).
 using HLAPI.Device;
 using Intel.Manageability.Exceptions;
 
@@ -31,5 +32,20 @@ namespace Intel.Manageability.Power
         public void Hibernate() => Change(7, "Hibernate");
         public void GracefulShutDown() => Change(12, "Graceful shutdown");
         public void GracefulReset() => Change(14, "Graceful reset");
+
+        public OSPowerState CurrentOSPowerState
+        {
+            get
+            {
+                switch (_device.PowerState)
+                {
+                    case AmtDevice.On: return new OSPowerState(PowerSavingState.FullPower);
+                    case AmtDevice.Sleep: return new OSPowerState(PowerSavingState.Sleep);
+                    case AmtDevice.Hibernate: return new OSPowerState(PowerSavingState.Hibernate);
+                    case AmtDevice.Off: return new OSPowerState(PowerSavingState.Off);
+                    default: return new OSPowerState(PowerSavingState.Unknown);
+                }
+            }
+        }
     }
 }

@@ -3,13 +3,17 @@ namespace Intel.Manageability.PowerPackages
 {
     public class PowerPackageDetails
     {
+        public PowerPackageDetails()
+        {
+        }
+
         public PowerPackageDetails(uint inactivityTimeout, SupportedSetPowerPackage powerPackage)
         {
             InactivityTimeout = inactivityTimeout;
             PowerPackage = powerPackage;
         }
 
-        public uint InactivityTimeout { get; }
-        public SupportedSetPowerPackage PowerPackage { get; }
+        public uint InactivityTimeout { get; set; }
+        public SupportedSetPowerPackage PowerPackage { get; set; }
     }
 }

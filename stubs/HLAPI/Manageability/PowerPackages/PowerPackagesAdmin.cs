@@ -1,7 +1,6 @@
-// Stand-in for the AMT High Level API (HLAPI): power packages are the device's
-// AMT_SystemPowerScheme instances (SchemeGUID, Description, Active); the idle timeout is
-// AMT_GeneralSettings IdleWakeTimeout.
-using System.Linq;
+// Stand-in for the AMT High Level API (HLAPI): the active power package (AC or DC) is the device's
+// AMT_GeneralSettings PowerPackage (AC when not set); the idle timeout is AMT_GeneralSettings IdleWakeTimeout.
+using System;
 using HLAPI.Device;
 using Intel.Manageability.Exceptions;
 
@@ -9,7 +8,7 @@ namespace Intel.Manageability.PowerPackages
 {
     internal class PowerPackagesAdmin : IPowerPackages
     {
-        private const string SchemeClass = "AMT_SystemPowerScheme";
+        private const string SettingsClass = "AMT_GeneralSettings";
         private readonly AmtDevice _device;
 
         public PowerPackagesAdmin(AmtDevice device)
@@ -19,22 +18,21 @@ namespace Intel.Manageability.PowerPackages
 
         public LegacyPowerPackageDetails GetPowerPackage()
         {
-            var active = _device.Find(SchemeClass).FirstOrDefault(s => s["Active"] == "true")
-                ?? throw new ManageabilityException("No active power package");
-            uint.TryParse(_device.Get("AMT_GeneralSettings", "IdleWakeTimeout"), out uint timeout);
-            return new LegacyPowerPackageDetails(timeout, new SupportedSetPowerPackage(active["SchemeGUID"], active["Description"]));
+            string active = _device.Get(SettingsClass, "PowerPackage") ?? SupportedGetPowerPackages.AC.ToString();
+            if (!Enum.TryParse(active, out SupportedGetPowerPackages package))
+                throw new PowerPackagesManageabilityException("Unknown power package " + active);
+            uint.TryParse(_device.Get(SettingsClass, "IdleWakeTimeout"), out uint timeout);
+            return new LegacyPowerPackageDetails(timeout, package);
         }
 
         public void SetPowerPackage(PowerPackageDetails details)
         {
+            if (details == null || !Enum.IsDefined(typeof(SupportedSetPowerPackage), details.PowerPackage))
+                throw new PowerPackagesManageabilityException("The power package is not supported by the platform");
             lock (_device.Sync)
             {
-                var schemes = _device.Find(SchemeClass);
-                if (details?.PowerPackage == null || !schemes.Any(s => s["SchemeGUID"] == details.PowerPackage.Guid))
-                    throw new ManageabilityException("The power package is not supported by the platform");
-                foreach (var s in schemes)
-                    s["Active"] = s["SchemeGUID"] == details.PowerPackage.Guid ? "true" : "false";
-                _device.Set("AMT_GeneralSettings", "IdleWakeTimeout", details.InactivityTimeout);
+                _device.Set(SettingsClass, "PowerPackage", details.PowerPackage);
+                _device.Set(SettingsClass, "IdleWakeTimeout", details.InactivityTimeout);
             }
         }
     }

@@ -1,18 +1,9 @@
-// Stand-in for the AMT High Level API (HLAPI): one power package the AMT offers (an
-// AMT_SystemPowerScheme of the device).
+// Stand-in for the AMT High Level API (HLAPI): a power package the AMT can be set to.
 namespace Intel.Manageability.PowerPackages
 {
-    public class SupportedSetPowerPackage
+    public enum SupportedSetPowerPackage
     {
-        public SupportedSetPowerPackage(string guid, string description)
-        {
-            Guid = guid;
-            Description = description;
-        }
-
-        public string Guid { get; }
-        public string Description { get; }
-
-        public override string ToString() => Description;
+        AC,
+        DC
     }
 }
