@@ -291,7 +291,7 @@ namespace PIPower
             while (!meState && !AbortPending)
             {
                 // Only ACTIVE counts as on; any other ME state keeps the loop polling.
-                meState = (MeState.ACTIVE == PetsPowerProvider.CurrentProvider.GetMeState());
+                meState = (MeState.ON == PetsPowerProvider.CurrentProvider.GetMeState());
 
                 TimeSpan pollingTime = DateTime.Now - startTime;
 

@@ -20,7 +20,7 @@ namespace PIPower
 {
     [TestBlock(Name = "BringToBaseState", 
         Description = "Bring the SUT to the base state of S0/MeOn, and confirm that the Host OS is available")]
-    public class TBBringToBaseState : StoppableTB
+    public class TBBringToBaseState : StoppableTB, ITestBlock
     {
         private const int DELAY_AFTER_G3 = 10000;
         private const double AMT_CONFIGURATION_DEFAULT_TIMEOUT = 60000;
@@ -141,7 +141,7 @@ namespace PIPower
                 // The power source is read fresh each pass because GoToRecovery inside
                 // CheckFailureCause may have cut power to G3 during the previous pass.
                 CurrentPowerSource = PetsPowerProvider.CurrentProvider.GetPowerSource();
-                if (CurrentPowerSource != PowerSource.PowerG3 && !AbortPending)
+                if (CurrentPowerSource != PowerSource.G3 && !AbortPending)
                 {
                     if (CurrentSystemState == SystemState.S0)
                     {
@@ -177,7 +177,7 @@ namespace PIPower
 
                 // After a G3 recovery the SUT needs the stability delay before power is restored,
                 // then a short settle delay before the power source is read back.
-                if (CurrentPowerSource == PowerSource.PowerG3 && !AbortPending)
+                if (CurrentPowerSource == PowerSource.G3 && !AbortPending)
                 {
                     if (!CheckTime(ref logger, startDateTime, diffTime))
                         break;
@@ -207,7 +207,7 @@ namespace PIPower
 
                 // Restoring AC from G3 does not bring the system to S0 on its own, so a power
                 // button is pressed when it is not yet in S0.
-                if (CurrentPowerSource != PowerSource.PowerG3 && !PetsPowerProvider.CurrentProvider.IsSystemInState(SystemState.S0) && !AbortPending)
+                if (CurrentPowerSource != PowerSource.G3 && !PetsPowerProvider.CurrentProvider.IsSystemInState(SystemState.S0) && !AbortPending)
                     logger = CheckAndPerformPowerButton(logger, startTime);
 
                 if (!CheckTime(ref logger, startDateTime, diffTime))
@@ -313,7 +313,7 @@ namespace PIPower
                 logger.LogAction("Power source after AC");
 
             CurrentPowerSource = PetsPowerProvider.CurrentProvider.GetPowerSource();
-            if (CurrentPowerSource != PowerSource.PowerG3 && !AbortPending)
+            if (CurrentPowerSource != PowerSource.G3 && !AbortPending)
             {
                 logger.LogResult("Success, power source is " + CurrentPowerSource.ToString());
                 return true;
@@ -334,16 +334,16 @@ namespace PIPower
             if (ConfigSystemBlock.PlatformData.PlatformType == PlatformType.Server)
             {
                 logger.LogAction("Performing ACDC (PETS power provider)");
-                PetsPowerProvider.CurrentProvider.SetPowerSource(PowerSource.PowerAcDc);
+                PetsPowerProvider.CurrentProvider.SetPowerSource(PowerSource.ACDC);
                 logger.LogResult("Success");
-                CurrentPowerSource = PowerSource.PowerAcDc;
+                CurrentPowerSource = PowerSource.ACDC;
             }
             else
             {
                 logger.LogAction("Performing AC (PETS power provider)");
-                PetsPowerProvider.CurrentProvider.SetPowerSource(PowerSource.PowerAc);
+                PetsPowerProvider.CurrentProvider.SetPowerSource(PowerSource.AC);
                 logger.LogResult("Success");
-                CurrentPowerSource = PowerSource.PowerAc;
+                CurrentPowerSource = PowerSource.AC;
             }
         }
 
@@ -527,7 +527,7 @@ namespace PIPower
             bool resultPolling = false;
 
             logger.LogAction("Recovery. Setting Power Source G3");
-            PetsPowerProvider.CurrentProvider.SetPowerSource(PowerSource.PowerG3);
+            PetsPowerProvider.CurrentProvider.SetPowerSource(PowerSource.G3);
             logger.LogResult("Success");
 
             using (PollingG3 pollingG3 = new PollingG3())
@@ -546,7 +546,7 @@ namespace PIPower
             }
 
             // Marks G3 so the Exec loop runs its power-restore branch on the same pass.
-            CurrentPowerSource = PowerSource.PowerG3;
+            CurrentPowerSource = PowerSource.G3;
             logger.LogResult("Succeeded");
 
             PerformPowerButtonCounter = 0;
@@ -924,7 +924,7 @@ namespace PIPower
 
         private static bool IsMeOn(ref Utils.ResultsLog.IResultLogger logger)
         {
-            if (PetsPowerProvider.CurrentProvider.GetMeState() == MeState.MeOn)
+            if (PetsPowerProvider.CurrentProvider.GetMeState() == MeState.ON)
             {
                 logger.LogActionAndResult("Checking ME State", "Done, ME is On");
                 return true;

@@ -23,7 +23,7 @@ namespace PIPower
       logger.LogAction("Check AC Signal");
 
       // Only an exact AC reading passes. Undefined or any other source fails.
-      bool wasOk = (PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.POWER_SOURCE_AC);
+      bool wasOk = (PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.AC);
       logger.LogResult(wasOk ? "System is in AC" : "SUT is not in AC");
 
       return wasOk;

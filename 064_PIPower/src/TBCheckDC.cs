@@ -22,22 +22,22 @@ namespace PIPower
     /// <returns>True - if SUT is in DC mode, false if not.</returns>
     public bool Exec(ref IResultLogger logger)
     {
-      // On DC, a platform in SLEEP gets a short power-button press. A platform still in SLEEP
+      // On DC, a platform without power (G3) gets a short power-button press. A platform still in G3
       // after the press is treated as a bad battery connection.
-      bool powerSourceIsOk = (PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.POWER_SOURCE_DC);
+      bool powerSourceIsOk = (PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.DC);
       bool wasOk = true;
       logger.LogAction("Check DC Signal");
 
       if(powerSourceIsOk) 
       {
-        if(PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.STATE_SLEEP)
+        if(PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.G3)
         {
           PetsPowerProvider.CurrentProvider.ShortPowerButton(); 
         }
         
         // The state is read again right after the press with no delay, so a slow wake may still
-        // read as SLEEP.
-        if(PetsPowerProvider.CurrentProvider.GetSystemState() != SystemState.STATE_SLEEP)
+        // read as G3.
+        if(PetsPowerProvider.CurrentProvider.GetSystemState() != SystemState.G3)
         {
           logger.LogResult("SUT is in DC mode");
           wasOk = true;

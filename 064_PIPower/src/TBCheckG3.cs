@@ -33,15 +33,15 @@ namespace PIPower
     /// <returns>True - if SUT is in Mechanical OFF mode, false if not.</returns>
     public bool Exec(ref IResultLogger logger)
     {
-      // Passes only when the source reads G3 and the state reads SLEEP. A G3 reading in any other
+      // Passes only when the source reads G3 and the state reads G3. A G3 reading in any other
       // state is treated as a cabling fault.
-      bool powerSourceIsOk = (PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.POWER_SOURCE_G3);
+      bool powerSourceIsOk = (PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.G3);
       bool wasOk = true;
       logger.LogAction("Check G3 Signal");
 
       if(powerSourceIsOk) 
       {
-        if (PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.STATE_SLEEP)
+        if (PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.G3)
         {
           logger.LogResult("SUT is in G3 mode");
           wasOk = true;

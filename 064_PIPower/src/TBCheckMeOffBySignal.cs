@@ -39,7 +39,7 @@ namespace PIPower
 
       // Only INACTIVE passes. MState is set to "Moff" on a pass and "failed" otherwise, for later
       // blocks to read.
-      if(PetsPowerProvider.CurrentProvider.GetMeState() == MeState.ME_STATE_INACTIVE)
+      if(PetsPowerProvider.CurrentProvider.GetMeState() == MeState.OFF)
       {
         logger.LogResult("ME = Inactive");
         MState = "Moff";

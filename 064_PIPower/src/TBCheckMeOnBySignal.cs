@@ -66,7 +66,7 @@ namespace PIPower
             logger.LogAction("Get ME Signal (PETS power provider)");
             // Only ME_C0_M3 counts as active; every other state, including other active-looking
             // ones, lands in the inactive branch.
-            if (PetsPowerProvider.CurrentProvider.GetMeState() == MeState.ME_C0_M3)
+            if (PetsPowerProvider.CurrentProvider.GetMeState() == MeState.ON)
             {
                 logger.LogResult("ME = Active");
                 MState = "M0/M3";            

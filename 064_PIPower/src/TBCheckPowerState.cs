@@ -24,7 +24,7 @@ namespace PIPower
 
             // Despite the variable name, this holds whether the system is in G3, not a deep-sleep
             // reading.
-            var deepSleepState = PetsPowerProvider.CurrentProvider.IsSystemInState(SystemState.G3_Mechanical);
+            var deepSleepState = PetsPowerProvider.CurrentProvider.IsSystemInState(SystemState.G3);
 
             // Probes deep-sleep support: a throw means the provider cannot report it, so the
             // message leaves it out.

@@ -33,7 +33,7 @@ namespace PIPower
             
             //Get ACDC state (for SUSWell on in DC check)
             logger.LogAction("Get ACDC/DC state (for SUSWell on in DC check)");
-            bool isDCPowerSource = PowerSource.DC_only == PetsPowerProvider.CurrentProvider.GetPowerSource();
+            bool isDCPowerSource = PowerSource.DC == PetsPowerProvider.CurrentProvider.GetPowerSource();
 
             if (isDCPowerSource)
             {
@@ -90,7 +90,7 @@ namespace PIPower
             if (!isS4S5Off)
             {
                 //check current power state with provider if in G3
-                if (PetsPowerProvider.CurrentProvider.IsSystemInState(SystemState.G3_Mechanical))
+                if (PetsPowerProvider.CurrentProvider.IsSystemInState(SystemState.G3))
                 {
                     status = true;
                 }

@@ -7,7 +7,7 @@ using lanmeNia;
 namespace PIPower
 {
     [TestBlock(Name = "GlobalReset", Description = "Perform a global reset.")]
-    class TBGlobalReset : StoppableTB
+    class TBGlobalReset : StoppableTB, ITestBlock
     {
         const uint PORT_CF9 = 0xCF9;
         uint Value = 0x06;

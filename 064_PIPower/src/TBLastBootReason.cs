@@ -6,7 +6,7 @@ using Utils.ResultsLog;
 namespace PIPower
 {
     [TestBlock(Name = "LastBootReason", Description = "Check last boot reason")]
-    public class TBLastBootReason : StoppableTB
+    public class TBLastBootReason : StoppableTB, ITestBlock
     {
         public enum PowerOperation {Shutdown, Hybrid, Hibernate};
 

@@ -10,7 +10,7 @@ using Utils.ResultsLog;
 namespace PIPower
 {
     [TestBlock(Name = "MonitoredRCOPowerCycle", Description = "Performs RCO power cycle and verify power state signals")]
-    class TBMonitoredRCOPowerCycle : StoppableTB
+    class TBMonitoredRCOPowerCycle : StoppableTB, ITestBlock
     {
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace PIPower
             DateTime pollingS5StartTime = DateTime.Now;
             using (PollingS5 objPollingS5 = new PollingS5()
                 {
-                    Timeout = Timeout - (DateTime.Now - pollingS5StartTime).Seconds, 
+                    Timeout = Timeout - (DateTime.Now - pollingS5StartTime).TotalMilliseconds, 
                     PollingInterval = 1,
                     ConfigDeviceBlock = this.ConfigSystemEntity.DeviceBlock,
                     ConfigSystemBlock = this.ConfigSystemEntity.SystemBlock
@@ -100,7 +100,7 @@ namespace PIPower
             logger.LogActionAndResult("Check S0 Signal", "Start Polling S0");
             using (PollingS0 objPollingS0 = new PollingS0()
                                                 {
-                                                    Timeout = Timeout - (DateTime.Now - pollingS5StartTime).Seconds,
+                                                    Timeout = Timeout - (DateTime.Now - pollingS5StartTime).TotalMilliseconds,
                                                     PollingInterval = PollingInterval,
                                                     SkipLocalAgent = SkipLocalAgent,
                                                     SkipMeChecks = SkipMeChecks,

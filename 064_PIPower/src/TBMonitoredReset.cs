@@ -17,7 +17,7 @@ using Utils.ResultsLog;
 namespace PIPower
 {
     [TestBlock(Name = "MonitoredReset", Description = "Restart the SUT and monitor the restart process")]
-    public class TBMonitoredReset : StoppableTB
+    public class TBMonitoredReset : StoppableTB, ITestBlock
     {
         [ConfigMember]
         public MeEntity ConfigMeEntity { get; set; }
@@ -56,7 +56,7 @@ namespace PIPower
                 negativePing.ConfigSystemBlock = ConfigMeEntity.SystemBlock;
                 negativePing.ConfigMeBlock = ConfigMeEntity.MeBlock;
 
-                int timeElapsed = (DateTime.Now - start).Milliseconds;
+                int timeElapsed = (int)(DateTime.Now - start).TotalMilliseconds;
                 // A host that never stops answering within the timeout fails here, before positive
                 // polling starts.
                 if (!negativePing.Exec(ref logger))

@@ -10,7 +10,7 @@ using Utils.ResultsLog;
 namespace PIPower
 {
     [TestBlock(Name = "PollingMeOffByNetwork", Description = "Polling and Waiting for ME to not respond to a WS-MAN command")]
-    public class TBPollingMeOffByNetwork : StoppableTB
+    public class TBPollingMeOffByNetwork : StoppableTB, ITestBlock
     {
         [ConfigMember]
         public MeBlock ConfigMeBlock { get; set; }

@@ -75,7 +75,7 @@ namespace PIPower
             while (!result && !AbortPending)
             {
                 if (_debugLog.IsDebugEnabled) _debugLog.Debug("Polling");
-                result = !(PetsPowerProvider.CurrentProvider.GetMeState() == MeState.On);
+                result = !(PetsPowerProvider.CurrentProvider.GetMeState() == MeState.ON);
                 diff = DateTime.Now - startPollingTime;
                 if (result)
                 {

@@ -84,7 +84,7 @@ namespace PIPower
             if (_debugLog.IsDebugEnabled) _debugLog.Debug("Start Polling");
             while (!result && !AbortPending)
             {
-                result = !(PetsPowerProvider.CurrentProvider.GetMeState() == MeState.Off);
+                result = !(PetsPowerProvider.CurrentProvider.GetMeState() == MeState.OFF);
 
                 if (result)
                 {

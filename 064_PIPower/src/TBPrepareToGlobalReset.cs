@@ -6,7 +6,7 @@ using lanmeNia;
 namespace PIPower
 {
     [TestBlock(Name = "PrepareToGlobalReset", Description = "Prepare To Global Reset via sending a HECI message")]
-    internal class TBPrepareToGlobalReset : StoppableTB
+    internal class TBPrepareToGlobalReset : StoppableTB, ITestBlock
     {
         public bool Exec(ref IResultLogger logger)
         {

@@ -16,7 +16,7 @@ using Utils.Exceptions;
 namespace PIPower
 {
     [TestBlock(Name="SetPowerPackage" , Description = "Toggle power package of Intel® ME")]
-    public class TBSetPowerPackage : StoppableTB
+    public class TBSetPowerPackage : StoppableTB, ITestBlock
     {        
         private static readonly ILog _debugLog = LogManager.GetLogger(typeof(TBSetPowerPackage));     
        

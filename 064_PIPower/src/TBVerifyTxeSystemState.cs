@@ -20,7 +20,7 @@ namespace PIPower
     /// false when no rule matches, on polling timeout, or when the consistency read misses.
     /// </summary>
     [TestBlock(Name = "VerifyTxeSystemState", Description = "Verify that SUTs power state is in the expected state")]
-    public class TBVerifyTxeSystemState : StoppableTB
+    public class TBVerifyTxeSystemState : StoppableTB, ITestBlock
     {
         private const double DEFAULT_TIMEOUT = 5 * 60 * 1000; //5 minutes, in ms
         private const double DEFAULT_POLLING_INTERVAL = 2000; // 2 seconds, in ms
@@ -167,7 +167,7 @@ namespace PIPower
             }
             // The G3 substitution applies only on AC power and only for these four triggers. The
             // flag is never reset to false, so a reused instance keeps it from an earlier run.
-            if (ConfigSystemEntity.SystemBlock.PlatformData.SupportG3onS4S5 &&  PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.ACPower)
+            if (ConfigSystemEntity.SystemBlock.PlatformData.SupportG3onS4S5 &&  PetsPowerProvider.CurrentProvider.GetPowerSource() == PowerSource.AC)
             {
                 if (Trigger == PowerOperation.ReconnectAC || Trigger == PowerOperation.NetArming ||Trigger == PowerOperation.RestartMachine || Trigger == PowerOperation.S5toAC)
                 {

@@ -43,12 +43,12 @@ namespace PIPower
                 if (getS5BitCleared)
                 {
                     testStatus = false;
-                    logger.LogResult("Passed, State after G3 is configured to S0");
+                    logger.LogResult("Failed, State after G3 is configured to S5. \n Please make sure to change the option in bios.");
                 }
                 else
                 {
                     testStatus = true;
-                    logger.LogResult("Failed, State after G3 is configured to S5. \n Please make sure to change the option in bios.");
+                    logger.LogResult("Passed, State after G3 is configured to S0");
                 }
 
             }
