@@ -5,13 +5,15 @@ using ConfigCore.ConfigEngine;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Info;
 using ConfigMe.DataStructure.Entiteis;
+using Utils.Configuration;
 using Xunit;
 
 namespace Tests.Config
 {
     /// <summary>
     /// The SUT file jobs: load, change, save and read back; import; and the rules behind them.
-    /// Each test works on its own copy of the SUT file in a temporary folder.
+    /// Each test works on its own copy of the SUT file in a temporary folder, on a repository that starts
+    /// empty: the program's own SUTs file, which other areas' tests write, is removed first.
     /// </summary>
     public class ConfigRepositoryTests : IDisposable
     {
@@ -22,6 +24,8 @@ namespace Tests.Config
         public ConfigRepositoryTests()
         {
             Directory.CreateDirectory(_dir);
+            File.Delete(AppConfig.SutsFile);
+            ConfigRepository.Instance.UpdateSingleton();
         }
 
         public void Dispose()
