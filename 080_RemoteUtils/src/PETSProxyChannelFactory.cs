@@ -22,6 +22,7 @@ namespace RemoteUtils
             // This line is very important, it encrypt the login data and the stream
             b.Security.Mode = SecurityMode.Transport;
             var factory = new ChannelFactory<T>(b, endpointAddress);
+            KnownTypesSerializerBehavior.Apply(factory.Endpoint);
 
 
             if (!string.IsNullOrEmpty(userName))

@@ -20,7 +20,7 @@ namespace PETSLocalAgent
     public class AgentService : MeInfo, IOSUtilities, IRegistry, IWmi, ICMD, IOsStateManager, IFileSystemService, ITestSetPluginsManager
     {
         private readonly IOSUtilities _os = new OSUtilities();
-        private readonly IRegistry _registry = new RegistryHandler();
+        private readonly IRegistry _registry = new PETSServicesServer.RegistryHandler();
         private readonly IWmi _wmi = new WMIInfoSearcher();
         private readonly CMD _cmd = new CMD();
         private readonly IOsStateManager _power = new WindowsStateManager();

@@ -51,7 +51,7 @@ namespace PETSLocalAgent
                     MeInfoService.BindService(new MeInfo()),
                     OSUtilitiesService.BindService(new OSUtilities()),
                     PowerManagementService.BindService(new PowerManagerService()),
-                    RegistryService.BindService(new RegistryHandler()),
+                    RegistryService.BindService(new PETSServicesServer.RegistryHandler()),
                     TestSetPluginManagerService.BindService(new TestSetPluginsManagerService()),
                     WMIService.BindService(new WMISearcherService())
                 },
@@ -73,7 +73,7 @@ namespace PETSLocalAgent
             foreach (var contract in contracts)
             {
                 var name = (ContractServiceNameAttribute)Attribute.GetCustomAttribute(contract, typeof(ContractServiceNameAttribute));
-                host.AddServiceEndpoint(contract, binding, name.ServiceName);
+                KnownTypesSerializerBehavior.Apply(host.AddServiceEndpoint(contract, binding, name.ServiceName));
             }
             host.Open();
             return host;

@@ -17,7 +17,7 @@ namespace Utils.ResultsLog
 
         public ILoggerRecord[] Records
         {
-            get { lock (_lock) { return _records.ToArray(); } }
+            get { lock (_lock) { return _records.ToArray<ILoggerRecord>(); } }
             set
             {
                 lock (_lock)
