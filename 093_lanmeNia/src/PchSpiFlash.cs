@@ -38,11 +38,20 @@ namespace lanmeNia
 
         /// <summary>
         /// SPIBAR, the physical base of the SPI controller registers: BAR0 of the SPI function
-        /// B0:D31:F5 (dword 4, offset 10h).
+        /// B0:D31:F5 (dword 4, offset 10h). Steps read it in their constructors, before they start
+        /// the driver, so it starts the driver for the read.
         /// </summary>
         public static uint GetSpiBar()
         {
-            return PciConfigSpace.Read(0, 31, 5, 0x4) & 0xFFFFFFF0;
+            NalwinWrapper.Initialize();
+            try
+            {
+                return PciConfigSpace.Read(0, 31, 5, 0x4) & 0xFFFFFFF0;
+            }
+            finally
+            {
+                NalwinWrapper.Exit();
+            }
         }
 
         public static uint GetHSFSRegisterValue(uint spiBar)

@@ -16,7 +16,8 @@ namespace Utils.FIT
     ///     &lt;Check Parameter="BIOSBootBlocksize" Setting="Top Swap Block Size"&gt;&lt;Value Image="64KB" Expected="0" /&gt;&lt;/Check&gt;
     ///   &lt;/Step&gt;&lt;/TestFlow&gt;
     /// The image's settings are read with the flash image tool named by the automation parameter
-    /// "FIT" / "FITPath" (fitc /b writes them to ConfigParams.txt as "name = value" lines).
+    /// "FIT" / "FITPath" (fitc /b writes them to ConfigParams.txt as "name = value" lines); the tool
+    /// runs in its folder, so a relative image path is taken from the working folder first.
     /// </summary>
     public class TestFlow
     {
@@ -83,7 +84,7 @@ namespace Utils.FIT
             File.Delete(configParams);
             string output, error;
             using (CMD fitc = new CMD())
-                fitc.RunCommandLine(tool, "fitc.exe", string.Format(" /b \"{0}\" ", _imagePath), 300000, out output, out error);
+                fitc.RunCommandLine(tool, "fitc.exe", string.Format(" /b \"{0}\" ", Path.GetFullPath(_imagePath)), 300000, out output, out error);
             if (!File.Exists(configParams))
                 throw new Exception("Fitc did not read the image: " + output);
             return File.ReadAllLines(configParams).Where(l => l.Contains(" = "))

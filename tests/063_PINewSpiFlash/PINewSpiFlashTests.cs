@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using APSCommon.General;
+using ConfigCore.ConfigEngine;
+using ConfigMe.DataStructure.Entiteis;
+using Intel.PeTS.TDK;
+using Intel.PeTS.TDK.Plugins;
+using TestCasesLib;
+using TestSetPluginsInterface;
+using Utils;
+using Utils.Configuration;
+using Utils.ResultsLog;
+using Xunit;
+
+namespace Tests.PINewSpiFlash
+{
+    /// <summary>
+    /// The SPI flash steps as the runner runs them (a package through TestCaseManager, single steps through
+    /// TestSetPluginsManager.ExecTestBlock) against the NAL stand-in's SPI controller and flash (platform.img);
+    /// the fast-read questions are answered by an answer sheet, by the dialog handler, or by the image (FIT flow).
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class PINewSpiFlashTests
+    {
+        private static readonly string Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "063_PINewSpiFlash");
+
+        private static MeEntity Sut(PlatformVersion platform)
+        {
+            if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
+            {
+                ConfigRepository file = ConfigRepository.Instance;
+                file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
+                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
+            }
+            if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PINewSpiFlash"))
+                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
+            var sut = (MeEntity)ConfigRepository.Instance.GetEntityByName("ConfigTestSut");
+            sut.SystemBlock.PlatformData.Platform = platform;
+            return sut;
+        }
+
+        private static void SetAutomation(string section, string name, string value)
+        {
+            AutomationParameters.Instance.Single(s => s.SectionName == section).AutomationParameter.Single(p => p.Name == name).Value = value;
+        }
+
+        private static bool Run(string step, out string log, params (string, string)[] values)
+        {
+            var parameters = new Parameters();
+            foreach (var (name, value) in values)
+                parameters[name] = new ParameterInfo { Value = value };
+            var records = new RecordsLogger();
+            IResultLogger logger = records;
+            bool pass = TestSetPluginsManager.Me.ExecTestBlock("PINewSpiFlash", step, ref parameters, ref logger, false);
+            log = string.Join("\n", records.Records.Select(r => r.Action + " " + r.Result));
+            return pass;
+        }
+
+        private static string Log(ILogicTestBlock step)
+        {
+            return step.Name + ": " + string.Join("\n", ((IResultReader)step.Logger).Records.Select(r => r.Action + " " + r.Result));
+        }
+
+        [Fact]
+        public void PackageFindsSpiBarReadsTheDescriptorAndChecksTheFastReadStraps()
+        {
+            Sut(PlatformVersion.CNL);
+            SetAutomation("SPI/PSS Automation", "AnswerSource", "QuestionsToUser");
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            TestCaseManager manager = TestCaseManager.Instance;
+            manager.Load(Path.Combine(Data, "SpiFlash.pkg"));
+
+            manager.Exec();
+
+            var steps = manager.TestCases.Single().TestBlocks;
+            foreach (ILogicTestBlock step in steps)
+                Assert.True(step.IsPass, Log(step));
+            Assert.Contains("SPIBAR Address is 0xFED1F800", Log(steps[0]));
+            Assert.Contains("Register FDATA0 has a value FF0A55A", Log(steps[1]));
+        }
+
+        private static ILogicTestBlock[] RunPackage(string package)
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            TestCaseManager manager = TestCaseManager.Instance;
+            manager.Load(Path.Combine(Data, package));
+            manager.Exec();
+            return manager.TestCases.Single().TestBlocks.ToArray();
+        }
+
+        [Fact]
+        public void FastReadAnswersComeFromTheDialogOrFromTheImage()
+        {
+            Sut(PlatformVersion.SKL_Plus_Plus);
+            Func<object, UserDialogEventArgs, DialogResponse> yes = (sender, args) => args.DialogType == UserDialogTypes.YesNo ? DialogResponse.Yes : DialogResponse.None;
+            UserDialogManager.Me.UserDialogEvent += yes;
+            try
+            {
+                SetAutomation("SPI/PSS Automation", "AnswerSource", "QuestionsToUser");
+                ILogicTestBlock[] steps = RunPackage("FastRead.pkg");
+                Assert.True(steps[0].IsPass, Log(steps[0]));
+                Assert.Contains("Check Softstraps (Check if Dual Output Read is enabled): Pass", Log(steps[0]));
+                Assert.False(steps[1].IsPass, Log(steps[1]));
+            }
+            finally
+            {
+                UserDialogManager.Me.UserDialogEvent -= yes;
+            }
+
+            string tool = Path.Combine(Path.GetTempPath(), "fit-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(tool);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fitc.exe"), Path.Combine(tool, "fitc.exe"));
+            File.WriteAllBytes(Path.Combine(Data, "FastRead.img"), Encoding.UTF8.GetBytes("Fast Read Support = Enabled\r\nDual Output Fast Read Support = Enabled\r\n\0").Concat(new byte[] { 0x5A, 0xA5 }).ToArray());
+            SetAutomation("FIT", "FITPath", tool);
+            SetAutomation("SPI/PSS Automation", "AnswerSource", "ImageValues");
+            try
+            {
+                ILogicTestBlock[] steps = RunPackage("FastRead.pkg");
+                Assert.True(steps[0].IsPass, Log(steps[0]));
+                Assert.False(steps[1].IsPass, Log(steps[1]));
+                Assert.Contains("Fail, FLCOMP12 is 0, the image's 'Enabled' expects 1", Log(steps[1]));
+            }
+            finally
+            {
+                SetAutomation("SPI/PSS Automation", "AnswerSource", "QuestionsToUser");
+                Directory.Delete(tool, true);
+            }
+        }
+    }
+}
