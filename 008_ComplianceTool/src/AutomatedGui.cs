@@ -149,6 +149,7 @@ namespace ComplianceTool
             None,
             Run,
             Open,
+            Fill_4_Me,
         }
     }
 }

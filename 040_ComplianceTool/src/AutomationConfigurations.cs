@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using Intel.PeTS.TDK.Plugins;
 using System;
 using System.Linq;
@@ -9,8 +10,7 @@ using AMT_SW_GUI;
 using KeyboardEmulatorUtils.Config;
 using System.IO;
 using System.Xml.Serialization;
-using static Utils.Configuration;
-using ConfigCore.Utils;
+using Utils.Configuration;
 using System.Collections.Generic;
 using ConfigCore.DataStructure;
 using ConfigCore.DataStructure.Entiteis;
@@ -48,7 +48,7 @@ namespace ComplianceTool
             OriginalValues = new Dictionary<string, string>();
             // Outside a test run the Load Defaults, OK and Cancel buttons start disabled, and the
             // Shown handler also makes the grid read-only.
-            if (_myMainDesihPtr.RunningState != Status.TestRunning)
+            if (_myMainDesihPtr.RunningState != Status.Running)
             {
                 amT_OuterButton1.Enabled = false;
                 ButtonOK.Enabled = false;
@@ -109,7 +109,7 @@ namespace ComplianceTool
                     var supportedPlatform = SupportedPlatformsConfigurations.Instance.SupportedPlatforms.FirstOrDefault(s => s.APSPlatformVersion == platfromVersion.ToString());
                     if (supportedPlatform != null)
                     {
-                        fitPath = SupportedPlatformsConfigurations.Instance.SelectSystemTool(SystemToolType.FIT.ToString(), supportedPlatform.ID.ToString(), "", "").Path;
+                        fitPath = SupportedPlatformsConfigurations.Instance.SelectSystemTool(SystemToolType.FIT.ToString(), supportedPlatform.ID.ToString()).Path;
                     }
                 }
 
@@ -173,7 +173,7 @@ namespace ComplianceTool
 
         private void PackageParameters_Shown(object sender, EventArgs e)
         {
-            if (_myMainDesihPtr.RunningState != Status.TestRunning)
+            if (_myMainDesihPtr.RunningState != Status.Running)
             {
                 MessageManager.ShowWarningMessage(WARN_EDIT_PARAMETERS_WHILE_RUN, "Warning", MessageBoxButtons.OK, this);
                 AllowEdit(false);
@@ -203,7 +203,7 @@ namespace ComplianceTool
             grdAutomationParamters[valueColumn, e.RowIndex].ErrorText = "";
             // Values are checked only during a test run. At other times any text passes and the OK
             // button state is left as it is.
-            if (_myMainDesihPtr.RunningState == Status.TestRunning)// there are restrictions only during test running
+            if (_myMainDesihPtr.RunningState == Status.Running)// there are restrictions only during test running
             {
                 switch (type)
                 {
@@ -432,7 +432,7 @@ namespace ComplianceTool
             }
             // The file browser is offered only during a test run, which matches the rule that
             // edits are checked only then.
-            if (_myMainDesihPtr.RunningState == Status.TestRunning)
+            if (_myMainDesihPtr.RunningState == Status.Running)
             {
                 AutoParameterTypes type = (AutoParameterTypes)Enum.Parse(typeof(AutoParameterTypes), grdAutomationParamters["ColumnType", e.RowIndex].Value.ToString());
                 // Column index 2 is ColumnVal in the designer order.

@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -6,7 +7,6 @@ using System.Windows.Forms;
 using Utils;
 using log4net;
 using Reports.Structs;
-using Gui.Forms;
 using System.IO;
 using Reports;
 using AMT_SW_GUI;

@@ -1,4 +1,6 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
+using AMT_SW_GUI;
 using System.IO;
 using System.Windows.Forms;
 using System.Collections.Generic;
@@ -8,7 +10,6 @@ using System.Drawing;
 using Utils;
 using Utils.Configuration;
 using Utils.Exceptions;
-using Gui.Forms;
 using Intel.PeTS.TDK;
 using MessageManager = AMT_SW_GUI.MessageManager;
 using ProgressWindow = AMT_SW_GUI.ProgressWindow;
@@ -554,7 +555,7 @@ namespace ComplianceTool
         private void btnExport_Click(object sender, EventArgs e)
         {
             // Export and delete are allowed only while the main window is idle.
-            if (this.mainDesign.RunningState == Status.Idle)
+            if (this.mainDesign.RunningState == Status.NotRunning)
             {
                 this.dlgDirectory.ShowNewFolderButton = true;
                 
@@ -834,7 +835,7 @@ namespace ComplianceTool
         /// </summary>
         private void btnDelete_Click(object sender, EventArgs e)
         {
-            if (this.mainDesign.RunningState == Status.Idle)
+            if (this.mainDesign.RunningState == Status.NotRunning)
             {
                 string question = string.Empty;
 

@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,20 +18,12 @@ namespace ComplianceTool
     using System.Threading;
     using AMT_SW_GUI;
     using ConfigCore.DataStructure.Entiteis;
-    using ConfigCore.DataStructure.Entiteis.Node;
-    using ConfigCore.DataStructure.Entiteis.ServerPlatform;
-    using ConfigCore.Project;
-    using GarveRio.BasicIInstructions;
-    using GarveRio.WCF_Client;
     using Intel.PeTS.TDK;
-    using Intel.PeTS.TDK.Logger;
     using Intel.PeTS.TDK.Plugins;
-    using Intel.PeTS.TDK.TestCase.RemoteDataStructureLib;
     using log4net;
     using Microsoft.Win32;
     using PackagesManagerLib;
     using Power;
-    using Reports.Core;
     using Reports.Structs;
     using TDKStatus = Intel.PeTS.TDK.Status;
     using TestCasesLib;
@@ -38,11 +31,10 @@ namespace ComplianceTool
     using Utils.Configuration;
     using Utils.Exceptions;
     using Utils.GlobalParameter;
-    using LoadDefaultParameters = Utils.GlobalParameter.LoadDefaultParameters;
-    using WCF_Client;
-    using TestBlockCommunication = GarveRio.BasicIInstructions.TestBlockCommunication;
     using APSCommonUtils.Interfaces;
     using DynamicPluginLoader = ExtensionLib.DynamicPluginLoader;
+    using ReportPluginInterface;
+    using TestCase = PackagesManagerLib.TestCase;
 
     public partial class MainDesign : Form
     {
@@ -412,7 +404,7 @@ namespace ComplianceTool
         {
             // A paused multiple run resumes with its existing queue, so the queue is rebuilt only
             // when not paused.
-            if (_runMultiple && _runningState != TDKStatus.Pause)
+            if (_runMultiple && _runningState != TDKStatus.Paused)
             {
                 IntializeStatus();
                 _statusFilled = false;
@@ -486,11 +478,11 @@ namespace ComplianceTool
                 StoppableTB.AbortPending = false;
                 // Only Ready starts a new run and only Pause resumes; any other state leaves the
                 // click without effect.
-                if (_runningState == TDKStatus.Ready)
+                if (_runningState == TDKStatus.NotRunning)
                 {
                     StartTest();
                 }
-                else if (_runningState == TDKStatus.Pause)
+                else if (_runningState == TDKStatus.Paused)
                 {
                     ResumeTest();
                 }
@@ -506,7 +498,7 @@ namespace ComplianceTool
             // While a test or multiple run is active the close is cancelled in both answers; on
             // Yes the tests are aborted and _closeForm records that the form should close once the
             // worker stops.
-            if (backgroundWorkerTesting.IsBusy || RunMultipleStatus == GUIActionState.Running)
+            if (backgroundWorkerTesting.IsBusy || RunMultipleStatus == frmRunMultiplePackages.Status.Running)
             {
                 if (MessageManager.ShowQuestionMessage("Test is running.\nDo you want to exit anyway?", "Question") == DialogResult.Yes)
                 {
@@ -681,7 +673,7 @@ namespace ComplianceTool
         {
             // Automated runs load the package given on startup and, for the Run action, start it
             // at once; any failure closes the form.
-            if (AutomatedGui.Action != AutomatedGui.GuiAction.NoAction)
+            if (AutomatedGui.Action != AutomatedGui.GuiAction.None)
             {
                 try
                 {

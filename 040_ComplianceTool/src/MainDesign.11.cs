@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
 using System.ComponentModel;
 using System.Configuration;
@@ -9,40 +10,22 @@ using System.Windows.Forms;
 using AMT_SW_GUI;
 using ComplianceTool.Properties;
 using ComplianceTool.Report;
-using ComplianceTool.RunMultiplePackages.ControlsAndDelegates;
-using ComplianceTool.TestCases;
-using ComplianceTool.ToolsConfiguration.AutomationConfigurations;
 using ConfigCore.DataStructure.Entiteis;
-using ConfigCore.DataStructure.Enums;
 using ConfigCore.DataStructure.Info;
-using Extensions;
-using GenericPluginSetup;
 using Intel.PeTS.TDK;
 using log4net;
 using PackagesManagerLib;
-using PackagesManagerLib.PackageUtilities;
 using Prerequisites.Core;
 using Power;
 using PowerDataStructure;
-using PrerequisiteCheckFailuresAnalyzer;
-using PreReportLogs;
-using PylonEngine.PackageConverters.PARSE;
 using RemoteUtils;
 using ReportPluginInterface;
-using ScriptPackage;
 using SPC;
-using SPCLib.SPCEntities;
 using TestCasesLib;
 using Utils;
-using Utils.Controls.BrowserPanel;
 using Utils.Exceptions;
-using Utils.HSTI;
 using Utils.MeInfo;
-using Utils.NativeMethods;
 using Utils.PrerequesDownload;
-using Utils.RetentionPolicy;
-using Utils.WMIExtentions;
-using vProSystemAccess.Manageability.Exceptions;
 // <summary>
 // The MainDesign class.
 // </summary>
@@ -704,7 +687,7 @@ namespace ComplianceTool
             // Only F1 opens help; other keys are ignored.
             if (e.KeyCode.ToString() == "F1")
             {
-                this.ShowHelpScreen();
+                MainDesign.ShowHelpScreen();
             }
         }
 
@@ -764,7 +747,7 @@ namespace ComplianceTool
             {
                 // Using opens an IMeInfo proxy to the given address and reads the agent version
                 // through it.
-                new PETSServicesClient(SelectedSUT, serviceAddress: address).Using<IMeInfo>(proxy =>
+                new PETSServicesClient(SelectedSUT, address: address).Using<IMeInfo>(proxy =>
                 {
                     version = proxy.AgentVersion;
                 });
@@ -843,18 +826,18 @@ namespace ComplianceTool
             if (frm.Count() > 0)
             {
                 formRunMultiple = frm.FirstOrDefault();
-                _runningState = formRunMultiple.RunningState == RunningState.inProgress ? Status.pause : Status.running;
+                _runningState = formRunMultiple.RunningState == frmRunMultiplePackages.Status.InProgress ? Status.Paused : Status.Running;
             }
             else if (formRunMultiple != null )
             {
-                _runningState = formRunMultiple.RunningState == RunningState.inProgress ? Status.pause : Status.running;
+                _runningState = formRunMultiple.RunningState == frmRunMultiplePackages.Status.InProgress ? Status.Paused : Status.Running;
             }
 
             if (formRunMultiple != null)
             {
                 // While multiple packages run, the single-package grid is cleared and all package
                 // editing is disabled. The return skips the idle state below.
-                if (RunningState == Status.pause || formRunMultiple.RunningState == RunningState.inProgress) // need to disable all stuff when form in in progress state
+                if (RunningState == Status.Paused || formRunMultiple.RunningState == frmRunMultiplePackages.Status.InProgress) // need to disable all stuff when form in in progress state
                 {
                     ClearGUI();
                     DGV_TestCases.Rows.Clear();
@@ -867,7 +850,7 @@ namespace ComplianceTool
                     toolStripMenuItemFailureBehavior.Enabled = false;
                     _mruManager.DisableOwnerMenuItem();
                     _packageHasChanges = false;
-                    _runningState = Status.pause;
+                    _runningState = Status.Paused;
                     return;
                 }
             }
@@ -888,7 +871,7 @@ namespace ComplianceTool
                 toolStripMenuItemPackageParam.Enabled = false;
                 toolStripMenuItemFailureBehavior.Enabled = false;
                 _mruManager.EnableOwnerMenuItem();
-                _runningState = Status.running;
+                _runningState = Status.Running;
             }
         }
 
@@ -904,7 +887,7 @@ namespace ComplianceTool
             checkUsedAPS();
             CheckAPS3Initialized();
 
-            if (RunningState == Status.pause)
+            if (RunningState == Status.Paused)
             {
                 // A multi-package run already in progress must not be started a second time.
                 runMultiplePackagesToolStripMenuItem.Enabled = false;
@@ -1073,7 +1056,7 @@ namespace ComplianceTool
         {
             // The context menu opens only for data rows, because the header row has index -1, and
             // only when the form is in the running state.
-            if ((e.Button == MouseButtons.Right) && (_runningState == Status.running) && (e.RowIndex > -1))
+            if ((e.Button == MouseButtons.Right) && (_runningState == Status.Running) && (e.RowIndex > -1))
             {
                 contextMenuStripPackages.Show(Control.MousePosition);
             }
@@ -1218,7 +1201,7 @@ namespace ComplianceTool
                 // The package is reloaded only when it has a saved file, no multi-package run is
                 // active, and the dialog reports changed parameters.
                 if (!string.IsNullOrEmpty(currentPackageName) && !currentPackageName.Equals(_newPackageName)
-                    && RunningState == Status.running && configurations.ParametersChanged)
+                    && RunningState == Status.Running && configurations.ParametersChanged)
                 {
                     LoadProjectAndUpdateGui(currentPackageName);
                 }

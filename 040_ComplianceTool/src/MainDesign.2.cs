@@ -1,12 +1,9 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using AMT_SW_GUI;
-using Intel.AMT.GUI;
 using APSCommon;
-using APSCommon.Logger;
 using ConfigCore;
 using ConfigMe.DataStructure.Entiteis;
 
-using PropertyDef = TestCasesLib.PropertyDef;
-using TagHelper = TestCasesLib.TagHelper;
 
 using PackagesManagerLib;
 using DocumentFormat.OpenXml.Bibliography;
@@ -22,16 +19,13 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Intel.PeTS.TDK;
 using Intel.PeTS.TDK.Plugins;
-using Intel.PeTS.TDK.ReportPlugin;
 using ConfigCore.DataStructure.Info;
 using TestCasesLib;
-using AMT_SW_GUI.Util;
 using ConfigCore.DataStructure.Entiteis;
 using ComplianceTool;
 using Reports;
 using Utils.Exceptions;
 using Utils.GlobalParameter;
-using ProjManager;
 
 
 namespace ComplianceTool
@@ -477,7 +471,7 @@ namespace ComplianceTool
                     EnableGuiCompletedWork();
                 }
 
-                _runningState = Status.Finished;
+                _runningState = Status.NotRunning;
 
                 BackgroundWorkerTestingResult execResult;
 

@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using AMT_SW_GUI;
 using ComplianceTool.Properties;
 using ConfigCore.ConfigEngine;
@@ -50,7 +51,7 @@ namespace ComplianceTool
                     FillTestBlocksGrid((Guid)DGV_TestCases.Rows[ind].Tag);
                 }
             }
-            else if (tc.CurrentStatus == Status.Finished)
+            else if (tc.CurrentStatus == Status.COMPLETED)
             {
                 // Finished is shown as Passed or Failed instead of the raw status name.
                 status = tc.IsPass ? Status.Passed.ToString() : Status.Failed.ToString();
@@ -203,7 +204,7 @@ namespace ComplianceTool
                 }
                 if (ConfigLayoutManager.Instance.IsConfigured)
                 {
-                    ConfigLayoutManager.Instance.DisplayConfigLayout(_runningState, pageName);
+                    ConfigLayoutManager.Instance.DisplayConfigLayout(_runningState != Status.NotRunning, pageName);
 
                     // While a test is running, the SUT menu, power provider and status bar are
                     // left untouched so the active run is not disturbed.
@@ -445,7 +446,7 @@ namespace ComplianceTool
                         MEStateStatusTextLabel.Visible = true;
                         // Running several packages is only re-enabled when no test is running or
                         // paused.
-                        if (_runningState != Status.Running && _runningState != Status.InPause)
+                        if (_runningState != Status.Running && _runningState != Status.Paused)
                         {
                             runMultiplePackagesToolStripMenuItem.Enabled = true;
                         }
@@ -635,7 +636,7 @@ namespace ComplianceTool
 
             // The selected SUT cannot change during a run; choosing the current SUT again does
             // nothing.
-            if (_runningState != Status.Idle)
+            if (_runningState != Status.NotRunning)
             {
                 if (sut != SelectedSUT)
                 {
@@ -679,7 +680,7 @@ namespace ComplianceTool
                 RefreshSUTInfo();
                 checkUsedAPS();
 
-                lanmeNia.PchSpiFlash.PlatformVersion = sut.SystemBlock.PlatformData.Platform;
+                lanmeNia.PchSpiFlash.PlatformVersion = (uint)sut.SystemBlock.PlatformData.Platform;
             }
             Prerequisites.Core.PrerequisitesManager.Initialize(SelectedSUT);
         }

@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 namespace ComplianceTool
 {
     using log4net;
@@ -17,15 +18,11 @@ namespace ComplianceTool
     using System.Linq;
     using ConfigMe.DataStructure.Entiteis;
     using ConfigCore.DataStructure.Entiteis;
-    using APSCommon.BoardProduction;
     using APSCommon.General;
-    using ConfigMe.Common;
     using CommandLineInterface;
     using APSCommon;
     using AMT_SW_GUI;
     using ComplianceTool.Properties;
-    using Utils.cmd;
-    using ConfigXmlPackage;
     using PetsPowerDataStructure;
 
     public partial class MainDesign : Form
@@ -206,7 +203,7 @@ namespace ComplianceTool
 
             foreach (ITestCase test in TestCaseManager.Instance.TestCases)
             {
-                if (test.CurrentStatus == Status.Skipped || test.CurrentStatus == Status.PreRequisitesFailed || test.CurrentStatus == Status.TestNotRun)
+                if (test.CurrentStatus == Status.Skipped || test.CurrentStatus == Status.NOTRUN_FAILURE || test.CurrentStatus == Status.NotRun)
                 {
                     flagSkiped++;
                 }
@@ -783,7 +780,7 @@ namespace ComplianceTool
                 string resultString = tc.CurrentStatus.ToString();
                 // PetsFinished is shown as Pass or Fail, and a running test shows its loop
                 // progress, such as "(2/5)" on the second of five loops.
-                if (tc.CurrentStatus == Status.PetsFinished)
+                if (tc.CurrentStatus == Status.COMPLETED)
                     resultString = (tc.IsPass) ? Status.Pass.ToString() : Status.Fail.ToString();
 
                 if (tc.CurrentStatus == Status.Running)
@@ -835,7 +832,7 @@ namespace ComplianceTool
             {
                 string resultString = test.CurrentStatus.ToString();
 
-                if (test.CurrentStatus == Status.PetsFinished)
+                if (test.CurrentStatus == Status.COMPLETED)
                     resultString = (test.IsPass) ? Status.Pass.ToString() : Status.Fail.ToString();
                 
                 if (test.CurrentStatus == Status.Running)
@@ -915,7 +912,7 @@ namespace ComplianceTool
             else
             {
                 DGV_TestBlocks.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
-                if (_runningState != Status.TestNotRun)
+                if (_runningState != Status.NotRun)
                 {
                     foreach (DataGridViewColumn column in DGV_TestBlocks.Columns)
                     {

@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
 using System.Threading;
 using System.Windows.Forms;
@@ -339,14 +340,14 @@ namespace ComplianceTool
             {
                 String status = TB.CurrentStatus.ToString();
                 // A step still in the running state is shown as passed or failed from IsPass.
-                if (TB.CurrentStatus == Status.RUNNING_STATE)
+                if (TB.CurrentStatus == Status.INPROGRESS)
                 {
-                    status = TB.IsPass ? Status.PASSED_STATE.ToString() : Status.FAILED_STATE.ToString();
+                    status = TB.IsPass ? Status.Pass.ToString() : Status.Fail.ToString();
                     
                 }
-                else if (TB.CurrentStatus == Status.CANCELED_STATE)
+                else if (TB.CurrentStatus == Status.Aborted)
                 {
-                    status = Status.CANCELED_STATE.ToString();
+                    status = Status.Aborted.ToString();
                 }
                 try
                 {
@@ -421,7 +422,7 @@ namespace ComplianceTool
             {
                 DGV_TestBlocks.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
                 // While a run is active, every column is made read-only.
-                if (_runningState != Status.IDLE_STATE)
+                if (_runningState != Status.NotRunning)
                 {
                     foreach (DataGridViewColumn colum in DGV_TestBlocks.Columns)
                     {
@@ -482,21 +483,21 @@ namespace ComplianceTool
             pictureBoxProcessing_step.Visible = false;
             ILogicTestBlock TB = TestCaseManager.Instance.GetTestCase(uuid).TestBlocks[tbRow];
             String status = TB.CurrentStatus.ToString();
-            if (TB.CurrentStatus == Status.RUNNING_STATE)
+            if (TB.CurrentStatus == Status.INPROGRESS)
             {
-                status = TB.IsPass ? Status.PASSED_STATE.ToString() : Status.FAILED_STATE.ToString();
+                status = TB.IsPass ? Status.Pass.ToString() : Status.Fail.ToString();
                 // Each running, waiting-for-user or reconnecting update moves _currentStepIndex
                 // forward; Interlocked is used because the counter is also shared with other
                 // threads.
                 Interlocked.Increment(ref _currentStepIndex);
             }
-            else if (TB.CurrentStatus == Status.WAIT_USER_STATE || TB.CurrentStatus == Status.RECONNECTING_STATE)
+            else if (TB.CurrentStatus == Status.Wait || TB.CurrentStatus == Status.RECONNECTING_STATE)
             {
                 Interlocked.Increment(ref _currentStepIndex);
             }
-            else if (TB.CurrentStatus == Status.CANCELED_STATE)
+            else if (TB.CurrentStatus == Status.Aborted)
             {
-                status = Status.CANCELED_STATE.ToString();
+                status = Status.Aborted.ToString();
             }
             try
             {
@@ -537,7 +538,7 @@ namespace ComplianceTool
                 return;//header clicked - not a true cell value change
 
             // Edits are marked as unsaved changes only when no test run is in progress.
-            if (!backgroundWorkerTesting.IsBusy && RunningState == Status.IDLE_STATE)
+            if (!backgroundWorkerTesting.IsBusy && RunningState == Status.NotRunning)
             {
                 packageHasChanges = true;
             }
@@ -584,7 +585,7 @@ namespace ComplianceTool
                 Guid uuid = (Guid)DGV_TestCases.Rows[e.RowIndex].Tag;
                 var tc = TestCaseManager.Instance.GetTestCase(uuid);
                 if (tc != null)
-                    if (tc.CurrentStatus == Status.CANCELED_STATE)
+                    if (tc.CurrentStatus == Status.Aborted)
                     {
                         DGV_TestCases.FirstDisplayedCell = DGV_TestCases.Rows[e.RowIndex].Cells[0];
                     }

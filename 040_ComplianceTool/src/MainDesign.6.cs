@@ -67,11 +67,11 @@ namespace ComplianceTool
                         // enabled or during a run, are drawn blue and underlined as a link-style
                         // status.
                         if (selectedTestcase.CurrentStatus == Status.Passed ||
-                            selectedTestcase.CurrentStatus == Status.Canceled ||
+                            selectedTestcase.CurrentStatus == Status.Aborted ||
                             selectedTestcase.CurrentStatus == Status.Failed ||
                             (selectedTestcase.CurrentStatus == Status.Skipped && // Not running and in skipped state
                             (btnReport.Enabled && btnRun.Enabled && RunningState == Status.NotRunning ||
-                            RunningState == Status.RunningWithLog ||
+                            RunningState == Status.INPROGRESS ||
                             RunningState == Status.RunningWithoutLog
                             )))
                         {
@@ -135,7 +135,7 @@ namespace ComplianceTool
                                 e.Graphics.DrawImage(_icons[1], cellXPosition, e.CellBounds.Y + 1 + (e.CellBounds.Height - Resources.icon_failed.Size.Height) / 2);
                             }
                         }
-                        else if (selectedTestcase.CurrentStatus == Status.Canceled)
+                        else if (selectedTestcase.CurrentStatus == Status.Aborted)
                         {
                             e.Graphics.DrawImage(_icons[7], cellXPosition, e.CellBounds.Y + 1 + (e.CellBounds.Height - Resources.icon_status_stop3.Size.Height) / 2);
                         }
@@ -143,7 +143,7 @@ namespace ComplianceTool
                         {
                             e.Graphics.DrawImage(_icons[1], cellXPosition, e.CellBounds.Y + 1 + (e.CellBounds.Height - Resources.icon_failed.Size.Height) / 2);
                         }
-                        else if (selectedTestcase.CurrentStatus == Status.RunningWithLog)
+                        else if (selectedTestcase.CurrentStatus == Status.INPROGRESS)
                         {
                             // The running indicator is a separate picture box laid over the grid,
                             // so its back color is matched to the row's selected or normal color.

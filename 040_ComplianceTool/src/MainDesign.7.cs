@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using APSCommon;
 using ComplianceTool.Properties;
 using Intel.PeTS.TDK;
@@ -103,7 +104,7 @@ namespace ComplianceTool
         void UnSelectAllTestBlocks()
         {       
             // if we change state of RunTest for TB we should set a flag that package has changes.
-            if (!backgroundWorkerTesting.IsBusy && RunningState == Status.NotRan)
+            if (!backgroundWorkerTesting.IsBusy && RunningState == Status.NotRunning)
             {
                 if (_editMode)
                 {
@@ -192,7 +193,7 @@ namespace ComplianceTool
                     {
                         if (e.ColumnIndex == DGV_TestCases.Columns[TcColumns.TestCaseStatus.ToString()].Index)
                         {
-                            if (DGV_TestCases.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() != Status.NotRan.ToString())
+                            if (DGV_TestCases.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() != Status.NotRun.ToString())
                             {
                                 this.Cursor = Cursors.Hand;
                                 return;
@@ -222,7 +223,7 @@ namespace ComplianceTool
             // changed.
             btnHelp.Focus();
             //since we change RunTest flag related LPB is changed, we change the flag that package has changes.
-            if (!backgroundWorkerTesting.IsBusy && RunningState == Status.NotRan)
+            if (!backgroundWorkerTesting.IsBusy && RunningState == Status.NotRunning)
             {
                 if (_editMode)
                 {
@@ -288,7 +289,7 @@ namespace ComplianceTool
         private void DGV_TestBlocks_DragDrop(object sender, DragEventArgs e)
         {
             // Steps can only be added or reordered while nothing is running or has run.
-            if (_runningState == Status.NotRan)
+            if (_runningState == Status.NotRunning)
             {
                 if (DGV_TestCases.RowCount == 0)
                 {
@@ -637,12 +638,12 @@ namespace ComplianceTool
 
             if (currentCellStatus == Status.Failed ||
                 currentCellStatus == Status.SucceedWithUserActions ||
-                currentCellStatus == Status.Abort ||
+                currentCellStatus == Status.Aborted ||
                 currentCellStatus == Status.NotApplicable)
             {
                 // && binds tighter than ||. The link look applies either when idle with Report and
                 // Run enabled, or at any time while running or paused.
-                if (btnReport.Enabled && btnRun.Enabled && RunningState == Status.NotRan || (RunningState == Status.Running || RunningState == Status.Paused))
+                if (btnReport.Enabled && btnRun.Enabled && RunningState == Status.NotRunning || (RunningState == Status.Running || RunningState == Status.Paused))
                 {
                     e.CellStyle.ForeColor = Color.Blue;
                     // This matches the hand cursor in DGV_TestBlocks_CellMouseMove, so these
@@ -661,7 +662,7 @@ namespace ComplianceTool
             switch (currentCellStatus)
             {
                 case Status.Failed:
-                case Status.Abort:
+                case Status.Aborted:
                     //draw icon
                     if (!isWarning)
                     {
@@ -751,7 +752,7 @@ namespace ComplianceTool
                 {
                     if (e.ColumnIndex == DGV_TestBlocks.Columns[TBColumns.TestBlockStatus.ToString()].Index)
                     {
-                        if (DGV_TestBlocks.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() != Status.NotRan.ToString())
+                        if (DGV_TestBlocks.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() != Status.NotRun.ToString())
                         {
                             showHandCursor = true;
                         }

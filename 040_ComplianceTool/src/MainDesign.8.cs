@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,13 +10,7 @@ using Intel.PeTS.TDK;
 using TestCasesLib;
 using Utils;
 using Utils.GlobalParameter;
-using ComplianceTool.PopUps;
-using ComplianceTool.PlatformConfigurations;
-using ComplianceTool.RTCs;
 #region Power 
-using AuxToolBlock = PowerDataStructure.SUTDataContainers.AuxToolBlock;
-using AutomatedGuiLib;
-using AMT_SW_GUI.Commands;
 using lanmeNia;
 #endregion
 namespace ComplianceTool
@@ -34,14 +29,14 @@ namespace ComplianceTool
             {
                 if (e.RowIndex > -1)
                 {
-                    if (_runningState == Status.paused)
+                    if (_runningState == Status.Paused)
                     {
                         if (DGV_TestCases.SelectedRows.Count > 0)
                         {
                             Guid testUuid = (Guid)DGV_TestCases.SelectedRows[0].Tag;
                             ITestCase currentTest = TestCaseManager.Instance.GetTestCase(testUuid);
                             Status rowStatus = currentTest.GetTestBlock((Guid)DGV_TestBlocks.Rows[e.RowIndex].Tag).CurrentStatus;
-                            if (rowStatus == Status.error || rowStatus == Status.failed || rowStatus == Status.done)
+                            if (rowStatus == Status.ERROR || rowStatus == Status.Fail || rowStatus == Status.Pass)
                             {
                                 toolStripMenuItemReport.Enabled = true;
                             }
@@ -196,7 +191,7 @@ namespace ComplianceTool
                             btnReport.Enabled &&
                             btnRun.Enabled)
                         {
-                            if (DGV_TestBlocks.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() != Status.paused.ToString())
+                            if (DGV_TestBlocks.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() != Status.Paused.ToString())
                             {
                                 string testName = DGV_TestCases.SelectedRows[0].Cells[TcColumns.TestCaseName.ToString()].Value.ToString();
                                 string stepName = DGV_TestBlocks.Rows[e.RowIndex].Cells[TBColumns.TestBlockName.ToString()].Value.ToString();
@@ -307,7 +302,7 @@ namespace ComplianceTool
                 DGV_TestBlocks.Rows[index].Cells[5].Value = tb.FailureBehavior.ToString();
                 DGV_TestBlocks.Rows[index].Cells[4].Value = HasDelayInTb(tb) ? ComplianceTool.Properties.Resources.information : new Bitmap(1, 1);
                 DGV_TestBlocks.Rows[index].Cells[7].Value = tb.SubTestName;
-                DGV_TestBlocks.Rows[index].Cells[6].Value = Status.paused;
+                DGV_TestBlocks.Rows[index].Cells[6].Value = Status.Paused;
                 DGV_TestBlocks.InvalidateRow(index);
             }
             catch (Exception ex)
@@ -428,7 +423,7 @@ namespace ComplianceTool
                                             {
                                                 Value = generalValue,
                                                 Description = generalDes,
-                                                Type = generalType
+                                                Type = Enum.TryParse(generalType, out ParameterValueTypes unitType) ? unitType : ParameterValueTypes.String
                                             });
 
                 }
@@ -523,7 +518,7 @@ namespace ComplianceTool
             else
                 toolStripShowCompliancyGuide.Enabled = true;
 
-            if (_editMode && _runningState == Status.paused)
+            if (_editMode && _runningState == Status.Paused)
             {
                 if (e.Button == MouseButtons.Right && DGV_TestCases.HitTest(e.X, e.Y).Type == DataGridViewHitTestType.None)
                 {
@@ -620,11 +615,11 @@ namespace ComplianceTool
             {
                 if (e.RowIndex > -1)
                 {
-                    if (_runningState == Status.paused)
+                    if (_runningState == Status.Paused)
                     {
-                        if (TestCaseManager.Instance.GetTestCase((Guid)DGV_TestCases.Rows[e.RowIndex].Tag).CurrentStatus == Status.error ||
-                        TestCaseManager.Instance.GetTestCase((Guid)DGV_TestCases.Rows[e.RowIndex].Tag).CurrentStatus == Status.failed ||
-                        TestCaseManager.Instance.GetTestCase((Guid)DGV_TestCases.Rows[e.RowIndex].Tag).CurrentStatus == Status.done)
+                        if (TestCaseManager.Instance.GetTestCase((Guid)DGV_TestCases.Rows[e.RowIndex].Tag).CurrentStatus == Status.ERROR ||
+                        TestCaseManager.Instance.GetTestCase((Guid)DGV_TestCases.Rows[e.RowIndex].Tag).CurrentStatus == Status.Fail ||
+                        TestCaseManager.Instance.GetTestCase((Guid)DGV_TestCases.Rows[e.RowIndex].Tag).CurrentStatus == Status.Pass)
                         {
                             if (btnReport.Enabled && btnRun.Enabled)
                             {
@@ -696,15 +691,15 @@ namespace ComplianceTool
                 {
                     if (e.ColumnIndex == DGV_TestCases.Columns[TcColumns.TestCaseStatus.ToString()].Index)
                     {
-                        if (!DGV_TestCases.Rows[e.RowIndex].Cells[TcColumns.TestCaseStatus.ToString()].Value.ToString().Equals(Status.paused) &&
+                        if (!DGV_TestCases.Rows[e.RowIndex].Cells[TcColumns.TestCaseStatus.ToString()].Value.ToString().Equals(Status.Paused) &&
                             btnReport.Enabled &&
                             btnRun.Enabled)
                         {
-                            if (DGV_TestCases.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() != Status.paused.ToString())
+                            if (DGV_TestCases.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() != Status.Paused.ToString())
                             {
                                 string testName = DGV_TestCases.Rows[e.RowIndex].Cells[TcColumns.TestCaseName.ToString()].Value.ToString();
                                 testName = Utils.SpecialUriEncoder.EncodeUriUnescapedCharacters(Uri.EscapeDataString(testName));
-                                ViewReport(true, testName);
+                                ViewReport(true, testName, string.Empty, null);
                             }
                         }
                     }

@@ -1,3 +1,4 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
 using System.Drawing;
 using System.Collections;
@@ -13,39 +14,14 @@ using System.Runtime.InteropServices;
 using AMT_SW_GUI;
 using TestCasesLib;
 using Utils;
-using Utils.Remote;
 using Utils.Configuration;
 using Utils.Exceptions;
 using PETSCustomControls;
 using ComplianceTool.Properties;
-using LocalAgent.Interfaces;
-using Utils.GeneralFunctions;
-using Utils.LogAndReportGenerator;
-using Utils.Debug;
-using Utils.Plugins;
-using Utils.SP.Converter;
-using Utils.SP.CSVDataHandling;
-using Utils.SP.ExcelAPI;
-using Utils.SP.SPCExtensions;
-using Intel.PeTS.IntelET;
 using Reports;
 using ReportPluginInterface;
 using Intel.PeTS.TDK;
-using Utils.PerformanceMeasurement;
 using lanmeNia;
-using Utils.PetsCL;
-using Utils.CounterInterface;
-using LocalAgent;
-using fwsts;
-using Utils.Remote.WMI;
-using fwsts.Messages;
-using fwsts.Sockets;
-using Utils.Environment;
-using ComplianceTool.Misc;
-using ComplianceTool.Tabs.SUT_Configuration;
-using ComplianceTool.TC_DGV.Run_TC;
-using ComplianceTool.Communication;
-using Utils.SSH.Client;
 
 
 namespace ComplianceTool
@@ -90,7 +66,7 @@ namespace ComplianceTool
         private DataGridViewRow rw;
         private int _noPackagesToRun;
         private bool saveChange = true;
-        private Status _runningState = Status.Information;
+        private Status _runningState = Status.NotRunning;
         private Dictionary<int, int> StepsWithSkipped; // Key = index column number , Value = Status number;
         private Reports.IReport _report;
         private static List<RunMultiplePackage> _runMultiplePackages;
@@ -152,211 +128,6 @@ namespace ComplianceTool
         private const string _newPackageName = "Untitled Package (not saved)";
 
         private IContainer components;
-        private Panel panel2;
-        private Panel panel3;
-        private Panel panel4;
-        private Panel panel5;
-        private StoppableBackgroundWorker backgroundWorkerTesting;
-        private OpenFileDialog openProjectFileDialog;
-        private ContextMenuStrip contextMenuStripSteps;
-        private ToolStripMenuItem toolStripStepProperties;
-        private ToolStripSeparator toolStripSeparator10;
-        private ToolStripMenuItem toolStripMenuItemReport;
-        private ToolStripSeparator toolStripSeparator11;
-        private ContextMenuStrip contextMenuStripTestCases;
-        private ToolStripMenuItem toolStripSelect;
-        private ToolStripMenuItem toolStripProperties;
-        private ToolStripSeparator toolStripSeparator13;
-        private ToolStripMenuItem toolStripClone;
-        private ToolStripMenuItem toolStripDelete;
-        private ToolStripSeparator toolStripSeparator15;
-        private ToolStripMenuItem toolStripMoveUp;
-        private ToolStripMenuItem toolStripMoveDown;
-        private ToolStripMenuItem toolStripViewTCReport;
-        private ToolStripSeparator toolStripSeparator17;
-        private Button btnPause;
-        private Button btnHelp;
-        private Button btnReport;
-        private Button btnAbort;
-        private Button btnRun;
-        private Button btnSUT;
-        private Label labelSut;
-        private Button btnInfo;
-        private ImageList imageListPause;
-        private PictureBox pictureBox1;
-        private ToolStripMenuItem toolStripSelectAll;
-        private ToolStripMenuItem toolStripSelectAllAutomated;
-        private ToolStripMenuItem toolStripSelectAllAutomatedSubTests;
-        private ToolStripMenuItem toolStripMenuItemSelect;
-        private ImageList imageListProgressIcons;
-        private ImageList imageListIcons;
-        private ImageList imageListRun;
-        private ToolStripMenuItem deelectAllToolStripMenuItem;
-        private ToolStripMenuItem deselectAllToolStripMenuItem;
-        private StatusStrip statusStripSut;
-        private Panel panelGrids;
-        private Panel panelDown;
-        private Panel panel8;
-        private PictureBox pictureBoxProcessing_step;
-        private DataGridView DGV_TestBlocks;
-        private InnerGrid innerGrid2;
-        private InnerGrid innerGrid1;
-        private Panel panel6;
-        private DataGridView DGV_TestCases;
-        private PictureBox pictureBoxProcessing_Test;
-        private Panel panel1;
-        private Panel panelUp;
-        public Splitter splitterGrids;
-        private Panel panelSperator;
-        private ToolStripMenuItem toolStripMenuItemNewTest;
-        private Panel Ip_panel;
-        private ToolStripSeparator toolStripSeparatorSutsMenu;
-        private ToolStripMenuItem toolStripSutManageItem;
-        private ContextMenuStrip SutsMenuStrip;
-        private Component_Menu_Item component_Menu_Item_Main;
-        private ToolStripMenuItem toolStripMenuItemPackage;
-        private ToolStripMenuItem toolStripMenuItemView;
-        private ToolStripMenuItem toolStripMenuItemRun;
-        private ToolStripMenuItem toolStripMenuItemMeHelp;
-        private ToolStripMenuItem toolStripMenuItemOpen;
-        private ToolStripMenuItem toolStripMenuItemSearchTestCases;
-        private ToolStripMenuItem toolStripMenuItemPackageParam;
-        private ToolStripMenuItem toolStripMenuItemExit;
-        private ToolStripMenuItem toolStripMenuItemStepsPane;
-        private ToolStripMenuItem toolStripMenuItemRunPackage;
-        private ToolStripMenuItem toolStripMenuItemPause;
-        private ToolStripMenuItem toolStripMenuItemCancel;
-        private ToolStripMenuItem toolStripMenuItemRunAutomatic;
-        private ToolStripMenuItem toolStripMenuItemMHelp;
-        private ToolStripMenuItem toolStripMenuItemAbout;
-        private ToolStripMenuItem toolStripMenuItemSaveAs;
-        private PictureBox arrowSut;
-        private ToolStripSeparator toolStripSeparator18;
-        private ToolStripSeparator toolStripSeparator1;
-        private ToolStripSeparator toolStripSeparator2;
-        private ToolStripMenuItem toolStripMenuItemFailureBehavior;
-        private ToolStripSeparator toolStripSeparator6;
-        private ContextMenuStrip contextMenuStripProgressLog;
-        private ToolStripMenuItem toolStripMenuItemCopy;
-        private ContextMenuStrip contextMenuStripSelection;
-        private ToolStripMenuItem selectAllToolStripMenuItem;
-        private ToolStripMenuItem unselectAllToolStripMenuItem;
-        private ToolStripMenuItem settingsToolStripMenuItem;
-        private ToolStripMenuItem powerProviderToolStripMenuItem;
-        private ToolStripMenuItem GeneralParametersToolStripMenuItem;
-        private ToolStripMenuItem goToNextIterationToolStripMenuItem;
-        private ToolStripMenuItem goToNextStepToolStripMenuItem;
-        private ToolStripMenuItem goToNextTestToolStripMenuItem;
-        private ToolStripMenuItem abortToolStripMenuItem;
-        private ToolStripMenuItem systemsUnderTestToolStripMenuItem;
-        private ToolStripSeparator toolStripSeparatorCompliancy;
-        private ToolStripMenuItem toolStripShowCompliancyGuide;
-        private ToolStripMenuItem toolStripSelectSubTest;
-        private ToolStripSeparator toolStripSeparator8;
-        private ToolStripMenuItem deleteStepToolStripMenuItem;
-        private ToolStripMenuItem newPackageToolStripMenuItem;
-        private ToolStripMenuItem toolStripUnselect;
-        private ToolStripMenuItem toolStripSelectStep;
-        private ToolStripMenuItem toolStripUnselectStep;
-        private ToolStripMenuItem toolStripSelectStepAllBellow;
-        private ToolStripMenuItem toolStripSelectStepAllAbove;
-        private ToolStripMenuItem toolStripUnselectSubTest;
-        private SplitContainer SplitterEditGrids;
-        private AMT_SW_GUI.InnerPane PanelEdit;
-        private AMT_SW_GUI.AMTFlatTabControl editTabControl;
-        private TabPage tabProperties;
-        private TabPage tabToolkit;
-        private StepsProperties stepsProperties;
-        private ToolStripMenuItem ToolStripMenueItemReport;
-        private ToolStripMenuItem viewReportsToolStripMenuItem;
-        private AMT_SW_GUI.AMT_InnerButton btnNewTest;
-        private AMT_SW_GUI.AMT_InnerButton btnNewPackage;
-        private AddTestSteps addTestSteps1;
-        private ToolStripMenuItem openReportFolderToolStripMenuItem;
-        private ContextMenuStrip contextMenuNewTest;
-        private ToolStripMenuItem newTestToolStripMenuItem;
-        private ToolStripMenuItem recentPackagesToolStripMenuItem;
-        private ToolStripMenuItem SysScope_InfoToolStripMenuItem;
-        private ToolStripMenuItem RunSutConfigurationMenuItem;
-        private BackgroundWorker ToolsUpdaterInBackgroundWorker;
-        private ToolStripMenuItem goToNextSubTestToolStripMenuItem;
-        private ToolStripMenuItem toolStripMenuItemAskUser;
-        private DataGridViewTextBoxColumn TestCaseID;
-        private DataGridViewCheckBoxColumn TestCaseRun;
-        private DataGridViewTextBoxColumn TestCaseName;
-        private DataGridViewTextBoxColumn TestCaseDescription;
-        private DataGridViewTextBoxColumn TestCaseRepeat;
-        private DataGridViewComboBoxColumn TestCaseFailureBehavior;
-        private DataGridViewTextBoxColumn TestCaseStatus;
-        private ToolStripMenuItem FWSTSMenuItem;
-        private Label lblPreprodWarning;
-        private DataGridViewTextBoxColumn TestBlockID;
-        private DataGridViewCheckBoxColumn TestBlockRun;
-        private DataGridViewTextBoxColumn TestBlockName;
-        private DataGridViewTextBoxColumn TestBlockDescription;
-        private DataGridViewImageColumn TestBlockParameter;
-        private DataGridViewComboBoxColumn TestBlockFailureBehavior;
-        private DataGridViewTextBoxColumn TestBlockStatus;
-        private DataGridViewTextBoxColumn TestBlockSubTestName;
-        private ToolStripMenuItem tsmTools;
-        private ToolStripMenuItem editPackageToolStripMenuItem;
-        private Button CloseEditMode;
-        private System.Windows.Forms.Timer aPSShowControlPanelTimer;
-        private ToolStripMenuItem toolStripMenuItemSave;
-        private APS_Panel apS_Panel_Controls;
-        private ToolStripMenuItem toolStripMenuItemAPSControls;
-        private ToolStripStatusLabel networkStatusLabel;
-        private ToolStripStatusLabel systemStateStatusLabel;
-        private ToolStripStatusLabel MEStateStatusLabel;
-        private ToolStripStatusLabel powerSourceStatusLabel;
-        private ToolStripStatusLabel counterStatusLabel;
-        private ToolStripStatusLabel LocalAgentLabel;
-        private ToolStripStatusLabel toolStripStatusLabellocalAgentConnectivity;
-        private ToolStripStatusLabel counterStatusTextLable;
-        private ToolStripStatusLabel systemStateStatusTextLabel;
-        private ToolStripStatusLabel MEStateStatusTextLabel;
-        private ToolStripStatusLabel powerSourceStatusTextLabel;
-        private ToolStripMenuItem runMultiplePackagesToolStripMenuItem;
-        private BackgroundWorker localAgentCheckBackgroundWorker;
-        private BackgroundWorker statusBarBackgroundWorker;
-        private System.Windows.Forms.Timer timer;
-        private AMT_SW_GUI.AMTFlatTabControl tabRunMultiple;
-        private TabPage tabPage1;
-        private Label label2;
-        private TextBox txtPackagesDirectoryPath;
-        private Button browsePackagesDirectorybtn;
-        private Label label1;
-        private TextBox txtPackagesResultsPath;
-        private Button browseResultsDirectorybtn;
-        private FolderBrowserDialog openPackageDirectoryDialog;
-        private FolderBrowserDialog savePackagesResultDialog;
-        private DataGridView DGV_Packages;
-        private CheckBox cbxManualTests;
-        private ContextMenuStrip contextMenuStripPackages;
-        private ToolStripMenuItem toolStripMenuItemSelectAllPackages;
-        private ToolStripMenuItem toolStripMenuItemUnselectAllPackages;
-        private DataGridViewTextBoxColumn PackageOrder;
-        private DataGridViewCheckBoxColumn PackageRun;
-        private DataGridViewTextBoxColumn PackageName;
-        private DataGridViewTextBoxColumn PackageStatus;
-        private DataGridViewTextBoxColumn ReportPackage;
-        private ToolStripMenuItem collectTestOperatorDataOnFailureToolStripMenuItem;
-        private ToolStripMenuItem audibleNotificationsDuringTestingMenuItem;
-        private ToolStripMenuItem displayStepInformationToolStripMenuItem;
-        private ToolStripMenuItem diplaySetupStepDiscriptoinToolStripMenuItem;
-        private ToolStripMenuItem failureBehaviorToolStripMenuItem;
-        private ToolStripMenuItem nestStepToolStripMenuItem;
-        private ToolStripMenuItem nextSubTestToolStripMenuItem;
-        private ToolStripMenuItem nextIterationToolStripMenuItem;
-        private ToolStripMenuItem nextTestToolStripMenuItem;
-        private ToolStripMenuItem manualToolStripMenuItem;
-        private ToolStripMenuItem stopToolStripMenuItem;
-        private ToolStripMenuItem inheritToolStripMenuItem;
-        private ToolStripMenuItem tsmVerifyPlatformDevices;
-        private ToolStripMenuItem generateExcelTemplateToolStripMenuItem;
-        private ToolStripMenuItem automationConfigurationToolStripMenuItem;
-        private ToolStripMenuItem toolsPrerequisitesManagerToolStripMenuItem;
-        private ToolStripMenuItem tsmSkipGetBatteryChargeRemaining;
 
         // FUNCTIONS:
 
@@ -429,7 +200,7 @@ namespace ComplianceTool
                 // Status and colour are reset on every row, checked or not, before any check that
                 // may cancel the run, so a cancelled start still clears the previous results from
                 // the grid.
-                DGV_TestCases.Rows[i].Cells[TcColumns.TestCaseStatus.ToString()].Value = Status.Information.ToString();
+                DGV_TestCases.Rows[i].Cells[TcColumns.TestCaseStatus.ToString()].Value = Status.NotRun.ToString();
                 DGV_TestCases.Rows[i].DefaultCellStyle.BackColor = Color.White;
                 i++;
             }
@@ -442,7 +213,7 @@ namespace ComplianceTool
             if (testsSelected == 0)
             {
                 ProgramMessage.ShowErrorMessage("No SUT is selected for testing", "Error");
-                _runningState = Status.Information;
+                _runningState = Status.NotRunning;
                 return;
             }
             // One run targets exactly one SUT; choosing two or more is refused rather than running
@@ -450,7 +221,7 @@ namespace ComplianceTool
             if (testsSelected > 1)
             {
                 ProgramMessage.ShowErrorMessage("Only one SUT can be selected", "Error");
-                _runningState = Status.Information;
+                _runningState = Status.NotRunning;
                 return;
             }
             // A single package needs at least one test to run; a multiple-package run checks the
@@ -458,7 +229,7 @@ namespace ComplianceTool
             if ((n == 0 && !_runMultiple) || (_runMultiple && _noPackagesToRun == 0))
             {
                 ProgramMessage.ShowErrorMessage("No test is selected for running", "Error");
-                _runningState = Status.Information;
+                _runningState = Status.NotRunning;
                 return;
             }
 
@@ -525,7 +296,7 @@ namespace ComplianceTool
                         {
                             if (MessageManager.ShowQuestionMessage(string.Format("Failure:\n{0}\n\nAre you sure you want to continue running the tests?", ex.Message), "Failure") == System.Windows.Forms.DialogResult.No)
                             {
-                                _runningState = Status.Information;
+                                _runningState = Status.NotRunning;
                                 return;
                             }
                         }
@@ -626,8 +397,8 @@ namespace ComplianceTool
                    null, // no need for any data passed to the delegate
                     "Fill Report Data",
                     "Retrieving SUT and MC Information",
-                    enableCancellation: false,
-                    preventEarlyClose: false))
+                    cancelButton: false,
+                    isCancellable: false))
             {
                 waitDialog.ShowDialog(this);
                 if (waitDialog.ExceptionCaught != null)

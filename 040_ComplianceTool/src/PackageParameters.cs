@@ -90,7 +90,7 @@ namespace ComplianceTool
             // While a run is in progress, every editing button is disabled up front. The package
             // start and end events toggle only the grid and OK/Cancel through AllowEdit. New,
             // Delete and Load Defaults stay as set here.
-            if (this._myMainDesihPtr.RunningState == Status.running)
+            if (this._myMainDesihPtr.RunningState == Status.Running)
             {
                 ButtonNewParameter.Enabled = false;
                 ButtonDeleteParameter.Enabled = false;
@@ -219,7 +219,7 @@ namespace ComplianceTool
         {
             // Any state other than idle, not only running, shows the warning and locks the grid
             // and OK/Cancel.
-            if (_myMainDesihPtr.RunningState != Status.idle)
+            if (_myMainDesihPtr.RunningState != Status.NotRunning)
             {
                 MessageManager.ShowWarningMessage(WARN_EDIT_PARAMETERS_WHILE_RUN, "Warning", MessageBoxButtons.OK, this);
                 AllowEdit(false);

@@ -1,4 +1,5 @@
 using System;
+using AMT_SW_GUI;
 using System.Windows.Forms;
 namespace ComplianceTool
 {

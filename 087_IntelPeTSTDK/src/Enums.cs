@@ -41,7 +41,12 @@ namespace Intel.PeTS.TDK
         NotRun,
         Manual,
         PartiallyFailed,
-        Ready
+        Ready,
+        // Names the main window (ComplianceTool) uses.
+        RECONNECTING_STATE,
+        RunningWithoutLog,
+        SucceedWithUserActions,
+        NotApplicable
     }
 
     public enum ConditionSkipBehaviorEnum

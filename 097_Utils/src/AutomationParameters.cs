@@ -22,5 +22,11 @@ namespace Utils
             Section section = this.FirstOrDefault(s => s.SectionName == sectionName);
             return section?.AutomationParameter.FirstOrDefault(p => p.Name == parameterName)?.Value;
         }
+
+        /// <summary>Writes the parameters, as they are now, back to their file.</summary>
+        public void UpdateParametersFile()
+        {
+            XmlUtils.Serialize(this, AppConfig.AutomationParametersXML);
+        }
     }
 }

@@ -4,6 +4,12 @@ namespace Utils
 {
     public static class DirectoryManager
     {
+        /// <summary>Copies the whole folder (with its sub-folders when copySubDirs), replacing files already at the target.</summary>
+        public static void DirectoryCopy(string sourceDirName, string destDirName, bool copySubDirs)
+        {
+            DirectoryCopy(sourceDirName, destDirName, copySubDirs, true, null, SearchOption.TopDirectoryOnly);
+        }
+
         /// <summary>
         /// Copies the files of sourceDirName that match searchPattern (all when null) into destDirName,
         /// keeping their paths relative to the source; searchOption AllDirectories takes the files of

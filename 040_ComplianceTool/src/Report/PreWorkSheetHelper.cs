@@ -1,7 +1,7 @@
+using ProgramMessage = AMT_SW_GUI.MessageManager;
 using AMT_SW_GUI;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
-using ProtocolWorkbenchLib;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -8,7 +8,7 @@ namespace Utils.Configuration
     /// The program's settings, read from the appSettings of its .config file; relative paths are
     /// taken from the program's folder.
     /// </summary>
-    public static class AppConfig
+    public static partial class AppConfig
     {
         private const string DEFAULT_SUTS_FILE = "Suts.xml";
 

@@ -47,6 +47,7 @@ namespace Utils.GlobalParameter
                     return _parameters.TryGetValue(name, out data) ? data.Value : null;
                 }
             }
+            set { SetGlobalParameter(name, value); }
         }
 
         public void Clear()
