@@ -72,11 +72,10 @@ namespace PISensor
         {
 
             //Check for parameters exist in the file system
-            ExpectedDataFile = AppDomain.CurrentDomain.BaseDirectory + _sensorViewerPath +  ExpectedDataFile;
-            // ExpectedDataFile is rebuilt by plain string concatenation, so the configured name
-            // must carry its own leading separator. Each Exec call prefixes the base directory
-            // again, so running the same instance twice doubles the path.
-            logger.LogActionAndResult("Expected Data File:", "{0}", ExpectedDataFile);
+            string expectedDataFile = AppDomain.CurrentDomain.BaseDirectory + _sensorViewerPath +  ExpectedDataFile;
+            // The path is built by plain string concatenation, so the configured name must carry
+            // its own leading separator.
+            logger.LogActionAndResult("Expected Data File:", "{0}", expectedDataFile);
             logger.LogActionAndResult("ActualData file:", "{0}", ActualDataFile);
             // ActualDataFile is treated as a folder name under the sensor viewer path. The lines
             // below replace it with the first CSV found there, when there is one.
@@ -109,9 +108,10 @@ namespace PISensor
                 // its verdict and the description it produced.
                 ErrorCalculatorBase Error = new ErrorCalculatorBase();
 
-                // ExpectedCalculationResult is the threshold the calculator checks against. The
-                // computed error comes back in result, but AngleError is never assigned here.
-                Error.Calculate3DAngle(IsCalculateActualError, SensorName,ActualDataFile, ExpectedDataFile, null, ExpectedCalculationResult , out result, out OutputDescription, out bValidate);
+                // ExpectedCalculationResult is the threshold the calculator checks against; the
+                // computed error is the step's AngleError.
+                Error.Calculate3DAngle(IsCalculateActualError, SensorName,ActualDataFile, expectedDataFile, null, ExpectedCalculationResult , out result, out OutputDescription, out bValidate);
+                AngleError = result;
                 if (bValidate)
                 {
                     logger.LogActionAndResult("Calculating 3D angle average error", "Passed, {0}", OutputDescription);
