@@ -27,7 +27,7 @@ namespace PITxe
             logger.LogAction("Running CMD with Txemanuf");
             RemoteTxeManuf txeManuf = new RemoteTxeManuf(ConfigTxeEntity, Arguments);
 
-            string OsBits = RemoteUtils.RemoteSutInformation.GetFwVersionByPlatformVersion(ConfigTxeEntity.SystemBlock.PlatformData.Platform);
+            Version OsBits = RemoteUtils.RemoteSutInformation.GetFwVersionByPlatformVersion(ConfigTxeEntity.SystemBlock.PlatformData.Platform);
 
             txeManuf.FindTheCorrectPathForTxeManufOnSut(ConfigTxeEntity);
 

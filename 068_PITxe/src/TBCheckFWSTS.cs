@@ -8,7 +8,7 @@ using Utils;
 using Utils.TxeInfo;
 using RemoteUtils;
 using ConfigTxe.DataStructures.Entities;
-using ConfigTxe.DataStructures.Entities.Blocks;
+using ConfigTxe.DataStructure.Blocks;
 using Utils.ResultsLog;
 using Power;
 using ConfigCore.DataStructure.Entiteis;

@@ -139,7 +139,7 @@ namespace PITxe
 
             while (res && !AbortPending)
             {
-                using (var cmd = new CMD(_synchronous, OutputFile, true))
+                using (var cmd = new CMD(_synchronous, OutputFile, null))
                 {
                     // Elapsed time is taken before each run, so a run that starts just before
                     // Timeout still gets its result checked.
