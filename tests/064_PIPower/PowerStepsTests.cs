@@ -19,7 +19,7 @@ namespace Tests.PIPower
 {
     /// <summary>
     /// PIPower's packages run through TestCaseManager on the test SUT of 011 with its power box
-    /// (the APS_Software stand-in) as its power provider. The box's readings are refreshed meanwhile,
+    /// (the APS_Software stand-in) as its power provider and its AMT (the HLAPI stand-in) at 127.0.0.1. The box's readings are refreshed meanwhile,
     /// as the main window's status bar does.
     /// </summary>
     [Collection("ConfigRepository")]
@@ -73,6 +73,18 @@ namespace Tests.PIPower
             var steps = Run("PowerSteps.pkg", "");
 
             Assert.True(steps.All(step => step.IsPass), Log(steps));
+        }
+
+        [Fact]
+        public void PowerPackageTogglesAndRemoteControlPowersTheSutOffAndUp()
+        {
+            var steps = Run("RemoteControl.pkg", "");
+
+            string log = Log(steps);
+            Assert.Contains("Current Power Package: AC - AC", log);
+            Assert.Contains("Current Power Package: DC - DC", log);
+            Assert.True(steps.Where((step, i) => i != 5).All(step => step.IsPass), log);
+            Assert.False(steps[5].IsPass, "a second power off of a SUT that is off");
         }
     }
 }
