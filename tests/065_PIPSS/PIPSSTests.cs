@@ -54,16 +54,17 @@ namespace Tests.PIPSS
         {
             for (int i = 0; i < 7; i++)
                 Assert.True(steps[i].IsPass, Log(steps[i]));
-            Assert.Contains("Pass, PCIe Controller 1 value is 11b.", Log(steps[2]));
             Assert.False(steps[7].IsPass, Log(steps[7]));
-            Assert.Contains("Fail, Top Swap Block size value is 11b.", Log(steps[7]));
             Assert.False(steps[8].IsPass, Log(steps[8]));
         }
 
         [Fact]
         public void SoftStrapsAreCheckedAgainstTheAnswerSheet()
         {
-            AssertStraps(RunPackage(true));
+            ILogicTestBlock[] steps = RunPackage(true);
+            AssertStraps(steps);
+            Assert.Contains("Pass, PCIe Controller 1 value is 11b.", Log(steps[2]));
+            Assert.Contains("Fail, Top Swap Block size value is 11b.", Log(steps[7]));
         }
 
         [Fact]
@@ -103,6 +104,31 @@ namespace Tests.PIPSS
             finally
             {
                 UserDialogManager.Me.UserDialogEvent -= user;
+            }
+        }
+
+        [Fact]
+        public void SoftStrapsAreCheckedAgainstTheImage()
+        {
+            string tool = Path.Combine(Path.GetTempPath(), "fit-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(tool);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fitc.exe"), Path.Combine(tool, "fitc.exe"));
+            File.WriteAllText(Path.Combine(Data, "Pss.img"), "Top Swap Block Size = 256KB\r\nPCIe Controller 1 = 1x4\r\nPCIe Controller 1 Lane Reversal = Yes\r\n" +
+                "SLP_WLAN# / GPD9 = GPD9\r\nDeep Sx Platform Configuration = Supported\r\n\0");
+            AutomationParameters.Instance.Single(s => s.SectionName == "FIT").AutomationParameter.Single(p => p.Name == "FITPath").Value = tool;
+            AutomationParameter source = AutomationParameters.Instance.Single(s => s.SectionName == "SPI/PSS Automation").AutomationParameter.Single(p => p.Name == "AnswerSource");
+            source.Value = "ImageValues";
+            try
+            {
+                ILogicTestBlock[] steps = RunPackage(true);
+                AssertStraps(steps);
+                Assert.Contains("Pass, PCIeController1LaneReversal is 1, the image's 'Yes' expects 1", Log(steps[2]));
+                Assert.Contains("Fail, BIOSBootBlocksize is 3, the image's '256KB' expects 2", Log(steps[7]));
+            }
+            finally
+            {
+                source.Value = "QuestionsToUser";
+                Directory.Delete(tool, true);
             }
         }
 
