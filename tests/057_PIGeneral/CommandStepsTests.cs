@@ -1,14 +1,4 @@
-using System;
-using System.IO;
-using System.Linq;
-using ConfigCore.ConfigEngine;
-using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.Plugins;
-using TestCasesLib;
-using TestSetPluginsInterface;
-using Utils.Configuration;
 using Utils.GlobalParameter;
-using Utils.ResultsLog;
 using Xunit;
 
 namespace Tests.PIGeneral
@@ -16,39 +6,25 @@ namespace Tests.PIGeneral
     /// <summary>
     /// PIGeneral's command and global-parameter steps in a package run through TestCaseManager:
     /// a command's output and exit code are checked, its output goes into a global parameter
-    /// that the next command reads, and a wrong exit code fails its step.
+    /// that the next command reads, and a wrong exit code fails its step; a program started in the
+    /// background is terminated by name (none of that name is left), and RunProcess starts a
+    /// program but fails on a missing one.
     /// </summary>
     [Collection("ConfigRepository")]
     public class CommandStepsTests
     {
-        private static readonly string Package = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "057_PIGeneral", "CommandSteps.pkg");
-
-        private static string Log(ILogicTestBlock step)
-        {
-            return string.Join("\n", ((IResultReader)step.Logger).Records.Select(r => r.Action + " " + r.Result));
-        }
-
         [Fact]
-        public void CommandOutputGoesThroughAGlobalParameterToTheNextCommand()
+        public void CommandOutputGoesThroughAGlobalParameterToTheNextCommandAndProcessesStartAndEnd()
         {
-            if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
-            {
-                ConfigRepository file = ConfigRepository.Instance;
-                file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
-                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
-            }
-            if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PIGeneral"))
-                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
-            TestCaseManager manager = TestCaseManager.Instance;
-            manager.Load(Package);
+            var steps = PackageRun.Run("CommandSteps.pkg");
 
-            manager.Exec();
-
-            var steps = manager.TestCases.Single().TestBlocks;
-            Assert.True(steps[0].IsPass, Log(steps[0]));
+            Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
             Assert.Equal("tool version 4.2", GlobalParameterManager.Instance["Tool"].Trim());
-            Assert.True(steps[2].IsPass, Log(steps[2]));
+            Assert.True(steps[2].IsPass, PackageRun.Log(steps[2]));
             Assert.False(steps[3].IsPass, "CMD with the wrong exit code");
+            for (int i = 4; i < 9; i++)
+                Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
+            Assert.False(steps[9].IsPass, "RunProcess of a missing program");
         }
     }
 }
