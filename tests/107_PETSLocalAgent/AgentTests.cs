@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.ServiceModel;
 using ConfigCore.ConfigEngine;
 using ConfigCore.DataStructure.Entiteis;
@@ -8,6 +10,7 @@ using PETSServicesClients;
 using RemoteUtils;
 using Utils;
 using Utils.FileSystemService;
+using Utils.GlobalParameter;
 using Utils.MeInfo;
 using Utils.RegistryHandler;
 using Utils.Wmi;
@@ -17,24 +20,29 @@ namespace Tests.Agent
 {
     /// <summary>
     /// Starts the agent as the README does, on 127.0.0.1 and the agent port of a SUTs file, with the
-    /// power stand-in writing to a file of its own; the agent ends when its input closes.
+    /// power stand-in writing to a file of its own; the agent ends when its input closes. The SUTs of
+    /// that file are named Agent... so that loading them into the repository, which other areas of
+    /// the same test process have filled from the test SUTs file, finds no duplicate name (the
+    /// program refuses those in a message box that no one would answer).
     /// </summary>
     public sealed class AgentFixture : IDisposable
     {
-        public const int Port = 12300;
+        public readonly int Port = FreePort(); // another test process may hold a fixed one
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "agent-" + Guid.NewGuid().ToString("N"));
         public readonly SystemEntity Sut;
         private readonly Process _agent;
 
         public string PowerRequestsFile => Path.Combine(Folder, "power.requests");
+        public string SutsFile => Path.Combine(Folder, "Suts.xml");
 
         public AgentFixture()
         {
             Directory.CreateDirectory(Folder);
-            string suts = Path.Combine(Folder, "Suts.xml");
-            string sutFile = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
+            string suts = SutsFile;
+            string sutFile = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml")).Replace("<UniqueName>", "<UniqueName>Agent");
             File.WriteAllText(suts, sutFile.Insert(sutFile.IndexOf("<Encrypted>"),
-                "<ApplicationToolsBlock><Agent><CommunicationPort>" + Port + "</CommunicationPort></Agent></ApplicationToolsBlock>"));
+                "<ApplicationToolsBlock><Agent><CommunicationPort>" + Port + "</CommunicationPort></Agent></ApplicationToolsBlock>" +
+                "<DeviceBlock><Aps><ProviderType>APS3</ProviderType></Aps></DeviceBlock>"));
 
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PETSLocalAgent.exe") + "\" \"" + suts + "\"")
             {
@@ -47,14 +55,26 @@ namespace Tests.Agent
             info.EnvironmentVariables["POWRPROF_FILE"] = Path.Combine(Folder, "power");
             _agent = Process.Start(info);
             Assert.Contains("listening", _agent.StandardOutput.ReadLine());
+            _agent.StandardOutput.ReadToEndAsync(); // what Mono's WCF prints of failed calls must not fill the pipe
 
+            GlobalParameterManager.Instance.SetGlobalParameter(RemoteTestSetPluginManager.TCPBindingTimeout, "1"); // minutes a call may wait for the agent
             ConfigRepository repository = ConfigRepository.Instance;
             repository.LoadConfiguration(suts);
-            Sut = (SystemEntity)repository.GetEntityByName("ConfigTestSut");
+            Sut = (SystemEntity)repository.GetEntityByName("AgentConfigTestSut");
+        }
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public void Dispose()
         {
+            GlobalParameterManager.Instance.RemoveGlobalParameter(RemoteTestSetPluginManager.TCPBindingTimeout);
             _agent.StandardInput.Close();
             _agent.WaitForExit(20000);
             Directory.Delete(Folder, true);
@@ -151,6 +171,39 @@ namespace Tests.Agent
         }
 
         [Fact]
+        public void PackageStepRunsOnTheAgentAndAnotherAsksIt()
+        {
+            // The command line as the README starts it, on a package whose first step runs on the agent (UseLocalAgent)
+            // and returns its log, and whose second (054 UnProvisioning) asks the agent for the provisioning state.
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            File.Copy(Path.Combine(bin, "CommandLineInterface.exe"), Path.Combine(_agent.Folder, "CommandLineInterface.exe"), true);
+            File.WriteAllText(Path.Combine(_agent.Folder, "CommandLineInterface.exe.config"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
+                $"<add key=\"PluginsDir\" value=\"{bin}\" /><add key=\"APSSoftwareInstallationPath\" value=\"{bin}\" />" +
+                $"<add key=\"SutsFile\" value=\"{_agent.SutsFile}\" /></appSettings></configuration>");
+            File.WriteAllText(Path.Combine(_agent.Folder, "aps.state"), "PowerSource=AC\n");
+            string package = Path.Combine(bin, "TestData", "107_PETSLocalAgent", "AgentSteps.pkg");
+            var info = new ProcessStartInfo("mono", $"CommandLineInterface.exe -package \"{package}\" -sutselect AgentConfigTestSut -run")
+            {
+                WorkingDirectory = _agent.Folder,
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_PATH"] = bin;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["APS_STATE"] = Path.Combine(_agent.Folder, "aps.state");
+            using (Process cli = Process.Start(info))
+            {
+                var output = cli.StandardOutput.ReadToEndAsync();
+                if (!cli.WaitForExit(180000))
+                    cli.Kill();
+                Assert.True(cli.HasExited && cli.ExitCode == 0, output.Result);
+            }
+            string report = File.ReadAllText(Directory.GetFiles(Path.Combine(_agent.Folder, "Results"), "Agent*steps.xml", SearchOption.AllDirectories)[0]);
+            Assert.Contains("Current Provisioning State is NotStarted", report);
+            Assert.Contains("already un-provisioned", report);
+        }
+
+        [Fact]
         public void AgentErrorReachesTheConsoleAsAFault()
         {
             // Mono has no WMI, so the agent's query fails there and the console sees why.
@@ -160,14 +213,14 @@ namespace Tests.Agent
         [Fact]
         public void NoAgentOnThePortIsReportedAsNotAvailable()
         {
-            _agent.Sut.ApplicationToolsBlock.Agent.CommunicationPort = AgentFixture.Port + 10;
+            _agent.Sut.ApplicationToolsBlock.Agent.CommunicationPort = _agent.Port + 10;
             try
             {
                 Assert.Throws<PETSAgentNotAvailableException>(() => new PETSServicesClient(_agent.Sut).Using<IMeInfo>(proxy => proxy.AgentVersion.ToString(), 200, 2));
             }
             finally
             {
-                _agent.Sut.ApplicationToolsBlock.Agent.CommunicationPort = AgentFixture.Port;
+                _agent.Sut.ApplicationToolsBlock.Agent.CommunicationPort = _agent.Port;
             }
         }
     }
