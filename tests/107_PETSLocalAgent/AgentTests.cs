@@ -171,10 +171,11 @@ namespace Tests.Agent
         }
 
         [Fact]
-        public void PackageStepRunsOnTheAgentAndAnotherAsksIt()
+        public void PackageStepsRunOnTheAgentAndAnotherAsksIt()
         {
-            // The command line as the README starts it, on a package whose first step runs on the agent (UseLocalAgent)
-            // and returns its log, and whose second (054 UnProvisioning) asks the agent for the provisioning state.
+            // The command line as the README starts it, on a package whose steps marked UseLocalAgent run on the agent
+            // and return their log and parameters (a command's output, read by the next steps), and whose 054
+            // UnProvisioning asks the agent for the provisioning state.
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             File.Copy(Path.Combine(bin, "CommandLineInterface.exe"), Path.Combine(_agent.Folder, "CommandLineInterface.exe"), true);
             File.WriteAllText(Path.Combine(_agent.Folder, "CommandLineInterface.exe.config"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
@@ -201,6 +202,7 @@ namespace Tests.Agent
             string report = File.ReadAllText(Directory.GetFiles(Path.Combine(_agent.Folder, "Results"), "Agent*steps.xml", SearchOption.AllDirectories)[0]);
             Assert.Contains("Current Provisioning State is NotStarted", report);
             Assert.Contains("already un-provisioned", report);
+            Assert.Contains("read: " + Path.Combine(_agent.Folder, "power"), report);
         }
 
         [Fact]
