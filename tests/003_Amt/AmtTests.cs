@@ -93,7 +93,7 @@ namespace Tests.Amt
                 var definition = new PetDefinition { Name = "OS boot" };
                 definition.EventSensorType = PetDefinition.Parse("0Fh", out definition.IgnoreEventSensorType);
                 definition.EventData[1] = PetDefinition.Parse("13h", out definition.IgnoreEventData2);
-                for (int i = 0; i < 50 && PETUtils.FindPetDefinition(new[] { definition }, listener.GetAlerts().LastOrDefault()) < 0; i++)
+                for (int i = 0; i < 50 && (listener.GetAlerts().Count == 0 || PETUtils.FindPetDefinition(new[] { definition }, listener.GetAlerts().Last()) < 0); i++)
                     Thread.Sleep(100);
                 Assert.Equal(0, PETUtils.FindPetDefinition(new[] { definition }, listener.GetAlerts().Last()));
             }

@@ -50,12 +50,15 @@ namespace PIManageabilityInfo
                 switch (provisioningState)
                 {
                     case "PostProvisioning":
+                    case "Completed":
                         ConfigurationState = ProvisioningState.PostProvisioning;
                         break;
                     case "PreProvisioning":
+                    case "NotStarted":
                         ConfigurationState = ProvisioningState.PreProvisioning;
                         break;
                     case "InProvisioning":
+                    case "InProcess":
                         ConfigurationState = ProvisioningState.InProvisioning;
                         break;
                     case "None":
