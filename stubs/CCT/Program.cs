@@ -40,7 +40,7 @@ namespace CCT
             Dictionary<string, string> state = ReadState();
             var clock = new GetClock();
             uint status = IccLibGetClockSettingsEx(ref clock);
-            string changeAllowed = Value(state, "changeallowed", "1");
+            string changeAllowed = Value(state, "changeallowed", "0");
             switch (string.Join(" ", args.Take(2)).ToLowerInvariant())
             {
                 case "profile":

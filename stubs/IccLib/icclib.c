@@ -34,11 +34,11 @@ static void load(void)
 {
     char name[32], value[8200];
     FILE *f = fopen(path(), "r");
-    /* A platform that was never changed: 100 MHz, 0.5 % spread, a 32-byte table: CRC 0x1A2B, version 3, product 0x41,
+    /* A platform that was never changed: a locked BCLK (as on a Standard profile) at 100 MHz, 0.5 % spread, a 32-byte table: CRC 0x1A2B, version 3, product 0x41,
      * stepping 0x10, length, 2 groups (id << 16 | first entry), 2 entries (IOSF sideband address, value), little-endian. */
     static const uint8_t table[32] = { 0x2B, 0x1A, 3, 0x41, 0x10, 32, 0, 2, 0, 0, 1, 0, 1, 0, 2, 0,
         0x10, 0x00, 0xC0, 0xA0, 0x00, 0x01, 0x00, 0x00, 0x14, 0x00, 0xC0, 0xA0, 0x44, 0x33, 0x22, 0x11 };
-    s.frequency = s.defaultfrequency = 100000; s.ssc = s.defaultssc = 5; s.min = 99000; s.max = 105000; s.maxssc = 20; s.changeallowed = 1;
+    s.frequency = s.defaultfrequency = 100000; s.ssc = s.defaultssc = 5; s.min = 99000; s.max = 105000; s.maxssc = 20; s.changeallowed = 0;
     s.mphylength = sizeof table;
     memcpy(s.mphy, table, sizeof table);
     s.other[0] = 0;

@@ -66,6 +66,7 @@ namespace Tests.PIICC
         public void BclkSetIsReadBackAndDefaultRestored()
         {
             RecordsLogger log;
+            Platform("changeallowed 1");
             Assert.True(Run("SetBCLKSettingsSDK", out log, ("User_Frequency", "102000", typeof(uint)), ("SSC_Percent", "3", typeof(byte))), Text(log));
             Assert.True(Get(102000, out log), Text(log));
             Assert.False(Get(100000, out log));
@@ -116,7 +117,7 @@ namespace Tests.PIICC
         [Fact]
         public void IccPackagePassesOnAStandardPlatform()
         {
-            Platform("changeallowed 0", "profile.0 Default,Standard", "profile.1 Tuned,Adaptive", "failsafeprofile 1", "lockmask 1",
+            Platform("profile.0 Default,Standard", "profile.1 Tuned,Adaptive", "failsafeprofile 1", "lockmask 1",
                 "bootstatus 0x2000000", "clockrange.1 PCIe,PCIE_REF,100000,100000", "register.DIV 0x3");
             if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
             {
@@ -140,11 +141,12 @@ namespace Tests.PIICC
         public void BclkPllMustSuitTheActiveProfile()
         {
             RecordsLogger log;
+            Platform("changeallowed 1");
             Assert.True(Run("GetBCLKSettings", out log), Text(log));
             Assert.True(Run("SetBCLKSettings", out log), Text(log));
             Assert.True(Get(100000, out log), Text(log));
 
-            Platform("profile.0 Default,Standard");
+            Platform("changeallowed 1", "profile.0 Default,Standard");
             Assert.False(Run("GetBCLKSettings", out log));
             Assert.Equal("Failed, Standard profile should be un-configurable", log.Records.Last().Result);
             Assert.False(Run("SetBCLKSettings", out log));
@@ -169,6 +171,7 @@ namespace Tests.PIICC
         public void RegistersAreComparedWithTheCsvFile()
         {
             RecordsLogger log;
+            Platform("changeallowed 1");
             Assert.True(Run("SetBCLKSettingsSDK", out log, ("User_Frequency", "102000", typeof(uint)), ("SSC_Percent", "5", typeof(byte))), Text(log));
             Assert.True(Run("GetCurrentProfileRegisters", out log), Text(log));
             string registers = log.Records.Last().Result;
