@@ -76,7 +76,8 @@ namespace Tests.Agent
         {
             GlobalParameterManager.Instance.RemoveGlobalParameter(RemoteTestSetPluginManager.TCPBindingTimeout);
             _agent.StandardInput.Close();
-            _agent.WaitForExit(20000);
+            if (!_agent.WaitForExit(20000))
+                _agent.Kill(); // a left agent would hold its port and the test host's error output
             Directory.Delete(Folder, true);
         }
     }
