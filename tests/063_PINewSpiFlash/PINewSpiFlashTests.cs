@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using APSCommon.General;
 using ConfigCore.ConfigEngine;
 using ConfigMe.DataStructure.Entiteis;
+using lanmeNia;
 using Intel.PeTS.TDK;
 using Intel.PeTS.TDK.Plugins;
 using TestCasesLib;
@@ -17,8 +19,8 @@ using Xunit;
 namespace Tests.PINewSpiFlash
 {
     /// <summary>
-    /// The SPI flash steps as the runner runs them (a package through TestCaseManager, single steps through
-    /// TestSetPluginsManager.ExecTestBlock) against the NAL stand-in's SPI controller and flash (platform.img);
+    /// The SPI flash steps as the runner runs them (packages through TestCaseManager) against the NAL stand-in's
+    /// SPI controller and flash (platform.img);
     /// the fast-read questions are answered by an answer sheet, by the dialog handler, or by the image (FIT flow).
     /// </summary>
     [Collection("ConfigRepository")]
@@ -44,18 +46,6 @@ namespace Tests.PINewSpiFlash
         private static void SetAutomation(string section, string name, string value)
         {
             AutomationParameters.Instance.Single(s => s.SectionName == section).AutomationParameter.Single(p => p.Name == name).Value = value;
-        }
-
-        private static bool Run(string step, out string log, params (string, string)[] values)
-        {
-            var parameters = new Parameters();
-            foreach (var (name, value) in values)
-                parameters[name] = new ParameterInfo { Value = value };
-            var records = new RecordsLogger();
-            IResultLogger logger = records;
-            bool pass = TestSetPluginsManager.Me.ExecTestBlock("PINewSpiFlash", step, ref parameters, ref logger, false);
-            log = string.Join("\n", records.Records.Select(r => r.Action + " " + r.Result));
-            return pass;
         }
 
         private static string Log(ILogicTestBlock step)
@@ -88,6 +78,30 @@ namespace Tests.PINewSpiFlash
             manager.Load(Path.Combine(Data, package));
             manager.Exec();
             return manager.TestCases.Single().TestBlocks.ToArray();
+        }
+
+        [Fact]
+        public void ControllerRegistersOpcodesAndTheFlashPartsSpecificationsAreChecked()
+        {
+            Sut(PlatformVersion.CNL);
+            var part = new PlatformInformation.SPI_FLASH_MANUF_SPEC("W25Q128", "Winbond", 0xEF, 0xEF4018, 16 << 20, 50, 4096, 0, new ushort[PlatformInformation.SPI_FLASH_VSCC_MAX_COUNT]);
+            PlatformInformation.WriteSpiFlashManufSpecs(new[] { part }, Path.Combine(Data, "SpiFlashSpecs.bin"));
+            // The step finds its files from the program folder as lanmeNia spells it ("." after the base directory),
+            // which needs the trailing separator that a program's base directory has and the test host's lacks.
+            if (!AppDomain.CurrentDomain.BaseDirectory.EndsWith("/"))
+            {
+                var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+                setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory + "/";
+            }
+
+            ILogicTestBlock[] steps = RunPackage("SpiController.pkg");
+
+            foreach (ILogicTestBlock step in steps)
+                Assert.True(step.IsPass, Log(step));
+            Assert.Contains("Register PREOP has a value 0x5006.", Log(steps[1]));
+            Assert.Contains("Check if Optype of 'Write to Status Register' is '1' in OPTYPE register?  1 (PASS)", Log(steps[6]));
+            Assert.Contains("Register BIOS_CNTL has a value 0x1.", Log(steps[8]));
+            Assert.Contains("Block Erase Size of SPI flash device 1  4 KBytes (PASS)", Log(steps[10]));
         }
 
         [Fact]
