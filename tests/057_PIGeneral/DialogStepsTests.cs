@@ -1,0 +1,83 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using global::PIGeneral;
+using global::PIGeneral.TextInputValueUI;
+using TestCasesLib;
+using Utils.ResultsLog;
+using Xunit;
+
+namespace Tests.PIGeneral
+{
+    /// <summary>
+    /// PIGeneral's operator dialogs in a package run through TestCaseManager, with operator data
+    /// collected: each dialog is answered under Xvfb as an operator would, by typing and clicking.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class DialogStepsTests
+    {
+        [Fact]
+        public void OperatorAnswersQuestionsAndTypesAValue()
+        {
+            bool saved = Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure;
+            Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure = true;
+            Task operatorAnswers = Task.Run(() =>
+            {
+                Answer<QuestionFrm>(f => { f.Controls.Find("txtNotes", true).Single().Text = "fan ok"; Click(f, "Yes"); });
+                Answer<TextInputValueFrm>(f => { Controls<TextBox>(f).Single().Text = "SN123"; Click(f, "OK"); });
+                Answer<QuestionFrm>(f => Click(f, "No"));
+                Answer<TestOperatorNotesFrm>(f => Click(f, "OK"));
+            });
+            try
+            {
+                var steps = PackageRun.Run("DialogSteps.pkg");
+                operatorAnswers.Wait();
+
+                Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+                Assert.Contains(((IResultReader)steps[0].Logger).Records, r => r.Result == "fan ok");
+                Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
+                Assert.False(steps[2].IsPass, "a question answered No");
+            }
+            finally
+            {
+                Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure = saved;
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<T> Controls<T>(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => Controls<T>(c).Concat(c is T t ? new[] { t } : new T[0]));
+        }
+
+        private static void Click(Form form, string text)
+        {
+            Controls<Button>(form).Single(b => b.Text == text).PerformClick();
+        }
+
+        /// <summary>Waits up to 30 s for the dialog to show, then answers it on its thread.</summary>
+        private static void Answer<T>(Action<T> answer) where T : Form
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                T form = null;
+                try
+                {
+                    form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                if (form != null)
+                {
+                    form.Invoke((Action)(() => answer(form)));
+                    while (form.Visible)
+                        Thread.Sleep(50);
+                    return;
+                }
+                Thread.Sleep(100);
+            }
+        }
+    }
+}
