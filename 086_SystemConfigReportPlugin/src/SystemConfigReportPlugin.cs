@@ -393,15 +393,15 @@ namespace SystemConfigReportPlugin
             {
                 generalInfo.AddItem("Power Provider", "Manual");
             }
-            else if (ApsInfo.DeviceBlock.Aps.ProviderType == PowerProviderType.Aps2)
+            else if (ApsInfo.DeviceBlock.Aps.ProviderType == PowerProviderType.APS2)
             {
                 generalInfo.AddItem("Power Provider", "Intel(R) APS 2");
             }
-            else if (ApsInfo.DeviceBlock.Aps.ProviderType == PowerProviderType.Aps3)
+            else if (ApsInfo.DeviceBlock.Aps.ProviderType == PowerProviderType.APS3)
             {
                 generalInfo.AddItem("Power Provider", "Intel(R) APS 3");
             }
-            else if (ApsInfo.DeviceBlock.Aps.ProviderType == PowerProviderType.Ttk2)
+            else if (ApsInfo.DeviceBlock.Aps.ProviderType == PowerProviderType.TTK2Device)
             {
                 generalInfo.AddItem("Power Provider", "Intel(R) TTK 2");
             }

@@ -7,29 +7,34 @@ namespace Tests.CommandLineInterface
 {
     /// <summary>
     /// Starts the command line as the README does (mono CommandLineInterface.exe ...), from a folder of
-    /// its own holding the program, its config (plug-ins, report templates and the power-box tool in
-    /// bin/) and a SUTs file whose SUT has the APS3 box, so that each test has its own SUTs file and
-    /// results folder.
+    /// its own holding the program, its report add-in, its config (plug-ins, prerequisite plug-ins,
+    /// report templates and the power-box tool in bin/) and a SUTs file whose SUT has the APS3 box and
+    /// an agent port, so that each test has its own SUTs file, settings and results folder.
     /// </summary>
     public sealed class CommandLineTests : IDisposable
     {
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "cli-" + Guid.NewGuid().ToString("N"));
+        private const int AgentPort = 12350;
 
         public CommandLineTests()
         {
             Directory.CreateDirectory(_dir);
-            File.Copy(Path.Combine(Bin, "CommandLineInterface.exe"), Path.Combine(_dir, "CommandLineInterface.exe"));
+            foreach (string file in new[] { "CommandLineInterface.exe", "SystemConfigReportPlugin.dll", "ReportPluginInterface.dll" })
+                File.Copy(Path.Combine(Bin, file), Path.Combine(_dir, file));
             File.WriteAllText(Path.Combine(_dir, "CommandLineInterface.exe.config"),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
                 $"<add key=\"PluginsDir\" value=\"{Bin}\" />" +
+                $"<add key=\"PrerequisitePluginsDir\" value=\"{Path.Combine(Bin, "Prerequisites")}\" />" +
+                $"<add key=\"AutomationParametersXML\" value=\"{Path.Combine(Bin, "AutomationParameters.xml")}\" />" +
                 $"<add key=\"HTMLLogsFormatLocation\" value=\"{Path.Combine(Bin, "ReportFormats")}\" />" +
                 $"<add key=\"SpreadSheetDefinitionFile\" value=\"{Path.Combine(Bin, "ReportFormats", "SpreadsheetDefinition.xml")}\" />" +
                 $"<add key=\"APSSoftwareInstallationPath\" value=\"{Bin}\" />" +
                 "</appSettings></configuration>");
             string suts = File.ReadAllText(Path.Combine(Bin, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
             int i = suts.IndexOf("    <Encrypted>", StringComparison.Ordinal);
-            suts = suts.Substring(0, i) + "    <DeviceBlock><Aps><ProviderType>APS3</ProviderType></Aps></DeviceBlock>\n" + suts.Substring(i);
+            suts = suts.Substring(0, i) + "    <DeviceBlock><Aps><ProviderType>APS3</ProviderType></Aps></DeviceBlock>\n" +
+                $"    <ApplicationToolsBlock><Agent><CommunicationPort>{AgentPort}</CommunicationPort></Agent></ApplicationToolsBlock>\n" + suts.Substring(i);
             File.WriteAllText(Path.Combine(_dir, "Suts.xml"), suts);
             File.WriteAllText(Path.Combine(_dir, "aps.state"), "PowerSource=AC\n");
         }
@@ -46,6 +51,10 @@ namespace Tests.CommandLineInterface
             info.EnvironmentVariables["MONO_PATH"] = Bin;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["APS_STATE"] = Path.Combine(_dir, "aps.state");
+            info.EnvironmentVariables["AMT_STATE"] = Path.Combine(Bin, "amt.ini");
+            // The saved settings (-enable/-disable) go under the home folder.
+            info.EnvironmentVariables["HOME"] = _dir;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(_dir, ".config");
             using (Process p = Process.Start(info))
             {
                 var error = p.StandardError.ReadToEndAsync();
@@ -81,6 +90,82 @@ namespace Tests.CommandLineInterface
         }
 
         [Fact]
+        public void SutSettingsShowTheSelectedSutAndAnUnknownSutIsNamed()
+        {
+            var (code, output) = Run("-sutsettings -sutselect ConfigTestSut");
+            Assert.Equal(0, code);
+            Assert.Contains("IP Address: 127.0.0.1", output);
+            Assert.Contains("Provider: APS3", output);
+
+            (code, output) = Run("-sutinfo -sutselect NoSuchSut");
+            Assert.Equal(2, code);
+            Assert.Contains("SUT \"NoSuchSut\" was not found", output);
+        }
+
+        [Fact]
+        public void EnableAndDisableSwitchTheSavedSetting()
+        {
+            Assert.Contains("Include FWSTS Data Collection - Enabled", Run("-enable 1").output);
+            Assert.Contains("Include FWSTS Data Collection - Already Enabled", Run("-enable 1").output);
+            Assert.Contains("Include FWSTS Data Collection - Disabled", Run("-disable 1").output);
+            Assert.Contains("Add a valid number - 3 not valid", Run("-enable 3").output);
+        }
+
+        [Fact]
+        public void TestMeConnReachesTheAmt()
+        {
+            var (code, output) = Run("-testmeconn -sutselect ConfigTestSut");
+            Assert.True(code == 0, output);
+            Assert.Contains("Test ME connectivity - LAN: Succeeded", output);
+        }
+
+        /// <summary>
+        /// The agent is started beside the command line, as the README does, so that it serves the
+        /// SUT of the same SUTs file on its agent port; the SUT has no WLAN, so the command ends with
+        /// code 1 even when the agent answers (the code asks for both networks).
+        /// </summary>
+        [Fact]
+        public void TestConnReachesTheAgent()
+        {
+            foreach (string file in new[] { "PETSLocalAgent.exe", "PETSLocalAgent.exe.config" })
+                File.Copy(Path.Combine(Bin, file), Path.Combine(_dir, file));
+            var info = new ProcessStartInfo("mono", "PETSLocalAgent.exe")
+            {
+                WorkingDirectory = _dir,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_PATH"] = Bin;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process agent = Process.Start(info))
+            {
+                try
+                {
+                    Assert.Contains("listening", agent.StandardOutput.ReadLine());
+                    var (code, output) = Run("-testconn -sutselect ConfigTestSut");
+                    Assert.True(code == 1, output);
+                    Assert.Contains("Ping local agent host - LAN: Succeeded", output);
+                    Assert.Contains("Verify communication with Local Agent: Succeeded", output);
+                }
+                finally
+                {
+                    agent.StandardInput.Close();
+                    agent.WaitForExit(20000);
+                }
+            }
+        }
+
+        [Fact]
+        public void AllTestStepsListsThePluginStepsWithTheirParameters()
+        {
+            var (code, output) = Run("-allteststeps");
+            Assert.Equal(0, code);
+            Assert.Contains("Name: PIUFS.getlunparamvalue", output);
+            Assert.Contains("\tLUNId", output);
+        }
+
+        [Fact]
         public void ImportedSutsJoinTheSutsFileAndAMissingFileIsNamed()
         {
             string import = Path.Combine(_dir, "import.xml");
@@ -106,6 +191,78 @@ namespace Tests.CommandLineInterface
         }
 
         [Fact]
+        public void TestStepsListsTheStepsOfOneTest()
+        {
+            UsePackage("Luns.pkg");
+            var (code, output) = Run("-package Luns.pkg -teststeps \"LUN 1\"");
+            Assert.Equal(0, code);
+            Assert.Contains("Test steps list in test LUN 1", output);
+            Assert.Contains("Name: PIUFS.GetLunParamValue", output);
+        }
+
+        [Fact]
+        public void RunTestRunsThatTestAlone()
+        {
+            UsePackage("Luns.pkg");
+            var (code, output) = Run("-package Luns.pkg -sutselect ConfigTestSut -runtest \"LUN 1\"");
+            Assert.True(code == 0, output);
+            Assert.Contains("Running test : LUN 1 - Succeeded", output);
+            Assert.DoesNotContain("LUN 7", output);
+        }
+
+        /// <summary>
+        /// A subtest runs its own steps only: the card is read by subtest Card, so subtest Size alone
+        /// finds no card to read the LUN from.
+        /// </summary>
+        [Fact]
+        public void RunSubtestRunsOnlyTheStepsOfThatSubtest()
+        {
+            UsePackage("Luns.pkg");
+            var (code, output) = Run("-package Luns.pkg -sutselect ConfigTestSut -testcase \"LUN 1\" -runsubtest Card");
+            Assert.True(code == 0, output);
+            Assert.Contains("Running test : LUN 1 - Succeeded", output);
+
+            (code, output) = Run("-package Luns.pkg -sutselect ConfigTestSut -testcase \"LUN 1\" -runsubtest Size");
+            Assert.Equal(1, code);
+            Assert.Contains("Running test : LUN 1 - Failed", output);
+
+            (code, output) = Run("-package Luns.pkg -sutselect ConfigTestSut -testcase \"LUN 1\" -runsubtest Size -failurebehavior NextTest");
+            Assert.Equal(2, code);
+            Assert.Contains("not supported for running a subtest", output);
+        }
+
+        [Fact]
+        public void RepeatRunsEachTestThatManyTimes()
+        {
+            UsePackage("Luns.pkg");
+            var (code, output) = Run("-package Luns.pkg -sutselect ConfigTestSut -runtest \"LUN 1\" -repeat 2");
+            Assert.True(code == 0, output);
+            Assert.Single(Directory.GetFiles(Path.Combine(_dir, "Results"), "LUN%201_Iteration2.xml", SearchOption.AllDirectories));
+
+            Assert.Contains("Repeat must be a number", Run("-package Luns.pkg -sutselect ConfigTestSut -run -repeat two").output);
+        }
+
+        [Fact]
+        public void FailureBehaviorStopEndsTheRunAtTheFirstFailedTest()
+        {
+            UsePackage("Luns.pkg");
+            var (code, output) = Run("-package Luns.pkg -sutselect ConfigTestSut -run -failurebehavior Stop");
+            Assert.Equal(1, code);
+            Assert.Contains("Running test : LUN 7 - Failed", output);
+            Assert.Contains("Will not continue running tests since failure behavior is Stop", output);
+            Assert.DoesNotContain("Running test : LUN 1", output);
+
+            (code, output) = Run("-package Luns.pkg -sutselect ConfigTestSut -run -failurebehavior Sometimes");
+            Assert.Equal(2, code);
+            Assert.Contains("Failure behavior entered is not supported", output);
+        }
+
+        private void UsePackage(string name)
+        {
+            File.Copy(Path.Combine(Bin, "TestData", "010_CommandLineInterface", name), Path.Combine(_dir, name));
+        }
+
+        [Fact]
         public void RunWritesTheHtmlAndSpreadsheetReports()
         {
             File.Copy(Path.Combine(Bin, "TestData", "088_TestCasesLib", "UfsLuns.pkg"), Path.Combine(_dir, "UfsLuns.pkg"));
@@ -117,6 +274,9 @@ namespace Tests.CommandLineInterface
             Assert.Contains("UFS LUNs", html);
             Assert.Contains("status-box status-passed", html);
             Assert.DoesNotContain("status-box status-failed", html);
+            // The sections of the SUT's report plug-in (086).
+            Assert.Contains("SUT Overview", html);
+            Assert.Contains("Intel(R) APS 3", html);
             Assert.Contains("Worksheet", File.ReadAllText(Directory.GetFiles(Path.Combine(_dir, "logs"), "*Spreadsheet.xls")[0]));
         }
 
