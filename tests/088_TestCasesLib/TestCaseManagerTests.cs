@@ -29,6 +29,8 @@ namespace Tests.TestCases
     public class TestCaseManagerTests : IDisposable
     {
         private static readonly string Package = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "088_TestCasesLib", "UfsLuns.pkg");
+        private static readonly string WaitingPackage = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "088_TestCasesLib", "WaitSteps.pkg");
+        private readonly ManualResetEventSlim _started = new ManualResetEventSlim();
         private readonly List<ITestItem> _ended = new List<ITestItem>();
         private readonly List<string> _sizesRead = new List<string>();
         private readonly TestCaseManager _manager = TestCaseManager.Instance;
@@ -40,6 +42,7 @@ namespace Tests.TestCases
                 TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
             _manager.Load(Package);
             _manager.EventUtils.StepEnd += OnStepEnd;
+            _manager.EventUtils.StepStart += OnStepStart;
         }
 
         /// <summary>
@@ -60,6 +63,14 @@ namespace Tests.TestCases
         public void Dispose()
         {
             _manager.EventUtils.StepEnd -= OnStepEnd;
+            _manager.EventUtils.StepStart -= OnStepStart;
+            // The abort notice is kept for every stoppable step until someone clears it.
+            StoppableTB.AbortPending = false;
+        }
+
+        private void OnStepStart(object sender, StepStartEventArgs e)
+        {
+            _started.Set();
         }
 
         private void OnStepEnd(object sender, StepEndEventArgs e)
@@ -69,7 +80,7 @@ namespace Tests.TestCases
             _sizesRead.Add(TestStepCommunicator.Me["ParamValue", "GetLunParamValue"]?.Value);
         }
 
-        private ITestCase Test => _manager.TestCases.Single();
+        private ITestCase Test => _manager.TestCases.Single(t => t.RunTest);
 
         private ILogicTestBlock Step(int index) => Test.TestBlocks[index];
 
@@ -144,6 +155,55 @@ namespace Tests.TestCases
             Assert.False(Test.IsPass);
             Assert.Contains(((IResultReader)Step(1).Logger).Records, r => r.Action == "Test Operator Notes" && r.Result == "LUN 7 is not on this card");
             Assert.DoesNotContain(Step(3), _ended);
+        }
+
+        /// <summary>
+        /// Runs one test case of the waiting package on a worker thread, as the main window does, once
+        /// its first step has been waiting in StoppableTB.Wait for a second.
+        /// </summary>
+        private Task RunWaiting(string testName)
+        {
+            _manager.Load(WaitingPackage);
+            foreach (ITestCase tc in _manager.TestCases)
+                tc.RunTest = tc.Name == testName;
+            Task run = Task.Run(() => _manager.Exec());
+            Assert.True(_started.Wait(30000));
+            Thread.Sleep(1000);
+            return run;
+        }
+
+        /// <summary>
+        /// Abort ends the wait of the running step at once (it does not wait out its twenty seconds),
+        /// and the run with it: the next step does not run.
+        /// </summary>
+        [Fact]
+        public void AbortEndsAStepWaitingInStoppableWait()
+        {
+            Task run = RunWaiting("Abort");
+            _manager.Abort();
+
+            Assert.True(run.Wait(5000), "the run did not end after the abort");
+            Assert.False(Test.IsPass);
+            Assert.Contains(Step(0), _ended);
+            Assert.DoesNotContain(Step(1), _ended);
+        }
+
+        /// <summary>
+        /// Pause lets the waiting step end, then holds the run before the next step until Resume.
+        /// </summary>
+        [Fact]
+        public void PauseHoldsTheRunAfterTheWaitingStepUntilResume()
+        {
+            Task run = RunWaiting("Pause");
+            _manager.Pause();
+
+            Assert.False(run.Wait(5000), "the run went on while paused");
+            Assert.Contains(Step(0), _ended);
+            Assert.DoesNotContain(Step(1), _ended);
+
+            _manager.Resume();
+            Assert.True(run.Wait(10000), "the run did not go on after the resume");
+            Assert.Contains(Step(1), _ended);
         }
 
         /// <summary>
