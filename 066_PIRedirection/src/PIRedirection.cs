@@ -8,16 +8,11 @@ using Utils.Exceptions;
 using Utils.ResultsLog;
 using Intel.Manageability;
 using ConfigMe.DataStructure.Blocks;
-using Hlapi.Blocks;
-using Utils.Blocks;
 using ConfigMe.DataStructure.Entiteis;
 using System.Threading;
-using Utils.Profile.Blocks.Enums;
 using Intel.Manageability.BootControl;
 using Intel.Manageability.Exceptions;
 using PIPower;
-using Utils.Utility;
-using Utils.UserDialog;
 using System.ComponentModel;
 using Amt;
 
@@ -616,7 +611,7 @@ namespace PIRedirection
 
                 // HardDisk is selected when BootToOS is set; otherwise CD/DVD is the next boot
                 // source.
-                bootSources = BootToOS ? BootSourceEnum.HardDisk : BootSourceEnum.CDDVD;
+                bootSources = BootToOS ? BootSourceEnum.ForceHardDriveBoot : BootSourceEnum.IDERCD;
 
                 // The next boot is set after the image is attached and before the second power
                 // press, so that boot uses it.
@@ -854,12 +849,12 @@ namespace PIRedirection
 
                 BootSourceEnum bootSources;
 
-                bootSources = BootToOS ? BootSourceEnum.HardDisk : BootSourceEnum.CDDVD;
+                bootSources = BootToOS ? BootSourceEnum.ForceHardDriveBoot : BootSourceEnum.IDERCD;
 
                 // ForceSecureBoot is passed with the boot source, so the remote image must pass
                 // secure boot.
                 amt.BootControl.SetNextBoot(new BootSource(bootSources),
-                    Intel.Manageability.BootControl.BootOptionsFlags.ForceSecureBoot);
+                    Intel.Manageability.BootControl.BootOptionsFlags.EnforceSecureBoot);
                 logger.LogActionAndResult("Setting next boot option to IDER (with enforcing secure boot)", "IDER boot option successfully set");
 
                 //Waiting before turn on the system because we are not sure that the CD information are ready

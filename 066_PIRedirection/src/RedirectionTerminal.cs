@@ -5,7 +5,6 @@ using Intel.Manageability;
 using Intel.Manageability.Redirection;
 using Utils;
 using Utils.Configuration;
-using Utils.ExeUtils;
 using Utils.ResultsLog;
 using log4net;
 
@@ -51,6 +50,7 @@ namespace PIRedirection
                 }
                 isOpen = this.IsOpen();
                 Thread.Sleep(250);
+                sec += 500;
             }
 
             // A closed terminal counts as the user's doing unless _connectionHadDropped was set.

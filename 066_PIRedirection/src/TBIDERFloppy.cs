@@ -69,7 +69,7 @@ namespace PIRedirection
         private void ResetAmt()
         {
             using (var amt = AmtPool.GetInstance(ConfigMeBlock))
-                if (amt.Power.CurrentOSPowerState.PowerState != Intel.Manageability.Power.PowerState.PowerOn)
+                if (amt.Power.CurrentOSPowerState.PowerState != Intel.Manageability.Power.PowerState.On)
                     amt.Power.Powerup();
         }
 

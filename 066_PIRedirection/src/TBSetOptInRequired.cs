@@ -1,3 +1,4 @@
+using Amt;
 using System.Linq;
 
 using ConfigMe.DataStructure.Blocks;

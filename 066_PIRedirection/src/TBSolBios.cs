@@ -12,7 +12,7 @@ using Utils.ResultsLog;
 namespace PIRedirection
 {
     [TestBlock(Name = "SOL", Description = "open SOL session")]
-    public class TBSOLBios:StoppableTB
+    public class TBSOLBios:StoppableTB, ITestBlock
     {
         #region consts
 
@@ -114,7 +114,7 @@ namespace PIRedirection
                     BootOptionsFlags bootFlag = BootOptionsFlags.UseSOLBootDevice;
                     if (EnterBIOS)
                     {
-                        bootFlag |= BootOptionsFlags.BIOSSetup;
+                        bootFlag |= BootOptionsFlags.BiosSetup;
                     }
                     _amt.BootControl.SetNextBoot(bootFlag);
                     if (Reset)
@@ -155,7 +155,7 @@ namespace PIRedirection
                 {
                     try
                     {
-                        if (_amt.Power.CurrentOSPowerState.PowerState != PowerState.PowerOn)
+                        if (_amt.Power.CurrentOSPowerState.PowerState != PowerState.On)
                         {
                             _amt.Power.Powerup();
                         }

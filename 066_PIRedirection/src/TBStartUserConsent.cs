@@ -16,7 +16,7 @@ using Utils.ResultsLog;
 namespace PIRedirection
 {
     [TestBlock(Name = "StartUserConsent", Description = "Start user consent flow", Manual = true)]
-    public class TBStartUserConsent : StoppableTB
+    public class TBStartUserConsent : StoppableTB, ITestBlock
     {
 
         private static readonly ILog _debugLog = LogManager.GetLogger(typeof(TBStartUserConsent));
@@ -86,12 +86,12 @@ namespace PIRedirection
 
                 // An active session cannot be cancelled, so the block stops here instead of
                 // starting a second consent flow.
-                if (consentState == ConsentProcessState.ConsentSessionActive)
+                if (consentState == ConsentProcessState.InSession)
                 {
                     logger.LogResult("There is a KVM/Redirection session already started. Can't cancel the user consent.");
                     return false;
                 }
-                else if (consentState == ConsentProcessState.NotStarted)
+                else if (consentState == ConsentProcessState.NotRequested)
                 {
                     logger.LogResult("No need to cancel consent process.");
 
@@ -129,14 +129,14 @@ namespace PIRedirection
                 {
                     switch (status)
                     {
-                        case DisplayCodeRequestStatus.SendResetRequired:
+                        case DisplayCodeRequestStatus.DiscreteGfxCardDetected:
                             tempLogger.LogResult("Discrete GFX card detected.");
                             tempLogger.LogAction("Rebooting system");
                             // With a discrete graphics card the code only shows after a reset, so
                             // the target is reset through the power provider.
                             PetsPowerProvider.CurrentProvider.ShortResetButton();
                             break;
-                        case DisplayCodeRequestStatus.OptInCodeDisplayed:
+                        case DisplayCodeRequestStatus.Succeeded:
                             tempLogger.LogResult("Optin service started successfully");
                             break;
                         default:
@@ -162,7 +162,7 @@ namespace PIRedirection
                 consentState = amt.UserConsent.GetState();
                 // This is a busy poll: PollingInterval is never applied, and AbortPending ends the
                 // wait without failing the block.
-                while (!(consentState == ConsentProcessState.Pending) && !AbortPending)
+                while (!(consentState == ConsentProcessState.DisplayCodeRequested) && !AbortPending)
                 {
                     consentState = amt.UserConsent.GetState();
                     waitingTime = DateTime.Now - startTime;

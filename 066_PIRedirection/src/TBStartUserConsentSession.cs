@@ -238,9 +238,9 @@ namespace PIRedirection
             DateTime begin = DateTime.Now;
             TimeSpan span = new TimeSpan();
 
-            // Polls with no delay until the code is received or a stop is requested. A
+            // Polls with no delay until the code is displayed or a stop is requested. A
             // CodeDisplayTimeout of zero means no timeout.
-            while ((state != ConsentProcessState.CodeReceived) && (!AbortPending))
+            while ((state != ConsentProcessState.DisplayCodeRequested) && (!AbortPending))
             {
                 state = amtInstance.UserConsent.GetState();
                 span = DateTime.Now - begin;

@@ -6,7 +6,6 @@ using log4net;
 
 using ConfigMe.DataStructure.Blocks;
 using Intel.Manageability;
-using SmartPacket = Amt.SmartPacket.SmartPacket;
 using Utils;
 using Utils.Exceptions;
 using Utils.ResultsLog;

@@ -3,11 +3,13 @@ namespace Intel.Manageability.Power
 {
     public class OSPowerState
     {
-        public OSPowerState(PowerSavingState powerSavingState)
+        public OSPowerState(PowerState powerState, PowerSavingState powerSavingState)
         {
+            PowerState = powerState;
             PowerSavingState = powerSavingState;
         }
 
+        public PowerState PowerState { get; }
         public PowerSavingState PowerSavingState { get; }
     }
 }

@@ -39,11 +39,11 @@ namespace Intel.Manageability.Power
             {
                 switch (_device.PowerState)
                 {
-                    case AmtDevice.On: return new OSPowerState(PowerSavingState.FullPower);
-                    case AmtDevice.Sleep: return new OSPowerState(PowerSavingState.Sleep);
-                    case AmtDevice.Hibernate: return new OSPowerState(PowerSavingState.Hibernate);
-                    case AmtDevice.Off: return new OSPowerState(PowerSavingState.Off);
-                    default: return new OSPowerState(PowerSavingState.Unknown);
+                    case AmtDevice.On: return new OSPowerState(PowerState.On, PowerSavingState.FullPower);
+                    case AmtDevice.Sleep: return new OSPowerState(PowerState.Sleep, PowerSavingState.Sleep);
+                    case AmtDevice.Hibernate: return new OSPowerState(PowerState.Hibernate, PowerSavingState.Hibernate);
+                    case AmtDevice.Off: return new OSPowerState(PowerState.Off, PowerSavingState.Off);
+                    default: return new OSPowerState(PowerState.Unknown, PowerSavingState.Unknown);
                 }
             }
         }

@@ -1,6 +1,9 @@
 // Stand-in for the AMT High Level API (HLAPI): user consent settings kept in the device's
 // IPS_ScreenSettingData (SpriteLanguage, SpriteFallback). The local settings are reached only
-// through the local (loopback) address, as the host itself.
+// through the local (loopback) address, as the host itself. The opt-in process is the device's
+// IPS_OptInService: OptInRequired (0 none, 1 KVM, 4294967295 all redirection), OptInDisplayTimeout,
+// SessionTimeout, OptInState (0 not requested .. 4 in session) and the code shown on the host's
+// screen (OptInCode); three wrong codes block the service.
 using System;
 using System.Net;
 using HLAPI.Device;
@@ -11,6 +14,9 @@ namespace Intel.Manageability.UserConsent
     internal class UserConsentAdmin : IUserConsent, ILocalUserConsent
     {
         private const string Settings = "IPS_ScreenSettingData";
+        private const string OptIn = "IPS_OptInService";
+        private const string AllRedirection = "4294967295";
+        private static readonly Random Codes = new Random();
         private readonly AmtDevice _device;
 
         public UserConsentAdmin(AmtDevice device)
@@ -42,6 +48,81 @@ namespace Intel.Manageability.UserConsent
                 throw new ManageabilityException("Unknown language " + language);
             _device.Set(Settings, "SpriteLanguage", language);
             _device.Set(Settings, "SpriteFallback", fallback);
+        }
+
+        public UserConsentSettings GetSettings()
+        {
+            string required = _device.Get(OptIn, "OptInRequired");
+            uint.TryParse(_device.Get(OptIn, "OptInDisplayTimeout"), out uint display);
+            uint.TryParse(_device.Get(OptIn, "SessionTimeout"), out uint session);
+            return new UserConsentSettings
+            {
+                FeaturesRequiringConsent = required == AllRedirection ? FeaturesRequiringConsent.AllRedirection : required == "1" ? FeaturesRequiringConsent.KVM : FeaturesRequiringConsent.None,
+                DisplayTimeout = display,
+                SessionTimeout = session
+            };
+        }
+
+        public void SetSettings(UserConsentSettings settings)
+        {
+            lock (_device.Sync)
+            {
+                _device.Set(OptIn, "OptInRequired", settings.FeaturesRequiringConsent == FeaturesRequiringConsent.AllRedirection ? AllRedirection : ((int)settings.FeaturesRequiringConsent).ToString());
+                _device.Set(OptIn, "OptInDisplayTimeout", settings.DisplayTimeout);
+                _device.Set(OptIn, "SessionTimeout", settings.SessionTimeout);
+            }
+        }
+
+        public ConsentProcessState GetState()
+        {
+            int.TryParse(_device.Get(OptIn, "OptInState"), out int state);
+            return (ConsentProcessState)state;
+        }
+
+        /// <summary>
+        /// A new six-digit code is shown on the host's screen; the callback hears the outcome.
+        /// </summary>
+        public void DisplayConsentCode(Action<DisplayCodeRequestStatus> callback)
+        {
+            lock (_device.Sync)
+            {
+                if (_device.Get(OptIn, "FailedCodes") == "3")
+                    throw new UserConsentManageabilityException(UserConsentFailure.OptInServiceBlocked, "The opt-in service is blocked after three wrong codes");
+                if (GetState() != ConsentProcessState.NotRequested)
+                    throw new UserConsentManageabilityException(UserConsentFailure.WrongState, "A consent process is already running");
+                lock (Codes)
+                    _device.Set(OptIn, "OptInCode", Codes.Next(1000000).ToString("D6"));
+                _device.Set(OptIn, "OptInState", (int)ConsentProcessState.DisplayCodeRequested);
+            }
+            callback?.Invoke(DisplayCodeRequestStatus.Succeeded);
+        }
+
+        public void SendCode(string code)
+        {
+            lock (_device.Sync)
+            {
+                if (GetState() != ConsentProcessState.DisplayCodeRequested)
+                    throw new UserConsentManageabilityException(UserConsentFailure.WrongState, "No consent code is displayed");
+                if (!uint.TryParse(code, out uint sent) || !uint.TryParse(_device.Get(OptIn, "OptInCode"), out uint shown) || sent != shown)
+                {
+                    int.TryParse(_device.Get(OptIn, "FailedCodes"), out int failed);
+                    _device.Set(OptIn, "FailedCodes", failed + 1);
+                    throw new UserConsentManageabilityException(UserConsentFailure.WrongCode, "The consent code is wrong");
+                }
+                _device.Set(OptIn, "FailedCodes", 0);
+                _device.Set(OptIn, "OptInState", (int)ConsentProcessState.CodeReceived);
+            }
+        }
+
+        public void CancelConsentProcess()
+        {
+            lock (_device.Sync)
+            {
+                if (GetState() == ConsentProcessState.InSession)
+                    throw new UserConsentManageabilityException(UserConsentFailure.WrongState, "A consent session is active");
+                _device.Set(OptIn, "OptInState", (int)ConsentProcessState.NotRequested);
+                _device.Set(OptIn, "OptInCode", null);
+            }
         }
     }
 }
