@@ -126,6 +126,12 @@ namespace HLAPI.Device
                 return _instances.RemoveAll(i => string.Equals(i.ClassName, reference.ClassName, StringComparison.OrdinalIgnoreCase) && i.Matches(reference.Selectors));
         }
 
+        public int RemoveWhere(string className, Func<CimInstance, bool> condition)
+        {
+            lock (Sync)
+                return _instances.RemoveAll(i => string.Equals(i.ClassName, className, StringComparison.OrdinalIgnoreCase) && condition(i));
+        }
+
         public int Remove(string className)
         {
             lock (Sync)
@@ -139,7 +145,8 @@ namespace HLAPI.Device
         }
 
         /// <summary>
-        /// Writes the given properties over the instances the reference picks.
+        /// Replaces the properties of the instances the reference picks with the given ones (a put
+        /// writes the whole instance: a property left out is cleared).
         /// </summary>
         public void Put(CimReference reference, CimInstance values)
         {
@@ -149,8 +156,11 @@ namespace HLAPI.Device
                 if (targets.Count == 0)
                     throw new Intel.Management.Wsman.WsmanException("DestinationUnreachable: no instance " + reference);
                 foreach (var target in targets)
+                {
+                    target.Properties.Clear();
                     foreach (var p in values.Properties)
                         target.Properties[p.Key] = new List<object>(p.Value);
+                }
             }
         }
 
