@@ -25,8 +25,7 @@ namespace Intel.Manageability.GeneralInfo
 
         public string GetCoreVersion()
         {
-            return _device.Find("CIM_SoftwareIdentity", new[] { new CimSelector("InstanceID", "AMT FW Core Version") })
-                .Find(i => true)?["VersionString"];
+            return Identity("AMT FW Core Version");
         }
 
         /// <summary>
@@ -34,9 +33,17 @@ namespace Intel.Manageability.GeneralInfo
         /// </summary>
         public System.Version GetFWVersion()
         {
-            string build = _device.Find("CIM_SoftwareIdentity", new[] { new CimSelector("InstanceID", "Build Number") })
-                .Find(i => true)?["VersionString"];
-            return System.Version.Parse(GetCoreVersion() + "." + build);
+            return System.Version.Parse(GetCoreVersion() + "." + Identity("Build Number"));
+        }
+
+        public HLAPI.GeneralInfo.SKU GetSkuVersion()
+        {
+            return new HLAPI.GeneralInfo.SKU(uint.Parse(Identity("Sku")));
+        }
+
+        private string Identity(string instanceId)
+        {
+            return _device.Find("CIM_SoftwareIdentity", new[] { new CimSelector("InstanceID", instanceId) }).Find(i => true)?["VersionString"];
         }
     }
 }

@@ -6,5 +6,6 @@ namespace Intel.Manageability.GeneralInfo
         string GetFQDN(FQDN which);
         string GetCoreVersion();
         System.Version GetFWVersion();
+        HLAPI.GeneralInfo.SKU GetSkuVersion();
     }
 }
