@@ -6,8 +6,7 @@ using Intel.Manageability.Exceptions;
 using Intel.Manageability;
 using ConfigMe.DataStructure.Blocks;
 using ConfigMe.DataStructure.Entiteis;
-using Utils.App;
-using Intel.Manageability.PlatformInfo;
+using Amt;
 
 namespace PICira
 {

@@ -5,7 +5,7 @@ using Utils.ResultsLog;
 using Intel.Manageability.RemoteAccess;
 using Intel.Manageability;
 using ConfigMe.DataStructure.Entiteis;
-using Utils.App;
+using Amt;
 
 namespace PICira
 {

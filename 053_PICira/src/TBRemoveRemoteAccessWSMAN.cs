@@ -5,7 +5,6 @@ using Utils.ResultsLog;
 using Intel.Manageability.RemoteAccess;
 using Intel.Manageability;
 using ConfigMe.DataStructure.Entiteis;
-using Utils.App;
 using ConfigMe.DataStructure.Blocks;
 using Amt;
 using log4net;

@@ -1,7 +1,6 @@
 using Amt;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.Manageability;
-using Intel.Manageability.Utils;
 using Intel.Management;
 using Intel.PeTS.TDK;
 using System;

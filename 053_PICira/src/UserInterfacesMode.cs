@@ -1,4 +1,3 @@
-using Intel.Manageability.Utils;
 using Intel.Manageability;
 
 namespace PICira
@@ -9,7 +8,7 @@ namespace PICira
     /// </summary>
     public enum UserInterfacesMode
     {
-        DisableBiosAndOs = 0xCCE,
+        DisableBiosAndOs = 0x8000,
         EnableBios = 0x8001,
         EnableOs = 0x8002,
         EnableBiosAndOs = 0x8003
