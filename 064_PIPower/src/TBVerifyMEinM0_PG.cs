@@ -12,6 +12,8 @@ using ConfigMe.DataStructure.Blocks;
 using ConfigCore.DataStructure.Blocks;
 using ConfigCore.DataStructure.Entiteis;
 using lanmeNia;
+using PINewSpiFlash;
+using APSCommon.General;
 using Utils.ResultsLog;
 
 namespace PIPower
