@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Tests.PIGeneral
+{
+    /// <summary>
+    /// PIGeneral's ME connectivity and wireless profile steps in a package run through
+    /// TestCaseManager, against the AMT stand-in at the test SUT's ME address (127.0.0.1), whose
+    /// state is the shipped amt.ini with a wireless profile the AMT is connected with.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class MeStepsTests
+    {
+        [Fact]
+        public void MeAnswersWithItsSkuAndAnActiveWirelessProfile()
+        {
+            string state = Path.Combine(Path.GetTempPath(), "pigeneral-amt.ini");
+            File.WriteAllText(state, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "amt.ini"))
+                + "\n[CIM_WiFiEndpointSettings]\nElementName = lab\nSSID = LabNet\nAuthenticationMethod = 6\nEncryptionMethod = 4\nPriority = 1\nIsCurrent = true\n");
+            Environment.SetEnvironmentVariable("AMT_STATE", state);
+            try
+            {
+                var steps = PackageRun.Run("MeSteps.pkg");
+
+                Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+                Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("AMT_STATE", null);
+                File.Delete(state);
+            }
+        }
+    }
+}
