@@ -20,6 +20,7 @@ namespace Intel.Manageability
             UserConsent = new UserConsent.UserConsentAdmin(device);
             BootControl = new BootControl.BootControlAdmin(device);
             Power = new Power.PowerAdmin(device);
+            RemoteAccess = new RemoteAccess.RemoteAccessAdmin(device);
             RedirectionSOL = new Redirection.RedirectionAdmin(device, Redirection.RedirectionAdmin.Sol);
             RedirectionIDER = new Redirection.RedirectionAdmin(device, Redirection.RedirectionAdmin.Ider);
         }
@@ -42,6 +43,7 @@ namespace Intel.Manageability
         public UserConsent.IUserConsent UserConsent { get; }
         public BootControl.IBootControl BootControl { get; }
         public Power.IPower Power { get; }
+        public RemoteAccess.IRemoteAccess RemoteAccess { get; }
         public Redirection.IRedirectionSOL RedirectionSOL { get; }
         public Redirection.IRedirectionIDER RedirectionIDER { get; }
         public AlarmClock.IAlarmClock AlarmClock => new AlarmClock.AlarmClockImpl(_device);

@@ -16,6 +16,7 @@ namespace Intel.Manageability
         UserConsent.IUserConsent UserConsent { get; }
         BootControl.IBootControl BootControl { get; }
         Power.IPower Power { get; }
+        RemoteAccess.IRemoteAccess RemoteAccess { get; }
         Redirection.IRedirectionSOL RedirectionSOL { get; }
         Redirection.IRedirectionIDER RedirectionIDER { get; }
         AlarmClock.IAlarmClock AlarmClock { get; }
