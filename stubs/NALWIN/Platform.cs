@@ -130,8 +130,9 @@ namespace NALWIN
                             break;
                         case "spi":
                         case "jedec":
+                        case "sfdp":
                         case "flash":
-                            SpiController.Configure(f[0], f, Bytes(f, 2));
+                            SpiController.Configure(f[0], f, Bytes(f, f[0] == "sfdp" ? 1 : 2));
                             break;
                         case "cpuid":
                             break;                  // read by the processor stand-in (stubs/ProcessorInterface)

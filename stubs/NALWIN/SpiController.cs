@@ -1,6 +1,7 @@
 // Stand-in for the PCH SPI controller and its flash part: the controller registers are physical
 // memory at SPIBAR; writing FGO (HSFC) or SCGO (SSFC) runs the flash cycle at once on the flash
-// image held here, and the status bits that the hardware clears by writing 1 behave so.
+// image held here, and the status bits that the hardware clears by writing 1 behave so. The flash part also answers its
+// JEDEC ID and its SFDP (serial flash discoverable parameters) table.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,14 +15,16 @@ namespace NALWIN
         private static readonly Dictionary<uint, byte[]> Flash = new Dictionary<uint, byte[]>();
         private static ulong _base;
         private static uint _jedecId;
+        private static byte[] _sfdp = new byte[0];
 
-        /// <summary>Image lines: "spi BASE", "jedec ID" (manufacturer first), "flash OFFSET BYTES".</summary>
+        /// <summary>Image lines: "spi BASE", "jedec ID" (manufacturer first), "sfdp BYTES" (the table from address 0), "flash OFFSET BYTES".</summary>
         internal static void Configure(string kind, string[] fields, IEnumerable<byte> bytes)
         {
             switch (kind)
             {
                 case "spi": _base = ulong.Parse(fields[1], NumberStyles.HexNumber); break;
                 case "jedec": _jedecId = uint.Parse(fields[1], NumberStyles.HexNumber); break;
+                case "sfdp": _sfdp = System.Linq.Enumerable.ToArray(bytes); break;
                 default:
                     uint offset = uint.Parse(fields[1], NumberStyles.HexNumber);
                     foreach (byte b in bytes) WriteFlash(offset++, b);
@@ -58,7 +61,7 @@ namespace NALWIN
             byte hsfc = Platform.ReadMemory(_base + HSFC);
             uint count = (uint)(Platform.ReadMemory(_base + HSFC + 1) & 0x3F) + 1;
             uint address = Register(_base + FADDR) & 0x07FFFFFF;
-            bool ok = Transfer((hsfc >> 1) & 0x3, address, count);
+            bool ok = Transfer((hsfc >> 1) & 0xF, address, count);
             Platform.WriteRawMemory(_base + HSFC, (byte)(hsfc & ~0x01));
             Platform.WriteRawMemory(_base + HSFS, (byte)(Platform.ReadMemory(_base + HSFS) | (ok ? 0x01 : 0x02)));
         }
@@ -88,7 +91,8 @@ namespace NALWIN
             Platform.WriteRawMemory(_base + SSFS, (byte)(Platform.ReadMemory(_base + SSFS) | (ok ? 0x04 : 0x08)));
         }
 
-        /// <summary>Cycle 0 reads into FDATA, 2 programs from FDATA (bits only go from 1 to 0), 3 erases the 4 KB block.</summary>
+        /// <summary>Cycle 0 reads into FDATA, 2 programs from FDATA (bits only go from 1 to 0), 3 erases the 4 KB block,
+        /// 5 reads the SFDP table and 6 the JEDEC ID into FDATA.</summary>
         private static bool Transfer(int cycle, uint address, uint count)
         {
             switch (cycle)
@@ -101,6 +105,12 @@ namespace NALWIN
                     return true;
                 case 3:
                     for (uint i = 0; i < PageSize; i++) WriteFlash((address & ~(uint)(PageSize - 1)) + i, 0xFF);
+                    return true;
+                case 5:
+                    for (uint i = 0; i < count; i++) Platform.WriteRawMemory(_base + FDATA + i, address + i < _sfdp.Length ? _sfdp[address + i] : (byte)0xFF);
+                    return true;
+                case 6:
+                    for (uint i = 0; i < count; i++) Platform.WriteRawMemory(_base + FDATA + i, i < 3 ? (byte)(_jedecId >> (16 - 8 * (int)i)) : (byte)0xFF);
                     return true;
                 default:
                     return false;

@@ -69,6 +69,7 @@ namespace Tests.PINewSpiFlash
                 Assert.True(step.IsPass, Log(step));
             Assert.Contains("SPIBAR Address is 0xFED1F800", Log(steps[0]));
             Assert.Contains("Register FDATA0 has a value FF0A55A", Log(steps[1]));
+            Assert.True(Log(steps[5]).Contains("SFDP Version has a value FF000106"), Log(steps[5]));
         }
 
         private static ILogicTestBlock[] RunPackage(string package)
