@@ -157,9 +157,6 @@ namespace PITxe
         private bool ExecutePollingS0(int timeout, ref IResultLogger logger)
         {
             logger.LogActionAndResult(@"Polling S0", @"Start");
-            // PollingS0 takes its timeout in seconds, while RemainingTimeout returns milliseconds,
-            // e.g. 45500 ms becomes 45 s.
-            timeout /= 1000;
 
             pollingS0 = new PollingS0
             {

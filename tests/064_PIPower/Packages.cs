@@ -2,13 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using ConfigCore.ConfigEngine;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
+using PetsPowerDataStructure;
 using TestCasesLib;
 using TestSetPluginsInterface;
 using Utils.Configuration;
+using Tests.Power;
 using Utils.ResultsLog;
+using ApsDriver = Power.ApsPowerProvider.ApsPowerProvider;
 
 namespace Tests.PIPower
 {
@@ -40,6 +44,35 @@ namespace Tests.PIPower
             manager.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", folder, package));
             manager.Exec();
             return manager.TestCases.Single().TestBlocks.ToList();
+        }
+
+        /// <summary>
+        /// The same with the SUT's power box (the APS_Software stand-in, starting from boxState) as
+        /// its power provider; the box's readings are refreshed meanwhile, as the main window's
+        /// status bar does.
+        /// </summary>
+        public static List<ILogicTestBlock> RunOnPowerBox(string folder, string package, string plugin, string boxState)
+        {
+            var aps = Sut().DeviceBlock.Aps;
+            PowerProviderType type = aps.ProviderType;
+            using (new PowerBox(boxState))
+            {
+                aps.ProviderType = PowerProviderType.APS3;
+                PowerBox.Configure(PowerProviderType.APS3);
+                bool running = true;
+                var statusBar = new Thread(() => { while (running) { ApsDriver.UpdateSystemSignals(); Thread.Sleep(100); } }) { IsBackground = true };
+                statusBar.Start();
+                try
+                {
+                    return Run(folder, package, plugin);
+                }
+                finally
+                {
+                    running = false;
+                    statusBar.Join();
+                    aps.ProviderType = type;
+                }
+            }
         }
 
         public static string Log(IEnumerable<ILogicTestBlock> steps)

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Intel.PeTS.TDK;
-using PetsPowerDataStructure;
-using Tests.Power;
 using Xunit;
-using ApsDriver = Power.ApsPowerProvider.ApsPowerProvider;
 
 namespace Tests.PIPower
 {
@@ -19,26 +15,7 @@ namespace Tests.PIPower
     {
         private static List<ILogicTestBlock> Run(string package, string boxState)
         {
-            var aps = Packages.Sut().DeviceBlock.Aps;
-            PowerProviderType type = aps.ProviderType;
-            using (new PowerBox(boxState))
-            {
-                aps.ProviderType = PowerProviderType.APS3;
-                PowerBox.Configure(PowerProviderType.APS3);
-                bool running = true;
-                var statusBar = new Thread(() => { while (running) { ApsDriver.UpdateSystemSignals(); Thread.Sleep(100); } }) { IsBackground = true };
-                statusBar.Start();
-                try
-                {
-                    return Packages.Run("064_PIPower", package, "PIPower");
-                }
-                finally
-                {
-                    running = false;
-                    statusBar.Join();
-                    aps.ProviderType = type;
-                }
-            }
+            return Packages.RunOnPowerBox("064_PIPower", package, "PIPower", boxState);
         }
 
         [Fact]
