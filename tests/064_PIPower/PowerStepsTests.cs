@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Intel.PeTS.TDK;
+using lanmeNia;
+using NALWIN;
 using Xunit;
 
 namespace Tests.PIPower
@@ -36,6 +39,27 @@ namespace Tests.PIPower
             Assert.Contains("Current Power Package: DC - DC", log);
             Assert.True(steps.Where((step, i) => i != 5).All(step => step.IsPass), log);
             Assert.False(steps[5].IsPass, "a second power off of a SUT that is off");
+        }
+
+        [Fact]
+        public void WarmResetWritesTheResetControlRegister()
+        {
+            var steps = Packages.Run("064_PIPower", "Resets.pkg", "PIPower");
+
+            Assert.True(steps.Single().IsPass, Packages.Log(steps));
+            // The step writes on a thread of its own two seconds after it ends.
+            Thread.Sleep(3000);
+            byte value = 0;
+            NalwinWrapper.Initialize();
+            try
+            {
+                Port.ReadPort8(0xCF9, ref value);
+            }
+            finally
+            {
+                NalwinWrapper.Exit();
+            }
+            Assert.Equal(0x06, value);
         }
     }
 }
