@@ -1,4 +1,3 @@
-using ProgramMessage = AMT_SW_GUI.MessageManager;
 using Intel.PeTS.TDK.Plugins;
 using System;
 using System.Linq;

@@ -1,4 +1,3 @@
-using ProgramMessage = AMT_SW_GUI.MessageManager;
 using AMT_SW_GUI;
 using APSCommon;
 using ConfigCore;

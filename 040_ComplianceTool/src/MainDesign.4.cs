@@ -1,4 +1,3 @@
-using ProgramMessage = AMT_SW_GUI.MessageManager;
 namespace ComplianceTool
 {
     using log4net;

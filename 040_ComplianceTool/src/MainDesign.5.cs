@@ -1,4 +1,3 @@
-using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
 using System.Threading;
 using System.Windows.Forms;
@@ -533,8 +532,9 @@ namespace ComplianceTool
         /// </summary>
         private void DGV_TestCases_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            // Row index -1 is the header, which is not a real cell value change.
-            if (e.RowIndex == -1)
+            // Row index -1 is the header, which is not a real cell value change. Mono also raises
+            // this event while Rows.Add fills a new row, before its Tag (the test's id) is set.
+            if (e.RowIndex == -1 || DGV_TestCases.Rows[e.RowIndex].Tag == null)
                 return;//header clicked - not a true cell value change
 
             // Edits are marked as unsaved changes only when no test run is in progress.

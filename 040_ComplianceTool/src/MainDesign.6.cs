@@ -27,7 +27,8 @@ namespace ComplianceTool
                 if (e.RowIndex > -1)
                 {
                     // Decorate the TestCase Columns
-                    if (TestCasesLib.TestCaseManager.Instance.CurrentPacakgeFileName == null)
+                    // A row Rows.Add is still filling has no Tag (test id) yet.
+                    if (TestCasesLib.TestCaseManager.Instance.CurrentPacakgeFileName == null || DGV_TestCases.Rows[e.RowIndex].Tag == null)
                     {
                         return;
                     }

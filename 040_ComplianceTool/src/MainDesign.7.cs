@@ -1,4 +1,3 @@
-using ProgramMessage = AMT_SW_GUI.MessageManager;
 using APSCommon;
 using ComplianceTool.Properties;
 using Intel.PeTS.TDK;
@@ -377,7 +376,8 @@ namespace ComplianceTool
         private void DGV_TestBlocks_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             bool update = false;
-            if (e.RowIndex == -1) return;
+            // Mono also raises this event while Rows.Add fills a new row, before its Tag is set.
+            if (e.RowIndex == -1 || DGV_TestBlocks.Rows[e.RowIndex].Tag == null) return;
             // we check if its done by pilot we should set a flag that the package has changes -if its stop/start this flag can be changes as well.
             if (!backgroundWorkerTesting.IsBusy)
             {

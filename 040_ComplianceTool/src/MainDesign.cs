@@ -1,4 +1,3 @@
-using ProgramMessage = AMT_SW_GUI.MessageManager;
 using System;
 using System.Drawing;
 using System.Collections;
