@@ -17,27 +17,27 @@ using ApsDriver = Power.ApsPowerProvider.ApsPowerProvider;
 namespace Tests.PIPower
 {
     /// <summary>
-    /// Runs a package of TestData/&lt;folder&gt; through TestCaseManager on the test SUT of 011 (all
-    /// addresses 127.0.0.1), the only SUT selected, and tells each step's log.
+    /// Runs a package of TestData/&lt;folder&gt; through TestCaseManager on a test SUT (that of 011
+    /// unless named; all addresses 127.0.0.1), the only SUT selected, and tells each step's log.
     /// </summary>
     internal static class Packages
     {
-        public static MeEntity Sut()
+        public static MeEntity Sut(string name = "ConfigTestSut")
         {
-            if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
+            if (ConfigRepository.Instance.GetEntityByName(name) == null)
             {
                 ConfigRepository file = ConfigRepository.Instance;
                 file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
-                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
+                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName(name));
             }
             foreach (var entity in ConfigRepository.Instance.AllEntities)
-                entity.Selected = entity.UniqueName == "ConfigTestSut";
-            return (MeEntity)ConfigRepository.Instance.GetEntityByName("ConfigTestSut");
+                entity.Selected = entity.UniqueName == name;
+            return (MeEntity)ConfigRepository.Instance.GetEntityByName(name);
         }
 
-        public static List<ILogicTestBlock> Run(string folder, string package, string plugin)
+        public static List<ILogicTestBlock> Run(string folder, string package, string plugin, string sut = "ConfigTestSut")
         {
-            Sut();
+            Sut(sut);
             if (!TestSetPluginsManager.Me.IsTestSetPluginExists(plugin))
                 TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
             TestCaseManager manager = TestCaseManager.Instance;
