@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Management;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -9,7 +11,8 @@ namespace Tests.AuthenticateCheck
     /// <summary>
     /// Runs Authenticate_Check.exe as its README start command does, on a platform described to
     /// the PlatformDetection stand-in, and reads its report and exit code (the result flags, of
-    /// which the process keeps the low byte).
+    /// which the process keeps the low byte), and what it writes to the WMI stand-in's repository
+    /// (a copy of bin/wmi.ini for each test).
     /// </summary>
     public class AuthenticateCheckTests : IDisposable
     {
@@ -32,6 +35,12 @@ namespace Tests.AuthenticateCheck
         public AuthenticateCheckTests()
         {
             Directory.CreateDirectory(_dir);
+            File.Copy(Path.Combine(BinDir, "wmi.ini"), WmiState);
+        }
+
+        private string WmiState
+        {
+            get { return Path.Combine(_dir, "wmi.ini"); }
         }
 
         public void Dispose()
@@ -52,6 +61,7 @@ namespace Tests.AuthenticateCheck
                 RedirectStandardOutput = true,
             };
             start.EnvironmentVariables["PLATFORM_DETECTION_STATE"] = state;
+            start.EnvironmentVariables["WMI_STATE"] = WmiState;
             using (Process process = Process.Start(start))
             {
                 output = process.StandardOutput.ReadToEnd();
@@ -157,6 +167,50 @@ namespace Tests.AuthenticateCheck
             Assert.Equal(255, exitCode);
             Assert.Contains("Fatal Error: General failure", output);
             Assert.DoesNotContain("Factor:", output);
+        }
+
+        /// <summary>The values of one property of a class's instances, read as a WMI query on the stand-in.</summary>
+        private string[] Query(string nameSpace, string className, string where, string property)
+        {
+            string previous = Environment.GetEnvironmentVariable("WMI_STATE");
+            Environment.SetEnvironmentVariable("WMI_STATE", WmiState);
+            try
+            {
+                using (var searcher = new ManagementObjectSearcher(nameSpace, "SELECT " + property + " FROM " + className + where))
+                {
+                    return searcher.Get().Cast<ManagementBaseObject>().Select(o => (string)o[property]).ToArray();
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WMI_STATE", previous);
+            }
+        }
+
+        [Fact]
+        public void WmiWritesTheReadinessClassesAnewOnEachRun()
+        {
+            string output;
+            Assert.Equal(0, Run("/WMI", MePlatform + "MeFirmwareVersion=12.0.35.1427\n", out output));
+            Assert.Equal(0, Run("/wmi", MePlatform + "MeFirmwareVersion=12.0.35.1427\n", out output));
+
+            Assert.Equal(new[] { "12.0.35.1427" }, Query(@"root\cimv2", "Intel_Authenticate_System", " WHERE Key_Name = 'Intel ME Firmware Version'", "Value"));
+            Assert.Equal(new[] { "Not Supported" }, Query(@"root\cimv2", "Intel_Authenticate_System", " WHERE Key_Name = 'Intel Authenticate Supported'", "Value"));
+            Assert.Equal(7, Query(@"root\cimv2", "Intel_Authenticate_Factors", " WHERE Status = 'Not Supported'", "Factor").Length);
+            Assert.Empty(Query(@"root\cimv2", "Intel_Authenticate_Users", "", "User"));
+        }
+
+        [Fact]
+        public void SccmNeedsTheSccmNamespace()
+        {
+            string output;
+            Assert.Equal(255, Run("/sccm", null, out output));
+            Assert.Throws<ManagementException>(() => Query(@"root\cimv2\sms", "Intel_Authenticate_System", "", "Value"));
+
+            File.AppendAllText(WmiState, "\n[namespace root\\cimv2\\sms]\n");
+            Assert.Equal(0, Run("/SCCM", null, out output));
+            Assert.Contains("The platform does not support Intel Authenticate", Query(@"root\cimv2\sms", "Intel_Authenticate_System", " WHERE Key_Name = 'Intel Authenticate Supported'", "More_Info"));
+            Assert.Throws<ManagementException>(() => Query(@"root\cimv2", "Intel_Authenticate_System", "", "Value"));
         }
 
         [Theory]
