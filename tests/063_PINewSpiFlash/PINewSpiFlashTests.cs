@@ -86,7 +86,9 @@ namespace Tests.PINewSpiFlash
         public void ControllerRegistersOpcodesAndTheFlashPartsSpecificationsAreChecked()
         {
             Sut(PlatformVersion.CNL);
-            var part = new PlatformInformation.SPI_FLASH_MANUF_SPEC("W25Q128", "Winbond", 0xEF, 0xEF4018, 16 << 20, 50, 4096, 0, new ushort[PlatformInformation.SPI_FLASH_VSCC_MAX_COUNT]);
+            var vscc = new ushort[PlatformInformation.SPI_FLASH_VSCC_MAX_COUNT];
+            vscc[0] = 0x2005;
+            var part = new PlatformInformation.SPI_FLASH_MANUF_SPEC("W25Q128", "Winbond", 0xEF, 0xEF4018, 16 << 20, 50, 4096, 1, vscc);
             PlatformInformation.WriteSpiFlashManufSpecs(new[] { part }, Path.Combine(Data, "SpiFlashSpecs.bin"));
             // The step finds its files from the program folder as lanmeNia spells it ("." after the base directory),
             // which needs the trailing separator that a program's base directory has and the test host's lacks.
@@ -104,6 +106,8 @@ namespace Tests.PINewSpiFlash
             Assert.Contains("Check if Optype of 'Write to Status Register' is '1' in OPTYPE register?  1 (PASS)", Log(steps[6]));
             Assert.Contains("Register BIOS_CNTL has a value 0x1.", Log(steps[8]));
             Assert.Contains("Block Erase Size of SPI flash device 1  4 KBytes (PASS)", Log(steps[10]));
+            Assert.Contains("SPI flash device 1  PASS; JEDEC-ID - EF4018 found in VSCC Table.", Log(steps[11]));
+            Assert.Contains("- VSCC Table Entry 1  PASS; VSCC is valid.", Log(steps[11]));
         }
 
         [Fact]
