@@ -164,55 +164,55 @@ namespace PIBootOptions
         public string BaePetSensorType
         {
             get { return baePetDefinition.EventSensorType.ToString(); }
-            set { baePetDefinition.EventSensorType = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventSensorType); }
+            set { baePetDefinition.EventSensorType = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventSensorType); }
         }
         
         public string BaePetEventType
         {
             get { return baePetDefinition.EventType.ToString(); }
-            set { baePetDefinition.EventType = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventType); }
+            set { baePetDefinition.EventType = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventType); }
         }
         
         public string BaePetEventOffset
         {
             get { return baePetDefinition.EventOffset.ToString(); }
-            set { baePetDefinition.EventOffset = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventOffset); }
+            set { baePetDefinition.EventOffset = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventOffset); }
         }
         
         public string BaePetEventSourceType
         {
             get { return baePetDefinition.EventSourceType; }
-            set { baePetDefinition.EventSourceType = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventSourceType).ToString(); }
+            set { baePetDefinition.EventSourceType = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventSourceType).ToString(); }
         }
         
         public string BaePetEventSeverity
         {
             get { return baePetDefinition.EventSeverity.ToString(); }
-            set { baePetDefinition.EventSeverity = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventSeverity); }
+            set { baePetDefinition.EventSeverity = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventSeverity); }
         }
 
         public string BaePetSensorDevice
         {
             get { return baePetDefinition.DeviceAddress.ToString(); }
-            set { baePetDefinition.DeviceAddress = PetDefinition.Parse(value, ref baePetDefinition.IgnoreDeviceAddress); }
+            set { baePetDefinition.DeviceAddress = PetDefinition.Parse(value, out baePetDefinition.IgnoreDeviceAddress); }
         }
         
         public string BaePetSensorNumber
         {
             get { return baePetDefinition.SensorNumber.ToString(); }
-            set { baePetDefinition.SensorNumber = PetDefinition.Parse(value, ref baePetDefinition.IgnoreSensorNumber); }
+            set { baePetDefinition.SensorNumber = PetDefinition.Parse(value, out baePetDefinition.IgnoreSensorNumber); }
         }
         
         public string BaePetEntity
         {
             get { return baePetDefinition.Entity.ToString(); }
-            set { baePetDefinition.Entity = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEntity); }
+            set { baePetDefinition.Entity = PetDefinition.Parse(value, out baePetDefinition.IgnoreEntity); }
         }
         
         public string BaePetEntityInstance
         {
             get { return baePetDefinition.EntityInstance.ToString(); }
-            set { baePetDefinition.EntityInstance = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEntityInstance); }
+            set { baePetDefinition.EntityInstance = PetDefinition.Parse(value, out baePetDefinition.IgnoreEntityInstance); }
         }
 
         /// <summary>
@@ -221,31 +221,31 @@ namespace PIBootOptions
         public string BaePetEventData1
         {
             get { return baePetDefinition.EventData[0].ToString(); }
-            set { baePetDefinition.EventData[0] = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventData1); }
+            set { baePetDefinition.EventData[0] = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventData1); }
         }
         
         public string BaePetEventData2
         {
             get { return baePetDefinition.EventData[1].ToString(); }
-            set { baePetDefinition.EventData[1] = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventData2); }
+            set { baePetDefinition.EventData[1] = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventData2); }
         }
         
         public string BaePetEventData3
         {
             get { return baePetDefinition.EventData[2].ToString(); }
-            set { baePetDefinition.EventData[2] = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventData3); }
+            set { baePetDefinition.EventData[2] = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventData3); }
         }
         
         public string BaePetEventData4
         {
             get { return baePetDefinition.EventData[3].ToString(); }
-            set { baePetDefinition.EventData[3] = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventData4); }
+            set { baePetDefinition.EventData[3] = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventData4); }
         }
         
         public string BaePetEventData5
         {
             get { return baePetDefinition.EventData[4].ToString(); }
-            set { baePetDefinition.EventData[4] = PetDefinition.Parse(value, ref baePetDefinition.IgnoreEventData5); }
+            set { baePetDefinition.EventData[4] = PetDefinition.Parse(value, out baePetDefinition.IgnoreEventData5); }
         }
         #endregion
 

@@ -6,10 +6,13 @@ namespace Intel.Manageability.BootControl
         NoForceEnum = 0,
         None = NoForceEnum,
         NoDevice = NoForceEnum,
+        Default = NoForceEnum,
         ForcePXEBoot = 1,
         ForceHardDriveBoot = 2,
+        HardDrive = ForceHardDriveBoot,
         ForceDiagnosticBoot = 3,
         ForceCDDVDBoot = 4,
+        CDVD = ForceCDDVDBoot,
         IDERCD = 5,
         IDERFloppy = 6
     }
