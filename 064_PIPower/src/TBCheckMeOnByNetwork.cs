@@ -132,7 +132,7 @@ namespace PIPower
                 wsmanConnection = ConfigMeEntity.MeBlock.GetWsmanConnection(meAddress, this.UseWirelessAddress);
                 // Any successful WS-MAN read proves that ME responds. Every exception, including
                 // connection setup, counts as no response.
-                wsmanConnection.NewReference(CimClassesUtils.GetQueryString("InstanceID='AMT FW Core Version'")).Get();
+                wsmanConnection.NewReference(CimClassesUtils.GetQueryString(CimClassesUtils.CIM_SOFTWARE_IDENTITY_NAME, CimClassesUtils.CIM_SOFTWARE_IDENTITY_CORE_VERSION_KEY)).Get();
                 logger.LogResult("Success! ME is alive and responding, closing connection now.");
                 wsmanConnection.Close();
                 logger.LogActionAndResult("Connection closed", "Success");

@@ -30,15 +30,16 @@ namespace Tests.PIPower
         }
 
         [Fact]
-        public void PowerPackageTogglesAndRemoteControlPowersTheSutOffAndUp()
+        public void PowerPackageTogglesRemoteControlPowersTheSutOffAndUpAndTheMeAnswers()
         {
             var steps = Run("RemoteControl.pkg", "");
 
             string log = Packages.Log(steps);
             Assert.Contains("Current Power Package: AC - AC", log);
             Assert.Contains("Current Power Package: DC - DC", log);
-            Assert.True(steps.Where((step, i) => i != 5).All(step => step.IsPass), log);
+            Assert.True(steps.Where((step, i) => i != 5 && i != 8).All(step => step.IsPass), log);
             Assert.False(steps[5].IsPass, "a second power off of a SUT that is off");
+            Assert.False(steps[8].IsPass, "the ME answering while it is polled to stop");
         }
 
         [Fact]
