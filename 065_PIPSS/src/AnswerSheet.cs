@@ -165,6 +165,9 @@ namespace PIPSS
             USB3PCIeComboPort3,
             USB3PCIeComboPort4,
             USB3PCIeComboPort5,            
+            PCIeMultiVCController1,
+            PCIeMultiVCController2,
+            PCIeMultiVCController3,
         }
         #endregion USER STEPS NAME
     }

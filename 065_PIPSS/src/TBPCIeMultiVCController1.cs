@@ -77,9 +77,7 @@ namespace PIPSS
                         if (LoadAnswerSheetEnabled)
                         {
                             AnswerSheet answerSheet = new AnswerSheet(this.AnswerSheetPath);
-                            // This step reads the FlexibleIOTestPCIeController1 answers from the
-                            // file, not an entry with its own name.
-                            _formAnswers = answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.FlexibleIOTestPCIeController1);
+                            _formAnswers = answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController1);
                         }
                         else
                         {

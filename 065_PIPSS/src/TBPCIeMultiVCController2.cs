@@ -122,7 +122,7 @@ namespace PIPSS
                             AnswerSheet a = new AnswerSheet(this.AnswerSheetPath);
                             // The answer sheet result takes the place of the dialog answers. Its
                             // first element is read as the choice index, just as the form's is.
-                            _formAnswers = a.LoadAnswersFromFile(AnswerSheet.SKLStepNames.FlexibleIOTestPCIeController1);
+                            _formAnswers = a.LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController2);
                         }
                         else
                         {

@@ -113,7 +113,7 @@ namespace PIPSS
                             AnswerSheet a = new AnswerSheet(this.AnswerSheetPath);
                             // The loaded list is used in place of the form answers, with the same
                             // layout: element 0 is the choice index.
-                            _formAnswers = a.LoadAnswersFromFile(AnswerSheet.SKLStepNames.FlexibleIOTestPCIeController1);
+                            _formAnswers = a.LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController3);
                         }
                         else
                         {

@@ -52,10 +52,10 @@ namespace Tests.PIPSS
 
         private static void AssertStraps(ILogicTestBlock[] steps)
         {
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < 8; i++)
                 Assert.True(steps[i].IsPass, Log(steps[i]));
-            Assert.False(steps[7].IsPass, Log(steps[7]));
             Assert.False(steps[8].IsPass, Log(steps[8]));
+            Assert.False(steps[9].IsPass, Log(steps[9]));
         }
 
         [Fact]
@@ -64,7 +64,8 @@ namespace Tests.PIPSS
             ILogicTestBlock[] steps = RunPackage(true);
             AssertStraps(steps);
             Assert.Contains("Pass, PCIe Controller 1 value is 11b.", Log(steps[2]));
-            Assert.Contains("Fail, Top Swap Block size value is 11b.", Log(steps[7]));
+            Assert.Contains("Fail, Top Swap Block size value is 11b.", Log(steps[8]));
+            Assert.Contains("Pass, FIA_LOSL8 value is 1011b.", Log(steps[7]));
         }
 
         [Fact]
@@ -76,7 +77,7 @@ namespace Tests.PIPSS
                     return args.StrMsg.Contains("Deep Sx") ? DialogResponse.Yes : DialogResponse.No;
                 if (args.DialogType != UserDialogTypes.CustomForm)
                     return DialogResponse.None;
-                // The user picks the same answers as the sheet's (boot block 256 KB, one x4 port with its lanes reversed).
+                // The user picks the same answers as the sheet's (boot block 256 KB, one x4 port with its lanes reversed, one x1 multi-VC port on lane 8).
                 using (var timer = new Timer { Interval = 50 })
                 {
                     timer.Tick += (s, e) =>
@@ -89,6 +90,8 @@ namespace Tests.PIPSS
                         }
                         else if (form is BiosBlockSize)
                             form.Controls.Find("rdb1X2_2X1", true).OfType<RadioButton>().Single().Checked = true;
+                        else if (form is PSSForm question)
+                            question.Choice = 1;
                         form?.Close();
                     };
                     timer.Start();
@@ -114,7 +117,7 @@ namespace Tests.PIPSS
             Directory.CreateDirectory(tool);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fitc.exe"), Path.Combine(tool, "fitc.exe"));
             File.WriteAllText(Path.Combine(Data, "Pss.img"), "Top Swap Block Size = 256KB\r\nPCIe Controller 1 = 1x4\r\nPCIe Controller 1 Lane Reversal = Yes\r\n" +
-                "SLP_WLAN# / GPD9 = GPD9\r\nDeep Sx Platform Configuration = Supported\r\n\0");
+                "SLP_WLAN# / GPD9 = GPD9\r\nDeep Sx Platform Configuration = Supported\r\nPCIe Multi-VC Controller 1 = 1x1 on lane 8\r\nFIA Lane 8 Owner = PCIe Multi-VC\r\n\0");
             AutomationParameters.Instance.Single(s => s.SectionName == "FIT").AutomationParameter.Single(p => p.Name == "FITPath").Value = tool;
             AutomationParameter source = AutomationParameters.Instance.Single(s => s.SectionName == "SPI/PSS Automation").AutomationParameter.Single(p => p.Name == "AnswerSource");
             source.Value = "ImageValues";
@@ -123,7 +126,7 @@ namespace Tests.PIPSS
                 ILogicTestBlock[] steps = RunPackage(true);
                 AssertStraps(steps);
                 Assert.Contains("Pass, PCIeController1LaneReversal is 1, the image's 'Yes' expects 1", Log(steps[2]));
-                Assert.Contains("Fail, BIOSBootBlocksize is 3, the image's '256KB' expects 2", Log(steps[7]));
+                Assert.Contains("Fail, BIOSBootBlocksize is 3, the image's '256KB' expects 2", Log(steps[8]));
             }
             finally
             {
