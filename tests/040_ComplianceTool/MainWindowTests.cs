@@ -1,0 +1,109 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests.MainWindow
+{
+    /// <summary>
+    /// Starts the main window as the README does (mono ComplianceTool.exe ...) from a folder of its
+    /// own (its config points at the plug-ins, report templates and power-box tool in bin/), on the
+    /// display the tests run in. The SUTs file holds ConfigTestSut with its APS3 box and a platform;
+    /// the package reads a UFS card with PIUFS and needs no device. The automated run (-run) shows
+    /// no boxes: its messages go to the console and it ends by itself.
+    /// </summary>
+    public sealed class MainWindowTests : IDisposable
+    {
+        private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "mainwin-" + Guid.NewGuid().ToString("N"));
+
+        public MainWindowTests()
+        {
+            Directory.CreateDirectory(_dir);
+            File.Copy(Path.Combine(Bin, "ComplianceTool.exe"), Path.Combine(_dir, "ComplianceTool.exe"));
+            File.WriteAllText(Path.Combine(_dir, "ComplianceTool.exe.config"),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
+                $"<add key=\"PluginsDir\" value=\"{Bin}\" />" +
+                $"<add key=\"PrerequisitePluginsDir\" value=\"{Path.Combine(Bin, "Prerequisites")}\" />" +
+                $"<add key=\"AutomationParametersXML\" value=\"{Path.Combine(Bin, "AutomationParameters.xml")}\" />" +
+                $"<add key=\"HTMLLogsFormatLocation\" value=\"{Path.Combine(Bin, "ReportFormats")}\" />" +
+                $"<add key=\"APSSoftwareInstallationPath\" value=\"{Bin}\" />" +
+                "</appSettings></configuration>");
+            string suts = File.ReadAllText(Path.Combine(Bin, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
+            int i = suts.IndexOf("    <Encrypted>", StringComparison.Ordinal);
+            suts = suts.Substring(0, i) + "    <DeviceBlock><Aps><ProviderType>APS3</ProviderType></Aps></DeviceBlock>\n" + suts.Substring(i);
+            // The window runs nothing on a SUT whose platform settings are all unset (it takes it for no SUT).
+            suts = suts.Replace("<SystemBlock>\n      <NetworkSkuData>", "<SystemBlock>\n      <PlatformData><Platform>Pets2</Platform></PlatformData>\n      <NetworkSkuData>");
+            File.WriteAllText(Path.Combine(_dir, "Suts.xml"), suts);
+            File.WriteAllText(Path.Combine(_dir, "aps.state"), "PowerSource=AC\n");
+            File.Copy(Path.Combine(Bin, "TestData", "088_TestCasesLib", "UfsLuns.pkg"), Path.Combine(_dir, "UfsLuns.pkg"));
+        }
+
+        private (int code, string output) Run(string args)
+        {
+            var info = new ProcessStartInfo("mono", "ComplianceTool.exe " + args)
+            {
+                WorkingDirectory = _dir,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            info.EnvironmentVariables["MONO_PATH"] = Bin;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["APS_STATE"] = Path.Combine(_dir, "aps.state");
+            info.EnvironmentVariables["AMT_STATE"] = Path.Combine(Bin, "amt.ini");
+            info.EnvironmentVariables["HOME"] = _dir;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(_dir, ".config");
+            using (Process p = Process.Start(info))
+            {
+                var error = p.StandardError.ReadToEndAsync();
+                string output = p.StandardOutput.ReadToEnd();
+                if (!p.WaitForExit(180000))
+                {
+                    p.Kill();
+                    Assert.True(false, "the window did not end: " + output);
+                }
+                return (p.ExitCode, output + error.Result);
+            }
+        }
+
+        [Fact]
+        public void RunOpensSutAndPackageRunsItAndWritesItsReport()
+        {
+            var (code, output) = Run("-run -package UfsLuns.pkg -sut ConfigTestSut");
+
+            Assert.Equal(0, code);
+            Assert.Contains("Information: Test Completed", output);
+            string report = Directory.GetDirectories(Path.Combine(_dir, "Results")).Single();
+            Assert.Contains("<Value>ConfigTestSut</Value>", File.ReadAllText(Path.Combine(report, "RunReport.xml")));
+            string testCase = File.ReadAllText(Path.Combine(report, "UFS%20LUNs.xml"));
+            Assert.Contains("ReadCardInfo", testCase);
+            Assert.Contains("GetLunParamValue", testCase);
+        }
+
+        [Fact]
+        public void RunOnUnknownSutEndsWithItsErrorOnTheConsole()
+        {
+            var (code, output) = Run("-run -package UfsLuns.pkg -sut NoSuchSut");
+
+            Assert.Contains("AutomatedGui failed to run.\nThe selected SUT does not exist", output);
+            Assert.Empty(Directory.GetDirectories(Path.Combine(_dir, "Results")));
+        }
+
+        [Fact]
+        public void RunWithoutSutPrintsWhatIsMissingAndOpensNoWindow()
+        {
+            var (code, output) = Run("-run -package UfsLuns.pkg");
+
+            Assert.Contains("Missing -sut and/or the following sut name argument.", output);
+            Assert.DoesNotContain("Missing -package", output);
+            Assert.Contains("Usage:", output);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+    }
+}
