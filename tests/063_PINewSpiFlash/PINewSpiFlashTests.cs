@@ -71,6 +71,7 @@ namespace Tests.PINewSpiFlash
             Assert.Contains("Register FDATA0 has a value FF0A55A", Log(steps[1]));
             Assert.True(Log(steps[5]).Contains("SFDP Version has a value FF000106"), Log(steps[5]));
             Assert.Contains("Register PTT_EN has a value 0x0.", Log(steps[6]));
+            Assert.Contains("Passed, All SMIP entries (TXE, PMC and IAFW) found in SDT table.", Log(steps[7]));
         }
 
         private static ILogicTestBlock[] RunPackage(string package)
