@@ -207,10 +207,12 @@ namespace Tests.Agent
         }
 
         [Fact]
-        public void AgentErrorReachesTheConsoleAsAFault()
+        public void AgentWmiAnswerAndErrorReachTheConsole()
         {
-            // Mono has no WMI, so the agent's query fails there and the console sees why.
-            Assert.ThrowsAny<FaultException>(() => _client.Using<IWmi>(proxy => new WMIInfoParser(proxy).OsBits.ToString()));
+            // The agent asks the WMI stand-in: the OS bits come back, and a query of a class the SUT
+            // does not have fails there and the console sees why.
+            _client.Using<IWmi>(proxy => Assert.Equal("64-bit", new WMIInfoParser(proxy).OsBits));
+            Assert.ThrowsAny<FaultException>(() => _client.Using<IWmi>(proxy => proxy.GetWMIFreeQuery("root\\CIMV2", "SELECT Name FROM Win32_NoSuchClass", "Name")));
         }
 
         [Fact]
