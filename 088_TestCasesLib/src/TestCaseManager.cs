@@ -964,6 +964,7 @@ namespace TestCasesLib
             Interlocked.Exchange(ref _currentTestCase, null);
             Interlocked.Exchange(ref _stopFailureRunning, FALSE);
             Interlocked.Exchange(ref _abortRunning, FALSE);
+            StoppableTB.AbortPending = false;
 
             // Drops a signal left by a Resume with no waiter, so a later Pause blocks again.
             _pauseEvent.Reset();

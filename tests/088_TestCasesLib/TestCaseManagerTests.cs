@@ -64,7 +64,7 @@ namespace Tests.TestCases
         {
             _manager.EventUtils.StepEnd -= OnStepEnd;
             _manager.EventUtils.StepStart -= OnStepStart;
-            // The abort notice is kept for every stoppable step until someone clears it.
+            // The abort notice stays for stoppable steps run outside a package run (the next run clears it).
             StoppableTB.AbortPending = false;
         }
 
@@ -174,7 +174,7 @@ namespace Tests.TestCases
 
         /// <summary>
         /// Abort ends the wait of the running step at once (it does not wait out its twenty seconds),
-        /// and the run with it: the next step does not run.
+        /// and the run with it: the next step does not run; the next run is not cut by it.
         /// </summary>
         [Fact]
         public void AbortEndsAStepWaitingInStoppableWait()
@@ -186,6 +186,10 @@ namespace Tests.TestCases
             Assert.False(Test.IsPass);
             Assert.Contains(Step(0), _ended);
             Assert.DoesNotContain(Step(1), _ended);
+
+            // The next run starts with the reset that Exec begins with: the abort no longer stands.
+            _manager.Reset();
+            Assert.False(StoppableTB.AbortPending, "the abort still stands for the next run");
         }
 
         /// <summary>
