@@ -3,9 +3,7 @@ using ConfigMe.DataStructure.Blocks;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.Management.Wsman;
 using Intel.Manageability;
-using Intel.Manageability.MEBx.Blocks;
 using Intel.Manageability.Redirection;
-using Intel.Manageability.Results;
 using RemoteUtils;
 using System;
 using System.Linq;
@@ -13,10 +11,8 @@ using Utils;
 using Utils.MeInfo;
 using Utils.ResultsLog;
 using static lanmeNia.AMTHIMessages;
-using lanmeNia.CIMInterface;
-using lanmeNia.MKHIMessages;
+using static lanmeNia.MKHIMessages;
 using Amt;
-using HLAPI.Interface;
 using PowerDataStructure;
 using Utils.Configuration;
 
@@ -57,11 +53,11 @@ namespace PIEmulator
                 ProvisioningState provisioningState = (ProvisioningState)res.ProvisioningState;         
 
                // Any state other than Post counts as needing provisioning.
-               bool provisioningRequired = provisioningState != ProvisioningState.Post;
+               bool provisioningRequired = provisioningState != ProvisioningState.Completed;
 
                 if (provisioningRequired)
                 {
-                    logger.LogActionAndResult("Checking current Provisioning state", "Current Provisioning state is {0} while it should be {1}", provisioningState, ProvisioningState.Post.ToString());
+                    logger.LogActionAndResult("Checking current Provisioning state", "Current Provisioning state is {0} while it should be {1}", provisioningState, ProvisioningState.Completed.ToString());
                 }
                 else
                 {
@@ -574,14 +570,14 @@ namespace PIEmulator
                 logger.LogAction($"BIOS Mode ");
                 
                 PETSServicesClient client = new PETSServicesClient(_configEntity, null, null);
-                FWU_BIOS_BOOT_STATE biosMode = FWU_BIOS_BOOT_STATE.BootStateNormal;
+                FWU_BIOS_BOOT_STATE biosMode = FWU_BIOS_BOOT_STATE.POST_BOOT;
                                                
                 client.Using<IMeInfo>(proxy => biosMode = (FWU_BIOS_BOOT_STATE)proxy.GetInfoMsgReply().BiosBootState);
 
                 logger.LogResult($"{biosMode}");
                 // Only BootStateNormal counts as EOP enabled; every other boot state counts as
                 // disabled.
-                if (FWU_BIOS_BOOT_STATE.BootStateNormal == biosMode)
+                if (FWU_BIOS_BOOT_STATE.POST_BOOT == biosMode)
                 {
                     enabled = true;
                     logger.LogActionAndResult("Check EOP configuration", "Enabled in Bios");

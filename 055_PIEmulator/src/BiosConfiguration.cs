@@ -8,7 +8,7 @@ using PIPower;
 using System.Reflection;
 using Utils;
 using Utils.Configuration;
-using Utils.Pinger;
+using static Utils.Pinger;
 using Utils.ResultsLog;
 
 namespace PIEmulator

@@ -1,3 +1,4 @@
+using APSCommon.Drivers;
 using Power;
 using PowerDataStructure;
 using System;
@@ -30,7 +31,7 @@ namespace PIEmulator
         /// <returns></returns>
         private static bool MoveSUTSystemState(IResultLogger logger, bool S0)
         {
-            PetsPower power = PetsPowerProvider.CurrentProvider;
+            IAPSDriver power = PetsPowerProvider.CurrentProvider;
             // One short press toggles power, so the target state depends on the state the machine
             // starts in.
             power.ShortPowerButton(); //after the action is done;

@@ -2,7 +2,7 @@ using Intel.PeTS.TDK;
 using KeyboardEmulatorUtils;
 using PIGeneral;
 using Utils;
-using Utils.Pinger;
+using static Utils.Pinger;
 using Utils.ResultsLog;
 
 namespace PIEmulator

@@ -10,10 +10,21 @@ namespace Intel.Manageability
             NetworkAdmin = new NetworkAdmin.NetworkAdminImpl(device);
             Wireless = new global::HLAPI.Wireless.WirelessAdmin(device);
             CertificateManagement = new CertificateManagement.CertificateManagementImpl(device);
+            _device = device;
         }
+
+        private readonly AmtDevice _device;
 
         public NetworkAdmin.INetworkAdmin NetworkAdmin { get; }
         public global::HLAPI.Wireless.IWirelessAdmin Wireless { get; }
         public CertificateManagement.ICertificateManagement CertificateManagement { get; }
+
+        /// <summary>
+        /// Full: back to the factory state, not provisioned and no control mode.
+        /// </summary>
+        public void Unprovision(UnprovisionMode mode)
+        {
+            _device.Unprovision();
+        }
     }
 }

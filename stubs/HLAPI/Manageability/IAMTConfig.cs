@@ -6,5 +6,6 @@ namespace Intel.Manageability
         NetworkAdmin.INetworkAdmin NetworkAdmin { get; }
         global::HLAPI.Wireless.IWirelessAdmin Wireless { get; }
         CertificateManagement.ICertificateManagement CertificateManagement { get; }
+        void Unprovision(UnprovisionMode mode);
     }
 }
