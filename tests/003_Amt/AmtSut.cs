@@ -1,10 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Amt;
+using ConfigCore.ConfigEngine;
 using ConfigCore.DataStructure.Info;
 using ConfigMe.DataStructure.Blocks;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.Management.Wsman;
+using Intel.PeTS.TDK;
+using Intel.PeTS.TDK.Plugins;
+using TestCasesLib;
+using TestSetPluginsInterface;
+using Utils.Configuration;
 using Utils.ResultsLog;
 
 namespace Tests.Amt
@@ -38,6 +46,31 @@ namespace Tests.Amt
         public static bool Run(Type anyStep, string name, out RecordsLogger log, params (string, object)[] properties)
         {
             return Tests.PIMeBios.PIMeBiosTests.Run(anyStep, name, out log, properties);
+        }
+
+        /// <summary>
+        /// Runs a package of TestData/&lt;part&gt; through TestCaseManager on the test SUT of 011 (all
+        /// addresses 127.0.0.1) and gives its steps.
+        /// </summary>
+        public static List<ILogicTestBlock> RunPackage(string plugin, string part, string package, Action run = null)
+        {
+            if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
+            {
+                ConfigRepository file = ConfigRepository.Instance;
+                file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
+                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
+            }
+            if (!TestSetPluginsManager.Me.IsTestSetPluginExists(plugin))
+                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
+            TestCaseManager manager = TestCaseManager.Instance;
+            manager.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", part, package));
+            (run ?? (Action)manager.Exec)();
+            return manager.TestCases.Single().TestBlocks.ToList();
+        }
+
+        public static string Log(ILogicTestBlock step)
+        {
+            return step.Fullname + ": " + string.Join("\n", ((IResultReader)step.Logger).Records.Select(r => r.Action + " " + r.Result));
         }
 
         public static string Text(RecordsLogger log)

@@ -1,12 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using ConfigCore.ConfigEngine;
-using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.Plugins;
 using PIBootOptions;
-using TestCasesLib;
-using TestSetPluginsInterface;
 using Utils.Configuration;
 using Utils.ResultsLog;
 using Xunit;
@@ -20,30 +15,13 @@ namespace Tests.Amt
     [Collection("ConfigRepository")]
     public class BootOptionsTests
     {
-        private static string Log(ILogicTestBlock step)
-        {
-            return step.Fullname + ": " + string.Join("\n", ((IResultReader)step.Logger).Records.Select(r => r.Action + " " + r.Result));
-        }
-
         [Fact]
         public void OptionsSetReadBackAndClearedAndTheLogSavedAndCleared()
         {
-            if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
-            {
-                ConfigRepository file = ConfigRepository.Instance;
-                file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
-                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
-            }
-            if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PIBootOptions"))
-                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
-            TestCaseManager manager = TestCaseManager.Instance;
-            manager.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "052_PIBootOptions", "BootOptions.pkg"));
-            manager.Exec();
-
-            var steps = manager.TestCases.Single().TestBlocks;
+            var steps = AmtSut.RunPackage("PIBootOptions", "052_PIBootOptions", "BootOptions.pkg");
             foreach (var step in steps)
-                Assert.True(step.IsPass, Log(step));
-            Assert.Contains("LockKeyboard is set to true", Log(steps[1]));
+                Assert.True(step.IsPass, AmtSut.Log(step));
+            Assert.Contains("LockKeyboard is set to true", AmtSut.Log(steps[1]));
             Assert.Contains("Platform Event Trap (PET) Messages:", File.ReadAllText(Directory.GetFiles(Path.Combine(AppConfig.GetAbsolutePath("."), "BootOptionsTestLogs")).Last()));
         }
 

@@ -1,15 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using Amt;
-using ConfigCore.ConfigEngine;
 using Intel.Management.Wsman;
-using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.Plugins;
 using PICira;
-using TestCasesLib;
-using TestSetPluginsInterface;
-using Utils.Configuration;
 using Utils.ResultsLog;
 using Xunit;
 
@@ -22,11 +15,6 @@ namespace Tests.Amt
     [Collection("ConfigRepository")]
     public class RemoteAccessTests
     {
-        private static string Log(ILogicTestBlock step)
-        {
-            return step.Fullname + ": " + string.Join("\n", ((IResultReader)step.Logger).Records.Select(r => r.Action + " " + r.Result));
-        }
-
         private static int Count(string className)
         {
             return AmtSut.Block().GetWsmanConnection().ExecQuery(CimClassesUtils.GetQueryString(className)).Count();
@@ -35,21 +23,10 @@ namespace Tests.Amt
         [Fact]
         public void UserInitiatedConnectionOpensAndClosesAndThePoliciesAreRemoved()
         {
-            if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
-            {
-                ConfigRepository file = ConfigRepository.Instance;
-                file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
-                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
-            }
-            if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PICira"))
-                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
-            TestCaseManager manager = TestCaseManager.Instance;
-            manager.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "053_PICira", "RemoteAccess.pkg"));
-            manager.Exec();
-
-            foreach (var step in manager.TestCases.Single().TestBlocks)
-                Assert.True(step.IsPass, Log(step));
-            Assert.Contains("All Remote Access Policies have been removed", Log(manager.TestCases.Single().TestBlocks[8]));
+            var steps = AmtSut.RunPackage("PICira", "053_PICira", "RemoteAccess.pkg");
+            foreach (var step in steps)
+                Assert.True(step.IsPass, AmtSut.Log(step));
+            Assert.Contains("All Remote Access Policies have been removed", AmtSut.Log(steps[8]));
             Assert.Equal(0, Count("AMT_RemoteAccessPolicyRule"));
             Assert.Equal("corp.localdomain", AmtSut.Read("AMT_EnvironmentDetectionSettingData", null, "DetectionStrings"));
         }

@@ -1,16 +1,13 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using ConfigCore.ConfigEngine;
 using ConfigCore.DataStructure.Entiteis;
 using HeciDriver;
 using Intel.PeTS.TDK;
-using Intel.PeTS.TDK.Plugins;
 using PIManageabilityInfo;
 using TestCasesLib;
-using TestSetPluginsInterface;
 using PetsPowerDataStructure;
-using Utils.Configuration;
 using APSCommon.General;
 using Utils.ResultsLog;
 using Xunit;
@@ -24,43 +21,30 @@ namespace Tests.Amt
     [Collection("ConfigRepository")]
     public class ManageabilityInfoTests
     {
-        private static string Log(ILogicTestBlock step)
+        private static List<ILogicTestBlock> RunPackage(string package)
         {
-            return step.Fullname + ": " + string.Join("\n", ((IResultReader)step.Logger).Records.Select(r => r.Action + " " + r.Result));
-        }
-
-        private static ITestCase RunPackage(string package)
-        {
-            if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
+            return AmtSut.RunPackage("PIManageabilityInfo", "061_PIManageabilityInfo", package, () =>
             {
-                ConfigRepository file = ConfigRepository.Instance;
-                file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
-                ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
-            }
-            // The ME power rules (GetCoreVersion asks them whether the ME is on) are per platform.
-            ((SystemEntity)ConfigRepository.Instance.GetEntityByName("ConfigTestSut")).SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
-            if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PIManageabilityInfo"))
-                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
-            TestCaseManager manager = TestCaseManager.Instance;
-            manager.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "061_PIManageabilityInfo", package));
-            // GetCoreVersion asks the SUT's power box (the APS stand-in) whether the ME is on.
-            using (new Tests.Power.PowerBox("SystemState=S0\nPowerSource=AC\n"))
-            {
-                Tests.Power.PowerBox.Configure(PowerProviderType.APS3);
-                manager.Exec();
-            }
-            return manager.TestCases.Single();
+                // The ME power rules (GetCoreVersion asks them whether the ME is on) are per platform,
+                // and GetCoreVersion asks the SUT's power box (the APS stand-in) for the system state.
+                ((SystemEntity)ConfigRepository.Instance.GetEntityByName("ConfigTestSut")).SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
+                using (new Tests.Power.PowerBox("SystemState=S0\nPowerSource=AC\n"))
+                {
+                    Tests.Power.PowerBox.Configure(PowerProviderType.APS3);
+                    TestCaseManager.Instance.Exec();
+                }
+            });
         }
 
         [Fact]
         public void InformationStepsPassOnTheStandIn()
         {
-            ITestCase test = RunPackage("ManageabilityInfo.pkg");
-            foreach (var step in test.TestBlocks)
-                Assert.True(step.IsPass, Log(step));
+            var steps = RunPackage("ManageabilityInfo.pkg");
+            foreach (var step in steps)
+                Assert.True(step.IsPass, AmtSut.Log(step));
             // The local account that the HECI stand-in gives is used for the loopback WS-Man read.
-            Assert.Contains("Admin control mode", Log(test.TestBlocks.Single(s => s.Fullname == "PIManageabilityInfo.GetProvisioningState")));
-            Assert.Contains("Version: 16.1.25.2008", Log(test.TestBlocks.Single(s => s.Fullname == "PIManageabilityInfo.GetCoreVersion")));
+            Assert.Contains("Admin control mode", AmtSut.Log(steps.Single(s => s.Fullname == "PIManageabilityInfo.GetProvisioningState")));
+            Assert.Contains("Version: 16.1.25.2008", AmtSut.Log(steps.Single(s => s.Fullname == "PIManageabilityInfo.GetCoreVersion")));
         }
 
         [Fact]
