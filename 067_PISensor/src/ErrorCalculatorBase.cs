@@ -162,9 +162,9 @@ namespace PISensor
         {
             if (isCompareToExpectedAverage)
             {
-                return ErrorCalculatorsForAverageExpected.Calculate3DAverageAngle(actualVector, expectedVector, isCalculateActualError);
+                return ErrorCalculatorsForAverageExpected.Calculate3DAverageAngle(expectedVector, actualVector, isCalculateActualError);
             }
-            return ErrorCalculators.Calculate3DAverageAngle(actualVector, expectedVector, isCalculateActualError);
+            return ErrorCalculators.Calculate3DAverageAngle(expectedVector, actualVector, isCalculateActualError);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace PISensor
                 }
                 using (var svrInfo = new TBCMD
                 {
-                    Path = _sensorViewerPath,
+                    Path = AppDomain.CurrentDomain.BaseDirectory + _sensorViewerPath.Replace('\\', System.IO.Path.DirectorySeparatorChar),
                     Command = _sensorViewerCommand,
                     Arguments = string.Format("--apiType \"{0}\" --createConfig \"{1}\"", apiType, (_configFileName ?? string.Empty).Replace("\"", string.Empty)),
                     ExpectedExitCode = 0,

@@ -152,7 +152,9 @@ namespace PISensor
                 // SensorConfigFile keeps the last run's selection.
                 var textWriter = new StreamWriter(SensorConfigFile);
                 serilizer.Serialize(textWriter, _sensorConfigurations);
-                File.SetAccessControl(SensorConfigFile, new System.Security.AccessControl.FileSecurity(SensorConfigFile, System.Security.AccessControl.AccessControlSections.Access));
+                // The rules are re-applied on Windows only; Mono has no file access rules.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    File.SetAccessControl(SensorConfigFile, new System.Security.AccessControl.FileSecurity(SensorConfigFile, System.Security.AccessControl.AccessControlSections.Access));
                 textWriter.Close();
                 logger.LogActionAndResult("Creating new configuration file:", "New Configuration file created successfully");
                 // SensorConfigFile is already absolute here, so Path.Combine returns it unchanged
@@ -161,7 +163,7 @@ namespace PISensor
                 _debugLog.DebugFormat("configFullPath = {0}", configFullPath);
                 using (TBCMD cmdline = new TBCMD()
                 {
-                    Path = _sensorViewerPath,
+                    Path = AppDomain.CurrentDomain.BaseDirectory + _sensorViewerPath.Replace('\\', System.IO.Path.DirectorySeparatorChar),
                     Command = _sensorViewerCommand,
                     Arguments = string.Format("-timeout {0} -config \"{1}\"",_timeout,configFullPath), 
                     ExpectedExitCode = 0,

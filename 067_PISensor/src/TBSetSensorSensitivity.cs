@@ -78,7 +78,9 @@ namespace PISensor
                 var serilizer = new System.Xml.Serialization.XmlSerializer(typeof(MainConfig));
                 var textWriter = new StreamWriter(SensorConfigFile);
                 serilizer.Serialize(textWriter, _sensorConfigurations);
-                File.SetAccessControl(SensorConfigFile, new System.Security.AccessControl.FileSecurity(SensorConfigFile, System.Security.AccessControl.AccessControlSections.Access));
+                // The rules are re-applied on Windows only; Mono has no file access rules.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    File.SetAccessControl(SensorConfigFile, new System.Security.AccessControl.FileSecurity(SensorConfigFile, System.Security.AccessControl.AccessControlSections.Access));
                 textWriter.Close();
                 logger.LogActionAndResult("Creating new configuration file:", "New Configuration file created successfully");
                 // SensorConfigFile is absolute, so the combined path is just the config file.

@@ -73,7 +73,7 @@ namespace ResultAnalyzers.AnlyzingActivities
             {
                 throw new ArgumentNullException("expectedVector");
             }
-            List<double> averageVector = AnalyzerActions.CalculateAvargeVector(expectedList, 0, expectedVector.Count-1);
+            List<double> averageVector = AnalyzerActions.CalculateAvargeVector(expectedList, 0, expectedVector[0].Count);
             ErrorVector3D vec = new ErrorVector3D(averageVector, actualVectorTransposed, 0, isCalculateActualError);
             return vec.Angle.AverageError;
         }

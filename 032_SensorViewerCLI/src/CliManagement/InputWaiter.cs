@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace SensorViewer.CLI.CliManagement
@@ -13,7 +14,10 @@ namespace SensorViewer.CLI.CliManagement
             Console.WriteLine("Press enter to exit or wait {0} to finish.", timeout);
             var task = Task.Factory.StartNew(() =>
             {
-                Console.ReadLine();
+                // Input at its end (a run started by another program, with no console) is no
+                // Enter: such a run lasts its timeout, as a hidden console on Windows does.
+                if (Console.ReadLine() == null)
+                    Thread.Sleep(Timeout.Infinite);
             });
             // On timeout the background ReadLine task stays blocked on the console and is left
             // running.

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Tests.PIPower;
+using Utils.GlobalParameter;
+using Xunit;
+
+namespace Tests.PISensor
+{
+    /// <summary>
+    /// PISensor's packages run through TestCaseManager: the sensor viewer's command line (032, laid
+    /// out by the build as bin/Extensions/SensorViewer/SensorViewer.exe) and ISHRead (043) read the
+    /// WinRT sensor stand-in; the analysis and error steps read the recordings of
+    /// Recordings/, copied under bin/Extensions/SensorViewer.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class PISensorTests
+    {
+        private static readonly string SensorViewer = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Extensions", "SensorViewer");
+
+        // The steps append their folders to the program's base directory, which needs the trailing
+        // separator that a program's base directory has and the test host's lacks.
+        static PISensorTests()
+        {
+            if (!AppDomain.CurrentDomain.BaseDirectory.EndsWith("/"))
+            {
+                var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+                setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory + "/";
+            }
+        }
+
+        [Fact]
+        public void SensorViewerWritesSettingsThenLogsTheSelectedSensors()
+        {
+            var before = Directory.GetDirectories(SensorViewer, "SensorLog*");
+            var steps = Packages.Run("067_PISensor", "SensorViewer.pkg", "PISensor");
+
+            Assert.True(steps.Take(2).All(step => step.IsPass), Packages.Log(steps));
+            Assert.False(steps[2].IsPass, "sensitivity of a sensor the settings lack");
+            var logs = Directory.GetDirectories(SensorViewer, "SensorLog*").Except(before).Single();
+            Assert.Equal(2, Directory.GetFiles(logs, "*.csv").Length);
+        }
+
+        [Fact]
+        public void SensorsReadWithoutTheViewerGetACsvEach()
+        {
+            var steps = Packages.Run("067_PISensor", "NoSV.pkg", "PISensor");
+
+            Assert.True(steps.Single().IsPass, Packages.Log(steps));
+        }
+
+        [Fact]
+        public void RecordedLightLevelsAreAnalysedAndCompared()
+        {
+            var steps = Packages.Run("067_PISensor", "Analysis.pkg", "PISensor");
+
+            Assert.True(steps[0].IsPass, Packages.Log(steps));
+            Assert.False(steps[1].IsPass, "a maximum of 30 is not bigger than 30");
+            Assert.True(steps[2].IsPass, Packages.Log(steps));
+            Assert.Equal("True", GlobalParameterManager.Instance["Compared"]);
+        }
+
+        // Expected (1,0,0); actual (1,0,0), (1,0,0), (0,1,0): the largest error per axis is 1, 1, 0,
+        // and the mean angle to the expected vector is (0 + 0 + 90) / 3 = 30 degrees.
+        [Fact]
+        public void ErrorsOfARecordingAgainstTheExpectedOne()
+        {
+            var steps = Packages.Run("067_PISensor", "Errors.pkg", "PISensor");
+
+            Assert.True(steps[0].IsPass, Packages.Log(steps));
+            Assert.Contains("Test Output 1 , 1 , 0", Packages.Log(steps.Take(1)));
+            Assert.True(steps[1].IsPass, Packages.Log(steps));
+            Assert.Contains("The Calculation Output is: 30 .", Packages.Log(steps.Skip(1).Take(1)));
+            Assert.False(steps[2].IsPass, "a 30 degree error against a 29.5 degree limit");
+        }
+    }
+}
