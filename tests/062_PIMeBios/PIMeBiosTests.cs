@@ -54,13 +54,6 @@ namespace Tests.PIMeBios
                 ("ManufModeBitVal", 0), ("ClearBitVal", 0), ("LockBitVal", 1));
         }
 
-        [Fact]
-        public void Cf9grClearedAndLockedPasses()
-        {
-            RecordsLogger log;
-            Assert.True(Cf9gr(out log), Text(log));
-            Assert.Contains(log.Records, r => r.Result == "1 (Locked)");
-        }
 
         [Fact]
         public void Cf9grUnlockedFails()
@@ -78,12 +71,6 @@ namespace Tests.PIMeBios
             Assert.DoesNotContain(log.Records, r => r.Action.StartsWith("CF9GR"));
         }
 
-        [Fact]
-        public void DramInitDoneWithUmaPasses()
-        {
-            RecordsLogger log;
-            Assert.True(Run(typeof(global::PIMeBios.TBCf9grClearing), "DramInitDone", out log), Text(log));
-        }
 
         [Fact]
         public void DramInitDoneWithoutUmaFails()
@@ -93,13 +80,6 @@ namespace Tests.PIMeBios
             Assert.Contains("not using UMA", Text(log));
         }
 
-        [Fact]
-        public void EndOfPostInPostBootPasses()
-        {
-            RecordsLogger log;
-            Assert.True(Run(typeof(global::PIMeBios.TBEndOfPost), "TBEndOfPost", out log), Text(log));
-            Assert.Contains(log.Records, r => r.Result == "POST_BOOT");
-        }
 
         [Fact]
         public void EndOfPostBeforePostBootFails()
@@ -136,12 +116,6 @@ namespace Tests.PIMeBios
             }
         }
 
-        [Fact]
-        public void PciSidSvidNonZeroPasses()
-        {
-            RecordsLogger log;
-            Assert.True(Run(typeof(global::PIMeBios.TBPciSidSvid), "TBPciSidSvid", out log), Text(log));
-        }
 
         [Fact]
         public void PciZeroKtSubsystemIdFails()

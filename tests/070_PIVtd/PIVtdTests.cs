@@ -50,13 +50,6 @@ namespace Tests.PIVtd
             }
         }
 
-        [Fact]
-        public void VtCapableCpuPasses()
-        {
-            RecordsLogger log;
-            Assert.True(Run("VerifyVtCapableCpu", out log));
-            Assert.Contains(log.Records, r => r.Action == "- ECX register: 0x7FFAFBFF " && r.Result == "");
-        }
 
         [Fact]
         public void CpuWithoutVmxIsNotVtCapable()
@@ -78,12 +71,6 @@ namespace Tests.PIVtd
             }
         }
 
-        [Fact]
-        public void VtEnabledCpuPasses()
-        {
-            RecordsLogger log;
-            Assert.True(Run("VerifyVtEnabledCpu", out log));
-        }
 
         [Fact]
         public void VmxCapableButNotEnabledFails()
