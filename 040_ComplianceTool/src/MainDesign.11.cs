@@ -85,7 +85,7 @@ namespace ComplianceTool
                     {
                         // Custom forms display themselves, so result stays None and the caller
                         // always gets DialogResponse.None for this type.
-                        args.CustomForm.plugin.CreateAndDisplayGUI(args.CustomForm.args);
+                        ((ITBHandleGUI)args.CustomForm.plugin).CreateAndDisplayGUI(args.CustomForm.args);
                     }
 
                     catch (Exception e)
