@@ -1,0 +1,42 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Tests.Amt;
+using Xunit;
+
+namespace Tests.PIConfiguration
+{
+    /// <summary>
+    /// PIConfiguration's AMT settings and process steps as the runner runs them: packages through
+    /// TestCaseManager on the test SUT of 011, its AMT the HLAPI stand-in at 127.0.0.1.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class AmtSettingsStepTests
+    {
+        [Fact]
+        public void AmtSettingsPackageSetsTheFqdnAndTheAmtKeepsIt()
+        {
+            var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "AmtSettings.pkg");
+
+            Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
+            Assert.Equal("emulator-sut", AmtSut.Read("AMT_GeneralSettings", null, "HostName"));
+            Assert.Equal("test.local", AmtSut.Read("AMT_GeneralSettings", null, "DomainName"));
+        }
+
+        [Fact]
+        public void ProcessTerminateEndsTheNamedProcess()
+        {
+            // A program of its own name, so that no other process of the machine is matched.
+            string program = Path.Combine(Path.GetTempPath(), "pets054term");
+            File.Copy("/bin/sleep", program, true);
+            using (Process process = Process.Start(program, "60"))
+            {
+                var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "ProcessTerminate.pkg");
+
+                Assert.True(steps.Single().IsPass, AmtSut.Log(steps.Single()));
+                Assert.True(process.WaitForExit(5000));
+            }
+            File.Delete(program);
+        }
+    }
+}
