@@ -11,6 +11,7 @@ using APSCommon.General;
 using Amt;
 using Intel.Manageability;
 using Utils.MeInfo;
+using Power;
 
 namespace PIPower
 {
@@ -74,7 +75,7 @@ namespace PIPower
                 {
                     logger.LogAction("Getting ME State");
                     MeState meState = PetsPowerProvider.CurrentProvider.GetMeState();
-                    wasOk = meState == MeState.ME_STATE_ACTIVE;
+                    wasOk = meState == MeState.ON;
                     blockTestStepResult = (wasOk && blockTestStepResult);
                     logger.LogResult(meState.ToString());
 
@@ -101,7 +102,7 @@ namespace PIPower
                     logger.LogAction("Check local agent connectivity");
                     // Allows up to 10 tries with a 2000 timeout each before the agent is judged
                     // unavailable.
-                    wasOk = ((new PETSServicesClient(ConfigMeEntity)).IsAgentServiceAvailable(timeout: 2000, tries: 10));
+                    wasOk = ((new PETSServicesClient(ConfigMeEntity)).IsAgentServiceAvailable(2000, 10));
 
                     blockTestStepResult = (wasOk && blockTestStepResult);
                     logger.LogResult(wasOk ? "Success" : "Failure");
