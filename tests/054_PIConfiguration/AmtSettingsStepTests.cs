@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Amt;
 using Tests.Amt;
 using Xunit;
 
@@ -21,6 +22,30 @@ namespace Tests.PIConfiguration
             Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
             Assert.Equal("emulator-sut", AmtSut.Read("AMT_GeneralSettings", null, "HostName"));
             Assert.Equal("test.local", AmtSut.Read("AMT_GeneralSettings", null, "DomainName"));
+        }
+
+        [Fact]
+        public void TlsIsConfiguredWithTheCertificateAndCleared()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pets054-tls");
+            Directory.CreateDirectory(dir);
+            string body = "MIIB" + System.Guid.NewGuid().ToString("N");
+            File.WriteAllLines(Path.Combine(dir, "cert.pem"), new[] { "-----BEGIN CERTIFICATE-----", body, "-----END CERTIFICATE-----" });
+            File.WriteAllLines(Path.Combine(dir, "key.pem"), new[] { "-----BEGIN RSA PRIVATE KEY-----", "MIIE" + body, "-----END RSA PRIVATE KEY-----" });
+            try
+            {
+                var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "ConfigureTLS.pkg");
+                Assert.True(steps.Single().IsPass, AmtSut.Log(steps.Single()));
+                Assert.Equal("true", AmtSut.Read(CimClassesUtils.AMT_TLS_SETTING_DATA_NAME, CimClassesUtils.AMT_TLS_SETTING_DATA_802_3_KEY, "Enabled"));
+
+                steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "ClearTLSConfiguration.pkg");
+                Assert.True(steps.Single().IsPass, AmtSut.Log(steps.Single()));
+                Assert.Equal("false", AmtSut.Read(CimClassesUtils.AMT_TLS_SETTING_DATA_NAME, CimClassesUtils.AMT_TLS_SETTING_DATA_802_3_KEY, "Enabled"));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
