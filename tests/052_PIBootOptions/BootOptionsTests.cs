@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Amt;
+using Amt.WsmanCommands;
 using PIBootOptions;
 using Utils.Configuration;
 using Utils.ResultsLog;
@@ -40,6 +42,20 @@ namespace Tests.Amt
             {
                 Assert.True(AmtSut.Run(typeof(TBVerifyLastBootStatus), "ClearBootOptions", out log, ("ConfigMeEntity", sut)));
             }
+        }
+    
+        [Fact]
+        public void PollingFindsTheBootAlertOnlyOnceTheHostBoots()
+        {
+            var sut = AmtSut.Entity();
+            var osBoot = new (string, object)[] { ("ConfigMeEntity", sut), ("Timeout", 300.0), ("WaitTimeout", 50.0), ("BaePetEventName", "OS boot"),
+                ("BaePetSensorType", "0Fh"), ("BaePetEventType", "N/A"), ("BaePetEventOffset", "N/A"), ("BaePetEventData1", "N/A"),
+                ("BaePetEventData2", "13h"), ("BaePetEventData3", "N/A"), ("BaePetEventData4", "N/A"), ("BaePetEventData5", "N/A") };
+            Assert.True(AmtSut.Run(typeof(TBVerifyLastBootStatus), "ClearLogs", out RecordsLogger log, ("ConfigMeEntity", sut)), AmtSut.Text(log));
+            Assert.False(AmtSut.Run(typeof(TBVerifyLastBootStatus), "PollingEvent", out log, osBoot));
+
+            Assert.Equal(0, PowerCommands.PowerTransition(sut.MeBlock.GetWsmanConnection(), PowerAction.PowerCycle));
+            Assert.True(AmtSut.Run(typeof(TBVerifyLastBootStatus), "PollingEvent", out log, osBoot), AmtSut.Text(log));
         }
     }
 }
