@@ -38,7 +38,7 @@ namespace Tests.PIBiosTables
         }
 
         /// <summary>The SMBIOS structure table as WMI gives it: one decimal byte value a line; change edits it first.</summary>
-        private static string WmiOutput(Action<byte[]> change = null)
+        internal static string WmiOutput(Action<byte[]> change = null)
         {
             NalwinWrapper.Initialize();
             try
@@ -70,17 +70,6 @@ namespace Tests.PIBiosTables
                 while (table[i] != 0 || table[i + 1] != 0) i++;
                 i += 2;
             }
-        }
-
-        [Fact]
-        public void GeneratedSmbiosFilePassesTheTableChecks()
-        {
-            string bin = Generate(WmiOutput());
-            var context = new TestContext { TestLogDirectory = "" };
-            RecordsLogger log;
-            Assert.True(Run("VerifySMBiosTablesExistence", out log, ("SmbiosBinFileName", bin), ("TestContext", context)), Text(log));
-            Assert.True(Run("VerifyASFTableExistence", out log, ("SmbiosBinName", bin)), Text(log));
-            Assert.True(Run("VerifyAmtTable", out log, ("SmbiosBinFileName", bin), ("TestContext", context)), Text(log));
         }
 
         [Fact]

@@ -23,17 +23,25 @@ namespace Tests.PIMeBios
         [Fact]
         public void MeBiosAndVtStepsPassOnTheSeededPlatform()
         {
+            RunAndPass(Package, "PIMeBios", "PIVtd");
+        }
+
+        /// <summary>Loads the package with the plug-ins, runs it and asserts that each step passed.</summary>
+        internal static void RunAndPass(string package, params string[] plugins)
+        {
             if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
             {
                 ConfigRepository file = ConfigRepository.Instance;
                 file.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "011_ConfigCoreDataStructure", "Suts.xml"));
                 ConfigRepository.Instance.AllEntities.Add(file.GetEntityByName("ConfigTestSut"));
             }
-            foreach (string plugin in new[] { "PIMeBios", "PIVtd" })
+            foreach (string plugin in plugins)
                 if (!TestSetPluginsManager.Me.IsTestSetPluginExists(plugin))
                     TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
             TestCaseManager manager = TestCaseManager.Instance;
-            manager.Load(Package);
+            manager.Load(package);
+            // The main window names the report folder before a run; the packages' file paths are absolute.
+            manager.CurrentPacakgeLogDirectory = "";
 
             manager.Exec();
 

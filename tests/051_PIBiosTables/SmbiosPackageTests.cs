@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Xml.Linq;
+using Tests.PIMeBios;
+using Xunit;
+
+namespace Tests.PIBiosTables
+{
+    /// <summary>
+    /// The SMBIOS and ASF table steps (051) as a package run through TestCaseManager, the plug-in found in the
+    /// plug-ins folder: SMBIOSGeneration writes the bin file from the table bytes the NAL stand-in's platform.img
+    /// holds, and the checks read it.
+    /// </summary>
+    [Collection("Platform")]
+    public class SmbiosPackageTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "SmbiosPackage-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
+        }
+
+        [Fact]
+        public void SmbiosAndAsfChecksPassOnTheSeededPlatform()
+        {
+            // The package names the bin file; here it lies in the test's folder and WMIOutput holds the table bytes.
+            XDocument package = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "051_PIBiosTables", "SmbiosAndAsf.pkg"));
+            foreach (XElement parameter in package.Descendants("Parameter"))
+            {
+                string name = (string)parameter.Attribute("name");
+                if (name == "FilePath") parameter.SetAttributeValue("value", _dir);
+                else if (name == "WMIOutput") parameter.SetAttributeValue("value", PIBiosTablesTests.WmiOutput());
+                else if (name.StartsWith("Smbios")) parameter.SetAttributeValue("value", Path.Combine(_dir, "smbios.bin"));
+            }
+            Directory.CreateDirectory(_dir);
+            string pkg = Path.Combine(_dir, "SmbiosAndAsf.pkg");
+            package.Save(pkg);
+
+            MeBiosPackageTests.RunAndPass(pkg, "PIBiosTables");
+        }
+    }
+}
