@@ -2,13 +2,14 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Amt;
+using HeciDriver;
 using Tests.Amt;
 using Xunit;
 
 namespace Tests.PIConfiguration
 {
     /// <summary>
-    /// PIConfiguration's AMT settings and process steps as the runner runs them: packages through
+    /// PIConfiguration's AMT settings, unprovisioning and process steps as the runner runs them: packages through
     /// TestCaseManager on the test SUT of 011, its AMT the HLAPI stand-in at 127.0.0.1.
     /// </summary>
     [Collection("ConfigRepository")]
@@ -45,6 +46,23 @@ namespace Tests.PIConfiguration
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void UnProvisioningByHostBringsAProvisionedMeBackToPre()
+        {
+            MeFirmware.State["ProvisioningState"] = "2";
+            try
+            {
+                var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "UnProvisioning.pkg");
+
+                Assert.True(steps.Single().IsPass, AmtSut.Log(steps.Single()));
+                Assert.Equal("0", MeFirmware.State["ProvisioningState"]);
+            }
+            finally
+            {
+                MeFirmware.State["ProvisioningState"] = "0";
             }
         }
 
