@@ -9,7 +9,7 @@ namespace Tests.PIBiosTables
     /// <summary>
     /// The SMBIOS and ASF table steps (051) as a package run through TestCaseManager, the plug-in found in the
     /// plug-ins folder: SMBIOSGeneration writes the bin file from the table bytes the NAL stand-in's platform.img
-    /// holds, and the checks read it.
+    /// holds, the checks read it, and GetHWAssetData reads the hardware assets from the AMT stand-in.
     /// </summary>
     [Collection("Platform")]
     public class SmbiosPackageTests : IDisposable
@@ -21,23 +21,27 @@ namespace Tests.PIBiosTables
             if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
         }
 
-        [Fact]
-        public void SmbiosAndAsfChecksPassOnTheSeededPlatform()
+        /// <summary>The package with the bin file in the test's folder and WMIOutput the table bytes, changed first by change.</summary>
+        private string Package(Action<byte[]> change = null)
         {
-            // The package names the bin file; here it lies in the test's folder and WMIOutput holds the table bytes.
             XDocument package = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "051_PIBiosTables", "SmbiosAndAsf.pkg"));
             foreach (XElement parameter in package.Descendants("Parameter"))
             {
                 string name = (string)parameter.Attribute("name");
                 if (name == "FilePath") parameter.SetAttributeValue("value", _dir);
-                else if (name == "WMIOutput") parameter.SetAttributeValue("value", PIBiosTablesTests.WmiOutput());
+                else if (name == "WMIOutput") parameter.SetAttributeValue("value", PIBiosTablesTests.WmiOutput(change));
                 else if (name.StartsWith("Smbios")) parameter.SetAttributeValue("value", Path.Combine(_dir, "smbios.bin"));
             }
             Directory.CreateDirectory(_dir);
             string pkg = Path.Combine(_dir, "SmbiosAndAsf.pkg");
             package.Save(pkg);
+            return pkg;
+        }
 
-            MeBiosPackageTests.RunAndPass(pkg, "PIBiosTables");
+        [Fact]
+        public void SmbiosAndAsfChecksAndHardwareAssetReadPassOnTheSeededPlatform()
+        {
+            MeBiosPackageTests.RunAndPass(Package(), "PIBiosTables");
         }
     }
 }
