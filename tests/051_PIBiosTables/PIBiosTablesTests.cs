@@ -61,7 +61,7 @@ namespace Tests.PIBiosTables
             return Path.Combine(_dir, "smbios.bin");
         }
 
-        private static int Find(byte[] table, byte type)
+        internal static int Find(byte[] table, byte type)
         {
             for (int i = 0; ; )
             {
