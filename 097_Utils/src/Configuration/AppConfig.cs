@@ -25,9 +25,10 @@ namespace Utils.Configuration
 
         /// <summary>
         /// The folder searched for prerequisite plug-ins (appSettings key "PrerequisitePluginsDir");
-        /// the program's own folder by default.
+        /// by default "Prerequisites" beside the program, where the build puts them (every assembly
+        /// of the folder is loaded, and the program's own folder holds some Mono cannot load).
         /// </summary>
-        public static string PrerequisitePluginsDir => GetAbsolutePath(ConfigurationManager.AppSettings["PrerequisitePluginsDir"] ?? ".");
+        public static string PrerequisitePluginsDir => GetAbsolutePath(ConfigurationManager.AppSettings["PrerequisitePluginsDir"] ?? "Prerequisites");
 
         /// <summary>
         /// The SUT configuration editor's layout file (appSettings key "ConfigLayoutSettingsPath").
