@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -80,6 +81,22 @@ namespace Tests.PIConfiguration
                 Assert.True(process.WaitForExit(5000));
             }
             File.Delete(program);
+        }
+
+        [Fact]
+        public void RunCMDRunsTheCommandInTheFolder()
+        {
+            // The shell is found on the PATH: here the stand-in copied beside the plug-ins.
+            Environment.SetEnvironmentVariable("PATH", AppDomain.CurrentDomain.BaseDirectory + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Directory.CreateDirectory("/tmp/pets054cmd");
+            File.Delete("/tmp/pets054cmd/ran.txt");
+
+            var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "RunCMD.pkg");
+
+            Assert.True(steps.Single().IsPass, AmtSut.Log(steps.Single()));
+            for (int i = 0; i < 50 && !File.Exists("/tmp/pets054cmd/ran.txt"); i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.Equal("ran", File.ReadAllText("/tmp/pets054cmd/ran.txt").Trim());
         }
     }
 }
