@@ -373,8 +373,8 @@ namespace TestCasesLib
                     && this.FailureBehavior != TestItemFailureBehavior.Ignore 
                     && Parent.FailureBehavior != TestItemFailureBehavior.Ignore)
                 {
-                    // Change in the logic to ignore the operator notes in case of General.Question TS
-                    if(!(this.TestSetPlugin == "General" && this.Name == "Question"))
+                    // Change in the logic to ignore the operator notes in case of PIGeneral.Question TS (its dialog takes the notes)
+                    if(!(this.TestSetPlugin == "PIGeneral" && this.Name == "Question"))
                     {
                         TestOperatorNotesFrm notesFrm = null;
                         // The form is created and shown on the main thread because Windows Forms

@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using global::PIGeneral;
 using global::PIGeneral.TextInputValueUI;
 using TestCasesLib;
+using Utils;
+using Utils.MessagesManager;
 using Utils.ResultsLog;
 using Xunit;
 
@@ -13,7 +15,8 @@ namespace Tests.PIGeneral
 {
     /// <summary>
     /// PIGeneral's operator dialogs in a package run through TestCaseManager, with operator data
-    /// collected: each dialog is answered under Xvfb as an operator would, by typing and clicking.
+    /// collected: each dialog is answered under Xvfb as an operator would, by typing and clicking;
+    /// the message and the file choice go to whoever handles the user dialogs (the main window; here the test).
     /// </summary>
     [Collection("ConfigRepository")]
     public class DialogStepsTests
@@ -23,25 +26,42 @@ namespace Tests.PIGeneral
         {
             bool saved = Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure;
             Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure = true;
+            bool notesAsked = false, ended = false;
+            string shown = null;
+            Func<object, UserDialogEventArgs, DialogResponse> user = (sender, args) =>
+            {
+                shown = shown ?? args.StrMsg;
+                if (args.FileDialog != null)
+                    args.FileDialog.FileName = "/tmp/image.bin";
+                return DialogResponse.OK;
+            };
+            UserDialogManager.Me.UserDialogEvent += user;
             Task operatorAnswers = Task.Run(() =>
             {
                 Answer<QuestionFrm>(f => { f.Controls.Find("txtNotes", true).Single().Text = "fan ok"; Click(f, "Yes"); });
                 Answer<TextInputValueFrm>(f => { Controls<TextBox>(f).Single().Text = "SN123"; Click(f, "OK"); });
                 Answer<QuestionFrm>(f => Click(f, "No"));
-                Answer<TestOperatorNotesFrm>(f => Click(f, "OK"));
+                Answer<TestOperatorNotesFrm>(f => { notesAsked = true; Click(f, "OK"); }, () => ended);
             });
             try
             {
                 var steps = PackageRun.Run("DialogSteps.pkg");
+                ended = true;
                 operatorAnswers.Wait();
 
                 Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
                 Assert.Contains(((IResultReader)steps[0].Logger).Records, r => r.Result == "fan ok");
                 Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
                 Assert.False(steps[2].IsPass, "a question answered No");
+                Assert.False(notesAsked, "operator notes asked after a question, whose dialog takes them");
+                Assert.True(steps[3].IsPass, PackageRun.Log(steps[3]));
+                Assert.Equal("Connect the debug cable", shown);
+                Assert.True(steps[4].IsPass, PackageRun.Log(steps[4]));
+                Assert.Contains("image full path = /tmp/image.bin", PackageRun.Log(steps[4]));
             }
             finally
             {
+                UserDialogManager.Me.UserDialogEvent -= user;
                 Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure = saved;
             }
         }
@@ -56,10 +76,10 @@ namespace Tests.PIGeneral
             Controls<Button>(form).Single(b => b.Text == text).PerformClick();
         }
 
-        /// <summary>Waits up to 30 s for the dialog to show, then answers it on its thread.</summary>
-        private static void Answer<T>(Action<T> answer) where T : Form
+        /// <summary>Waits up to 30 s (or until stopped) for the dialog to show, then answers it on its thread.</summary>
+        private static void Answer<T>(Action<T> answer, Func<bool> stopped = null) where T : Form
         {
-            for (int i = 0; i < 300; i++)
+            for (int i = 0; i < 300 && !(stopped?.Invoke() ?? false); i++)
             {
                 T form = null;
                 try
