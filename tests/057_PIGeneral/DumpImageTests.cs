@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Utils;
 using Utils.Configuration;
 using Xunit;
@@ -8,18 +9,26 @@ using Xunit;
 namespace Tests.PIGeneral
 {
     /// <summary>
-    /// PIGeneral's DumpImage in a package run through TestCaseManager: the SPI programmer
-    /// stand-in (dpcmd) reads a chip file of the test's own into the dumped-images folder.
+    /// PIGeneral's flash image steps in a package run through TestCaseManager: the SPI programmer
+    /// stand-in (dpcmd) reads a chip file of the test's own into the dumped-images folder, and the
+    /// image tool stand-in (fitc) saves that image as XML and builds a new one from the changed XML.
     /// </summary>
     [Collection("ConfigRepository")]
     public class DumpImageTests
     {
         [Fact]
-        public void ChipIsDumpedIntoTheDumpedImagesFolder()
+        public void ChipIsDumpedAndItsImageRebuiltWithAChangedSetting()
         {
-            string chip = Path.Combine(Path.GetTempPath(), "pigeneral-chip");
-            byte[] content = Enumerable.Range(0, 64).Select(i => (byte)(i * 3)).ToArray();
+            string chip = Path.Combine(Path.GetTempPath(), "pigeneral-chip"), fit = "/tmp/pigeneral-fit";
+            byte[] flash = Enumerable.Range(0, 64).Select(i => (byte)(i * 3)).ToArray();
+            byte[] content = Encoding.UTF8.GetBytes("Flash Size = 8MB\r\nBoot Guard = Disabled\r\n").Concat(flash).ToArray();
             File.WriteAllBytes(chip, content);
+            Directory.CreateDirectory(fit);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fitc.exe"), fit + "/fitc.exe", true);
+            Directory.CreateDirectory(AppConfig.BinsFromFITConstPath);
+            var fitPath = AutomationParameters.Instance.Single(s => s.SectionName == "FIT").AutomationParameter.Single(p => p.Name == "FITPath");
+            string savedFitPath = fitPath.Value;
+            fitPath.Value = fit + "/fitc.exe";
             Environment.SetEnvironmentVariable("DPCMD_CHIP", chip);
             if (Directory.Exists(AppConfig.DumpedImagesConstPath))
                 Directory.Delete(AppConfig.DumpedImagesConstPath, true);
@@ -32,9 +41,16 @@ namespace Tests.PIGeneral
 
                 Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
                 Assert.Equal(content, File.ReadAllBytes(Directory.GetFiles(AppConfig.DumpedImagesConstPath, "Image*.bin").Single()));
+                for (int i = 1; i < 4; i++)
+                    Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
+                string built = PackageRun.Log(steps[3]).Split(new[] { "Image is written to " }, StringSplitOptions.None)[1].Split(' ', '\n')[0];
+                Assert.Equal(Encoding.UTF8.GetBytes("Flash Size = 8MB\r\nBoot Guard = Enabled\r\n").Concat(flash), File.ReadAllBytes(built));
+                File.Delete(built);
             }
             finally
             {
+                fitPath.Value = savedFitPath;
+                Directory.Delete(fit, true);
                 Environment.SetEnvironmentVariable("DPCMD_CHIP", null);
                 File.Delete(chip);
                 Directory.Delete(AppConfig.DumpedImagesConstPath, true);
