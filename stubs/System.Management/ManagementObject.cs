@@ -98,19 +98,31 @@ namespace System.Management
             });
         }
 
-        /// <summary>The repository holds data, not providers: no class here has methods.</summary>
+        /// <summary>The repository holds data, not providers: only Win32_Share has methods (ShareProvider).</summary>
         public ManagementBaseObject GetMethodParameters(string methodName)
         {
+            if (ShareProvider.Serves(ClassNameValue))
+            {
+                return ShareProvider.Parameters(methodName);
+            }
             throw new ManagementException(ManagementStatus.InvalidMethod, "Invalid method " + ClassNameValue + "." + methodName);
         }
 
         public ManagementBaseObject InvokeMethod(string methodName, ManagementBaseObject inParameters, InvokeMethodOptions options)
         {
+            if (ShareProvider.Serves(ClassNameValue))
+            {
+                return ShareProvider.Invoke(this, methodName, inParameters);
+            }
             return (ManagementBaseObject)InvokeMethod(methodName, new object[0]);
         }
 
         public object InvokeMethod(string methodName, object[] args)
         {
+            if (ShareProvider.Serves(ClassNameValue))
+            {
+                return ShareProvider.Invoke(this, methodName, args);
+            }
             throw new ManagementException(ManagementStatus.InvalidMethod, "Invalid method " + ClassNameValue + "." + methodName);
         }
     }
