@@ -1708,8 +1708,9 @@ namespace CommandLineInterface
                 {
                     ConfigXmlUtils.SaveConfiguration(ConfigRepository, this._fileName);
                     // Rebuilds the file's security descriptor from the file's own current access
-                    // rules and applies it back.
-                    File.SetAccessControl(this._fileName, new FileSecurity(this._fileName, AccessControlSections.Access));
+                    // rules and applies it back, on Windows only; Mono has no file access rules.
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        File.SetAccessControl(this._fileName, new FileSecurity(this._fileName, AccessControlSections.Access));
                 }
                 else
                 {

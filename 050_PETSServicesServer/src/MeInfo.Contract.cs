@@ -93,8 +93,8 @@ namespace PETSServicesServer
             }
         }
 
-        void Utils.TxeInfo.ITxeInfo.UpdateFirmwareVersion(Version version) =>
-            UpdateFirmwareVersion(new StringParameter { ParameterValue = version.ToString() }, null).Wait();
+        // The console hands null for a platform whose firmware version is not configured.
+        void Utils.TxeInfo.ITxeInfo.UpdateFirmwareVersion(Version version) => _fwVersion = version;
 
         void Utils.TxeInfo.ITxeInfo.UpdateOsBits(string osBits) =>
             UpdateOsBits(new StringParameter { ParameterValue = osBits ?? string.Empty }, null).Wait();

@@ -170,6 +170,9 @@ namespace RemoteUtils
                 T client = _activeChannel as T;
                 try
                 {
+                    // Opened before the work: Mono connects at CreateChannel, and the agent serves no
+                    // other connection until this one opens, so work that opens another would wait.
+                    _activeChannel.Open();
                     work(client);
                     TryCloseClient(_activeChannel);
                 }
