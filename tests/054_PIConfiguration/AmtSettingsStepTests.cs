@@ -51,6 +51,22 @@ namespace Tests.PIConfiguration
         }
 
         [Fact]
+        public void AddCertificateToAMTStorePutsTheFilesCertificateInTheStoreAndFailsWithoutAFile()
+        {
+            byte[] der = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData/054_PIConfiguration/root.cer"));
+            File.WriteAllBytes("/tmp/pets054root.cer", der);
+
+            var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "AddCertificate.pkg");
+
+            Assert.True(steps.Single().IsPass, AmtSut.Log(steps.Single()));
+            var store = AmtSut.Block().GetWsmanConnection().ExecQuery(CimClassesUtils.GetQueryString(CimClassesUtils.AMT_PUBLIC_KEY_CERTIFICATE_NAME));
+            Assert.Contains(store, item => item.Object.GetProperty("X509Certificate").ToString() == Convert.ToBase64String(der));
+
+            File.Delete("/tmp/pets054root.cer");
+            Assert.False(AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "AddCertificate.pkg").Single().IsPass);
+        }
+
+        [Fact]
         public void UnProvisioningByHostBringsAProvisionedMeBackToPre()
         {
             MeFirmware.State["ProvisioningState"] = "2";
