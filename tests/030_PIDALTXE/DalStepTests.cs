@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.ServiceProcess;
 using ConfigCore.ConfigEngine;
 using HeciDriver;
 using Intel.Dal;
@@ -117,10 +118,24 @@ namespace Tests.PIDALTXE
         }
 
         [Fact]
-        public void MissingJhiServiceFails()
+        public void DalServiceCheckPassesOnlyWhileTheServiceRuns()
         {
+            // The DAL host service of the services stand-in (the WMI stand-in's Win32_Service, bin/wmi.ini) runs.
             RecordsLogger log;
-            Assert.False(Run("CheckDalService", out log));
+            Assert.True(Run("CheckDalService", out log));
+            using (var service = new ServiceController(global::PIDALTXE.DalConsts.JHI_SERVICE_NAME))
+            {
+                service.Stop();
+                try
+                {
+                    Assert.False(Run("CheckDalService", out log));
+                    Assert.Contains("service exists but isn't running", Text(log));
+                }
+                finally
+                {
+                    service.Start();
+                }
+            }
         }
     }
 }
