@@ -103,6 +103,23 @@ namespace Tests.Agent
         }
 
         [Fact]
+        public void MeInformationComesFromTheMeInfoToolOfTheFirmwareGeneration()
+        {
+            // The agent runs the MEInfo tool of Extensions/Bin/MEInfo/16.x (the stand-in, answering from the HECI stand-in's me.ini).
+            string firmwareVersion = null;
+            ProvisioningState state = ProvisioningState.Unknown;
+            _client.Using<IMeInfo>(proxy =>
+            {
+                proxy.UpdateOsBits("64-bit");
+                proxy.UpdateFirmwareVersion(new Version(16, 1));
+                firmwareVersion = proxy.FirmwareVersion;
+                Assert.Equal(MEIResults.SUCCESS, proxy.GetProvisioningState(out state));
+            });
+            Assert.Equal("16.1.25.2008", firmwareVersion);
+            Assert.Equal(ProvisioningState.NotStarted, state);
+        }
+
+        [Fact]
         public void RegistryValueSetRemotelyIsReadBack()
         {
             string key = @"HKEY_CURRENT_USER\Software\PetsAgentTest\" + Guid.NewGuid().ToString("N");
@@ -181,6 +198,8 @@ namespace Tests.Agent
             File.Copy(Path.Combine(bin, "CommandLineInterface.exe"), Path.Combine(_agent.Folder, "CommandLineInterface.exe"), true);
             File.WriteAllText(Path.Combine(_agent.Folder, "CommandLineInterface.exe.config"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
                 $"<add key=\"PluginsDir\" value=\"{bin}\" /><add key=\"APSSoftwareInstallationPath\" value=\"{bin}\" />" +
+                $"<add key=\"PrerequisitePluginsDir\" value=\"{Path.Combine(bin, "Prerequisites")}\" />" +
+                $"<add key=\"AutomationParametersXML\" value=\"{Path.Combine(bin, "AutomationParameters.xml")}\" />" +
                 $"<add key=\"SutsFile\" value=\"{_agent.SutsFile}\" /></appSettings></configuration>");
             File.WriteAllText(Path.Combine(_agent.Folder, "aps.state"), "PowerSource=AC\n");
             string package = Path.Combine(bin, "TestData", "107_PETSLocalAgent", "AgentSteps.pkg");
