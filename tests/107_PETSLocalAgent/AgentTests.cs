@@ -120,6 +120,19 @@ namespace Tests.Agent
         }
 
         [Fact]
+        public void MeIdleTimeoutIsSetAndReadThroughTheAgentWhileLmsRuns()
+        {
+            // The agent checks the LMS service (the services stand-in) and then asks the AMT stand-in.
+            uint timeout = 0;
+            _client.Using<IMeInfo>(proxy =>
+            {
+                proxy.SetMeTimeout(7, "admin", "P@ssw0rd", "127.0.0.1");
+                timeout = proxy.GetMeTimeout("admin", "P@ssw0rd", "127.0.0.1");
+            });
+            Assert.Equal(7u, timeout);
+        }
+
+        [Fact]
         public void RegistryValueSetRemotelyIsReadBack()
         {
             string key = @"HKEY_CURRENT_USER\Software\PetsAgentTest\" + Guid.NewGuid().ToString("N");
