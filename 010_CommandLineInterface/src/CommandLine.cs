@@ -387,6 +387,8 @@ namespace CommandLineInterface
             return didPass;
         }
 
+        private static System.Threading.Timer _powerRefresh;
+
         /// <summary>
         /// Configures the SUT's APS power provider. It returns false when the provider reports it
         /// is not initialised or when configuring throws, and callers must not run tests in either
@@ -405,6 +407,10 @@ namespace CommandLineInterface
                     return false;
                 }
 
+                // The box's driver re-reads the box only for the main window's status bar, which
+                // asks every second; the command line has none, so it asks as often while it runs.
+                if (_powerRefresh == null && PetsPowerProvider.CurrentProvider is Power.ApsPowerProvider.ApsPowerProvider)
+                    _powerRefresh = new System.Threading.Timer(_ => Power.ApsPowerProvider.ApsPowerProvider.UpdateSystemSignals(), null, 1000, 1000);
                 return true;
 
             }

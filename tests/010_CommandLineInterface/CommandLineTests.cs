@@ -120,12 +120,10 @@ namespace Tests.CommandLineInterface
         }
 
         /// <summary>
-        /// The agent is started beside the command line, as the README does, so that it serves the
-        /// SUT of the same SUTs file on its agent port; the SUT has no WLAN, so the command ends with
-        /// code 1 even when the agent answers (the code asks for both networks).
+        /// Runs the command line while the agent, started beside it as the README does, serves the
+        /// SUT of the same SUTs file on its agent port.
         /// </summary>
-        [Fact]
-        public void TestConnReachesTheAgent()
+        private T WithAgent<T>(Func<T> run)
         {
             foreach (string file in new[] { "PETSLocalAgent.exe", "PETSLocalAgent.exe.config" })
                 File.Copy(Path.Combine(Bin, file), Path.Combine(_dir, file));
@@ -143,10 +141,8 @@ namespace Tests.CommandLineInterface
                 try
                 {
                     Assert.Contains("listening", agent.StandardOutput.ReadLine());
-                    var (code, output) = Run("-testconn -sutselect ConfigTestSut");
-                    Assert.True(code == 1, output);
-                    Assert.Contains("Ping local agent host - LAN: Succeeded", output);
-                    Assert.Contains("Verify communication with Local Agent: Succeeded", output);
+                    agent.StandardOutput.ReadToEndAsync(); // what Mono's WCF prints of failed calls must not fill the pipe
+                    return run();
                 }
                 finally
                 {
@@ -154,6 +150,39 @@ namespace Tests.CommandLineInterface
                     agent.WaitForExit(20000);
                 }
             }
+        }
+
+        /// <summary>
+        /// The SUT has no WLAN, so the command ends with code 1 even when the agent answers (the
+        /// code asks for both networks).
+        /// </summary>
+        [Fact]
+        public void TestConnReachesTheAgent()
+        {
+            var (code, output) = WithAgent(() => Run("-testconn -sutselect ConfigTestSut"));
+            Assert.True(code == 1, output);
+            Assert.Contains("Ping local agent host - LAN: Succeeded", output);
+            Assert.Contains("Verify communication with Local Agent: Succeeded", output);
+        }
+
+        /// <summary>
+        /// -sutinfo reads the SUT over the agent, its ME information with no firmware version for a
+        /// platform that has none in SupportedPlatforms.xml, and its platform information inside a
+        /// connection already made; -getdeepsx ends at the agent's power-line query, which Mono lacks.
+        /// </summary>
+        [Fact]
+        public void SutInfoAndDeepSxAskTheAgent()
+        {
+            File.Copy(Path.Combine(Bin, "SupportedPlatforms.xml"), Path.Combine(_dir, "SupportedPlatforms.xml"));
+            string suts = Path.Combine(_dir, "Suts.xml");
+            File.WriteAllText(suts, File.ReadAllText(suts).Replace("<SystemBlock>", "<SystemBlock><PlatformData><Platform>TigerLake</Platform></PlatformData>"));
+            var (info, deepSx) = WithAgent(() => (Run("-sutinfo -sutselect ConfigTestSut"), Run("-getdeepsx -sutselect ConfigTestSut")));
+            Assert.True(info.code == 0, info.output);
+            Assert.Contains("Firmware Version: N/A", info.output);
+            Assert.Contains("MEI Driver Version: 2306.4.3.0", info.output);
+            Assert.Contains("OS Version: 10.0.19045", info.output);
+            Assert.Equal(2, deepSx.code);
+            Assert.Contains("Can't get DeepSx configuration from SUT's BIOS", deepSx.output);
         }
 
         [Fact]
@@ -170,7 +199,7 @@ namespace Tests.CommandLineInterface
         {
             string import = Path.Combine(_dir, "import.xml");
             File.WriteAllText(import, File.ReadAllText(Path.Combine(_dir, "Suts.xml")).Replace("ConfigTestSut", "ImportedSut").Replace("ConfigTestConsole", "ImportedConsole"));
-            Run("-sutimport import.xml");
+            Assert.Equal(0, Run("-sutimport import.xml").code);
             string saved = File.ReadAllText(Path.Combine(_dir, "Suts.xml"));
             Assert.Contains("<UniqueName>ImportedSut</UniqueName>", saved);
             Assert.Contains("Name: ImportedSut", Run("-suts").output);
@@ -255,6 +284,20 @@ namespace Tests.CommandLineInterface
             (code, output) = Run("-package Luns.pkg -sutselect ConfigTestSut -run -failurebehavior Sometimes");
             Assert.Equal(2, code);
             Assert.Contains("Failure behavior entered is not supported", output);
+        }
+
+        /// <summary>
+        /// The power steps press the box's buttons and switch its power source, and the polling
+        /// steps see each change: the command line keeps the box's readings fresh.
+        /// </summary>
+        [Fact]
+        public void PollingStepsSeeTheBoxChangeState()
+        {
+            File.Copy(Path.Combine(Bin, "TestData", "064_PIPower", "PowerSteps.pkg"), Path.Combine(_dir, "PowerSteps.pkg"));
+            var (code, output) = Run("-package PowerSteps.pkg -sutselect ConfigTestSut -run");
+            Assert.True(code == 0, output);
+            Assert.Contains("Running test : Power steps - Succeeded", output);
+            Assert.Contains("SystemState=S5", File.ReadAllText(Path.Combine(_dir, "aps.state")));
         }
 
         private void UsePackage(string name)
