@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using Xunit;
@@ -5,8 +6,8 @@ using Xunit;
 namespace Tests.PIGeneral
 {
     /// <summary>
-    /// PIGeneral's file and XML steps, and its registry and OS language checks, in packages run
-    /// through TestCaseManager.
+    /// PIGeneral's file and XML steps, and its registry, OS language and OS version checks, in
+    /// packages run through TestCaseManager.
     /// </summary>
     [Collection("ConfigRepository")]
     public class FileAndHostStepsTests
@@ -41,6 +42,9 @@ namespace Tests.PIGeneral
                 for (int i = 0; i < 4; i++)
                     Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
                 Assert.False(steps[4].IsPass, "a missing registry value");
+                Assert.False(steps[5].IsPass, "a Linux kernel taken for a supported Windows");
+                Assert.Contains("Version: " + Environment.OSVersion.Version, PackageRun.Log(steps[5]));
+                Assert.Contains("The supported versions are: Windows 10", PackageRun.Log(steps[5]));
             }
             finally
             {
