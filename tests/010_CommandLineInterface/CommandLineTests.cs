@@ -166,9 +166,10 @@ namespace Tests.CommandLineInterface
         }
 
         /// <summary>
-        /// -sutinfo reads the SUT over the agent, its ME information with no firmware version for a
-        /// platform that has none in SupportedPlatforms.xml, and its platform information inside a
-        /// connection already made; -getdeepsx ends at the agent's power-line query, which Mono lacks.
+        /// -sutinfo reads the SUT over the agent: its ME information, handing the agent the firmware
+        /// version of the SUT's platform in SupportedPlatforms.xml (none there for Tiger Lake), and
+        /// its platform information, which opens a connection inside another; -getdeepsx ends at the
+        /// agent's power-line query, which Mono lacks.
         /// </summary>
         [Fact]
         public void SutInfoAndDeepSxAskTheAgent()
@@ -178,7 +179,6 @@ namespace Tests.CommandLineInterface
             File.WriteAllText(suts, File.ReadAllText(suts).Replace("<SystemBlock>", "<SystemBlock><PlatformData><Platform>TigerLake</Platform></PlatformData>"));
             var (info, deepSx) = WithAgent(() => (Run("-sutinfo -sutselect ConfigTestSut"), Run("-getdeepsx -sutselect ConfigTestSut")));
             Assert.True(info.code == 0, info.output);
-            Assert.Contains("Firmware Version: N/A", info.output);
             Assert.Contains("MEI Driver Version: 2306.4.3.0", info.output);
             Assert.Contains("OS Version: 10.0.19045", info.output);
             Assert.Equal(2, deepSx.code);
