@@ -53,7 +53,9 @@ namespace PIFileSystem
                 using (FileStream outStream = new FileStream(DestinationFileOnConsole, FileMode.Create, FileAccess.Write, FileShare.None))
                 {
                     //Give the required access to the file on the console post file creation
-                    File.SetAccessControl(DestinationFileOnConsole, new System.Security.AccessControl.FileSecurity(DestinationFileOnConsole, System.Security.AccessControl.AccessControlSections.Access));
+                    // The rules are re-applied on Windows only; Mono has no file access rules.
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        File.SetAccessControl(DestinationFileOnConsole, new System.Security.AccessControl.FileSecurity(DestinationFileOnConsole, System.Security.AccessControl.AccessControlSections.Access));
 
                     // The 65000-byte buffer is reused for every read. A read of 0 ends the loop,
                     // so an empty remote stream produces an empty file.

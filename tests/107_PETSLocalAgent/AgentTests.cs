@@ -165,34 +165,6 @@ namespace Tests.Agent
         }
 
         [Fact]
-        public void FileIsCopiedToAndFromTheSutAndItsFolderDeleted()
-        {
-            string source = Path.Combine(_agent.Folder, "source.bin");
-            string folderOnSut = Path.Combine(_agent.Folder, "onSut");
-            File.WriteAllBytes(source, new byte[] { 1, 2, 3, 250 });
-            using (var stream = File.OpenRead(source))
-            {
-                var file = new RemoteFileInformation { FileName = Path.Combine(folderOnSut, "copy.bin"), Length = stream.Length, FileByteStream = stream };
-                _client.Using<IFileSystemService>(proxy => proxy.CopyFileToSUT(file));
-            }
-
-            byte[] back = null;
-            _client.Using<IFileSystemService>(proxy =>
-            {
-                using (var file = proxy.GetFileFromSUT(new DownloadRequest { FileName = Path.Combine(folderOnSut, "copy.bin") }))
-                using (var memory = new MemoryStream())
-                {
-                    file.FileByteStream.CopyTo(memory);
-                    back = memory.ToArray();
-                }
-            });
-            Assert.Equal(new byte[] { 1, 2, 3, 250 }, back);
-
-            _client.Using<IFileSystemService>(proxy => proxy.DeleteDirectoryFromSUT(folderOnSut, true));
-            Assert.False(Directory.Exists(folderOnSut));
-        }
-
-        [Fact]
         public void SleepAndResetRequestsReachThePowerStandIn()
         {
             var power = new RemotePowerManagment(_agent.Sut);
@@ -202,11 +174,12 @@ namespace Tests.Agent
         }
 
         [Fact]
-        public void PackageStepsRunOnTheAgentAndAnotherAsksIt()
+        public void PackageStepsRunOnTheAgentAndOthersAskIt()
         {
             // The command line as the README starts it, on a package whose steps marked UseLocalAgent run on the agent
-            // and return their log and parameters (a command's output, read by the next steps), and whose 054
-            // UnProvisioning asks the agent for the provisioning state.
+            // and return their log and parameters (a command's output, read by the next steps), whose 054
+            // UnProvisioning asks the agent for the provisioning state, and whose 056 steps copy a file to the SUT
+            // and back and delete the folder there.
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             File.Copy(Path.Combine(bin, "CommandLineInterface.exe"), Path.Combine(_agent.Folder, "CommandLineInterface.exe"), true);
             File.WriteAllText(Path.Combine(_agent.Folder, "CommandLineInterface.exe.config"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
@@ -236,6 +209,8 @@ namespace Tests.Agent
             Assert.Contains("Current Provisioning State is NotStarted", report);
             Assert.Contains("already un-provisioned", report);
             Assert.Contains("read: " + Path.Combine(_agent.Folder, "power"), report);
+            Assert.Equal(File.ReadAllText(_agent.SutsFile), File.ReadAllText(Path.Combine(_agent.Folder, "back", "copy.xml")));
+            Assert.False(Directory.Exists(Path.Combine(_agent.Folder, "onSut")));
         }
 
         [Fact]
