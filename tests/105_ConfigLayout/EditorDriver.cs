@@ -118,7 +118,7 @@ namespace Tests.ConfigEditor
         /// <summary>The control of the given name on the shown page, once the editor is open.</summary>
         public static T Find<T>(string name) where T : Control
         {
-            return (T)Editor.Controls.Find(name, true).Single();
+            return (T)Editor.Controls.OfType<TabControl>().Single().SelectedTab.Controls.Find(name, true).Single();
         }
 
         public static void ShowPage(string title)

@@ -1,0 +1,58 @@
+using System.Linq;
+using System.Windows.Forms;
+using AMT_SW_GUI;
+using ConfigCore.DataStructure.Info;
+using ConfigMe.DataStructure.Entiteis;
+using Tests.ConfigEditor;
+using Xunit;
+
+namespace Tests.MeBlockUI
+{
+    /// <summary>
+    /// The ME page of the SUT editor: its Test Connectivity button refuses a bad ME address with its
+    /// reason, then reaches the AMT stand-in at the good one; the ME user is saved to the SUTs file.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class MePageTests
+    {
+        private const string PAGE = "Intel® ME Settings";
+
+        private static bool ClickTest() => EditorDriver.Click(() => EditorDriver.Find<Button>("button_testMeConnectivity"));
+
+        [Fact]
+        public void ConnectivityButtonReachesTheAmtAndTheUserIsSaved()
+        {
+            MeEntity sut = EditorDriver.NewMeSut("MeSut");
+            sut.MeBlock.MEPlatformSize = PetsPowerDataStructure.PlatformSize.RB2;
+            sut.MeBlock.MeUsers.Add(new UserInfo { UserName = "admin", Password = "P@ssw0rd", Authentication = UserInfo.AuthenticationType.DIGEST });
+            sut.MeBlock.MeUsers.SetDefaultUser(0);
+            var lan = new NetworkDetails(NetworkInterface.LAN, "127.0.0.1", null, null);
+            sut.MeBlock.Networks.List.Add(lan);
+            sut.MeBlock.Networks.SetDefault(lan);
+            EditorDriver.WriteSuts(sut);
+            string refused = null, reached = null;
+            EditorDriver.Run(PAGE,
+                () =>
+                {
+                    Assert.Equal("admin", EditorDriver.Find<TextBox>("tb_UserName").Text);
+                    EditorDriver.Find<TextBox>("tb_address").Text = "300.1.1.1";
+                    return ClickTest();
+                },
+                () => EditorDriver.CloseMessage(text => refused = text),
+                () =>
+                {
+                    EditorDriver.Find<TextBox>("tb_address").Text = "127.0.0.1";
+                    EditorDriver.Find<TextBox>("tb_UserName").Text = "meadmin";
+                    return ClickTest();
+                },
+                () => !Application.OpenForms.OfType<ProgressWindow>().Any() && EditorDriver.CloseMessage(text => reached = text),
+                () => EditorDriver.Click(() => EditorDriver.Editor.ButtonSave),
+                () => ((MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("MeSut")).MeBlock.MeUsers.DefaultUser.UserName == "meadmin"
+                    && EditorDriver.CloseEditor());
+
+            Assert.Contains("Invalid address", refused);
+            Assert.Contains("Connection Succeeded", reached);
+            Assert.Equal("meadmin", EditorDriver.ReadSut<MeEntity>("MeSut").MeBlock.MeUsers.DefaultUser.UserName);
+        }
+    }
+}
