@@ -153,18 +153,18 @@ namespace PIPSS
                         {
                             // The value is shown in base 2. For example, 0 logs as "0b" and 1 logs
                             // as "1b".
-                            logger.LogAction("Check PCIeMultiVCController1 value is {0}b.", Convert.ToString(PCIeMultiVCController2, 2));
+                            logger.LogAction("Check PCIeMultiVCController2 value is {0}b.", Convert.ToString(PCIeMultiVCController2, 2));
                             if (PCIeMultiVCController2 == 0)
                             {
-                                logger.LogResult("Pass, PCIeMultiVCController1 value is {0}b. ", Convert.ToString(PCIeMultiVCController2, 2));
+                                logger.LogResult("Pass, PCIeMultiVCController2 value is {0}b. ", Convert.ToString(PCIeMultiVCController2, 2));
                                 PassResult = true;
                             }
                             else
                             {
-                                logger.LogResult("Fail, PCIeMultiVCController1 value is {0}b.", Convert.ToString(PCIeMultiVCController2, 2));
+                                logger.LogResult("Fail, PCIeMultiVCController2 value is {0}b.", Convert.ToString(PCIeMultiVCController2, 2));
                                 return false;
                             }
-                            logger.LogAction("Check FIA_LOSL7 value");
+                            logger.LogAction("Check FIA_LOSL2 value");
                             // The 11 is decimal, so it is logged as "1011b".
                             if (FIA_LOSL2 == 11)
                             {
@@ -180,15 +180,15 @@ namespace PIPSS
 
                         else if (RetValue == 1)
                         {
-                            logger.LogAction("Check PCIeMultiVCController1 value is {0}b.", Convert.ToString(PCIeMultiVCController2, 2));
+                            logger.LogAction("Check PCIeMultiVCController2 value is {0}b.", Convert.ToString(PCIeMultiVCController2, 2));
                             if (PCIeMultiVCController2 == 0)
                             {
-                                logger.LogResult("Pass, PCIeMultiVCController1 value is {0}b. ", Convert.ToString(PCIeMultiVCController2, 2));
+                                logger.LogResult("Pass, PCIeMultiVCController2 value is {0}b. ", Convert.ToString(PCIeMultiVCController2, 2));
                                 PassResult = true;
                             }
                             else
                             {
-                                logger.LogResult("Fail, PCIeMultiVCController1 value is {0}b.", Convert.ToString(PCIeMultiVCController2, 2));
+                                logger.LogResult("Fail, PCIeMultiVCController2 value is {0}b.", Convert.ToString(PCIeMultiVCController2, 2));
                                 return false;
                             }
                             logger.LogAction("Check FIA_LOSL4 value");

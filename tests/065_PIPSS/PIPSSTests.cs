@@ -1,11 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ConfigCore.ConfigEngine;
 using Intel.PeTS.TDK;
 using Intel.PeTS.TDK.Plugins;
-using PIPSS.PSSForms;
 using TestCasesLib;
 using TestSetPluginsInterface;
 using Utils;
@@ -27,7 +27,7 @@ namespace Tests.PIPSS
     {
         private static readonly string Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "065_PIPSS");
 
-        private static ILogicTestBlock[] RunPackage(bool useAnswerSheet)
+        private static ILogicTestBlock[] RunPackage(bool useAnswerSheet, string package = "SoftStraps.pkg")
         {
             if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
             {
@@ -39,7 +39,7 @@ namespace Tests.PIPSS
                 TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             TestCaseManager manager = TestCaseManager.Instance;
-            manager.Load(Path.Combine(Data, "SoftStraps.pkg"));
+            manager.Load(Path.Combine(Data, package));
             GlobalParameterManager.Instance["UseAnswerSheet"] = useAnswerSheet.ToString();
             manager.Exec();
             return manager.TestCases.Single().TestBlocks.ToArray();
@@ -68,46 +68,102 @@ namespace Tests.PIPSS
             Assert.Contains("Pass, FIA_LOSL8 value is 1011b.", Log(steps[7]));
         }
 
-        [Fact]
-        public void SoftStrapsAreCheckedAgainstTheUsersAnswers()
+        /// <summary>
+        /// The user at the program's dialogs: a yes/no question, or a step's own form filled in under Xvfb, is answered by
+        /// the first answer whose key the question holds (a form's question is its labels' text): its first number is the
+        /// choice (a radio button's tag where the form tags them, else its position; 1 yes, 0 no), its second checks the
+        /// form's check box (lanes reversed). Questions without an answer are answered no.
+        /// </summary>
+        private static Func<object, UserDialogEventArgs, DialogResponse> User(params (string Key, int[] Answer)[] answers)
         {
-            Func<object, UserDialogEventArgs, DialogResponse> user = (sender, args) =>
+            int[] Find(string question) => answers.FirstOrDefault(a => question.IndexOf(a.Key, StringComparison.OrdinalIgnoreCase) >= 0).Answer;
+            return (sender, args) =>
             {
                 if (args.DialogType == UserDialogTypes.YesNo)
-                    return args.StrMsg.Contains("Deep Sx") ? DialogResponse.Yes : DialogResponse.No;
+                    return Find(args.StrMsg)?[0] == 1 ? DialogResponse.Yes : DialogResponse.No;
                 if (args.DialogType != UserDialogTypes.CustomForm)
                     return DialogResponse.None;
-                // The user picks the same answers as the sheet's (boot block 256 KB, one x4 port with its lanes reversed, one x1 multi-VC port on lane 8).
                 using (var timer = new Timer { Interval = 50 })
                 {
                     timer.Tick += (s, e) =>
                     {
                         Form form = Application.OpenForms.Cast<Form>().LastOrDefault();
-                        if (form is PCIeLanes lanes)
-                        {
-                            lanes.Choice = 0;
-                            lanes.Reversed = true;
-                        }
-                        else if (form is BiosBlockSize)
-                            form.Controls.Find("rdb1X2_2X1", true).OfType<RadioButton>().Single().Checked = true;
-                        else if (form is PSSForm question)
-                            question.Choice = 1;
-                        form?.Close();
+                        if (form == null)
+                            return;
+                        var controls = All(form).ToList();
+                        int[] answer = Find(string.Join("\n", controls.OfType<Label>().Select(l => l.Text)));
+                        var choices = controls.OfType<RadioButton>().ToList();
+                        (choices.FirstOrDefault(b => b.Tag?.ToString() == answer[0].ToString()) ?? choices[answer[0]]).Checked = true;
+                        foreach (CheckBox box in controls.OfType<CheckBox>())
+                            box.Checked = answer.Length > 1 && answer[1] == 1;
+                        form.Close();
                     };
                     timer.Start();
                     ((ITBHandleGUI)args.CustomForm.plugin).CreateAndDisplayGUI(args.CustomForm.args);
                 }
                 return DialogResponse.None;
             };
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        private static ILogicTestBlock[] RunPackageAnswered(bool useAnswerSheet, string package, params (string Key, int[] Answer)[] answers)
+        {
+            Func<object, UserDialogEventArgs, DialogResponse> user = User(answers);
             UserDialogManager.Me.UserDialogEvent += user;
             try
             {
-                AssertStraps(RunPackage(false));
+                return RunPackage(useAnswerSheet, package);
             }
             finally
             {
                 UserDialogManager.Me.UserDialogEvent -= user;
             }
+        }
+
+        [Fact]
+        public void SoftStrapsAreCheckedAgainstTheUsersAnswers()
+        {
+            // The user picks the same answers as the sheet's (boot block 256 KB, one x4 port with its lanes reversed, one x1 multi-VC port on lane 8).
+            AssertStraps(RunPackageAnswered(false, "SoftStraps.pkg", ("Deep Sx", new[] { 1 }), ("boot block", new[] { 2 }),
+                ("PCIe Controller 1 (", new[] { 0, 1 }), ("Multi VC Controller 1", new[] { 1 })));
+        }
+
+        /// <summary>Each step of a package but the last passes, with its answers from the sheet and from the user.</summary>
+        private static void AssertPackage(string package, params (string Key, int[] Answer)[] answers)
+        {
+            foreach (bool useAnswerSheet in new[] { true, false })
+            {
+                ILogicTestBlock[] steps = RunPackageAnswered(useAnswerSheet, package, answers);
+                for (int i = 0; i < steps.Length - 1; i++)
+                    Assert.True(steps[i].IsPass, useAnswerSheet + " " + Log(steps[i]));
+                Assert.False(steps.Last().IsPass, Log(steps.Last()));
+            }
+        }
+
+        [Fact]
+        public void LaneSplitsAndMultiVCLanesAreChecked()
+        {
+            AssertPackage("Lanes.pkg", ("PCIe Controller 2 (", new[] { 1, 0 }), ("PCIe Controller 3 (", new[] { 0, 1 }), ("PCIe Controller 4 (", new[] { 3, 0 }),
+                ("PCIe Controller 5 (", new[] { 2, 0 }), ("PCIe Controller 6 (", new[] { 0, 0 }), ("Multi VC Controller 2", new[] { 3 }), ("Multi VC Controller 3", new[] { 0 }));
+        }
+
+        [Fact]
+        public void ComboPortsAreChecked()
+        {
+            AssertPackage("Ports.pkg", ("port 2 as USB3 Port 6", new[] { 1 }), ("port 2 as USB3 Port 8", new[] { 1 }), ("port 4 as USB3 Port 10", new[] { 1 }),
+                ("port 5 as USB3 port 5", new[] { 1 }), ("port 6 / USB3 port 6", new[] { 2 }),
+                ("Combo Port 0 Strap", new[] { 0 }), ("Combo Port 1 Strap", new[] { 1 }), ("Combo Port 2 Strap", new[] { 2 }), ("Combo Port 3 Strap", new[] { 0 }));
+        }
+
+        [Fact]
+        public void TpmSmbusAndWiredLanAreChecked()
+        {
+            AssertPackage("Devices.pkg", ("TPM connected", new[] { 1 }), ("Clock Frequency", new[] { 1 }), ("integrated wired LAN solution", new[] { 1 }),
+                ("PHY attached", new[] { 2 }), ("GPD11", new[] { 1 }));
         }
 
         [Fact]
