@@ -71,7 +71,10 @@ namespace Tests.PINewSpiFlash
             Assert.Contains("Register FDATA0 has a value FF0A55A", Log(steps[1]));
             Assert.True(Log(steps[5]).Contains("SFDP Version has a value FF000106"), Log(steps[5]));
             Assert.Contains("Register PTT_EN has a value 0x0.", Log(steps[6]));
-            Assert.Contains("Passed, All SMIP entries (TXE, PMC and IAFW) found in SDT table.", Log(steps[7]));
+            Assert.Contains("Passed, Register Offset value: 0x1000", Log(steps[7]));
+            Assert.Contains("Passed, All SMIP entries (TXE, PMC and IAFW) found in SDT table.", Log(steps[8]));
+            Assert.Contains("Register HSFS has a value 0xFED1F804.", Log(steps[9]));
+            Assert.Contains("Register FLMAP0 has a value 3.", Log(steps[10]));
         }
 
         private static ILogicTestBlock[] RunPackage(string package)
@@ -109,6 +112,8 @@ namespace Tests.PINewSpiFlash
             Assert.Contains("Block Erase Size of SPI flash device 1  4 KBytes (PASS)", Log(steps[10]));
             Assert.Contains("SPI flash device 1  PASS; JEDEC-ID - EF4018 found in VSCC Table.", Log(steps[11]));
             Assert.Contains("- VSCC Table Entry 1  PASS; VSCC is valid.", Log(steps[11]));
+            Assert.Contains("Size of SPI flash device 1:  PASS, Flash size is 16 MByte", Log(steps[12]));
+            Assert.Contains("SPI flash device 1  PASS; JEDEC-ID - EF4018 found in ME VSCC Table.", Log(steps[13]));
         }
 
         [Fact]
@@ -124,6 +129,7 @@ namespace Tests.PINewSpiFlash
                 Assert.True(steps[0].IsPass, Log(steps[0]));
                 Assert.Contains("Check Softstraps (Check if Dual Output Read is enabled): Pass", Log(steps[0]));
                 Assert.False(steps[1].IsPass, Log(steps[1]));
+                Assert.True(steps[2].IsPass, Log(steps[2]));
             }
             finally
             {
@@ -133,7 +139,7 @@ namespace Tests.PINewSpiFlash
             string tool = Path.Combine(Path.GetTempPath(), "fit-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(tool);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fitc.exe"), Path.Combine(tool, "fitc.exe"));
-            File.WriteAllBytes(Path.Combine(Data, "FastRead.img"), Encoding.UTF8.GetBytes("Fast Read Support = Enabled\r\nDual Output Fast Read Support = Enabled\r\n\0").Concat(new byte[] { 0x5A, 0xA5 }).ToArray());
+            File.WriteAllBytes(Path.Combine(Data, "FastRead.img"), Encoding.UTF8.GetBytes("Fast Read Support = Enabled\r\nDual Output Fast Read Support = Enabled\r\nDual I/O Fast Read Support = Enabled\r\n\0").Concat(new byte[] { 0x5A, 0xA5 }).ToArray());
             SetAutomation("FIT", "FITPath", tool);
             SetAutomation("SPI/PSS Automation", "AnswerSource", "ImageValues");
             try
@@ -142,6 +148,7 @@ namespace Tests.PINewSpiFlash
                 Assert.True(steps[0].IsPass, Log(steps[0]));
                 Assert.False(steps[1].IsPass, Log(steps[1]));
                 Assert.Contains("Fail, FLCOMP12 is 0, the image's 'Enabled' expects 1", Log(steps[1]));
+                Assert.True(steps[2].IsPass, Log(steps[2]));
             }
             finally
             {
