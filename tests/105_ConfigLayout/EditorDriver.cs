@@ -21,10 +21,12 @@ namespace Tests.ConfigEditor
     /// </summary>
     internal static class EditorDriver
     {
-        /// <summary>An ME SUT that the SUTs file and every page accept: named, selected, host at 127.0.0.1, an OS user, manual power.</summary>
-        public static MeEntity NewMeSut(string name)
+        public static MeEntity NewMeSut(string name) => NewSut<MeEntity>(name);
+
+        /// <summary>A SUT that the SUTs file and every page accept: named, selected, host at 127.0.0.1, an OS user, manual power.</summary>
+        public static T NewSut<T>(string name) where T : SystemEntity, new()
         {
-            var sut = new MeEntity { UniqueName = name, Selected = true };
+            var sut = new T { UniqueName = name, Selected = true };
             sut.Role |= EntityRole.SUT;
             sut.SystemBlock.PlatformData.PlatformType = PowerDataStructure.PlatformType.MT;
             sut.DeviceBlock.Aps.ProviderType = PetsPowerDataStructure.PowerProviderType.Manual;
