@@ -2,11 +2,13 @@
 // one command (GetDev, init APS3 <device>, S, PWR [ms], RST [ms], AC, DC, ACDC, G3, Cmos,
 // USB Out1|Out2), applies it to the box and the platform behind it, and prints the result. The
 // box's state is kept in a name=value file, $APS_STATE or APS_Software.state beside this program,
-// so that what one command sets, the next reads.
+// so that what one command sets, the next reads. The USB key on the switch output cabled to the
+// console (ConsoleOut) is a drive of the console: see PlugKey.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 namespace APS_Software
 {
@@ -20,6 +22,7 @@ namespace APS_Software
             { "PowerSource", "ACDC" },
             { "DeepSxState", "NoActiveDeepSleep" },
             { "UsbSwitch", "Out1" },
+            { "ConsoleOut", "Out1" },
             { "CmosClears", "0" },
         };
 
@@ -107,6 +110,7 @@ namespace APS_Software
                         return 1;
                     }
                     state["UsbSwitch"] = rest[0];
+                    PlugKey(rest[0] == state["ConsoleOut"]);
                     Console.WriteLine("USB Switch: " + rest[0]);
                     break;
                 default:
@@ -115,6 +119,29 @@ namespace APS_Software
             }
             Save(path, state);
             return 0;
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int mount(string source, string target, string type, ulong flags, IntPtr data);
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int umount(string target);
+
+        private const ulong MS_BIND = 4096;
+
+        /// <summary>
+        /// The key is the folder $APS_USB_KEY (none when unset). On the console's output it is
+        /// mounted onto itself, so the console lists it among its drives; on the other output it is
+        /// not. Mounting needs a mount namespace the console may change (start it under unshare -rm).
+        /// </summary>
+        private static void PlugKey(bool onConsole)
+        {
+            string key = Environment.GetEnvironmentVariable("APS_USB_KEY");
+            if (string.IsNullOrEmpty(key))
+                return;
+            umount(key);
+            if (onConsole && mount(key, key, null, MS_BIND, IntPtr.Zero) != 0)
+                Console.Error.WriteLine("The USB key could not be mounted for the console (error {0}).", Marshal.GetLastWin32Error());
         }
 
         private static bool TryHoldTime(string[] rest, out int holdTime)

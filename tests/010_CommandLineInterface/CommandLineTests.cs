@@ -39,9 +39,11 @@ namespace Tests.CommandLineInterface
             File.WriteAllText(Path.Combine(_dir, "aps.state"), "PowerSource=AC\n");
         }
 
-        private (int code, string output) Run(string args)
+        /// <param name="usbKey">The box's USB key, a folder the box stand-in mounts for the console: the
+        /// command line then runs in a mount namespace of its own (unshare), where the mount shows.</param>
+        private (int code, string output) Run(string args, string usbKey = null)
         {
-            var info = new ProcessStartInfo("mono", "CommandLineInterface.exe " + args)
+            var info = new ProcessStartInfo(usbKey == null ? "mono" : "unshare", (usbKey == null ? "" : "-rm mono ") + "CommandLineInterface.exe " + args)
             {
                 WorkingDirectory = _dir,
                 UseShellExecute = false,
@@ -52,6 +54,8 @@ namespace Tests.CommandLineInterface
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["APS_STATE"] = Path.Combine(_dir, "aps.state");
             info.EnvironmentVariables["AMT_STATE"] = Path.Combine(Bin, "amt.ini");
+            if (usbKey != null)
+                info.EnvironmentVariables["APS_USB_KEY"] = usbKey;
             // The saved settings (-enable/-disable) go under the home folder.
             info.EnvironmentVariables["HOME"] = _dir;
             info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(_dir, ".config");
@@ -298,6 +302,21 @@ namespace Tests.CommandLineInterface
             Assert.True(code == 0, output);
             Assert.Contains("Running test : Power steps - Succeeded", output);
             Assert.Contains("SystemState=S5", File.ReadAllText(Path.Combine(_dir, "aps.state")));
+        }
+
+        /// <summary>
+        /// The USB key steps move the key to the SUT and back with the box's USB switch, after finding
+        /// which output is the console's by the drive the key adds there.
+        /// </summary>
+        [Fact]
+        public void UsbKeyStepsMoveTheKeyWithTheBoxSwitch()
+        {
+            File.Copy(Path.Combine(Bin, "TestData", "092_UsbManager", "UsbKey.pkg"), Path.Combine(_dir, "UsbKey.pkg"));
+            string key = Directory.CreateDirectory(Path.Combine(_dir, "usbkey")).FullName;
+            File.WriteAllText(Path.Combine(_dir, "aps.state"), "UsbSwitch=Out1\nConsoleOut=Out2\n");
+            var (code, output) = Run("-package UsbKey.pkg -sutselect ConfigTestSut -run", key);
+            Assert.True(code == 0, output);
+            Assert.Contains("UsbSwitch=Out2", File.ReadAllText(Path.Combine(_dir, "aps.state")));
         }
 
         private void UsePackage(string name)
