@@ -75,6 +75,7 @@ namespace Tests.PINewSpiFlash
             Assert.Contains("Passed, All SMIP entries (TXE, PMC and IAFW) found in SDT table.", Log(steps[8]));
             Assert.Contains("Register HSFS has a value 0xFED1F804.", Log(steps[9]));
             Assert.Contains("Register FLMAP0 has a value 3.", Log(steps[10]));
+            Assert.True(Log(steps[11]).Contains("Read 4 KBytes block in BIOS region"), Log(steps[11]));
         }
 
         private static ILogicTestBlock[] RunPackage(string package)
