@@ -233,13 +233,13 @@ namespace PIPower
                 // the loop is still enumerating the list it just changed.
                 foreach (Tuple<SystemState, DeepSleepState> oExpectedPlatformState in oPlatformExpectedStates)
                 {
-                    if (oExpectedPlatformState.Item1 == SystemState.STATE_S5
+                    if (oExpectedPlatformState.Item1 == SystemState.S5
                         && AcceptS4S5SignalSwap)
                     {
                         oPlatformExpectedStates.Clear();
                         oPlatformExpectedStates.Add(
                             new Tuple<SystemState, DeepSleepState>(
-                                SystemState.STATE_S4, oExpectedPlatformState.Item2
+                                SystemState.S4, oExpectedPlatformState.Item2
                                 )
                             );
                         break;

@@ -154,7 +154,7 @@ namespace PIPower
                             break;
                         }
                     }
-                    else if (CurrentSystemState == SystemState.SDeepSleep)
+                    else if (CurrentSystemState == SystemState.DeepSx)
                     {
                         // Deep sleep is only handled with a power button when the provider can
                         // report the deep sleep signal; otherwise the step gives up.
@@ -359,7 +359,7 @@ namespace PIPower
             // Only automated providers are asked for deep sleep; for others the extra settle delay
             // is never applied.
             if (PowerProviderHelper.IsAutomatedProvider(ConfigSystemEntity.DeviceBlock.Aps.ProviderType))
-                Condition4S5 = (PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.SDeepSleep);
+                Condition4S5 = (PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.DeepSx);
 
             SetPowerSourceAfterG3(ref logger);
 

@@ -157,7 +157,7 @@ namespace PIPower
                 }
 
                 // Check PlatformSizes Match
-                if (!rule.PlatformSizes.Equals(PlatformSize.PETS_PLATFORM_SIZE_NOT_SET))
+                if (!rule.PlatformSizes.Equals(PlatformSize.NONE))
                 {
                     if ((!rule.PlatformSizes.HasFlag(ConfigMeEntity.MeBlock.MEPlatformSize)))
                     {
@@ -166,7 +166,7 @@ namespace PIPower
                 }
 
                 // Check SystemPlatformTypes Match
-                if (!rule.SystemPlatformTypes.Equals(PlatformType.NOT_SET))
+                if (!rule.SystemPlatformTypes.Equals(PlatformType.NONE))
                 {
                     if ((!rule.SystemPlatformTypes.HasFlag(ConfigSystemEntity.SystemBlock.PlatformData.PlatformType)))
                     {
@@ -175,7 +175,7 @@ namespace PIPower
                 }
 
                 // Check PowerSources Match
-                if (!rule.PowerSources.Equals(PowerSource.POWER_SOURCE_NOT_SET))
+                if (!rule.PowerSources.Equals(PowerSource.None))
                 {
                     if ((!rule.PowerSources.HasFlag(PetsPowerProvider.CurrentProvider.GetPowerSource())))
                     {

@@ -324,7 +324,7 @@ namespace PIPower
                     }
         
                     //check if its consistently the current state for "ConsistancyInterval" seconds  
-                    if ((systemState & pair.Item1) != SystemState.Undefined)
+                    if ((systemState & pair.Item1) != SystemState.NONE)
                     {
                         //Check from ME Status is long a ways away. we have to use the GetDeepSleepState because its really triggered from the ATSE.                        
                         if (!deepSxSignalSupported || (deepSx == pair.Item2))
@@ -421,7 +421,7 @@ namespace PIPower
             foreach (Tuple<SystemState, DeepSleepState> pair in expectedState)  //polling the different options of a state
             {                
                 //check if its consistently the current state for "ConsistancyInterval" seconds  
-                if ((systemState & pair.Item1) != SystemState.Undefined)
+                if ((systemState & pair.Item1) != SystemState.NONE)
                 {
                     //Check from ME Status is long a ways away. we have to use the GetDeepSleepState because its really triggered from the ATSE.                        
                     if (!deepSxSignalSupported || (deepSx == pair.Item2))

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using APSCommon.General;
 using Intel.PeTS.TDK;
 using lanmeNia;
 using NALWIN;
@@ -40,6 +41,27 @@ namespace Tests.PIPower
             Assert.True(steps.Where((step, i) => i != 5 && i != 8).All(step => step.IsPass), log);
             Assert.False(steps[5].IsPass, "a second power off of a SUT that is off");
             Assert.False(steps[8].IsPass, "the ME answering while it is polled to stop");
+        }
+
+        [Fact]
+        public void StatesThePowerRulesExpectAndBaseStateFromG3()
+        {
+            var platform = Packages.Sut().SystemBlock.PlatformData;
+            PlatformVersion version = platform.Platform;
+            platform.Platform = PlatformVersion.TigerLake;
+            try
+            {
+                var steps = Run("BaseState.pkg", "");
+
+                string log = Packages.Log(steps);
+                Assert.True(steps.Where((step, i) => i != 4).All(step => step.IsPass), log);
+                Assert.False(steps[4].IsPass, "S0 expected of a SUT that is off");
+                Assert.Contains("Bringing to base Done, meet all requirements", log);
+            }
+            finally
+            {
+                platform.Platform = version;
+            }
         }
 
         [Fact]
