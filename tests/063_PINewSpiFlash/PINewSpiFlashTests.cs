@@ -118,6 +118,27 @@ namespace Tests.PINewSpiFlash
         }
 
         [Fact]
+        public void RestartTurnsThePowerBoxOffAndOnAndFindsTheAgent()
+        {
+            using (var agent = new Tests.Agent.AgentFixture())
+            {
+                var tools = Tests.PIPower.Packages.Sut().ApplicationToolsBlock.Agent;
+                int port = tools.CommunicationPort;
+                tools.CommunicationPort = agent.Port;
+                try
+                {
+                    var steps = Tests.PIPower.Packages.RunOnPowerBox("063_PINewSpiFlash", "Restart.pkg", "PINewSpiFlash", "");
+                    Assert.True(steps.Single().IsPass, Tests.PIPower.Packages.Log(steps));
+                    Assert.Contains("Performing Power Button Pressing (PETS power provider) Success; Restart Success", Tests.PIPower.Packages.Log(steps));
+                }
+                finally
+                {
+                    tools.CommunicationPort = port;
+                }
+            }
+        }
+
+        [Fact]
         public void FastReadAnswersComeFromTheDialogOrFromTheImage()
         {
             Sut(PlatformVersion.SKL_Plus_Plus);
