@@ -94,7 +94,7 @@ namespace PIGeneral
                     try
                     {
                         // Query for version, any will do
-                        var cim = connect.NewReference(CimClassesUtils.GetQueryString("InstanceID='AMT FW Core Version'"));
+                        var cim = connect.NewReference(CimClassesUtils.GetQueryString(CimClassesUtils.CIM_SoftwareIdentity, "InstanceID='AMT FW Core Version'"));
                         // Any successful query proves the local service answers WS-MAN, which is
                         // all this loop checks.
                         cim.Get();

@@ -1,12 +1,15 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Management;
 using Xunit;
 
 namespace Tests.PIGeneral
 {
     /// <summary>
-    /// PIGeneral's file and XML steps, and its registry, OS language and OS version checks, in
+    /// PIGeneral's file, XML and share steps (shares through the WMI stand-in), and its registry,
+    /// OS language, OS version and service checks (services of the ServiceController stand-in), in
     /// packages run through TestCaseManager.
     /// </summary>
     [Collection("ConfigRepository")]
@@ -20,18 +23,33 @@ namespace Tests.PIGeneral
                 Directory.Delete(dir, true);
             Directory.CreateDirectory(dir + "/src");
             File.WriteAllText(dir + "/src/settings.xml", "<Config><Settings><Timeout value=\"10\" /></Settings></Config>");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wmi.ini"), dir + "/wmi.ini");
+            Environment.SetEnvironmentVariable("WMI_STATE", dir + "/wmi.ini");
+            try
+            {
+                var steps = PackageRun.Run("FileSteps.pkg");
 
-            var steps = PackageRun.Run("FileSteps.pkg");
-
-            for (int i = 0; i < 8; i++)
-                Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
-            Assert.False(File.Exists(dir + "/dst/settings.xml"));
-            Assert.False(steps[8].IsPass, "value read from a deleted file");
-            Directory.Delete(dir, true);
+                for (int i = 0; i < 8; i++)
+                    Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
+                Assert.False(File.Exists(dir + "/dst/settings.xml"));
+                Assert.False(steps[8].IsPass, "value read from a deleted file");
+                for (int i = 9; i < 12; i++)
+                    Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
+                var shares = new ManagementClass("Win32_Share").GetInstances().Cast<ManagementBaseObject>().ToList();
+                Assert.Single(shares, s => (string)s["Name"] == "PIGeneralTests" && Directory.Exists((string)s["Path"]) && ((string)s["Path"]).EndsWith("pigeneral-share"));
+                Assert.Single(shares, s => (string)s["Name"] == "PIGeneralLogs" && Directory.Exists((string)s["Path"]));
+                foreach (var share in shares.Where(s => ((string)s["Name"]).StartsWith("PIGeneral")))
+                    Directory.Delete((string)share["Path"], true);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WMI_STATE", null);
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
-        public void RegistryValueIsSetAndReadBackAndTheLanguageIsSupported()
+        public void RegistryValueIsSetAndReadBackTheLanguageIsSupportedAndServicesRun()
         {
             CultureInfo saved = CultureInfo.DefaultThreadCurrentUICulture, current = CultureInfo.CurrentUICulture;
             CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentUICulture = new CultureInfo("en-US");
@@ -45,6 +63,9 @@ namespace Tests.PIGeneral
                 Assert.False(steps[5].IsPass, "a Linux kernel taken for a supported Windows");
                 Assert.Contains("Version: " + Environment.OSVersion.Version, PackageRun.Log(steps[5]));
                 Assert.Contains("The supported versions are: Windows 10", PackageRun.Log(steps[5]));
+                for (int i = 6; i < 9; i++)
+                    Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
+                Assert.False(steps[9].IsPass, "a service that is not installed");
             }
             finally
             {
