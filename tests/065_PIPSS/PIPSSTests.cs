@@ -93,9 +93,12 @@ namespace Tests.PIPSS
                         var controls = All(form).ToList();
                         int[] answer = Find(string.Join("\n", controls.OfType<Label>().Select(l => l.Text)));
                         var choices = controls.OfType<RadioButton>().ToList();
-                        (choices.FirstOrDefault(b => b.Tag?.ToString() == answer[0].ToString()) ?? choices[answer[0]]).Checked = true;
-                        foreach (CheckBox box in controls.OfType<CheckBox>())
-                            box.Checked = answer.Length > 1 && answer[1] == 1;
+                        if (answer != null) // else the form closes unanswered
+                        {
+                            (choices.FirstOrDefault(b => b.Tag?.ToString() == answer[0].ToString()) ?? choices[answer[0]]).Checked = true;
+                            foreach (CheckBox box in controls.OfType<CheckBox>())
+                                box.Checked = answer.Length > 1 && answer[1] == 1;
+                        }
                         form.Close();
                     };
                     timer.Start();
