@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using Amt;
 using APSCommon.General;
 using Intel.PeTS.TDK;
 using lanmeNia;
@@ -31,7 +35,7 @@ namespace Tests.PIPower
         }
 
         [Fact]
-        public void PowerPackageTogglesRemoteControlPowersTheSutOffAndUpAndTheMeAnswers()
+        public void PowerPackageTogglesRemoteControlPowersTheSutOffUpAndToStandbyAndSetsTheLinkPolicy()
         {
             var steps = Run("RemoteControl.pkg", "");
 
@@ -41,6 +45,8 @@ namespace Tests.PIPower
             Assert.True(steps.Where((step, i) => i != 5 && i != 8).All(step => step.IsPass), log);
             Assert.False(steps[5].IsPass, "a second power off of a SUT that is off");
             Assert.False(steps[8].IsPass, "the ME answering while it is polled to stop");
+            // The last link policy set (LP3, enabled in S0 and Sx on AC) is the AMT's.
+            Assert.Equal("3", Packages.Sut().MeBlock.GetWsmanConnection().NewReference(CimClassesUtils.GetQueryString("AMT_WiFiPortConfigurationService", null)).Get().GetProperty("WiFiLinkPolicy")?.ToString());
         }
 
         [Fact]
@@ -61,6 +67,37 @@ namespace Tests.PIPower
             finally
             {
                 platform.Platform = version;
+            }
+        }
+
+        [Fact]
+        public void MagicPacketsWakeTheSutsMacAddress()
+        {
+            var network = Packages.Sut().SystemBlock.OsData.HostNetworks.Default;
+            string mac = network.MacAddress;
+            network.MacAddress = "00-1B-21-3C-4D-5E";
+            // The wake-on-LAN port of this machine (WakeOnLanAddress is not set).
+            using (var port = new UdpClient(new IPEndPoint(IPAddress.Loopback, 9)))
+            {
+                try
+                {
+                    var steps = Packages.Run("064_PIPower", "Wake.pkg", "PIPower");
+
+                    Assert.True(steps.Single().IsPass, Packages.Log(steps));
+                }
+                finally
+                {
+                    network.MacAddress = mac;
+                }
+                for (int packet = 0; packet < 3; packet++)
+                {
+                    IPEndPoint from = null;
+                    byte[] data = port.Receive(ref from);
+                    Assert.Equal(102, data.Length);
+                    Assert.Equal("FF-FF-FF-FF-FF-FF-00-1B-21-3C-4D-5E", BitConverter.ToString(data, 0, 12));
+                    Assert.Equal("00-1B-21-3C-4D-5E", BitConverter.ToString(data, 96, 6));
+                }
+                Assert.Equal(0, port.Available);
             }
         }
 
