@@ -159,7 +159,8 @@ namespace Tests.PIPSS
         {
             AssertPackage("Ports.pkg", ("port 2 as USB3 Port 6", new[] { 1 }), ("port 2 as USB3 Port 8", new[] { 1 }), ("port 4 as USB3 Port 10", new[] { 1 }),
                 ("port 5 as USB3 port 5", new[] { 1 }), ("port 6 / USB3 port 6", new[] { 2 }),
-                ("Combo Port 0 Strap", new[] { 0 }), ("Combo Port 1 Strap", new[] { 1 }), ("Combo Port 2 Strap", new[] { 2 }), ("Combo Port 3 Strap", new[] { 0 }));
+                ("Combo Port 0 Strap", new[] { 0 }), ("Combo Port 1 Strap", new[] { 1 }), ("Combo Port 2 Strap", new[] { 2 }), ("Combo Port 3 Strap", new[] { 0 }),
+                ("Combo Port 4 Strap", new[] { 1 }), ("Combo Port 5 Strap", new[] { 0 }), ("Combo Port 6 Strap", new[] { 2 }), ("Combo Port 7 Strap", new[] { 1 }));
         }
 
         [Fact]
