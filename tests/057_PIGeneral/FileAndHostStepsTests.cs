@@ -9,8 +9,8 @@ namespace Tests.PIGeneral
 {
     /// <summary>
     /// PIGeneral's file, XML and share steps (shares through the WMI stand-in), and its registry,
-    /// OS language, OS version and service checks (services of the ServiceController stand-in), in
-    /// packages run through TestCaseManager.
+    /// OS language, OS version, service, driver and boot-time checks (services of the ServiceController
+    /// stand-in, devices and boot time of the WMI stand-in), in packages run through TestCaseManager.
     /// </summary>
     [Collection("ConfigRepository")]
     public class FileAndHostStepsTests
@@ -66,6 +66,11 @@ namespace Tests.PIGeneral
                 for (int i = 6; i < 9; i++)
                     Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
                 Assert.False(steps[9].IsPass, "a service that is not installed");
+                Assert.True(steps[10].IsPass, PackageRun.Log(steps[10]));
+                Assert.False(steps[11].IsPass, "a device the machine lacks");
+                Assert.True(steps[12].IsPass, PackageRun.Log(steps[12]));
+                Assert.False(steps[13].IsPass, "a reset seen where the boot time did not change");
+                Assert.Contains("Time difference betweeen boot times: 0 Sec", PackageRun.Log(steps[13]));
             }
             finally
             {
