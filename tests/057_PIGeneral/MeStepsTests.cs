@@ -25,6 +25,8 @@ namespace Tests.PIGeneral
 
                 Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
                 Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
+                Assert.True(steps[2].IsPass, PackageRun.Log(steps[2]));
+                Assert.Contains("UUID: ", PackageRun.Log(steps[2]));
             }
             finally
             {
