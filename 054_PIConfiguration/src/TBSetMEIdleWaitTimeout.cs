@@ -71,8 +71,7 @@ namespace PIConfiguration
         #region Private Fields
 
         /// <summary>
-        /// The debug logger is named after TBAddAlarm, so these entries appear under that logger's
-        /// name.
+        /// Debug logger
         /// </summary>
         private static readonly ILog _debugLog = LogManager.GetLogger(typeof(TBSetMEIdleWaitTimeout));
 

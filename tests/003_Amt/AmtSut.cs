@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Amt;
 using ConfigCore.ConfigEngine;
+using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Info;
 using ConfigMe.DataStructure.Blocks;
 using ConfigMe.DataStructure.Entiteis;
@@ -66,6 +67,26 @@ namespace Tests.Amt
             manager.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", part, package));
             (run ?? (Action)manager.Exec)();
             return manager.TestCases.Single().TestBlocks.ToList();
+        }
+
+        /// <summary>
+        /// Runs with the given SUT (e.g. an agent's, whose SUTs file replaced the test SUTs) in the
+        /// repository as the selected one, then the test SUT again.
+        /// </summary>
+        public static void OnSut(GenericEntity sut, Action run)
+        {
+            ConfigRepository repository = ConfigRepository.Instance;
+            repository.AllEntities.Add(sut);
+            repository.ChangeSelectedEntity(sut);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                repository.AllEntities.Remove(sut);
+                repository.ChangeSelectedEntity(repository.GetEntityByName("ConfigTestSut"));
+            }
         }
 
         public static string Log(ILogicTestBlock step)
