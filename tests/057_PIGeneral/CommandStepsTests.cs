@@ -8,7 +8,8 @@ namespace Tests.PIGeneral
     /// a command's output and exit code are checked, its output goes into a global parameter
     /// that the next command reads, and a wrong exit code fails its step; a program started in the
     /// background is terminated by name (none of that name is left), and RunProcess starts a
-    /// program but fails on a missing one.
+    /// program but fails on a missing one; a command left running is checked for its output and exit
+    /// code once it ended.
     /// </summary>
     [Collection("ConfigRepository")]
     public class CommandStepsTests
@@ -25,6 +26,7 @@ namespace Tests.PIGeneral
             for (int i = 4; i < 9; i++)
                 Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
             Assert.False(steps[9].IsPass, "RunProcess of a missing program");
+            Assert.True(steps[11].IsPass, PackageRun.Log(steps[11]));
         }
     }
 }
