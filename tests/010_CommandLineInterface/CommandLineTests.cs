@@ -172,8 +172,8 @@ namespace Tests.CommandLineInterface
         /// <summary>
         /// -sutinfo reads the SUT over the agent: its ME information, handing the agent the firmware
         /// version of the SUT's platform in SupportedPlatforms.xml (none there for Tiger Lake), and
-        /// its platform information, which opens a connection inside another; -getdeepsx ends at the
-        /// agent's power-line query, which Mono lacks.
+        /// its platform information, which opens a connection inside another; -getdeepsx saves the
+        /// power source the agent reads (no battery in the WMI stand-in: AC).
         /// </summary>
         [Fact]
         public void SutInfoAndDeepSxAskTheAgent()
@@ -185,8 +185,8 @@ namespace Tests.CommandLineInterface
             Assert.True(info.code == 0, info.output);
             Assert.Contains("MEI Driver Version: 2306.4.3.0", info.output);
             Assert.Contains("OS Version: 10.0.19045", info.output);
-            Assert.Equal(2, deepSx.code);
-            Assert.Contains("Can't get DeepSx configuration from SUT's BIOS", deepSx.output);
+            Assert.True(deepSx.code == 0, deepSx.output);
+            Assert.Contains("Low Power Source Policy: AC", deepSx.output);
         }
 
         [Fact]

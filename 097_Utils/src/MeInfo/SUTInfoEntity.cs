@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
+using System.Management;
 using lanmeNia;
 using PetsPowerDataStructure;
 using PowerDataStructure;
@@ -21,19 +21,19 @@ namespace Utils.MeInfo
             powerSource = CurrentPowerSource;
         }
 
+        /// <summary>
+        /// The battery's status as WMI reports it (2: on AC power); a machine without a battery runs on AC.
+        /// </summary>
         private static PowerSource CurrentPowerSource
         {
             get
             {
-                switch (SystemInformation.PowerStatus.PowerLineStatus)
+                using (var batteries = new ManagementObjectSearcher("root\\CIMV2", "select * from Win32_Battery"))
                 {
-                    case PowerLineStatus.Online:
-                        return PowerSource.AC;
-                    case PowerLineStatus.Offline:
-                        return PowerSource.DC;
-                    default:
-                        return PowerSource.UNDEFINED;
+                    foreach (ManagementObject battery in batteries.Get())
+                        return Convert.ToUInt16(battery["BatteryStatus"]) == 2 ? PowerSource.AC : PowerSource.DC;
                 }
+                return PowerSource.AC;
             }
         }
 
