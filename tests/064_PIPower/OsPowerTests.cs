@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using ConfigCore.ConfigEngine;
 using Tests.Agent;
 using Xunit;
 
@@ -18,15 +17,12 @@ namespace Tests.PIPower
         public OsPowerTests(AgentFixture agent)
         {
             _agent = agent;
-            // The fixture loaded its SUT into the repository it found, which a later load may have replaced.
-            if (ConfigRepository.Instance.GetEntityByName(agent.Sut.UniqueName) == null)
-                ConfigRepository.Instance.AllEntities.Add(agent.Sut);
         }
 
         [Fact]
         public void SleepHibernateShutdownAndRestartReachTheAgent()
         {
-            var steps = Packages.Run("064_PIPower", "OsPower.pkg", "PIPower", _agent.Sut.UniqueName);
+            var steps = Packages.Run("064_PIPower", "OsPower.pkg", "PIPower", Packages.AgentSut(_agent));
 
             Assert.True(steps.All(step => step.IsPass), Packages.Log(steps));
             Assert.Equal(new[] { "S3", "S4", "S5", "Reset" }, File.ReadAllLines(_agent.PowerRequestsFile).Select(l => l.Trim()).ToArray());

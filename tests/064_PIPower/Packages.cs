@@ -10,6 +10,7 @@ using PetsPowerDataStructure;
 using TestCasesLib;
 using TestSetPluginsInterface;
 using Utils.Configuration;
+using Tests.Agent;
 using Tests.Power;
 using Utils.ResultsLog;
 using ApsDriver = Power.ApsPowerProvider.ApsPowerProvider;
@@ -33,6 +34,17 @@ namespace Tests.PIPower
             foreach (var entity in ConfigRepository.Instance.AllEntities)
                 entity.Selected = entity.UniqueName == name;
             return (MeEntity)ConfigRepository.Instance.GetEntityByName(name);
+        }
+
+        /// <summary>
+        /// The agent's SUT, which the fixture loaded into the repository it found, back in the one
+        /// a later load may have put in its place.
+        /// </summary>
+        public static string AgentSut(AgentFixture agent)
+        {
+            if (ConfigRepository.Instance.GetEntityByName(agent.Sut.UniqueName) == null)
+                ConfigRepository.Instance.AllEntities.Add(agent.Sut);
+            return agent.Sut.UniqueName;
         }
 
         public static List<ILogicTestBlock> Run(string folder, string package, string plugin, string sut = "ConfigTestSut")
