@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Amt;
 using PIRedirection.UserConsentCode;
 using Tests.PIPower;
+using Utils;
+using Utils.MessagesManager;
 using Xunit;
 
 namespace Tests.PIRedirection
@@ -22,35 +25,49 @@ namespace Tests.PIRedirection
         }
 
         [Fact]
-        public void SolAndIderSessionsOpenAndClose()
+        public void SolAndIderSessionsOpenAndCloseAndTheSutBootsFromTheImage()
         {
-            var steps = Packages.Run("066_PIRedirection", "Sessions.pkg", "PIRedirection");
+            var asked = new List<string>();
+            // The operator sees the SUT boot from the image and says so.
+            Func<object, UserDialogEventArgs, DialogResponse> user = (sender, args) => { asked.Add(args.StrMsg); return DialogResponse.Yes; };
+            UserDialogManager.Me.UserDialogEvent += user;
+            try
+            {
+                var steps = Packages.Run("066_PIRedirection", "Sessions.pkg", "PIRedirection");
 
-            Assert.True(steps.Take(3).All(step => step.IsPass), Packages.Log(steps));
-            Assert.False(steps[3].IsPass, "IDER from a missing image");
-            Assert.Equal("32768", ReadAmt("AMT_RedirectionService", "EnabledState"));
+                Assert.True(steps.Where((step, i) => i != 3).All(step => step.IsPass), Packages.Log(steps));
+                Assert.False(steps[3].IsPass, "IDER from a missing image");
+                Assert.Equal(2, asked.Count);
+                Assert.Equal("Did the SUT show the image's boot screen?", asked[1]);
+                Assert.Equal("32768", ReadAmt("AMT_RedirectionService", "EnabledState"));
+            }
+            finally
+            {
+                UserDialogManager.Me.UserDialogEvent -= user;
+            }
         }
 
         [Fact]
-        public void ConsentCodeShownOnTheSutIsEnteredAndSent()
+        public void ConsentCodeShownOnTheSutIsEnteredAndSentInASessionAndTheManualFlow()
         {
             bool running = true;
+            var answered = new List<Form>();
             // The operator reads the code on the SUT's screen and types it into the dialog.
             var operatorAtTheConsole = new Thread(() =>
             {
                 while (running)
                 {
                     Thread.Sleep(100);
-                    var form = Application.OpenForms.OfType<UserConsentCodeForm>().FirstOrDefault();
+                    var form = Application.OpenForms.OfType<UserConsentCodeForm>().FirstOrDefault(shown => !answered.Contains(shown));
                     if (form == null || !form.IsHandleCreated)
                         continue;
+                    answered.Add(form);
                     string code = ReadAmt("IPS_OptInService", "OptInCode");
                     form.Invoke((Action)(() =>
                     {
                         form.Controls.Find("codeTextBox", true)[0].Text = code;
                         ((Button)form.Controls.Find("okButton", true)[0]).PerformClick();
                     }));
-                    return;
                 }
             }) { IsBackground = true };
             operatorAtTheConsole.Start();
@@ -58,7 +75,8 @@ namespace Tests.PIRedirection
             {
                 var steps = Packages.Run("066_PIRedirection", "UserConsent.pkg", "PIRedirection");
 
-                // A wrong code would fail the session step; the consent process is cancelled at the end.
+                // A wrong code would fail the session step and the manual flow; the consent process is cancelled at the end.
+                Assert.Equal(2, answered.Count);
                 Assert.True(steps.All(step => step.IsPass), Packages.Log(steps));
                 Assert.Equal("0", ReadAmt("IPS_OptInService", "FailedCodes"));
                 Assert.Equal("0", ReadAmt("IPS_OptInService", "OptInState"));
