@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Amt;
 using ConfigCore.ConfigEngine;
 using ConfigCore.DataStructure.Entiteis;
@@ -86,6 +88,36 @@ namespace Tests.Amt
             {
                 repository.AllEntities.Remove(sut);
                 repository.ChangeSelectedEntity(repository.GetEntityByName("ConfigTestSut"));
+            }
+        }
+
+        /// <summary>
+        /// Runs run while the operator at the console answers the first dialog of type T that
+        /// shows (on the dialog's thread).
+        /// </summary>
+        public static void WithOperator<T>(Action<T> answer, Action run) where T : Form
+        {
+            bool running = true;
+            var operatorAtTheConsole = new Thread(() =>
+            {
+                while (running)
+                {
+                    Thread.Sleep(100);
+                    var form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    if (form == null || !form.IsHandleCreated)
+                        continue;
+                    form.Invoke((Action)(() => answer(form)));
+                    return;
+                }
+            }) { IsBackground = true };
+            operatorAtTheConsole.Start();
+            try
+            {
+                run();
+            }
+            finally
+            {
+                running = false;
             }
         }
 

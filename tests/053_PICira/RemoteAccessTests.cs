@@ -4,7 +4,6 @@ using Amt;
 using Intel.Management.Wsman;
 using PICira;
 using PICira.AMTForms;
-using System.Threading;
 using System.Windows.Forms;
 using Utils.ResultsLog;
 using Xunit;
@@ -63,35 +62,17 @@ namespace Tests.Amt
         [Fact]
         public void MeAddressEnteredByTheOperatorIsReachedAndKept()
         {
-            bool running = true;
             // The operator types the ME address into the dialog and confirms it.
-            var operatorAtTheConsole = new Thread(() =>
+            AmtSut.WithOperator<ChangeSUTIP>(form =>
             {
-                while (running)
-                {
-                    Thread.Sleep(100);
-                    var form = Application.OpenForms.OfType<ChangeSUTIP>().FirstOrDefault();
-                    if (form == null || !form.IsHandleCreated)
-                        continue;
-                    form.Invoke((Action)(() =>
-                    {
-                        form.Controls.OfType<TextBox>().Single().Text = "127.0.0.1";
-                        form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-                    }));
-                    return;
-                }
-            }) { IsBackground = true };
-            operatorAtTheConsole.Start();
-            try
+                form.Controls.OfType<TextBox>().Single().Text = "127.0.0.1";
+                form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+            }, () =>
             {
                 var steps = AmtSut.RunPackage("PICira", "053_PICira", "MeAddress.pkg");
                 Assert.True(steps[0].IsPass, AmtSut.Log(steps[0]));
                 Assert.Contains("ME IP has been updated succefully to 127.0.0.1", AmtSut.Log(steps[0]));
-            }
-            finally
-            {
-                running = false;
-            }
+            });
         }
     }
 }

@@ -1,0 +1,73 @@
+using System.Linq;
+using System.Windows.Forms;
+using APSCommon.General;
+using ConfigMe.DataStructure.Entiteis;
+using PICira.AMTForms;
+using TestCasesLib;
+using Tests.Agent;
+using Utils.PlatfromDefinitions;
+using Xunit;
+
+namespace Tests.Amt
+{
+    /// <summary>
+    /// The AMT plug-ins' steps that go through the SUT's agent (started on 127.0.0.1 as the README
+    /// does), as packages through TestCaseManager on the agent's SUT.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class AgentStepTests : IClassFixture<AgentFixture>
+    {
+        private readonly AgentFixture _agent;
+
+        public AgentStepTests(AgentFixture agent)
+        {
+            _agent = agent;
+        }
+
+        [Fact]
+        public void ConfigurationStateIsReadByTheMeInfoToolOnTheSut()
+        {
+            // 061: a Tiger Lake whose ME firmware is of the MEInfo stand-in's generation.
+            _agent.Sut.SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
+            SupportedPlatform tigerLake = SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
+            string version = tigerLake.Version;
+            tigerLake.Version = "16.1";
+            try
+            {
+                var step = AmtSut.RunPackage("PIManageabilityInfo", "061_PIManageabilityInfo", "AgentSteps.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)).Single();
+
+                Assert.True(step.IsPass, AmtSut.Log(step));
+                Assert.Contains("provisioning state: NotStarted", AmtSut.Log(step));
+            }
+            finally
+            {
+                tigerLake.Version = version;
+            }
+        }
+
+        [Fact]
+        public void SutAddressWhoseAgentAnswersBecomesTheSutAndMeAddress()
+        {
+            // 053: the operator enters the address; it is pinged and its agent reached.
+            var me = ((MeEntity)_agent.Sut).MeBlock.Networks.Default;
+            me.Address = "";
+            try
+            {
+                AmtSut.WithOperator<ChangeSUTIP>(form =>
+                {
+                    form.Controls.OfType<TextBox>().Single().Text = "127.0.0.1";
+                    form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                }, () =>
+                {
+                    var step = AmtSut.RunPackage("PICira", "053_PICira", "UpdateSUTIP.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)).Single();
+                    Assert.True(step.IsPass, AmtSut.Log(step));
+                });
+                Assert.Equal("127.0.0.1", me.Address);
+            }
+            finally
+            {
+                me.Address = "127.0.0.1";
+            }
+        }
+    }
+}
