@@ -102,24 +102,38 @@ namespace Tests.PIPower
         }
 
         [Fact]
-        public void WarmResetWritesTheResetControlRegister()
+        public void WarmColdAndGlobalResetsWriteTheResetControlRegister()
         {
-            var steps = Packages.Run("064_PIPower", "Resets.pkg", "PIPower");
-
-            Assert.True(steps.Single().IsPass, Packages.Log(steps));
-            // The step writes on a thread of its own two seconds after it ends.
-            Thread.Sleep(3000);
-            byte value = 0;
+            // What the platform sees at port CF9 meanwhile; each step writes on a thread of its own two seconds after it ends.
+            var written = new List<byte>();
+            bool running = true;
             NalwinWrapper.Initialize();
+            var platform = new Thread(() =>
+            {
+                while (running)
+                {
+                    byte value = 0;
+                    Port.ReadPort8(0xCF9, ref value);
+                    if (written.Count == 0 || written.Last() != value)
+                        written.Add(value);
+                    Thread.Sleep(5);
+                }
+            });
+            platform.Start();
             try
             {
-                Port.ReadPort8(0xCF9, ref value);
+                var steps = Packages.Run("064_PIPower", "Resets.pkg", "PIPower");
+
+                Assert.True(steps.All(step => step.IsPass), Packages.Log(steps));
+                Thread.Sleep(3000);
             }
             finally
             {
+                running = false;
+                platform.Join();
                 NalwinWrapper.Exit();
             }
-            Assert.Equal(0x06, value);
+            Assert.Equal(new byte[] { 0x06, 0x0E, 0x06 }, written.Skip(written.Count - 3));
         }
     }
 }
