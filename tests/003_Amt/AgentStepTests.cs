@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Amt
 {
     /// <summary>
-    /// The AMT plug-ins' steps that go through the SUT's agent (started on 127.0.0.1 as the README
+    /// The AMT and ME configuration plug-ins' steps that go through the SUT's agent (started on 127.0.0.1 as the README
     /// does), as packages through TestCaseManager on the agent's SUT.
     /// </summary>
     [Collection("ConfigRepository")]
@@ -68,6 +68,17 @@ namespace Tests.Amt
             {
                 me.Address = "127.0.0.1";
             }
+        }
+
+        [Fact]
+        public void MeIdleTimeoutIsSetReadBackAndCorrectedThroughTheAgent()
+        {
+            // 054: the agent asks the AMT while the LMS service runs (services stand-in).
+            var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "MeIdleTimeout.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec));
+
+            Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
+            Assert.Contains("Fail, the current ME idle timeout is 9 minutes", AmtSut.Log(steps[1]));
+            Assert.DoesNotContain("Fail", AmtSut.Log(steps[2]));
         }
     }
 }
