@@ -1,12 +1,14 @@
 // Stand-in for EasyHI's EasyHIapi: loads the command file it is given (XML: the firmware's version and
 // image type, and per client the commands' ids and friendly names) and answers the commands of the
 // ME's MRC (RNDIS) and GEN clients from the firmware state it keeps: a firmware session per channel,
-// which opening the network interface needs. Each reply is an XML element named after the command holding Status.
+// which opening the network interface needs; the opened interface enumerates on the host as the ME's RNDIS
+// network adapter (a Win32_PnPEntity of the WMI stand-in). Each reply is an XML element named after the command holding Status.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Management;
 using System.Xml;
 
 namespace EasyHI
@@ -65,6 +67,7 @@ namespace EasyHI
                         break;
                     case "MRC_OPEN_INTERFACE":
                         if (!FwSessions.Contains(channel)) status = NotOpen;
+                        else AddAdapter();
                         break;
                     case "MRC_CLOSE_SESSION":
                     case "MRC_CLOSE_FW_SESSION":
@@ -85,6 +88,18 @@ namespace EasyHI
         private IEnumerable<XmlElement> Commands(string client)
         {
             return _commands.DocumentElement.SelectNodes("Client[@Name='" + client + "']/Command").Cast<XmlElement>();
+        }
+
+        private static void AddAdapter()
+        {
+            ManagementObject adapter = new ManagementClass(@"root\cimv2:Win32_PnPEntity").CreateInstance();
+            adapter["DeviceID"] = @"USB\VID_8086&PID_0B1C\ME";
+            adapter["Name"] = adapter["Caption"] = adapter["Description"] = "Intel(R) ME RNDIS Ethernet Adapter";
+            adapter["Manufacturer"] = "Intel";
+            adapter["PNPClass"] = "Net";
+            adapter["Status"] = "OK";
+            adapter["ConfigManagerErrorCode"] = 0u;
+            adapter.Put();
         }
 
         private static void Add(XmlElement reply, string field, string value)

@@ -1,15 +1,39 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml;
+using APSCommon.General;
 using EasyHiWrapper;
+using Tests.Agent;
+using Tests.PIPower;
+using Utils.PlatfromDefinitions;
 using Xunit;
 
 namespace Tests.EasyHi
 {
     // The ME host-interface commands through the wrapper, against the EasyHI stand-in and its command
-    // file (bin/Extensions/Bin/EasyHi/default.bin).
-    public class EasyHiManagerTests
+    // file (bin/Extensions/Bin/EasyHi/default.bin). The opened RNDIS interface adds its adapter to the
+    // WMI stand-in, here a copy of bin/wmi.ini of the test's own.
+    [Collection("ConfigRepository")]
+    public class EasyHiManagerTests : IClassFixture<AgentFixture>, IDisposable
     {
+        private readonly AgentFixture _agent;
+        private readonly string _wmi = Path.Combine(Path.GetTempPath(), "easyhi-wmi-" + Guid.NewGuid().ToString("N") + ".ini");
+
+        public EasyHiManagerTests(AgentFixture agent)
+        {
+            _agent = agent;
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wmi.ini"), _wmi);
+            Environment.SetEnvironmentVariable("WMI_STATE", _wmi);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("WMI_STATE", null);
+            File.Delete(_wmi);
+        }
+
         private static string Status(XmlNode reply)
         {
             return reply.SelectSingleNode("Status").InnerText;
@@ -34,6 +58,30 @@ namespace Tests.EasyHi
                 Assert.Contains("<FwVersion>16.0</FwVersion>", EasyHiManager.XmlToString(first["0x1"]));
                 // The session was closed: the interface can't be opened without a new one.
                 Assert.Equal("MECP_STATUS_SESSION_NOT_OPEN", Status(EasyHiManager.Invoke(new List<HiCommand> { openInterface })["0x3"]));
+            }
+        }
+
+        [Fact]
+        public void MeRndisAdapterIsCreatedAndFoundAmongTheHostDevices()
+        {
+            // A Tiger Lake whose ME firmware (16.x, from the MEInfo stand-in over the agent started on
+            // 127.0.0.1) is newer than 10, so the interface is opened too.
+            _agent.Sut.SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
+            SupportedPlatform tigerLake = SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
+            string version = tigerLake.Version;
+            tigerLake.Version = "16.1";
+            try
+            {
+                var steps = Packages.Run("020_EasyHiWrapper", "Rndis.pkg", "PIGeneral", Packages.AgentSut(_agent));
+
+                Assert.True(steps.Single().IsPass, Packages.Log(steps));
+                Assert.Contains("FW version is: 16.0", Packages.Log(steps));
+                Assert.Contains("MRC_OPEN_INTERFACE", Packages.Log(steps));
+                Assert.Contains("PASS: the status of the device is: OK", Packages.Log(steps));
+            }
+            finally
+            {
+                tigerLake.Version = version;
             }
         }
     }
