@@ -92,22 +92,31 @@ namespace Tests.Amt
         }
 
         /// <summary>
-        /// Runs run while the operator at the console answers the first dialog of type T that
-        /// shows (on the dialog's thread).
+        /// Runs run while the operator at the console answers each dialog of type T that shows
+        /// (on the dialog's thread).
         /// </summary>
         public static void WithOperator<T>(Action<T> answer, Action run) where T : Form
         {
             bool running = true;
             var operatorAtTheConsole = new Thread(() =>
             {
+                var answered = new HashSet<T>();
                 while (running)
                 {
                     Thread.Sleep(100);
-                    var form = Application.OpenForms.OfType<T>().FirstOrDefault();
-                    if (form == null || !form.IsHandleCreated)
+                    T form;
+                    try
+                    {
+                        form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.IsHandleCreated && !answered.Contains(f));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        continue; // the list of forms changed while read
+                    }
+                    if (form == null)
                         continue;
+                    answered.Add(form);
                     form.Invoke((Action)(() => answer(form)));
-                    return;
                 }
             }) { IsBackground = true };
             operatorAtTheConsole.Start();
@@ -119,6 +128,18 @@ namespace Tests.Amt
             {
                 running = false;
             }
+        }
+
+        /// <summary>A control of the form, in whichever box it sits.</summary>
+        public static TControl Find<TControl>(Control parent, string text) where TControl : Control
+        {
+            foreach (Control control in parent.Controls)
+            {
+                TControl found = control is TControl match && control.Text == text ? match : Find<TControl>(control, text);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         public static string Log(ILogicTestBlock step)

@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Amt;
 using Amt.WsmanCommands;
 using PIBootOptions;
+using Intel.PeTS.TDK;
+using Utils;
+using Utils.MessagesManager;
 using Utils.Configuration;
 using Utils.ResultsLog;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Tests.Amt
@@ -56,6 +61,42 @@ namespace Tests.Amt
 
             Assert.Equal(0, PowerCommands.PowerTransition(sut.MeBlock.GetWsmanConnection(), PowerAction.PowerCycle));
             Assert.True(AmtSut.Run(typeof(TBVerifyLastBootStatus), "PollingEvent", out log, osBoot), AmtSut.Text(log));
+        }
+
+        [Fact]
+        public void OptionsPickedByTheOperatorAreSetAndTheBootsConfirmed()
+        {
+            // The operator picks PXE (hard drive for the reset) and a locked keyboard, types the
+            // erase password, and answers that the boots went as chosen.
+            Func<object, UserDialogEventArgs, DialogResponse> yes = (sender, args) => DialogResponse.Yes;
+            UserDialogManager.Me.UserDialogEvent += yes;
+            List<ILogicTestBlock> steps = null;
+            try
+            {
+                AmtSut.WithOperator<Form>(form =>
+                {
+                    if (form is RSEPasswordUI)
+                    {
+                        AmtSut.Find<TextBox>(form, "").Text = "Erase-Me1";
+                        AmtSut.Find<Button>(form, "OK").PerformClick();
+                        return;
+                    }
+                    bool offered = form.Text.StartsWith("Available");
+                    AmtSut.Find<RadioButton>(form, offered ? "Force PXE Boot" : "Force Hard-drive Boot").Checked = true;
+                    AmtSut.Find<CheckBox>(form, "Lock Keyboard").Checked = true;
+                    AmtSut.Find<Button>(form, offered ? "OK" : "Perform Boot").PerformClick();
+                }, () => steps = AmtSut.RunPackage("PIBootOptions", "052_PIBootOptions", "OperatorSteps.pkg"));
+            }
+            finally
+            {
+                UserDialogManager.Me.UserDialogEvent -= yes;
+            }
+
+            Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
+            Assert.Contains("LockKeyboard is set to true", AmtSut.Log(steps[2]));
+            Assert.Contains("EnforceSecureBoot is set to true", AmtSut.Log(steps[4]));
+            Assert.Equal("Erase-Me1", AmtSut.Read("AMT_BootSettingData", null, "RSEPassword"));
+            Assert.Contains("BootSource: ForceHardDriveBoot", AmtSut.Log(steps[6]));
         }
     }
 }
