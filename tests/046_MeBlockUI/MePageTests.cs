@@ -10,7 +10,8 @@ namespace Tests.MeBlockUI
 {
     /// <summary>
     /// The ME page of the SUT editor: its Test Connectivity button refuses a bad ME address with its
-    /// reason, then reaches the AMT stand-in at the good one; the ME user is saved to the SUTs file.
+    /// reason, then reaches the AMT stand-in at the good one, and the WLAN one at the address the ME
+    /// takes from the wireless host; the ME user and WLAN address are saved to the SUTs file.
     /// </summary>
     [Collection("ConfigRepository")]
     public class MePageTests
@@ -29,8 +30,11 @@ namespace Tests.MeBlockUI
             var lan = new NetworkDetails(NetworkInterface.LAN, "127.0.0.1", null, null);
             sut.MeBlock.Networks.List.Add(lan);
             sut.MeBlock.Networks.SetDefault(lan);
+            // A wireless host too: the page offers the WLAN test, whose ME address is the host's.
+            sut.SystemBlock.NetworkSkuData.SupportedNetworkInterface = SupportedNetworkInterfaces.WIRED_AND_WIRELESS;
+            sut.SystemBlock.OsData.HostNetworks.List.Add(new NetworkDetails(NetworkInterface.WLAN, "127.0.0.1", null, null));
             EditorDriver.WriteSuts(sut);
-            string refused = null, reached = null;
+            string refused = null, reached = null, reachedWireless = null;
             EditorDriver.Run(PAGE,
                 () =>
                 {
@@ -46,13 +50,18 @@ namespace Tests.MeBlockUI
                     return ClickTest();
                 },
                 () => !Application.OpenForms.OfType<ProgressWindow>().Any() && EditorDriver.CloseMessage(text => reached = text),
+                () => EditorDriver.Click(() => EditorDriver.Find<Button>("button_testWLANMeConnectivity")),
+                () => !Application.OpenForms.OfType<ProgressWindow>().Any() && EditorDriver.CloseMessage(text => reachedWireless = text),
                 () => EditorDriver.Click(() => EditorDriver.Editor.ButtonSave),
                 () => ((MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("MeSut")).MeBlock.MeUsers.DefaultUser.UserName == "meadmin"
                     && EditorDriver.CloseEditor());
 
             Assert.Contains("Invalid address", refused);
             Assert.Contains("Connection Succeeded", reached);
-            Assert.Equal("meadmin", EditorDriver.ReadSut<MeEntity>("MeSut").MeBlock.MeUsers.DefaultUser.UserName);
+            Assert.Contains("Connection Succeeded", reachedWireless);
+            MeEntity saved = EditorDriver.ReadSut<MeEntity>("MeSut");
+            Assert.Equal("meadmin", saved.MeBlock.MeUsers.DefaultUser.UserName);
+            Assert.Equal("127.0.0.1", saved.MeBlock.Networks.Find(NetworkInterface.WLAN).Address);
         }
     }
 }
