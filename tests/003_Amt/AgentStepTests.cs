@@ -1,7 +1,11 @@
 using System.Linq;
 using System.Windows.Forms;
 using APSCommon.General;
+using ConfigCore.DataStructure.Info;
 using ConfigMe.DataStructure.Entiteis;
+using Intel.PeTS.TDK;
+using PetsPowerDataStructure;
+using PIBootOptions;
 using PICira.AMTForms;
 using TestCasesLib;
 using Tests.Agent;
@@ -79,6 +83,33 @@ namespace Tests.Amt
             Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
             Assert.Contains("Fail, the current ME idle timeout is 9 minutes", AmtSut.Log(steps[1]));
             Assert.DoesNotContain("Fail", AmtSut.Log(steps[2]));
+        }
+
+        [Fact]
+        public void ForcedProgressEventsOfTheResetAreReceivedAndConfirmed()
+        {
+            // 052: after the reset the SUT is polled for S0 (its power box and agent) and its ME; it
+            // is wireless (a wired one waits 30 s for its LAN PHY); the operator confirms the alerts.
+            var network = _agent.Sut.SystemBlock.NetworkSkuData;
+            var wired = network.SupportedNetworkInterface;
+            network.SupportedNetworkInterface = SupportedNetworkInterfaces.WIRELESS_ONLY;
+            ILogicTestBlock step = null;
+            try
+            {
+                using (new Tests.Power.PowerBox("SystemState=S0\nPowerSource=AC\n"))
+                {
+                    Tests.Power.PowerBox.Configure(PowerProviderType.APS3);
+                    AmtSut.WithOperator<PetAlertsUI>(form => AmtSut.Find<Button>(form, "Yes").PerformClick(),
+                        () => step = AmtSut.RunPackage("PIBootOptions", "052_PIBootOptions", "PetEvents.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)).Single());
+                }
+            }
+            finally
+            {
+                network.SupportedNetworkInterface = wired;
+            }
+
+            Assert.True(step.IsPass, AmtSut.Log(step));
+            Assert.Contains("Found a at least one mandatory PET Alert", AmtSut.Log(step));
         }
     }
 }
