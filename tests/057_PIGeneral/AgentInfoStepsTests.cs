@@ -38,6 +38,8 @@ namespace Tests.PIGeneral
                 Assert.Contains("Firmware Version = 16.1.25.2008", AmtSut.Log(steps[0]));
                 Assert.True(steps[1].IsPass, AmtSut.Log(steps[1]));
                 Assert.Contains("Short Version: 16.1", AmtSut.Log(steps[1]));
+                Assert.True(steps[2].IsPass, AmtSut.Log(steps[2]));
+                Assert.Contains("The label value is Not started", AmtSut.Log(steps[2]));
             }
             finally
             {
