@@ -16,7 +16,8 @@ namespace Tests.PIGeneral
     /// <summary>
     /// PIGeneral's operator dialogs in a package run through TestCaseManager, with operator data
     /// collected: each dialog is answered under Xvfb as an operator would, by typing and clicking;
-    /// the message and the file choice go to whoever handles the user dialogs (the main window; here the test).
+    /// the message, the file choice and the picture go to whoever handles the user dialogs (the main
+    /// window; here the test).
     /// </summary>
     [Collection("ConfigRepository")]
     public class DialogStepsTests
@@ -27,13 +28,15 @@ namespace Tests.PIGeneral
             bool saved = Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure;
             Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure = true;
             bool notesAsked = false, ended = false;
-            string shown = null;
+            string shown = null, picture = null;
             Func<object, UserDialogEventArgs, DialogResponse> user = (sender, args) =>
             {
                 shown = shown ?? args.StrMsg;
                 if (args.FileDialog != null)
                     args.FileDialog.FileName = "/tmp/image.bin";
-                return DialogResponse.OK;
+                if (args.MessageParams != null)
+                    picture = args.MessageParams.ImagePath;
+                return args.DialogType == UserDialogTypes.MediaMessage ? DialogResponse.Yes : DialogResponse.OK;
             };
             UserDialogManager.Me.UserDialogEvent += user;
             Task operatorAnswers = Task.Run(() =>
@@ -58,6 +61,8 @@ namespace Tests.PIGeneral
                 Assert.Equal("Connect the debug cable", shown);
                 Assert.True(steps[4].IsPass, PackageRun.Log(steps[4]));
                 Assert.Contains("image full path = /tmp/image.bin", PackageRun.Log(steps[4]));
+                Assert.True(steps[5].IsPass, PackageRun.Log(steps[5]));
+                Assert.Equal(Utils.Configuration.AppConfig.GetAbsolutePath("Images/jumper.png"), picture);
             }
             finally
             {
