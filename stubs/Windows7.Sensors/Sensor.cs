@@ -1,11 +1,13 @@
 // Stand-in for Windows7.Sensors.Sensor (Windows 7 Sensor API, not served): an in-memory sensor with
 // properties that can be read and written, and readings that change over time (a slow wave per
-// data field), read on demand or pushed every report interval once events are enabled.
+// data field), read on demand or pushed every report interval once events are enabled, when a field
+// has moved by more than its change sensitivity (a value per data field, 0 at first) since the last.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Windows7.Sensors.Internal;
+using Windows7.Sensors.PortableDevices;
 
 namespace Windows7.Sensors
 {
@@ -18,6 +20,7 @@ namespace Windows7.Sensors
         private readonly Dictionary<PropertyKey, object> _properties = new Dictionary<PropertyKey, object>();
         private readonly SensorPropertyKey[] _dataFields;
         private readonly double[] _offsets;
+        private SensorDataReport _lastReport;
 
         public Sensor(Guid typeId, string friendlyName, string serialNumber, SensorPropertyKey[] dataFields, double[] offsets)
         {
@@ -36,6 +39,16 @@ namespace Windows7.Sensors
             _properties[SensorPropertyKeys.SENSOR_PROPERTY_MIN_REPORT_INTERVAL] = MIN_REPORT_INTERVAL;
             _properties[SensorPropertyKeys.SENSOR_PROPERTY_CURRENT_REPORT_INTERVAL] = 100u;
             _properties[SensorPropertyKeys.SENSOR_PROPERTY_DEVICE_ID] = "SENSOR\\" + uniqueId.ToString("N");
+            var sensitivity = new PortableDeviceValues();
+            foreach (var field in dataFields)
+            {
+                var key = field.PropertyKey;
+                var value = default(PROPVARIANT);
+                value.SetValue(0d);
+                sensitivity.SetValue(ref key, ref value);
+            }
+
+            _properties[SensorPropertyKeys.SENSOR_PROPERTY_CHANGE_SENSITIVITY] = sensitivity;
         }
 
         public event SensorDataUpdatedHandler DataUpdated;
@@ -92,7 +105,7 @@ namespace Windows7.Sensors
         public object GetProperty(PropertyKey key)
         {
             object value;
-            return _properties.TryGetValue(key, out value) ? value : null;
+            return _properties.TryGetValue(key, out value) ? Exposed(value) : null;
         }
 
         public void GetPropertyAsPropVariant(PropertyKey key, out PROPVARIANT value)
@@ -115,14 +128,14 @@ namespace Windows7.Sensors
 
         public IDictionary<PropertyKey, object> GetAllPropertiesAsIDictionary()
         {
-            return new Dictionary<PropertyKey, object>(_properties);
+            return _properties.ToDictionary(p => p.Key, p => Exposed(p.Value));
         }
 
         public void SetPropertiesAsIDictionary(DataFieldInfo[] values)
         {
             foreach (var value in values)
             {
-                _properties[value.Key] = value.Value;
+                _properties[value.Key] = PortableDeviceValues.FromComObject(value.Value);
             }
         }
 
@@ -148,10 +161,23 @@ namespace Windows7.Sensors
         internal void OnDataUpdated()
         {
             var handler = DataUpdated;
-            if (handler != null)
+            var report = GetDataReport();
+            var values = report.GetDataFieldsAsIDictionary();
+            var last = _lastReport == null ? null : _lastReport.GetDataFieldsAsIDictionary();
+            var sensitivity = _properties[SensorPropertyKeys.SENSOR_PROPERTY_CHANGE_SENSITIVITY] as PortableDeviceValues;
+            if (handler != null && (last == null || sensitivity == null || _dataFields.Any(f =>
+                Math.Abs(Convert.ToDouble(values[f.PropertyKey]) - Convert.ToDouble(last[f.PropertyKey])) > sensitivity.ValueOf(f.PropertyKey))))
             {
-                handler(this, GetDataReport());
+                _lastReport = report;
+                handler(this, report);
             }
+        }
+
+        /// <summary>A value as the Sensor API hands it out: a value collection as a COM object of its own.</summary>
+        private static object Exposed(object value)
+        {
+            var collection = value as PortableDeviceValues;
+            return collection != null ? collection.AsComObject() : value;
         }
 
         public void Dispose()

@@ -34,10 +34,16 @@ namespace Tests.PISensor
         public void SensorViewerWritesSettingsThenLogsTheSelectedSensors()
         {
             var before = Directory.GetDirectories(SensorViewer, "SensorLog*");
-            var steps = Packages.Run("067_PISensor", "SensorViewer.pkg", "PISensor");
+            // SetSensorSensitivity starts the viewer from its SensorViewerPath as given: here the full path.
+            string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "067_PISensor");
+            File.WriteAllText(Path.Combine(data, "SensorViewerHere.pkg"), File.ReadAllText(Path.Combine(data, "SensorViewer.pkg")).Replace("\"Extensions/SensorViewer\"", "\"" + SensorViewer + "\""));
+            var steps = Packages.Run("067_PISensor", "SensorViewerHere.pkg", "PISensor");
 
             Assert.True(steps.Take(2).All(step => step.IsPass), Packages.Log(steps));
             Assert.False(steps[2].IsPass, "sensitivity of a sensor the settings lack");
+            Assert.True(steps.Skip(3).All(step => step.IsPass), Packages.Log(steps));
+            // Without SetAllAxis only the first axis takes the value, which the viewer then sets on the sensor.
+            Assert.Matches("<Name>Gyrometer</Name>\\s*<IsSelected>true</IsSelected>(?s:.*?)<Value>0.5</Value>(?s:.*?)<Value>0</Value>", File.ReadAllText(Path.Combine(SensorViewer, "Win7Sensors.xml")));
             var logs = Directory.GetDirectories(SensorViewer, "SensorLog*").Except(before).Single();
             Assert.Equal(2, Directory.GetFiles(logs, "*.csv").Length);
         }
