@@ -12,7 +12,8 @@ namespace PETSServicesServer
         string IRegistry.GetValueFromRegistry(string entryPath, string key, out string errorMessage)
         {
             var response = GetValueFromRegistry(new GetValueFromRegistryRequest { EntryPath = entryPath, StringKey = key }, null).Result;
-            errorMessage = response.ErrorMessage;
+            // gRPC strings are never null; the contract's callers tell a found value by a null message.
+            errorMessage = string.IsNullOrEmpty(response.ErrorMessage) ? null : response.ErrorMessage;
             return response.RegistryValue;
         }
 

@@ -49,6 +49,7 @@ namespace Tests.PITxe
 
                 Assert.True(steps.All(step => step.IsPass), Packages.Log(steps));
                 Assert.Contains("was created successfully", Packages.Log(steps.Take(1)));
+                Assert.Contains("key is existed", Packages.Log(steps.Skip(1)));
                 Assert.Contains("value is as expected: 3", Packages.Log(steps.Skip(1)));
             }
             finally

@@ -145,7 +145,7 @@ namespace Tests.Agent
             });
             Assert.True(asExpected);
             Assert.Equal("7", value);
-            Assert.Equal(string.Empty, error);
+            Assert.Null(error);
         }
 
         [Fact]
