@@ -4,8 +4,8 @@
 // "/b <image> /configparams <file> -o <output>" builds a new image with the settings of <file>,
 // each of which must be one the image has; "-f <image> -save <xml>" saves the image as XML (each
 // setting an element of Settings with its name and value, the rest of the flash in base64), and
-// "-b -f <xml> -o <output>" builds the image such an XML describes. It prints "-- done --" on
-// success and the tool's error texts otherwise.
+// "-b -f <xml> -o <output>" builds the image such an XML describes; "-ver" prints the tool's version
+// (this stand-in's). It prints "-- done --" on success and the tool's error texts otherwise.
 using System;
 using System.IO;
 using System.Linq;
@@ -21,6 +21,11 @@ namespace Fitc
         {
             string image = Option(args, "/b"), config = Option(args, "/configparams"), output = Option(args, "-o");
             string source = Option(args, "-f"), xml = Option(args, "-save");
+            if (args.Contains("-ver"))
+            {
+                Console.WriteLine("Flash Image Tool stand-in Version: " + typeof(Program).Assembly.GetName().Version + " Copyright: none");
+                return 0;
+            }
             if (source != null && (xml != null || args.Contains("-b")))
             {
                 if (!File.Exists(source))

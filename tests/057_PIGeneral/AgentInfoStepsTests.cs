@@ -1,8 +1,13 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using APSCommon.General;
 using TestCasesLib;
 using Tests.Amt;
 using Tests.Agent;
+using Utils;
+using Utils.Configuration;
 using Utils.PlatfromDefinitions;
 using Xunit;
 
@@ -11,7 +16,8 @@ namespace Tests.PIGeneral
     /// <summary>
     /// PIGeneral's ME information steps in a package run through TestCaseManager on the SUT of an
     /// agent started on 127.0.0.1: the agent answers from the MEInfo tool stand-in (firmware 16.x,
-    /// which a Tiger Lake platform runs) and the WMI stand-in.
+    /// which a Tiger Lake platform runs) and the WMI stand-in; the image tool stand-in (fitc) is
+    /// compared with that firmware and saves an image as XML.
     /// </summary>
     [Collection("ConfigRepository")]
     public class AgentInfoStepsTests : IClassFixture<AgentFixture>
@@ -30,6 +36,14 @@ namespace Tests.PIGeneral
             SupportedPlatform tigerLake = SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
             string version = tigerLake.Version;
             tigerLake.Version = "16.1";
+            const string fit = "/tmp/pigeneral-agent-fit";
+            Directory.CreateDirectory(fit);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fitc.exe"), fit + "/fitc.exe", true);
+            File.WriteAllBytes(fit + "/image.bin", Encoding.UTF8.GetBytes("Boot Guard = Disabled\r\n\0"));
+            Directory.CreateDirectory(AppConfig.XmlsFromFITConstPath);
+            var fitPath = AutomationParameters.Instance.Single(s => s.SectionName == "FIT").AutomationParameter.Single(p => p.Name == "FITPath");
+            string savedFitPath = fitPath.Value;
+            fitPath.Value = fit + "/fitc.exe";
             try
             {
                 var steps = AmtSut.RunPackage("PIGeneral", "057_PIGeneral", "AgentInfoSteps.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec));
@@ -40,9 +54,16 @@ namespace Tests.PIGeneral
                 Assert.Contains("Short Version: 16.1", AmtSut.Log(steps[1]));
                 Assert.True(steps[2].IsPass, AmtSut.Log(steps[2]));
                 Assert.Contains("The label value is Not started", AmtSut.Log(steps[2]));
+                Assert.True(steps[3].IsPass, AmtSut.Log(steps[3]));
+                Assert.Contains("Warning: Please update FIT version in Automation Configuration to: 16.1.25.XXXX", AmtSut.Log(steps[3]));
+                string xml = Directory.GetFiles(AppConfig.XmlsFromFITConstPath, "FitOutcome*.xml").Single();
+                Assert.Contains("<BootGuard name=\"Boot Guard\" value=\"Disabled\" />", File.ReadAllText(xml));
+                File.Delete(xml);
             }
             finally
             {
+                fitPath.Value = savedFitPath;
+                Directory.Delete(fit, true);
                 tigerLake.Version = version;
             }
         }
