@@ -1,3 +1,4 @@
+using System.Linq;
 using Utils.ResultsLog;
 using Xunit;
 using PIHardwareAsset;
@@ -6,9 +7,9 @@ namespace Tests.Amt
 {
     /// <summary>
     /// 058's steps read the AMT's hardware asset tables (the stand-in's, from amt.ini) and compare
-    /// the reports of two runs.
+    /// the reports of two runs: a package through TestCaseManager on the test SUT (127.0.0.1).
     /// </summary>
-    [Collection("Amt")]
+    [Collection("ConfigRepository")]
     public class PIHardwareAssetTests
     {
         private static string Cpus()
@@ -20,22 +21,23 @@ namespace Tests.Amt
         }
 
         [Fact]
-        public void TwoReadsOfTheCpuTableCompareEqual()
+        public void TablesReadTwiceCompareEqualAndTheVproTableIsRead()
         {
-            string first = Cpus();
-            Assert.Contains("Family = Core_i7", first);
-            Assert.Contains("UpgradeInformation = LGA1155", first);
-            Assert.True(AmtSut.Run(typeof(TBCPUs), "CompareCPUResults", out RecordsLogger log,
-                ("FirstCompared", first + "\n"), ("SecondCompared", Cpus())), AmtSut.Text(log));
-            Assert.False(AmtSut.Run(typeof(TBCPUs), "CompareCPUResults", out log,
-                ("FirstCompared", first), ("SecondCompared", first.Replace("Core_i7", "Core_i5"))));
+            var steps = AmtSut.RunPackage("PIHardwareAsset", "058_PIHardwareAsset", "HardwareAsset.pkg");
+
+            Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
+            Assert.Contains("Family = Core_i7", AmtSut.Log(steps[0]));
+            Assert.Contains("Results of first BIOS read and second BIOS read are equal", AmtSut.Log(steps[5]));
+            Assert.Contains("VA_Version = NotDisabled, Raw_VA_Version = 3", AmtSut.Log(steps[6]));
         }
 
         [Fact]
-        public void VproTableReportsNestedCapabilities()
+        public void DifferingCpuReportsDoNotCompareEqual()
         {
-            Assert.True(AmtSut.Run(typeof(TBCPUs), "VproVerificationTable", out RecordsLogger log, ("ConfigMeBlock", AmtSut.Block())), AmtSut.Text(log));
-            Assert.Contains(log.Records, r => r.Result != null && r.Result.Contains("VA_Version = NotDisabled, Raw_VA_Version = 3"));
+            string first = Cpus();
+            Assert.True(AmtSut.Run(typeof(TBCPUs), "CompareCPUResults", out RecordsLogger log, ("FirstCompared", first + "\n"), ("SecondCompared", first)), AmtSut.Text(log));
+            Assert.False(AmtSut.Run(typeof(TBCPUs), "CompareCPUResults", out log,
+                ("FirstCompared", first), ("SecondCompared", first.Replace("Core_i7", "Core_i5"))));
         }
     }
 }

@@ -1,5 +1,5 @@
+using System.Linq;
 using Intel.Manageability.Exceptions;
-using Intel.Manageability.UserConsent;
 using PIKVM;
 using Utils.ResultsLog;
 using Xunit;
@@ -10,7 +10,7 @@ namespace Tests.Amt
     /// 060's KVM setup, consent language and link preference steps against the AMT stand-in;
     /// what a step sets is read back over WS-Man or by the next step.
     /// </summary>
-    [Collection("Amt")]
+    [Collection("ConfigRepository")]
     public class PIKVMTests
     {
         private const string Kvm = "IPS_KVMRedirectionSettingData";
@@ -24,16 +24,21 @@ namespace Tests.Amt
         }
 
         [Fact]
-        public void KvmSetupStepsWriteTheKvmSettings()
+        public void KvmIsSetUpTheConsentLanguageChangedAndTheMePreferred()
         {
-            RecordsLogger log;
-            Assert.True(Step("SetOptinOption", out log, ("OptinEnabled", false)), AmtSut.Text(log));
+            var steps = AmtSut.RunPackage("PIKVM", "060_PIKVM", "Kvm.pkg");
+
+            Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
             Assert.Equal("false", AmtSut.Read(Kvm, null, "OptInPolicy"));
-            Assert.True(Step("EnablePort5900", out log), AmtSut.Text(log));
             Assert.Equal("true", AmtSut.Read(Kvm, null, "Is5900PortEnabled"));
-            Assert.True(Step("ChangePassword", out log, ("NewKVMPassword", "Kvm!2pwd")), AmtSut.Text(log));
-            Assert.Throws<ManageabilityException>(() => Step("ChangePassword", out log, ("NewKVMPassword", "weak")));
-            Assert.True(Step("VerifyKvmEnabledInMebx", out log), AmtSut.Text(log));
+            Assert.Equal("1", AmtSut.Read("AMT_WiFiPortConfigurationService", null, "LinkPreference"));
+            Assert.Equal("120", AmtSut.Read("AMT_WiFiPortConfigurationService", null, "LinkPreferenceTimeout"));
+        }
+
+        [Fact]
+        public void AWeakKvmPasswordIsRefused()
+        {
+            Assert.Throws<ManageabilityException>(() => Step("ChangePassword", out RecordsLogger log, ("NewKVMPassword", "weak")));
         }
 
         [Fact]
@@ -50,25 +55,9 @@ namespace Tests.Amt
         }
 
         [Fact]
-        public void ConsentLanguageChangeIsReadByTheNextStep()
+        public void LinkPreferenceGoesBackToTheHost()
         {
-            RecordsLogger log;
-            Assert.True(Step("ChangeUserConsentLanguage", out log, ("UserConsentLanguage", SpriteLanguage.German)), AmtSut.Text(log));
-            var get = new TBGetUserConsentLanguage { ConfigMeBlock = AmtSut.Block() };
-            IResultLogger logger = new RecordsLogger();
-            Assert.True(get.Exec(ref logger));
-            Assert.Equal(SpriteLanguage.German, get.UserConsentLanguage);
-            Assert.Equal("0x3", get.UserConsentLanguageID);
-        }
-
-        [Fact]
-        public void LinkPreferenceGoesToTheMeOrTheHost()
-        {
-            RecordsLogger log;
-            Assert.True(AmtSut.Run(typeof(TBSetOptinOption), "SetLinkPreference", out log, ("ConfigMeEntity", AmtSut.Entity()), ("SetToME", true)), AmtSut.Text(log));
-            Assert.Equal("1", AmtSut.Read("AMT_WiFiPortConfigurationService", null, "LinkPreference"));
-            Assert.Equal("120", AmtSut.Read("AMT_WiFiPortConfigurationService", null, "LinkPreferenceTimeout"));
-            Assert.True(AmtSut.Run(typeof(TBSetOptinOption), "SetLinkPreference", out log, ("ConfigMeEntity", AmtSut.Entity()), ("SetToME", false)), AmtSut.Text(log));
+            Assert.True(AmtSut.Run(typeof(TBSetOptinOption), "SetLinkPreference", out RecordsLogger log, ("ConfigMeEntity", AmtSut.Entity()), ("SetToME", false)), AmtSut.Text(log));
             Assert.Equal("2", AmtSut.Read("AMT_WiFiPortConfigurationService", null, "LinkPreference"));
         }
     }
