@@ -3,7 +3,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Amt;
+using ConfigCore.ConfigEngine;
+using ConfigCore.DataStructure.Info;
+using ConfigMe.DataStructure.Entiteis;
 using HeciDriver;
+using TestCasesLib;
 using Tests.Amt;
 using Xunit;
 
@@ -19,11 +23,26 @@ namespace Tests.PIConfiguration
         [Fact]
         public void AmtSettingsPackageSetsTheFqdnAndTheAmtKeepsIt()
         {
-            var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "AmtSettings.pkg");
+            // The profile synchronization steps reach the AMT at its wireless address.
+            var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "AmtSettings.pkg", () =>
+            {
+                var networks = ((MeEntity)ConfigRepository.Instance.GetEntityByName("ConfigTestSut")).MeBlock.Networks.List;
+                var wlan = new NetworkDetails(NetworkInterface.WLAN, "127.0.0.1", null, null);
+                networks.Add(wlan);
+                try
+                {
+                    TestCaseManager.Instance.Exec();
+                }
+                finally
+                {
+                    networks.Remove(wlan);
+                }
+            });
 
             Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
             Assert.Equal("emulator-sut", AmtSut.Read("AMT_GeneralSettings", null, "HostName"));
             Assert.Equal("test.local", AmtSut.Read("AMT_GeneralSettings", null, "DomainName"));
+            Assert.Contains("Local Profile Syncronization State Enabled", AmtSut.Log(steps.Last()));
         }
 
         [Fact]
