@@ -42,7 +42,8 @@ namespace Tests.PIConfiguration
             Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
             Assert.Equal("emulator-sut", AmtSut.Read("AMT_GeneralSettings", null, "HostName"));
             Assert.Equal("test.local", AmtSut.Read("AMT_GeneralSettings", null, "DomainName"));
-            Assert.Contains("Local Profile Syncronization State Enabled", AmtSut.Log(steps.Last()));
+            Assert.Contains("Local Profile Syncronization State Enabled", AmtSut.Log(steps[steps.Count - 2]));
+            Assert.Contains("Physical NIC Medium = PCIe", AmtSut.Log(steps.Last()));
         }
 
         [Fact]
