@@ -23,10 +23,10 @@ namespace Tests.PIGeneral
             Assert.Equal("tool version 4.2", GlobalParameterManager.Instance["Tool"].Trim());
             Assert.True(steps[2].IsPass, PackageRun.Log(steps[2]));
             Assert.False(steps[3].IsPass, "CMD with the wrong exit code");
-            for (int i = 4; i < 9; i++)
+            for (int i = 4; i < 10; i++)
                 Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
-            Assert.False(steps[9].IsPass, "RunProcess of a missing program");
-            Assert.True(steps[11].IsPass, PackageRun.Log(steps[11]));
+            Assert.False(steps[10].IsPass, "RunProcess of a missing program");
+            Assert.True(steps[12].IsPass, PackageRun.Log(steps[12]));
         }
     }
 }
