@@ -194,6 +194,10 @@ namespace HLAPI.Device
                 case "AMT_SetupAndConfigurationService.Unprovision":
                     Unprovision();
                     return Success;
+                case "AMT_TimeSynchronizationService.GetLowAccuracyTimeSynch":
+                    return GetLowAccuracyTimeSynch(instance, output);
+                case "AMT_TimeSynchronizationService.SetHighAccuracyTimeSynch":
+                    return SetHighAccuracyTimeSynch(instance, input);
                 case "CIM_PowerManagementService.RequestPowerStateChange":
                     return RequestPowerStateChange(input["PowerState"]);
                 default:
