@@ -134,5 +134,15 @@ namespace Tests.PIConfiguration
                 System.Threading.Thread.Sleep(100);
             Assert.Equal("ran", File.ReadAllText("/tmp/pets054cmd/ran.txt").Trim());
         }
+
+        [Fact]
+        public void WiredPortFactsAreReadAndWirelessProfilesDeleted()
+        {
+            var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "AmtFacts.pkg");
+
+            Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
+            Assert.Contains("ME MAC Address = 02-00-00-00-00-01", AmtSut.Log(steps[0]));
+            Assert.Contains("Get PhysicalConnType succeeded Integrated_LAN_NIC", AmtSut.Log(steps[1]));
+        }
     }
 }
