@@ -9,7 +9,6 @@ using PIBootOptions;
 using PICira.AMTForms;
 using TestCasesLib;
 using Tests.Agent;
-using Utils.PlatfromDefinitions;
 using Xunit;
 
 namespace Tests.Amt
@@ -32,21 +31,13 @@ namespace Tests.Amt
         public void ConfigurationStateIsReadByTheMeInfoToolOnTheSut()
         {
             // 061: a Tiger Lake whose ME firmware is of the MEInfo stand-in's generation.
-            _agent.Sut.SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
-            SupportedPlatform tigerLake = SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
-            string version = tigerLake.Version;
-            tigerLake.Version = "16.1";
-            try
+            _agent.OnTigerLake(() =>
             {
                 var step = AmtSut.RunPackage("PIManageabilityInfo", "061_PIManageabilityInfo", "AgentSteps.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)).Single();
 
                 Assert.True(step.IsPass, AmtSut.Log(step));
                 Assert.Contains("provisioning state: NotStarted", AmtSut.Log(step));
-            }
-            finally
-            {
-                tigerLake.Version = version;
-            }
+            });
         }
 
         [Fact]

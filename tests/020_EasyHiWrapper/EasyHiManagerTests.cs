@@ -7,7 +7,6 @@ using APSCommon.General;
 using EasyHiWrapper;
 using Tests.Agent;
 using Tests.PIPower;
-using Utils.PlatfromDefinitions;
 using Xunit;
 
 namespace Tests.EasyHi
@@ -66,11 +65,7 @@ namespace Tests.EasyHi
         {
             // A Tiger Lake whose ME firmware (16.x, from the MEInfo stand-in over the agent started on
             // 127.0.0.1) is newer than 10, so the interface is opened too.
-            _agent.Sut.SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
-            SupportedPlatform tigerLake = SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
-            string version = tigerLake.Version;
-            tigerLake.Version = "16.1";
-            try
+            _agent.OnTigerLake(() =>
             {
                 var steps = Packages.Run("020_EasyHiWrapper", "Rndis.pkg", "PIGeneral", Packages.AgentSut(_agent));
 
@@ -78,11 +73,7 @@ namespace Tests.EasyHi
                 Assert.Contains("FW version is: 16.0", Packages.Log(steps));
                 Assert.Contains("MRC_OPEN_INTERFACE", Packages.Log(steps));
                 Assert.Contains("PASS: the status of the device is: OK", Packages.Log(steps));
-            }
-            finally
-            {
-                tigerLake.Version = version;
-            }
+            });
         }
     }
 }

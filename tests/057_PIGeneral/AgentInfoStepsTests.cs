@@ -1,14 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using APSCommon.General;
+using Intel.PeTS.TDK;
 using TestCasesLib;
 using Tests.Amt;
 using Tests.Agent;
 using Utils;
 using Utils.Configuration;
-using Utils.PlatfromDefinitions;
 using Xunit;
 
 namespace Tests.PIGeneral
@@ -32,10 +32,6 @@ namespace Tests.PIGeneral
         [Fact]
         public void FirmwareAndDriverVersionsComeFromTheAgent()
         {
-            _agent.Sut.SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
-            SupportedPlatform tigerLake = SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
-            string version = tigerLake.Version;
-            tigerLake.Version = "16.1";
             const string fit = "/tmp/pigeneral-agent-fit";
             Directory.CreateDirectory(fit);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fitc.exe"), fit + "/fitc.exe", true);
@@ -46,7 +42,8 @@ namespace Tests.PIGeneral
             fitPath.Value = fit + "/fitc.exe";
             try
             {
-                var steps = AmtSut.RunPackage("PIGeneral", "057_PIGeneral", "AgentInfoSteps.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec));
+                List<ILogicTestBlock> steps = null;
+                _agent.OnTigerLake(() => steps = AmtSut.RunPackage("PIGeneral", "057_PIGeneral", "AgentInfoSteps.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)));
 
                 Assert.True(steps[0].IsPass, AmtSut.Log(steps[0]));
                 Assert.Contains("Firmware Version = 16.1.25.2008", AmtSut.Log(steps[0]));
@@ -64,7 +61,6 @@ namespace Tests.PIGeneral
             {
                 fitPath.Value = savedFitPath;
                 Directory.Delete(fit, true);
-                tigerLake.Version = version;
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -61,6 +62,26 @@ namespace Tests.Agent
             ConfigRepository repository = ConfigRepository.Instance;
             repository.LoadConfiguration(suts);
             Sut = (SystemEntity)repository.GetEntityByName("AgentConfigTestSut");
+        }
+
+        /// <summary>
+        /// Runs the work with the agent's SUT on Tiger Lake, its ME firmware taken to be of the MEInfo
+        /// stand-in's generation (16.1; SupportedPlatforms.xml names none for Tiger Lake).
+        /// </summary>
+        public void OnTigerLake(Action work)
+        {
+            Sut.SystemBlock.PlatformData.Platform = APSCommon.General.PlatformVersion.TigerLake;
+            var tigerLake = Utils.PlatfromDefinitions.SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
+            string version = tigerLake.Version;
+            tigerLake.Version = "16.1";
+            try
+            {
+                work();
+            }
+            finally
+            {
+                tigerLake.Version = version;
+            }
         }
 
         private static int FreePort()
