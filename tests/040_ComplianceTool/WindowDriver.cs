@@ -136,6 +136,7 @@ namespace Tests.MainWindow
                 }
                 AutomatedGui.Action = AutomatedGui.GuiAction.None;
                 Window = null;
+                Directory.Delete(Path.GetDirectoryName(package), true);
             }
             if (error != null)
             {
