@@ -161,12 +161,16 @@ namespace Windows7.Sensors
         internal void OnDataUpdated()
         {
             var handler = DataUpdated;
+            if (handler == null)
+            {
+                return;
+            }
             var report = GetDataReport();
             var values = report.GetDataFieldsAsIDictionary();
             var last = _lastReport == null ? null : _lastReport.GetDataFieldsAsIDictionary();
             var sensitivity = _properties[SensorPropertyKeys.SENSOR_PROPERTY_CHANGE_SENSITIVITY] as PortableDeviceValues;
-            if (handler != null && (last == null || sensitivity == null || _dataFields.Any(f =>
-                Math.Abs(Convert.ToDouble(values[f.PropertyKey]) - Convert.ToDouble(last[f.PropertyKey])) > sensitivity.ValueOf(f.PropertyKey))))
+            if (last == null || sensitivity == null || _dataFields.Any(f =>
+                Math.Abs(Convert.ToDouble(values[f.PropertyKey]) - Convert.ToDouble(last[f.PropertyKey])) > sensitivity.ValueOf(f.PropertyKey)))
             {
                 _lastReport = report;
                 handler(this, report);
