@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace System.Management
 {
-    /// <summary>Runs a WQL data query (SELECT ... FROM Class [WHERE ...]) on the repository.</summary>
+    /// <summary>Runs a WQL data query (SELECT ... FROM Class [WHERE ...]) or an ASSOCIATORS OF query on the repository.</summary>
     public class ManagementObjectSearcher : IDisposable
     {
         public ManagementObjectSearcher()
@@ -33,6 +33,10 @@ namespace System.Management
 
         public ManagementObjectCollection Get()
         {
+            if (AssociatorsQuery.Is(Query.QueryString))
+            {
+                return new ManagementObjectCollection(AssociatorsQuery.Run(Scope.Namespace, Query.QueryString));
+            }
             var query = new WqlQuery(Query.QueryString);
             var entries = WmiRepository.Load();
             string ns = Scope.Namespace;

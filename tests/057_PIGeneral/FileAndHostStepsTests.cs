@@ -10,7 +10,7 @@ namespace Tests.PIGeneral
     /// <summary>
     /// PIGeneral's file, XML and share steps (shares through the WMI stand-in), and its registry,
     /// OS language, OS version, service, driver and boot-time checks (services of the ServiceController
-    /// stand-in, devices and boot time of the WMI stand-in), in packages run through TestCaseManager.
+    /// stand-in, devices, their memory ranges and boot time of the WMI stand-in), in packages run through TestCaseManager.
     /// </summary>
     [Collection("ConfigRepository")]
     public class FileAndHostStepsTests
@@ -77,6 +77,17 @@ namespace Tests.PIGeneral
                 CultureInfo.DefaultThreadCurrentUICulture = saved;
                 CultureInfo.CurrentUICulture = current;
             }
+        }
+
+        [Fact]
+        public void MemoryRangeIsThatOfTheDeviceNamed()
+        {
+            var steps = PackageRun.Run("MemoryRange.pkg");
+
+            Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+            Assert.Contains("Memory range for 'Active Management Technology - SOL' is: 0xFE5E2000-0xFE5E2FFF", PackageRun.Log(steps[0]));
+            Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
+            Assert.Contains("Can't fined memory range for: Iris(R) Xe Graphics", PackageRun.Log(steps[1]));
         }
     }
 }
