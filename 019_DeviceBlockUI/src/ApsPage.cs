@@ -187,9 +187,9 @@ namespace DeviceBlockUI
 
                 _block.Aps.ProviderType = providerType;
 
-                // Copies the system platform onto the APS configuration. Any other enum value
-                // throws. A missing SystemBlock also throws. Either way, save ends in the catch
-                // and returns false.
+                // Copies the system platform onto the APS configuration; the other platform types
+                // (Desktop, Mobile, ME, ...) are copied as they are. A missing SystemBlock throws,
+                // and save ends in the catch and returns false.
                 switch (_systemBlock.PlatformData.PlatformType)
                 {
                     case PlatformType.MT: _block.Aps.ApsConfiguration.PlatformType = PlatformType.MT; break;
@@ -198,7 +198,7 @@ namespace DeviceBlockUI
                     case PlatformType.VLV: _block.Aps.ApsConfiguration.PlatformType = PlatformType.VLV; break;
                     case PlatformType.BXT: _block.Aps.ApsConfiguration.PlatformType = PlatformType.BXT; break;
                     case PlatformType.NA: _block.Aps.ApsConfiguration.PlatformType = PlatformType.NA; break;
-                    default: throw new ArgumentOutOfRangeException("Invalid PlatformType");
+                    default: _block.Aps.ApsConfiguration.PlatformType = _systemBlock.PlatformData.PlatformType; break;
                 }
 
                 // Seconds to milliseconds. For example, "2.5" becomes 2500. Text that does not

@@ -1,0 +1,55 @@
+using System.Windows.Forms;
+using ConfigMe.DataStructure.Entiteis;
+using PetsPowerDataStructure;
+using PowerDataStructure;
+using Tests.ConfigEditor;
+using Xunit;
+
+namespace Tests.SystemBlockUI
+{
+    /// <summary>
+    /// The power settings page of the SUT editor on a desktop ME SUT (shown beside the power
+    /// provider page): Deep Sx without a policy is refused on save, a chosen policy is saved to the
+    /// SUTs file.
+    /// </summary>
+    [Collection("ConfigRepository")]
+    public class PowerSettingsPageTests
+    {
+        private const string PAGE = "Power Settings";
+
+        private static LowPowerPolicy SavedPolicy()
+        {
+            var sut = (MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("PowerSut");
+            return sut.SystemBlock.PlatformData.LowPower.LowPowerPolicyInBios;
+        }
+
+        [Fact]
+        public void DeepSxPolicyIsRequiredAndSaved()
+        {
+            MeEntity sut = EditorDriver.NewMeSut("PowerSut");
+            sut.SystemBlock.PlatformData.PlatformType = PlatformType.Desktop;
+            EditorDriver.WriteSuts(sut);
+            string refused = null;
+            EditorDriver.Run(PAGE,
+                () =>
+                {
+                    Assert.Contains("PETS Power Provider", EditorDriver.PageTitles);
+                    Assert.True(EditorDriver.Find<RadioButton>("rb_DeepSx").Checked);
+                    Assert.Equal("", EditorDriver.Find<ComboBox>("cb_S4S5_policy").Text);
+                    return EditorDriver.Click(() => EditorDriver.Editor.ButtonSave);
+                },
+                () => EditorDriver.CloseMessage(text => refused = text),
+                () =>
+                {
+                    EditorDriver.Find<ComboBox>("cb_S4S5_policy").SelectedItem = "S5_S4_AC_DESKTOP_Workstation";
+                    return EditorDriver.Click(() => EditorDriver.Editor.ButtonSave);
+                },
+                () => SavedPolicy() == LowPowerPolicy.S5_S4_AC_DESKTOP_Workstation && EditorDriver.CloseEditor());
+
+            Assert.Contains("You must choose Deep S4 / S5 policy", refused);
+            MeEntity saved = EditorDriver.ReadSut<MeEntity>("PowerSut");
+            Assert.Equal(LowPowerPolicy.S5_S4_AC_DESKTOP_Workstation, saved.SystemBlock.PlatformData.LowPower.LowPowerPolicyInBios);
+            Assert.Equal(LowPowerConfiguration.S4_S5_LOW_POWER_ENABLE, saved.SystemBlock.PlatformData.LowPower.LowPowerEnabled);
+        }
+    }
+}
