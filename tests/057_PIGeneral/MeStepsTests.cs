@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using APSCommon.General;
+using Tests.PIPower;
 using Xunit;
 
 namespace Tests.PIGeneral
@@ -7,7 +9,8 @@ namespace Tests.PIGeneral
     /// <summary>
     /// PIGeneral's ME connectivity and wireless profile steps in a package run through
     /// TestCaseManager, against the AMT stand-in at the test SUT's ME address (127.0.0.1), whose
-    /// state is the shipped amt.ini with a wireless profile the AMT is connected with.
+    /// state is the shipped amt.ini with a wireless profile the AMT is connected with; the ME ping as the
+    /// platform's power package expects it, with the SUT's power box (the APS_Software stand-in).
     /// </summary>
     [Collection("ConfigRepository")]
     public class MeStepsTests
@@ -32,6 +35,29 @@ namespace Tests.PIGeneral
             {
                 Environment.SetEnvironmentVariable("AMT_STATE", null);
                 File.Delete(state);
+            }
+        }
+
+        [Fact]
+        public void MeIsPingedWhereItsPowerPackageKeepsItOn()
+        {
+            var platform = Packages.Sut().SystemBlock.PlatformData;
+            PlatformVersion version = platform.Platform;
+            platform.Platform = PlatformVersion.TigerLake;
+            try
+            {
+                var steps = Packages.RunOnPowerBox("057_PIGeneral", "PingMe.pkg", "PIGeneral", "SystemState=S5\n");
+
+                Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+                Assert.Contains("ME is responding to ping.", PackageRun.Log(steps[0]));
+                Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
+                Assert.Contains("Pass - No ME check required", PackageRun.Log(steps[1]));
+                Assert.False(steps[2].IsPass, "a power package the ME rules do not name");
+                Assert.Contains("No Rule found for specified ME trigger", PackageRun.Log(steps[2]));
+            }
+            finally
+            {
+                platform.Platform = version;
             }
         }
     }
