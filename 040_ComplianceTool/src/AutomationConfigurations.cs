@@ -45,9 +45,9 @@ namespace ComplianceTool
             _toRemoveList = new List<string>();
             ParametersChanged = false;
             OriginalValues = new Dictionary<string, string>();
-            // Outside a test run the Load Defaults, OK and Cancel buttons start disabled, and the
+            // During a test run the Load Defaults, OK and Cancel buttons start disabled, and the
             // Shown handler also makes the grid read-only.
-            if (_myMainDesihPtr.RunningState != Status.Running)
+            if (_myMainDesihPtr.RunningState != Status.NotRunning)
             {
                 amT_OuterButton1.Enabled = false;
                 ButtonOK.Enabled = false;
@@ -172,7 +172,7 @@ namespace ComplianceTool
 
         private void PackageParameters_Shown(object sender, EventArgs e)
         {
-            if (_myMainDesihPtr.RunningState != Status.Running)
+            if (_myMainDesihPtr.RunningState != Status.NotRunning)
             {
                 MessageManager.ShowWarningMessage(WARN_EDIT_PARAMETERS_WHILE_RUN, "Warning", MessageBoxButtons.OK, this);
                 AllowEdit(false);
@@ -200,9 +200,8 @@ namespace ComplianceTool
             AutoParameterTypes type = (AutoParameterTypes)Enum.Parse(typeof(AutoParameterTypes), grdAutomationParamters["ColumnType", e.RowIndex].Value.ToString());
             var newVal = e.FormattedValue.ToString();
             grdAutomationParamters[valueColumn, e.RowIndex].ErrorText = "";
-            // Values are checked only during a test run. At other times any text passes and the OK
-            // button state is left as it is.
-            if (_myMainDesihPtr.RunningState == Status.Running)// there are restrictions only during test running
+            // Values are checked while no test runs (the only time they can be edited).
+            if (_myMainDesihPtr.RunningState == Status.NotRunning)
             {
                 switch (type)
                 {
@@ -429,9 +428,8 @@ namespace ComplianceTool
             {
                 return;
             }
-            // The file browser is offered only during a test run, which matches the rule that
-            // edits are checked only then.
-            if (_myMainDesihPtr.RunningState == Status.Running)
+            // The file browser is offered only while no test runs, when the values can be edited.
+            if (_myMainDesihPtr.RunningState == Status.NotRunning)
             {
                 AutoParameterTypes type = (AutoParameterTypes)Enum.Parse(typeof(AutoParameterTypes), grdAutomationParamters["ColumnType", e.RowIndex].Value.ToString());
                 // Column index 2 is ColumnVal in the designer order.

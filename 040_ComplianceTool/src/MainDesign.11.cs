@@ -1197,10 +1197,10 @@ namespace ComplianceTool
 
                 // check the package that is loaded - if configurations changed need to reload package with the new define automation parameters
                 string currentPackageName = TestCaseManager.Instance.CurrentPacakgeFileName;
-                // The package is reloaded only when it has a saved file, no multi-package run is
-                // active, and the dialog reports changed parameters.
+                // The package is reloaded only when it has a saved file, no test runs, and the
+                // dialog reports changed parameters.
                 if (!string.IsNullOrEmpty(currentPackageName) && !currentPackageName.Equals(_newPackageName)
-                    && RunningState == Status.Running && configurations.ParametersChanged)
+                    && RunningState == Status.NotRunning && configurations.ParametersChanged)
                 {
                     LoadProjectAndUpdateGui(currentPackageName);
                 }
