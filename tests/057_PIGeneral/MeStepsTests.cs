@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using APSCommon.General;
 using Tests.PIPower;
 using Xunit;
 
@@ -41,24 +40,14 @@ namespace Tests.PIGeneral
         [Fact]
         public void MeIsPingedWhereItsPowerPackageKeepsItOn()
         {
-            var platform = Packages.Sut().SystemBlock.PlatformData;
-            PlatformVersion version = platform.Platform;
-            platform.Platform = PlatformVersion.TigerLake;
-            try
-            {
-                var steps = Packages.RunOnPowerBox("057_PIGeneral", "PingMe.pkg", "PIGeneral", "SystemState=S5\n");
+            var steps = Packages.RunOnTigerLakePowerBox("057_PIGeneral", "PingMe.pkg", "PIGeneral", "SystemState=S5\n");
 
-                Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
-                Assert.Contains("ME is responding to ping.", PackageRun.Log(steps[0]));
-                Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
-                Assert.Contains("Pass - No ME check required", PackageRun.Log(steps[1]));
-                Assert.False(steps[2].IsPass, "a power package the ME rules do not name");
-                Assert.Contains("No Rule found for specified ME trigger", PackageRun.Log(steps[2]));
-            }
-            finally
-            {
-                platform.Platform = version;
-            }
+            Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+            Assert.Contains("ME is responding to ping.", PackageRun.Log(steps[0]));
+            Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
+            Assert.Contains("Pass - No ME check required", PackageRun.Log(steps[1]));
+            Assert.False(steps[2].IsPass, "a power package the ME rules do not name");
+            Assert.Contains("No Rule found for specified ME trigger", PackageRun.Log(steps[2]));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using APSCommon.General;
 using ConfigCore.ConfigEngine;
 using ConfigMe.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
@@ -33,7 +34,7 @@ namespace Tests.PIPower
             }
             foreach (var entity in ConfigRepository.Instance.AllEntities)
                 entity.Selected = entity.UniqueName == name;
-            return (MeEntity)ConfigRepository.Instance.GetEntityByName(name);
+            return ConfigRepository.Instance.GetEntityByName(name) as MeEntity;
         }
 
         /// <summary>
@@ -84,6 +85,25 @@ namespace Tests.PIPower
                     statusBar.Join();
                     aps.ProviderType = type;
                 }
+            }
+        }
+
+        /// <summary>
+        /// The same on a SUT whose platform is Tiger Lake (whose power rules SupportedPlatforms.xml
+        /// names), set back afterwards.
+        /// </summary>
+        public static List<ILogicTestBlock> RunOnTigerLakePowerBox(string folder, string package, string plugin, string boxState)
+        {
+            var platform = Sut().SystemBlock.PlatformData;
+            PlatformVersion version = platform.Platform;
+            platform.Platform = PlatformVersion.TigerLake;
+            try
+            {
+                return RunOnPowerBox(folder, package, plugin, boxState);
+            }
+            finally
+            {
+                platform.Platform = version;
             }
         }
 

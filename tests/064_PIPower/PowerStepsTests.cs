@@ -52,22 +52,12 @@ namespace Tests.PIPower
         [Fact]
         public void StatesThePowerRulesExpectAndBaseStateFromG3()
         {
-            var platform = Packages.Sut().SystemBlock.PlatformData;
-            PlatformVersion version = platform.Platform;
-            platform.Platform = PlatformVersion.TigerLake;
-            try
-            {
-                var steps = Run("BaseState.pkg", "");
+            var steps = Packages.RunOnTigerLakePowerBox("064_PIPower", "BaseState.pkg", "PIPower", "");
 
-                string log = Packages.Log(steps);
-                Assert.True(steps.Where((step, i) => i != 4).All(step => step.IsPass), log);
-                Assert.False(steps[4].IsPass, "S0 expected of a SUT that is off");
-                Assert.Contains("Bringing to base Done, meet all requirements", log);
-            }
-            finally
-            {
-                platform.Platform = version;
-            }
+            string log = Packages.Log(steps);
+            Assert.True(steps.Where((step, i) => i != 4).All(step => step.IsPass), log);
+            Assert.False(steps[4].IsPass, "S0 expected of a SUT that is off");
+            Assert.Contains("Bringing to base Done, meet all requirements", log);
         }
 
         [Fact]
