@@ -41,12 +41,15 @@ namespace Tests.CommandLineInterface
 
         /// <param name="usbKey">The box's USB key, a folder the box stand-in mounts for the console: the
         /// command line then runs in a mount namespace of its own (unshare), where the mount shows.</param>
-        private (int code, string output) Run(string args, string usbKey = null)
+        /// <param name="typed">A line the operator types on the console (which a terminal the run starts
+        /// shares), who ends the input once the line has come back.</param>
+        private (int code, string output) Run(string args, string usbKey = null, string typed = null)
         {
             var info = new ProcessStartInfo(usbKey == null ? "mono" : "unshare", (usbKey == null ? "" : "-rm mono ") + "CommandLineInterface.exe " + args)
             {
                 WorkingDirectory = _dir,
                 UseShellExecute = false,
+                RedirectStandardInput = typed != null,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
@@ -62,7 +65,16 @@ namespace Tests.CommandLineInterface
             using (Process p = Process.Start(info))
             {
                 var error = p.StandardError.ReadToEndAsync();
-                string output = p.StandardOutput.ReadToEnd();
+                string output = "";
+                if (typed != null)
+                {
+                    p.StandardInput.WriteLine(typed);
+                    p.StandardInput.Flush();
+                    for (int c = 0; !output.EndsWith(typed) && (c = p.StandardOutput.Read()) >= 0;)
+                        output += (char)c;
+                    p.StandardInput.Close();
+                }
+                output += p.StandardOutput.ReadToEnd();
                 Assert.True(p.WaitForExit(180000), "the command line did not end");
                 return (p.ExitCode, output + error.Result);
             }
@@ -302,6 +314,21 @@ namespace Tests.CommandLineInterface
             Assert.True(code == 0, output);
             Assert.Contains("Running test : Power steps - Succeeded", output);
             Assert.Contains("SystemState=S5", File.ReadAllText(Path.Combine(_dir, "aps.state")));
+        }
+
+        /// <summary>
+        /// The SOL step boots the SUT into its BIOS setup over SOL with the terminal program on the
+        /// host's serial console: what the operator types comes back once, and closing the terminal
+        /// ends the step.
+        /// </summary>
+        [Fact]
+        public void SolStepKeepsTheTerminalOnTheHostConsoleUntilItIsClosed()
+        {
+            foreach (string file in new[] { Path.Combine("TestData", "066_PIRedirection", "Sol.pkg"), "putty.exe" })
+                File.Copy(Path.Combine(Bin, file), Path.Combine(_dir, Path.GetFileName(file)));
+            var (code, output) = Run("-package Sol.pkg -sutselect ConfigTestSut -run", typed: "exit setup");
+            Assert.True(code == 0, output);
+            Assert.Single(output.Split('\n'), line => line.Contains("exit setup"));
         }
 
         /// <summary>
