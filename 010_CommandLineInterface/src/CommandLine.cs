@@ -874,6 +874,7 @@ namespace CommandLineInterface
         private void CreateEmptyLogForPacakge()
         {
             CreateReport(Path.GetFileNameWithoutExtension(this.PackageFile));
+            TestCaseManager.Instance.CurrentPacakgeLogDirectory = _report.DirectoryName;
             _report.SaveMainReport();
         }
 

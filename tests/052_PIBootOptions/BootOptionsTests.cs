@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Amt;
 using Amt.WsmanCommands;
 using PIBootOptions;
 using Intel.PeTS.TDK;
+using TestCasesLib;
 using Utils;
 using Utils.MessagesManager;
 using Utils.Configuration;
@@ -61,6 +63,28 @@ namespace Tests.Amt
 
             Assert.Equal(0, PowerCommands.PowerTransition(sut.MeBlock.GetWsmanConnection(), PowerAction.PowerCycle));
             Assert.True(AmtSut.Run(typeof(TBVerifyLastBootStatus), "PollingEvent", out log, osBoot), AmtSut.Text(log));
+        }
+
+        [Fact]
+        public void EventLogCopiedOverTheShareHoldsTheBootAlerts()
+        {
+            // The log is saved into a folder this machine shares and copied over \\127.0.0.1\BootEvents
+            // (the network stand-in); the operator confirms the defined alert VerifyEvents lists.
+            // The share step spells the program folder as lanmeNia does ("." after the base directory), the
+            // log step as AppConfig does: one folder only with the trailing separator a program's base has.
+            var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+            setup.ApplicationBase = setup.ApplicationBase.TrimEnd('/') + "/";
+            List<ILogicTestBlock> steps = null;
+            AmtSut.WithOperator<PetAlertsUI>(form => AmtSut.Find<Button>(form, "Yes").PerformClick(),
+                () => steps = AmtSut.RunPackage("PIBootOptions", "052_PIBootOptions", "EventLogShare.pkg", () =>
+                {
+                    // The runners name the package's report folder before they run it.
+                    TestCaseManager.Instance.CurrentPacakgeLogDirectory = "EventLogShare";
+                    TestCaseManager.Instance.Exec();
+                }));
+
+            Assert.True(steps.All(step => step.IsPass), string.Join("\n", steps.Select(AmtSut.Log)));
+            Assert.Contains("Succeeded. BAE PET for OS boot", AmtSut.Log(steps[6]));
         }
 
         [Fact]
