@@ -3,8 +3,10 @@
 // through the local (loopback) address, as the host itself. The opt-in process is the device's
 // IPS_OptInService: OptInRequired (0 none, 1 KVM, 4294967295 all redirection), OptInDisplayTimeout,
 // SessionTimeout, OptInState (0 not requested .. 4 in session) and the code shown on the host's
-// screen (OptInCode); three wrong codes block the service.
+// screen (OptInCode; the screen is the file named by AMT_SCREEN, else amt-screen.txt in the
+// temporary folder); three wrong codes block the service.
 using System;
+using System.IO;
 using System.Net;
 using HLAPI.Device;
 using Intel.Manageability.Exceptions;
@@ -90,9 +92,13 @@ namespace Intel.Manageability.UserConsent
                     throw new UserConsentManageabilityException(UserConsentFailure.OptInServiceBlocked, "The opt-in service is blocked after three wrong codes");
                 if (GetState() != ConsentProcessState.NotRequested)
                     throw new UserConsentManageabilityException(UserConsentFailure.WrongState, "A consent process is already running");
+                string code;
                 lock (Codes)
-                    _device.Set(OptIn, "OptInCode", Codes.Next(1000000).ToString("D6"));
+                    code = Codes.Next(1000000).ToString("D6");
+                _device.Set(OptIn, "OptInCode", code);
                 _device.Set(OptIn, "OptInState", (int)ConsentProcessState.DisplayCodeRequested);
+                File.WriteAllText(Environment.GetEnvironmentVariable("AMT_SCREEN") ?? Path.Combine(Path.GetTempPath(), "amt-screen.txt"),
+                    _device.Address + ": user consent code " + code + Environment.NewLine);
             }
             callback?.Invoke(DisplayCodeRequestStatus.Succeeded);
         }
