@@ -28,7 +28,7 @@ namespace ComplianceTool
             {
                 if (e.RowIndex > -1)
                 {
-                    if (_runningState == Status.Paused)
+                    if (_runningState == Status.NotRunning)
                     {
                         if (DGV_TestCases.SelectedRows.Count > 0)
                         {
@@ -517,7 +517,7 @@ namespace ComplianceTool
             else
                 toolStripShowCompliancyGuide.Enabled = true;
 
-            if (_editMode && _runningState == Status.Paused)
+            if (_editMode && _runningState == Status.NotRunning)
             {
                 if (e.Button == MouseButtons.Right && DGV_TestCases.HitTest(e.X, e.Y).Type == DataGridViewHitTestType.None)
                 {
@@ -614,7 +614,7 @@ namespace ComplianceTool
             {
                 if (e.RowIndex > -1)
                 {
-                    if (_runningState == Status.Paused)
+                    if (_runningState == Status.NotRunning)
                     {
                         if (TestCaseManager.Instance.GetTestCase((Guid)DGV_TestCases.Rows[e.RowIndex].Tag).CurrentStatus == Status.ERROR ||
                         TestCaseManager.Instance.GetTestCase((Guid)DGV_TestCases.Rows[e.RowIndex].Tag).CurrentStatus == Status.Fail ||
