@@ -80,6 +80,7 @@ namespace Tests.PIRedirection
                 Assert.True(steps.All(step => step.IsPass), Packages.Log(steps));
                 Assert.Equal("0", ReadAmt("IPS_OptInService", "FailedCodes"));
                 Assert.Equal("0", ReadAmt("IPS_OptInService", "OptInState"));
+                Assert.Equal("German", ReadAmt("IPS_ScreenSettingData", "SpriteLanguage"));
             }
             finally
             {
