@@ -133,9 +133,10 @@ namespace ComplianceTool
                                 parameter.Value = fitPath;
                             }
                             // The values must follow the designer's column order: Section,
-                            // Parameter, Value, Description, Type. Other code reads the type by
-                            // the name "ColumnType" and the value by the index 2.
-                            grdAutomationParamters.Rows.Add(section.SectionName, parameter.Name, parameter.Value, parameter.Description, parameter.Type, section.EditableByUser);
+                            // Parameter, Value, Description, Type (the grid has no column for a sixth
+                            // value, which Mono refuses). Other code reads the type by the name
+                            // "ColumnType" and the value by the index 2.
+                            grdAutomationParamters.Rows.Add(section.SectionName, parameter.Name, parameter.Value, parameter.Description, parameter.Type);
                         }
 
                     }
@@ -336,7 +337,9 @@ namespace ComplianceTool
                 using (TextWriter writer = new StreamWriter(path))
                 {
                     xmlSerializer.Serialize(writer, _automationParameters);
-                    File.SetAccessControl(path, new FileSecurity(path, AccessControlSections.Access));
+                    // The rules are re-applied on Windows only; Mono has no file access rules.
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        File.SetAccessControl(path, new FileSecurity(path, AccessControlSections.Access));
                     writer.Close();
                 }
             }

@@ -33,16 +33,20 @@ namespace ComplianceTool
             ScrollAndExpand(reportPath, stepName, stepIndex ?? 0);
         }
 
-        /// <summary>Reloads the report and opens the stepIndex-th node naming the step.</summary>
+        /// <summary>
+        /// Reloads the report and opens the step at the one-based position stepIndex (the step's
+        /// ID in the report), else the first step of that name (the full name is "plugin.name").
+        /// </summary>
         public void ScrollAndExpand(string reportPath, string stepName, int stepIndex)
         {
             LoadReport(reportPath);
-            TreeNode[] found = Flatten(_tree.Nodes).Where(n => n.Text.Contains(stepName)).ToArray();
-            if (found.Length == 0)
+            TreeNode[] steps = Flatten(_tree.Nodes).Where(n => n.Text == "TestBlock").ToArray();
+            TreeNode node = steps.FirstOrDefault(n => n.Nodes.Cast<TreeNode>().Any(c => c.Text == "ID: " + stepIndex))
+                ?? steps.FirstOrDefault(n => n.Nodes.Cast<TreeNode>().Any(c => c.Text == "Name: " + stepName.Substring(stepName.LastIndexOf('.') + 1)));
+            if (node == null)
             {
                 return;
             }
-            TreeNode node = found[Math.Min(Math.Max(stepIndex, 0), found.Length - 1)];
             node.ExpandAll();
             _tree.SelectedNode = node;
             node.EnsureVisible();

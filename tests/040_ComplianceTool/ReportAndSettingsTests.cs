@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ComplianceTool;
+using Utils;
+using Xunit;
+using static Tests.MainWindow.WindowDriver;
+
+namespace Tests.MainWindow
+{
+    /// <summary>
+    /// The reports of a run (the report list, a step's report, export) and the settings the
+    /// window edits: the general parameters and the automation answers.
+    /// </summary>
+    public class ReportAndSettingsTests
+    {
+        private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+
+        [Fact]
+        public void RunsReportIsListedItsStepShownAndExported()
+        {
+            string target = Path.Combine(Path.GetTempPath(), "mainwin-export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(target);
+            string report = null;
+            try
+            {
+                Run(Package("UfsLuns.pkg"),
+                    () => TestGrid.RowCount == 1 && Click("btnRun"),
+                    () => CloseMessage(text => Assert.Equal("Test Completed", text)),
+                    () =>
+                    {
+                        report = Get<Reports.IReport>("_report").ReportDirectory;
+                        TestGrid.Rows[0].Selected = true;
+                        StepGrid.ClearSelection();
+                        StepGrid.Rows[3].Selected = true;
+                        return Click("toolStripMenuItemReport");
+                    },
+                    () =>
+                    {
+                        LogTcViewer viewer = Dialog<LogTcViewer>();
+                        if (viewer == null)
+                        {
+                            return false;
+                        }
+                        TreeNode step = viewer.Controls.OfType<TreeView>().Single().SelectedNode;
+                        Assert.Equal(new[] { "ID: 4", "Name: ReadCardInfo" }, step.Nodes.Cast<TreeNode>().Take(2).Select(n => n.Text));
+                        viewer.Close();
+                        return Click("btnReport");
+                    },
+                    () =>
+                    {
+                        LogViewer viewer = Dialog<LogViewer>();
+                        if (viewer == null)
+                        {
+                            return false;
+                        }
+                        CheckedListBox list = Find<CheckedListBox>(viewer, "lstReports");
+                        int run = list.Items.IndexOf(new LogNode { DirName = report });
+                        Assert.True(run >= 0, "the run is not listed");
+                        // A click in the check box column of the row.
+                        typeof(LogViewer).GetProperty("auth", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewer, true);
+                        list.SetItemChecked(run, true);
+                        viewer.updateSelectedItem();
+                        Button export = Find<Button>(viewer, "btnExport");
+                        viewer.BeginInvoke(new Action(export.PerformClick));
+                        return true;
+                    },
+                    () =>
+                    {
+                        ExportReportFormatForm dialog = Dialog<ExportReportFormatForm>();
+                        if (dialog == null)
+                        {
+                            return false;
+                        }
+                        // As the folder browser sets it; choosing the format checks the form.
+                        Find<TextBox>(dialog, "txtTargetDir").Text = target;
+                        Find<RadioButton>(dialog, "rdbXMLFormat").Checked = true;
+                        Find<RadioButton>(dialog, "rdbHTMLFormat").Checked = true;
+                        Button ok = Find<Button>(dialog, "btnOk");
+                        dialog.BeginInvoke(new Action(ok.PerformClick));
+                        return true;
+                    },
+                    () => CloseMessage(text => Assert.Equal("The selected log directory has been exported successfully.", text)),
+                    () =>
+                    {
+                        string name = Path.GetFileName(report);
+                        string html = File.ReadAllText(Path.ChangeExtension(Path.Combine(target, name, name), "htm"));
+                        Assert.Contains("UFS LUNs", html);
+                        Assert.Contains("ConfigTestSut", html);
+                        return true;
+                    });
+            }
+            finally
+            {
+                Directory.Delete(target, true);
+            }
+        }
+
+        [Fact]
+        public void GeneralParameterIsEditedInItsDialogAndReadAsTheStepsReadIt()
+        {
+            string file = Path.Combine(Bin, GeneralParameters.FileName);
+            string shipped = File.ReadAllText(file);
+            GeneralParameter delay = GeneralParameters.Instance.Single(p => p.Name == "PollingDelay");
+            string value = delay.Value;
+            try
+            {
+                Run(Package("UfsLuns.pkg"),
+                    () => TestGrid.RowCount == 1 && Click("editPackageToolStripMenuItem"),
+                    () => Click("GeneralParametersToolStripMenuItem"),
+                    () =>
+                    {
+                        frmGeneralParameters dialog = Dialog<frmGeneralParameters>();
+                        if (dialog == null)
+                        {
+                            return false;
+                        }
+                        DataGridView grid = dialog.Controls.OfType<DataGridView>().Single();
+                        grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == "PollingDelay").Cells["Value"].Value = "7";
+                        dialog.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                        return true;
+                    },
+                    () =>
+                    {
+                        Assert.Equal("7", GeneralParameters.Instance.GetValuesBySectionAndName(GeneralParameterValueTypes.Time, "VerifyMeSystemState", "PollingDelay"));
+                        Assert.Contains("Name=\"PollingDelay\" Value=\"7\"", File.ReadAllText(file));
+                        return true;
+                    });
+            }
+            finally
+            {
+                delay.Value = value;
+                File.WriteAllText(file, shipped);
+            }
+        }
+
+        [Fact]
+        public void AutomationAnswerSourceIsChangedInItsDialog()
+        {
+            string file = Utils.Configuration.AppConfig.AutomationParametersXML;
+            string original = Utils.Configuration.AppConfig.AutomationParametersOriginalXML;
+            bool hadOriginal = File.Exists(original);
+            string shipped = File.ReadAllText(file);
+            try
+            {
+                Run(Package("UfsLuns.pkg"),
+                    () => TestGrid.RowCount == 1 && Click("automationConfigurationToolStripMenuItem"),
+                    () =>
+                    {
+                        AutomationConfigurations dialog = Dialog<AutomationConfigurations>();
+                        if (dialog == null)
+                        {
+                            return false;
+                        }
+                        DataGridView grid = Find<DataGridView>(dialog, "grdAutomationParamters");
+                        Assert.False(grid.ReadOnly);
+                        DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["ColumnPara"].Value == "AnswerSource");
+                        row.Cells["ColumnVal"].Value = "ImageValues";
+                        Find<Button>(dialog, "ButtonOK").PerformClick();
+                        return true;
+                    },
+                    () =>
+                    {
+                        Assert.Equal("ImageValues", AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "AnswerSource"));
+                        Assert.Contains("<Value>ImageValues</Value>", File.ReadAllText(file));
+                        // The shipped values are kept for Load Defaults.
+                        Assert.Contains("<Value>QuestionsToUser</Value>", File.ReadAllText(original));
+                        return TestGrid.RowCount == 1;
+                    });
+            }
+            finally
+            {
+                File.WriteAllText(file, shipped);
+                AutomationParameters.Instance.Single(s => s.SectionName == "SPI/PSS Automation").AutomationParameter.Single(p => p.Name == "AnswerSource").Value = "QuestionsToUser";
+                if (!hadOriginal && File.Exists(original))
+                {
+                    File.Delete(original);
+                }
+            }
+        }
+    }
+}
