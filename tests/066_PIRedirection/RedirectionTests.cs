@@ -14,7 +14,8 @@ namespace Tests.PIRedirection
 {
     /// <summary>
     /// PIRedirection's packages run through TestCaseManager on the test SUT of 011, whose AMT (the
-    /// HLAPI stand-in) is at 127.0.0.1; the SOL terminal is the terminal-program stand-in.
+    /// HLAPI stand-in) is at 127.0.0.1; the SOL terminal is the terminal-program stand-in, the power
+    /// button that of the power-box stand-in.
     /// </summary>
     [Collection("ConfigRepository")]
     public class RedirectionTests
@@ -33,12 +34,13 @@ namespace Tests.PIRedirection
             UserDialogManager.Me.UserDialogEvent += user;
             try
             {
-                var steps = Packages.Run("066_PIRedirection", "Sessions.pkg", "PIRedirection");
+                var steps = Packages.RunOnPowerBox("066_PIRedirection", "Sessions.pkg", "PIRedirection", "");
 
                 Assert.True(steps.Where((step, i) => i != 3).All(step => step.IsPass), Packages.Log(steps));
                 Assert.False(steps[3].IsPass, "IDER from a missing image");
-                Assert.Equal(2, asked.Count);
+                Assert.Equal(3, asked.Count);
                 Assert.Equal("Did the SUT show the image's boot screen?", asked[1]);
+                Assert.Contains("Hello from PETS - CD", asked[2]);
                 Assert.Equal("32768", ReadAmt("AMT_RedirectionService", "EnabledState"));
             }
             finally
