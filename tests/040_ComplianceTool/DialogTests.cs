@@ -44,7 +44,7 @@ namespace Tests.MainWindow
         public void SutMenuOpensTheEditorOnTheSelectedSut()
         {
             Run(Package("UfsLuns.pkg"),
-                () => Click("toolStripSutManageItem"),
+                () => TestGrid.RowCount == 1 && Click("toolStripSutManageItem"),
                 () =>
                 {
                     var editor = Dialog<ConfigLayout.UI.ConfigTabs>();
@@ -56,7 +56,9 @@ namespace Tests.MainWindow
                     editor.ChangedValues = false;
                     editor.Close();
                     return true;
-                });
+                },
+                // The window sets the SUT's power box up again after the editor; the test ends once it is done.
+                () => Application.OpenForms.Cast<Form>().All(f => f == Window || !f.Visible));
         }
     }
 }
