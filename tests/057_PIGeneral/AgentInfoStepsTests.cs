@@ -17,7 +17,8 @@ namespace Tests.PIGeneral
     /// PIGeneral's ME information steps in a package run through TestCaseManager on the SUT of an
     /// agent started on 127.0.0.1: the agent answers from the MEInfo tool stand-in (firmware 16.x,
     /// which a Tiger Lake platform runs) and the WMI stand-in; the image tool stand-in (fitc) is
-    /// compared with that firmware and saves an image as XML.
+    /// compared with that firmware and saves an image as XML; the agent's version is compared with the
+    /// console's.
     /// </summary>
     [Collection("ConfigRepository")]
     public class AgentInfoStepsTests : IClassFixture<AgentFixture>
@@ -62,6 +63,16 @@ namespace Tests.PIGeneral
                 fitPath.Value = savedFitPath;
                 Directory.Delete(fit, true);
             }
+        }
+
+        [Fact]
+        public void AgentVersionMatchesTheConsoles()
+        {
+            var steps = AmtSut.RunPackage("PIGeneral", "057_PIGeneral", "AgentVersion.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec));
+
+            Assert.True(steps[0].IsPass, AmtSut.Log(steps[0]));
+            Assert.Contains("WARNING - you are not using the default PETS local agent port: 12000", AmtSut.Log(steps[0]));
+            Assert.Contains("Comparing PETS framework and local agent versions Success: Version match", AmtSut.Log(steps[0]));
         }
     }
 }
