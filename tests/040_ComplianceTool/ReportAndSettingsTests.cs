@@ -180,5 +180,53 @@ namespace Tests.MainWindow
                 }
             }
         }
+
+        /// <summary>Closes the open box of the Windows Forms kind (a MessageBox, a common dialog such as the folder browser) with the answer.</summary>
+        private static bool CloseBox(string kind, DialogResult answer)
+        {
+            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().FullName.Contains(kind));
+            if (box == null)
+            {
+                return false;
+            }
+            box.DialogResult = answer;
+            return true;
+        }
+
+        [Fact]
+        public void PackagesOfAFolderRunOneAfterTheOther()
+        {
+            string folder = Path.GetDirectoryName(Package("UfsLuns.pkg"));
+            File.Copy(Path.Combine(Bin, "TestData", "088_TestCasesLib", "UfsLuns.pkg"), Path.Combine(folder, "UfsLuns.xml"));
+            File.Copy(Path.Combine(Bin, "TestData", "088_TestCasesLib", "UfsLuns.pkg"), Path.Combine(folder, "Second.xml"));
+            DataGridView grid = null;
+            Run(Path.Combine(folder, "UfsLuns.pkg"),
+                () => TestGrid.RowCount == 1 && Click("runMultiplePackagesToolStripMenuItem"),
+                // The packages folder of the SUT's platform: Pets2 is no supported platform.
+                () => CloseBox("MessageBox", DialogResult.OK),
+                () =>
+                {
+                    Get<TextBox>("txtPackagesDirectoryPath").Text = folder;
+                    return Click("browsePackagesDirectorybtn");
+                },
+                // The folder browser opens on the folder shown; OK takes it.
+                () => CloseBox("CommonDialog", DialogResult.OK),
+                () =>
+                {
+                    grid = Get<DataGridView>("DGV_Packages");
+                    if (grid.RowCount == 0)
+                    {
+                        return false;
+                    }
+                    Assert.Equal(new[] { "Second.xml", "UfsLuns.xml" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[2].Value).OrderBy(n => n));
+                    return Click("btnRun");
+                },
+                () => Directory.Exists(Path.Combine(folder, "Result")) && Directory.GetFiles(Path.Combine(folder, "Result")).Length == 2 && Get<Button>("btnRun").Enabled,
+                () =>
+                {
+                    Assert.Equal(new[] { "Passed", "Passed" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[3].Value));
+                    return true;
+                });
+        }
     }
 }
