@@ -365,7 +365,8 @@ namespace ApplicationToolsBlockUI
                     var wired = _block.OsData.HostNetworks.Find(NetworkInterface.LAN) ?? new NetworkDetails(NetworkInterface.LAN);
                     wired.Address = tb_wiredAddress.Text;
                     wired.MacAddress = tb_wiredMAC.Text;
-                    _block.OsData.HostNetworks.List.Add(wired);
+                    if (!_block.OsData.HostNetworks.List.Contains(wired))
+                        _block.OsData.HostNetworks.List.Add(wired);
                 }
 
                 if (panel_wireless.Enabled)
@@ -374,7 +375,8 @@ namespace ApplicationToolsBlockUI
                     var wireless = _block.OsData.HostNetworks.Find(NetworkInterface.WLAN) ?? new NetworkDetails(NetworkInterface.WLAN);
                     wireless.Address = tb_wirelessAddress.Text;
                     wireless.MacAddress = tb_wirelessMAC.Text;
-                    _block.OsData.HostNetworks.List.Add(wireless);
+                    if (!_block.OsData.HostNetworks.List.Contains(wireless))
+                        _block.OsData.HostNetworks.List.Add(wireless);
                     
                     //copy to me var
                     MeEntity me = _entity as MeEntity;

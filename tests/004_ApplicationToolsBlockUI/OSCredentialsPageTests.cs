@@ -38,7 +38,10 @@ namespace Tests.ApplicationToolsBlockUI
                     && EditorDriver.CloseEditor());
 
             Assert.Contains("Invalid port", shown);
-            Assert.Equal(12345, EditorDriver.ReadSut<MeEntity>("OsSut").ApplicationToolsBlock.Agent.CommunicationPort);
+            MeEntity saved = EditorDriver.ReadSut<MeEntity>("OsSut");
+            Assert.Equal(12345, saved.ApplicationToolsBlock.Agent.CommunicationPort);
+            // The stored LAN entry is updated, not added again.
+            Assert.Single(saved.SystemBlock.OsData.HostNetworks.List);
         }
     }
 }
