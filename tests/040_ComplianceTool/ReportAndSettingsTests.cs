@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using APSCommon.General;
 using ComplianceTool;
+using ConfigCore.ConfigEngine;
+using ConfigCore.DataStructure.Info;
 using Utils;
 using Xunit;
 using static Tests.MainWindow.WindowDriver;
@@ -99,15 +102,21 @@ namespace Tests.MainWindow
         }
 
         [Fact]
-        public void GeneralParameterIsEditedInItsDialogAndReadAsTheStepsReadIt()
+        public void GeneralParameterIsEditedInItsDialogAndAStepWaitsIt()
         {
             string file = Path.Combine(Bin, GeneralParameters.FileName);
             string shipped = File.ReadAllText(file);
             GeneralParameter delay = GeneralParameters.Instance.Single(p => p.Name == "PollingDelay");
             string value = delay.Value;
+            string package = Path.Combine(Path.GetDirectoryName(Package("UfsLuns.pkg")), "State.pkg");
+            File.WriteAllText(package, "<Package><Testcases><Testcase name=\"State\" description=\"\"><Testblocks>" +
+                "<Testblock name=\"VerifyMeSystemState\" plugin=\"PIPower\"><Parameters><Parameter name=\"Trigger\" value=\"Sx_Exit_PWRBTN\" />" +
+                "<Parameter name=\"Timeout\" value=\"5000\" /></Parameters></Testblock></Testblocks></Testcase></Testcases></Package>");
+            PlatformInfo platform = null;
+            PlatformVersion version = PlatformVersion.Pets2;
             try
             {
-                Run(Package("UfsLuns.pkg"),
+                Run(package,
                     () => TestGrid.RowCount == 1 && Click("editPackageToolStripMenuItem"),
                     () => Click("GeneralParametersToolStripMenuItem"),
                     () =>
@@ -118,14 +127,26 @@ namespace Tests.MainWindow
                             return false;
                         }
                         DataGridView grid = dialog.Controls.OfType<DataGridView>().Single();
-                        grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == "PollingDelay").Cells["Value"].Value = "7";
+                        grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == "PollingDelay").Cells["Value"].Value = "1";
                         dialog.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
                         return true;
                     },
                     () =>
                     {
-                        Assert.Equal("7", GeneralParameters.Instance.GetValuesBySectionAndName(GeneralParameterValueTypes.Time, "VerifyMeSystemState", "PollingDelay"));
-                        Assert.Contains("Name=\"PollingDelay\" Value=\"7\"", File.ReadAllText(file));
+                        Assert.Contains("Name=\"PollingDelay\" Value=\"1\"", File.ReadAllText(file));
+                        // The step waits the polling delay on a fully functional platform whose power rules it has.
+                        platform = ConfigRepository.Instance.GetEntityByName("ConfigTestSut").SystemBlock.PlatformData;
+                        version = platform.Platform;
+                        platform.Platform = PlatformVersion.TigerLake;
+                        platform.IsFullFunctional = true;
+                        return Click("btnRun");
+                    },
+                    () => CloseMessage(text => Assert.Equal("Test Completed", text)),
+                    () =>
+                    {
+                        string log = File.ReadAllText(Path.Combine(Get<Reports.IReport>("_report").ReportDirectory, "State.xml"));
+                        Assert.Contains("<Action>Polling Delay Time</Action>", log);
+                        Assert.Contains("<Result>1 seconds</Result>", log);
                         return true;
                     });
             }
@@ -133,6 +154,11 @@ namespace Tests.MainWindow
             {
                 delay.Value = value;
                 File.WriteAllText(file, shipped);
+                if (platform != null)
+                {
+                    platform.Platform = version;
+                    platform.IsFullFunctional = false;
+                }
             }
         }
 
