@@ -252,6 +252,8 @@ namespace ComplianceTool
                 // set dequeRowIndex to the package that just ran.
                 DGV_Packages.Rows[dequeRowIndex].Cells[3] = cwText;
             }
+            // Mono's grid does not repaint a row whose cell is replaced.
+            DGV_Packages.InvalidateRow(dequeRowIndex);
 
             // Only packages that are not skipped get the blue, underlined link style;
             // CellMouseEnter and CellContentClick open a report only where column 4 holds a path.
