@@ -22,7 +22,9 @@ namespace ComplianceTool
 
         /// <summary>
         /// A finished step's row is refreshed like a started one; the worker waits until the grid
-        /// shows it.
+        /// shows it. A pause asked for during the step takes effect here: the run waits before the
+        /// next step, the step time stops, the pause window is released and Run (resume) and Stop
+        /// are offered again.
         /// </summary>
         private void OnTestStepEnd(object sender, StepEndEventArgs args)
         {
@@ -31,6 +33,17 @@ namespace ComplianceTool
             if (!_progressChangedResetEvent.WaitOne(REPORT_PROGRESS_TIMEOUT))
             {
                 throw new Exception("An internal error has occurred, and PETS was unable to synchronize its operations.");
+            }
+
+            if (_runningState == Status.Paused)
+            {
+                _isPause = true;
+                _completedAbortPauseEvent.Set();
+                BeginInvoke(new Action(() =>
+                {
+                    btnRun.Enabled = toolStripMenuItemRunPackage.Enabled = true;
+                    btnAbort.Enabled = toolStripMenuItemCancel.Enabled = true;
+                }));
             }
         }
 
