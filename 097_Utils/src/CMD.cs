@@ -56,6 +56,13 @@ namespace Utils
             string fileName = string.IsNullOrEmpty(path) ? command : Path.Combine(path, command);
             if (!File.Exists(fileName))
                 fileName = command;
+            // A batch file runs in the command shell, as Windows starts one; paths go out with this system's separators.
+            string extension = Path.GetExtension(fileName).ToLowerInvariant();
+            if (extension == ".bat" || extension == ".cmd")
+            {
+                arguments = "/c \"" + fileName.Replace('\\', Path.DirectorySeparatorChar) + "\" " + arguments;
+                fileName = "cmd.exe";
+            }
 
             _process = new Process
             {
@@ -66,7 +73,7 @@ namespace Utils
                     RedirectStandardError = true,
                     RedirectStandardInput = !string.IsNullOrEmpty(_stdin),
                     CreateNoWindow = true,
-                    WorkingDirectory = Directory.Exists(path) ? path : Directory.GetCurrentDirectory()
+                    WorkingDirectory = Directory.Exists(path) ? path.Replace('\\', Path.DirectorySeparatorChar) : Directory.GetCurrentDirectory()
                 }
             };
             _process.Start();

@@ -21,11 +21,15 @@ namespace Utils
         }
 
         /// <summary>
-        /// The names of the subkeys of an HKEY_LOCAL_MACHINE key whose value valueName equals
-        /// recognizedValue (ignoring case), in the registry's order; none when the key is missing.
+        /// The full names (HKEY_LOCAL_MACHINE\...) of the subkeys of an HKEY_LOCAL_MACHINE key (named
+        /// with or without its hive) whose value valueName equals recognizedValue (ignoring case), in
+        /// the registry's order; none when the key is missing.
         /// </summary>
         public static string[] FindRegistryKeyByRecognizedValueMultiple(string keyPath, string valueName, string recognizedValue)
         {
+            const string hive = "HKEY_LOCAL_MACHINE\\";
+            if (keyPath.StartsWith(hive, StringComparison.OrdinalIgnoreCase))
+                keyPath = keyPath.Substring(hive.Length);
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyPath))
             {
                 if (key == null)
@@ -36,7 +40,7 @@ namespace Utils
                     {
                         return string.Equals(subKey?.GetValue(valueName) as string, recognizedValue, StringComparison.OrdinalIgnoreCase);
                     }
-                }).ToArray();
+                }).Select(name => hive + keyPath + "\\" + name).ToArray();
             }
         }
     }

@@ -1,0 +1,1 @@
+powercfg /devicequery wake_programmable > all_devices.txt

@@ -1,0 +1,1 @@
+ipconfig /all > ipconfig_output.txt
