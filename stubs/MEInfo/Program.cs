@@ -1,7 +1,8 @@
 // Stand-in for the MEInfo tool, which reads the management engine's information over the HECI driver and prints
 // it as "Name: value" lines. It answers from the ME's state that the HECI driver stand-in starts from
 // (stubs/HeciDriver/me.ini in the program folder, four levels above Extensions/Bin/MEInfo/<major>.x, or the file
-// named by HECI_ME_STATE). With -feat "Name" it prints that line only, and fails on a name it does not know.
+// named by HECI_ME_STATE; a platform without an NFC controller reports N/A for its version). With -feat "Name" it
+// prints that line only, and fails on a name it does not know.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,6 +36,7 @@ namespace MEInfo
                 new KeyValuePair<string, string>("MEBx Version", Value("MebxVersion")),
                 new KeyValuePair<string, string>("FW Capabilities", Value("FwCapabilities")),
                 new KeyValuePair<string, string>("Configuration state", int.TryParse(Value("ProvisioningState"), out provisioning) && provisioning >= 0 && provisioning < 3 ? configurationStates[provisioning] : "Unknown"),
+                new KeyValuePair<string, string>("NFC FW Version", state.ContainsKey("NfcFwVersion") ? Value("NfcFwVersion") : "N/A"),
             };
 
             int feat = Array.FindIndex(args, a => a.Equals("-feat", StringComparison.OrdinalIgnoreCase));
