@@ -17,8 +17,8 @@ namespace Tests.PIGeneral
     /// PIGeneral's ME information steps in a package run through TestCaseManager on the SUT of an
     /// agent started on 127.0.0.1: the agent answers from the MEInfo tool stand-in (firmware 16.x,
     /// which a Tiger Lake platform runs) and the WMI stand-in; the image tool stand-in (fitc) is
-    /// compared with that firmware and saves an image as XML; the agent's version is compared with the
-    /// console's.
+    /// compared with that firmware and saves an image as XML; the SUT's graphics driver (WMI) is checked
+    /// against the platform's BKC file, and the agent's version against the console's.
     /// </summary>
     [Collection("ConfigRepository")]
     public class AgentInfoStepsTests : IClassFixture<AgentFixture>
@@ -73,6 +73,26 @@ namespace Tests.PIGeneral
             Assert.True(steps[0].IsPass, AmtSut.Log(steps[0]));
             Assert.Contains("WARNING - you are not using the default PETS local agent port: 12000", AmtSut.Log(steps[0]));
             Assert.Contains("Comparing PETS framework and local agent versions Success: Version match", AmtSut.Log(steps[0]));
+        }
+
+        [Fact]
+        public void DriverVersionIsCheckedAgainstThePlatformsBkcFile()
+        {
+            _agent.Sut.SystemBlock.PlatformData.PlatformName = "TGL";
+            try
+            {
+                var steps = AmtSut.RunPackage("PIGeneral", "057_PIGeneral", "Bkc.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec));
+
+                Assert.True(steps[0].IsPass, AmtSut.Log(steps[0]));
+                Assert.Contains("The expected BKC GFX driver version 31.0.101.4502", AmtSut.Log(steps[0]));
+                Assert.Contains("Compare Versions Versions are equal", AmtSut.Log(steps[0]));
+                Assert.False(steps[1].IsPass, "a driver the BKC file does not list");
+                Assert.Contains("The expected BKC LAN driver version Can't get the expected BKC version", AmtSut.Log(steps[1]));
+            }
+            finally
+            {
+                _agent.Sut.SystemBlock.PlatformData.PlatformName = null;
+            }
         }
     }
 }

@@ -6,7 +6,8 @@ namespace Tests.PIGeneral
 {
     /// <summary>
     /// PIGeneral's string, conversion, hash, comparison, register and parameter steps in a package
-    /// run through TestCaseManager, each reading the output of an earlier one.
+    /// run through TestCaseManager, each reading the output of an earlier one; the path of a platform's
+    /// tool (SupportedPlatforms.xml).
     /// </summary>
     [Collection("ConfigRepository")]
     public class ParameterStepsTests
@@ -26,6 +27,26 @@ namespace Tests.PIGeneral
             Assert.False(steps[11].IsPass, "12 taken for equal to 10");
             Assert.Contains("Get Global Parameter Board value to rvp", PackageRun.Log(steps[13]));
             Assert.Contains("Value of DediProgToolPath is " + AutomationParameters.Instance.GetValuesBySectionAndName("ImageOptions", "DediProgToolPath"), PackageRun.Log(steps[14]));
+        }
+
+        [Fact]
+        public void ToolPathIsThatOfThePlatformsTool()
+        {
+            var platform = Tests.PIPower.Packages.Sut().SystemBlock.PlatformData;
+            platform.PlatformID = "TGL";
+            try
+            {
+                var steps = PackageRun.Run("ToolPath.pkg");
+
+                Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+                Assert.Contains(@"Getting FIT Tool Path of Platform TGL Success. Path : .\fitc.exe", PackageRun.Log(steps[0]));
+                Assert.False(steps[1].IsPass, "a tool the platform does not list");
+                Assert.Contains("Failed to get Path of MEInfo tool", PackageRun.Log(steps[1]));
+            }
+            finally
+            {
+                platform.PlatformID = null;
+            }
         }
     }
 }
