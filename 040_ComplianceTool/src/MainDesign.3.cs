@@ -50,9 +50,9 @@ namespace ComplianceTool
                     FillTestBlocksGrid((Guid)DGV_TestCases.Rows[ind].Tag);
                 }
             }
-            else if (tc.CurrentStatus == Status.COMPLETED)
+            else if (tc.CurrentStatus == Status.Fail)
             {
-                // Finished is shown as Passed or Failed instead of the raw status name.
+                // Finished (the test case's Fail, its result in IsPass) is shown as Passed or Failed.
                 status = tc.IsPass ? Status.Passed.ToString() : Status.Failed.ToString();
             }
             else

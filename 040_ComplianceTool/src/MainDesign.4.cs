@@ -779,9 +779,9 @@ namespace ComplianceTool
             foreach (ITestCase tc in TestCaseManager.Instance.TestCases)
             {
                 string resultString = tc.CurrentStatus.ToString();
-                // PetsFinished is shown as Pass or Fail, and a running test shows its loop
-                // progress, such as "(2/5)" on the second of five loops.
-                if (tc.CurrentStatus == Status.COMPLETED)
+                // Finished (the test case's Fail, its result in IsPass) is shown as Pass or Fail, and
+                // a running test shows its loop progress, such as "(2/5)" on the second of five loops.
+                if (tc.CurrentStatus == Status.Fail)
                     resultString = (tc.IsPass) ? Status.Pass.ToString() : Status.Fail.ToString();
 
                 if (tc.CurrentStatus == Status.Running)

@@ -338,8 +338,8 @@ namespace ComplianceTool
             foreach (ILogicTestBlock TB in testBlocks)
             {
                 String status = TB.CurrentStatus.ToString();
-                // A step still in the running state is shown as passed or failed from IsPass.
-                if (TB.CurrentStatus == Status.INPROGRESS)
+                // A finished step is shown as passed or failed from IsPass.
+                if (TB.CurrentStatus == Status.COMPLETED)
                 {
                     status = TB.IsPass ? Status.Pass.ToString() : Status.Fail.ToString();
                     
@@ -482,15 +482,15 @@ namespace ComplianceTool
             pictureBoxProcessing_step.Visible = false;
             ILogicTestBlock TB = TestCaseManager.Instance.GetTestCase(uuid).TestBlocks[tbRow];
             String status = TB.CurrentStatus.ToString();
-            if (TB.CurrentStatus == Status.INPROGRESS)
+            if (TB.CurrentStatus == Status.COMPLETED)
             {
                 status = TB.IsPass ? Status.Pass.ToString() : Status.Fail.ToString();
-                // Each running, waiting-for-user or reconnecting update moves _currentStepIndex
-                // forward; Interlocked is used because the counter is also shared with other
-                // threads.
+                // Each finished, skipped, waiting-for-user or reconnecting update moves
+                // _currentStepIndex forward; Interlocked is used because the counter is also shared
+                // with other threads.
                 Interlocked.Increment(ref _currentStepIndex);
             }
-            else if (TB.CurrentStatus == Status.Wait || TB.CurrentStatus == Status.RECONNECTING_STATE)
+            else if (TB.CurrentStatus == Status.Wait || TB.CurrentStatus == Status.RECONNECTING_STATE || TB.CurrentStatus == Status.SKIPPED)
             {
                 Interlocked.Increment(ref _currentStepIndex);
             }
