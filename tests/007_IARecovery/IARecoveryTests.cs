@@ -17,12 +17,21 @@ namespace Tests.IARecovery
         private const string LogLevelKey = @"SOFTWARE\Intel\Intel Authenticate";
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "iarecovery-" + Guid.NewGuid().ToString("N"));
         private string Services => Path.Combine(_folder, "wmi.ini");
+        private string Intel => Path.Combine(_folder, "Program Files (x86)", "Intel");
+        // The Authenticate applet as the JHI stand-in holds it installed ($JHI_APPLETS).
+        private string Applet => Path.Combine(_folder, "jhi", "FAA5DB69EB0545F0AD48079B456986EA.dalp");
 
         public IARecoveryTests()
         {
             Directory.CreateDirectory(Path.Combine(_folder, "home", "user", ".local", "share"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IA_Recovery.exe"), Path.Combine(_folder, "IA_Recovery.exe"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wmi.ini"), Services);
+            // The engine's install: its applet package; installed, it is the applet the restart clears and installs again.
+            string package = Path.Combine(Intel, "Intel Authenticate", "Engine", "Applets", Path.GetFileName(Applet));
+            Directory.CreateDirectory(Path.GetDirectoryName(package));
+            Directory.CreateDirectory(Path.GetDirectoryName(Applet));
+            File.WriteAllText(package, "applet");
+            File.Copy(package, Applet);
         }
 
         public void Dispose()
@@ -42,6 +51,7 @@ namespace Tests.IARecovery
             start.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(_folder, "home", "user", ".local", "share");
             start.EnvironmentVariables["MONO_PATH"] = AppDomain.CurrentDomain.BaseDirectory;
             start.EnvironmentVariables["WMI_STATE"] = Services;
+            start.EnvironmentVariables["JHI_APPLETS"] = Path.GetDirectoryName(Applet);
             using (var process = Process.Start(start))
             {
                 output = process.StandardOutput.ReadToEnd();
@@ -87,10 +97,13 @@ namespace Tests.IARecovery
         public void RestartRestartsTheServicesAndZipsItsLog()
         {
             ServiceState("IAClientService", "Stopped");
+            Directory.CreateDirectory(Path.Combine(Intel, "Intel(R) Management Engine Components", "DAL"));
+            File.WriteAllText(Path.Combine(Intel, "Intel(R) Management Engine Components", "DAL", "JHI.dll"), "");
 
             Assert.Equal(0, Run(out var output, "/Restart"));
 
             Assert.Contains("Completed!", output);
+            Assert.True(File.Exists(Applet));
             Assert.Equal("Running", ServiceState("IAClientService"));
             using (var archive = ZipFile.OpenRead(Directory.GetFiles(_folder, "AuthenticateLogs_*.zip").Single()))
             using (var reader = new StreamReader(archive.GetEntry("InternalLog.log").Open()))
@@ -99,6 +112,7 @@ namespace Tests.IARecovery
                 Assert.Contains("Service: IntelAuthenticateEngine running. Attempting to stop service... Done.", log);
                 Assert.Contains("Service: IAClientService is Stopped.", log);
                 Assert.Contains("Service: IAClientService is stopped. Attempting to start service... Done.", log);
+                Assert.DoesNotContain("Management Engine Components\" files are missing", log);
             }
         }
 
@@ -111,6 +125,7 @@ namespace Tests.IARecovery
                 Assert.Equal(0, Run(out var output, "/ChangeLogLevel", "3"));
 
                 Assert.Contains("Completed!", output);
+                Assert.True(File.Exists(Applet));
                 Assert.Equal(3, Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + LogLevelKey + @"\Engine\Log Consumers", "VerbosityLevel", null));
             }
             finally

@@ -25,7 +25,7 @@ namespace IA_Recovery
         /// <summary>The engine's applet packages, one "&lt;applet GUID&gt;.dalp" each.</summary>
         public static string AppletsFolder
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "Intel\\Intel Authenticate\\Engine\\Applets"); }
+            get { return Path.Combine(LogRetriever.ProgramFilesX86Str(), "Intel\\Intel Authenticate\\Engine\\Applets"); }
         }
 
         /// <summary>

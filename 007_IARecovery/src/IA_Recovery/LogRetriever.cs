@@ -285,7 +285,7 @@ namespace IA_Recovery
             deleteFilesFromUsersLocalFolders(LogRetriever.SmartCardUserAppDataDir);
         }
 
-        private static string ProgramFilesX86Str()
+        internal static string ProgramFilesX86Str()
         {
             if (Environment.Is64BitOperatingSystem)
             {

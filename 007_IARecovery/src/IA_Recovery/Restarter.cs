@@ -87,7 +87,7 @@ namespace IA_Recovery
             // find the embedded assembly.
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(JhiAssemblyResoveHandler);
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(DllNotFoundExceptionHandler);
-            string jhiIasoComDllPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86), "Intel\\Intel(R) Management Engine Components\\DAL\\JHI.dll");
+            string jhiIasoComDllPath = Path.Combine(LogRetriever.ProgramFilesX86Str(), "Intel\\Intel(R) Management Engine Components\\DAL\\JHI.dll");
             // A missing file is only logged; the restart still proceeds, and the
             // unhandled-exception hook handles a later DllNotFoundException.
             if (!File.Exists(jhiIasoComDllPath))
@@ -249,7 +249,7 @@ namespace IA_Recovery
             Logger.Instance.AddEntry(AdministrativeUninstaller.RestartService("IAClientService"));
 
             AdministrativeUninstaller.RestartProcess("IAMonitor",
-                                                     Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "Intel\\Intel Authenticate\\Client\\IAMonitor.exe"),
+                                                     LogRetriever.IAMonitorExePath,
                                                      true);
         }
     }
