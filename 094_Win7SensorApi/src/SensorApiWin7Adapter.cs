@@ -316,9 +316,8 @@ namespace Win7SensorApi
 
         public SensorState? GetSensorStatus(GeneralSensor generalSensor)
         {
-            // The helper's state is converted by enum name, so a name that has no counterpart in
-            // SensorState throws instead of returning null.
-            return (SensorState)Enum.Parse(typeof(SensorState), _win7ApiHelper.GetState(generalSensor).ToString());
+            // The native state is mapped as the helper and the sensor wrapper map it.
+            return Win7SensorApiUtils.ConvertSensorState(_win7ApiHelper.GetState(generalSensor));
         }
 
         #region EventHandlers

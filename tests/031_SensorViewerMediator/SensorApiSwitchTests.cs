@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using System.Threading;
 using SensorViewer.CLI.DataModels;
+using PelteRex.CommonResources;
 using SensorViewer.Common.Enums;
+using SensorViewer.Common.ViewModels;
 using Xunit;
 
 namespace Tests.Sensors
@@ -42,6 +44,29 @@ namespace Tests.Sensors
                 var refused = Assert.Throws<AggregateException>(() => model.SettingsDataModel.SetApiTypeAsync(ApiType.Windows10).Wait());
                 Assert.IsType<NotSupportedException>(refused.InnerException);
                 Assert.Equal(ApiType.Windows8, model.SettingsDataModel.GetApiType());
+            }
+        }
+
+        // Streaming a Windows 7 sensor switched on reads back on, with the sensor ready and its
+        // readings coming; switched off, they stop.
+        [Fact]
+        public void Windows7StreamingSwitchedOnAndOff()
+        {
+            using (var model = new MainCliDataModel(null, ApiType.Windows7))
+            {
+                WaitForSensors(model, 4);
+                var sensor = model.Sensors.OfType<SensorViewModel>().Single(s => s.SensorName == "Accelerometer");
+
+                sensor.IsStreamingEnabled = true;
+                Thread.Sleep(2000);
+                Assert.True(sensor.IsStreamingEnabled);
+                Assert.Equal(SensorState.Ready, sensor.SensorState);
+                Assert.InRange(sensor.EventsPerSecond, 5, 20);
+
+                sensor.IsStreamingEnabled = false;
+                Thread.Sleep(2000);
+                Assert.False(sensor.IsStreamingEnabled);
+                Assert.Equal(0, sensor.EventsPerSecond);
             }
         }
     }

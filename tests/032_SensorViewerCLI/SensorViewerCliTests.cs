@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -112,7 +113,6 @@ namespace Tests.Sensors
         [Theory]
         [InlineData("Windows7", "IsStreaming", 4, "Accelerometer3D", "SENSOR_DATA_TYPE_ACCELERATION_X_G")]
         [InlineData("Windows8", "IsStreaming", 6, "Accelerometer", "Accelerometer.X")]
-        [InlineData("Windows7", "IsPolling", 4, "Gyrometer3D", "SENSOR_DATA_TYPE_ANGULAR_VELOCITY_X")]
         public void ConfiguredSensorsAreLoggedToCsvForTheGivenTime(string api, string setting, int files, string sensor, string column)
         {
             EnableInConfig(CreateConfig(api), setting, logging: true);
@@ -126,23 +126,37 @@ namespace Tests.Sensors
             Assert.True(lines.Length > 3, "too few readings: " + lines.Length);
         }
 
+        // The accelerometer streamed and the gyrometer polled, both every 400 ms: a row each
+        // interval and none twice (repeats came a few milliseconds apart), no sensor set up again.
         [Fact]
-        public void ReportIntervalFromTheConfigIsSetOnTheSensors()
+        public void Windows7SensorsStreamedAndPolledGiveOneRowEachInterval()
         {
             var path = CreateConfig("Windows7");
-            EnableInConfig(path, "IsStreaming", logging: true);
             var config = XDocument.Load(path);
-            foreach (var interval in config.Descendants("PropertyType").Where(p => p.Value == "ReportInterval"))
+            config.Root.Element("LoggingConfig").Element("IsLoggingEnabled").Value = "true";
+            foreach (var sensor in config.Descendants("SensorConfig"))
             {
-                interval.Parent.Element("Value").Value = "1000";
+                sensor.Element("IsStreaming").Value = sensor.Element("Name").Value == "Accelerometer" ? "true" : "false";
+                sensor.Element("IsPolling").Value = sensor.Element("Name").Value == "Gyrometer" ? "true" : "false";
+            }
+
+            foreach (var interval in config.Descendants("PropertyType").Where(p => p.Value == "ReportInterval" || p.Value == "PollingInterval"))
+            {
+                interval.Parent.Element("Value").Value = "400";
             }
 
             config.Save(path);
 
             string output;
             Assert.Equal(0, Run(out output, "-c", "config.xml", "-t", "3"));
-            var lines = File.ReadAllLines(Directory.GetFiles(_folder, "SensorData-Accelerometer3D.csv", SearchOption.AllDirectories).Single());
-            Assert.InRange(lines.Length, 2, 5);
+            Assert.DoesNotContain("Error", output);
+            foreach (var sensor in new[] { "Accelerometer3D", "Gyrometer3D" })
+            {
+                var received = File.ReadAllLines(Directory.GetFiles(_folder, "SensorData-" + sensor + ".csv", SearchOption.AllDirectories).Single()).Skip(1)
+                    .Select(line => DateTime.ParseExact(line.Split(',')[1], "dd-MMM-yy HH:mm:ss.ffffff", CultureInfo.InvariantCulture)).ToList();
+                Assert.InRange(received.Count, 5, 9);
+                Assert.All(received.Zip(received.Skip(1), (first, next) => (next - first).TotalMilliseconds), gap => Assert.InRange(gap, 200, 800));
+            }
         }
 
         [Fact]
