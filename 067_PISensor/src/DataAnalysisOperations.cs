@@ -249,7 +249,9 @@ namespace PISensor
         public List<string> ReadCSVContent(string FilePath, string ColumnString)
         {
             var data = new List<string>();
-            int columnIndex = 0;
+            // A column name in no header leaves the index outside the row, so reading a row
+            // throws (the step fails) rather than reading the time column.
+            int columnIndex = -1;
             using (var reader = new StreamReader(File.OpenRead(FilePath)))
             {
                 // ReadLine returns null on an empty file, so Split then throws a

@@ -254,21 +254,17 @@ namespace PISensor
             }
 
 
-            // A folder that does not exist returns an empty list rather than null. ReadDataLogs
-            // then reports success, and the later aggregates see no data.
-            if (Directory.Exists(directory.FullName))
+            // A folder that does not exist fails as one without recordings does.
+            files = Directory.Exists(directory.FullName) ? Directory.GetFiles(directory.FullName, "*.csv", SearchOption.TopDirectoryOnly) : new string[0];
+            if (files.Length <= 0 || string.IsNullOrWhiteSpace(files.First()))
             {
-                files = Directory.GetFiles(directory.FullName, "*.csv", SearchOption.TopDirectoryOnly);
-                if (files.Length <= 0 || string.IsNullOrWhiteSpace(files.First()))
-                {
-                    logger.LogActionAndResult("Reading Data from {0}", "Failed", directory.FullName);
-                    return null;
-                }
-                else
-                {
-                    DataCollection = Analysis.ReadCSVContent(files.First(),ColumnString);
-                    logger.LogActionAndResult("Reading Data from {0}", "Passed", files.First());
-                }
+                logger.LogActionAndResult("Reading Data from {0}", "Failed", directory.FullName);
+                return null;
+            }
+            else
+            {
+                DataCollection = Analysis.ReadCSVContent(files.First(),ColumnString);
+                logger.LogActionAndResult("Reading Data from {0}", "Passed", files.First());
             }
             return DataCollection;
         }

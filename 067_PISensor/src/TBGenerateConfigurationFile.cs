@@ -96,9 +96,8 @@ namespace PISensor
 
                     logger.LogActionAndResult("Generating settings file:", "Failed");
                 }
-                // Returns true even when the file was not generated. Only the logged "Failed"
-                // shows it.
-                result = true;
+                // No file was generated: the step fails.
+                result = false;
 
                 return result;
             }

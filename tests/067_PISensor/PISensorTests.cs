@@ -41,11 +41,16 @@ namespace Tests.PISensor
 
             Assert.True(steps.Take(2).All(step => step.IsPass), Packages.Log(steps));
             Assert.False(steps[2].IsPass, "sensitivity of a sensor the settings lack");
-            Assert.True(steps.Skip(3).All(step => step.IsPass), Packages.Log(steps));
+            Assert.True(steps.Skip(3).Take(2).All(step => step.IsPass), Packages.Log(steps));
+            Assert.False(steps[5].IsPass, "settings of an API the viewer refuses");
+            Assert.False(File.Exists(Path.Combine(SensorViewer, "Win10Sensors.xml")));
+            Assert.True(steps[6].IsPass, Packages.Log(steps));
             // Without SetAllAxis only the first axis takes the value, which the viewer then sets on the sensor.
             Assert.Matches("<Name>Gyrometer</Name>\\s*<IsSelected>true</IsSelected>(?s:.*?)<Value>0.5</Value>(?s:.*?)<Value>0</Value>", File.ReadAllText(Path.Combine(SensorViewer, "Win7Sensors.xml")));
-            var logs = Directory.GetDirectories(SensorViewer, "SensorLog*").Except(before).Single();
-            Assert.Equal(2, Directory.GetFiles(logs, "*.csv").Length);
+            // One log folder for each read, of the WinRT sensors and of the Windows 7 gyrometer and light sensor.
+            var logs = Directory.GetDirectories(SensorViewer, "SensorLog*").Except(before).Select(folder => Directory.GetFiles(folder, "*.csv").Select(Path.GetFileName).OrderBy(name => name).ToArray()).ToList();
+            Assert.Contains(new[] { "SensorData-AmbientLight.csv", "SensorData-Gyrometer3D.csv" }, logs);
+            Assert.Equal(new[] { 2, 2 }, logs.Select(files => files.Length));
         }
 
         [Fact]
@@ -65,6 +70,8 @@ namespace Tests.PISensor
             Assert.False(steps[1].IsPass, "a maximum of 30 is not bigger than 30");
             Assert.True(steps[2].IsPass, Packages.Log(steps));
             Assert.Equal("True", GlobalParameterManager.Instance["Compared"]);
+            Assert.False(steps[5].IsPass, "a recording folder that does not exist");
+            Assert.False(steps[6].IsPass, "a column in no header");
         }
 
         // Expected (1,0,0); actual (1,0,0), (1,0,0), (0,1,0): the largest error per axis is 1, 1, 0,
