@@ -1,4 +1,6 @@
 using System.Windows;
+using System.Windows.Data;
+using SensorViewer.App.Behaviors;
 using SensorViewer.Common.ViewModels;
 
 namespace SensorViewer.App.Views
@@ -21,6 +23,11 @@ namespace SensorViewer.App.Views
             }
 
             viewModel.ResetChartEvaluation += VmOnResetChartEvaluation;
+
+            // The plot's lines follow the view model's, rebuilt whenever it makes new ones.
+            var lines = new AddListPointsBehavior();
+            lines.Attach(plot);
+            BindingOperations.SetBinding(lines, AddListPointsBehavior.ListOfLinesProperty, new Binding(nameof(PlotViewModel.ListOfData)) { Source = viewModel });
         }
         
         private void VmOnResetChartEvaluation(object sender, System.EventArgs eventArgs)
