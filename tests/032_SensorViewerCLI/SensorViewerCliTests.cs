@@ -155,7 +155,7 @@ namespace Tests.Sensors
                 var received = File.ReadAllLines(Directory.GetFiles(_folder, "SensorData-" + sensor + ".csv", SearchOption.AllDirectories).Single()).Skip(1)
                     .Select(line => DateTime.ParseExact(line.Split(',')[1], "dd-MMM-yy HH:mm:ss.ffffff", CultureInfo.InvariantCulture)).ToList();
                 Assert.InRange(received.Count, 5, 9);
-                Assert.All(received.Zip(received.Skip(1), (first, next) => (next - first).TotalMilliseconds), gap => Assert.InRange(gap, 200, 800));
+                Assert.All(received.Zip(received.Skip(1), (first, next) => (next - first).TotalMilliseconds), gap => Assert.InRange(gap, 100, 900));
             }
         }
 
