@@ -93,8 +93,8 @@ namespace PETSServicesServer
             }
         }
 
-        // The console hands null for a platform whose firmware version is not configured.
-        void Utils.TxeInfo.ITxeInfo.UpdateFirmwareVersion(Version version) => _fwVersion = version;
+        // The console hands null for a platform whose firmware version is not configured: the default generation.
+        void Utils.TxeInfo.ITxeInfo.UpdateFirmwareVersion(Version version) => _fwVersion = version ?? new Version(DefaultMeVersion);
 
         void Utils.TxeInfo.ITxeInfo.UpdateOsBits(string osBits) =>
             UpdateOsBits(new StringParameter { ParameterValue = osBits ?? string.Empty }, null).Wait();

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests.CommandLineInterface
@@ -152,6 +153,8 @@ namespace Tests.CommandLineInterface
             };
             info.EnvironmentVariables["MONO_PATH"] = Bin;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            if (File.Exists(Path.Combine(_dir, "me.ini")))
+                info.EnvironmentVariables["HECI_ME_STATE"] = Path.Combine(_dir, "me.ini"); // the SUT's ME state a test gives
             using (Process agent = Process.Start(info))
             {
                 try
@@ -183,18 +186,29 @@ namespace Tests.CommandLineInterface
 
         /// <summary>
         /// -sutinfo reads the SUT over the agent: its ME information, handing the agent the firmware
-        /// version of the SUT's platform in SupportedPlatforms.xml (none there for Tiger Lake), and
-        /// its platform information, which opens a connection inside another; -getdeepsx saves the
-        /// power source the agent reads (no battery in the WMI stand-in: AC).
+        /// generation of the SUT's platform in SupportedPlatforms.xml (that of the agent's MEInfo tool,
+        /// which reports the SUT's ME state), also for its WLAN host network, and its platform
+        /// information, which opens a connection inside another; -getdeepsx saves the power source the
+        /// agent reads (no battery in the WMI stand-in: AC).
         /// </summary>
         [Fact]
         public void SutInfoAndDeepSxAskTheAgent()
         {
             File.Copy(Path.Combine(Bin, "SupportedPlatforms.xml"), Path.Combine(_dir, "SupportedPlatforms.xml"));
+            string tool = Path.Combine("Extensions", "Bin", "MEInfo", "15.x");
+            Directory.CreateDirectory(Path.Combine(_dir, tool));
+            foreach (string file in Directory.GetFiles(Path.Combine(Bin, tool)))
+                File.Copy(file, Path.Combine(_dir, tool, Path.GetFileName(file)));
+            File.WriteAllText(Path.Combine(_dir, "me.ini"), Regex.Replace(Regex.Replace(File.ReadAllText(Path.Combine(Bin, "me.ini")),
+                "(?m)^ProvisioningState = .*$", "ProvisioningState = 2"), "(?m)^FwVersion = .*$", "FwVersion = 15.0.41.2200"));
             string suts = Path.Combine(_dir, "Suts.xml");
-            File.WriteAllText(suts, File.ReadAllText(suts).Replace("<SystemBlock>", "<SystemBlock><PlatformData><Platform>TigerLake</Platform></PlatformData>"));
+            File.WriteAllText(suts, new Regex("<List>").Replace(File.ReadAllText(suts).Replace("<SystemBlock>", "<SystemBlock><PlatformData><Platform>TigerLake</Platform></PlatformData>"),
+                "<List><NetworkDetails><NetworkInterface>WLAN</NetworkInterface><Address>127.0.0.1</Address></NetworkDetails>", 1)); // its host networks
             var (info, deepSx) = WithAgent(() => (Run("-sutinfo -sutselect ConfigTestSut"), Run("-getdeepsx -sutselect ConfigTestSut")));
             Assert.True(info.code == 0, info.output);
+            Assert.Contains("Firmware Version: 15.0.41.2200", info.output);
+            Assert.Contains("Configuration State: Completed", info.output);
+            Assert.Contains("WLAN Driver Version:", info.output);
             Assert.Contains("MEI Driver Version: 2306.4.3.0", info.output);
             Assert.Contains("OS Version: 10.0.19045", info.output);
             Assert.True(deepSx.code == 0, deepSx.output);

@@ -49,12 +49,12 @@ namespace Tests.EasyHi
             var close = new HiCommand("0x5", HiClient.MRC.ToString(), details);
             using (new EasyHiManager())
             {
-                Assert.Equal(16u, EasyHiManager.MajorVersion);
+                Assert.Equal(15u, EasyHiManager.MajorVersion);
                 Dictionary<string, XmlNode> first = EasyHiManager.Invoke(new List<HiCommand> { closeFw, openFw, version, openInterface, close });
                 Assert.Equal("MRC_GET_VERSION_DETAILED", EasyHiManager.GetCommandDetails(version).FriendlyName);
                 Assert.Equal(new[] { "MECP_STATUS_SESSION_NOT_OPEN", "MECP_STATUS_SUCCESS", "MECP_STATUS_SUCCESS", "MECP_STATUS_SUCCESS", "MECP_STATUS_SUCCESS" },
                     new[] { "0x6", "0x2", "0x1", "0x3", "0x5" }.Select(id => Status(first[id])));
-                Assert.Contains("<FwVersion>16.0</FwVersion>", EasyHiManager.XmlToString(first["0x1"]));
+                Assert.Contains("<FwVersion>15.0</FwVersion>", EasyHiManager.XmlToString(first["0x1"]));
                 // The session was closed: the interface can't be opened without a new one.
                 Assert.Equal("MECP_STATUS_SESSION_NOT_OPEN", Status(EasyHiManager.Invoke(new List<HiCommand> { openInterface })["0x3"]));
             }
@@ -63,14 +63,14 @@ namespace Tests.EasyHi
         [Fact]
         public void MeRndisAdapterIsCreatedAndFoundAmongTheHostDevices()
         {
-            // A Tiger Lake whose ME firmware (16.x, from the MEInfo stand-in over the agent started on
+            // A Tiger Lake whose ME firmware (15.x, from the MEInfo stand-in over the agent started on
             // 127.0.0.1) is newer than 10, so the interface is opened too.
             _agent.OnTigerLake(() =>
             {
                 var steps = Packages.Run("020_EasyHiWrapper", "Rndis.pkg", "PIGeneral", Packages.AgentSut(_agent));
 
                 Assert.True(steps.Single().IsPass, Packages.Log(steps));
-                Assert.Contains("FW version is: 16.0", Packages.Log(steps));
+                Assert.Contains("FW version is: 15.0", Packages.Log(steps));
                 Assert.Contains("MRC_OPEN_INTERFACE", Packages.Log(steps));
                 Assert.Contains("PASS: the status of the device is: OK", Packages.Log(steps));
             });

@@ -15,8 +15,8 @@ namespace Tests.PIGeneral
 {
     /// <summary>
     /// PIGeneral's ME information steps in a package run through TestCaseManager on the SUT of an
-    /// agent started on 127.0.0.1: the agent answers from the MEInfo tool stand-in (firmware 16.x,
-    /// which a Tiger Lake platform runs) and the WMI stand-in; the image tool stand-in (fitc) is
+    /// agent started on 127.0.0.1: the agent answers from the MEInfo tool stand-in (firmware 15.x,
+    /// Tiger Lake's generation in SupportedPlatforms.xml) and the WMI stand-in; the image tool stand-in (fitc) is
     /// compared with that firmware and saves an image as XML; the SUT's graphics driver (WMI) is checked
     /// against the platform's BKC file, and the agent's version against the console's.
     /// </summary>
@@ -47,13 +47,13 @@ namespace Tests.PIGeneral
                 _agent.OnTigerLake(() => steps = AmtSut.RunPackage("PIGeneral", "057_PIGeneral", "AgentInfoSteps.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)));
 
                 Assert.True(steps[0].IsPass, AmtSut.Log(steps[0]));
-                Assert.Contains("Firmware Version = 16.1.25.2008", AmtSut.Log(steps[0]));
+                Assert.Contains("Firmware Version = 15.0.25.2008", AmtSut.Log(steps[0]));
                 Assert.True(steps[1].IsPass, AmtSut.Log(steps[1]));
-                Assert.Contains("Short Version: 16.1", AmtSut.Log(steps[1]));
+                Assert.Contains("Short Version: 15.0", AmtSut.Log(steps[1]));
                 Assert.True(steps[2].IsPass, AmtSut.Log(steps[2]));
                 Assert.Contains("The label value is Not started", AmtSut.Log(steps[2]));
                 Assert.True(steps[3].IsPass, AmtSut.Log(steps[3]));
-                Assert.Contains("Warning: Please update FIT version in Automation Configuration to: 16.1.25.XXXX", AmtSut.Log(steps[3]));
+                Assert.Contains("Warning: Please update FIT version in Automation Configuration to: 15.0.25.XXXX", AmtSut.Log(steps[3]));
                 string xml = Directory.GetFiles(AppConfig.XmlsFromFITConstPath, "FitOutcome*.xml").Single();
                 Assert.Contains("<BootGuard name=\"Boot Guard\" value=\"Disabled\" />", File.ReadAllText(xml));
                 File.Delete(xml);

@@ -44,7 +44,7 @@ namespace Tests.Amt
                 Assert.True(step.IsPass, AmtSut.Log(step));
             // The local account that the HECI stand-in gives is used for the loopback WS-Man read.
             Assert.Contains("Admin control mode", AmtSut.Log(steps.Single(s => s.Fullname == "PIManageabilityInfo.GetProvisioningState")));
-            Assert.Contains("Version: 16.1.25.2008", AmtSut.Log(steps.Single(s => s.Fullname == "PIManageabilityInfo.GetCoreVersion")));
+            Assert.Contains("Version: 15.0.25.2008", AmtSut.Log(steps.Single(s => s.Fullname == "PIManageabilityInfo.GetCoreVersion")));
         }
 
         [Fact]

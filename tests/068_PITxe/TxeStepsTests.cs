@@ -10,7 +10,6 @@ using PetsPowerDataStructure;
 using Tests.Agent;
 using Tests.PIPower;
 using Tests.Power;
-using Utils.PlatfromDefinitions;
 using Xunit;
 
 namespace Tests.PITxe
@@ -69,14 +68,11 @@ namespace Tests.PITxe
         [Fact]
         public void FirmwareVersionStatusAndNfcVersionOfATxeSutComeThroughTheAgent()
         {
-            // A TXE SUT on Apollo Lake with the agent SUT's settings, its firmware taken to be of the
-            // MEInfo stand-in's generation (16.1; SupportedPlatforms.xml names none for Apollo Lake).
+            // A TXE SUT on Apollo Lake with the agent SUT's settings (its firmware generation, 3.0, from
+            // SupportedPlatforms.xml: the agent runs the MEInfo stand-in of 3.x).
             var txe = new TxeEntity { UniqueName = "AgentTxeSut", Role = _agent.Sut.Role, SystemBlock = _agent.Sut.SystemBlock, ApplicationToolsBlock = _agent.Sut.ApplicationToolsBlock, DeviceBlock = _agent.Sut.DeviceBlock };
             PlatformVersion platform = txe.SystemBlock.PlatformData.Platform;
             txe.SystemBlock.PlatformData.Platform = PlatformVersion.APL;
-            var apolloLake = SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "APL");
-            string version = apolloLake.Version;
-            apolloLake.Version = "16.1";
             ConfigRepository.Instance.AllEntities.Add(txe);
             List<ILogicTestBlock> steps;
             try
@@ -91,13 +87,12 @@ namespace Tests.PITxe
             finally
             {
                 ConfigRepository.Instance.AllEntities.Remove(txe);
-                apolloLake.Version = version;
                 txe.SystemBlock.PlatformData.Platform = platform;
             }
 
             string log = Packages.Log(steps);
             Assert.True(steps.All(step => step.IsPass), log);
-            Assert.Contains("CoreVersion: 16.1.25.2008", log);
+            Assert.Contains("CoreVersion: 15.0.25.2008", log);
             Assert.Contains("Value read: FWSTS2: 0x00000000", log);
             Assert.Contains("NFC FW Version is: 2.1.0.10", log);
         }

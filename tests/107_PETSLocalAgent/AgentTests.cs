@@ -65,23 +65,13 @@ namespace Tests.Agent
         }
 
         /// <summary>
-        /// Runs the work with the agent's SUT on Tiger Lake, its ME firmware taken to be of the MEInfo
-        /// stand-in's generation (16.1; SupportedPlatforms.xml names none for Tiger Lake).
+        /// Runs the work with the agent's SUT on Tiger Lake, whose firmware generation (15.0, that of
+        /// the MEInfo stand-in) SupportedPlatforms.xml gives.
         /// </summary>
         public void OnTigerLake(Action work)
         {
             Sut.SystemBlock.PlatformData.Platform = APSCommon.General.PlatformVersion.TigerLake;
-            var tigerLake = Utils.PlatfromDefinitions.SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
-            string version = tigerLake.Version;
-            tigerLake.Version = "16.1";
-            try
-            {
-                work();
-            }
-            finally
-            {
-                tigerLake.Version = version;
-            }
+            work();
         }
 
         private static int FreePort()
@@ -126,17 +116,22 @@ namespace Tests.Agent
         [Fact]
         public void MeInformationComesFromTheMeInfoToolOfTheFirmwareGeneration()
         {
-            // The agent runs the MEInfo tool of Extensions/Bin/MEInfo/16.x (the stand-in, answering from the HECI stand-in's me.ini).
-            string firmwareVersion = null;
+            // The agent runs the MEInfo tool of Extensions/Bin/MEInfo/15.x, Tiger Lake's generation in
+            // SupportedPlatforms.xml (the stand-in, answering from the HECI stand-in's me.ini), and that of
+            // its default generation when the console names none.
+            string firmwareVersion = null, defaultGeneration = null;
             ProvisioningState state = ProvisioningState.Unknown;
             _client.Using<IMeInfo>(proxy =>
             {
                 proxy.UpdateOsBits("64-bit");
-                proxy.UpdateFirmwareVersion(new Version(16, 1));
+                proxy.UpdateFirmwareVersion(null);
+                defaultGeneration = proxy.FirmwareVersion;
+                proxy.UpdateFirmwareVersion(RemoteSutInformation.GetFwVersionByPlatformVersion(APSCommon.General.PlatformVersion.TigerLake));
                 firmwareVersion = proxy.FirmwareVersion;
                 Assert.Equal(MEIResults.SUCCESS, proxy.GetProvisioningState(out state));
             });
-            Assert.Equal("16.1.25.2008", firmwareVersion);
+            Assert.Equal("15.0.25.2008", firmwareVersion);
+            Assert.Equal(firmwareVersion, defaultGeneration);
             Assert.Equal(ProvisioningState.NotStarted, state);
         }
 
