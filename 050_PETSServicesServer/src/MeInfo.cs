@@ -24,7 +24,7 @@ namespace PETSServicesServer
         private static ILog _logger = LogManager.GetLogger(typeof(MeInfo));
 
         private const string FirmwareStatusLabel = "FW Status Register";
-        private const string STR_MEBxVersion = "BIOS Version:";
+        private const string STR_MEBxVersion = "MEBx Version:";
         private const string STR_MEIVersion = "MEI Driver Version:";
         private const string DefaultMeVersion = "9.0";
         private const string FWVersionLabel = "FW Version:";

@@ -208,6 +208,7 @@ namespace Tests.CommandLineInterface
             Assert.True(info.code == 0, info.output);
             Assert.Contains("Firmware Version: 15.0.41.2200", info.output);
             Assert.Contains("Configuration State: Completed", info.output);
+            Assert.Contains("MEBx Version: 15.0.0.1", info.output);
             Assert.Contains("WLAN Driver Version:", info.output);
             Assert.Contains("MEI Driver Version: 2306.4.3.0", info.output);
             Assert.Contains("OS Version: 10.0.19045", info.output);
