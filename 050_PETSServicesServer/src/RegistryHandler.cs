@@ -21,7 +21,7 @@ namespace PETSServicesServer
                 request.EntryPath = updateRegistryEntryPath(request.EntryPath);
             }
 
-            object value = Registry.GetValue(request.EntryPath, request.StringKey, false);
+            object value = Registry.GetValue(request.EntryPath, request.StringKey, null);
 
             if (value != null)
             {

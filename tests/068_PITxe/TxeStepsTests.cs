@@ -55,6 +55,7 @@ namespace Tests.PITxe
                 var steps = Packages.Run("068_PITxe", package, "PITxe", Packages.AgentSut(_agent));
 
                 Assert.True(steps.All(step => step.IsPass), Packages.Log(steps));
+                Assert.Contains("key does not exist", Packages.Log(steps.Take(1)));
                 Assert.Contains("was created successfully", Packages.Log(steps.Take(1)));
                 Assert.Contains("key is existed", Packages.Log(steps.Skip(1)));
                 Assert.Contains("value is as expected: 3", Packages.Log(steps.Skip(1)));
