@@ -45,6 +45,7 @@ namespace Tests.Amt
             // The local account that the HECI stand-in gives is used for the loopback WS-Man read.
             Assert.Contains("Admin control mode", AmtSut.Log(steps.Single(s => s.Fullname == "PIManageabilityInfo.GetProvisioningState")));
             Assert.Contains("Version: 15.0.25.2008", AmtSut.Log(steps.Single(s => s.Fullname == "PIManageabilityInfo.GetCoreVersion")));
+            Assert.Contains("AMT core version is: 15.0.25.2008", AmtSut.Log(steps.Single(s => s.Fullname == "PIManageabilityInfo.GetAmtCoreVersion")));
         }
 
         [Fact]

@@ -131,7 +131,7 @@ namespace PIPower
 
                         // Both versions are read from a single query result. If either instance is
                         // missing, its string stays empty and the step still succeeds.
-                        foreach (IWsmanItem softwareIdentity in amtWsmanClient.ExecQuery(CimClassesUtils.GetQueryString(CimClassesUtils.CIM_SoftwareIdentity, "InstanceID!='" + AMT_STRING + "'")))
+                        foreach (IWsmanItem softwareIdentity in amtWsmanClient.ExecQuery(CimClassesUtils.GetQueryString(CimClassesUtils.CIM_SoftwareIdentity)))
                         {
                             String InstanceIDTemp = softwareIdentity.Object.GetProperty("InstanceID").ToString();
                             String VersionTemp = softwareIdentity.Object.GetProperty("VersionString").ToString();
