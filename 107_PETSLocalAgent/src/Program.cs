@@ -20,7 +20,8 @@ namespace PETSLocalAgent
     /// <summary>
     /// The agent on the machine under test: serves the console's WCF contracts over net.tcp at the
     /// SUT address and agent port of the settings (SUTs file), and the same services over gRPC on the
-    /// next port, until Enter or the end of its input. An argument names another SUTs file.
+    /// next port, until Enter or the end of its input. An argument names another SUTs file, whose SUT
+    /// it then serves in place of those of the settings.
     /// </summary>
     public static class Program
     {
@@ -31,6 +32,7 @@ namespace PETSLocalAgent
             var repository = ConfigRepository.Instance;
             if (args.Length > 0)
             {
+                repository.AllEntities.Clear();
                 repository.LoadConfiguration(args[0]);
             }
             var sut = repository.GetSelectedOrFirstEntity();

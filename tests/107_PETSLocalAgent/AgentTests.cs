@@ -74,7 +74,7 @@ namespace Tests.Agent
             work();
         }
 
-        private static int FreePort()
+        public static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -133,6 +133,41 @@ namespace Tests.Agent
             Assert.Equal("15.0.25.2008", firmwareVersion);
             Assert.Equal(firmwareVersion, defaultGeneration);
             Assert.Equal(ProvisioningState.NotStarted, state);
+        }
+
+        [Fact]
+        public void AgentStartedOnASutsFileServesItsSutWhileItsOwnFileHoldsAnother()
+        {
+            // An agent whose folder's SUTs file (the settings') holds the fixture's SUT, started as the
+            // README does on another file with that SUT on a port of its own.
+            string bin = AppDomain.CurrentDomain.BaseDirectory, folder = Path.Combine(_agent.Folder, "other");
+            Directory.CreateDirectory(folder);
+            foreach (string file in new[] { "PETSLocalAgent.exe", "PETSLocalAgent.exe.config" })
+                File.Copy(Path.Combine(bin, file), Path.Combine(folder, file));
+            File.Copy(_agent.SutsFile, Path.Combine(folder, "Suts.xml"));
+            int port = AgentFixture.FreePort();
+            string named = Path.Combine(_agent.Folder, "Named.xml");
+            File.WriteAllText(named, File.ReadAllText(_agent.SutsFile).Replace("<CommunicationPort>" + _agent.Port + "<", "<CommunicationPort>" + port + "<"));
+            var info = new ProcessStartInfo("mono", "PETSLocalAgent.exe \"" + named + "\"")
+            {
+                WorkingDirectory = folder,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_PATH"] = bin;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process agent = Process.Start(info))
+            {
+                var line = agent.StandardOutput.ReadLineAsync();
+                bool started = line.Wait(60000);
+                agent.StandardInput.Close();
+                if (!agent.WaitForExit(20000))
+                    agent.Kill(); // one held by a warning box
+                Assert.True(started, "the agent did not start");
+                Assert.Contains("listening on net.tcp://127.0.0.1:" + port + "/", line.Result);
+            }
+            Assert.True(File.Exists(named));
         }
 
         [Fact]
