@@ -65,26 +65,16 @@ namespace Tests.Agent
         }
 
         /// <summary>
-        /// Runs the work with the agent's SUT on Tiger Lake, its ME firmware taken to be of the MEInfo
-        /// stand-in's generation (16.1; SupportedPlatforms.xml names none for Tiger Lake).
+        /// Runs the work with the agent's SUT on Tiger Lake, whose firmware generation (15.0, that of
+        /// the MEInfo stand-in) SupportedPlatforms.xml gives.
         /// </summary>
         public void OnTigerLake(Action work)
         {
             Sut.SystemBlock.PlatformData.Platform = APSCommon.General.PlatformVersion.TigerLake;
-            var tigerLake = Utils.PlatfromDefinitions.SupportedPlatformsConfigurations.Instance.SupportedPlatforms.Single(p => p.APSPlatformVersion == "TigerLake");
-            string version = tigerLake.Version;
-            tigerLake.Version = "16.1";
-            try
-            {
-                work();
-            }
-            finally
-            {
-                tigerLake.Version = version;
-            }
+            work();
         }
 
-        private static int FreePort()
+        public static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -126,18 +116,58 @@ namespace Tests.Agent
         [Fact]
         public void MeInformationComesFromTheMeInfoToolOfTheFirmwareGeneration()
         {
-            // The agent runs the MEInfo tool of Extensions/Bin/MEInfo/16.x (the stand-in, answering from the HECI stand-in's me.ini).
-            string firmwareVersion = null;
+            // The agent runs the MEInfo tool of Extensions/Bin/MEInfo/15.x, Tiger Lake's generation in
+            // SupportedPlatforms.xml (the stand-in, answering from the HECI stand-in's me.ini), and that of
+            // its default generation when the console names none.
+            string firmwareVersion = null, defaultGeneration = null;
             ProvisioningState state = ProvisioningState.Unknown;
             _client.Using<IMeInfo>(proxy =>
             {
                 proxy.UpdateOsBits("64-bit");
-                proxy.UpdateFirmwareVersion(new Version(16, 1));
+                proxy.UpdateFirmwareVersion(null);
+                defaultGeneration = proxy.FirmwareVersion;
+                proxy.UpdateFirmwareVersion(RemoteSutInformation.GetFwVersionByPlatformVersion(APSCommon.General.PlatformVersion.TigerLake));
                 firmwareVersion = proxy.FirmwareVersion;
                 Assert.Equal(MEIResults.SUCCESS, proxy.GetProvisioningState(out state));
             });
-            Assert.Equal("16.1.25.2008", firmwareVersion);
+            Assert.Equal("15.0.25.2008", firmwareVersion);
+            Assert.Equal(firmwareVersion, defaultGeneration);
             Assert.Equal(ProvisioningState.NotStarted, state);
+        }
+
+        [Fact]
+        public void AgentStartedOnASutsFileServesItsSutWhileItsOwnFileHoldsAnother()
+        {
+            // An agent whose folder's SUTs file (the settings') holds the fixture's SUT, started as the
+            // README does on another file with that SUT on a port of its own.
+            string bin = AppDomain.CurrentDomain.BaseDirectory, folder = Path.Combine(_agent.Folder, "other");
+            Directory.CreateDirectory(folder);
+            foreach (string file in new[] { "PETSLocalAgent.exe", "PETSLocalAgent.exe.config" })
+                File.Copy(Path.Combine(bin, file), Path.Combine(folder, file));
+            File.Copy(_agent.SutsFile, Path.Combine(folder, "Suts.xml"));
+            int port = AgentFixture.FreePort();
+            string named = Path.Combine(_agent.Folder, "Named.xml");
+            File.WriteAllText(named, File.ReadAllText(_agent.SutsFile).Replace("<CommunicationPort>" + _agent.Port + "<", "<CommunicationPort>" + port + "<"));
+            var info = new ProcessStartInfo("mono", "PETSLocalAgent.exe \"" + named + "\"")
+            {
+                WorkingDirectory = folder,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_PATH"] = bin;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process agent = Process.Start(info))
+            {
+                var line = agent.StandardOutput.ReadLineAsync();
+                bool started = line.Wait(60000);
+                agent.StandardInput.Close();
+                if (!agent.WaitForExit(20000))
+                    agent.Kill(); // one held by a warning box
+                Assert.True(started, "the agent did not start");
+                Assert.Contains("listening on net.tcp://127.0.0.1:" + port + "/", line.Result);
+            }
+            Assert.True(File.Exists(named));
         }
 
         [Fact]
