@@ -687,6 +687,11 @@ namespace ComplianceTool
                     if (AutomatedGui.Action == AutomatedGui.GuiAction.Run)
                     {
                         StartTest();
+                        // A run that did not start (its reason already shown) ends as a finished one.
+                        if (!backgroundWorkerTesting.IsBusy)
+                        {
+                            AutomatedGui.RunEnded();
+                        }
                     }
                 }
                 catch (Exception ex)

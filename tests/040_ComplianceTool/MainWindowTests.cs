@@ -92,6 +92,16 @@ namespace Tests.MainWindow
         }
 
         [Fact]
+        public void RunOfMissingPackageEndsSayingWhy()
+        {
+            var (code, output) = Run("-run -package Missing.pkg -sut ConfigTestSut");
+
+            Assert.Equal(0, code);
+            Assert.Contains("Unable to load package:\nCould not find package file", output);
+            Assert.Contains("No test is selected for running", output);
+        }
+
+        [Fact]
         public void RunWithoutSutPrintsWhatIsMissingAndOpensNoWindow()
         {
             var (code, output) = Run("-run -package UfsLuns.pkg");
