@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Tests.MainWindow
@@ -99,6 +100,111 @@ namespace Tests.MainWindow
             Assert.Equal(0, code);
             Assert.Contains("Unable to load package:\nCould not find package file", output);
             Assert.Contains("No test is selected for running", output);
+        }
+
+        /// <summary>The page titled so in the open SUT editor.</summary>
+        private static Control Page(string title)
+        {
+            return WindowDriver.Dialog<ConfigLayout.UI.ConfigTabs>().Controls.OfType<TabControl>().Single()
+                .TabPages.Cast<TabPage>().Single(t => t.Text == title);
+        }
+
+        private static void Type(string page, string box, string text)
+        {
+            WindowDriver.Find<TextBox>(Page(page), box).Text = text;
+        }
+
+        /// <summary>Clicks the editor's Save after the current step returns (a refusal shows a message).</summary>
+        private static bool Save()
+        {
+            var editor = WindowDriver.Dialog<ConfigLayout.UI.ConfigTabs>();
+            editor.BeginInvoke(new Action(editor.ButtonSave.PerformClick));
+            return true;
+        }
+
+        /// <summary>
+        /// In the window started with no SUTs file, SUT Management opens the editor on a new SUT: saved
+        /// without a name it is refused, then named and saved with its host and power box.
+        /// </summary>
+        private static void NewSutInSutManagement()
+        {
+            const string NAMING = "Simple Sut Configuration (No FW)", HOST = "General Host Settings";
+            string refused = null;
+            try
+            {
+                WindowDriver.Run(null,
+                    () => WindowDriver.Click("toolStripSutManageItem"),
+                    () =>
+                    {
+                        var editor = WindowDriver.Dialog<ConfigLayout.UI.ConfigTabs>();
+                        if (editor == null)
+                        {
+                            return false;
+                        }
+                        Assert.Equal("SUT Configuration - New SUT", editor.Text);
+                        foreach (string page in new[] { NAMING, HOST })
+                        {
+                            Assert.Equal("12000", WindowDriver.Find<TextBox>(Page(page), "tb_Port").Text);
+                            Type(page, "tb_UserName", "osadmin");
+                            Type(page, "tb_pwd", "OsPass01!");
+                        }
+                        Type(NAMING, "tb_wirelessAddress", "127.0.0.1");
+                        Type(HOST, "tb_wiredAddress", "127.0.0.1");
+                        WindowDriver.Find<RadioButton>(Page("PETS Power Provider"), "rb_APS3").Checked = true;
+                        return Save();
+                    },
+                    () => WindowDriver.CloseMessage(text => refused = text),
+                    () =>
+                    {
+                        Type(NAMING, "tb_Name", "NewSut");
+                        return Save();
+                    },
+                    () =>
+                    {
+                        if (ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("NewSut") == null)
+                        {
+                            return false;
+                        }
+                        var editor = WindowDriver.Dialog<ConfigLayout.UI.ConfigTabs>();
+                        editor.ChangedValues = false;
+                        editor.Close();
+                        return true;
+                    },
+                    () => Application.OpenForms.Cast<Form>().All(f => f == WindowDriver.Window || !f.Visible));
+                AppDomain.CurrentDomain.SetData("refused", refused);
+            }
+            catch (Exception ex)
+            {
+                // Handed back as text: the test's exceptions do not cross domains.
+                AppDomain.CurrentDomain.SetData("failure", ex.ToString());
+            }
+        }
+
+        [Fact]
+        public void NewSutIsNamedInSutManagementAndLoadedByTheRestartedProgram()
+        {
+            // The window runs in a domain of its own that reads the program's settings file, as the program does.
+            AppDomain window = AppDomain.CreateDomain("window", null, new AppDomainSetup { ApplicationBase = Bin, ConfigurationFile = Path.Combine(Bin, "ComplianceTool.exe.config") });
+            window.DoCallBack(NewSutInSutManagement);
+            string failure = (string)window.GetData("failure"), refused = (string)window.GetData("refused");
+            AppDomain.Unload(window);
+            Assert.Null(failure);
+            Assert.Equal("Invalid values: SUT name is required", refused);
+
+            ConfigCore.ConfigEngine.ConfigRepository.Instance.UpdateSingleton();
+            var sut = (ConfigMe.DataStructure.Entiteis.MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("NewSut");
+            Assert.Equal(12000, sut.ApplicationToolsBlock.Agent.CommunicationPort);
+            Assert.Equal(PetsPowerDataStructure.PowerProviderType.APS3, sut.DeviceBlock.Aps.ProviderType);
+            Assert.Equal("127.0.0.1", sut.SystemBlock.OsData.HostNetworks.Default.Address);
+            Assert.Equal(ConfigCore.DataStructure.Info.NetworkInterface.LAN, sut.SystemBlock.OsData.HostNetworks.Default.NetworkInterface);
+
+            // The program started again loads the SUTs file and runs a package on the new SUT.
+            File.Copy(Utils.Configuration.AppConfig.SutsFile, Path.Combine(_dir, "Suts.xml"), true);
+            var (code, output) = Run("-run -package UfsLuns.pkg -sut NewSut");
+
+            Assert.Equal(0, code);
+            Assert.DoesNotContain("Error", output);
+            Assert.Contains("Information: Test Completed", output);
         }
 
         [Fact]

@@ -38,20 +38,29 @@ namespace Tests.MainWindow
             suts = suts.Substring(0, i) + "    <DeviceBlock><Aps><ProviderType>APS3</ProviderType></Aps></DeviceBlock>\n" + suts.Substring(i);
             suts = suts.Replace("<SystemBlock>\n      <NetworkSkuData>", "<SystemBlock>\n      <PlatformData><Platform>Pets2</Platform></PlatformData>\n      <NetworkSkuData>");
             File.WriteAllText(AppConfig.SutsFile, suts);
+        }
+
+        /// <summary>Without a package, the window starts as with no arguments, with no SUTs file.</summary>
+        public static void Run(string package, params Func<bool>[] steps)
+        {
             string aps = Path.Combine(Path.GetTempPath(), "mainwin-aps.state");
             File.WriteAllText(aps, "PowerSource=AC\n");
             Environment.SetEnvironmentVariable("APS_STATE", aps);
             Environment.SetEnvironmentVariable("AMT_STATE", Path.Combine(Bin, "amt.ini"));
-        }
-
-        public static void Run(string package, params Func<bool>[] steps)
-        {
-            WriteSuts();
+            if (package == null)
+            {
+                File.Delete(AppConfig.SutsFile);
+            }
+            else
+            {
+                WriteSuts();
+                Assert.True(AutomatedGui.LoadArgs(new[] { "-open", "-package", package, "-sut", "ConfigTestSut" }));
+            }
+            ConfigCore.ConfigEngine.ConfigRepository.Instance.UpdateSingleton();
             if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PIUFS"))
             {
                 TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
             }
-            Assert.True(AutomatedGui.LoadArgs(new[] { "-open", "-package", package, "-sut", "ConfigTestSut" }));
             int next = 0;
             bool busy = false;
             bool done = false;
@@ -136,7 +145,10 @@ namespace Tests.MainWindow
                 }
                 AutomatedGui.Action = AutomatedGui.GuiAction.None;
                 Window = null;
-                Directory.Delete(Path.GetDirectoryName(package), true);
+                if (package != null)
+                {
+                    Directory.Delete(Path.GetDirectoryName(package), true);
+                }
             }
             if (error != null)
             {

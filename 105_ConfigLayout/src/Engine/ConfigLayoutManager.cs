@@ -37,6 +37,9 @@ namespace ConfigLayout.Engine
         /// <summary>For each page type named in the layout, the entity types it is shown for.</summary>
         private ILookup<string, Type> _pageEntities = Enumerable.Empty<string>().ToLookup(page => page, page => typeof(object));
 
+        /// <summary>The page types a new SUT gets whatever its entity type.</summary>
+        private List<string> _newSutPages = new List<string>();
+
         public void SetIsRequiredPackageRefresh(bool isRequired)
         {
             IsRequiredPackageRefresh = isRequired;
@@ -51,6 +54,7 @@ namespace ConfigLayout.Engine
             _pageEntities = layout.Elements("PagesOf")
                 .SelectMany(pages => pages.Elements("Page").Select(page => new { Page = page.Value, Entity = Type.GetType((string)pages.Attribute("Entity"), true) }))
                 .ToLookup(pair => pair.Page, pair => pair.Entity);
+            _newSutPages = layout.Elements("PagesOfNewSut").Elements("Page").Select(page => page.Value).ToList();
             if (LoadPages().Count == 0)
             {
                 throw new InvalidOperationException("No SUT configuration pages were found");
@@ -77,7 +81,9 @@ namespace ConfigLayout.Engine
                 entity = sut;
                 mode = ConfigTabMode.New;
             }
-            List<IConfigControl> pages = LoadPages().Where(page => IsPageOf(page, entity)).ToList();
+            // A new SUT's own pages come after the page that names it, so they are saved after it.
+            Func<IConfigControl, bool> namesNewSut = page => mode == ConfigTabMode.New && _newSutPages.Contains(page.GetType().FullName);
+            List<IConfigControl> pages = LoadPages().Where(page => IsPageOf(page, entity) || namesNewSut(page)).OrderBy(page => !namesNewSut(page)).ToList();
             using (var tabs = new ConfigTabs(entity, mode, !runningState, pages, pageName))
             {
                 tabs.ShowDialog();
