@@ -2,3 +2,5 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Tests")]
+// The AMT stand-in (stubs/HLAPI) is the same engine seen over the network: it shares its provisioning state.
+[assembly: InternalsVisibleTo("HLAPI")]

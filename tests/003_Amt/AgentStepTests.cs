@@ -36,7 +36,7 @@ namespace Tests.Amt
                 var step = AmtSut.RunPackage("PIManageabilityInfo", "061_PIManageabilityInfo", "AgentSteps.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)).Single();
 
                 Assert.True(step.IsPass, AmtSut.Log(step));
-                Assert.Contains("provisioning state: NotStarted", AmtSut.Log(step));
+                Assert.Contains("provisioning state: Completed", AmtSut.Log(step));
             });
         }
 

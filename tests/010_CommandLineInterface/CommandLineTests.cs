@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Tests.CommandLineInterface
@@ -128,11 +129,43 @@ namespace Tests.CommandLineInterface
         }
 
         [Fact]
-        public void TestMeConnReachesTheAmt()
+        public void TestMeConnReachesTheAmtOnlyAtItsAddressWithItsPassword()
         {
             var (code, output) = Run("-testmeconn -sutselect ConfigTestSut");
             Assert.True(code == 0, output);
             Assert.Contains("Test ME connectivity - LAN: Succeeded", output);
+
+            // amt.ini names no AMT at 127.0.0.3; the admin's password is refused with another.
+            string suts = File.ReadAllText(Path.Combine(_dir, "Suts.xml"));
+            foreach (var (changed, fault) in new[] { (suts.Replace("127.0.0.1", "127.0.0.3"), "no route to host"), (suts.Replace("<Password>P@ssw0rd</Password>", "<Password>Wr0ngPass</Password>"), "Unauthorized") })
+            {
+                File.WriteAllText(Path.Combine(_dir, "Suts.xml"), changed);
+                (code, output) = Run("-testmeconn -sutselect ConfigTestSut");
+                Assert.True(code != 0, output);
+                Assert.Contains("Test ME connectivity: Failed", output);
+                Assert.Contains(fault, output);
+            }
+        }
+
+        /// <summary>The run's reports (the per-test XML and the .htm) under logs/, as one text.</summary>
+        private string Reports()
+        {
+            return string.Join("\n", Directory.GetFiles(Path.Combine(_dir, "logs"), "*.*", SearchOption.AllDirectories).Select(File.ReadAllText));
+        }
+
+        /// <summary>
+        /// The ME is one engine seen through HECI and WS-Man: shipped provisioned, unprovisioned over
+        /// WS-Man, then read as not provisioned over HECI.
+        /// </summary>
+        [Fact]
+        public void UnprovisionOverWsManIsSeenOverHeci()
+        {
+            File.Copy(Path.Combine(Bin, "TestData", "054_PIConfiguration", "OneEngine.pkg"), Path.Combine(_dir, "OneEngine.pkg"));
+            var (code, output) = Run("-package OneEngine.pkg -sutselect ConfigTestSut -run -htmllog -logspath logs");
+            Assert.True(code == 0, output);
+            string reports = Reports();
+            Assert.Contains("Current Provisioning State is Completed", reports);
+            Assert.Contains("Current Provisioning State is NotStarted", reports);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace Tests.MeBlockUI
         {
             MeEntity sut = EditorDriver.NewMeSut("MeSut");
             sut.MeBlock.MEPlatformSize = PetsPowerDataStructure.PlatformSize.RB2;
-            sut.MeBlock.MeUsers.Add(new UserInfo { UserName = "admin", Password = "P@ssw0rd", Authentication = UserInfo.AuthenticationType.DIGEST });
+            sut.MeBlock.MeUsers.Add(new UserInfo { UserName = "meadmin", Password = "P@ssw0rd", Authentication = UserInfo.AuthenticationType.DIGEST });
             sut.MeBlock.MeUsers.SetDefaultUser(0);
             var lan = new NetworkDetails(NetworkInterface.LAN, "127.0.0.1", null, null);
             sut.MeBlock.Networks.List.Add(lan);
@@ -38,7 +38,7 @@ namespace Tests.MeBlockUI
             EditorDriver.Run(PAGE,
                 () =>
                 {
-                    Assert.Equal("admin", EditorDriver.Find<TextBox>("tb_UserName").Text);
+                    Assert.Equal("meadmin", EditorDriver.Find<TextBox>("tb_UserName").Text);
                     EditorDriver.Find<TextBox>("tb_address").Text = "300.1.1.1";
                     return ClickTest();
                 },
@@ -46,21 +46,21 @@ namespace Tests.MeBlockUI
                 () =>
                 {
                     EditorDriver.Find<TextBox>("tb_address").Text = "127.0.0.1";
-                    EditorDriver.Find<TextBox>("tb_UserName").Text = "meadmin";
+                    EditorDriver.Find<TextBox>("tb_UserName").Text = "admin"; // the AMT's admin (amt.ini)
                     return ClickTest();
                 },
                 () => !Application.OpenForms.OfType<ProgressWindow>().Any() && EditorDriver.CloseMessage(text => reached = text),
                 () => EditorDriver.Click(() => EditorDriver.Find<Button>("button_testWLANMeConnectivity")),
                 () => !Application.OpenForms.OfType<ProgressWindow>().Any() && EditorDriver.CloseMessage(text => reachedWireless = text),
                 () => EditorDriver.Click(() => EditorDriver.Editor.ButtonSave),
-                () => ((MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("MeSut")).MeBlock.MeUsers.DefaultUser.UserName == "meadmin"
+                () => ((MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("MeSut")).MeBlock.MeUsers.DefaultUser.UserName == "admin"
                     && EditorDriver.CloseEditor());
 
             Assert.Contains("Invalid address", refused);
             Assert.Contains("Connection Succeeded", reached);
             Assert.Contains("Connection Succeeded", reachedWireless);
             MeEntity saved = EditorDriver.ReadSut<MeEntity>("MeSut");
-            Assert.Equal("meadmin", saved.MeBlock.MeUsers.DefaultUser.UserName);
+            Assert.Equal("admin", saved.MeBlock.MeUsers.DefaultUser.UserName);
             Assert.Equal("127.0.0.1", saved.MeBlock.Networks.Find(NetworkInterface.WLAN).Address);
         }
     }

@@ -89,17 +89,19 @@ namespace Tests.PIConfiguration
         [Fact]
         public void UnProvisioningByHostBringsAProvisionedMeBackToPre()
         {
-            MeFirmware.State["ProvisioningState"] = "2";
             try
             {
                 var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "UnProvisioning.pkg");
 
                 Assert.True(steps.Single().IsPass, AmtSut.Log(steps.Single()));
                 Assert.Equal("0", MeFirmware.State["ProvisioningState"]);
+                // One engine: its AMT sees the state HECI left.
+                Assert.Equal("0", AmtSut.Read(CimClassesUtils.AMT_SETUP_AND_CONFIGURATION_SERVICE_NAME, null, "ProvisioningState"));
             }
             finally
             {
-                MeFirmware.State["ProvisioningState"] = "0";
+                MeFirmware.State["ProvisioningState"] = "2";
+                MeFirmware.State["ProvisioningMode"] = "1";
             }
         }
 

@@ -29,7 +29,7 @@ namespace Tests.PIConfiguration
         }
 
         [Fact]
-        public void PackageReadsAndConfirmsThePreProvisioningState()
+        public void PackageReadsAndConfirmsThePostProvisioningState()
         {
             if (ConfigRepository.Instance.GetEntityByName("ConfigTestSut") == null)
             {
@@ -62,7 +62,7 @@ namespace Tests.PIConfiguration
             }
             finally
             {
-                MeFirmware.State["ProvisioningState"] = "0";
+                MeFirmware.State["ProvisioningState"] = "2";
             }
         }
     }

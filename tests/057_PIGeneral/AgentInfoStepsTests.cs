@@ -51,7 +51,7 @@ namespace Tests.PIGeneral
                 Assert.True(steps[1].IsPass, AmtSut.Log(steps[1]));
                 Assert.Contains("Short Version: 16.1", AmtSut.Log(steps[1]));
                 Assert.True(steps[2].IsPass, AmtSut.Log(steps[2]));
-                Assert.Contains("The label value is Not started", AmtSut.Log(steps[2]));
+                Assert.Contains("The label value is Completed", AmtSut.Log(steps[2]));
                 Assert.True(steps[3].IsPass, AmtSut.Log(steps[3]));
                 Assert.Contains("Warning: Please update FIT version in Automation Configuration to: 16.1.25.XXXX", AmtSut.Log(steps[3]));
                 string xml = Directory.GetFiles(AppConfig.XmlsFromFITConstPath, "FitOutcome*.xml").Single();

@@ -137,7 +137,7 @@ namespace Tests.Agent
                 Assert.Equal(MEIResults.SUCCESS, proxy.GetProvisioningState(out state));
             });
             Assert.Equal("16.1.25.2008", firmwareVersion);
-            Assert.Equal(ProvisioningState.NotStarted, state);
+            Assert.Equal(ProvisioningState.Completed, state);
         }
 
         [Fact]
@@ -227,8 +227,8 @@ namespace Tests.Agent
                 Assert.True(cli.HasExited && cli.ExitCode == 0, output.Result);
             }
             string report = File.ReadAllText(Directory.GetFiles(Path.Combine(_agent.Folder, "Results"), "Agent*steps.xml", SearchOption.AllDirectories)[0]);
-            Assert.Contains("Current Provisioning State is NotStarted", report);
-            Assert.Contains("already un-provisioned", report);
+            Assert.Contains("Current Provisioning State is Completed", report);
+            Assert.Contains("Current provisioning state is Completed state", report);
             Assert.Contains("read: " + Path.Combine(_agent.Folder, "power"), report);
             Assert.Equal(File.ReadAllText(_agent.SutsFile), File.ReadAllText(Path.Combine(_agent.Folder, "back", "copy.xml")));
             Assert.False(Directory.Exists(Path.Combine(_agent.Folder, "onSut")));

@@ -1,8 +1,10 @@
 // Stand-in for the Intel AMT firmware of one platform: the management objects (class name ->
 // instances with properties) that both the high-level API stand-in and the WS-Man client
 // stand-in read and write, so that what one call sets the next one reads. One device is kept per
-// address for the life of the process; each starts from the state in amt.ini beside this assembly
-// (or the file named by AMT_STATE). The firmware methods the callers invoke are carried out here.
+// address that the state in amt.ini beside this assembly (or the file named by AMT_STATE) names with
+// its admin credentials, for the life of the process; each starts from that state. The AMT of the
+// engine behind this host's HECI driver (its me.ini AmtAddress) keeps its provisioning state there.
+// The firmware methods the callers invoke are carried out here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +16,9 @@ namespace HLAPI.Device
     {
         public const string ReturnValue = "ReturnValue";
         private const string Success = "0", Duplicate = "2058", NotFound = "2068", InvalidParameter = "36";
+
+        private const string Provisioning = "AMT_SetupAndConfigurationService";
+        private static readonly string[] EngineState = { "ProvisioningMode", "ProvisioningState" };
 
         private static readonly Dictionary<string, AmtDevice> Devices = new Dictionary<string, AmtDevice>(StringComparer.OrdinalIgnoreCase);
 
@@ -31,19 +36,34 @@ namespace HLAPI.Device
         public object Sync => _instances;
 
         /// <summary>
-        /// The device at this address; a missing address cannot be reached.
+        /// The device at this address for its admin user and password (or, for the engine of this
+        /// host, its local system account); an address the state names no AMT at cannot be reached,
+        /// wrong credentials are refused.
         /// </summary>
-        public static AmtDevice At(string address)
+        public static AmtDevice At(string address, string user, string password)
         {
             if (string.IsNullOrEmpty(address))
                 throw new Intel.Management.Wsman.WsmanUnreachableException("Unable to connect: no address given");
+            string[] amt = File.Exists(StateFile()) ? File.ReadLines(StateFile()).TakeWhile(l => !l.Trim().StartsWith("["))
+                .Where(l => l.Trim().StartsWith("Amt ") && l.Contains("=")).Select(l => l.Substring(l.IndexOf('=') + 1).Split(',').Select(f => f.Trim()).ToArray())
+                .FirstOrDefault(a => a.Length == 3 && string.Equals(a[0], address, StringComparison.OrdinalIgnoreCase)) : null;
+            if (amt == null)
+                throw new Intel.Management.Wsman.WsmanUnreachableException("Unable to connect to " + address + ": no route to host");
+            AmtDevice device;
             lock (Devices)
             {
-                if (!Devices.TryGetValue(address, out var device))
+                if (!Devices.TryGetValue(address, out device))
                     Devices[address] = device = new AmtDevice(address);
-                return device;
             }
+            var engine = HeciDriver.MeFirmware.State;
+            if (!(user == amt[1] && password == amt[2])
+                && !(device.IsEngine && engine.TryGetValue("LocalAccountUser", out var local) && user == local && engine.TryGetValue("LocalAccountPassword", out var secret) && password == secret))
+                throw new Intel.Management.Wsman.WsmanException("Unauthorized: the user name or password is wrong (HTTP 401)");
+            return device;
         }
+
+        /// <summary>True for the AMT of the engine behind this host's HECI driver (me.ini AmtAddress).</summary>
+        private bool IsEngine => HeciDriver.MeFirmware.State.TryGetValue("AmtAddress", out var address) && string.Equals(address, Address, StringComparison.OrdinalIgnoreCase);
 
         private static string StateFile()
         {
@@ -80,8 +100,14 @@ namespace HLAPI.Device
         public List<CimInstance> Find(string className, IEnumerable<CimSelector> selectors = null)
         {
             lock (Sync)
+            {
+                if (IsEngine && string.Equals(className, Provisioning, StringComparison.OrdinalIgnoreCase))
+                    foreach (var service in _instances.Where(i => string.Equals(i.ClassName, Provisioning, StringComparison.OrdinalIgnoreCase)))
+                        foreach (var name in EngineState)
+                            service[name] = HeciDriver.MeFirmware.State.TryGetValue(name, out var value) ? value : "0";
                 return _instances.Where(i => string.Equals(i.ClassName, className, StringComparison.OrdinalIgnoreCase)
                                              && (selectors == null || i.Matches(selectors))).ToList();
+            }
         }
 
         public List<CimInstance> Find(CimReference reference)
@@ -111,7 +137,11 @@ namespace HLAPI.Device
         public void Set(string className, string property, object value)
         {
             lock (Sync)
+            {
                 Single(className)[property] = value == null ? null : Text(value);
+                if (IsEngine && string.Equals(className, Provisioning, StringComparison.OrdinalIgnoreCase) && EngineState.Contains(property))
+                    HeciDriver.MeFirmware.State[property] = Text(value);
+            }
         }
 
         public void Add(CimInstance instance)

@@ -10,7 +10,7 @@ namespace Intel.Manageability
         {
             try
             {
-                return new AMTInstance(HLAPI.Device.AmtDevice.At(connection?.Host));
+                return new AMTInstance(HLAPI.Device.AmtDevice.At(connection?.Host, connection?.UserName, connection?.Password));
             }
             catch (WsmanException ex)
             {

@@ -1,5 +1,5 @@
 // Stand-in for the Intel AMT WS-Management client: each call goes to the in-memory device named
-// by the host part of Address.
+// by the host part of Address, with the connection's user name and password.
 using System;
 using System.Collections.Generic;
 using HLAPI.Device;
@@ -25,7 +25,7 @@ namespace Intel.Management.Wsman
                 Uri uri;
                 if (string.IsNullOrEmpty(Address) || !Uri.TryCreate(Address, UriKind.Absolute, out uri) || string.IsNullOrEmpty(uri.Host))
                     throw new WsmanUnreachableException("Unable to connect to " + Address);
-                return AmtDevice.At(uri.Host);
+                return AmtDevice.At(uri.Host, Username, Password);
             }
         }
 
