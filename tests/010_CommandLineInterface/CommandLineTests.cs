@@ -155,7 +155,7 @@ namespace Tests.CommandLineInterface
 
         /// <summary>
         /// The ME is one engine seen through HECI and WS-Man: shipped provisioned, unprovisioned over
-        /// WS-Man, then read as not provisioned over HECI.
+        /// WS-Man, then read as not provisioned over HECI; the FQDN step logs the name it sets.
         /// </summary>
         [Fact]
         public void UnprovisionOverWsManIsSeenOverHeci()
@@ -165,6 +165,7 @@ namespace Tests.CommandLineInterface
             Assert.True(code == 0, output);
             string reports = Reports();
             Assert.Contains("Current Provisioning State is Completed", reports);
+            Assert.Contains("Setting FQDN to lab-sut.test.local", reports);
             Assert.Contains("Current Provisioning State is NotStarted", reports);
         }
 

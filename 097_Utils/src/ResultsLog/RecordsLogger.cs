@@ -62,7 +62,7 @@ namespace Utils.ResultsLog
 
         public void LogActionAndResult(string action, string result = "", params object[] args)
         {
-            LogAction(action);
+            LogAction(action, args);
             LogResult(result, args);
         }
 
