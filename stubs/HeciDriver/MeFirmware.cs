@@ -236,7 +236,6 @@ namespace HeciDriver
                 w.Write((byte)0);
                 w.Write((byte)Number("IccActiveProfile"));
                 w.Write((byte)0);
-                w.Write((byte)0);
                 foreach (string key in profiles)
                 {
                     string[] p = Text(key).Split(',');

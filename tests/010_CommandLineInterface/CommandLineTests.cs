@@ -170,6 +170,21 @@ namespace Tests.CommandLineInterface
         }
 
         /// <summary>
+        /// The profile steps give the profile's name without its padding, so the HTML report is
+        /// written.
+        /// </summary>
+        [Theory]
+        [InlineData("059_PIICC", "IccProfiles.pkg", "Profile Name= Default")]
+        public void PackageStepReportsItsValue(string part, string package, string value)
+        {
+            File.Copy(Path.Combine(Bin, "TestData", part, package), Path.Combine(_dir, package));
+            var (code, output) = Run("-package " + package + " -sutselect ConfigTestSut -run -htmllog -logspath logs");
+            Assert.True(code == 0, output);
+            Assert.Contains(value, Reports());
+            Assert.NotEmpty(Directory.GetFiles(Path.Combine(_dir, "logs"), "*.htm"));
+        }
+
+        /// <summary>
         /// Runs the command line while the agent, started beside it as the README does, serves the
         /// SUT of the same SUTs file on its agent port.
         /// </summary>

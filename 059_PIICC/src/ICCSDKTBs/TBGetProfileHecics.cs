@@ -45,10 +45,8 @@ namespace PIICC.ICCSDKTBs
                     // The active profile id is used directly as an index into the descriptor
                     // array, so an id outside that array throws and is reported as a failure.
                     int entro = goodMessage.CurrentlyActiveProfileIndex.IccProfileId;
-                    // Only the base string has trailing NUL padding trimmed; the name keeps its
-                    // padding, so comparisons against ActiveProfileName must allow for it.
                     ActiveProfileBase = Encoding.Default.GetString(goodMessage.IccProfileDesc[entro].IccProfileBase).TrimEnd('\0');
-                    ActiveProfileName = Encoding.Default.GetString(goodMessage.IccProfileDesc[entro].IccProfileName);
+                    ActiveProfileName = Encoding.Default.GetString(goodMessage.IccProfileDesc[entro].IccProfileName).TrimEnd('\0');
 
                     logger.LogActionAndResult("Running get active profile", "Status is success. \nProfile Index= {0}, Profile Type= {1},Profile Name= {2}", new object[] { entro, ActiveProfileBase, ActiveProfileName });
                 }
