@@ -116,7 +116,7 @@ namespace PINewSpiFlash
                 // A readback mismatch of the data size returns false without throwing, and the
                 // hardware sequencing steps are never run. Exit still runs through the finally
                 // block.
-                if (WriteDataSize(logger, SFDPDataSize))
+                if (WriteDataSize(logger, SFDPDataSize) && WriteFlashAddress(logger))
                 {
                     IntPtr buffer;
                     DoHWSeqOperations(logger, ref init, out buffer);
@@ -212,6 +212,20 @@ namespace PINewSpiFlash
             return true;
         }
 
+
+        /// <summary>
+        /// Writes the Flash Address register, SPIBAR + 8h, with 0: the SFDP table is read from its start
+        /// </summary>
+        private bool WriteFlashAddress(IResultLogger logger)
+        {
+            logger.LogAction("Write to memory, write flash address 0");
+            IntPtr buffer = Marshal.AllocHGlobal(8);
+            PointerStructureManager.SetValueToPointer(buffer, 0u);
+            KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + 0x8, buffer, sizeof(UInt32));
+            Marshal.FreeHGlobal(buffer);
+            logger.LogResult("End writing to memory");
+            return true;
+        }
 
         /// <summary>
         /// Do the hardware sequence operations

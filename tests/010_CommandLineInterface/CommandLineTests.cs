@@ -171,10 +171,11 @@ namespace Tests.CommandLineInterface
 
         /// <summary>
         /// The profile steps give the profile's name without its padding, so the HTML report is
-        /// written.
+        /// written; the SFDP version is read alone, from the start of the flash part's table.
         /// </summary>
         [Theory]
         [InlineData("059_PIICC", "IccProfiles.pkg", "Profile Name= Default")]
+        [InlineData("063_PINewSpiFlash", "SfdpVersion.pkg", "SFDP Version has a value FF000106")]
         public void PackageStepReportsItsValue(string part, string package, string value)
         {
             File.Copy(Path.Combine(Bin, "TestData", part, package), Path.Combine(_dir, package));
