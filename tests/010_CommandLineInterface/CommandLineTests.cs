@@ -58,6 +58,7 @@ namespace Tests.CommandLineInterface
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["APS_STATE"] = Path.Combine(_dir, "aps.state");
             info.EnvironmentVariables["AMT_STATE"] = Path.Combine(Bin, "amt.ini");
+            info.EnvironmentVariables["KEYBOARD_EMULATOR_LOG"] = Path.Combine(_dir, "keys.log");
             if (usbKey != null)
                 info.EnvironmentVariables["APS_USB_KEY"] = usbKey;
             // The saved settings (-enable/-disable) go under the home folder.
@@ -183,6 +184,31 @@ namespace Tests.CommandLineInterface
             Assert.True(code == 0, output);
             Assert.Contains(value, Reports());
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(_dir, "logs"), "*.htm"));
+        }
+
+        /// <summary>
+        /// The MEBx step restarts the SUT with the power box's button while the command line
+        /// re-reads the box: each run ends with the SUT on again.
+        /// </summary>
+        [Fact]
+        public void MebxConfigurationRestartEndsWithTheSutOn()
+        {
+            File.Copy(Path.Combine(Bin, "TestData", "055_PIEmulator", "MebxRestart.pkg"), Path.Combine(_dir, "MebxRestart.pkg"));
+            // The key maps, beside the program.
+            string maps = Directory.CreateDirectory(Path.Combine(_dir, "KeyboardEmulator")).FullName;
+            foreach (string map in Directory.GetFiles(Path.Combine(Bin, "KeyboardEmulator")))
+                File.Copy(map, Path.Combine(maps, Path.GetFileName(map)));
+            File.WriteAllText(Path.Combine(_dir, "AutomationParameters.xml"), File.ReadAllText(Path.Combine(Bin, "AutomationParameters.xml"))
+                .Replace("<Name>UseKeyboardEmmulator</Name><Value>false</Value>", "<Name>UseKeyboardEmmulator</Name><Value>true</Value>"));
+            string config = Path.Combine(_dir, "CommandLineInterface.exe.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace(Path.Combine(Bin, "AutomationParameters.xml"), Path.Combine(_dir, "AutomationParameters.xml")));
+            for (int run = 0; run < 4; run++)
+            {
+                var (code, output) = Run("-package MebxRestart.pkg -sutselect ConfigTestSut -run");
+                Assert.True(code == 0, output);
+                Assert.Contains("SystemState=S0", File.ReadAllText(Path.Combine(_dir, "aps.state")));
+            }
+            Assert.Contains("Ctrl+P", File.ReadAllText(Path.Combine(_dir, "keys.log")));
         }
 
         /// <summary>

@@ -77,6 +77,11 @@ namespace Tests.Power
                 Assert.Equal(SystemState.S5, PowerBox.PollSystemState(SystemState.S5));
                 Assert.Equal(PowerSource.AC, aps.GetPowerSource());
 
+                // A reading that does not parse (the box's answer cut short) keeps the last state, which steps poll.
+                System.IO.File.AppendAllText(System.Environment.GetEnvironmentVariable("APS_STATE"), "SystemState=\n");
+                ApsDriver.UpdateSystemSignals();
+                Assert.True(aps.IsSystemInState(SystemState.S5));
+
                 aps.SetActiveUsbSwitchOut(UsbSwitchOut.Out2);
                 Assert.Equal(UsbSwitchOut.Out2, aps.GetActiveUsbSwitchOut());
                 Assert.Contains("UsbSwitch=Out2", box.State);

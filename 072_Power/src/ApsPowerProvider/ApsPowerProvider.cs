@@ -138,12 +138,15 @@ namespace Power.ApsPowerProvider
             string sstring = parser.parseInfoOutput(output, "ME State:");
             sstring = parser.RemoveCharsFromString(sstring);
             // A failed TryParse still assigns, setting the state to the enum's default value (0),
-            // not keeping the last value. The same holds for the three parses below.
+            // not keeping the last value. The same holds for the power source and deep-sleep parses below.
             Enum.TryParse(sstring, out MeState);
 
             string ss = parser.parseInfoOutput(output, "System State:");
             ss = parser.RemoveCharsFromString(ss);
-            Enum.TryParse(ss, out SystemState);
+            // Parsed into a local: a reading that does not parse keeps the last good state, which
+            // other threads poll.
+            if (Enum.TryParse(ss, out SystemState systemState))
+                SystemState = systemState;
 
             string pState = parser.parseInfoOutput(output, "Power Source:");
             pState = parser.RemoveCharsFromString(pState);
