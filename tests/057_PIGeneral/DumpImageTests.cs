@@ -10,7 +10,8 @@ namespace Tests.PIGeneral
 {
     /// <summary>
     /// PIGeneral's flash image steps in a package run through TestCaseManager: the SPI programmer
-    /// stand-in (dpcmd) reads a chip file of the test's own into the dumped-images folder, and the
+    /// stand-in (dpcmd) reads a chip file of the test's own into the dumped-images folder (made by
+    /// the build, as the program ships it), and the
     /// image tool stand-in (fitc) saves that image as XML and builds a new one from the changed XML.
     /// </summary>
     [Collection("ConfigRepository")]
@@ -25,14 +26,10 @@ namespace Tests.PIGeneral
             File.WriteAllBytes(chip, content);
             Directory.CreateDirectory(fit);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fitc.exe"), fit + "/fitc.exe", true);
-            Directory.CreateDirectory(AppConfig.BinsFromFITConstPath);
             var fitPath = AutomationParameters.Instance.Single(s => s.SectionName == "FIT").AutomationParameter.Single(p => p.Name == "FITPath");
             string savedFitPath = fitPath.Value;
             fitPath.Value = fit + "/fitc.exe";
             Environment.SetEnvironmentVariable("DPCMD_CHIP", chip);
-            if (Directory.Exists(AppConfig.DumpedImagesConstPath))
-                Directory.Delete(AppConfig.DumpedImagesConstPath, true);
-            Directory.CreateDirectory(AppConfig.DumpedImagesConstPath);
             AutomationParameters.Instance.Single(s => s.SectionName == "ImageOptions").AutomationParameter.Single(p => p.Name == "DediProgToolPath").Value
                 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dpcmd.exe");
             try
@@ -40,7 +37,9 @@ namespace Tests.PIGeneral
                 var steps = PackageRun.Run("DumpImage.pkg");
 
                 Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
-                Assert.Equal(content, File.ReadAllBytes(Directory.GetFiles(AppConfig.DumpedImagesConstPath, "Image*.bin").Single()));
+                string dumped = PackageRun.Log(steps[0]).Split(new[] { "Dumped File can be found in " }, StringSplitOptions.None)[1].Split('\n')[0];
+                Assert.Equal(content, File.ReadAllBytes(dumped));
+                File.Delete(dumped);
                 for (int i = 1; i < 4; i++)
                     Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
                 string built = PackageRun.Log(steps[3]).Split(new[] { "Image is written to " }, StringSplitOptions.None)[1].Split(' ', '\n')[0];
@@ -53,7 +52,6 @@ namespace Tests.PIGeneral
                 Directory.Delete(fit, true);
                 Environment.SetEnvironmentVariable("DPCMD_CHIP", null);
                 File.Delete(chip);
-                Directory.Delete(AppConfig.DumpedImagesConstPath, true);
             }
         }
     }
