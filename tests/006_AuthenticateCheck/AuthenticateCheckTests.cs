@@ -159,6 +159,24 @@ namespace Tests.AuthenticateCheck
         }
 
         [Fact]
+        public void BluetoothFactorPassingTheOsTestFindsTheIntelNetworkAdapter()
+        {
+            string config = Path.Combine(_dir, "Factors.xml");
+            using (var reader = new StreamReader(typeof(FactorCheckLibary.FactorCheck).Assembly.GetManifestResourceStream("FactorCheckLibrary.FactorConfig.xml")))
+            {
+                File.WriteAllText(config, Regex.Replace(reader.ReadToEnd(), @"(<BluetoothProximity>\s*)<OperatingSystems>.*?</OperatingSystems>", "$1<OperatingSystems />", RegexOptions.Singleline));
+            }
+
+            string output;
+            Run("/factors -v -c \"" + config + "\"", MePlatform, out output);
+
+            // The one Intel wireless adapter of WMI Win32_NetworkAdapter passes; the machine has no Bluetooth radio.
+            Assert.DoesNotContain("Invalid class", output);
+            Assert.DoesNotContain("No Intel network adapter found", output);
+            Assert.Contains("No Intel Wireless Bluetooth found", output);
+        }
+
+        [Fact]
         public void FactorsWithAMissingConfigFileEndsWithAFatalError()
         {
             string output;
