@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -58,6 +59,7 @@ namespace Tests.CommandLineInterface
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["APS_STATE"] = Path.Combine(_dir, "aps.state");
             info.EnvironmentVariables["AMT_STATE"] = Path.Combine(Bin, "amt.ini");
+            info.EnvironmentVariables["KEYBOARD_EMULATOR_LOG"] = Path.Combine(_dir, "keys.log");
             if (usbKey != null)
                 info.EnvironmentVariables["APS_USB_KEY"] = usbKey;
             // The saved settings (-enable/-disable) go under the home folder.
@@ -129,11 +131,85 @@ namespace Tests.CommandLineInterface
         }
 
         [Fact]
-        public void TestMeConnReachesTheAmt()
+        public void TestMeConnReachesTheAmtOnlyAtItsAddressWithItsPassword()
         {
             var (code, output) = Run("-testmeconn -sutselect ConfigTestSut");
             Assert.True(code == 0, output);
             Assert.Contains("Test ME connectivity - LAN: Succeeded", output);
+
+            // amt.ini names no AMT at 127.0.0.3; the admin's password is refused with another.
+            string suts = File.ReadAllText(Path.Combine(_dir, "Suts.xml"));
+            foreach (var (changed, fault) in new[] { (suts.Replace("127.0.0.1", "127.0.0.3"), "no route to host"), (suts.Replace("<Password>P@ssw0rd</Password>", "<Password>Wr0ngPass</Password>"), "Unauthorized") })
+            {
+                File.WriteAllText(Path.Combine(_dir, "Suts.xml"), changed);
+                (code, output) = Run("-testmeconn -sutselect ConfigTestSut");
+                Assert.True(code != 0, output);
+                Assert.Contains("Test ME connectivity: Failed", output);
+                Assert.Contains(fault, output);
+            }
+        }
+
+        /// <summary>The run's reports (the per-test XML and the .htm) under logs/, as one text.</summary>
+        private string Reports()
+        {
+            return string.Join("\n", Directory.GetFiles(Path.Combine(_dir, "logs"), "*.*", SearchOption.AllDirectories).Select(File.ReadAllText));
+        }
+
+        /// <summary>
+        /// The ME is one engine seen through HECI and WS-Man: shipped provisioned, unprovisioned over
+        /// WS-Man, then read as not provisioned over HECI; the FQDN step logs the name it sets.
+        /// </summary>
+        [Fact]
+        public void UnprovisionOverWsManIsSeenOverHeci()
+        {
+            File.Copy(Path.Combine(Bin, "TestData", "054_PIConfiguration", "OneEngine.pkg"), Path.Combine(_dir, "OneEngine.pkg"));
+            var (code, output) = Run("-package OneEngine.pkg -sutselect ConfigTestSut -run -htmllog -logspath logs");
+            Assert.True(code == 0, output);
+            string reports = Reports();
+            Assert.Contains("Current Provisioning State is Completed", reports);
+            Assert.Contains("Setting FQDN to lab-sut.test.local", reports);
+            Assert.Contains("Current Provisioning State is NotStarted", reports);
+        }
+
+        /// <summary>
+        /// The profile steps give the profile's name without its padding, so the HTML report is
+        /// written; the SFDP version is read alone, from the start of the flash part's table.
+        /// </summary>
+        [Theory]
+        [InlineData("059_PIICC", "IccProfiles.pkg", "Profile Name= Default")]
+        [InlineData("063_PINewSpiFlash", "SfdpVersion.pkg", "SFDP Version has a value FF000106")]
+        public void PackageStepReportsItsValue(string part, string package, string value)
+        {
+            File.Copy(Path.Combine(Bin, "TestData", part, package), Path.Combine(_dir, package));
+            var (code, output) = Run("-package " + package + " -sutselect ConfigTestSut -run -htmllog -logspath logs");
+            Assert.True(code == 0, output);
+            Assert.Contains(value, Reports());
+            Assert.NotEmpty(Directory.GetFiles(Path.Combine(_dir, "logs"), "*.htm"));
+        }
+
+        /// <summary>
+        /// The MEBx step restarts the SUT with the power box's button while the command line
+        /// re-reads the box: each run ends with the SUT on again.
+        /// </summary>
+        [Fact]
+        public void MebxConfigurationRestartEndsWithTheSutOn()
+        {
+            File.Copy(Path.Combine(Bin, "TestData", "055_PIEmulator", "MebxRestart.pkg"), Path.Combine(_dir, "MebxRestart.pkg"));
+            // The key maps, beside the program.
+            string maps = Directory.CreateDirectory(Path.Combine(_dir, "KeyboardEmulator")).FullName;
+            foreach (string map in Directory.GetFiles(Path.Combine(Bin, "KeyboardEmulator")))
+                File.Copy(map, Path.Combine(maps, Path.GetFileName(map)));
+            File.WriteAllText(Path.Combine(_dir, "AutomationParameters.xml"), File.ReadAllText(Path.Combine(Bin, "AutomationParameters.xml"))
+                .Replace("<Name>UseKeyboardEmmulator</Name><Value>false</Value>", "<Name>UseKeyboardEmmulator</Name><Value>true</Value>"));
+            string config = Path.Combine(_dir, "CommandLineInterface.exe.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace(Path.Combine(Bin, "AutomationParameters.xml"), Path.Combine(_dir, "AutomationParameters.xml")));
+            for (int run = 0; run < 4; run++)
+            {
+                var (code, output) = Run("-package MebxRestart.pkg -sutselect ConfigTestSut -run");
+                Assert.True(code == 0, output);
+                Assert.Contains("SystemState=S0", File.ReadAllText(Path.Combine(_dir, "aps.state")));
+            }
+            Assert.Contains("Ctrl+P", File.ReadAllText(Path.Combine(_dir, "keys.log")));
         }
 
         /// <summary>

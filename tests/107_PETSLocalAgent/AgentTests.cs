@@ -132,7 +132,7 @@ namespace Tests.Agent
             });
             Assert.Equal("15.0.25.2008", firmwareVersion);
             Assert.Equal(firmwareVersion, defaultGeneration);
-            Assert.Equal(ProvisioningState.NotStarted, state);
+            Assert.Equal(ProvisioningState.Completed, state);
         }
 
         [Fact]
@@ -257,8 +257,8 @@ namespace Tests.Agent
                 Assert.True(cli.HasExited && cli.ExitCode == 0, output.Result);
             }
             string report = File.ReadAllText(Directory.GetFiles(Path.Combine(_agent.Folder, "Results"), "Agent*steps.xml", SearchOption.AllDirectories)[0]);
-            Assert.Contains("Current Provisioning State is NotStarted", report);
-            Assert.Contains("already un-provisioned", report);
+            Assert.Contains("Current Provisioning State is Completed", report);
+            Assert.Contains("Current provisioning state is Completed state", report);
             Assert.Contains("read: " + Path.Combine(_agent.Folder, "power"), report);
             Assert.Equal(File.ReadAllText(_agent.SutsFile), File.ReadAllText(Path.Combine(_agent.Folder, "back", "copy.xml")));
             Assert.False(Directory.Exists(Path.Combine(_agent.Folder, "onSut")));
