@@ -125,7 +125,11 @@ namespace TestCasesLib
             set { lock (_statusLock) { _isPass = value; } }
         }
 
-        public virtual bool RunTest { get; set; }
+        public virtual bool RunTest
+        {
+            get { return _runTest; }
+            set { _runTest = value; }
+        }
 
         public virtual Guid Uuid { get; protected set; }
 

@@ -33,7 +33,7 @@ namespace Tests.MainWindow
         private static string[] Rows => TestGrid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["TestCaseName"].Value).ToArray();
 
         /// <summary>Drops a step of the steps kit ("TestSet.Step") below the last step, as dragging it from the kit does.</summary>
-        private static void DropStep(string fullName)
+        internal static void DropStep(string fullName)
         {
             var drop = new DragEventArgs(new DataObject(typeof(string).FullName, fullName), 0, -10000, -10000, DragDropEffects.Copy, DragDropEffects.Copy);
             typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(StepGrid, new object[] { drop });

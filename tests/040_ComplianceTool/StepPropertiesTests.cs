@@ -1,11 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using ComplianceTool;
-using Intel.PeTS.TDK.Plugins;
-using TestCasesLib;
 using Utils;
 using Xunit;
 using static Tests.MainWindow.WindowDriver;
@@ -20,7 +17,8 @@ namespace Tests.MainWindow
         {
             string package = Package("UfsLuns.pkg");
             string reopened = Package("UfsLuns.pkg");
-            Run(package,
+            Run(package, new Func<bool>[]
+            {
                 () => TestGrid.RowCount == 1 && Click("editPackageToolStripMenuItem"),
                 () =>
                 {
@@ -35,34 +33,14 @@ namespace Tests.MainWindow
                     Assert.Equal("AllocUnits", row.Cells[1].Value);
                     row.Cells[1].Value = "LogicalBlockSize";
                     Assert.True(Get<bool>("_packageHasChanges"));
-                    return Click("toolStripMenuItemSave");
-                },
-                () => CloseMessage(text => Assert.StartsWith("Do you want to save changes", text), DialogResult.Yes),
-                () =>
-                {
-                    if (Get<bool>("_packageHasChanges"))
-                    {
-                        return false;
-                    }
-                    File.Copy(package, reopened, true);
                     return true;
-                });
+                }
+            }.Concat(SaveAndCopy(package, reopened)).ToArray());
             XElement step = XDocument.Load(reopened).Descendants("Testblock").ElementAt(1);
             Assert.Equal("LogicalBlockSize", step.Descendants("Parameter").Single(p => (string)p.Attribute("name") == "ParamName").Attribute("value").Value);
 
             string value = null;
-            Action<object, StepEndEventArgs> onStepEnd = (s, e) => value = value ?? TestStepCommunicator.Me["ParamValue", "GetLunParamValue"]?.Value;
-            TestCaseManager.Instance.EventUtils.StepEnd += onStepEnd;
-            try
-            {
-                Run(reopened,
-                    () => TestGrid.RowCount == 1 && Click("btnRun"),
-                    () => CloseMessage(text => Assert.Equal("Test Completed", text)));
-            }
-            finally
-            {
-                TestCaseManager.Instance.EventUtils.StepEnd -= onStepEnd;
-            }
+            RunWith(reopened, (s, e) => value = value ?? TestStepCommunicator.Me["ParamValue", "GetLunParamValue"]?.Value);
             // LUN 1's LogicalBlockSize (0xC), not its AllocUnits (0x400).
             Assert.Equal("12", value);
         }

@@ -207,6 +207,41 @@ namespace Tests.MainWindow
             return true;
         }
 
+        /// <summary>The steps that save the edited package (Save, then Yes to the question) and copy the saved file.</summary>
+        public static Func<bool>[] SaveAndCopy(string package, string copy)
+        {
+            return new Func<bool>[]
+            {
+                () => Click("toolStripMenuItemSave"),
+                () => CloseMessage(text => Assert.StartsWith("Do you want to save changes", text), DialogResult.Yes),
+                () =>
+                {
+                    if (Get<bool>("_packageHasChanges"))
+                    {
+                        return false;
+                    }
+                    File.Copy(package, copy, true);
+                    return true;
+                }
+            };
+        }
+
+        /// <summary>Opens the package and runs it with Run, each step's end handed to the handler.</summary>
+        public static void RunWith(string package, Action<object, Intel.PeTS.TDK.Plugins.StepEndEventArgs> onStepEnd)
+        {
+            TestCasesLib.TestCaseManager.Instance.EventUtils.StepEnd += onStepEnd;
+            try
+            {
+                Run(package,
+                    () => TestGrid.RowCount == 1 && Click("btnRun"),
+                    () => CloseMessage(text => Assert.Equal("Test Completed", text)));
+            }
+            finally
+            {
+                TestCasesLib.TestCaseManager.Instance.EventUtils.StepEnd -= onStepEnd;
+            }
+        }
+
         public static DataGridView TestGrid => Get<DataGridView>("DGV_TestCases");
 
         public static DataGridView StepGrid => Get<DataGridView>("DGV_TestBlocks");
