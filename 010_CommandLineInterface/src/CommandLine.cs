@@ -108,9 +108,8 @@ namespace CommandLineInterface
 
         private string PackageFile
         {
-            // The package file is read by position from the raw arguments, so index 1 must hold
-            // it.
-            get { return this.Arguments[1]; }
+            // The value that follows -package among the raw arguments.
+            get { return this.Arguments[Array.FindIndex(this.Arguments, a => a == "-" + PACKAGE_FILE || a == "/" + PACKAGE_FILE) + 1]; }
         }
         private string PackagesResult
         {
@@ -600,13 +599,6 @@ namespace CommandLineInterface
                 {
                     System.Console.WriteLine(string.Format("   Name: {0}", name));
 
-                    // Listing stops with an exception at the first named entity that is not an ME
-                    // entity. Entities with an empty name are skipped before this check.
-                    if (!(ConfigRepository.AllEntities[i] is MeEntity))
-                    {
-                        throw new System.Exception("The Provided SUT is not an MEEntity type");
-                    }
-
                     SystemEntity entity = ConfigRepository.AllEntities[i] as SystemEntity;
 
                     if (entity != null)
@@ -916,11 +908,15 @@ namespace CommandLineInterface
                     return CLIExitCode.CodePassed;
                 }
 
-                // Enable or disable does not return here. Its own exit code is dropped, and the
-                // remaining arguments are still processed, so a lone -enable ends with CodePassed.
+                // A wrong setting number ends the run with its exit code; otherwise the remaining
+                // arguments are still processed.
                 if (Params.Selected(CommandLine.ENABLE) || Params.Selected(CommandLine.DISABLE))
                 {
-                    GetPETSSettings(Params);
+                    CLIExitCode settingsCode = GetPETSSettings(Params);
+                    if (settingsCode != CLIExitCode.CodePassed)
+                    {
+                        return settingsCode;
+                    }
                 }
 
                 // List all available suts
@@ -1058,8 +1054,13 @@ namespace CommandLineInterface
                 {
 
                     // The SUT is looked up before the package path is resolved, because a bare
-                    // package file name is resolved inside a folder chosen by SUT type.
+                    // package file name is resolved inside a folder chosen by SUT type. It becomes
+                    // the selected SUT, which the steps and the report use.
                     SystemEntity systemEntity = ConfigRepository.GetEntityByName(Params[SUT_SELECT]);
+                    if (systemEntity != null)
+                    {
+                        ConfigRepository.ChangeSelectedEntity(EntityRole.SUT, systemEntity);
+                    }
 
                     _xmlInputFilename = Params[CommandLine.PACKAGE_FILE];
 
@@ -1821,9 +1822,8 @@ namespace CommandLineInterface
         }
 
         /// <summary>
-        /// Returns the selected SUT, or the first one if none is selected, from the repository.
-        /// This is not necessarily the entity named by -sutselect, and reports are built from this
-        /// value.
+        /// Returns the selected SUT (the one -sutselect names), or the first one if none is
+        /// selected, from the repository. Reports are built from this value.
         /// </summary>
         private static SystemEntity SystemEntity
         {

@@ -146,7 +146,8 @@ namespace Reports
 
         /// <summary>
         /// The status names the HTML and spreadsheet reports read, from the runner's status: an
-        /// ended item (its outcome in IsPass) is Done.
+        /// item that never ran (Stop, the status before a run) is not run, an ended item (its
+        /// outcome in IsPass) is Done.
         /// </summary>
         private static string ReportStatus(ITestItem item, string notRun, string done)
         {
@@ -165,6 +166,7 @@ namespace Reports
                 case Status.FullyManual:
                 case Status.NOTRUN_FULLYMANUAL:
                     return "FullyManual";
+                case Status.Stop:
                 case Status.NotRun:
                 case Status.NotRunning:
                 case Status.NOTRUN_FAILURE:

@@ -941,6 +941,23 @@ namespace TestCasesLib
 
             return false;
         }
+
+        /// <summary>
+        /// The runner's behaviour a package's failure behaviour (079) names: Inherit is Default;
+        /// NextSubTest, NextIteration and NextTest skip the rest of the subtest, iteration and test.
+        /// </summary>
+        private static TestItemFailureBehavior RunnerBehavior(TestItemFailureBehavior behavior)
+        {
+            switch (behavior)
+            {
+                case TestItemFailureBehavior.Inherit: return TestItemFailureBehavior.Default;
+                case TestItemFailureBehavior.NextSubTest: return TestItemFailureBehavior.SkipAndContinueMoveToNextTest;
+                case TestItemFailureBehavior.NextIteration: return TestItemFailureBehavior.StopIteration;
+                case TestItemFailureBehavior.NextTest: return TestItemFailureBehavior.Stop;
+                default: return behavior;
+            }
+        }
+
         private bool PausedOrAborted()
         {
             return CurrentStatus == Status.Paused || CurrentStatus == Status.Aborted;
@@ -1082,15 +1099,16 @@ namespace TestCasesLib
                         // Picks the failure policy from the most specific level that sets one: the
                         // block, then this test case, then the package, and finally Stop. For
                         // example, a block set to Default inside a case set to AskUser gets
-                        // AskUser, and Default at all three levels gives Stop.
-                        var behavior = currentTb?.FailureBehavior ?? TestItemFailureBehavior.Default;
+                        // AskUser, and Default at all three levels gives Stop. The package's
+                        // names stand for the runner's behaviours (RunnerBehavior).
+                        var behavior = RunnerBehavior(currentTb?.FailureBehavior ?? TestItemFailureBehavior.Default);
                         if (behavior == TestItemFailureBehavior.Default) //Default is the Actully behavior of TB level 
                         {
-                            behavior = this.FailureBehavior;
+                            behavior = RunnerBehavior(this.FailureBehavior);
                         }
                         if (behavior == TestItemFailureBehavior.Default)
                         {
-                            behavior = TestCaseManager.Instance.PacakgeFailureBehavior;
+                            behavior = RunnerBehavior(TestCaseManager.Instance.PacakgeFailureBehavior);
                         }
                         if (behavior == TestItemFailureBehavior.Default)
                         {
@@ -1117,6 +1135,7 @@ namespace TestCasesLib
                         // block.
                         switch (ActualFailureBehavior)
                         {
+                            case TestItemFailureBehavior.StopIteration:
                             case TestItemFailureBehavior.PassFailFlag:
                             case TestItemFailureBehavior.Stop:
                             case TestItemFailureBehavior.InformUltimatum:

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Tests.CommandLineInterface
@@ -96,13 +98,24 @@ namespace Tests.CommandLineInterface
             Assert.Contains("Version: 1.0.0", output);
         }
 
-        [Fact]
-        public void SutsListsEverySutOfTheFile()
+        /// <summary>Adds an entity to the SUTs file.</summary>
+        private void AddSut(string entity)
         {
+            string suts = Path.Combine(_dir, "Suts.xml");
+            File.WriteAllText(suts, File.ReadAllText(suts).Replace("</ConfigRepository>", entity + "\n</ConfigRepository>"));
+        }
+
+        [Fact]
+        public void SutsListsEverySutOfTheFileTxeToo()
+        {
+            AddSut("  <TxeEntity>\n    <EntityType>ConfigTxe.DataStructures.Entities.TxeEntity, ConfigTxe, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null</EntityType>\n" +
+                "    <UniqueName>TxeSut</UniqueName>\n    <Role>SUT SYSTEM_MACHINE</Role>\n    <SystemBlock><OsData><HostNetworks><List><NetworkDetails><NetworkInterface>LAN</NetworkInterface>" +
+                "<Address>127.0.0.1</Address></NetworkDetails></List><Default><NetworkInterface>LAN</NetworkInterface><Address>127.0.0.1</Address></Default></HostNetworks></OsData></SystemBlock>\n  </TxeEntity>");
             var (code, output) = Run("-suts");
-            Assert.Equal(0, code);
+            Assert.True(code == 0, output);
             Assert.Contains("Name: ConfigTestSut", output);
             Assert.Contains("Name: ConfigTestConsole", output);
+            Assert.Contains("Name: TxeSut", output);
         }
 
         [Fact]
@@ -124,7 +137,9 @@ namespace Tests.CommandLineInterface
             Assert.Contains("Include FWSTS Data Collection - Enabled", Run("-enable 1").output);
             Assert.Contains("Include FWSTS Data Collection - Already Enabled", Run("-enable 1").output);
             Assert.Contains("Include FWSTS Data Collection - Disabled", Run("-disable 1").output);
-            Assert.Contains("Add a valid number - 3 not valid", Run("-enable 3").output);
+            var (code, output) = Run("-enable 3");
+            Assert.Equal(2, code);
+            Assert.Contains("Add a valid number - 3 not valid", output);
         }
 
         [Fact]
@@ -285,6 +300,54 @@ namespace Tests.CommandLineInterface
             Assert.Single(Directory.GetFiles(Path.Combine(_dir, "Results"), "LUN%201_Iteration2.xml", SearchOption.AllDirectories));
 
             Assert.Contains("Repeat must be a number", Run("-package Luns.pkg -sutselect ConfigTestSut -run -repeat two").output);
+        }
+
+        /// <summary>
+        /// -sutselect names the SUT that is not the file's selected one, before -package: the step
+        /// works on that SUT, the report names it, and the run is named after the package.
+        /// </summary>
+        [Fact]
+        public void RunUsesTheSutOfSutSelectAndIsNamedAfterThePackage()
+        {
+            string suts = File.ReadAllText(Path.Combine(_dir, "Suts.xml"));
+            int start = suts.IndexOf("  <MeEntity>", StringComparison.Ordinal);
+            AddSut(suts.Substring(start, suts.IndexOf("</MeEntity>", StringComparison.Ordinal) + "</MeEntity>".Length - start)
+                .Replace("ConfigTestSut", "OtherSut").Replace("<Selected>true</Selected>", "<Selected>false</Selected>"));
+            UsePackage("SelectedSut.pkg");
+            var (code, output) = Run("-sutselect OtherSut -package SelectedSut.pkg -run -htmllog");
+            Assert.True(code == 0, output);
+            string report = Assert.Single(Directory.GetDirectories(Path.Combine(_dir, "Results"), "SelectedSut_*"));
+            Assert.Contains("Working on SUT: OtherSut", File.ReadAllText(Path.Combine(report, "SUT%20record.xml")));
+            string html = File.ReadAllText(Directory.GetFiles(report, "*.htm").Single());
+            Assert.Contains("OtherSut", html);
+            Assert.DoesNotContain("ConfigTestSut", html);
+        }
+
+        /// <summary>
+        /// Each test of the package fails its step A2 in subtest A (then A3; subtest B: B1) in each of
+        /// two iterations. Its failure behaviour (Inherit: the package's NextIteration) decides which
+        /// later steps run; those that did not run are reported not run, not failed.
+        /// </summary>
+        [Fact]
+        public void FailureBehaviorsSkipTheRestOfTheSubtestIterationOrTest()
+        {
+            UsePackage("FailureBehaviors.pkg");
+            var (code, output) = Run("-package FailureBehaviors.pkg -sutselect ConfigTestSut -run -htmllog");
+            Assert.True(code == 1, output);
+            string report = Assert.Single(Directory.GetDirectories(Path.Combine(_dir, "Results"), "FailureBehaviors_*"));
+            string Ran(string test, int iteration)
+            {
+                string file = Path.Combine(report, $"{test}_Iteration{iteration}.xml");
+                return File.Exists(file) ? string.Join(" ", XDocument.Load(file).Descendants("TestBlock")
+                    .Where(s => (string)s.Element("Status") == "Done").Select(s => (string)s.Element("Description"))) : "none";
+            }
+            Assert.Equal(new[] { "A1 A2 B1", "A1 A2 B1" }, new[] { Ran("NextSubTest", 1), Ran("NextSubTest", 2) });
+            Assert.Equal(new[] { "A1 A2", "A1 A2" }, new[] { Ran("NextIteration", 1), Ran("NextIteration", 2) });
+            Assert.Equal(new[] { "A1 A2", "none" }, new[] { Ran("NextTest", 1), Ran("NextTest", 2) });
+            Assert.Equal(new[] { "A1 A2", "A1 A2" }, new[] { Ran("Inherit", 1), Ran("Inherit", 2) });
+            // In the .htm the steps that did not run (A3 of the seven iterations, B1 of five) are not run.
+            string html = File.ReadAllText(Directory.GetFiles(report, "*.htm").Single());
+            Assert.Equal(12, html.Split(new[] { "status-box status-deselected" }, StringSplitOptions.None).Length - 1);
         }
 
         [Fact]
