@@ -124,7 +124,7 @@ namespace Tests.MainWindow
 
         /// <summary>
         /// In the window started with no SUTs file, SUT Management opens the editor on a new SUT: saved
-        /// without a name it is refused, then named and saved with its host and power box.
+        /// without a name it is refused, then without a platform, then saved with its name, platform, host and power box.
         /// </summary>
         private static void NewSutInSutManagement()
         {
@@ -159,6 +159,13 @@ namespace Tests.MainWindow
                         Type(NAMING, "tb_Name", "NewSut");
                         return Save();
                     },
+                    () => WindowDriver.CloseMessage(text => refused += "; " + text),
+                    () =>
+                    {
+                        var platforms = WindowDriver.Find<ComboBox>(Page("Platform"), "cb_Platform");
+                        platforms.SelectedItem = platforms.Items.Cast<Utils.PlatfromDefinitions.SupportedPlatform>().Single(p => p.Title == "Tiger Lake");
+                        return Save();
+                    },
                     () =>
                     {
                         if (ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("NewSut") == null)
@@ -189,7 +196,7 @@ namespace Tests.MainWindow
             string failure = (string)window.GetData("failure"), refused = (string)window.GetData("refused");
             AppDomain.Unload(window);
             Assert.Null(failure);
-            Assert.Equal("Invalid values: SUT name is required", refused);
+            Assert.Equal("Invalid values: SUT name is required; Invalid values: Select the SUT's platform", refused);
 
             ConfigCore.ConfigEngine.ConfigRepository.Instance.UpdateSingleton();
             var sut = (ConfigMe.DataStructure.Entiteis.MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("NewSut");
@@ -197,6 +204,7 @@ namespace Tests.MainWindow
             Assert.Equal(PetsPowerDataStructure.PowerProviderType.APS3, sut.DeviceBlock.Aps.ProviderType);
             Assert.Equal("127.0.0.1", sut.SystemBlock.OsData.HostNetworks.Default.Address);
             Assert.Equal(ConfigCore.DataStructure.Info.NetworkInterface.LAN, sut.SystemBlock.OsData.HostNetworks.Default.NetworkInterface);
+            Assert.Equal(APSCommon.General.PlatformVersion.TigerLake, sut.SystemBlock.PlatformData.Platform);
 
             // The program started again loads the SUTs file and runs a package on the new SUT.
             File.Copy(Utils.Configuration.AppConfig.SutsFile, Path.Combine(_dir, "Suts.xml"), true);
@@ -205,6 +213,9 @@ namespace Tests.MainWindow
             Assert.Equal(0, code);
             Assert.DoesNotContain("Error", output);
             Assert.Contains("Information: Test Completed", output);
+            string report = Directory.GetDirectories(Path.Combine(_dir, "Results")).Single();
+            Assert.Contains("<Value>NewSut</Value>", File.ReadAllText(Path.Combine(report, "RunReport.xml")));
+            Assert.Contains("ReadCardInfo", File.ReadAllText(Path.Combine(report, "UFS%20LUNs.xml")));
         }
 
         [Fact]

@@ -81,9 +81,9 @@ namespace ConfigLayout.Engine
                 entity = sut;
                 mode = ConfigTabMode.New;
             }
-            // A new SUT's own pages come after the page that names it, so they are saved after it.
-            Func<IConfigControl, bool> namesNewSut = page => mode == ConfigTabMode.New && _newSutPages.Contains(page.GetType().FullName);
-            List<IConfigControl> pages = LoadPages().Where(page => IsPageOf(page, entity) || namesNewSut(page)).OrderBy(page => !namesNewSut(page)).ToList();
+            // A new SUT's own pages come after the pages of a new SUT (in the layout's order), so they are saved after them.
+            Func<IConfigControl, int> newSutOrder = page => mode == ConfigTabMode.New && _newSutPages.Contains(page.GetType().FullName) ? _newSutPages.IndexOf(page.GetType().FullName) : _newSutPages.Count;
+            List<IConfigControl> pages = LoadPages().Where(page => IsPageOf(page, entity) || newSutOrder(page) < _newSutPages.Count).OrderBy(newSutOrder).ToList();
             using (var tabs = new ConfigTabs(entity, mode, !runningState, pages, pageName))
             {
                 tabs.ShowDialog();
