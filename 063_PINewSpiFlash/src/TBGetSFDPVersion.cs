@@ -116,8 +116,9 @@ namespace PINewSpiFlash
                 // A readback mismatch of the data size returns false without throwing, and the
                 // hardware sequencing steps are never run. Exit still runs through the finally
                 // block.
-                if (WriteDataSize(logger, SFDPDataSize) && WriteFlashAddress(logger))
+                if (WriteDataSize(logger, SFDPDataSize))
                 {
+                    WriteFlashAddress(logger);
                     IntPtr buffer;
                     DoHWSeqOperations(logger, ref init, out buffer);
 
@@ -216,7 +217,7 @@ namespace PINewSpiFlash
         /// <summary>
         /// Writes the Flash Address register, SPIBAR + 8h, with 0: the SFDP table is read from its start
         /// </summary>
-        private bool WriteFlashAddress(IResultLogger logger)
+        private void WriteFlashAddress(IResultLogger logger)
         {
             logger.LogAction("Write to memory, write flash address 0");
             IntPtr buffer = Marshal.AllocHGlobal(8);
@@ -224,7 +225,6 @@ namespace PINewSpiFlash
             KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + 0x8, buffer, sizeof(UInt32));
             Marshal.FreeHGlobal(buffer);
             logger.LogResult("End writing to memory");
-            return true;
         }
 
         /// <summary>
