@@ -3,6 +3,7 @@ using ConfigCore.DataStructure.Entiteis;
 using ConfigCore.DataStructure.Info;
 using ConfigGuiPluginInterface;
 using ConfigLayout.UI;
+using ConfigMe.DataStructure.Blocks;
 using Mono.Addins;
 using System;
 using System.Collections.Generic;
@@ -17,12 +18,14 @@ namespace SystemBlockUI
     /// <summary>
     /// Tab registered as a Mono.Addins extension; it chooses the SUT's platform (one of
     /// SupportedPlatforms.xml), its platform type, the network interfaces it supports and its OS,
-    /// which the other pages, the power rules and the run read from the SystemBlock.
+    /// which the other pages, the power rules and the run read from the SystemBlock; for an ME SUT
+    /// also its ME platform size (MeBlock), which decides the pages the editor shows.
     /// </summary>
     [Extension]
     public class PlatformPage : UserControl, IConfigControl
     {
         private SystemBlock _block;
+        private MeBlock _meBlock;
         private ConfigTabMode _mode;
         // Set while the page fills its lists, so that only the user's choices enable Save.
         private bool isLoad;
@@ -31,6 +34,7 @@ namespace SystemBlockUI
         private ComboBox cb_PlatformType;
         private ComboBox cb_Network;
         private ComboBox cb_Os;
+        private ComboBox cb_MeSize;
 
         public PlatformPage()
         {
@@ -56,6 +60,11 @@ namespace SystemBlockUI
             cb_PlatformType.SelectedItem = _block.PlatformData.PlatformType;
             Fill(cb_Network, _block.NetworkSkuData.SupportedNetworkInterface);
             Fill(cb_Os, _block.OsData.OsType);
+            _meBlock = entity.Blocks.GetBlock<MeBlock>();
+            cb_MeSize.Enabled = _meBlock != null;
+            cb_MeSize.Items.Clear();
+            cb_MeSize.Items.AddRange(Enum.GetValues(typeof(PetsPowerDataStructure.PlatformSize)).Cast<object>().Distinct().ToArray());
+            cb_MeSize.SelectedItem = _meBlock?.MEPlatformSize;
             isLoad = false;
             return true;
         }
@@ -80,6 +89,12 @@ namespace SystemBlockUI
             {
                 parentWindow.ButtonSave.Enabled = true;
                 parentWindow.ChangedValues = true;
+                // The ME platform size decides which pages apply (the ME settings page is for RB2 and RB3).
+                if (sender == cb_MeSize)
+                {
+                    _meBlock.MEPlatformSize = (PetsPowerDataStructure.PlatformSize)cb_MeSize.SelectedItem;
+                    parentWindow.ShowPagesThatApply();
+                }
             }
         }
 
@@ -143,12 +158,13 @@ namespace SystemBlockUI
         private void InitializeComponent()
         {
             this.SuspendLayout();
-            string[] labels = { "Platform:", "Platform type:", "Network interfaces:", "Operating system:" };
+            string[] labels = { "Platform:", "Platform type:", "Network interfaces:", "Operating system:", "ME platform size:" };
             this.cb_Platform = new ComboBox { Name = "cb_Platform", DisplayMember = "Title" };
             this.cb_PlatformType = new ComboBox { Name = "cb_PlatformType" };
             this.cb_Network = new ComboBox { Name = "cb_Network" };
             this.cb_Os = new ComboBox { Name = "cb_Os" };
-            ComboBox[] boxes = { cb_Platform, cb_PlatformType, cb_Network, cb_Os };
+            this.cb_MeSize = new ComboBox { Name = "cb_MeSize" };
+            ComboBox[] boxes = { cb_Platform, cb_PlatformType, cb_Network, cb_Os, cb_MeSize };
             for (int i = 0; i < boxes.Length; i++)
             {
                 // Rows are 30 pixels apart, the label left of its list.

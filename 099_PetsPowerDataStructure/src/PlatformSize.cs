@@ -13,9 +13,10 @@ namespace PetsPowerDataStructure
         PETS_PLATFORM_SIZE_NOT_SET = 1 << 1,
         AnySize = 1 << 2,
         consumer = 1 << 3,
-        Consumer = 1 << 4,
+        // The parts name the consumer and corporate sizes in either case: one value each.
+        Consumer = consumer,
         corporate = 1 << 5,
-        Corporate = 1 << 6,
+        Corporate = corporate,
         Client = 1 << 7,
         Full = 1 << 8,
         AMT = 1 << 9,

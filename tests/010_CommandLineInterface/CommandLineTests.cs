@@ -440,6 +440,28 @@ namespace Tests.CommandLineInterface
             Assert.Equal(12, html.Split(new[] { "status-box status-deselected" }, StringSplitOptions.None).Length - 1);
         }
 
+        /// <summary>
+        /// With the power trace on, a failed step waits the shipped TotalDelayAfterFail with the
+        /// trace's records in its log, and the run goes on to the next test.
+        /// </summary>
+        [Fact]
+        public void FailedStepUnderThePowerTraceWaitsAndTheRunGoesOn()
+        {
+            File.Copy(Path.Combine(Bin, "GeneralParameters.xml"), Path.Combine(_dir, "GeneralParameters.xml"));
+            string suts = Path.Combine(_dir, "Suts.xml");
+            File.WriteAllText(suts, File.ReadAllText(suts).Replace("</ProviderType>", "</ProviderType><APSRefreshEnabled>true</APSRefreshEnabled>"));
+            UsePackage("FailureUnderTrace.pkg");
+            var (code, output) = Run("-package FailureUnderTrace.pkg -sutselect ConfigTestSut -run -failurebehavior NextStep");
+            Assert.True(code == 1, output);
+            Assert.Contains("Running test : Missing - Failed", output);
+            string report = Assert.Single(Directory.GetDirectories(Path.Combine(_dir, "Results")));
+            string failed = File.ReadAllText(Path.Combine(report, "Missing.xml"));
+            Assert.Contains("Adding additional delay after failure", failed);
+            Assert.Contains("<Action>Intel® APS Trace</Action>", failed);
+            Assert.Contains("<Result>42</Result>", File.ReadAllText(Path.Combine(report, "Convert.xml")));
+            Assert.True(File.Exists(Path.Combine(report, "RunReport.xml")));
+        }
+
         [Fact]
         public void FailureBehaviorStopEndsTheRunAtTheFirstFailedTest()
         {

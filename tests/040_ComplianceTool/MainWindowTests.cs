@@ -41,9 +41,9 @@ namespace Tests.MainWindow
             File.Copy(Path.Combine(Bin, "TestData", "088_TestCasesLib", "UfsLuns.pkg"), Path.Combine(_dir, "UfsLuns.pkg"));
         }
 
-        private (int code, string output) Run(string args)
+        private (int code, string output) Run(string args, string program = "ComplianceTool.exe")
         {
-            var info = new ProcessStartInfo("mono", "ComplianceTool.exe " + args)
+            var info = new ProcessStartInfo("mono", program + " " + args)
             {
                 WorkingDirectory = _dir,
                 UseShellExecute = false,
@@ -164,6 +164,13 @@ namespace Tests.MainWindow
                     {
                         var platforms = WindowDriver.Find<ComboBox>(Page("Platform"), "cb_Platform");
                         platforms.SelectedItem = platforms.Items.Cast<Utils.PlatfromDefinitions.SupportedPlatform>().Single(p => p.Title == "Tiger Lake");
+                        WindowDriver.Find<ComboBox>(Page("Platform"), "cb_MeSize").SelectedItem = Enum.Parse(typeof(PetsPowerDataStructure.PlatformSize), (string)AppDomain.CurrentDomain.GetData("size"));
+                        if ((string)AppDomain.CurrentDomain.GetData("size") == "RB2")
+                        {
+                            Type("Intel® ME Settings", "tb_UserName", "meadmin");
+                            Type("Intel® ME Settings", "tb_pwd", "MePass01!");
+                            Type("Intel® ME Settings", "tb_address", "127.0.0.1");
+                        }
                         return Save();
                     },
                     () =>
@@ -187,11 +194,15 @@ namespace Tests.MainWindow
             }
         }
 
-        [Fact]
-        public void NewSutIsNamedInSutManagementAndLoadedByTheRestartedProgram()
+        /// <summary>A consumer SUT gets no ME user; an RB2 SUT gets it on the ME settings page its size brings.</summary>
+        [Theory]
+        [InlineData("Consumer")]
+        [InlineData("RB2")]
+        public void NewSutIsNamedInSutManagementAndLoadedByTheRestartedProgram(string size)
         {
             // The window runs in a domain of its own that reads the program's settings file, as the program does.
             AppDomain window = AppDomain.CreateDomain("window", null, new AppDomainSetup { ApplicationBase = Bin, ConfigurationFile = Path.Combine(Bin, "ComplianceTool.exe.config") });
+            window.SetData("size", size);
             window.DoCallBack(NewSutInSutManagement);
             string failure = (string)window.GetData("failure"), refused = (string)window.GetData("refused");
             AppDomain.Unload(window);
@@ -216,6 +227,17 @@ namespace Tests.MainWindow
             string report = Directory.GetDirectories(Path.Combine(_dir, "Results")).Single();
             Assert.Contains("<Value>NewSut</Value>", File.ReadAllText(Path.Combine(report, "RunReport.xml")));
             Assert.Contains("ReadCardInfo", File.ReadAllText(Path.Combine(report, "UFS%20LUNs.xml")));
+
+            // So does the command line, whose report has the SUT's sections (the ME settings with the ME user for RB2).
+            foreach (string file in new[] { "CommandLineInterface.exe", "SystemConfigReportPlugin.dll", "ReportPluginInterface.dll" })
+                File.Copy(Path.Combine(Bin, file), Path.Combine(_dir, file));
+            File.Copy(Path.Combine(_dir, "ComplianceTool.exe.config"), Path.Combine(_dir, "CommandLineInterface.exe.config"));
+            Directory.Delete(Path.Combine(_dir, "Results"), true);
+            (code, output) = Run("-package UfsLuns.pkg -sutselect NewSut -run", "CommandLineInterface.exe");
+            Assert.True(code == 0, output);
+            string runReport = File.ReadAllText(Directory.GetFiles(Path.Combine(_dir, "Results"), "RunReport.xml", SearchOption.AllDirectories).Single());
+            Assert.Contains("<Title>System Information</Title>", runReport);
+            Assert.Equal(size == "RB2", runReport.Contains("<Title>Intel® ME Settings</Title>") && runReport.Contains("<Value>meadmin</Value>"));
         }
 
         [Fact]

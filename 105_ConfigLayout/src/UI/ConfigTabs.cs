@@ -14,7 +14,8 @@ using Utils.Exceptions;
 namespace ConfigLayout.UI
 {
     /// <summary>
-    /// The SUT configuration editor: one tab for each page that loads the SUT and applies to it.
+    /// The SUT configuration editor: one tab for each page that loads the SUT and applies to it
+    /// (a page's choice, such as the ME platform size, may change which do).
     /// The pages edit a copy of the SUT. Save validates every page (the first bad value is shown
     /// and its tab selected), writes the pages into the copy, puts the copy in the repository in
     /// place of the SUT (or adds it, for a new SUT) and saves the SUTs file. Test runs the shown
@@ -23,8 +24,11 @@ namespace ConfigLayout.UI
     public class ConfigTabs : BaseForm
     {
         private static readonly ILog _debugLog = LogManager.GetLogger(typeof(ConfigTabs));
+        /// <summary>Every page with its tab, in order; the tab is in _tabs while the page applies.</summary>
         private readonly List<KeyValuePair<TabPage, IConfigControl>> _pages = new List<KeyValuePair<TabPage, IConfigControl>>();
         private readonly GenericEntity _entity;
+        private readonly ConfigTabMode _mode;
+        private readonly bool _allowEditing;
         private GenericEntity _inRepository;
         private readonly TabControl _tabs;
         private readonly AMT_OuterButton _buttonTest;
@@ -34,6 +38,8 @@ namespace ConfigLayout.UI
         {
             _inRepository = mode == ConfigTabMode.New ? null : entity;
             _entity = mode == ConfigTabMode.New ? entity : (GenericEntity)entity.DeepClone();
+            _mode = mode;
+            _allowEditing = allowEditing;
 
             Text = "SUT Configuration - " + (_entity.UniqueName ?? "New SUT");
             ClientSize = new Size(760, 560);
@@ -51,16 +57,11 @@ namespace ConfigLayout.UI
 
             foreach (IConfigControl page in pages)
             {
-                if (!Applies(page, mode))
-                {
-                    continue;
-                }
-                page.AllowEditing(allowEditing);
-                var tab = new TabPage(page.GetPageTitle()) { AutoScroll = true };
+                var tab = new TabPage { AutoScroll = true };
                 tab.Controls.Add((Control)page);
-                _tabs.TabPages.Add(tab);
                 _pages.Add(new KeyValuePair<TabPage, IConfigControl>(tab, page));
             }
+            ShowPagesThatApply();
             TabPage first = _tabs.TabPages.Cast<TabPage>().FirstOrDefault(tab => tab.Text == pageName);
             if (first != null)
             {
@@ -75,12 +76,44 @@ namespace ConfigLayout.UI
         public bool ChangedValues { get; set; }
 
         /// <summary>
+        /// Shows, in their order, the pages that now apply to the SUT (loading each from it) and hides
+        /// the shown pages whose prerequisite no longer holds.
+        /// </summary>
+        public void ShowPagesThatApply()
+        {
+            int index = 0;
+            foreach (var pair in _pages)
+            {
+                if (_tabs.TabPages.Contains(pair.Key))
+                {
+                    if (!pair.Value.PreRequisite())
+                    {
+                        _tabs.TabPages.Remove(pair.Key);
+                        continue;
+                    }
+                }
+                else if (Applies(pair.Value, _mode))
+                {
+                    pair.Value.AllowEditing(_allowEditing);
+                    pair.Key.Text = pair.Value.GetPageTitle();
+                    _tabs.TabPages.Insert(index, pair.Key);
+                }
+                else
+                {
+                    continue;
+                }
+                index++;
+            }
+        }
+
+        /// <summary>
         /// The Save button's job (pages that change the SUT while loading call it too): validates
         /// and saves every page; false when a page has a bad value or the save fails.
         /// </summary>
         public bool SaveClick()
         {
-            foreach (var pair in _pages)
+            var shown = _pages.Where(pair => _tabs.TabPages.Contains(pair.Key)).ToList();
+            foreach (var pair in shown)
             {
                 string msg = string.Empty;
                 if (!pair.Value.ValidateFormat(ref msg))
@@ -90,7 +123,7 @@ namespace ConfigLayout.UI
                     return false;
                 }
             }
-            foreach (var pair in _pages)
+            foreach (var pair in shown)
             {
                 if (!pair.Value.SaveDataToEntity())
                 {
