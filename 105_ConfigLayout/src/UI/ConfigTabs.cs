@@ -84,25 +84,21 @@ namespace ConfigLayout.UI
             int index = 0;
             foreach (var pair in _pages)
             {
-                if (_tabs.TabPages.Contains(pair.Key))
+                bool shown = _tabs.TabPages.Contains(pair.Key);
+                if (shown && !pair.Value.PreRequisite())
                 {
-                    if (!pair.Value.PreRequisite())
-                    {
-                        _tabs.TabPages.Remove(pair.Key);
-                        continue;
-                    }
+                    _tabs.TabPages.Remove(pair.Key);
                 }
-                else if (Applies(pair.Value, _mode))
+                else if (!shown && Applies(pair.Value, _mode))
                 {
                     pair.Value.AllowEditing(_allowEditing);
                     pair.Key.Text = pair.Value.GetPageTitle();
                     _tabs.TabPages.Insert(index, pair.Key);
                 }
-                else
+                if (_tabs.TabPages.Contains(pair.Key))
                 {
-                    continue;
+                    index++;
                 }
-                index++;
             }
         }
 
