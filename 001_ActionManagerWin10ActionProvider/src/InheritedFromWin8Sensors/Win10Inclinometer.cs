@@ -168,8 +168,10 @@ namespace ActionManager.Win10ActionProvider.Sensors.InheritedFromWin8Sensors
                         {
                             newInclinometer = null;
                         }
-                        // If no instance could be made the old sensor stays in _sensor, but its
-                        // events stay stopped.
+                        // If no instance could be made the old sensor stays in _sensor and its
+                        // events are restarted.
+                        if (newInclinometer == null && _dataReceived != null)
+                            StartEvent();
                         if (newInclinometer == null)
                             throw new WinRTApiException(WinRTFailureReason.SensorUnsupport, string.Format("{0} property change failed for sensor {1}. Cannot create new sensor instance for {2}.",
                                                                                                           property, SensorType, readingType));
