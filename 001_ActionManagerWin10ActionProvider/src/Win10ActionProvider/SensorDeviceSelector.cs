@@ -10,8 +10,7 @@ namespace Win10ActionProvider
     {
         /// <summary>
         /// Maps an interface class GUID, upper case without braces, to a sensor kind code.
-        /// OnNewAsyncSensorAdded matches upper-cased GUIDs ordinally, so keys with lower-case
-        /// letters never match and those devices are set up as custom sensors.
+        /// OnNewAsyncSensorAdded matches upper-cased GUIDs ordinally, so keys must be upper case.
         /// </summary>
         public static Dictionary<string,string> DeviceSelectorDict = new Dictionary<string, string>
         {
@@ -24,7 +23,7 @@ namespace Win10ActionProvider
             {"03B52C73-BB76-463F-9524-38DE76EB700B","0x7B" },
             {"09485F5A-759E-42C2-BD4B-A349B75C8643","0x76" },
             {"038B0283-97B4-41C8-BC24-5FF1AA48FEC7","0x7C" },
-            {"55E5EFFB-15C7-40df-8698-A84B7C863C53","0xC2" },
+            {"55E5EFFB-15C7-40DF-8698-A84B7C863C53","0xC2" },
             {"CDB5D8F7-3CFD-41C8-8542-CCE622CF5D6E","0x8A" },
             {"B19F89AF-E3EB-444B-8DEA-202575A71599","0xB4" },
             {"40993B51-4706-44DC-98D5-C920C037FFAB","0x8E" },
