@@ -196,11 +196,15 @@ namespace ActionManager.Win10ActionProvider.Sensors
         {
             var task = _sensor.GetCurrentReadingAsync();
             // The reading arrives later through the Completed callback and goes to _dataReceived,
-            // so Poll always returns null. The callback does not check for null, so a Clear before
-            // it fires makes it throw.
+            // so Poll always returns null. The callback skips readings that did not complete and
+            // does nothing once Clear has run.
             task.Completed += (info, status) =>
             {
-                _dataReceived(GetSensorRecord(info.GetResults()), null);
+                var handler = _dataReceived;
+                if (handler != null && status == Windows.Foundation.AsyncStatus.Completed)
+                {
+                    handler(GetSensorRecord(info.GetResults()), null);
+                }
             };
             return null;
         }
