@@ -320,17 +320,17 @@ namespace ActionManager.Win10ActionProvider.Sensors
                     else if (custumeValue.Value != null && custumeValue.Value is byte[])
                     {
                         // Byte arrays are shown as space-separated floats. A length that is not a
-                        // multiple of 4 gives null, which String.Join prints as an empty string.
+                        // multiple of 4 gives null, which is shown as an empty string.
                         var array = GetFloatArrayFromByteArray((byte[]) custumeValue.Value);
                         customParameter.Add(fieldName);
-                        metaDataFields.Add(String.Join(" ", array));
+                        metaDataFields.Add(array == null ? "" : String.Join(" ", array));
                     }
                     else
                     {
-                        customParameter.Add(fieldName);
                         // A null value throws here and is reported through the catch below as a
                         // parse error entry.
                         metaDataFields.Add(custumeValue.Value.ToString());
+                        customParameter.Add(fieldName);
                     }
                 }
                 catch (Exception exc)
