@@ -193,7 +193,7 @@ namespace Amt
         {
             if (string.IsNullOrEmpty(meAddress))
             {
-                meAddress = meBlock.Networks.Default?.Address;
+                meAddress = UseWirelessAddress ? meBlock.Networks.Wireless?.Address : meBlock.Networks.Default?.Address;
             }
 
             const string AMT_ADDRESS_STRING_FORMAT = "http://{0}:{1}/wsman";

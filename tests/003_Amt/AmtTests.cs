@@ -34,6 +34,18 @@ namespace Tests.Amt
         }
 
         [Fact]
+        public void WirelessConnectionGoesToTheWirelessAddress()
+        {
+            // The power-gating reset's connection: the wired link has no address, the AMT answers
+            // on the wireless one.
+            var block = AmtSut.Block();
+            block.Networks.Default.Address = "";
+            block.Networks.List.Add(new ConfigCore.DataStructure.Info.NetworkDetails(ConfigCore.DataStructure.Info.NetworkInterface.WLAN, "127.0.0.1", null, null));
+            IWsmanConnection wsman = block.GetWsmanConnectionWireless();
+            Assert.False(wsman.NewReference(CimClassesUtils.GetQueryString(Power, null)).Get().GetProperty("PowerState").IsNull);
+        }
+
+        [Fact]
         public void TlsIsEnabledWithTheAddedCertificate()
         {
             string dir = Path.Combine(Path.GetTempPath(), "amt-tls-" + Guid.NewGuid());
