@@ -313,8 +313,8 @@ namespace AuthenticateCheck
         }
 
         /// <summary>
-        /// The return code is not checked before the result is read. The output is never filtered
-        /// by success, so callers relying on `sets` should check the returned value.
+        /// The result is read only when the call returns SOk; otherwise `sets` stays empty, so
+        /// callers relying on `sets` should check the returned value.
         /// </summary>
         public uint GetPolicyActionFactorsData2(string action, out List<SetData> sets)
         {
@@ -330,6 +330,10 @@ namespace AuthenticateCheck
             // Action data is queried for the placeholder SID, not for a real account.
             var user = GetDummyUserSid();
             uint ret = DGetPolicyActionFactorsData2(_mfaHandle, action, user, ref p);
+            if (ret != (uint)MfaReturnValue.SOk)
+            {
+                return ret;
+            }
             pData = (PolicyActionFactorsData2)Marshal.PtrToStructure(p, typeof(PolicyActionFactorsData2));
 
             for (int i = 0; i < pData.numSets; i++)
@@ -353,10 +357,18 @@ namespace AuthenticateCheck
         public void Dispose()
         {
             // Must finalize the Intel® Authenticate engine
-            FinalizeMfa(_mfaHandle);
+            if (_isMfaInitialized)
+            {
+                _isMfaInitialized = false;
+                FinalizeMfa(_mfaHandle);
+            }
 
             // Then free the engine's library
-            FreeLibrary(_hModule);
+            if (_hModule != IntPtr.Zero)
+            {
+                FreeLibrary(_hModule);
+                _hModule = IntPtr.Zero;
+            }
         }
     }
 }
