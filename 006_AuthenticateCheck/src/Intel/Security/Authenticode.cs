@@ -300,8 +300,7 @@ namespace Intel.Security
 
             // The signature count query needs version 6.2 or later. On older systems the
             // single-signature check is skipped and only full verification runs.
-            if (Environment.OSVersion.Version.Major >= 6
-                && Environment.OSVersion.Version.Minor >= 2
+            if (Environment.OSVersion.Version >= new Version(6, 2)
                 && !VerifyFileIsSignedBySingleCertificate(fileName))
             {
                 return false;
@@ -537,7 +536,7 @@ namespace Intel.Security
             {
                 if (string.Equals(sig, certThumbprint1, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    return true;
+                    return VerifyFileTrust(fileName, false, false);
                 }
             }
             return false;
@@ -591,7 +590,8 @@ namespace Intel.Security
             {
                 // Any chain element matching any given thumbprint is enough, whether it is the
                 // signer, an intermediate or the root. An invalid chain never matches.
-                return Enumerable.Intersect(x509Chain.ChainElements.Cast<X509ChainElement>().Select(e => e.Certificate.Thumbprint), thumbprints, new ThumbsComparer()).Any();
+                return VerifyFileTrust(fileName, false, false)
+                    && Enumerable.Intersect(x509Chain.ChainElements.Cast<X509ChainElement>().Select(e => e.Certificate.Thumbprint), thumbprints, new ThumbsComparer()).Any();
             }
             
             return false;
