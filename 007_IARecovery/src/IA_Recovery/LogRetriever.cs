@@ -20,6 +20,7 @@ namespace IA_Recovery
         #region Variables
         private readonly string _destinationFolder;
         private string _log;
+        private bool _zipCreated;
 
         #region possible log path locations
         public static string ClientServiceName {  get { return "IAClientService"; } }
@@ -177,7 +178,10 @@ namespace IA_Recovery
             CreateInternalLog();
             Thread.Sleep(1000);
             ZipFolderAndDelete();
-            Logger.Instance.AddEntry("Success!");
+            if (_zipCreated)
+            {
+                Logger.Instance.AddEntry("Success!");
+            }
             #endregion
         }
 
@@ -537,17 +541,24 @@ namespace IA_Recovery
                         // folder.
                         _dest = _dest.Replace(".log", "_" + userName + ".log");
                     }
-                    Directory.CreateDirectory(Path.GetDirectoryName(_dest));
-                    // Overwrites existing files, so a later copy to the same target replaces an
-                    // earlier one.
-                    File.Copy(logFile, _dest, true);
+                    try
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(_dest));
+                        // Overwrites existing files, so a later copy to the same target replaces an
+                        // earlier one.
+                        File.Copy(logFile, _dest, true);
+                    }
+                    catch (Exception)
+                    {
+                        Logger.Instance.AddEntry(string.Format("Failed copy file {0} to {1}", logFile, _dest));
+                    }
                 });
 
 
             }
             catch (Exception)
             {
-                // The first copy failure ends the loop, and any remaining files may not be copied.
+                // A single file that fails is noted and skipped; failures outside the copy loop end here.
                 Logger.Instance.AddEntry(string.Format("Failed copy files from {0} to {1}", sourcefolder, desFolder));
             }
         }
@@ -634,6 +645,7 @@ namespace IA_Recovery
             // second failure the error is logged and success flips back to true, which ends the
             // loop.
             bool success = true;
+            _zipCreated = false;
             //generate zip file
             var zipPath = Path.Combine(Path.GetDirectoryName(_destinationFolder),
                 string.Format(Resources.AuthenticateLogsStr + "_{0}.zip", DateTime.Now.ToString("yyyy-MM-dd-h-mm-ss")));
@@ -642,6 +654,7 @@ namespace IA_Recovery
                 try
                 {
                     ZipFile.CreateFromDirectory(_destinationFolder, zipPath);
+                    _zipCreated = true;
                     success = true;
                 }
                 catch (Exception ex)
@@ -664,6 +677,11 @@ namespace IA_Recovery
                 }
             } while (!success);
 
+            // Without a zip, the staging folder is kept so the collected logs are not lost.
+            if (!_zipCreated)
+            {
+                return;
+            }
 
             success = true;
             do
