@@ -19,7 +19,7 @@ namespace BurnUtils
             // Removes "\fitc.exe" so a path given with the executable still resolves to its
             // folder.
             _toolPath = toolPath?.Replace(@"\fitc.exe", string.Empty);
-            _newConfigurationFullPath = Path.Combine(toolPath, "New_Configuration.txt");
+            _newConfigurationFullPath = Path.Combine(_toolPath, "New_Configuration.txt");
         }
 
         public void CreateCustomizedImage(string defaultImageFullPath, string customizedImageFullPath)
@@ -111,7 +111,7 @@ namespace BurnUtils
         {
             // ConfigParams.txt lands in the tool folder because that is where the fitc tool writes
             // it; the path cannot be chosen.
-            _imageConfigurationFileFullPath = Path.Combine(toolPath, "ConfigParams.txt");// file path is hard coded because this the file path that the fitc tool generate with him
+            _imageConfigurationFileFullPath = Path.Combine(toolPath?.Replace(@"\fitc.exe", string.Empty), "ConfigParams.txt");// file path is hard coded because this the file path that the fitc tool generate with him
         }
 
         private string GetLine(string field)

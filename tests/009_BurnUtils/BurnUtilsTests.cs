@@ -82,6 +82,21 @@ namespace Tests.BurnUtils
         }
 
         [Fact]
+        public void ToolGivenWithItsExecutableNameWorksInItsFolder()
+        {
+            string tool = FitcFolder(), image = Path.Combine(_dir, "default.bin"), custom = Path.Combine(_dir, "custom.bin");
+            File.WriteAllText(image, "Boot Guard = Disabled\r\n");
+            var fitc = new FitcText(tool + @"\fitc.exe");
+
+            fitc.CreateDefaultConfigurationFile(image);
+            fitc.SetImageFields(FitcTemplate.ConvertStringToFitcParameterList("Boot Guard;Enabled"));
+            fitc.CreateCustomizedImage(image, custom);
+
+            Assert.Equal("Boot Guard = Enabled\r\n", File.ReadAllText(custom));
+            Assert.True(File.Exists(Path.Combine(tool, "New_Configuration.txt")));
+        }
+
+        [Fact]
         public void UnknownFieldAndMissingImageAreErrors()
         {
             var fitc = new FitcText(FitcFolder());
