@@ -82,6 +82,20 @@ namespace Tests.Config
         }
 
         [Fact]
+        public void ASaveThatFailsLeavesThePasswordsInClear()
+        {
+            ConfigRepository rep = Load(CopyOfSutFile());
+            var me = (MeEntity)rep.GetEntityByName(SUT);
+
+            Assert.ThrowsAny<IOException>(() => rep.SaveConfiguration(Path.Combine(_dir, "NoSuchFolder", "Saved.xml")));
+            Assert.Equal("P@ssw0rd", me.MeBlock.MeUsers.DefaultUser.Password);
+
+            string saved = Path.Combine(_dir, "Saved.xml");
+            rep.SaveConfiguration(saved);
+            Assert.Equal("P@ssw0rd", ((MeEntity)Load(saved).GetEntityByName(SUT)).MeBlock.MeUsers.DefaultUser.Password);
+        }
+
+        [Fact]
         public void ReselectingByRoleLeavesEntitiesOfOtherRoles()
         {
             ConfigRepository rep = Load(CopyOfSutFile());

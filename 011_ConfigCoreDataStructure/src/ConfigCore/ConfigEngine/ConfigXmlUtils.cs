@@ -563,10 +563,16 @@ namespace ConfigCore.ConfigEngine
 			XmlAttributes xmlAttrs = CreateAttributesForEntitiesTypes(rep);
 			xmlOverrides.Add(typeof(ConfigRepository),"AllEntities",xmlAttrs);
             // Passwords are encrypted only for the length of the write and decrypted right after.
-            // If Serialize throws, the repository is left holding encrypted passwords.
+            // They are decrypted again even if Serialize throws.
             EncryptPassword(rep);
-			XmlUtils.Serialize(rep , filename, xmlOverrides);
-            DecryptPassword(rep);
+            try
+            {
+				XmlUtils.Serialize(rep , filename, xmlOverrides);
+            }
+            finally
+            {
+				DecryptPassword(rep);
+            }
 		}
 
 		private static XmlAttributes CreateAttributesForEntitiesTypes(ConfigRepository rep)
