@@ -96,6 +96,17 @@ namespace Tests.Config
         }
 
         [Fact]
+        public void TheOsBitnessIsSavedAndReadBack()
+        {
+            ConfigRepository rep = Load(CopyOfSutFile());
+            ((SystemEntity)rep.GetEntityByName(SUT)).SystemBlock.OsData.OsBits = "64";
+            string saved = Path.Combine(_dir, "Saved.xml");
+            rep.SaveConfiguration(saved);
+
+            Assert.Equal("x64", ((SystemEntity)Load(saved).GetEntityByName(SUT)).SystemBlock.OsData.OsBits);
+        }
+
+        [Fact]
         public void ReselectingByRoleLeavesEntitiesOfOtherRoles()
         {
             ConfigRepository rep = Load(CopyOfSutFile());

@@ -220,7 +220,7 @@ namespace ConfigCore.DataStructure.Info
            set { _osArchitecture = value; }
        }
        /// <summary>
-       /// Accepts "64" and "32"; any other text, including "x64", becomes UNKNOWN. The getter
+       /// Accepts "64", "32", "x64" and "x32"; any other text becomes UNKNOWN. The getter
        /// returns the enum name, so "64" reads back as "x64".
        /// </summary>
        public string OsBits {
@@ -234,11 +234,13 @@ namespace ConfigCore.DataStructure.Info
                 switch (value)
                 {
                     case "64":
+                    case "x64":
                         {
                             _osBits = OsBitsType.x64;
                             break;
                         }
                     case "32":
+                    case "x32":
                         {
                             _osBits = OsBitsType.x32;
                             break;
