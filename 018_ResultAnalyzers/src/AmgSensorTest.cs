@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ResultAnalyzers.AnlyzingActivities;
@@ -43,10 +44,10 @@ namespace ResultAnalyzers
             {
                 _gyro = Preprocessor.ListTranspose(gyro);
                 _averageGyroVec = AnalyzerActions.CalculateAvargeVector(_gyro, 0, _testStartIndex);
-                // A gyro whose at-rest average sums below 1e-6 or to NaN is treated as not
-                // working, so GyroError and GyroRestVector return null. A negative sum also counts
-                // as below the limit.
-                if ((_averageGyroVec.Sum() < 1.0e-6) || (double.IsNaN(_averageGyroVec.Sum())))
+                // A gyro whose at-rest average magnitudes sum below 1e-6 or to NaN is treated as not
+                // working, so GyroError and GyroRestVector return null. Negative axis averages count
+                // by their magnitude.
+                if ((_averageGyroVec.Sum(v => Math.Abs(v)) < 1.0e-6) || (double.IsNaN(_averageGyroVec.Sum())))
                 {
                     _gyroEnable = false; //Gyro Isn't working..
                 }
