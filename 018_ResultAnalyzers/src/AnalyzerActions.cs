@@ -48,8 +48,18 @@ namespace ResultAnalyzers
                 deltas.Add(actualVector[i + 1] - actualVector[i]);
             }
 
-            return deltas.GroupBy(d => d)
-                         .Select(d => new KeyValuePair<double, double>(d.Key, (deltas.Count(d1 => Math.Abs(d1 - d.Key) < 1.0e-6) * 100) / deltas.Count)).ToList();
+            // Deltas within 1e-6 of an earlier distinct delta count in that delta's group only.
+            List<double> keys = new List<double>();
+            foreach (double delta in deltas)
+            {
+                if (!keys.Any(k => Math.Abs(delta - k) < 1.0e-6))
+                {
+                    keys.Add(delta);
+                }
+            }
+
+            return deltas.GroupBy(d => keys.First(k => Math.Abs(d - k) < 1.0e-6))
+                         .Select(d => new KeyValuePair<double, double>(d.Key, (d.Count() * 100) / deltas.Count)).ToList();
         }
     }
 }
