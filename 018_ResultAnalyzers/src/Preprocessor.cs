@@ -24,7 +24,7 @@ namespace ResultAnalyzers
                 // Values within Epsilon of zero count as padding.
                 int firstNonZeroIndex = data.FindIndex(d => Math.Abs(d) > Epsilon);
                 // Mutates and returns the same list that was passed in.
-                data.RemoveRange(0, firstNonZeroIndex);
+                data.RemoveRange(0, firstNonZeroIndex < 0 ? data.Count : firstNonZeroIndex);
                 return data;
             }
             throw new ArgumentNullException("data");
