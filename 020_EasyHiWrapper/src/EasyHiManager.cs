@@ -31,6 +31,7 @@ namespace EasyHiWrapper
                     if (hapi != null)
                     {
                         hapi.Dispose();
+                        hapi = null;
                     }
                     hapi = new EasyHIapi(file);
                     MajorVersion = hapi.FwMajorVersion;
