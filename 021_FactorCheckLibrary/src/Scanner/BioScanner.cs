@@ -35,7 +35,15 @@ namespace FactorCheckLibrary.Scanner
         /// with WinBioFree.
         /// </summary>
         [DllImport(WinBioDllName, EntryPoint = "WinBioEnumBiometricUnits", SetLastError = true)]
-        public static extern UInt32 WinBioEnumBiometricUnits(WinBioBiometricType factor, out IntPtr unitSchemaArray, out int unitCount);
+        private static extern UInt32 WinBioEnumBiometricUnitsNative(WinBioBiometricType factor, out IntPtr unitSchemaArray, out UIntPtr unitCount);
+
+        public static UInt32 WinBioEnumBiometricUnits(WinBioBiometricType factor, out IntPtr unitSchemaArray, out int unitCount)
+        {
+            UIntPtr count;
+            UInt32 result = WinBioEnumBiometricUnitsNative(factor, out unitSchemaArray, out count);
+            unitCount = (int)count.ToUInt64();
+            return result;
+        }
 
         [DllImport(WinBioDllName, EntryPoint = "WinBioFree", SetLastError = true)]
         public static extern UInt32 WinBioFree(IntPtr address);
