@@ -21,7 +21,8 @@ namespace WpfResources.Behaviors
             var thickness = (uint) dependencyPropertyChangedEventArgs.NewValue;
 
             var behavior = (DroppableBorderBehavior) dependencyObject;
-            behavior.AssociatedObject.Padding = GetBarThickness(thickness, BorderVisibility.Both, behavior.DropOrientation);
+            if (behavior.AssociatedObject != null)
+                behavior.AssociatedObject.Padding = GetBarThickness(thickness, BorderVisibility.Both, behavior.DropOrientation);
         }
 
         public WpfResources.Enums.DropOrientation DropOrientation { get; set; }
