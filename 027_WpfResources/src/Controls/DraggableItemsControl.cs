@@ -75,6 +75,10 @@ namespace WpfResources.Controls
 
                 var sourceIndex = ItemSourceCollection.IndexOf(sourceItem);
                 var targetIndex = ItemSourceCollection.IndexOf(targetItem);
+                if (sourceIndex < 0)
+                {
+                    return;
+                }
 
                 // The index shifts because Move removes the source first. E.g. A,B,C,D, dropping D
                 // on B's right half: target 1 becomes 2, giving A,B,D,C.
