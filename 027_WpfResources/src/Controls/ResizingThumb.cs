@@ -47,7 +47,8 @@ namespace WpfResources.Controls
             // gives 150.
             var maxWidth = double.IsNaN(control.MaxWidth) ? double.MaxValue : control.MaxWidth;
             var minWidth = double.IsNaN(control.MinWidth) ? 0.0 : control.MinWidth;
-            control.Width = Math.Min(Math.Max(control.Width + e.HorizontalChange, minWidth), maxWidth);
+            var currentWidth = double.IsNaN(control.Width) ? control.ActualWidth : control.Width;
+            control.Width = Math.Min(Math.Max(currentWidth + e.HorizontalChange, minWidth), maxWidth);
 
             e.Handled = true;
         }
