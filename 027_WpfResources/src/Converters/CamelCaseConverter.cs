@@ -14,7 +14,7 @@ namespace WpfResources.Converters
                 return null;
             }
 
-            var values = value as IEnumerable;
+            var values = value is string ? null : value as IEnumerable;
             if (values != null)
             {
                 // Each element is converted on its own with the same targetType. The result is a
@@ -41,7 +41,7 @@ namespace WpfResources.Converters
                 return null;
             }
 
-            var values = value as IEnumerable;
+            var values = value is string ? null : value as IEnumerable;
             if (values != null)
             {
                 return values.Cast<object>().Select(o => ConvertBack(o, targetType, parameter, culture));
