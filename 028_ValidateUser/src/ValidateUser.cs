@@ -182,7 +182,7 @@ namespace ValidateUser
                             Console.Write("\b \b");
                         }
                     }
-                    else if (Strings.Asc(key.KeyChar) >= 32 & Strings.Asc(key.KeyChar) <= 126)
+                    else if (!char.IsControl(key.KeyChar))
                     {
                         passBuilder.Append(key.KeyChar.ToString());
                         Console.Write("*");
