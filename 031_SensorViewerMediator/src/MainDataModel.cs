@@ -312,7 +312,11 @@ namespace SensorViewer.Mediator
         {
             // Sensors are matched by GeneralSensor equality. Updates for a sensor not yet in the
             // list, or already removed from it, are dropped silently.
-            ISensorViewModel sensor = Sensors.FirstOrDefault(f => f.GeneralSensor.Equals(e.GeneralSensor));
+            ISensorViewModel sensor;
+            lock (_sensorsLock)
+            {
+                sensor = Sensors.FirstOrDefault(f => f.GeneralSensor.Equals(e.GeneralSensor));
+            }
 
             if (sensor != null)
             {
@@ -348,7 +352,11 @@ namespace SensorViewer.Mediator
 
         private void ApiOnSensorStateChanged(object sender, SensorStateChangedEventArgs e)
         {
-            ISensorViewModel sensor = Sensors.FirstOrDefault(f => f.GeneralSensor.Equals(e.GeneralSensor));
+            ISensorViewModel sensor;
+            lock (_sensorsLock)
+            {
+                sensor = Sensors.FirstOrDefault(f => f.GeneralSensor.Equals(e.GeneralSensor));
+            }
 
             if (sensor == null)
             {
@@ -366,7 +374,11 @@ namespace SensorViewer.Mediator
 
         private void ApiOnSensorLeave(object sender, SensorLeaveEventArgs e)
         {
-            ISensorViewModel sensor = Sensors.FirstOrDefault(f => f.GeneralSensor.Equals(e.GeneralSensor));
+            ISensorViewModel sensor;
+            lock (_sensorsLock)
+            {
+                sensor = Sensors.FirstOrDefault(f => f.GeneralSensor.Equals(e.GeneralSensor));
+            }
             if (sensor != null)
             {
                 // The view model is disposed immediately, but removal from the list is posted to
