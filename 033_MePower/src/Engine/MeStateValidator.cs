@@ -76,10 +76,9 @@ namespace MePower.Engine
 
 
         /// <summary>
-        /// Static, so every instance shares it and building a validator for a second platform
-        /// replaces the rules used by the first.
+        /// Held per instance, so each validator keeps the rules of its own platform.
         /// </summary>
-        private static List<Rule> _rules;
+        private List<Rule> _rules;
 
 
         /// <summary>
@@ -132,8 +131,7 @@ namespace MePower.Engine
             if (supportedPlatform == null)
                 throw new ArgumentOutOfRangeException("platformVersion");
                
-            // Loading here fills the shared static rule list, so these rules are read by every
-            // instance.
+            // Loading here fills this instance's rule list.
             LoadPowerRules(supportedPlatform.MePowerRules.Path);
         }
 
