@@ -69,7 +69,7 @@ namespace Common {
 
             try {
                 foreach (ManagementObject obj in mngmntObjCollection) {
-                    cpuId = obj["ProcessorId"].ToString();
+                    cpuId = obj["ProcessorId"]?.ToString() ?? "";
                     break;
                 }
                 // Keeps the last five characters of ProcessorId, or the whole ID if shorter, for
@@ -89,7 +89,7 @@ namespace Common {
 
             try {
                 foreach (ManagementObject obj in mngmntObjCollection) {
-                    cpuId = obj["ProcessorId"].ToString();
+                    cpuId = obj["ProcessorId"]?.ToString() ?? "";
                     break;
                 }
                 var technologyId = cpuId.Substring(cpuId.Length - Math.Min(5, cpuId.Length));
