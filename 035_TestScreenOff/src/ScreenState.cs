@@ -17,6 +17,13 @@ namespace TestScreenOff
             // These locks are here to ensure that someone doesn't read the status of isMonitorOn
             // when it is in the process of being updated.
             get {
+                // On the form's own thread, keep pumping messages so WndProc can deliver the
+                // first notification instead of blocking the thread that must receive it.
+                if (!InvokeRequired) {
+                    while (!isMonitorOn.HasValue) {
+                        Application.DoEvents();
+                    }
+                }
                 lock (monitoronlock) {
                     if (!isMonitorOn.HasValue) { 
                         // Initialize for the first time.
