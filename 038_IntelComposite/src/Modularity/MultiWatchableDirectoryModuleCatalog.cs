@@ -223,19 +223,24 @@ namespace Intel.Composite.Modularity
                 }
             }
 
-            // The array is cleared only after Run returns. If Run throws, the array stays set, and
-            // while it is non-null OnChanged does not rearm the timer.
+            // The array is cleared after Run returns or throws. While it is non-null OnChanged does
+            // not rearm the timer, so paths queued meanwhile rearm it here.
             if (_modifiedModulesArray != null)
             {
                 try
                 {
                     IModuleManager mm = _container.Resolve<IModuleManager>();
                     mm.Run();
-                    _modifiedModulesArray = null;
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    _logger.Error("Module update run failed", ex);
+                }
+                _modifiedModulesArray = null;
+                lock (_modifiedModules)
+                {
+                    if (_modifiedModules.Count > 0)
+                        _updateModulesTimer.Change(_updateAfterMilisecs, Timeout.Infinite);
                 }
             }
         }
