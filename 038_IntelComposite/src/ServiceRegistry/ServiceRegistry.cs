@@ -12,7 +12,7 @@ namespace Intel.Composite.ServiceRegistry
     /// are serialized. It derives from MarshalByRefObject, so callers in another AppDomain reach it
     /// by reference.
     /// </summary>
-    public class ServiceRegistry : MarshalByRefObject, IServiceInfo
+    public class ServiceRegistry : MarshalByRefObject, IServiceRegistry, IServiceInfo
     {
         /// <summary>
         /// ServiceRegistry constructor.
@@ -283,7 +283,7 @@ namespace Intel.Composite.ServiceRegistry
             try
             {
                 temp = _serviceCache.FindService(identity);
-                if (temp != null)
+                if (temp is TService)
                     ret = temp as TService;
                 else
                 {
