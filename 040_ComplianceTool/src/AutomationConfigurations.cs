@@ -348,7 +348,7 @@ namespace ComplianceTool
         private void amT_DataGridView1_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             // Row 0 has no row above it to compare with, so it always shows its section name.
-            if (e.RowIndex == 0)
+            if (e.RowIndex < 1)
             {
                 return;
             }
