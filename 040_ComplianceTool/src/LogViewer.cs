@@ -90,6 +90,9 @@ namespace ComplianceTool
         {
             try
             {
+                // Watchers from an earlier load are released before new ones replace them.
+                if (file_Watcher != null) { file_Watcher.EnableRaisingEvents = false; file_Watcher.Dispose(); }
+                if (directory_Watcher != null) { directory_Watcher.EnableRaisingEvents = false; directory_Watcher.Dispose(); }
                 // Watch only changes for the file selected in the TreeView
                 file_Watcher = new FileSystemWatcher
                 {
@@ -499,6 +502,8 @@ namespace ComplianceTool
             // The key removed is the viewer's TcReportUri.OriginalString, which must equal the
             // TestPath it was added under or the entry stays behind.
             OpenTcViewers.Remove(logTcViewer.TcReportUri.OriginalString);
+            if (lstReports.SelectedIndex == -1)
+                return;
             string filesBaseName = ((LogNode)lstReports.Items[lstReports.SelectedIndex]).GetBaseFileName();
             // Closing a test viewer navigates back to the selected report's base file, which drops
             // any "#TestName" anchor.
@@ -666,11 +671,9 @@ namespace ComplianceTool
                                         // folder.
                                         Directory.Delete(destDir, true);
                                         Directory.CreateDirectory(destDir);
-                                        string FilesType = "*.xml";
-                                        // The overwrite of a single report copies only top-level
-                                        // xml files, while the fresh copy copies every file in all
-                                        // subfolders.
-                                        Utils.DirectoryManager.DirectoryCopy(selectedDir, destDir, false, true, FilesType, SearchOption.TopDirectoryOnly);
+                                        // The overwrite of a single report copies every file in all
+                                        // subfolders, as the fresh copy does.
+                                        Utils.DirectoryManager.DirectoryCopy(selectedDir, destDir, false, true, null, SearchOption.AllDirectories);
 
                                         MessageManager.ShowMessage("\"" + selectedDirInfo.Name + "\" has been imported successfully", "Import Process Status");
                                     }
@@ -745,7 +748,7 @@ namespace ComplianceTool
                                     else if (importResult == 1)
                                     {
                                         MessageManager.ShowMessage("The Log files inside the directory \"" + selectedDirInfo.Name + "\" have been imported successfully.", "Import Process Status");
-                                        ShowLogsList((int)numShowNLogs.Value);
+                                        Invoke(new Action(() => { ShowLogsList((int)numShowNLogs.Value); }));
                                     }
                                     else if (importResult == 2)
                                     {
@@ -769,10 +772,13 @@ namespace ComplianceTool
                         throw new Exception(string.Format("It seems you are trying to import a directory that is already exist within PETS logs directory."));
                     }
 
-                    if (this.lstReports.Items.Count > 0)
+                    Invoke(new Action(() =>
                     {
-                        this.lstReports.SelectedItem = this.lstReports.Items[0];
-                    }
+                        if (this.lstReports.Items.Count > 0)
+                        {
+                            this.lstReports.SelectedItem = this.lstReports.Items[0];
+                        }
+                    }));
 
                     if (pwindow != null)
                         pwindow.Close();
