@@ -249,7 +249,7 @@ namespace ComplianceTool
                 }
             };
 
-            using (ProgressWindow progressWindow = new ProgressWindow(doWork, new object[] { stopEvent }, title, text, false, false))
+            ProgressWindow progressWindow = new ProgressWindow(doWork, new object[] { stopEvent }, title, text, false, false);
             {
                 progressWindow.ControlBox = false;
                 progressWindow.MaximizeBox = false;
@@ -824,7 +824,7 @@ namespace ComplianceTool
 
         private void toolStripMenuItemReport_Click(object sender, EventArgs e)
         {
-            if (DGV_TestCases.SelectedRows.Count > 0 && (btnReport.Enabled && btnRun.Enabled))
+            if (DGV_TestCases.SelectedRows.Count > 0 && DGV_TestBlocks.SelectedRows.Count > 0 && (btnReport.Enabled && btnRun.Enabled))
             {
                 // Reports are offered only for steps that have left the Ready state.
                 if (DGV_TestBlocks.SelectedRows[0].Cells[TBColumns.TestBlockStatus.ToString()].Value.ToString() != TDKStatus.Ready.ToString())
