@@ -31,8 +31,8 @@ namespace ComplianceTool
                         var parameterValue = parameter.Value;
 
                         // "!GetValue(" is stripped from the front and the length of "!GetValue( )"
-                        // from the total, so one closing character is dropped; "!GetValue(A,B,2)"
-                        // gives "A,B,2" split into three parts.
+                        // from the total, so the two closing characters ")!" are dropped;
+                        // "!GetValue(A,B,2)!" gives "A,B,2" split into three parts.
                         var pramValueList = parameterValue.Substring("!GetValue(".Length, parameterValue.Length - "!GetValue( )".Length).Split(',');
 
                        
@@ -244,7 +244,7 @@ namespace ComplianceTool
                             if (pramValueList.Length > 2)
                             {
                                 int newTBValue = int.Parse(pramValueList[2]);
-                                if (newTBValue != 0)
+                                if (newTBValue != 0 && newTBValue > testblocks.Count(r => r.ID < testblock.ID && r.Name.Equals(testblock.Name)))
                                 {
 
                                     pramValueList[2] = (newTBValue - 1).ToString();
