@@ -62,7 +62,10 @@ namespace ComplianceTool
             }
             // The last block copies the state of the one before it, so a sub test that ends at the
             // last block still covers it. This needs at least two blocks.
-            relatedTestcase.TestBlocks.Last().RunTest = relatedTestcase.TestBlocks.ElementAt(relatedTestcase.TestBlocks.Length - 2).RunTest;
+            if (subtest.EndIndex == relatedTestcase.TestBlocks.Length - 1 && string.IsNullOrEmpty(relatedTestcase.TestBlocks.Last().SubTestName))
+            {
+                relatedTestcase.TestBlocks.Last().RunTest = relatedTestcase.TestBlocks.ElementAt(relatedTestcase.TestBlocks.Length - 2).RunTest;
+            }
             // The grid is rebuilt from the model, so the checkboxes show the new RunTest values.
             FillTestBlocksGrid(relatedTestcase.Uuid);
         }
@@ -370,7 +373,7 @@ namespace ComplianceTool
             int visibleRowsCount = dgv.DisplayedRowCount(true);
             int firstRowIndexOnScreen = dgv.FirstDisplayedCell.RowIndex;
             int lastRowIndexOnScreen = firstRowIndexOnScreen + visibleRowsCount - 1;
-            return (rowIndex >= firstRowIndexOnScreen) && (!(firstRowIndexOnScreen > lastRowIndexOnScreen));
+            return (rowIndex >= firstRowIndexOnScreen) && (rowIndex <= lastRowIndexOnScreen);
         }
         //change status of test block
         private void DGV_TestBlocks_CellValueChanged(object sender, DataGridViewCellEventArgs e)
