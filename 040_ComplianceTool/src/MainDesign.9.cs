@@ -107,10 +107,11 @@ namespace ComplianceTool
 
                     ITestCase tc = TestCaseManager.Instance.GetTestCase(uuid);
                     int selectedRow = -1;
-                    foreach (DataGridViewRow row in DGV_TestBlocks.SelectedRows)
+                    List<int> selectedIndexes = DGV_TestBlocks.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderByDescending(i => i).ToList();
+                    foreach (int rowIndex in selectedIndexes)
                     {
                         //check if step which is used by other step
-                        ILogicTestBlock originalTestBlock = tc.GetTestBlock(row.Index);
+                        ILogicTestBlock originalTestBlock = tc.GetTestBlock(rowIndex);
                         if (CheckIfTBUsedByOtherSteps(originalTestBlock, tc.TestBlocks, true))
                         {
                             //open question to the user
@@ -118,7 +119,7 @@ namespace ComplianceTool
                             {
                                 // If the user declines, the step is kept. If they accept, it is
                                 // removed without adjusting the other steps' references.
-                                tc.RemoveTestBlock(row.Index);
+                                tc.RemoveTestBlock(rowIndex);
                             }
                         }
                         else
@@ -127,7 +128,7 @@ namespace ComplianceTool
                             // remaining steps are adjusted for the deletion, and the grid is
                             // refilled with them before the step is removed.
                             ILogicTestBlock[] testBlocks = ChangeStepCommunicationIndexesInDeleteCase(originalTestBlock, tc.TestBlocks);
-                            selectedRow = row.Index;
+                            selectedRow = rowIndex;
                             FillTestBlocks(uuid, testBlocks);
                             tc.RemoveTestBlock(selectedRow);
                         }
@@ -421,8 +422,11 @@ namespace ComplianceTool
 
                     // Ctrl+C clones the test case at the context-menu row, not necessarily the
                     // selected one.
-                    case Keys.C | Keys.Control:
-                        TestClone(_contextMenuTCRowIndex);
+                    case Keys.C:
+                        if (e.Control)
+                        {
+                            TestClone(_contextMenuTCRowIndex);
+                        }
                         break;
                 }
             }
