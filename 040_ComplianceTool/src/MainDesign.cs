@@ -547,16 +547,18 @@ namespace ComplianceTool
             // that was paused.
             UpdateTestsRow(_prevSelectedTestRowind);
 
-            int ind = getTestRow(_currentTestCase);
-            if (ind != -1)
+            if (_currentTestCase != null)
             {
-                DGV_TestCases.ClearSelection();
-                DGV_TestCases.Rows[ind].Selected = true;
-            }
+                int ind = getTestRow(_currentTestCase);
+                if (ind != -1)
+                {
+                    DGV_TestCases.ClearSelection();
+                    DGV_TestCases.Rows[ind].Selected = true;
+                }
 
-            // _currentTestCase is dereferenced here without the null check used above, so pausing
-            // with no current test case throws at this line.
-            FillTestBlocksGrid(_currentTestCase.Uuid);
+                // The steps grid is refreshed only when a test case is current.
+                FillTestBlocksGrid(_currentTestCase.Uuid);
+            }
         }
 
     }
