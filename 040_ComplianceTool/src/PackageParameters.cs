@@ -584,7 +584,7 @@ namespace ComplianceTool
         private void SearchParameter_TextChanged(object sender, EventArgs e)
         {
             // The typed text is upper-cased before matching, and the placeholder text is ignored.
-            // Rows are hidden when their name, as stored, does not contain that upper-cased text.
+            // Rows are hidden when their upper-cased name does not contain that upper-cased text.
             // An empty search shows every row and clears the selection.
             string selectedName = SearchParameter.Text.ToUpper();
             if (selectedName == "TYPE PARAMETER NAME")
@@ -599,7 +599,7 @@ namespace ComplianceTool
                 foreach (DataGridViewRow row in amT_DataGridView1.Rows)
                 {
                     amT_DataGridView1.Rows[row.Index].Visible = true;
-                    if (row.Cells[0].Value.ToString().Contains(selectedName))
+                    if (row.Cells[0].Value.ToString().ToUpper().Contains(selectedName))
                     {
                         row.Selected = true;
                     }
