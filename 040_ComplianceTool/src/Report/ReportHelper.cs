@@ -36,7 +36,7 @@ namespace ComplianceTool.Report
                     // An open viewer is matched to this file by comparing its TcReportUri with a
                     // Uri built from the same path. SingleOrDefault throws if two open viewers
                     // report the same Uri.
-                    existingReport = openTransactionLogs.SingleOrDefault(s => s.TcReportUri.Equals(new Uri(reportPath)));
+                    existingReport = openTransactionLogs.SingleOrDefault(s => s.TcReportUri.Equals(new Uri(reportPath, UriKind.RelativeOrAbsolute)));
                 }
 
                 if (existingReport != null)
