@@ -63,13 +63,12 @@ namespace ComplianceTool
             if (!string.IsNullOrEmpty(tc.PrerequisitesRaw))
             {
                 var PrerequisiteRaw = tc.PrerequisitesRaw;
-                // Feature names are matched by substring against the raw string, so a listed name
-                // that contains another feature's name also selects that feature. Only features
-                // marked DisplayToUser go into the editable text.
-                this.prerequisites = string.Join(",", PrerequisitesManager.Instance.GetAllPrerequisites().Where(x => x.DisplayToUser == true && PrerequisiteRaw.Contains(x.Name)).Select(o => o.Name));
+                // Feature names are matched exactly against the comma-separated entries of the raw
+                // string. Only features marked DisplayToUser go into the editable text.
+                this.prerequisites = string.Join(",", PrerequisitesManager.Instance.GetAllPrerequisites().Where(x => x.DisplayToUser == true && PrerequisiteRaw.Split(',').Select(s => s.Trim()).Contains(x.Name)).Select(o => o.Name));
                 // Features not shown to the user are kept apart so that editing the visible list
                 // cannot drop them. They are joined back in when the changes are saved.
-                HiddingPrerequisites = string.Join(",", PrerequisitesManager.Instance.GetAllPrerequisites().Where(x => x.DisplayToUser == false && PrerequisiteRaw.Contains(x.Name)).Select(o => o.Name));
+                HiddingPrerequisites = string.Join(",", PrerequisitesManager.Instance.GetAllPrerequisites().Where(x => x.DisplayToUser == false && PrerequisiteRaw.Split(',').Select(s => s.Trim()).Contains(x.Name)).Select(o => o.Name));
             }
             this.curTC = tc;
 
@@ -101,8 +100,8 @@ namespace ComplianceTool
                 {
                     PrerequisiteRaw = tc.PrerequisitesRaw;
                 }
-                this.prerequisites = string.Join(",", PrerequisitesManager.Instance.GetAllPrerequisites().Where(x => x.DisplayToUser == true && PrerequisiteRaw.Contains(x.Name)).Select(o => o.Name));
-                HiddingPrerequisites = string.Join(",", PrerequisitesManager.Instance.GetAllPrerequisites().Where(x => x.DisplayToUser == false && PrerequisiteRaw.Contains(x.Name)).Select(o => o.Name));
+                this.prerequisites = string.Join(",", PrerequisitesManager.Instance.GetAllPrerequisites().Where(x => x.DisplayToUser == true && PrerequisiteRaw.Split(',').Select(s => s.Trim()).Contains(x.Name)).Select(o => o.Name));
+                HiddingPrerequisites = string.Join(",", PrerequisitesManager.Instance.GetAllPrerequisites().Where(x => x.DisplayToUser == false && PrerequisiteRaw.Split(',').Select(s => s.Trim()).Contains(x.Name)).Select(o => o.Name));
             }
             this.curTC = tc;
             this.index = index;
@@ -327,9 +326,6 @@ namespace ComplianceTool
                 // typed in the box.
                 configPrerequisites.prerequisites = prerequisites;
                 configPrerequisites.ShowDialog();
-                // Writes straight to the test case while the dialog is still open, again putting
-                // the hidden features in front.
-                curTC.PrerequisitesRaw = HiddingPrerequisites + "," + configPrerequisites.prerequisites;
                 // Setting the text fires TextChanged, which revalidates and stores the new list in
                 // prerequisites.
                 txtPrerequisites.Text = configPrerequisites.prerequisites;

@@ -108,6 +108,59 @@ namespace Tests.MainWindow
                 });
         }
 
+        /// <summary>Prerequisites chosen with the edit button and then cancelled leave the test case as it was.</summary>
+        [Fact]
+        public void CancelledPropertiesLeaveThePrerequisites()
+        {
+            TestCasePropertiesFrm form = null;
+            Run(Package("UfsLuns.pkg"),
+                () => TestGrid.RowCount == 1 && Click("editPackageToolStripMenuItem"),
+                () =>
+                {
+                    Set("_contextMenuTCRowIndex", 0);
+                    return Click("toolStripProperties");
+                },
+                () =>
+                {
+                    form = Dialog<TestCasePropertiesFrm>();
+                    if (form == null)
+                    {
+                        return false;
+                    }
+                    form.BeginInvoke(new System.Action(() => Find<Button>(form, "btnPrerequisites").PerformClick()));
+                    return true;
+                },
+                () =>
+                {
+                    ConfigerPrerequisites chooser = Dialog<ConfigerPrerequisites>();
+                    if (chooser == null)
+                    {
+                        return false;
+                    }
+                    chooser.Controls.OfType<CheckedListBox>().Single().SetItemChecked(0, true);
+                    chooser.DialogResult = DialogResult.OK;
+                    return true;
+                },
+                () =>
+                {
+                    if (Dialog<ConfigerPrerequisites>() != null)
+                    {
+                        return false;
+                    }
+                    Find<Button>(form, "btnCancel").PerformClick();
+                    return true;
+                },
+                () =>
+                {
+                    if (Dialog<TestCasePropertiesFrm>() != null)
+                    {
+                        return false;
+                    }
+                    Assert.True(string.IsNullOrEmpty(First.PrerequisitesRaw), First.PrerequisitesRaw);
+                    return true;
+                });
+        }
+
         [Fact]
         public void TestCasesAreAddedClonedMovedAndDeleted()
         {
