@@ -146,7 +146,7 @@ namespace Intel.Ipc
             // The builder starts with the requested level name. The native call may write into it,
             // and the method returns whatever the builder holds after the call, which can differ
             // from levelName.
-            StringBuilder levelToAuthorized = new StringBuilder(levelName);
+            StringBuilder levelToAuthorized = new StringBuilder(levelName, 64);
 
             IPC_Error_Codes retVal = _service.Authorize(deviceId, levelToAuthorized);
             Util.CheckError(retVal);
