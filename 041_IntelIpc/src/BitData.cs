@@ -862,7 +862,7 @@ namespace Intel.Ipc
 
         public static implicit operator BitData(Int64 value)
         {
-            BitData retBitData = new BitData(Marshal.SizeOf(typeof(IPC_BitData)), (ulong)value);
+            BitData retBitData = new BitData(sizeof(Int64) * 8, (ulong)value);
             return retBitData;
         }
 
@@ -877,11 +877,19 @@ namespace Intel.Ipc
         {
             // Equality is defined through Compare. Both operators call Compare on the left
             // operand.
+            if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+            {
+                return ReferenceEquals(left, right);
+            }
             return (left.Compare(right) == 0) ? true : false;
         }
 
         public static Boolean operator !=(BitData left, BitData right)
         {
+            if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+            {
+                return !ReferenceEquals(left, right);
+            }
             return (left.Compare(right) == 0) ? false : true;
         }
 
@@ -907,28 +915,28 @@ namespace Intel.Ipc
         {
             BitData bitData = new BitData(left);
             // The right operand goes through the implicit UInt64 conversion and is then cast to
-            // uint. Only its low 32 bits are added; for example, 0x1_0000_0005 adds 5.
-            bitData.Add((uint)right);
+            // long, so all 64 bits are added.
+            bitData.Add((long)(ulong)right);
             return bitData;
         }
 
         public static BitData operator -(BitData left, BitData right)
         {
             BitData bitData = new BitData(left);
-            bitData.Subtract((uint)right);
+            bitData.Subtract((long)(ulong)right);
             return bitData;
         }
    
         public static BitData operator *(BitData left, BitData right)
         {
             BitData bitData = new BitData(left);
-            bitData.Multiply((uint)right);
+            bitData.Multiply((long)(ulong)right);
             return bitData;
         }
         public static BitData operator /(BitData left, BitData right)
         {
             BitData bitData = new BitData(left);
-            bitData.Divide((uint)right);
+            bitData.Divide((long)(ulong)right);
             return bitData;
         }
         public static BitData operator %(BitData left, BitData right)
