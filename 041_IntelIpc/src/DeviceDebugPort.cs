@@ -11,7 +11,7 @@ namespace Intel.Ipc
         /// The single shared instance, created lazily on first access to Instance and filled in by
         /// init.
         /// </summary>
-        private static DeviceDebugPort instance;
+        private static volatile DeviceDebugPort instance;
         /// <summary>
         /// Guards creation of the instance so two threads reaching Instance together build it only
         /// once.
@@ -61,11 +61,12 @@ namespace Intel.Ipc
                         // instance while this one waited.
                         if (instance == null)
                         {
-                            instance = new DeviceDebugPort();
-                            // Runs while still holding the lock, so the probe is queried once; if
-                            // init throws, instance stays assigned with partly filled properties
-                            // and later calls return it without retrying.
-                            instance.init();
+                            DeviceDebugPort created = new DeviceDebugPort();
+                            // Runs while still holding the lock, so the probe is queried once; the
+                            // instance is stored only after init completes, so if init throws a
+                            // later call tries again.
+                            created.init();
+                            instance = created;
                         }
                     }
 
@@ -118,7 +119,7 @@ namespace Intel.Ipc
                                 // Keeps the text two characters past the first colon, expecting
                                 // "Name: value"; with no colon IndexOf gives -1, so only the first
                                 // character is dropped, e.g. "SN: 123" becomes "123".
-                                debugPortProperties[i] = debugPortProperties[i].Substring(debugPortProperties[i].IndexOf(':') + 2);
+                                debugPortProperties[i] = debugPortProperties[i].Substring(Math.Min(debugPortProperties[i].IndexOf(':') + 2, debugPortProperties[i].Length));
                             }
 
                             if (debugPortProperties.Length > 0)
@@ -126,17 +127,17 @@ namespace Intel.Ipc
                                 // Fields are taken by position: serial number, then firmware
                                 // revision, then software revision; missing trailing fields leave
                                 // those properties null.
-                                instance.SerialNum = debugPortProperties[0].Trim();
+                                this.SerialNum = debugPortProperties[0].Trim();
                             }
 
                             if (debugPortProperties.Length > 1)
                             {
-                                instance.FwRevision = debugPortProperties[1].Trim();
+                                this.FwRevision = debugPortProperties[1].Trim();
                             }
 
                             if (debugPortProperties.Length > 2)
                             {
-                                instance.SwRevision = debugPortProperties[2].Trim();
+                                this.SwRevision = debugPortProperties[2].Trim();
                             }
                         }
                         //for v5 probes with new firmware
@@ -145,7 +146,7 @@ namespace Intel.Ipc
                             string propertyValue = IpcConnection.DeviceService.GetDeviceProperty(deviceIdOfTDebugport[0], strPropertyNames[index]);
                             if (!string.IsNullOrEmpty(propertyValue))
                             {
-                                instance.Type = propertyValue;
+                                this.Type = propertyValue;
                             }
                         }
                         //fallback to HardwareType for internal hardware
@@ -154,7 +155,7 @@ namespace Intel.Ipc
                             string propertyValue = IpcConnection.DeviceService.GetDeviceProperty(deviceIdOfTDebugport[0], strPropertyNames[index]);
                             if (!string.IsNullOrEmpty(propertyValue))
                             {
-                                instance.Type = propertyValue;
+                                this.Type = propertyValue;
                             }
                         }
                     }
