@@ -82,7 +82,8 @@ namespace Intel.Ipc
         {
             // Storing the delegate in a field before the native call keeps it reachable.
             // Unsubscribe passes this same delegate back, so native code can match it.
-            Reconfiguration_CallbackInstance = HandlerReconfiguration;
+            if (Reconfiguration_CallbackInstance == null)
+                Reconfiguration_CallbackInstance = HandlerReconfiguration;
             _service.SubscribeReconfigurationEvents(Reconfiguration_CallbackInstance, userData);
         }
 
@@ -108,7 +109,8 @@ namespace Intel.Ipc
         /// <param name="userData"></param>
         public void SubscribeBreakStateEvents(ulong userData)
         {
-            BreakState_CallbackInstance = HandlerBreakState;
+            if (BreakState_CallbackInstance == null)
+                BreakState_CallbackInstance = HandlerBreakState;
             _service.SubscribeBreakStateChangeEvents(BreakState_CallbackInstance, userData);
         }
 
@@ -132,7 +134,8 @@ namespace Intel.Ipc
         /// <param name="userData"></param>
         public void SubscribeRunControlEvents(ulong userData)
         {
-            RunControl_CallbackInstance = HandlerRunControl;
+            if (RunControl_CallbackInstance == null)
+                RunControl_CallbackInstance = HandlerRunControl;
             _service.SubscribeRunControlEvents(RunControl_CallbackInstance, userData);
         }
 
@@ -157,7 +160,8 @@ namespace Intel.Ipc
         /// <param name="userData"></param>
         public void SubscribeMessageEvents(ulong userData)
         {
-            Message_CallbackInstance = HandlerMessage;
+            if (Message_CallbackInstance == null)
+                Message_CallbackInstance = HandlerMessage;
             _service.SubscribeMessageEvents(Message_CallbackInstance, userData);
         }
 
@@ -181,9 +185,10 @@ namespace Intel.Ipc
         /// <param name="userData"></param>
         public void SubscribeTargetEvents(ulong userData)
         {
-            // Calling subscribe again replaces the stored delegate with a new one. The earlier
+            // Calling subscribe again reuses the stored delegate. The earlier
             // native registration is not unsubscribed here.
-            Target_CallbackInstance = Handler;
+            if (Target_CallbackInstance == null)
+                Target_CallbackInstance = Handler;
             _service.SubscribeTargetEvents(Target_CallbackInstance, userData);
         }
 
@@ -203,7 +208,8 @@ namespace Intel.Ipc
 
         public void SubscribeInterfacePortErrorEvents(ulong userData)
         {
-            InterfacePortError_CallbackInstance = HandlerInterfacePortError;
+            if (InterfacePortError_CallbackInstance == null)
+                InterfacePortError_CallbackInstance = HandlerInterfacePortError;
             _service.SubscribeInterfacePortErrorEvents(InterfacePortError_CallbackInstance, userData);
         }
 
@@ -221,7 +227,8 @@ namespace Intel.Ipc
 
         public void SubscribeInterfacePortStateChangeEvents(ulong userData)
         {
-            InterfacePortStateChange_CallbackInstance = HandlerInterfacePortStateChange;
+            if (InterfacePortStateChange_CallbackInstance == null)
+                InterfacePortStateChange_CallbackInstance = HandlerInterfacePortStateChange;
             _service.SubscribeInterfacePortStateChangeEvents(InterfacePortStateChange_CallbackInstance, userData);
         }
 
@@ -238,7 +245,8 @@ namespace Intel.Ipc
 
         public void SubscribeInterfacePortServiceReconfigEvents(ulong userData)
         {
-            InterfacePortServiceReconfig_CallbackInstance = HandlerInterfacePortServiceReconfig;
+            if (InterfacePortServiceReconfig_CallbackInstance == null)
+                InterfacePortServiceReconfig_CallbackInstance = HandlerInterfacePortServiceReconfig;
             _service.SubscribeInterfacePortServiceReconfigEvents(InterfacePortServiceReconfig_CallbackInstance, userData);
         }
 
@@ -318,8 +326,8 @@ namespace Intel.Ipc
                 args.pBreakName = Marshal.PtrToStringAnsi(arguments.pBreakName);
                 args.pBreakSubtype = Marshal.PtrToStringAnsi(arguments.pBreakSubtype);
                 args.pBreakType = Marshal.PtrToStringAnsi(arguments.pBreakType);
-                // pDetails is filled from pBreakType, the same native field as pBreakType.
-                args.pDetails = Marshal.PtrToStringAnsi(arguments.pBreakType);
+                // pDetails is filled from the native pDetails field.
+                args.pDetails = Marshal.PtrToStringAnsi(arguments.pDetails);
 
                 ESubscribeRunControlEvents(args, userData);
             }
