@@ -13,10 +13,10 @@ namespace Intel.Ipc.Interop
         public delegate IPC_Error_Codes GoToStateDelegate([In] UInt32 jtagChainIdOrDeviceId, [In] IPC_JtagState state, [In] UInt32 numClocks, [In] IPC_JtagWaitTypes jtagWaitType, out UInt64 operationToken);
 
         /// <summary>
-        /// SizeParamIndex is zero-based, so index 1 names jtagChainIds itself, not numJtagChains.
-        /// The marshalled array length therefore does not come from numJtagChains.
+        /// SizeParamIndex is zero-based, so index 0 names numJtagChains.
+        /// The marshalled array length therefore comes from numJtagChains.
         /// </summary>
-        public delegate IPC_Error_Codes GoToStateOnMultipleChainsDelegate([In] UInt32 numJtagChains, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] UInt32[] jtagChainIds, out UInt64 operationToken);
+        public delegate IPC_Error_Codes GoToStateOnMultipleChainsDelegate([In] UInt32 numJtagChains, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] UInt32[] jtagChainIds, out UInt64 operationToken);
 
         /// <summary>
         /// Auto variants take a maximum shift count instead of an exact one.
@@ -52,11 +52,11 @@ namespace Intel.Ipc.Interop
         public delegate IPC_Error_Codes ShiftDelegate([In] UInt32 jtagChainIdOrDeviceId, [In] IPC_JtagState state, [In] UInt32 shiftCount, [In, Out] ref IPC_BitData data, out UInt64 operationToken);
 
         /// <summary>
-        /// Every array here uses SizeParamIndex = 1, which points at jtagDeviceIds rather than at
+        /// Every array here uses SizeParamIndex = 0, which points at
         /// numJtagDevices. All arrays should have numJtagDevices entries, and the returned token
         /// array has one entry per device.
         /// </summary>
-        public delegate IPC_Error_Codes ShiftOnMultipleDevicesDelegate([In] UInt32 numJtagDevices, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] UInt32[] jtagDeviceIds, [In] IPC_JtagState jtagState, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] UInt32[] shiftCounts, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] IPC_BitData[] tdiValues, out UInt64[] operationToken);
+        public delegate IPC_Error_Codes ShiftOnMultipleDevicesDelegate([In] UInt32 numJtagDevices, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] UInt32[] jtagDeviceIds, [In] IPC_JtagState jtagState, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] UInt32[] shiftCounts, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] IPC_BitData[] tdiValues, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] out UInt64[] operationToken);
 
         /// <summary>
         /// saveOriginalTdo is a native IPC_BOOL, not a managed bool, so its size matches the native
