@@ -160,7 +160,9 @@ namespace Intel.Ipc
 
         public void GetDeviceIrLengths(Int32 maxNumDevices, out UInt32[] deviceIds, out UInt32[] irLengths)
         {
-            IPC_Error_Codes ipcError = _service.GetDeviceIrLengths((UInt32)maxNumDevices, out deviceIds, out irLengths);
+            deviceIds = new UInt32[maxNumDevices];
+            irLengths = new UInt32[maxNumDevices];
+            IPC_Error_Codes ipcError = _service.GetDeviceIrLengths((UInt32)maxNumDevices, deviceIds, irLengths);
             Util.CheckError(ipcError);
         }
 

@@ -78,11 +78,11 @@ namespace Intel.Ipc.Interop
         public SetDeviceIrLengthsDelegate SetDeviceIrLengths;
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        public delegate IPC_Error_Codes GetDeviceIrLengthCountDelegate([Out] uint numDevices);
+        public delegate IPC_Error_Codes GetDeviceIrLengthCountDelegate(out uint numDevices);
         public GetDeviceIrLengthCountDelegate GetDeviceIrLengthCount;
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        public delegate IPC_Error_Codes GetDeviceIrLengthsDelegate([In] uint maxNumDevices, out uint[] deviceIds, out uint[] irLengths);
+        public delegate IPC_Error_Codes GetDeviceIrLengthsDelegate([In] uint maxNumDevices, [Out] uint[] deviceIds, [Out] uint[] irLengths);
         public GetDeviceIrLengthsDelegate GetDeviceIrLengths;
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
