@@ -87,7 +87,7 @@ namespace Intel.Ipc.Interop
         public delegate IPC_Error_Codes VMCSWrite64Delegate(
             [In]UInt32 threadDeviceId,
             [In]UInt32 fieldOffset,
-            [In]UInt32 value,
+            [In]UInt64 value,
             [In, Out]ref UInt64 operationToken);
         public VMCSWrite64Delegate VMCSWrite64;
 
