@@ -49,7 +49,7 @@ namespace Intel.Ipc.Interop
             GetStatePortDescription = (GetStatePortDescriptionDelegate)Marshal.GetDelegateForFunctionPointer(api.GetStatePortDescriptionPointer, typeof(GetStatePortDescriptionDelegate));
             GetNumAddressFields = (GetNumAddressFieldsDelegate)Marshal.GetDelegateForFunctionPointer(api.GetNumAddressFieldsPointer, typeof(GetNumAddressFieldsDelegate));
             GetAddressFields = (GetAddressFieldsDelegate)Marshal.GetDelegateForFunctionPointer(api.GetAddressFieldsPointer, typeof(GetAddressFieldsDelegate));
-            GetNumAddressFieldEnums = (GetNumAddressFieldEnumsDelegate)Marshal.GetDelegateForFunctionPointer(api.GetAddressFieldEnumsPointer, typeof(GetNumAddressFieldEnumsDelegate));
+            GetNumAddressFieldEnums = (GetNumAddressFieldEnumsDelegate)Marshal.GetDelegateForFunctionPointer(api.GetNumAddressFieldEnumsPointer, typeof(GetNumAddressFieldEnumsDelegate));
             GetAddressFieldEnums = (GetAddressFieldEnumsDelegate)Marshal.GetDelegateForFunctionPointer(api.GetAddressFieldEnumsPointer, typeof(GetAddressFieldEnumsDelegate));
             GetAddressFieldValidValues = (GetAddressFieldValidValuesDelegate)Marshal.GetDelegateForFunctionPointer(api.GetAddressFieldValidValuesPointer, typeof(GetAddressFieldValidValuesDelegate));
             GetAddressFieldDescription = (GetAddressFieldDescriptionDelegate)Marshal.GetDelegateForFunctionPointer(api.GetAddressFieldDescriptionPointer, typeof(GetAddressFieldDescriptionDelegate));
