@@ -152,7 +152,7 @@ namespace Intel.Ipc
         {
             UInt32 irLengthCount = 0;
 
-            IPC_Error_Codes ipcError = _service.GetDeviceIrLengthCount(irLengthCount);
+            IPC_Error_Codes ipcError = _service.GetDeviceIrLengthCount(out irLengthCount);
             Util.CheckError(ipcError);
 
             return (Int32)irLengthCount;
