@@ -78,7 +78,7 @@ namespace Intel.Ipc
                     Marshal.AllocHGlobal(deviceIds.Length * sizeof(uint));
                 
                 //call run status
-                IPC_Error_Codes ret = _service.GetRunStatusManyThreads(unmanagedPointerForDeviceIds, unmanagedPointerForStatus, numStatus);
+                IPC_Error_Codes ret = _service.GetRunStatusManyThreads(unmanagedPointerForDeviceIds, unmanagedPointerForStatus, Math.Min(numStatus, deviceIds.Length));
                 Util.CheckError(ret);
 
                 //convert unmanaged memory for status as a managed array.
