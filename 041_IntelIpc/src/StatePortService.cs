@@ -110,9 +110,9 @@ namespace Intel.Ipc
         public UInt64[] BulkRead(UInt32 deviceId, string statePort, UInt64[] addrFieldsFrom,
             UInt64[] addrFieldsTo, int maxNumOperationTokens)
         {
-            // The token array passed to the native call is null, and the method returns that same
-            // reference.
-            UInt64[] operationTokens = null;
+            // The token array passed to the native call is sized to maxNumOperationTokens, and the
+            // method returns that same reference.
+            UInt64[] operationTokens = new UInt64[maxNumOperationTokens];
 
             StringBuilder p_statePort = new StringBuilder(statePort);
             // The count is taken from addrFieldsFrom only; addrFieldsTo is passed with no check of
@@ -145,7 +145,7 @@ namespace Intel.Ipc
         public UInt64[] BulkInit(UInt32 deviceId, string statePort, UInt64[] addrFieldsFrom, 
             UInt64[] addrFieldsTo, UInt64 value, int maxNumOperationTokens)
         {
-            UInt64[] operationTokens = null;
+            UInt64[] operationTokens = new UInt64[maxNumOperationTokens];
 
             StringBuilder p_statePort = new StringBuilder(statePort);
             UInt32 numFields = (UInt32)addrFieldsFrom.Length;
