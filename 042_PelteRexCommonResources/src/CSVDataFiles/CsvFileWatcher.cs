@@ -106,17 +106,19 @@ namespace PelteRex.CommonResources.CSVDataFiles
         /// <param name="streamReader">StreamReader object from which a line will be read</param>
         private static string ReadLine(StreamReader streamReader)
         {         
-            // Saved so that a partial last line can be left unread until the writer finishes it.
-            var oldPosition = streamReader.BaseStream.Position;
-
             var readLine = new List<char>();           
+            var rawChars = new List<char>();
 
             var tempCurrentChar = 0;
-            // Stops at CR; a following LF is read as the start of the next line and skipped
-            // because it is below space.
-            while (tempCurrentChar != ASCII_EOF && tempCurrentChar != ASCII_EOL)
+            // Stops at CR or LF; an LF read as the first character, such as the one after a CR,
+            // is skipped because it is below space.
+            while (tempCurrentChar != ASCII_EOF && tempCurrentChar != ASCII_EOL && (tempCurrentChar != ASCII_LF || readLine.Count == 0))
             {
                 tempCurrentChar = streamReader.Read();
+                if (tempCurrentChar != ASCII_EOF)
+                {
+                    rawChars.Add((char)tempCurrentChar);
+                }
 
                 // Drops control characters, so tabs inside a field are lost.
                 if (tempCurrentChar != ASCII_EOF && tempCurrentChar != ASCII_EOL && tempCurrentChar != ASCII_LF && tempCurrentChar >= ASCII_SPACE)
@@ -133,8 +135,9 @@ namespace PelteRex.CommonResources.CSVDataFiles
                 return new string(readLine.ToArray());
             }
 
-            // Resets the raw stream position, but the StreamReader buffer is not discarded here.
-            streamReader.BaseStream.Position = oldPosition;
+            // Steps the raw stream back over the partial line and discards the StreamReader buffer.
+            streamReader.BaseStream.Position -= streamReader.CurrentEncoding.GetByteCount(rawChars.ToArray());
+            streamReader.DiscardBufferedData();
             return null;
         }
 
@@ -147,11 +150,11 @@ namespace PelteRex.CommonResources.CSVDataFiles
                 try
                 {
                     var lastWriteTimeUtc = File.GetLastWriteTimeUtc(_filePath);
-                    // Write times closer than 10 ms to the last one are treated as no change; for
-                    // example, a gap of 9.5 ms reads nothing.
+                    // Write times closer than 10 ms to the last one are treated as no change unless
+                    // unread bytes remain; for example, a gap of 9.5 ms alone reads nothing.
                     var newWritingData = ((lastWriteTimeUtc - _lastWriteTime).TotalMilliseconds >= RESOLUTION_IN_MILLISECONDS);
 
-                    if (_lastWriteTime >= lastWriteTimeUtc || !newWritingData)
+                    if ((_lastWriteTime >= lastWriteTimeUtc || !newWritingData) && _streamReader.BaseStream.Position >= _streamReader.BaseStream.Length)
                     {
                         return;
                     }
@@ -166,7 +169,7 @@ namespace PelteRex.CommonResources.CSVDataFiles
                         }
 
                         // Updated after every completed line, so the next tick reads only when the
-                        // file changes again.
+                        // file changes again or unread bytes remain.
                         _lastWriteTime = File.GetLastWriteTimeUtc(_filePath);
 
                         if (sendCompletedLinesAsRecords)
