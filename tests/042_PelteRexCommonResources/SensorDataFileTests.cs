@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using PelteRex.CommonResources;
 using PelteRex.CommonResources.CSVDataFiles;
 using Xunit;
@@ -49,6 +51,31 @@ namespace Tests.Sensors
             }
             finally
             {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void RecordsAreReadBackOnAMachineWithCommaDecimals()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "sensors-" + Guid.NewGuid() + ".csv");
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                using (var file = new SensorDataFile(path, overrideContent: true))
+                {
+                    file.AppendSensorRecords(Accelerometer(0.5, -1.25, 9.75, 10));
+                }
+
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                using (var file = new SensorDataFile(path, doNotCreate: true))
+                {
+                    Assert.Equal(new[] { 0.5, -1.25, 9.75 }, file.ReadSensorRecords(SensorType.Accelerometer).Single().Data);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
                 File.Delete(path);
             }
         }

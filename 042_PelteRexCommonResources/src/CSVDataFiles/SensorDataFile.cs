@@ -117,21 +117,23 @@ namespace PelteRex.CommonResources.CSVDataFiles
 
         public event EventHandler<SensorRecordTransmittedEventArgs> SensorRecordTransmitted
         {
-            // Every add hooks CsvFileOnNewCsvFileData again, and every remove unhooks one copy.
-            // With two subscribers the handler is attached twice, so each row raises the event
-            // twice for each subscriber.
+            // CsvFileOnNewCsvFileData is hooked at most once, and unhooked when the last
+            // subscriber is removed.
             add
             {
                 _sensorRecordTransmitted += value;
                 // After Dispose _csvFile is null. Adding a handler still stores it, but no rows
                 // will arrive.
                 if (_csvFile!=null)
+                {
+                    _csvFile.NewCsvFileData -= CsvFileOnNewCsvFileData;
                     _csvFile.NewCsvFileData += CsvFileOnNewCsvFileData;
+                }
             }
             remove
             {
                 _sensorRecordTransmitted -= value;
-                if (_csvFile != null)
+                if (_csvFile != null && _sensorRecordTransmitted == null)
                     _csvFile.NewCsvFileData -= CsvFileOnNewCsvFileData;
             }
         }
@@ -422,10 +424,9 @@ namespace PelteRex.CommonResources.CSVDataFiles
                     }
 
                     Double valueConverted;
-                    // The current culture is used here, while timestamps below use the invariant
-                    // culture. "1,5" may be read as a number on one machine and as text on
-                    // another.
-                    if (Double.TryParse(valueFromFile, out valueConverted))
+                    // The invariant culture is used here, as for the timestamps below and for
+                    // writing.
+                    if (Double.TryParse(valueFromFile, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out valueConverted))
                     {
                         if (!stringContainer[j].HasValue)
                         {
