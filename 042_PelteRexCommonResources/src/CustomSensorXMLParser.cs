@@ -44,7 +44,7 @@ namespace PelteRex.CommonResources
 
             var serializer = new XmlSerializer(typeof(SensorDefs));
             SensorDefs sensorDefinitions = null;
-            using (var fs = File.Open(fullFilePath, FileMode.Open))
+            using (var fs = File.Open(fullFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             using (var reader = new XmlTextReader(fs))
             {
                 try
