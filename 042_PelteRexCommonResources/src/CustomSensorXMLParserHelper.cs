@@ -18,7 +18,7 @@ namespace PelteRex.CommonResources
                 // readers see them too; lookups elsewhere trim them off.
                 if (_customNameList == null)
                 {
-                    var sensors = CustomSensorXMLParser.SensorDefinitions.CustomSensors.CustomSensorsArray;
+                    var sensors = CustomSensorXMLParser.SensorDefinitions?.CustomSensors?.CustomSensorsArray ?? Enumerable.Empty<CustomSensorList>();
     
                     foreach (var sensor in sensors)
                     {
@@ -86,7 +86,7 @@ namespace PelteRex.CommonResources
                     return _nameToDescription[descriptionOrName];
                 }
                 
-                var allMatches = CustomSensorXMLParser.SensorDefinitions.CustomSensors.CustomSensorsArray.Where((CustomSensorList customSensor) => CheckIfRequested(descriptionOrName, customSensor)).ToArray();
+                var allMatches = (CustomSensorXMLParser.SensorDefinitions?.CustomSensors?.CustomSensorsArray ?? Enumerable.Empty<CustomSensorList>()).Where((CustomSensorList customSensor) => CheckIfRequested(descriptionOrName, customSensor)).ToArray();
 
                 // A single match is used whatever its OS type; with several, the first one for the
                 // requested OS wins, or null if none fits.
