@@ -33,7 +33,7 @@ namespace PelteRex.CommonResources
             // Looks up the field by the value's name. For example, this works for a single defined
             // member.
             var enumField = enumType.GetType().GetField(enumType.ToString());
-            var descriptionOrNull = GetEnumFieldDescriptionOrString(enumField);
+            var descriptionOrNull = enumField == null ? null : GetEnumFieldDescriptionOrString(enumField);
 
             // Falls back to the member name when no DescriptionAttribute is present.
             return descriptionOrNull ?? enumType.ToString();
