@@ -423,9 +423,9 @@ namespace PelteRex.CommonResources
             object value;
             if (this.GetProperty(propertyName, out value))
             {
-                // Throws if the stored value is null, since the lookup still succeeds for a null
-                // value.
-                return value.ToString();
+                // A stored null value gives an empty string, since the lookup still succeeds for a
+                // null value.
+                return value == null ? "" : value.ToString();
             }
 
             return ""; // Yes, not null...
