@@ -63,12 +63,16 @@ namespace PelteRex.CommonResources.PNRHelpers
         /// </param>
         public LUID(string luidString)
         {
-            // Trim removes any of the characters 'L', 'U', 'I', 'D' and ':' from both ends, not
-            // the prefix as a whole, so hex digits at the ends are safe only because D is the one
-            // hex letter in that set and ends here.
-            var byteFromString = luidString.Trim(LUID_CONSTANT_PROPERTY_STRING.ToCharArray())
-                                           .Trim()
-                                           .ByteFromStringHex();
+            // Only a leading "LUID:" prefix is removed as a whole, so hex digits at either end
+            // are kept.
+            var trimmed = luidString.Trim();
+            if (trimmed.StartsWith(LUID_CONSTANT_PROPERTY_STRING, StringComparison.Ordinal))
+            {
+                trimmed = trimmed.Substring(LUID_CONSTANT_PROPERTY_STRING.Length);
+            }
+
+            var byteFromString = trimmed.Trim()
+                                        .ByteFromStringHex();
             // The text form writes each 16-bit field high byte first, while SetLuidFromBytes reads
             // them little-endian; swapping bytes 0-5 in pairs bridges the two. Instance and flag
             // are single bytes and stay put.
