@@ -57,5 +57,18 @@ namespace Tests.Sensors
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void ARecordingCutOffInItsLastFrameKeepsTheFramesBeforeIt()
+        {
+            var pnr = PNRFormatParsing.ConvertToPnrFormat(new List<SensorRecord> { Accelerometer(0.5, -1.25, 1, 20), Accelerometer(0.25, 0, -1, 10) }).ToArray();
+            var cut = pnr.Take(pnr.Length - 4).ToArray();
+
+            string error;
+            Assert.Single(PNRFormatParsing.ParsePNRData(cut, SensorType.Accelerometer, out error));
+            Assert.Contains("recorded partially or corrupted", error);
+            Assert.Single(PNRFormatParsing.ParsePNRDataForISHSensor(cut, out error));
+            Assert.Contains("recorded partially or corrupted", error);
+        }
     }
 }

@@ -77,10 +77,9 @@ namespace PelteRex.CommonResources.PNRHelpers
             // walk with a message instead.
             for (var i = 0; i < rawData.Length; i = i + rawData[i])
             {
-                // SubArray is called with the declared length as it stands. Unlike the walk in
-                // ConvertToPNRFrames, a length that runs past the end of rawData is not tested
-                // here.
-                var data = rawData[i] == 0 ? null : rawData.SubArray((uint)i, rawData[i]);
+                // As in the walk in ConvertToPNRFrames, a length that runs past the end of
+                // rawData also ends the walk with a message.
+                var data = (rawData[i] == 0 || (rawData[i] + i) > rawData.Length) ? null : rawData.SubArray((uint)i, rawData[i]);
                 if (data == null)
                 {
                     message.AppendLine(string.Format("The data starts at index {0} recorded partially or corrupted. Specified length {1} shorter than remaining data length.", i, rawData[i]));
@@ -124,7 +123,11 @@ namespace PelteRex.CommonResources.PNRHelpers
                 }
                 else
                 {
-                    message.AppendLine("Last part of data from file is corrupted.");
+                    lock (message)
+                    {
+                        message.AppendLine("Last part of data from file is corrupted.");
+                    }
+
                     return;
                 }
 
@@ -159,7 +162,10 @@ namespace PelteRex.CommonResources.PNRHelpers
             {
                 // Any failure in a single frame is recorded by its hex dump and skipped, so the
                 // remaining frames are still parsed.
-                message.AppendLine(string.Format("Error when parsing record {0}. Error message {1}.", BitConverter.ToString(data), ex.Message));
+                lock (message)
+                {
+                    message.AppendLine(string.Format("Error when parsing record {0}. Error message {1}.", BitConverter.ToString(data), ex.Message));
+                }
             }
         }
 
@@ -304,7 +310,7 @@ namespace PelteRex.CommonResources.PNRHelpers
 
             for (var i = 0; i < rawData.Length; i = i + rawData[i])
             {
-                var data = rawData[i] == 0 ? null : rawData.SubArray((uint)i, rawData[i]);
+                var data = (rawData[i] == 0 || (rawData[i] + i) > rawData.Length) ? null : rawData.SubArray((uint)i, rawData[i]);
                 if (data == null)
                 {
                     message.AppendLine(string.Format("The data starts at index {0} recorded partially or corrupted. Specified length {1} shorter than remaining data length.", i, rawData[i]));
@@ -341,7 +347,11 @@ namespace PelteRex.CommonResources.PNRHelpers
                 }
                 else
                 {
-                    message.AppendLine("Last part of data from file is corrupted.");
+                    lock (message)
+                    {
+                        message.AppendLine("Last part of data from file is corrupted.");
+                    }
+
                     return;
                 }
 
@@ -377,7 +387,10 @@ namespace PelteRex.CommonResources.PNRHelpers
             }
             catch (Exception ex)
             {
-                message.AppendLine(string.Format("Error when parsing record {0}. Error message {1}.", BitConverter.ToString(data), ex.Message));
+                lock (message)
+                {
+                    message.AppendLine(string.Format("Error when parsing record {0}. Error message {1}.", BitConverter.ToString(data), ex.Message));
+                }
             }
         }
 
