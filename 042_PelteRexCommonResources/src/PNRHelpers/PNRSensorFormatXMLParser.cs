@@ -62,7 +62,7 @@ namespace PelteRex.CommonResources.PNRHelpers
             XmlSerializer serializer = new XmlSerializer(typeof(PNRSensors));
 
             PNRSensors result = null;
-            using (FileStream stream = File.Open(filePath, FileMode.Open))
+            using (FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 using (XmlTextReader xmlReader = new XmlTextReader(stream))
                 {
