@@ -134,6 +134,7 @@ namespace PelteRex.CommonResources
             }
 
             record.Metadata = metadataClone;
+            record._csvSensorName = _csvSensorName;
             record.Data = Data == null ? null : (double[])Data.Clone();
             record.DataString = DataString == null ? null : (string[])DataString.Clone();
 
