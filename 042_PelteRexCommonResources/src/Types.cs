@@ -74,9 +74,8 @@ namespace PelteRex.CommonResources
     }
 
     /// <summary>
-    /// The values are flags, so combining them can give a named value. ReceivedAndSystem is 0x05,
-    /// which is System with Relative, not System with Received (0x06). All is 0x06, which is System
-    /// with Received only, so it leaves out Relative.
+    /// The values are flags, so combining them can give a named value. ReceivedAndSystem is 0x06,
+    /// which is System with Received. All is 0x07, which is System with Received and Relative.
     /// </summary>
     [System.Flags]
     public enum TimestampType
@@ -94,10 +93,10 @@ namespace PelteRex.CommonResources
         Relative = 0x01,
 
         [Description("Both Received and System time")]
-        ReceivedAndSystem = 0x05,
+        ReceivedAndSystem = System | Received,
 
         [Description("All")]
-        All = 0x06
+        All = System | Received | Relative
     }
 
     /// <summary>
