@@ -38,7 +38,7 @@ namespace PelteRex.CommonResources
                 var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                 var serviceModel = ServiceModelSectionGroup.GetSectionGroup(config);
 
-                if (serviceModel != null)
+                if (serviceModel != null && serviceModel.Services.Services.Count > 0)
                 {
                     serviceHost = serviceHostCreator(null);
                 }
@@ -73,7 +73,7 @@ namespace PelteRex.CommonResources
                                 throw new ArgumentException("Service name and service host can not be null or empty for HTTP binding");
                             }
 
-                            address = string.Format("{0}://{1}:{2}", GetProtocolExtension(bindingType), serviceName, port);
+                            address = string.Format("{0}://{1}:{2}", GetProtocolExtension(bindingType), string.IsNullOrEmpty(serviceHostAddress) ? serviceName : serviceHostAddress, port);
                             break;
 
                         default:
