@@ -304,7 +304,7 @@ namespace PelteRex.CommonResources
             for (var i = 0; i < ReadRegisters.Length; i++) {
                 if (ReadRegisters[i].Excluded) {
                     // An excluded register after a gap makes the sensor invalid.
-                    if ((i != 0) && (maxExclusiveConsecutive != i - 1)) {
+                    if ((i != 0) && (maxExclusiveConsecutive != i)) {
                         _valid = false;
                         _isUpdated = true;
                         return;
