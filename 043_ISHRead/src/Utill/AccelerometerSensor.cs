@@ -235,11 +235,12 @@ namespace ISHRead.Utill
         }
 
         /// <summary>
-        /// Loops with no delay until a reading comes back null, then logs and marks the read
-        /// failed.
+        /// Polls every ReportInterval for ReadingPeriod; if a reading comes back null, logs and
+        /// marks the read failed.
         /// </summary>
         public override void ReadSensorDataPolling()
         {
+            var pollingEnd = DateTime.UtcNow.AddMilliseconds(ReadingPeriod);
             while (true)
             {
                 Status = Sensor_Status.Read_Success;
@@ -250,6 +251,9 @@ namespace ISHRead.Utill
                 else
                 {
                     Record.SensorsRecord.Add(accelrometerRecord);
+                    if (DateTime.UtcNow >= pollingEnd)
+                        return;
+                    Thread.Sleep((int)ReportInterval);
                 }
             }
             SensorStatusLogs.AppendLine("Read Accelerometer Does not Exist");
