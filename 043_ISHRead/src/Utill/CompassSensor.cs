@@ -184,11 +184,12 @@ namespace ISHRead.Utill
             }
         }
         /// <summary>
-        /// Loops with no exit; when the sensor is null it keeps setting Initialized_Fail forever.
+        /// Polls every ReportInterval ms for ReadingPeriod ms; when the sensor is null it sets Initialized_Fail.
         /// </summary>
         public override void ReadSensorDataPolling()
         {
-            while (true)
+            DateTime endTime = DateTime.Now.AddMilliseconds(this.ReadingPeriod);
+            while (DateTime.Now < endTime)
             {
                 if (this.Sensor != null)
                 {
@@ -198,7 +199,7 @@ namespace ISHRead.Utill
                 }
                 else
                     this.Status = Sensor_Status.Initialized_Fail;
-
+                Thread.Sleep((int)this.ReportInterval);
             }
         }
         public override async Task GetSensorAsync()
