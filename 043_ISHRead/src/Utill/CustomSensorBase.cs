@@ -87,20 +87,23 @@ namespace ISHRead.Utill
             }
         }
         /// <summary>
-        /// Polls as fast as possible with no delay, ending only when the sensor or a reading is
-        /// null; the exit message is logged for either cause.
+        /// Polls every ReportInterval ms and returns once ReadingPeriod ms have passed; it ends
+        /// early when the sensor or a reading is null, and the exit message is logged for either cause.
         /// </summary>
         public override void ReadSensorDataPolling()
         {
+            DateTime pollingEnd = DateTime.Now.AddMilliseconds(this.ReadingPeriod);
             while (true)
             {
+                if (DateTime.Now >= pollingEnd)
+                    return;
                 if (this.Sensor == null)
                     break;
                 CustomSensorReading customSensorReading = this.Sensor.GetCurrentReading();
                 if (customSensorReading == null)
                     break;
                 this.CustomSensorRecord.SensorsRecord.Add(customSensorReading);
-                
+                Thread.Sleep((int)this.ReportInterval);
             }
             this.SensorStatusLogs.AppendLine("Read " + SensorFriendlyName + " Does not Exist");
         }
