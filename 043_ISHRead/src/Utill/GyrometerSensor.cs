@@ -175,14 +175,18 @@ namespace ISHRead.Utill
         }
         public override void ReadSensorDataPolling()
         {
+            DateTime endTime = DateTime.Now.AddMilliseconds(this.ReadingPeriod);
             while (true)
             {
+                if (DateTime.Now >= endTime)
+                    return;
                 if (this.Sensor == null)
                     break;
                 // Calls GetCurrentReading twice, so the stored reading can differ from the one
                 // checked for null.
                 if (Sensor.GetCurrentReading() != null)
                     Record.SensorsRecord.Add(Sensor.GetCurrentReading());
+                Thread.Sleep((int)this.ReportInterval);
             }
             this.SensorStatusLogs.AppendLine("Read Accelerometer Does not Exist");
         }
