@@ -9,7 +9,7 @@ namespace IsoThermLibrary
         private I2C_TRANS_TYPE mTransType;
         private UInt16 mSubAddr;
 
-        private static IntPtr inst=new IntPtr(0);
+        private IntPtr inst=new IntPtr(0);
 
         const int MAX_I2C_DATA_SIZE = 256;
 
@@ -40,8 +40,8 @@ namespace IsoThermLibrary
         [DllImport("usbi2cio.dll")]
         extern static int DAPI_WriteI2c(IntPtr hDevInstance, ref I2C_TRANS TransI2C);
 
-        [DllImport("usbi2cio.dll", CharSet = CharSet.Auto)]
-        extern static int DAPI_ReadDebugBuffer(ref char[] debugString,IntPtr hDevInstance,int maxBytes);
+        [DllImport("usbi2cio.dll", CharSet = CharSet.Ansi)]
+        extern static int DAPI_ReadDebugBuffer([Out] char[] debugString,IntPtr hDevInstance,int maxBytes);
 
         [DllImport("usbi2cio.dll", CharSet = CharSet.Auto)]
         extern static bool DAPI_WriteIoPorts(IntPtr hDevInstance, UInt32 ulIoPortData, UInt32 ulIoPortMask);
@@ -58,7 +58,7 @@ namespace IsoThermLibrary
         private void CheckError()
         {
             char []debugstring = new char [MAX_I2C_DATA_SIZE];
-            int i = DAPI_ReadDebugBuffer(ref debugstring, inst, MAX_I2C_DATA_SIZE);
+            int i = DAPI_ReadDebugBuffer(debugstring, inst, MAX_I2C_DATA_SIZE);
             if (i >= 0)
             {
                 string errmsg = new string(debugstring);
@@ -120,6 +120,11 @@ namespace IsoThermLibrary
         }
         private void Dispose(bool disposing)
         {
+            if (inst != IntPtr.Zero)
+            {
+                DAPI_CloseDeviceInstance(inst);
+                inst = IntPtr.Zero;
+            }
             if (disposing)
             {
                 GC.SuppressFinalize(this);
