@@ -367,9 +367,12 @@ namespace HtmlAppender
             // Titles are taken from the events present now, in list order.
             // ConstructSingleMessageRow numbers anchors in the same order, so title j on a page
             // links to anchor level_j.
-            _allErrors[page] = GetMessagesTitlesAccordingToLevel(Level.Error);
-            _allWarnings[page] = GetMessagesTitlesAccordingToLevel(Level.Warn);
-            _allFatals[page] = GetMessagesTitlesAccordingToLevel(Level.Fatal);
+            lock (_locker)
+            {
+                _allErrors[page] = GetMessagesTitlesAccordingToLevel(Level.Error);
+                _allWarnings[page] = GetMessagesTitlesAccordingToLevel(Level.Warn);
+                _allFatals[page] = GetMessagesTitlesAccordingToLevel(Level.Fatal);
+            }
             ////////////////////////////////////////////////
 
             var html = _htmlDocument.CreateElement(HTML_HTML_ELEMENT);
@@ -784,7 +787,7 @@ namespace HtmlAppender
                 // logger "Net" and message "link up: ok".
                 var firstColumn = tmpLogger.IndexOf(':');
                 theMessage = tmpLogger.Substring(firstColumn + 1);
-                theLogger = tmpLogger.Substring(0, firstColumn);
+                theLogger = firstColumn < 0 ? "" : tmpLogger.Substring(0, firstColumn);
             }
             // Comment markers are removed so that message text cannot open an HTML comment that
             // hides the rest of the page.
@@ -897,7 +900,7 @@ namespace HtmlAppender
                     {
                         string tmpLogger = (le.MessageObject as string);
                         var firstColumn = tmpLogger.IndexOf(':');
-                        theLogger = tmpLogger.Substring(0, firstColumn);
+                        theLogger = firstColumn < 0 ? "" : tmpLogger.Substring(0, firstColumn);
                     }
                     var ind = theLogger.IndexOf(':');
                     if (ind < 0)
