@@ -52,8 +52,8 @@ namespace Logging
             if (msg == null)
             {
                 // Events without a LogMsg get an id from the binary timestamp; a message object
-                // that is not a string leaves message null.
-                msg = new LogMsg() { Id = "APPLICATION:" + loggingEvent.TimeStamp.ToBinary(), message = loggingEvent.MessageObject as string, userMessage = false };
+                // that is not a string is rendered to text.
+                msg = new LogMsg() { Id = "APPLICATION:" + loggingEvent.TimeStamp.ToBinary(), message = loggingEvent.RenderedMessage, userMessage = false };
             }
             LogMsg logMessage = msg;
             lock (LogLock)
