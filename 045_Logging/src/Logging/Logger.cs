@@ -521,12 +521,19 @@ namespace Logging
                 }
                 else if (Dispatcher.Thread != Thread.CurrentThread)
                 {
-                    // Invoke is synchronous: a logging thread waits here until the UI thread runs
-                    // the append. The UI thread must therefore not block waiting on a logging
-                    // thread.
-                    Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(() =>
+                    // BeginInvoke queues the append on the UI thread without making the logging
+                    // thread wait. The event's volatile data is fixed here, on the logging thread.
+                    loggingEvent.Fix = Fix;
+                    Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Action(() =>
                     {
-                    UnsafeAppend(loggingEvent);
+                        try
+                        {
+                            UnsafeAppend(loggingEvent);
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.WriteLine($"{ex.Message}\n{ex.StackTrace}");
+                        }
                     }));
                 }
             }
