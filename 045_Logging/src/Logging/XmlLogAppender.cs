@@ -123,7 +123,7 @@ namespace Logging
                     lmsg = new LogMsg
                     {
                         Id = "APPLICATION:" + loggingEvent.TimeStamp.ToBinary(),
-                        message = loggingEvent.MessageObject as string,
+                        message = loggingEvent.RenderedMessage ?? string.Empty,
                         userMessage = false
                     };
                 }
@@ -258,6 +258,8 @@ namespace Logging
             catch (Exception e)
             {
                 string str = e.Message;
+                writer.Close();
+                throw;
             }
             writer.Flush();
             writer.Close();
