@@ -441,13 +441,17 @@ namespace MeBlockUI
                     // Network manipulation
                     NetworkDetails wired = _meBlock.Networks.Find(_systemBlock.NetworkSkuData.DefaultNetworkInterface);
                     // Finds or creates the entry for the system's default interface, writes the
-                    // typed address, and marks it as the ME default.
+                    // typed address (RB3 keeps the address copied from the host), and marks it as
+                    // the ME default.
                     if (wired == null)
                     {
                         wired = new NetworkDetails(_systemBlock.NetworkSkuData.DefaultNetworkInterface);
                         _meBlock.Networks.List.Add(wired);
                     }
-                    wired.Address = tb_address.Text;
+                    if (_meBlock.MEPlatformSize != PetsPowerDataStructure.PlatformSize.RB3)
+                    {
+                        wired.Address = tb_address.Text;
+                    }
 
                     _meBlock.Networks.SetDefault(wired);
 

@@ -63,5 +63,27 @@ namespace Tests.MeBlockUI
             Assert.Equal("admin", saved.MeBlock.MeUsers.DefaultUser.UserName);
             Assert.Equal("127.0.0.1", saved.MeBlock.Networks.Find(NetworkInterface.WLAN).Address);
         }
+
+        [Fact]
+        public void AnRb3MeKeepsTheHostAddressWhenSaved()
+        {
+            MeEntity sut = EditorDriver.NewMeSut("MeSut");
+            sut.MeBlock.MEPlatformSize = PetsPowerDataStructure.PlatformSize.RB3;
+            sut.MeBlock.MeUsers.Add(new UserInfo { UserName = "meadmin", Password = "P@ssw0rd", Authentication = UserInfo.AuthenticationType.DIGEST });
+            sut.MeBlock.MeUsers.SetDefaultUser(0);
+            EditorDriver.WriteSuts(sut);
+            EditorDriver.Run(PAGE,
+                () =>
+                {
+                    EditorDriver.Find<TextBox>("tb_UserName").Text = "admin";
+                    return EditorDriver.Click(() => EditorDriver.Editor.ButtonSave);
+                },
+                () => ((MeEntity)ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("MeSut")).MeBlock.MeUsers.DefaultUser.UserName == "admin"
+                    && EditorDriver.CloseEditor());
+
+            // The RB3 ME has no address of its own on the page: it takes the host's.
+            MeEntity saved = EditorDriver.ReadSut<MeEntity>("MeSut");
+            Assert.Equal("127.0.0.1", saved.MeBlock.Networks.Default.Address);
+        }
     }
 }
