@@ -35,7 +35,10 @@ namespace OSUtils
             }
             catch (Exception e)
             {
-                File.SetAccessControl(localFileName, new FileSecurity(localFileName, AccessControlSections.Access));
+                if (File.Exists(localFileName))
+                {
+                    File.SetAccessControl(localFileName, new FileSecurity(localFileName, AccessControlSections.Access));
+                }
                 string message = string.Format("Failed to copy remote system's file, {0}, to local system's file, {1} due to the following:\n" + e.Message,
                     string.Concat("\\\\", remoteAddress, "\\", remoteShareName, "\\", remoteFileName),
                     localFileName);
