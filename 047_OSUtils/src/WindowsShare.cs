@@ -152,7 +152,7 @@ namespace OSUtils
                 statusCode = WindowsShare.Create(path, name, type, description, access);
             }
 
-            if (isTimeout)
+            if (isTimeout && statusCode != SHARE_STATUS_CODE.SUCCESS && statusCode != SHARE_STATUS_CODE.DUPLICATE_SHARE)
             {
                 throw new TimeoutException(
                     string.Format("Unable to create share name {0} for path {1}.\nTimeout of {2} seconds was reached.\nStatus code recevied {3}",
@@ -279,6 +279,11 @@ statusCode));
                 inParams["Access"] = null;
 
                 ManagementBaseObject createOut = mc.InvokeMethod("Create", inParams, null);
+                SHARE_STATUS_CODE statusCode = (WindowsShare.SHARE_STATUS_CODE)createOut.Properties["ReturnValue"].Value;
+                if (statusCode != SHARE_STATUS_CODE.SUCCESS)
+                {
+                    return statusCode;
+                }
 
                 byte[] sidArray;
 
@@ -333,6 +338,8 @@ statusCode));
                 inParams["Name"] = name;
                 inParams["Type"] = (uint)type;
                 inParams["Description"] = description;
+
+                inParams["MaximumAllowed"] = maximumAllowed;
 
                 ManagementBaseObject createOut = mc.InvokeMethod("Create", inParams, null);
                 return (WindowsShare.SHARE_STATUS_CODE)(createOut.Properties["ReturnValue"].Value);
@@ -459,10 +466,10 @@ statusCode));
         {
             using (System.Management.ManagementClass mc = new System.Management.ManagementClass("WIN32_Share"))
             {
-                ManagementBaseObject inParams = mc.GetMethodParameters("SetShareInfo");
+                ManagementBaseObject inParams = win32Share.GetMethodParameters("SetShareInfo");
                 inParams["MaximumAllowed"] = maximumAllowed;
 
-                ManagementBaseObject setShareInfoOut = mc.InvokeMethod("SetShareInfo", inParams, null);
+                ManagementBaseObject setShareInfoOut = win32Share.InvokeMethod("SetShareInfo", inParams, null);
                 return (WindowsShare.SHARE_STATUS_CODE)(setShareInfoOut.Properties["ReturnValue"].Value);
             }
         }
@@ -471,10 +478,10 @@ statusCode));
         {
             using (System.Management.ManagementClass mc = new System.Management.ManagementClass("WIN32_Share"))
             {
-                ManagementBaseObject inParams = mc.GetMethodParameters("SetShareInfo");
+                ManagementBaseObject inParams = win32Share.GetMethodParameters("SetShareInfo");
                 inParams["Description"] = description;
 
-                ManagementBaseObject setShareInfoOut = mc.InvokeMethod("SetShareInfo", inParams, null);
+                ManagementBaseObject setShareInfoOut = win32Share.InvokeMethod("SetShareInfo", inParams, null);
                 return (WindowsShare.SHARE_STATUS_CODE)(setShareInfoOut.Properties["ReturnValue"].Value);
             }
         }
