@@ -332,8 +332,8 @@ namespace PETSServicesClients
 
         public void SetLinkPolicyAvailableInS0(Intel.Manageability.ConnectionInfoEX conn)
         {
-            // The request is built before the remote call, so a connection missing its proxy or
-            // forwarder values fails here and no call is made.
+            // The request is built before the remote call; a certificate, proxy or forwarder that
+            // the connection does not have is left unset in the request.
             ConnectionInfoEXRequest connectionRequest = CreateConnectionInfoEXRequest(conn);
             _clientUtils.Using<MeInfoGrpcClient>((proxy) =>
             {
@@ -447,7 +447,7 @@ namespace PETSServicesClients
         /// </summary>
         private ConnectionInfoEXRequest CreateConnectionInfoEXRequest(Intel.Manageability.ConnectionInfoEX request)
         {
-            SocksProxyRequest socksProxy = new SocksProxyRequest
+            SocksProxyRequest socksProxy = !request.Proxy.HasValue ? null : new SocksProxyRequest
             {
                 Host = request.Proxy.Value.Host,
                 UserName = request.Proxy.Value.UserName,
@@ -455,7 +455,7 @@ namespace PETSServicesClients
                 Port = request.Proxy.Value.Port,
                 DropAtEnd = request.Proxy.Value.DropAtEnd
             };
-            SocksProxyRequest redirectionProxy = new SocksProxyRequest
+            SocksProxyRequest redirectionProxy = !request.RedirectionProxy.HasValue ? null : new SocksProxyRequest
             {
                 Host = request.RedirectionProxy.Value.Host,
                 UserName = request.RedirectionProxy.Value.UserName,
@@ -463,7 +463,7 @@ namespace PETSServicesClients
                 Port = request.RedirectionProxy.Value.Port,
                 DropAtEnd = request.RedirectionProxy.Value.DropAtEnd
             };
-            TcpForwarderRequest forwarder = new TcpForwarderRequest
+            TcpForwarderRequest forwarder = !request.Forwarder.HasValue ? null : new TcpForwarderRequest
             {
                 Host = request.Forwarder.Value.Host,
                 MainPort = request.Forwarder.Value.MainPort,
@@ -476,7 +476,7 @@ namespace PETSServicesClients
                 UserName = request.UserName,
                 Password = request.Password,
                 Secure = request.Secure,
-                Certificate = request.Certificate,
+                Certificate = request.Certificate ?? string.Empty,
                 Auth = (int)request.Auth,
                 Proxy = socksProxy,
                 RedirectionProxy = redirectionProxy,

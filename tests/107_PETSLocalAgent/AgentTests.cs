@@ -5,8 +5,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using Amt;
 using ConfigCore.ConfigEngine;
 using ConfigCore.DataStructure.Entiteis;
+using ConfigMe.DataStructure.Entiteis;
 using PETSServicesClients;
 using RemoteUtils;
 using Utils;
@@ -181,6 +183,13 @@ namespace Tests.Agent
                 timeout = proxy.GetMeTimeout("admin", "P@ssw0rd", "127.0.0.1");
             });
             Assert.Equal(7u, timeout);
+        }
+
+        [Fact]
+        public void LinkPolicyIsSetOverGrpcForADirectConnection()
+        {
+            // The SUT's ME connection: no certificate, SOCKS proxy, redirection proxy or TCP forwarder.
+            new MeInfoServiceClient(_agent.Sut).SetLinkPolicyAvailableInS0(((MeEntity)_agent.Sut).MeBlock.GetConnectionEx());
         }
 
         [Fact]
