@@ -123,6 +123,7 @@ namespace PETSServicesServer
         public override Task<PETSServicesCommon.Int32Parameter> CheckBatteryCharge(PETSServicesCommon.EmptyRequest request, ServerCallContext context)
         {
             PETSServicesCommon.Int32Parameter resultParam = new PETSServicesCommon.Int32Parameter();
+            resultParam.ParameterValue = -1; // not available
             using (var pluginBasedMethods = new ManagementObjectSearcher("root\\CIMV2",
             "select * from Win32_Battery"))
             {

@@ -186,6 +186,13 @@ namespace Tests.Agent
         }
 
         [Fact]
+        public void NoBatteryIsReportedAsNotAvailable()
+        {
+            // The WMI stand-in's machine has no battery; 057 GetBatteryChargeRemaining takes -1 for that.
+            Assert.Equal(-1, RemoteSutInformation.CheckBatteryRemainingCharge(_agent.Sut));
+        }
+
+        [Fact]
         public void LinkPolicyIsSetOverGrpcForADirectConnection()
         {
             // The SUT's ME connection: no certificate, SOCKS proxy, redirection proxy or TCP forwarder.
