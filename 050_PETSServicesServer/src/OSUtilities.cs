@@ -23,6 +23,9 @@ namespace PETSServicesServer
         [DllImport("kernel32.dll", EntryPoint = "SetSystemTime", SetLastError = true)]
         public static extern bool SetSystemTime(ref SYSTEMTIME st);
 
+        [DllImport("kernel32.dll")]
+        private static extern ulong GetTickCount64();
+
         public struct SYSTEMTIME
         {
             public short Year;
@@ -35,11 +38,24 @@ namespace PETSServicesServer
             public short Milliseconds;
         }
 
+        private static double MillisecondsSinceBoot()
+        {
+            try
+            {
+                return GetTickCount64();
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                // Not Windows: the monotonic clock counts from boot too.
+                return Stopwatch.GetTimestamp() * 1000.0 / Stopwatch.Frequency;
+            }
+        }
+
         public override Task<stringparameter> LastBootTime(emptyrequest request, ServerCallContext context)
         {
             stringparameter result = new stringparameter();
             DateTime bootTime = DateTime.Now;
-            bootTime = bootTime.AddMilliseconds(-System.Environment.TickCount);
+            bootTime = bootTime.AddMilliseconds(-MillisecondsSinceBoot());
 
             result.ParameterValue = bootTime.ToString();
             return Task.FromResult(result);
