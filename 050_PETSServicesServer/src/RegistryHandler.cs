@@ -34,6 +34,22 @@ namespace PETSServicesServer
             return Task.FromResult(result);
         }
 
+        private static RegistryKey openRegistryKey(string entryPath)
+        {
+            int separator = entryPath.IndexOf('\\');
+            string hive = separator < 0 ? entryPath : entryPath.Substring(0, separator);
+            string subKey = separator < 0 ? string.Empty : entryPath.Substring(separator + 1);
+            switch (hive.ToUpperInvariant())
+            {
+                case "HKEY_USERS": return Registry.Users.OpenSubKey(subKey);
+                case "HKEY_LOCAL_MACHINE": return Registry.LocalMachine.OpenSubKey(subKey);
+                case "HKEY_CURRENT_USER": return Registry.CurrentUser.OpenSubKey(subKey);
+                case "HKEY_CLASSES_ROOT": return Registry.ClassesRoot.OpenSubKey(subKey);
+                case "HKEY_CURRENT_CONFIG": return Registry.CurrentConfig.OpenSubKey(subKey);
+                default: return Registry.LocalMachine.OpenSubKey(entryPath);
+            }
+        }
+
         private string updateRegistryEntryPath(string RegistryEntryPath)
         {
             string HKEY_USER = getHKEY_USER();
@@ -67,6 +83,7 @@ namespace PETSServicesServer
         public override Task<SetValueAtRegistryResponse> SetValueAtRegistryWithValueKind(SetValueAtRegistryRequest request, ServerCallContext context)
         {
             SetValueAtRegistryResponse response = new SetValueAtRegistryResponse();
+            string originalEntryPath = request.RegistryEntryPath;
 
             if (request.RegistryEntryPath.Contains("HKEY_USERS"))
             {
@@ -111,7 +128,7 @@ namespace PETSServicesServer
                 Registry.ClassesRoot.Flush();
             }
 
-            GetValueFromRegistryRequest entry = new GetValueFromRegistryRequest { EntryPath = request.RegistryEntryPath, StringKey = request.KeyNameUnderEntry };
+            GetValueFromRegistryRequest entry = new GetValueFromRegistryRequest { EntryPath = originalEntryPath, StringKey = request.KeyNameUnderEntry };
             Task<GetValueFromRegistryResponse> textReceived = GetValueFromRegistry(entry, context);
             response.AsExpected = textReceived.Result.RegistryValue == request.ExpectedValue;
             response.ErrorMessage = textReceived.Result.ErrorMessage;
@@ -131,7 +148,7 @@ namespace PETSServicesServer
                 request.EntryPath = updateRegistryEntryPath(request.EntryPath);
             }
 
-            var value = Registry.LocalMachine.OpenSubKey(request.EntryPath);
+            var value = openRegistryKey(request.EntryPath);
             if (value == null)
             {
                 response.IsExist = false;

@@ -216,6 +216,19 @@ namespace Tests.Agent
         }
 
         [Fact]
+        public void RegistryEntryUnderItsHiveIsFound()
+        {
+            string key = @"HKEY_CURRENT_USER\Software\PetsAgentTest\" + Guid.NewGuid().ToString("N");
+            bool exists = false;
+            _client.Using<IRegistry>(proxy =>
+            {
+                proxy.SetValueAtRegistryWithValueKind(key, "Level", 7, "DWord", out string error);
+                exists = proxy.CheckIfEntryExistAtRegistry(key);
+            });
+            Assert.True(exists);
+        }
+
+        [Fact]
         public void CommandLineRunsOnTheAgentWithItsOutputAndExitCode()
         {
             string output = null, errorOutput = null;
