@@ -781,23 +781,24 @@ namespace PIBiosTables
                         try
                         {
                             // With an answer sheet, a flag is computed that is true when ASF_ADDR
-                            // lists zero devices or has a zero SEEPROM address. That flag is ANDed
-                            // with a header type match, and the step passes only when the result
-                            // equals SMBusDevicesExist parsed by bool.Parse. The answer-sheet Type
+                            // lists devices and has a nonzero SEEPROM address. The step passes
+                            // only when the header type matches and that flag equals
+                            // SMBusDevicesExist parsed by bool.Parse. The answer-sheet Type
                             // is parsed as hexadecimal, with or without a 0x prefix, and compared
                             // with the decimal text of Header.Type; for example "1A" becomes 26. A
                             // null ASF_ADDR slot throws here and the step fails.
                             if (this.UseAnswerSheet)
                             {
                                 //Check if ASF Table Present
-                                testPass = (((ASF_ADDR)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_ADDR])._tableData.NumberOfDevices == 0) ||
-                                            (((ASF_ADDR)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_ADDR])._tableData.SEEPROMAddress == 0);
+                                bool devicesExist = (((ASF_ADDR)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_ADDR])._tableData.NumberOfDevices != 0) &&
+                                            (((ASF_ADDR)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_ADDR])._tableData.SEEPROMAddress != 0);
 
                                 //Check If asf Info record is ASF_ADDR Table
-                                testPass &= ((ASF_ADDR)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_ADDR])._tableData.Header.Type.ToString() == Convert.ToInt32(AnswerSheet.ASFAnswerSheet.ADDRTable.Type.ToString(), 16).ToString();
+                                bool typeMatch = ((ASF_ADDR)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_ADDR])._tableData.Header.Type.ToString() == Convert.ToInt32(AnswerSheet.ASFAnswerSheet.ADDRTable.Type.ToString(), 16).ToString();
 
                                 //Now verify Expected result
-                                if (testPass != bool.Parse(AnswerSheet.ASFAnswerSheet.ADDRTable.SMBusDevicesExist))
+                                testPass = typeMatch && (devicesExist == bool.Parse(AnswerSheet.ASFAnswerSheet.ADDRTable.SMBusDevicesExist));
+                                if (!testPass)
                                 {
                                     testPass = false;
                                     failure = "Information in ASF_ADDR table are not correct.";
