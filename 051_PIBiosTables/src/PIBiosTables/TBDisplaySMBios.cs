@@ -223,9 +223,10 @@ namespace PIBiosTables
                 {
                     UInt32 type;
                     string description;
-                    // Picks the version label by comparing version strings. For example, "9.1"
+                    // Picks the version label by the major version number. For example, "9.1"
                     // gives 2.7.1 and "7.0" gives 2.6.
-                    string ver = String.Compare(ConfigMeBlock.MeInfo.FirmwareVersion, "8.0") >= 0 ? "2.7.1" : "2.6";
+                    int major;
+                    string ver = (int.TryParse((ConfigMeBlock.MeInfo.FirmwareVersion ?? "").Split('.')[0], out major) ? major >= 8 : String.Compare(ConfigMeBlock.MeInfo.FirmwareVersion, "8.0") >= 0) ? "2.7.1" : "2.6";
                     biosTablesUI.AppendData("System Management BIOS (SMBIOS) Version " + ver + "\n",
                         _titleFont, _titleColor);
 
