@@ -1270,6 +1270,7 @@ namespace PIBiosTables {
 
 
       IResultLogger myLogger = logger;
+      Exception validationError = null;
       ThreadContextManager.RunFromMainThread(() => {
         try {
           var ui = new BiosTablesUI1(testBlockTitle, "Review Hardware " + "Asset Information Validation results" + " below.", "Hardware Asset Validation Results");
@@ -1324,8 +1325,11 @@ namespace PIBiosTables {
         } catch (Exception ex) {
           myLogger.LogActionAndResult("HW Asset validation", "Failure:\n" + ex.Message);
           method_res = false;
+          validationError = ex;
         }
       });
+      if (validationError != null)
+        throw new Exception(validationError.Message, validationError);
      return method_res;
     }
 
