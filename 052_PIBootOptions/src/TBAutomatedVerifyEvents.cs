@@ -84,6 +84,7 @@ namespace PIBootOptions
                 test_block_verify_evetns.BaePetEventType = this.BaePetEventType == null ? "" : this.BaePetEventType;
                 test_block_verify_evetns.BaePetSensorDevice = this.BaePetSensorDevice == null ? "" : this.BaePetSensorDevice;
                 test_block_verify_evetns.BaePetSensorNumber = this.BaePetSensorNumber == null ? "" : this.BaePetSensorNumber;
+                test_block_verify_evetns.BaePetSensorType = this.BaePetSensorType == null ? "" : this.BaePetSensorType;
                 // The share, file and folder names are copied as they are and may still be null.
                 test_block_verify_evetns.EventsShareName = this.EventsShareName;
                 test_block_verify_evetns.FileName = this.FileName;
