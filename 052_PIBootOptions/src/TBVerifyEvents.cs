@@ -44,15 +44,16 @@ namespace PIBootOptions
         public string FileName { get; set; }
 
         private string _petDefinitionsCsvFileName;
+        private string _remoteFileName;
+        private string _localFileName;
         private List<PetDefinition> listOfEvents;
         private const string testBlockTitle = "Boot Options PET Events Support Test"; // This is the parent test name
 
         public string PetDefinitionsCsvFileName
         {
             get => _petDefinitionsCsvFileName;
-            // The stored value is always prefixed with the working path, so a set value is never
-            // empty even when an empty name is assigned.
-            set => _petDefinitionsCsvFileName = AppConfig.GetAbsolutePath(".") + "\\" + value;
+            // A non-empty value is prefixed with the working path; an empty name is kept empty.
+            set => _petDefinitionsCsvFileName = string.IsNullOrEmpty(value) ? value : AppConfig.GetAbsolutePath(".") + "\\" + value;
         }
 
         private List<PetDefinition> petAlerts;
@@ -262,8 +263,11 @@ namespace PIBootOptions
             {
                 Directory.CreateDirectory(FolderPath);
             }
-            var remoteFileName = FileName;
-            FileName = Path.Combine(FolderPath, FileName);
+            if (FileName != _localFileName)
+                _remoteFileName = FileName;
+            var remoteFileName = _remoteFileName;
+            FileName = Path.Combine(FolderPath, remoteFileName);
+            _localFileName = FileName;
             // The address uses null-conditional access, but the user name and password do not, so
             // a missing system block or user throws here and ends the run as failed.
             FileManagement.CopyRemoteFileToLocalFile(remoteFileName, FileName, EventsShareName,
