@@ -40,8 +40,8 @@ namespace PICira
 
             logger.LogAction("Updating the SUT information in PETS based on the new SUT IP address");
             // Both casts use the same selected entity; if it is not also an MeEntity,
-            // ConfigMeEntity is null and the ME update below throws into the catch, failing the
-            // block.
+            // ConfigMeEntity is null and an ME update below (ChangeMEAddress chosen) throws into
+            // the catch, failing the block.
             ConfigSystemEntity = ConfigRep.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity;
             ConfigMeEntity = ConfigRep.GetSelectedOrFirstEntity(EntityRole.SUT) as MeEntity;
 
@@ -58,10 +58,9 @@ namespace PICira
                     {
                         if (ConfigSystemEntity.SystemBlock.OsData.HostNetworks.Default != null)
                             ConfigSystemEntity.SystemBlock.OsData.HostNetworks.Default.Address = CurrentSUTIP;
-                        // The ME network address is overwritten with the SUT address every time,
-                        // not only when ChangeMEAddress was chosen.
-                        if (ConfigMeEntity.MeBlock.Networks.Default != null)
-                            ConfigMeEntity.MeBlock.Networks.Default.Address = CurrentSUTIP;
+                        // The ME network address is updated only when ChangeMEAddress was chosen.
+                        if (!string.IsNullOrEmpty(CurrentMEIP) && ConfigMeEntity.MeBlock.Networks.Default != null)
+                            ConfigMeEntity.MeBlock.Networks.Default.Address = CurrentMEIP;
                         logger.LogResult("PASS:SUT IP has been updated succefully to " + CurrentSUTIP);
                         isSuccess = true;
                         return isSuccess;
@@ -103,7 +102,7 @@ namespace PICira
                             CurrentSUTIP = sutip.SutIP;
                             if (sutip.ChangeMEAddress)
                             {
-                                // Recorded only; Exec does not read CurrentMEIP.
+                                // Exec updates the ME address from CurrentMEIP.
                                 CurrentMEIP = sutip.SutIP;
                             }
                         }

@@ -41,23 +41,30 @@ namespace Tests.Amt
         }
 
         [Fact]
-        public void SutAddressWhoseAgentAnswersBecomesTheSutAndMeAddress()
+        public void SutAddressWhoseAgentAnswersBecomesTheSutAddressAndTheMeAddressWhenAsked()
         {
-            // 053: the operator enters the address; it is pinged and its agent reached.
+            // 053: the operator enters the address; it is pinged and its agent reached. The ME
+            // address takes it only when the operator ticks the ME box.
             var me = ((MeEntity)_agent.Sut).MeBlock.Networks.Default;
             me.Address = "";
             try
             {
+                bool changeMe = false;
                 AmtSut.WithOperator<ChangeSUTIP>(form =>
                 {
                     form.Controls.OfType<TextBox>().Single().Text = "127.0.0.1";
+                    form.Controls.OfType<CheckBox>().Single().Checked = changeMe;
                     form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
                 }, () =>
                 {
-                    var step = AmtSut.RunPackage("PICira", "053_PICira", "UpdateSUTIP.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)).Single();
-                    Assert.True(step.IsPass, AmtSut.Log(step));
+                    foreach (bool change in new[] { false, true })
+                    {
+                        changeMe = change;
+                        var step = AmtSut.RunPackage("PICira", "053_PICira", "UpdateSUTIP.pkg", () => AmtSut.OnSut(_agent.Sut, TestCaseManager.Instance.Exec)).Single();
+                        Assert.True(step.IsPass, AmtSut.Log(step));
+                        Assert.Equal(change ? "127.0.0.1" : "", me.Address);
+                    }
                 });
-                Assert.Equal("127.0.0.1", me.Address);
             }
             finally
             {
