@@ -14,9 +14,9 @@ namespace PIConfiguration {
             try {
                 //Get FQDN
                 logger.LogAction("Getting FQDN from ME");                
-                // The whole buffer becomes the string, so any trailing padding in it is part of
-                // the value compared below.
-                AmtFQDN = new string(HeciHostIF.GetConfigServerData().FQDN.Buffer);
+                // The whole buffer becomes the string; trailing padding after the name is
+                // removed before the value is compared below.
+                AmtFQDN = new string(HeciHostIF.GetConfigServerData().FQDN.Buffer).TrimEnd('\0');
 
                 if (string.IsNullOrEmpty(AmtFQDN)) {
                     logger.LogResult("(N/A)");
@@ -33,7 +33,7 @@ namespace PIConfiguration {
                 FileFQDN = FQDN;
                 logger.LogActionAndResult("fileFQDN - FQDN from user", FileFQDN);
 
-                // Ordinal, case-sensitive comparison against the raw device buffer.
+                // Ordinal, case-sensitive comparison against the device value.
                 if (!FileFQDN.Equals(AmtFQDN)) {
                     logger.LogActionAndResult("Verifying correctness of FQDN", " failed");
                     return false;
