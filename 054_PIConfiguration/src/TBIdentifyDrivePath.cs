@@ -35,7 +35,7 @@ namespace PIConfiguration
 					validDrives.Add(item);
 
 					//add each drive found to the drive path. Subsequent drives are delimited using ","
-					DrivesKeyPath += "," + item.Name;
+					DrivesKeyPath = validDrives.Count == 1 ? item.Name : DrivesKeyPath + "," + item.Name;
 				}
 			}
 
