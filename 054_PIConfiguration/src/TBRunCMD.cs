@@ -52,8 +52,8 @@ namespace PIConfiguration
                 // without elevation.
                 cmd.Start();
 
-                // This is true once the shell starts, whatever the command later does; its exit
-                // code is never read.
+                // This is true once the shell starts; the command's exit code is checked after
+                // the shell exits.
                 result = true;
             }
             catch (Exception ex)
@@ -70,8 +70,11 @@ namespace PIConfiguration
                 if (streamWriter.BaseStream.CanWrite)
                 {
                     streamWriter.WriteLine(command);
+                    streamWriter.WriteLine("exit %errorlevel%");
                 }
             }
+            cmd.WaitForExit();
+            result = result && cmd.ExitCode == 0;
             return result;
         }
     }

@@ -138,6 +138,17 @@ namespace Tests.PIConfiguration
         }
 
         [Fact]
+        public void RunCMDFailsWhenTheCommandFails()
+        {
+            Environment.SetEnvironmentVariable("PATH", AppDomain.CurrentDomain.BaseDirectory + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Directory.CreateDirectory("/tmp/pets054cmd");
+
+            var step = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "RunCMDFails.pkg").Single();
+
+            Assert.False(step.IsPass, AmtSut.Log(step));
+        }
+
+        [Fact]
         public void WiredPortFactsAreReadAndWirelessProfilesDeleted()
         {
             var steps = AmtSut.RunPackage("PIConfiguration", "054_PIConfiguration", "AmtFacts.pkg");
