@@ -48,9 +48,9 @@ namespace PIConfiguration
 
             try
             {
-                // The string is built from the whole character buffer, so any trailing null
-                // characters stay in it and make an exact comparison with ExpectedFQDN fail.
-                string fqdnStr = new string(HeciHostIF.GetConfigServerData().FQDN.Buffer);
+                // The string is built from the whole character buffer, so trailing null
+                // characters are trimmed before the exact comparison with ExpectedFQDN.
+                string fqdnStr = new string(HeciHostIF.GetConfigServerData().FQDN.Buffer).TrimEnd('\0');
                 if (string.IsNullOrEmpty(fqdnStr))
                     logger.LogResult("(N/A)");
                 else
