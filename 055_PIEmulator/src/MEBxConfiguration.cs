@@ -59,7 +59,7 @@ namespace PIEmulator
             using (KeyboardEmmulatorWrapper keyboardEmu = new KeyboardEmmulatorWrapper(AppConfig.KeyboardEmmulatorMeBxMappingFile, ConfigMeEntity))
             {
                 //  SUT Configuration is handled by user 
-                if (isKeyboardEmuEnabled && string.IsNullOrWhiteSpace(MenuType))
+                if (!isKeyboardEmuEnabled || string.IsNullOrWhiteSpace(MenuType))
                 {
                     return true;
                 }

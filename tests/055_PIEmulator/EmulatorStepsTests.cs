@@ -63,6 +63,18 @@ namespace Tests.PIEmulator
             Assert.Equal(new[] { "Y" }, KeysSent);
         }
 
+        [Fact]
+        public void WithTheEmulatorOffAnMebxSettingIsLeftToTheOperator()
+        {
+            UseKeyboardEmulator("false");
+            var steps = Packages.RunOnPowerBox("055_PIEmulator", "MebxRestart.pkg", "PIEmulator", "");
+
+            Assert.True(steps.Single().IsPass, Packages.Log(steps));
+            // The SUT is not restarted into the MEBx and no key is sent: the setting is made by hand.
+            Assert.DoesNotContain("Entering the MEBx", Packages.Log(steps));
+            Assert.Empty(KeysSent);
+        }
+
         public void Dispose()
         {
             UseKeyboardEmulator("false");
