@@ -113,6 +113,11 @@ namespace PIGeneral
         public bool ComparePlatforms(string PlatformName)
         {
             bool validatePlatform = true;
+            Version currentVer, compareVer;
+            if (Version.TryParse(PlatformName, out currentVer) && Version.TryParse(CompareVersion, out compareVer))
+            {
+                return currentVer > compareVer;
+            }
             double currentVersion = Convert.ToDouble(PlatformName);
             double compareVersion = Convert.ToDouble(CompareVersion);
             if (currentVersion <= compareVersion)
