@@ -126,7 +126,7 @@ namespace PIGeneral
             else
             {
                 logger.LogAction("Additional info - checking for a match between ME and host address", hostName);
-                if (!hostName.ToLower().Equals(ConfigMeEntity?.MeBlock?.Networks?.Default?.Address.ToLower()))
+                if (!hostName.ToLower().Equals(ConfigMeEntity?.MeBlock?.Networks?.Default?.Address?.ToLower()))
                 {
                     logger.LogResult(@"WARNING - no match." + "\n\r" + string.Format("ME address is = {0}"
                             , ConfigMeEntity?.MeBlock?.Networks?.Default?.Address));
