@@ -101,12 +101,12 @@ namespace PIBiosTables
         {            
             // Forms are collected first because closing a form removes it from
             // Application.OpenForms, which must not change while it is being enumerated. Any open
-            // form whose title contains "BLA" is closed, including this one.
+            // form whose title contains "BLA" is closed, and this one is always closed as well.
             List<Form> formsList = new List<Form>();
 
             foreach (Form frm in Application.OpenForms)
             {
-                if (frm.Text.Contains("BLA"))
+                if (frm == this || frm.Text.Contains("BLA"))
                 {
                     formsList.Add(frm);
                 }
