@@ -53,9 +53,9 @@ namespace PIDal
             {
                 using (StreamReader reader = new StreamReader(fullFilePath))
                 {
-                    // Splits only on CRLF, so a file with LF-only line breaks is read as one line
-                    // and rewritten whole.
-                    string[] lines = Regex.Split(reader.ReadToEnd(), "\r\n");
+                    // Splits on CRLF or LF-only line breaks.
+                    string content = reader.ReadToEnd();
+                    string[] lines = Regex.Split(content, "\r?\n");
                     reader.Close();
 
                     // The file's current access rules are read and written back to it before the
@@ -66,6 +66,8 @@ namespace PIDal
                     // write can leave it partly written.
                     using (StreamWriter writer = new StreamWriter(fullFilePath))
                     {
+                        // The file keeps its own line breaks: LF-only stays LF-only.
+                        writer.NewLine = content.Contains("\r\n") ? "\r\n" : "\n";
                         bool stopReplacing = false;
 
                         for (int i = 0; i < lines.Length; i++)
@@ -82,8 +84,8 @@ namespace PIDal
                                 }
                             }
 
-                            // WriteLine uses CRLF, so a final empty element from a trailing CRLF
-                            // gains an extra line break on every run.
+                            // A final empty element from a trailing line break gains an extra
+                            // line break on every run.
                             writer.WriteLine(lines[i]);
                         }
 
