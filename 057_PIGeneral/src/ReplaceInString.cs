@@ -24,16 +24,17 @@ namespace PIGeneral
             try
             {
                 logger.LogAction(String.Format("Replacing '{0}' to '{1}' in '{2}'. ",OldValue,NewValue,InputString));
-                // String.Replace throws when OldValue is empty, and the catch only logs it.
+                // String.Replace throws when OldValue is empty, and the catch logs it and reports failure.
                 OutputString = InputString.Replace(OldValue, NewValue);
                 logger.LogResult("Accepted string: " + OutputString);
             }
             catch (Exception e)
             {
                 logger.LogResult(String.Format("Replacing '{0}' to '{1}' in '{2}'. Failed. Exception: {3}", OldValue, NewValue, InputString, e.Message));
+                return false;
               }
-            // Always returns true, even when the replace failed; OutputString then keeps its
-            // previous value.
+            // Returns true when the replace succeeded; when it failed, false is returned and
+            // OutputString keeps its previous value.
             return true;
         }
 
