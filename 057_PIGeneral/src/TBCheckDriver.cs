@@ -105,9 +105,13 @@ namespace PIGeneral
                
             }
             var services = ServiceController.GetDevices();
+            if (String.IsNullOrEmpty(DeviceName) && res)
+            {
+                return res;
+            }
             logger.LogAction("trying to get device status.");
-            // Reached when no device matched; in the no-name mode this also overrides any true
-            // found in the loop, so that mode always fails.
+            // Reached when no device matched, or in the no-name mode when no device counted
+            // as a pass.
             logger.LogResult("FAIL: can't find the status of {0} because it's uninstalled on the SUT", DeviceName);
 
             res = false;
