@@ -53,16 +53,16 @@ namespace PIGeneral
 
                 logger.LogResult(sb.ToString());
 
-                // Only the first four characters are parsed, e.g. "12.0.45.1234" becomes 12.0; a
-                // shorter string throws and is caught below, returning false.
-                double lms = double.Parse(lmsVersion.Substring(0, 4));
-                double mei = double.Parse(meiVersion.Substring(0, 4));
-                double fw = double.Parse(fwVersion.Substring(0, 4));
+                // Only the major.minor parts are parsed, e.g. "12.0.45.1234" becomes 12.0 and
+                // "11.10" stays apart from "11.1"; a string without a minor part throws and is
+                // caught below, returning false.
+                Version lms = parseMajorMinor(lmsVersion);
+                Version mei = parseMajorMinor(meiVersion);
+                Version fw = parseMajorMinor(fwVersion);
 
                 logger.LogAction("Checking if MEI driver LMS and Firmware versions are matched");
 
-                // The three values are compared as formatted strings, so 12.0 and 12 both format
-                // as "12" and count as equal.
+                // The three major.minor values must be equal.
                 isSuccess = checkVerisonsValidity(lms, mei, fw);
 
                 if (!(isSuccess))
@@ -104,11 +104,17 @@ namespace PIGeneral
         }
 
         /// <summary>
-        /// True only when all three versions format to the same string.
+        /// True only when all three major.minor versions are equal.
         /// </summary>
-        private bool checkVerisonsValidity(double versionOfLms, double versionOfMei, double versionOfFW)
+        private bool checkVerisonsValidity(Version versionOfLms, Version versionOfMei, Version versionOfFW)
         {
-            return (versionOfLms.ToString() == versionOfMei.ToString() && versionOfMei.ToString() == versionOfFW.ToString());
+            return (versionOfLms == versionOfMei && versionOfMei == versionOfFW);
+        }
+
+        private static Version parseMajorMinor(string version)
+        {
+            string[] parts = version.Split('.');
+            return new Version(int.Parse(parts[0]), int.Parse(parts[1]));
         }
 
         private static ILog _logger = LogManager.GetLogger(typeof(TBCheckMeLmsFwVersion));
