@@ -68,13 +68,12 @@ namespace PIGeneral
                                     }
                                     else
                                     {
-                                        // A missing or non-numeric DisplayVersion makes new
-                                        // Version throw. The catch then fails the whole step, even
-                                        // when another entry would have matched.
-                                        Version CurrentVersion = new Version((string)sk.GetValue("DisplayVersion"));  //Get the SW installed version
+                                        // A missing or non-numeric DisplayVersion is skipped, so
+                                        // other matching entries are still considered.
+                                        Version CurrentVersion;
                                         // CompareTo returns exactly 1 when greater, for example
                                         // 2.1 against 2.0.
-                                        if (CurrentVersion.CompareTo(LatestVersion) == 1)
+                                        if (Version.TryParse((string)sk.GetValue("DisplayVersion"), out CurrentVersion) && CurrentVersion.CompareTo(LatestVersion) == 1)  //Get the SW installed version
                                             LatestVersion = CurrentVersion;
                                     }
                                 }
