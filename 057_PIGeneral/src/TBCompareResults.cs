@@ -43,7 +43,9 @@ namespace PIGeneral
                 double firstObj = 0, secondObj = 0;
                 // Both operands are converted only in numeric mode and may throw here; the catch
                 // below then returns false.
-                if (CompareBetweenTypes.Equals("number"))
+                if (CompareBetweenTypes.Equals("number")
+                    && ConditionOperator != ConditionOperatorEnum.Contains
+                    && ConditionOperator != ConditionOperatorEnum.NotContains)
                 {
                     firstObj = Convert.ToDouble(FirstCompareObj);
                     secondObj = Convert.ToDouble(SecondCompareObj);

@@ -30,6 +30,15 @@ namespace Tests.PIGeneral
         }
 
         [Fact]
+        public void TextIsSearchedWithTheCompareModeLeftEmpty()
+        {
+            var steps = PackageRun.Run("CompareText.pkg");
+
+            Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+            Assert.True(steps[1].IsPass, PackageRun.Log(steps[1]));
+        }
+
+        [Fact]
         public void ToolPathIsThatOfThePlatformsTool()
         {
             var platform = Tests.PIPower.Packages.Sut().SystemBlock.PlatformData;
