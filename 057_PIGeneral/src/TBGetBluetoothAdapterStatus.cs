@@ -33,10 +33,11 @@ namespace PIGeneral
         #region Public Methods
         /// <summary>
         /// Returns false when no adapter matches or when any WMI access throws; otherwise it
-        /// returns driverInstalled &amp;&amp; physicalAdapter.
+        /// returns whether any matching adapter is both installed and physical.
         /// </summary>
         public bool Exec(ref IResultLogger logger)
         {
+            bool goodAdapterFound = false;
             try
             {
                 // WQL LIKE matching is case-insensitive, so this query can return adapters that
@@ -76,6 +77,8 @@ namespace PIGeneral
                                 bool Installed = Convert.ToBoolean(wmi["Installed"]);
                                 UInt16 NetConnectionStatus = Convert.ToUInt16(wmi["NetConnectionStatus"]);
                                 bool PhysicalAdapter = Convert.ToBoolean(wmi["PhysicalAdapter"]);
+                                if (Installed && PhysicalAdapter)
+                                    goodAdapterFound = true;
                                 UInt16 Availability = Convert.ToUInt16(wmi["Availability"]);
                                 UInt16 ConfigManagerErrorCode = Convert.ToUInt16(wmi["ConfigManagerErrorCode"]);
 
@@ -274,9 +277,8 @@ namespace PIGeneral
                 return false;
             }
 
-            // Both flags come from the last matching adapter, so an earlier good adapter can be
-            // masked by a later logical one.
-            return driverInstalled && physicalAdapter;
+            // Passes when any matching adapter was both installed and physical.
+            return goodAdapterFound;
         }
         #endregion
     }
