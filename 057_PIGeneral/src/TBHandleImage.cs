@@ -85,6 +85,8 @@ namespace PIGeneral
             oInfo.RedirectStandardOutput = true;
             oInfo.RedirectStandardError = true;
             Process proc = Process.Start(oInfo);
+            var stdOutTask = proc.StandardOutput.ReadToEndAsync();
+            var stdErrTask = proc.StandardError.ReadToEndAsync();
 
             logger.LogAction("Creating xml from bin file Result");
             // Waits at most 10 seconds for FIT; a longer conversion is killed and reported as a
@@ -93,19 +95,19 @@ namespace PIGeneral
             if (!proc.HasExited)
             {
                 proc.Kill();
-                logger.LogResult("Failed: Creating xml from bin file. time out "+proc.StandardError.ReadToEnd());
+                logger.LogResult("Failed: Creating xml from bin file. time out "+stdErrTask.Result);
                 return false;
             }
             else
             {
                 if (proc.ExitCode != 0)
                 {
-                    logger.LogResult("Failed: Creating xml from bin file. "+proc.StandardError.ReadToEnd());
+                    logger.LogResult("Failed: Creating xml from bin file. "+stdErrTask.Result);
                     return false;
                 }
                 else
                 {
-                    logger.LogResult("Succeded: Creating xml from bin file. "+proc.StandardOutput.ReadToEnd());
+                    logger.LogResult("Succeded: Creating xml from bin file. "+stdOutTask.Result);
                 }
             }
             if (!File.Exists(pathOfXML))
