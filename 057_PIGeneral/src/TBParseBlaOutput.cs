@@ -55,11 +55,14 @@ namespace PIGeneral
                 ShowUiToUser(input, methodFailureStr, logger, ref ui);
             });
 
-            // Waits at most 300000 ms (5 minutes) for the user. After a timeout, Result is
-            // returned with whatever value it holds.
+            // Waits at most 300000 ms (5 minutes) for the user. After a timeout, false is
+            // returned.
             if (WaitforUserResponse && ui!=null)
             {
-                ui.SyncObject.WaitOne(300000);
+                if (!ui.SyncObject.WaitOne(300000))
+                {
+                    return false;
+                }
             }
             if (ui == null)
             {
@@ -79,7 +82,7 @@ namespace PIGeneral
                 string[] lines, lineData;
                 List<int> maxLength = new List<int>();
                 // Each line is split on tabs into columns. maxLength holds the widest cell per
-                // column, and the first line fixes how many columns are tracked.
+                // column, and grows when a line has more columns than seen so far.
                 lines = blaData.Split('\n');
                 for (int i = 0; i < lines.Length; i++)
                 {
@@ -87,9 +90,9 @@ namespace PIGeneral
                     dataList.Add(lineData);
                     for (int j = 0; j < lineData.Length; j++)
                     {
-                        // A later line with more columns than the first causes an index error on
-                        // maxLength. The catch below logs it and still shows the partial form.
-                        if (dataList.Count == 1)
+                        // A line with more columns than seen so far adds new entries to
+                        // maxLength.
+                        if (j >= maxLength.Count)
                             maxLength.Add(lineData[j].Length);
                         else if (lineData[j].Length > maxLength[j])
                             maxLength[j] = lineData[j].Length;
