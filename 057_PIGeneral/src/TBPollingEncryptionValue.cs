@@ -46,8 +46,8 @@ namespace PIGeneral
             string resultMessage = string.Empty;
 
             bool Passed = true;
-            // If the command fails or an abort is requested, the loop ends and still returns true
-            // with an empty result message.
+            // If the command fails or an abort is requested, the loop ends and the step returns
+            // false unless the target was reached.
             while (Passed && !AbortPending)
             {
                 try
@@ -108,6 +108,11 @@ namespace PIGeneral
 
 
 
+            if (string.IsNullOrEmpty(resultMessage))
+            {
+                logger.LogActionAndResult(actionMessage, "Failed, the target percentage was not reached");
+                return false;
+            }
             logger.LogActionAndResult(actionMessage, resultMessage);
             return true;
         }
