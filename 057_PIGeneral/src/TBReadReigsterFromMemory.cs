@@ -212,9 +212,9 @@ namespace PIGeneral
                 if (CheckAfterWrite)
                 {
                     retValue = this.ReadFromMemory(ref logger);
-                    // With a partial bit field, the full written value is compared against the
-                    // extracted field.
-                    if (ValueToWrite != retValue)
+                    // With a partial bit field, the same field of the written value is compared
+                    // against the extracted field.
+                    if ((uint)Utility.GetBitField((ulong)ValueToWrite, (uint)StartBit, (uint)BitLength, RegisterSize) != retValue)
                     {
                         logger.LogActionAndResult("Result of writing to memory", "Write operation failed");
                         return false;

@@ -18,5 +18,14 @@ namespace Tests.PIGeneral
                 Assert.True(steps[i].IsPass, PackageRun.Log(steps[i]));
             Assert.False(steps[4].IsPass, "polling for a value the register never takes");
         }
+
+        [Fact]
+        public void WrittenFieldIsCheckedAgainstTheSameFieldOfTheValue()
+        {
+            var steps = PackageRun.Run("MemoryField.pkg");
+
+            Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+            Assert.Contains("Register SCRATCH has a value A5.", PackageRun.Log(steps[0]));
+        }
     }
 }
