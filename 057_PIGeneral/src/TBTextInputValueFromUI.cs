@@ -56,13 +56,14 @@ namespace PIGeneral
             {
                 TextInputValueFrm txtFrm = null;
                 ExpectedValuePropority = "";
+                _type = string.IsNullOrEmpty(ExpectedValueType) ? _defaultParameterType : (ParameterValueTypes)Enum.Parse(typeof(ParameterValueTypes), ExpectedValueType);
                 // The dialog is created and shown on the main thread because it is a Windows Forms
                 // window; this call runs the delegate there.
                 ThreadContextManager.RunFromMainThread(
                     delegate
                     {
-                        // _type is still the default here, because ExpectedValueType is parsed
-                        // only after the dialog closes.
+                        // _type holds the parsed ExpectedValueType here, or the default when it
+                        // is empty.
                         txtFrm = new TextInputValueFrm(MessageToUser, _type);
                         txtFrm.ShowDialog();
                     }
