@@ -40,8 +40,8 @@ namespace PIGeneral
             set
             {
                 // Names are split on commas as given, so spaces around them are kept here and
-                // trimmed only when compared. An empty string gives one empty name.
-                _drivers = value?.Split(',');
+                // trimmed only when compared. Empty names are dropped, so an empty string gives none.
+                _drivers = value?.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             }
         }
 
@@ -54,7 +54,7 @@ namespace PIGeneral
             }
             set
             {
-                _services = value?.Split(',');
+                _services = value?.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             }
         }
 
