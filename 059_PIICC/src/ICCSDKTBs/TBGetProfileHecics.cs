@@ -28,8 +28,8 @@ namespace PIICC.ICCSDKTBs
         #endregion Properties
 
         /// <summary>
-        /// Returns true when the call succeeds even if the reported status is not success; in that
-        /// case nothing is logged and the output properties keep their earlier values.
+        /// Returns false when the reported status is not success; in that case the status is
+        /// logged and the output properties keep their earlier values.
         /// </summary>
         public bool Exec(ref IResultLogger logger)
         {
@@ -49,6 +49,11 @@ namespace PIICC.ICCSDKTBs
                     ActiveProfileName = Encoding.Default.GetString(goodMessage.IccProfileDesc[entro].IccProfileName).TrimEnd('\0');
 
                     logger.LogActionAndResult("Running get active profile", "Status is success. \nProfile Index= {0}, Profile Type= {1},Profile Name= {2}", new object[] { entro, ActiveProfileBase, ActiveProfileName });
+                }
+                else
+                {
+                    logger.LogActionAndResult("Running get active profile", "Status is not success: " + goodMessage.Header.Status);
+                    return false;
                 }
             }
             catch (Exception exc)
