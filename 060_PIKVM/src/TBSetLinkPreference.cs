@@ -42,7 +42,7 @@ namespace PIKVM
         {
 
             // This value is used only for logging; the branch below chooses the call on SetToME.
-            _meHost = SetToME ? KVMWsman.ME_HOST.SetMEPrefState_Local : KVMWsman.ME_HOST.SetMEPrefState_Remote;
+            _meHost = SetToME ? KVMWsman.ME_HOST.ME : KVMWsman.ME_HOST.HOST;
             logger.LogActionAndResult("Set Link preference", _meHost.ToString());
 
             if (TimeOut == 0)
