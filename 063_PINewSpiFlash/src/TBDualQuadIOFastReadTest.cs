@@ -205,9 +205,9 @@ namespace PINewSpiFlash
 
                     if (ConfigMeEntity.SystemBlock.PlatformData.Platform >= APSCommon.General.PlatformVersion.CNL)
                     {
-                        // When support is reported as absent, it is enough for either bit 13 or
-                        // bit 15 to be clear.
-                        if (FLCOMP13 == 0 || FLCOMP15 == 0)
+                        // When support is reported as absent, both bit 13 and bit 15 must be
+                        // clear.
+                        if (FLCOMP13 == 0 && FLCOMP15 == 0)
                         {
                             logger.LogResult("Pass, FLCOMP bit bit 13 is " + FLCOMP13.ToString() + ", FLCOMP bit bit 15 is " + FLCOMP15.ToString());
                             status = true;

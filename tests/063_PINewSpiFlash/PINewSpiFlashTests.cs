@@ -118,6 +118,26 @@ namespace Tests.PINewSpiFlash
         }
 
         [Fact]
+        public void FastReadAnsweredAsNotSupportedNeedsBothStrapsClear()
+        {
+            Sut(PlatformVersion.CNL);
+            Func<object, UserDialogEventArgs, DialogResponse> no = (sender, args) => args.DialogType == UserDialogTypes.YesNo ? DialogResponse.No : DialogResponse.None;
+            UserDialogManager.Me.UserDialogEvent += no;
+            try
+            {
+                SetAutomation("SPI/PSS Automation", "AnswerSource", "QuestionsToUser");
+                ILogicTestBlock[] steps = RunPackage("FastReadNotSupported.pkg");
+                Assert.False(steps[0].IsPass, Log(steps[0]));
+                Assert.Contains("Fail, FLCOMP bit bit 13 is 1, FLCOMP bit bit 15 is 0", Log(steps[0]));
+                Assert.True(steps[1].IsPass, Log(steps[1]));
+            }
+            finally
+            {
+                UserDialogManager.Me.UserDialogEvent -= no;
+            }
+        }
+
+        [Fact]
         public void RestartTurnsThePowerBoxOffAndOnAndFindsTheAgent()
         {
             using (var agent = new Tests.Agent.AgentFixture())
