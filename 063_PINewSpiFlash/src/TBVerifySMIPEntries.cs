@@ -127,6 +127,10 @@ namespace PINewSpiFlash
                             {
                                 //Get discriptor and check if exist
                                 uint entityType = GetRegisterValue(offset1, ref result, ref logger, string.Format("Block Type"), string.Format("Block Type"), 0, 16);
+                                if (result == false)
+                                {
+                                    return false;
+                                }
                                 smipList.Remove((int)(entityType));
                                 offset1 = checked(offset1 + 8u);
                             }
