@@ -81,15 +81,18 @@ namespace PINewSpiFlash
                 IntPtr regToReadPointer;
                 regToReadPointer = new IntPtr();
                 regToReadPointer = Marshal.AllocHGlobal(8);
-                lanmeNia.PointerStructureManager.SetValueToPointer(regToReadPointer, ValueToWrite);
-                // Always writes the full 32-bit ValueToWrite, whatever StartBit and BitLength are
-                // set to.
+                lanmeNia.KernelMemorySpace.ReadProtectedPhysicalMemory(regToReadPointer, Address + Offset, 4);
+                UInt32 currentValue = lanmeNia.PointerStructureManager.GetValueFromPointer<UInt32>(regToReadPointer);
+                UInt32 fieldMask = BitLength >= 32 ? 0xFFFFFFFF : ((1u << BitLength) - 1);
+                UInt32 newValue = (currentValue & ~(fieldMask << StartBit)) | ((ValueToWrite & fieldMask) << StartBit);
+                lanmeNia.PointerStructureManager.SetValueToPointer(regToReadPointer, newValue);
+                // Writes ValueToWrite into the field selected by StartBit and BitLength, keeping the
+                // other bits of the register.
                 lanmeNia.KernelMemorySpace.WriteProtectedPhysicalMemory(Address + Offset, regToReadPointer, 4);
                 logger.LogActionAndResult("Write to memory", "");
                 Marshal.FreeHGlobal(regToReadPointer);
-                // The value is compared with the masked read-back, so with defaults other than
-                // 0/32 a correct write can still fail this check.
-                if (ValueToWrite != ReadFromMemory(ref logger))
+                // The field value is compared with the masked read-back.
+                if ((ValueToWrite & fieldMask) != ReadFromMemory(ref logger))
                 {
                     logger.LogActionAndResult("Check if write operation succeeded", "Write operation failed");
                     return false;
