@@ -68,17 +68,16 @@ namespace PIPower.ConnectedStandby
 
                     if (Pinger.SendPing(ipAddress))
                     {
-                        // A ping reply is only logged as a failure; the step still returns true
-                        // below.
+                        // A ping reply is logged as a failure and fails the step.
                         logger.LogResult("Failed: Machine is responding to network connections while it should not.");
+                        return false;
                     }
                     else
                     {
                         logger.LogResult("Success. Machine is not responding to network connections as expected.");
                     }
 
-                    // Returns true whether or not the ping succeeded; only the log text shows the
-                    // connectivity result.
+                    // Reached only when the ping got no reply.
                     return true;
                 }
                 
