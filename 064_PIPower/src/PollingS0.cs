@@ -147,6 +147,12 @@ namespace PIPower
 
                     if (_debugLog.IsDebugEnabled) { _debugLog.Debug("Done Polling"); }
 
+                    if (!isS0State)
+                    {
+                        logger.LogResult("Polling stopped, SUT is not S0");
+                        return false;
+                    }
+
                     logger.LogResult("Done, SUT is S0");
 
                     // The later checks share startTime with the S0 poll, so all of them together
@@ -177,8 +183,6 @@ namespace PIPower
 
                     if (isS0State && !AbortPending)
                     {
-                        // When a zero timeout makes the loop stop with isS0State still false, the
-                        // firmware status is not logged.
                         FirmwareStatusLogger.LogFWSTS(logger, ConfigSystemEntity, false, PowerDataStructure.SystemState.S0);
                     }
                     return res;
