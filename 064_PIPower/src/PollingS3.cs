@@ -113,6 +113,13 @@ namespace PIPower
 
             if (_debugLog.IsDebugEnabled) { _debugLog.Debug("Done Polling"); }
 
+            if (!sys3)
+            {
+                logger.LogResult("SUT is not in S3");
+                return false;
+            }
+            TimeSpan s3PollingTime = pollingTime;
+
             logger.LogResult("Done, SUT is in S3. Polling time {0}", pollingTime.ToString());
             logger.LogActionAndResult("Start checking consistency staying in S3 for ", string.Format("{0} seconds", ConsistancyInterval / 1000));
             // The consistency window starts now and is not counted against Timeout.
@@ -146,7 +153,7 @@ namespace PIPower
             // a pass.
             logger.LogActionAndResult("Done, SUT stays in S3 for", pollingTime.ToString());
 
-            PollingTime = pollingTime;
+            PollingTime = s3PollingTime;
             return sys3;
             
         }

@@ -35,6 +35,18 @@ namespace Tests.PIPower
         }
 
         [Fact]
+        public void StatesNotReachedAndASutThatAnswersPingFail()
+        {
+            var steps = Run("NotReached.pkg", "");
+
+            string log = Packages.Log(steps);
+            Assert.True(steps[0].IsPass && steps[3].IsPass && steps[4].IsPass, log);
+            Assert.False(steps[1].IsPass, "S3 read once (no timeout) while the SUT runs: " + log);
+            Assert.False(steps[2].IsPass, "connected standby presumed of a SUT that answers ping: " + log);
+            Assert.False(steps[5].IsPass, "S0 read once (no timeout) while the SUT is off: " + log);
+        }
+
+        [Fact]
         public void PowerPackageTogglesRemoteControlPowersTheSutOffUpAndToStandbyAndSetsTheLinkPolicy()
         {
             var steps = Run("RemoteControl.pkg", "");
