@@ -136,8 +136,10 @@ namespace PIPower
             if(_debugLog.IsDebugEnabled)
                 _debugLog.Debug("Done Polling");
 
-            // Also reached on abort with result false, so this success message and the true return
-            // do not prove the state was reached.
+            if (!result)
+                return false;
+
+            // Only reached when the expected state was found.
             var message = string.Format("Done, SUT is in {1}, DeepS4/S5 signal: {2}, powerSource: {3}, polling time {0}.", ts, actualResult, deepLowPowerS4Signal, source);
             logger.LogResult(message);
             SystemPowerState = actualResult;
