@@ -50,8 +50,8 @@ namespace PIPower
             {
                 var sys = (SystemEntity)ConfigRepository.Instance?.GetSelectedOrFirstEntity(EntityRole.SYSTEM_MACHINE);
                 // Null when no repository or no system entity exists; in that case the step is
-                // reported as manual.
-                return sys == null || sys.DeviceBlock.Aps.ProviderType == PetsPowerDataStructure.PowerProviderType.Automatic;
+                // reported as manual. A manual provider asks the operator to clear CMOS.
+                return sys == null || sys.DeviceBlock.Aps.ProviderType.IsManualProvider();
             }
         }
     }
