@@ -166,7 +166,18 @@ namespace PIPower
                 
                 //perform reset
                 logger.LogActionAndResult("Start reset through " + ResetType.ToString(), "Success");
-                bool resetRes = PerformReset(ref logger);
+                bool resetRes;
+                try
+                {
+                    resetRes = PerformReset(ref logger);
+                }
+                catch
+                {
+                    breakLoop = true;
+                    threadPings.Join();
+                    threadSignal.Join();
+                    throw;
+                }
                 logger.LogActionAndResult("Reset command ended", resetRes ? "Success": "Failed");
 
                 // Ping checks bound the test. Signal polling is stopped only after the host has
