@@ -120,6 +120,7 @@ namespace PIPower
                         logger.LogResult("Success! ME is alive and responding, closing connection now.");
                         wsman.Close();
                         logger.LogActionAndResult("Connection closed", "Success");
+                        diff = DateTime.Now - startPollingTime;
                         successPolling = true;
                         break;
                     }
