@@ -88,8 +88,9 @@ namespace PIPower
 
                 if (result)
                 {
+                    diff = DateTime.Now - startPollingTime;
                     logger.LogResult("Done, Me state is ON. Polling Time {0}", diff.ToString());
-                    return result;
+                    break;
                 }
                 diff = DateTime.Now - startPollingTime;
                 if (Timeout.ToString() != 0.ToString() && diff.TotalMilliseconds >= Timeout)
