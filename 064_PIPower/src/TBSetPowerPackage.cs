@@ -125,7 +125,7 @@ namespace PIPower
                     {
                         _debugLog.Error(ex);
                         // Fix for HSDES article 1504321417, set power pack = AC raise exception but operation successful
-                        if ((PowerPackage == PowerPackage.AC) && !PetsPowerProvider.CurrentProvider.IsSystemInState(PowerDataStructure.SystemState.S5))
+                        if ((SetPowerPackage == SupportedSetPowerPackage.AC) && !PetsPowerProvider.CurrentProvider.IsSystemInState(PowerDataStructure.SystemState.S5))
                         {
                             logger.LogResult("Success Set {0}", PowerPackage);
                             // When Toggle is set, OutputPowerPackage holds the PowerPackage
