@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Threading;
 
 using Intel.PeTS.TDK;
@@ -57,7 +58,14 @@ namespace PIPower
             Thread.Sleep(2000);
             // Errors thrown here occur on the worker thread and never reach the catch block in
             // Exec.
-            IOConfigSpace.Write(PORT_CF9, VALUE_TO_WRITE);
+            try
+            {
+                IOConfigSpace.Write(PORT_CF9, VALUE_TO_WRITE);
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine($"Failed to Perform Warm Reset: {ex.Message}");
+            }
         }
     }
 }
