@@ -201,6 +201,7 @@ namespace PIPower
             catch (Exception e)
             {
                 _logger.Error(e.ToString());
+                overallResult = false;
             }
         }
 
@@ -520,7 +521,7 @@ namespace PIPower
                                         }
                                         else
                                         {
-                                            wakeOnMagicPacketEnabled = true;
+                                            wakeOnMagicPacketEnabled = !needEnablement || wakeOnMagicPacketEnabled;
                                             logger.LogActionAndResult("Wake on Magic Packet", "Enabled, no change required");
                                         }
 
@@ -539,13 +540,13 @@ namespace PIPower
                                             }
                                             else
                                             {
-                                                wakeOnPatternMatchEnabled = false;
+                                                wakeOnPatternMatchEnabled = needEnablement && wakeOnPatternMatchEnabled;
                                                 logger.LogActionAndResult("Wake on Pattern Match", "Enabled, no change required");
                                             }
                                         }
                                         else if (currentWowlanState == disable)
                                         {
-                                            wakeOnPatternMatchEnabled = false;
+                                            wakeOnPatternMatchEnabled = needEnablement && wakeOnPatternMatchEnabled;
                                             logger.LogActionAndResult("Wake on Pattern Match", "Disabled, no change required");
                                         }
 
@@ -569,7 +570,7 @@ namespace PIPower
                                             }
                                             else
                                             {
-                                                wakeOnMagicPacketPowerOffEnabled = true;
+                                                wakeOnMagicPacketPowerOffEnabled = !needEnablement || wakeOnMagicPacketPowerOffEnabled;
                                                 logger.LogActionAndResult("Only allow a magic packet to wake the computer", "Not Checked, no change required");
                                             }
                                         }
@@ -580,7 +581,7 @@ namespace PIPower
                                         }
                                         else
                                         {
-                                            wakeOnMagicPacketPowerOffEnabled = true;
+                                            wakeOnMagicPacketPowerOffEnabled = !needEnablement || wakeOnMagicPacketPowerOffEnabled;
                                             logger.LogActionAndResult("Allow this device to wake the computer from magic packet", "Checked, no change required");
                                         }
 
@@ -591,7 +592,7 @@ namespace PIPower
                                         }
                                         else
                                         {
-                                            arbOffloadEnabled = true;
+                                            arbOffloadEnabled = !needEnablement || arbOffloadEnabled;
                                             logger.LogActionAndResult("Protocol ARP Offload", "Enabled, no change required");
                                         }
 
@@ -602,12 +603,12 @@ namespace PIPower
                                         }
                                         else
                                         {
-                                            nsOffloadEnabled = true;
+                                            nsOffloadEnabled = !needEnablement || nsOffloadEnabled;
                                             logger.LogActionAndResult("Protocol NS Offload", "Enabled, no change required");
                                         }
 
-                                        // needEnablement reflects only the last adapter evaluated,
-                                        // because each pass overwrites it.
+                                        // The flags keep any change found on an earlier adapter,
+                                        // so needEnablement covers every adapter evaluated.
                                         if (wakeOnMagicPacketEnabled && wakeOnMagicPacketPowerOffEnabled
                                             && !wakeOnPatternMatchEnabled && arbOffloadEnabled && nsOffloadEnabled)
                                         {

@@ -30,21 +30,27 @@ namespace Tests.PIPower
 
         public HostWakeTests()
         {
-            string device = Path.Combine(_net, _adapter, "device", "power");
-            Directory.CreateDirectory(device);
-            File.WriteAllText(Path.Combine(device, "wakeup"), "disabled\n");
-            File.WriteAllText(Path.Combine(_net, _adapter, "address"), "00:1b:21:3c:4d:5e\n");
-            File.WriteAllText(Path.Combine(_net, _adapter, "operstate"), "up\n");
+            AddAdapter(_adapter, "0", "1", "0", "0", 272);
             Environment.SetEnvironmentVariable("NET_SYSFS", _net);
             Environment.SetEnvironmentVariable("PATH", AppDomain.CurrentDomain.BaseDirectory + ":" + _path);
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(AdapterClass + "\\" + _adapter))
+        }
+
+        /// <summary>An adapter of the test's network folder that can wake the machine, with its driver settings.</summary>
+        private void AddAdapter(string name, string wakeOnMagicPacket, string wakeOnPattern, string arpOffload, string nsOffload, int pnpCapabilities)
+        {
+            string device = Path.Combine(_net, name, "device", "power");
+            Directory.CreateDirectory(device);
+            File.WriteAllText(Path.Combine(device, "wakeup"), "disabled\n");
+            File.WriteAllText(Path.Combine(_net, name, "address"), "00:1b:21:3c:4d:5e\n");
+            File.WriteAllText(Path.Combine(_net, name, "operstate"), "up\n");
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(AdapterClass + "\\" + name))
             {
-                key.SetValue("DriverDesc", _adapter);
-                key.SetValue("*WakeOnMagicPacket", "0");
-                key.SetValue("*WakeOnPattern", "1");
-                key.SetValue("*PMARPOffload", "0");
-                key.SetValue("*PMNSOffload", "0");
-                key.SetValue("PnPCapabilities", 272);
+                key.SetValue("DriverDesc", name);
+                key.SetValue("*WakeOnMagicPacket", wakeOnMagicPacket);
+                key.SetValue("*WakeOnPattern", wakeOnPattern);
+                key.SetValue("*PMARPOffload", arpOffload);
+                key.SetValue("*PMNSOffload", nsOffload);
+                key.SetValue("PnPCapabilities", pnpCapabilities);
                 key.Flush(); // for the agent, which reads the registry anew
             }
         }
@@ -88,6 +94,28 @@ namespace Tests.PIPower
             finally
             {
                 ForgetAgentSuts();
+            }
+        }
+
+        [Fact]
+        public void WakeOnLanIsEnabledThoughAnAdapterListedAfterItNeedsNoChange()
+        {
+            // Listed after the test's adapter (ipconfig lists them by name), already set as the step sets them.
+            string ready = "zwol" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            AddAdapter(ready, "1", "0", "1", "1", 256);
+            ForgetAgentSuts();
+            using (var agent = new AgentFixture())
+            try
+            {
+                var steps = Packages.Run("064_PIPower", "HostWakeEnable.pkg", "PIPower", Packages.AgentSut(agent));
+
+                Assert.True(steps.Single().IsPass, Packages.Log(steps));
+                Assert.Equal(new[] { "1", "0", "1", "1", "256" }, SettingsOnceWritten(agent, "1", "0", "1", "1", "256"));
+            }
+            finally
+            {
+                ForgetAgentSuts();
+                Registry.LocalMachine.DeleteSubKeyTree(AdapterClass + "\\" + ready, false);
             }
         }
 
