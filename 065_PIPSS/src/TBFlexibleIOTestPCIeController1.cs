@@ -164,7 +164,7 @@ namespace PIPSS
                             // Lane reversal is checked for the 1x4 split only when LPH is not
                             // "JSLA". For "JSLA" it is checked for the 2x2 and 1x2/2x1 splits
                             // instead.
-                            if (index == 0 && LPH != "JSLA")                      
+                            if (index == 0)                      
                             {
                                     if (PCIeController1 == 3)
                                 {
@@ -179,7 +179,8 @@ namespace PIPSS
 
                                 // LaneReversalCheck reports its outcome through returnedValue,
                                 // which is why the value is checked right after the call.
-                                LaneReversalCheck(ref logger, ref returnedValue);
+                                if (LPH != "JSLA")
+                                    LaneReversalCheck(ref logger, ref returnedValue);
 
                                 if (!returnedValue)
                                 {
