@@ -274,6 +274,10 @@ namespace PIPSS
                             logger.LogAction("Check PCIeMultiVCController1 value is {0}b.",
                                 System.Convert.ToString(PCIeMultiVCController1, 2));
 
+                            // As for controllers 2 and 3, the controller value is not compared
+                            // for Disabled; the lane values below are.
+                            logger.LogResult("Done");
+
                             logger.LogAction("Check FIA_LOSL7 value");
                             // Lanes 7 to 9 must read 0101b (5) and lanes 10 and 11 must read 111b
                             // (7); all five have to match.
