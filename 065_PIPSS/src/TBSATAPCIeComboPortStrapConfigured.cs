@@ -221,8 +221,8 @@ namespace  PIPSS
                                     else if (LPH.Equals("TGL-LP"))
                                     {
                                         // TGL-LP port 1 offers Disabled as its fifth choice. The
-                                        // port 1 check maps index 4 to strap 8 for every platform
-                                        // in its group.
+                                        // port 1 check maps index 4 to strap 0 for TGL-LP, as on
+                                        // port 0.
                                         Choices = new List<string> { "Statically assigned to SATA Port 0.", "Statically assigned to PCIe* Port 11.", "Assigned PCIe based on the native mode of GPP_E0 pin.", "Assigned SATA based on the native mode of GPP_E0 pin.", "Disabled" };
                                     }
 
@@ -664,9 +664,23 @@ namespace  PIPSS
                                                 }
                                                 break;
                                             case 4:
-                                                // The fifth choice on port 1 expects 8 for every
-                                                // platform in this group.
-                                                if (SATAPCIeComboPort1Strap == 8)
+                                                // The fifth choice on port 1 expects 0 for TGL-LP
+                                                // (Disabled) and 8 for the other platforms in this
+                                                // group.
+                                                if (LPH == "TGL-LP")
+                                                {
+                                                    if (SATAPCIeComboPort1Strap == 0)
+                                                    {
+                                                        logger.LogResult("Pass, SATA / PCIe Combo Port 1 Strap value is 0x{0:X}.", Convert.ToString(SATAPCIeComboPort1Strap, 2));
+                                                        isPass = true;
+                                                    }
+                                                    else
+                                                    {
+                                                        logger.LogResult("Fail, SATA / PCIe Combo Port 1 Strap value is 0x{0:X}.", Convert.ToString(SATAPCIeComboPort1Strap, 2));
+                                                        return false;
+                                                    }
+                                                }
+                                                else if (SATAPCIeComboPort1Strap == 8)
                                                 {
                                                     logger.LogResult("Pass, SATA / PCIe Combo Port 1 Strap value is 0x{0:X}.", Convert.ToString(SATAPCIeComboPort1Strap, 2));
                                                     isPass = true;
