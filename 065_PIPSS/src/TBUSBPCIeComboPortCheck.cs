@@ -148,7 +148,7 @@ namespace PIPSS
                             }
                             else
                             {
-                                logger.LogResult((this.USBPCIeComboPortValue == this.USBPCIeComboPortExpectedValue_PCIe) ? "Pass, PCH PCIe* Port {0} configured as USB Port3" : "Fail, PCH PCIe* Port {0} isn't configured as USB3", this.PCIePortNumber);
+                                logger.LogResult((this.USBPCIeComboPortValue == this.USBPCIeComboPortExpectedValue_USB3) ? "Pass, PCH PCIe* Port {0} configured as USB Port3" : "Fail, PCH PCIe* Port {0} isn't configured as USB3", this.PCIePortNumber);
                                 return false;
                             }
                         }
