@@ -50,6 +50,16 @@ namespace Tests.PIRedirection
         }
 
         [Fact]
+        public void CheckingTheIderInterfaceLeavesItEnabled()
+        {
+            var steps = Packages.Run("066_PIRedirection", "Interfaces.pkg", "PIRedirection");
+
+            Assert.True(steps.All(step => step.IsPass), Packages.Log(steps));
+            // 32768 + 1: IDER on, SOL off.
+            Assert.Equal("32769", ReadAmt("AMT_RedirectionService", "EnabledState"));
+        }
+
+        [Fact]
         public void ConsentCodeShownOnTheSutIsEnteredAndSentInASessionAndTheManualFlow()
         {
             bool running = true;

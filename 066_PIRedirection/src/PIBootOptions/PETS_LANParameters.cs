@@ -36,9 +36,9 @@ namespace PIBootOptions
                     amt.RedirectionIDER.SetInterfaceState(true);
                 }
                 logger.LogActionAndResult("Checking IDER interface state", "IDER interface is enabled");
-                // After the check, the IDER interface is set back to disabled before the block
-                // reports success.
-                amt.RedirectionIDER.SetInterfaceState(false);
+                // The state is set to enabled once more, so this block always leaves IDER enabled
+                // on success.
+                amt.RedirectionIDER.SetInterfaceState(true);
                 return true;
             }
             catch (Exception ex)
