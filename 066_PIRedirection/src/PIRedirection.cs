@@ -923,7 +923,7 @@ namespace PIRedirection
         /// </summary>
         private void ResetAmt()
         {
-            using (var amt = AmtPool.GetInstance(ConfigMeBlock))
+            var amt = AmtPool.GetInstance(ConfigMeBlock);
             {
                 if (amt.Power.CurrentOSPowerState.PowerState != Intel.Manageability.Power.PowerState.On)
                 {
