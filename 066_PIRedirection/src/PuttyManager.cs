@@ -50,7 +50,7 @@ namespace PIRedirection
                     IsInitialized = _term.Start();
                 }
             }
-            catch (Exception e){ Console.Out.WriteLine("could not create putty process" + e.Message); }
+            catch (Exception e){ _term = null; Console.Out.WriteLine("could not create putty process" + e.Message); }
         }
 
         /// <summary>

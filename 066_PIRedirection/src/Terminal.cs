@@ -65,8 +65,10 @@ namespace PIRedirection
                 if (_proxy != null)
                 {
                     // A handler removed as a new delegate still matches the one added, because
-                    // delegates compare equal by target and method.
-                    PuttyManager._term.Exited -= new EventHandler(PuttyExited);
+                    // delegates compare equal by target and method. There is no terminal when
+                    // it could not be started.
+                    if (PuttyManager._term != null)
+                        PuttyManager._term.Exited -= new EventHandler(PuttyExited);
                     _proxy.Stop();
                     _proxy = null;
                 }
