@@ -252,6 +252,12 @@ namespace PIRedirection
                 }
             }
 
+            if (AbortPending)
+            {
+                logger.LogActionAndResult("Waiting for Opt-in code to be displayed", "Stopped");
+                throw new Exception("Stopped");
+            }
+
             logger.LogActionAndResult("Waiting for Opt-in code to be displayed", "Succeeded");
 
             // The dialog has to run on the main UI thread. The code entered there is stored in the
