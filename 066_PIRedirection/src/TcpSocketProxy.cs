@@ -75,7 +75,7 @@ namespace PIRedirection
         public void Start()
         {
             // Port 0 lets the OS choose a free port; read it back through Port.
-            _listener = new TcpListener(IPAddress.Any, 0);
+            _listener = new TcpListener(IPAddress.Loopback, 0);
             _listener.Start();
 
             // Listen for incoming connection; this must be asynchronous
