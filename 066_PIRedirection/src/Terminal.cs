@@ -51,14 +51,21 @@ namespace PIRedirection
         {
             try
             {
-                // The order is to stop SOL and IDER, then turn off both interfaces; a failure at
-                // any step skips the remaining cleanup and is only logged.
+                // The order is to stop SOL and IDER, then turn off both interfaces; a failure in
+                // these steps is logged and the proxy and terminal cleanup still runs.
                 if (_amt != null)
                 {
-                    _amt.RedirectionSOL.StopSOL();
-                    _amt.RedirectionIDER.StopIDER();
-                    _amt.RedirectionIDER.SetInterfaceState(false);
-                    _amt.RedirectionSOL.SetInterfaceState(false);
+                    try
+                    {
+                        _amt.RedirectionSOL.StopSOL();
+                        _amt.RedirectionIDER.StopIDER();
+                        _amt.RedirectionIDER.SetInterfaceState(false);
+                        _amt.RedirectionSOL.SetInterfaceState(false);
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.Error(ex.ToString());
+                    }
                     _amt = null;
                 }
 
