@@ -109,8 +109,7 @@ namespace PISensor
                 // "Accelerometer, Gyrometer" works.
                 var SensorsList = SensorsName.Split(',').ToList();
                 List<SensorConfig> list = new List<SensorConfig>();
-                // On a parse error this returns an empty list, and the run continues with no
-                // sensors selected.
+                // On a parse error or an unknown sensor name this throws, and the run fails.
                 list = GetListofSelectedSensors(SensorsList, ref logger);
 
                 // Maps the block's API choice onto the text the viewer configuration expects;
@@ -263,6 +262,11 @@ namespace PISensor
                     s => SensorsList.Any(
                             sc => s.Name == sc.Trim())
                     ).ToList();
+                    var unknownNames = SensorsList.Where(n => !string.IsNullOrWhiteSpace(n) && !sensors.Any(s => s.Name == n.Trim())).ToList();
+                    if (unknownNames.Count > 0)
+                    {
+                        throw new ArgumentException("Unknown sensor name(s): " + string.Join(",", unknownNames));
+                    }
                 }
                 else
                 {
@@ -271,7 +275,7 @@ namespace PISensor
                     foreach (var SensorName in SensorsList)
                     {
                         // On Windows7 each name must be a SensorTypeID member; an unknown name
-                        // throws and yields an empty list.
+                        // throws and the block fails.
                         SensorTypeID sensorTypeID = (SensorTypeID)Enum.Parse(typeof(SensorTypeID), SensorName.Trim());
                         int sensorType = (int)sensorTypeID;
                         sensorsTypes.Add(sensorType);
@@ -288,7 +292,7 @@ namespace PISensor
             catch (Exception ex)
             {
                 logger.LogActionAndResult("Getting list of selected sensors ", "Failed,exception occured-Sensor name does not exist or not correct \n {0} ", ex);
-                return sensors;
+                throw;
             }
         }
 

@@ -54,6 +54,15 @@ namespace Tests.PISensor
         }
 
         [Fact]
+        public void AReadNamingASensorTheSettingsLackFails()
+        {
+            var steps = Packages.Run("067_PISensor", "UnknownSensor.pkg", "PISensor");
+
+            Assert.True(steps[0].IsPass, Packages.Log(steps));
+            Assert.False(steps[1].IsPass, "a sensor the settings lack");
+        }
+
+        [Fact]
         public void SensorsReadWithoutTheViewerGetACsvEach()
         {
             var steps = Packages.Run("067_PISensor", "NoSV.pkg", "PISensor");
