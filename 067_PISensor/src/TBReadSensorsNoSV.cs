@@ -198,6 +198,10 @@ namespace PISensor
 
                         return false;
                     }
+                    if (!DoNotCopyLogsToshare)
+                    {
+                        CopyLogFilesToSharedDir(logger, LogPath);
+                    }
                 }
                 else
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Management;
 using System.Reflection;
 using Tests.PIPower;
 using Utils.GlobalParameter;
@@ -65,9 +66,28 @@ namespace Tests.PISensor
         [Fact]
         public void SensorsReadWithoutTheViewerGetACsvEach()
         {
-            var steps = Packages.Run("067_PISensor", "NoSV.pkg", "PISensor");
+            const string dir = "/tmp/pisensor-share";
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wmi.ini"), dir + "/wmi.ini");
+            Environment.SetEnvironmentVariable("WMI_STATE", dir + "/wmi.ini");
+            try
+            {
+                var steps = Packages.Run("067_PISensor", "NoSV.pkg", "PISensor");
 
-            Assert.True(steps.Single().IsPass, Packages.Log(steps));
+                Assert.True(steps.Single().IsPass, Packages.Log(steps));
+                // The recording is copied to the share the step makes.
+                var share = new ManagementClass("Win32_Share").GetInstances().Cast<ManagementBaseObject>().Single(s => (string)s["Name"] == "SensorShare");
+                string copied = Directory.GetDirectories((string)share["Path"]).Single();
+                Assert.Equal(new[] { "Ambient_Light_Sensor.csv", "Simple_Orientation_Sensor.csv" }, Directory.GetFiles(copied).Select(Path.GetFileName).OrderBy(name => name));
+                Directory.Delete((string)share["Path"], true);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WMI_STATE", null);
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
