@@ -171,6 +171,8 @@ namespace PISensor
                                 _logger.LogResult("Failed: Read process terminated because of an error ");
                             else
                                 _logger.LogActionAndResult("Read set of sensors", "Failed: Read process terminated because of an error");
+                            await readTask.ConfigureAwait(false);
+                            asyncReadresult = false;
                         }
                         stressTool.ContinueStress = false;
                         all.Remove(readTask);
