@@ -154,8 +154,9 @@ namespace PITxe
                         logger.LogActionAndResult("Run S0ixTool to Get S0ix State", "command run completed ");
                     }
                     // The state with the highest residency percentage is compared. With no
-                    // entries, FirstOrDefault returns null, and reading Item1 then throws.
-                    s0StateResult = ParsingToolResult().OrderByDescending(x => x.Item2).FirstOrDefault();
+                    // entries, an empty state with zero residency is used instead.
+                    s0StateResult = ParsingToolResult().OrderByDescending(x => x.Item2).FirstOrDefault()
+                        ?? new Tuple<string, decimal>(string.Empty, decimal.Zero);
 
                     if (s0StateResult.Item1.Equals(S0ixState, StringComparison.InvariantCultureIgnoreCase))
                     {
