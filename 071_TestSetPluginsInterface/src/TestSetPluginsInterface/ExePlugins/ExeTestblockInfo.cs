@@ -31,7 +31,14 @@ namespace TestSetPluginsInterface.ExePlugins
 		public override string Description
 		{
 			get { return this.Info.Description; }
-			set { this.Info.Description = value; }
+			set
+			{
+				if (this.Info == null)
+				{
+					this.Info = new ExeXmlTestblock();
+				}
+				this.Info.Description = value;
+			}
 		}
 	}
 }
