@@ -122,7 +122,7 @@ namespace TestSetPluginsInterface
 
         private static Assembly _currentDomainAssemblyResolver(object sender, ResolveEventArgs args)
         {
-            string pluginDll = _pluginAdditionalDlls.Find(i => i.ToLower().Contains(args.Name.ToLower().Split(',')[0]));
+            string pluginDll = _pluginAdditionalDlls.Find(i => Path.GetFileNameWithoutExtension(i).ToLower().Equals(args.Name.ToLower().Split(',')[0]));
             if (pluginDll != null)
             {
                 return Assembly.LoadFrom(pluginDll);
@@ -955,7 +955,7 @@ namespace TestSetPluginsInterface
             Notifications.OnNotifyEvent(new NotifyEventArgs(Notification.Pause));
 
             //need to cancel 'everything' here. not sure how to tell what we are waiting on...
-            if (execThread != null && execThread.ThreadState == ThreadState.Running)
+            if (execThread != null && execThread.IsAlive)
             {
                 // Sends a ThreadAbortException to the thread we've saved.
                 execThread.Abort();
@@ -978,7 +978,7 @@ namespace TestSetPluginsInterface
             ResetTimeout();
             Notifications.OnNotifyEvent(new NotifyEventArgs(Notification.Abort));
 
-            if (execThread != null && execThread.ThreadState == ThreadState.Running)
+            if (execThread != null && execThread.IsAlive)
             {
                 // Sends a ThreadAbortException to the thread we've saved.
                 execThread.Abort();
