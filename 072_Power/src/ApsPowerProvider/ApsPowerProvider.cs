@@ -27,7 +27,7 @@ namespace Power.ApsPowerProvider
 
         public void SetPowerSource(PowerSource source)
         {
-            Thread powerSourceThead = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread powerSourceThead = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             // The enum name is upper-cased to form the tool command, so PowerSource.ACDC sends
             // "ACDC". The thread is not joined, so this returns before the tool finishes.
             powerSourceThead.Start(source.ToString().ToUpper());
@@ -36,13 +36,13 @@ namespace Power.ApsPowerProvider
 
         public void ACDC()
         {
-            Thread acdcThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread acdcThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             acdcThread.Start("ACDC");
         }
 
         public void ACOnly()
         {
-            Thread acOnlyThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread acOnlyThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             acOnlyThread.Start("AC");
         }
 
@@ -58,13 +58,13 @@ namespace Power.ApsPowerProvider
         {
             // This sends the same "PWR" command with no hold time as ShortPowerButton, so the
             // tool's own default press length applies.
-            Thread powerBtnThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread powerBtnThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             powerBtnThread.Start("PWR");
         }
 
         public void UnconditionalPowerDown()
         {
-            Thread powerDownThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread powerDownThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             // This hold time of 5000 ms differs from DefaultUnconditionalPowerDownHoldTime, which
             // reports 7000.
             powerDownThread.Start(string.Format("PWR {0}", 5000));
@@ -72,14 +72,14 @@ namespace Power.ApsPowerProvider
 
         public void ClearCmos()
         {
-            Thread cmosThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread cmosThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             cmosThread.Start("Cmos");
         }
 
         public void ResetButton()
         {
 
-            Thread rstBtnThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread rstBtnThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             rstBtnThread.Start("RST");
         }
 
@@ -89,19 +89,19 @@ namespace Power.ApsPowerProvider
         /// </summary>
         public void ClearCmos(int delayAfterG3BeforeClosingJumper, int delayAfterConnectingPwr, int delayAfterDisconnectingPwr, int delayAfterOPeningJumper)
         {
-            Thread cmosThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread cmosThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             cmosThread.Start("Cmos");
         }
 
         public void ShortPowerButton()
         {
-            Thread pwrBtnThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread pwrBtnThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             pwrBtnThread.Start("PWR");
         }
 
         public void ShortResetButton()
         {
-            Thread rstBtnThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread rstBtnThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             rstBtnThread.Start("RST");
         }
 
@@ -114,20 +114,20 @@ namespace Power.ApsPowerProvider
             // Seconds become milliseconds for the tool, so 3 sends "PWR 3000". A very large value
             // overflows int.
             seconds = seconds * 1000;
-            Thread pwrBtnThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread pwrBtnThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             pwrBtnThread.Start(string.Format("PWR {0}", seconds));
         }
 
         public void ResetButton(int seconds)
         {
             seconds = seconds * 1000;
-            Thread rstBtnThrad = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread rstBtnThrad = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             rstBtnThrad.Start(string.Format("RST {0}", seconds));
         }
 
         public static void UpdateSystemSignals()
         {
-            Thread apsThread = new Thread(RunApsExecutable) { IsBackground = true };
+            Thread apsThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             apsThread.Start("S");
             // Join is required because the parsing below reads the static output written by the
             // tool run. Without it the parser would see the previous command's text.
@@ -311,7 +311,7 @@ namespace Power.ApsPowerProvider
             devnameThread.Start();
             devnameThread.Join();
 
-            Thread aspThread = new Thread(RunApsExecutable);
+            Thread aspThread = new Thread(RunApsExecutableOnThread);
             Thread apsThread = new Thread(UpdateSystemSignals);
             aspThread.IsBackground = true;
             aspThread.Start(string.Format("init APS3  {0}", DeviceName));
@@ -379,7 +379,7 @@ namespace Power.ApsPowerProvider
 
         public UsbSwitchOut GetActiveUsbSwitchOut()
         {
-            var apsThread = new Thread(RunApsExecutable) { IsBackground = true };
+            var apsThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             apsThread.Start("S");
             apsThread.Join();
 
@@ -393,7 +393,7 @@ namespace Power.ApsPowerProvider
         /// </summary>
         public void SetActiveUsbSwitchOut(UsbSwitchOut usbSwitchOut)
         {
-            var apsThread = new Thread(RunApsExecutable) { IsBackground = true };
+            var apsThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             apsThread.Start("USB " + usbSwitchOut);
             apsThread.Join();
         }
@@ -446,7 +446,7 @@ namespace Power.ApsPowerProvider
 
         public void UpdateDeviceName()
         {
-            var deviceThread = new Thread(RunApsExecutable) { IsBackground = true };
+            var deviceThread = new Thread(RunApsExecutableOnThread) { IsBackground = true };
             deviceThread.Start("GetDev");
             deviceThread.Join();
 
@@ -491,6 +491,18 @@ namespace Power.ApsPowerProvider
         public T GetState<T>() where T : struct
         {
             throw new NotImplementedException();
+        }
+
+        private static void RunApsExecutableOnThread(object obj)
+        {
+            try
+            {
+                RunApsExecutable(obj);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError(ex.Message);
+            }
         }
 
         public static void RunApsExecutable(object obj)
