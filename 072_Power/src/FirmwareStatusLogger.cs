@@ -31,6 +31,7 @@ namespace Power
         private static string GetFWSTSForWindwos(SystemEntity configEntity, bool UseWirelessAddress)
         {
             string firmwareStatus = null;
+            Action restoreDefaultAddress = null;
             try
             {
                 string host = string.Empty;
@@ -39,9 +40,11 @@ namespace Power
                 var networks = configEntity.SystemBlock.OsData.HostNetworks;
                 if (UseWirelessAddress && networks.Default != null)
                 {
-                    // Overwrites the shared Default address with the wireless one, so later
-                    // readers of HostNetworks.Default on this entity also see the wireless
-                    // address.
+                    // Temporarily overwrites the shared Default address with the wireless one;
+                    // the original address is put back when collection ends.
+                    var defaultNetwork = networks.Default;
+                    var originalAddress = defaultNetwork.Address;
+                    restoreDefaultAddress = () => defaultNetwork.Address = originalAddress;
                     networks.Default.Address = networks.Wireless.Address;
                 }
                 host = networks.Default?.Address ?? string.Empty;
@@ -107,6 +110,10 @@ namespace Power
             catch (Exception ex)
             {
                 _logger.Error("GetFWSTSForWindwos fail: " + ex.Message);
+            }
+            finally
+            {
+                restoreDefaultAddress?.Invoke();
             }
 
             // Null only becomes the error text here, so the caller always receives either a status
