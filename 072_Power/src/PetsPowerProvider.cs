@@ -131,7 +131,7 @@ namespace Power
                 {
                     // For N568001_GLORIA the USB switch goes back to Out1 before closing; Out2 is
                     // set again only after the new driver initializes.
-                    if (apsDevice.ProviderType == PetsPowerDataStructure.PowerProviderType.N568001_GLORIA )
+                    if (_currentType.Name.ToLower().Equals(PetsPowerDataStructure.PowerProviderType.N568001_GLORIA.ToString().ToLower()))
                     {
                         try
                         {
