@@ -221,6 +221,7 @@ namespace PreCheckLibrary
         {
             // Clear any problem codes, start checks with perfect "PASS" signal until errors are found.
             ResultCode = CheckType.PASS;
+            messages.Clear();
             Status = CheckStatus.Good;
             try
             {
