@@ -468,7 +468,7 @@ namespace PackagesManagerLib
 
 
             List<string> parameters = new List<string>();
-            parameters.Add(parameterName);
+            parameters.Add(parameterName.ToLower());
 
             foreach (System.Xml.XmlNode xn in xnlTestCases)
             {
@@ -532,8 +532,8 @@ namespace PackagesManagerLib
         }
         /// <summary>
         /// The inverse test of CheckExistance: true only when the value references one of the given
-        /// names. Because the parsed name is lowercased before the comparison, a name passed in
-        /// with capitals never matches.
+        /// names. The parsed name is lowercased before the comparison, so the names are passed in
+        /// lowercased.
         /// </summary>
         private bool CheckIfExist(System.Xml.XmlNode xn, List<string> globalParameters)
         {
