@@ -42,7 +42,7 @@ namespace RemoteUtils
                 proxy.RunCommandLine(_path, _command, _args, null, out output, out Erroroutput);
                 if (output.Contains(_serviceNotInstalledErrorMSG))
                 { throw new Exception($"{_serviceName} service does not exit as an installed service"); }
-                if (GetServiceStatus() == ServiceStatus.RUNNING)
+                if (output.Contains("START_PENDING") || GetServiceStatus() == ServiceStatus.RUNNING)
                 {
                     result = true;
                 }
