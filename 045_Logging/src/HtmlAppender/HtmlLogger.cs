@@ -773,8 +773,8 @@ namespace HtmlAppender
         {
             string theMessage;
             string theLogger;
-            // A LogMsg supplies the logger and message directly. Any other message object is
-            // expected to be a string of the form "logger:message".
+            // A LogMsg supplies the logger and message directly. Any other message object is taken
+            // as its text, expected in the form "logger:message".
             if (msg.MessageObject is Logging.LogMsg)
             {
                 theMessage = (msg.MessageObject as Logging.LogMsg).message;
@@ -782,7 +782,7 @@ namespace HtmlAppender
             }
             else
             {
-                string tmpLogger = msg.MessageObject as string;
+                string tmpLogger = msg.MessageObject as string ?? msg.RenderedMessage ?? string.Empty;
                 // The text is split at the first colon. For example, "Net:link up: ok" gives
                 // logger "Net" and message "link up: ok".
                 var firstColumn = tmpLogger.IndexOf(':');
@@ -898,7 +898,7 @@ namespace HtmlAppender
                     }
                     else
                     {
-                        string tmpLogger = (le.MessageObject as string);
+                        string tmpLogger = le.MessageObject as string ?? le.RenderedMessage ?? string.Empty;
                         var firstColumn = tmpLogger.IndexOf(':');
                         theLogger = firstColumn < 0 ? "" : tmpLogger.Substring(0, firstColumn);
                     }
