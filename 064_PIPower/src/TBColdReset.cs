@@ -33,8 +33,8 @@ namespace PIPower
             }
             catch (Exception ex)
             {               
-                // Only thread start-up failures reach here; an exception from the I/O write on the
-                // worker thread is not caught by this block.
+                // Only thread start-up failures reach here; the I/O write on the worker thread
+                // catches its own exception.
                 throw new Exception(string.Format("Failed to Perform Cold Reset: {0}", ex.Message));                
             }
 
@@ -45,7 +45,14 @@ namespace PIPower
             // The two-second delay gives the harness time to finish the step and flush the log
             // before the write.
             Thread.Sleep(2000); //Run this on a thread so we can exit the testblock
-            IOConfigSpace.Write(PORT_CF9, VALUE_TO_WRITE);            
+            try
+            {
+                IOConfigSpace.Write(PORT_CF9, VALUE_TO_WRITE);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(string.Format("Failed to Perform Cold Reset: {0}", ex.Message));
+            }
         }
     }
 }

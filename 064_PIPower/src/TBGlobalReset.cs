@@ -34,7 +34,14 @@ namespace PIPower
             // This two-second delay gives Exec time to return and the harness time to record the
             // result before the write to port CF9 resets the machine.
             Thread.Sleep(2000);
-            IOConfigSpace.Write(PORT_CF9, Value);
+            try
+            {
+                IOConfigSpace.Write(PORT_CF9, Value);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(string.Format("Failed to Perform Global Reset: {0}", ex.Message));
+            }
         }
     }
 }
