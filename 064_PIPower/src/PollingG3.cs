@@ -98,14 +98,15 @@ namespace PIPower
                 if(_debugLog.IsDebugEnabled)
                     _debugLog.Debug("Done Polling");
 
-                // Also reached after an abort or a zero Timeout with result false; the message
-                // then claims G3 even though the method returns false.
-                logger.LogResult("Done, SUT is in G3. Polling time {0}", pollingTime.ToString());
-                PollingTime = pollingTime;
                 if (!result)
                 {
+                    logger.LogResult("Polling stopped, SUT is not in G3");
                     FirmwareStatusLogger.LogFWSTS(logger, ConfigSystemEntity, false);
+                    return false;
                 }
+
+                logger.LogResult("Done, SUT is in G3. Polling time {0}", pollingTime.ToString());
+                PollingTime = pollingTime;
                 return result;
             }
             catch (Exception ex)

@@ -149,8 +149,12 @@ namespace PIPower
 
             if (_debugLog.IsDebugEnabled) { _debugLog.Debug("Done checking for consistency timeout"); }
 
-            // Aborting during the hold also reaches this line with sys3 still true, so it reads as
-            // a pass.
+            if (AbortPending)
+            {
+                logger.LogResult("Polling stopped before S3 was held for {0} seconds", ConsistancyInterval / 1000);
+                return false;
+            }
+
             logger.LogActionAndResult("Done, SUT stays in S3 for", pollingTime.ToString());
 
             PollingTime = s3PollingTime;

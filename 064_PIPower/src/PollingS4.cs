@@ -105,6 +105,13 @@ namespace PIPower
 
             if (_debugLog.IsDebugEnabled) { _debugLog.Debug("Done Polling"); }
 
+            if (!sys4)
+            {
+                logger.LogResult("Polling stopped, SUT is not in {0}", state.ToString());
+                SystemPowerState = SystemState.UNKNOWN;
+                return false;
+            }
+
             logger.LogResult("Done, SUT is in {1}. Polling time: {0}", pollingTime.ToString(), state.ToString());
 
             SystemPowerState = state;

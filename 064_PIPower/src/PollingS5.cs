@@ -160,6 +160,12 @@ namespace PIPower
 
             if (_debugLog.IsDebugEnabled) { _debugLog.Debug("Done Polling"); }
 
+            if (!sys5)
+            {
+                logger.LogResult("Polling stopped, SUT is not in {0}", state.ToString());
+                SystemPowerState = SystemState.UNKNOWN;
+                return false;
+            }
 
             // This logs the state actually read, which can be S4, while SystemPowerState below
             // always gets the target state.

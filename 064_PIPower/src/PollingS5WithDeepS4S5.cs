@@ -302,12 +302,17 @@ namespace PIPower
                 _debugLog.Debug("Done Polling");
             }
 
+            if (!wasOk)
+            {
+                logger.LogResult("Polling stopped, SUT is not in the expected state");
+                return false;
+            }
+
             string message = string.Format("Done, SUT is in {1}, DeepS4/S5 signal: {2}, powerSource: {3}, polling time {0}.",
                 totalWaitingTime, lastSystemState, lastDeepSleepSignalState, lastPowerSource);
             logger.LogResult(message);
 
-            // These outputs are set only on success or abort. An abort returns true and reports
-            // the last observed state, even if it never matched.
+            // These outputs are set only on success.
             SystemPowerState = lastSystemState;
             PollingTime = totalWaitingTime;
 

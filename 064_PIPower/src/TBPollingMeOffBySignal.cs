@@ -93,6 +93,11 @@ namespace PIPower
                 Wait((int)PollingInterval);
             }
             if (_debugLog.IsDebugEnabled) _debugLog.Debug("Done Polling");
+            if (!result)
+            {
+                logger.LogResult("Polling stopped, ME state is not OFF");
+                return false;
+            }
             MState = "M0/M3";
             PollingTime = diff;
             return true;
