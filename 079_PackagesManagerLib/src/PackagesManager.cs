@@ -503,7 +503,7 @@ namespace PackagesManagerLib
 
 
             List<string> parameters = new List<string>();
-            parameters.Add(parameterName);
+            parameters.Add(parameterName.ToLower());
 
             foreach (System.Xml.XmlNode xn in xnlTestCases)
             {
