@@ -120,10 +120,11 @@ namespace ISHRead.Utill
         }
 
         /// <summary>
-        /// Spins with no delay and never leaves while the sensor exists.
+        /// Reads every report interval until the reading period ends or the sensor is gone.
         /// </summary>
         public override void ReadSensorDataPolling()
         {
+            var start = DateTime.Now;
             while (true)
             {
                 if (Sensor == null)
@@ -136,6 +137,9 @@ namespace ISHRead.Utill
                         Record.SensorsRecord.Add(Sensor.GetCurrentReading());
                 }
 
+                if ((DateTime.Now - start).TotalMilliseconds >= ReadingPeriod)
+                    return;
+                Thread.Sleep(ReportInterval);
             }
             SensorStatusLogs.AppendLine("Read " + SensorFriendlyName + " Does not Exist");
         }
