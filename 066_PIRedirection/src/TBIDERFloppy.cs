@@ -68,9 +68,9 @@ namespace PIRedirection
 
         private void ResetAmt()
         {
-            using (var amt = AmtPool.GetInstance(ConfigMeBlock))
-                if (amt.Power.CurrentOSPowerState.PowerState != Intel.Manageability.Power.PowerState.On)
-                    amt.Power.Powerup();
+            var amt = AmtPool.GetInstance(ConfigMeBlock);
+            if (amt.Power.CurrentOSPowerState.PowerState != Intel.Manageability.Power.PowerState.On)
+                amt.Power.Powerup();
         }
 
         private bool DisplayQuestion(IResultLogger logger)
