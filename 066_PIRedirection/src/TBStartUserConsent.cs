@@ -161,7 +161,7 @@ namespace PIRedirection
                 DateTime startTime = DateTime.Now;
                 consentState = amt.UserConsent.GetState();
                 // This is a busy poll: PollingInterval is never applied, and AbortPending ends the
-                // wait without failing the block.
+                // wait and fails the block.
                 while (!(consentState == ConsentProcessState.DisplayCodeRequested) && !AbortPending)
                 {
                     consentState = amt.UserConsent.GetState();
@@ -173,6 +173,11 @@ namespace PIRedirection
                         logger.LogResult("Waiting Timeout!");
                         return false;
                     }
+                }
+                if (AbortPending)
+                {
+                    logger.LogResult("Stopped");
+                    return false;
                 }
                 logger.LogResult($"User Consent code is being displayed to the user, Waiting time {waitingTime.ToString()}");
 
