@@ -176,7 +176,7 @@ namespace ActionManager.Win10ActionProvider.Sensors.InheritedFromWin8Sensors
                             // so changing the reading type replaces _sensor instead of setting a
                             // property on it. Handlers are taken off the old instance first and
                             // put on the new one afterwards. If creation fails, _sensor keeps the
-                            // old instance, but its events stay stopped.
+                            // old instance and its events are restarted.
                             OrientationSensor newSensor = null;
                             if (null != _dataReceived)
                             {
@@ -202,6 +202,10 @@ namespace ActionManager.Win10ActionProvider.Sensors.InheritedFromWin8Sensors
                             // and ends up here.
                             if (null == newSensor)
                             {
+                                if (null != _dataReceived)
+                                {
+                                    StartEvent();
+                                }
                                 throw new WinRTApiException(WinRTFailureReason.SensorInitializeError, String.Format("{0} property change failed for sensor {1}. Cannot create new sensor instance for {2}.", property, this.SensorType, sensorType));
                             }
                             _sensor = newSensor;
