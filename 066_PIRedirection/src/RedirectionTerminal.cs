@@ -88,8 +88,14 @@ namespace PIRedirection
             if (_amt != null)
             {
                 // Sessions are stopped before the status handler is removed and the listeners are
-                // disabled, and _amt is cleared so a second Stop skips this block.
-                StopSessions(_amt);
+                // disabled, and _amt is cleared so a second Stop skips this block. A failure to
+                // stop them is only logged, so the rest of the cleanup still runs.
+                try {
+                    StopSessions(_amt);
+                }
+                catch (Exception err) {
+                    _logger.Error(err.ToString());
+                }
                 _amt.RedirectionSOL.OnStatusChange -= new System.EventHandler<Intel.Manageability.Redirection.SOLEventArgs>(_solStatusChange);
                 CloseListeners(_amt);
                 _amt = null;
