@@ -231,7 +231,7 @@ namespace Win10ActionProvider
             #region New sensors from Win 10.0.10240
 
 
-            foreach (var item in CustomSensorXMLParser.SensorDefinitions.CustomSensors.CustomSensorsArray)
+            foreach (var item in CustomSensorXMLParser.SensorDefinitions?.CustomSensors?.CustomSensorsArray ?? Enumerable.Empty<CustomSensorList>())
             {
 
                 if (item.SensorID != null)
