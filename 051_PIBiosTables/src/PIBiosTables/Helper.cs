@@ -58,6 +58,19 @@ namespace PIBiosTables
             return Path.Combine(currDir,path);
         }
 
+        /// <summary>
+        /// The SMBIOS version label for a firmware version, by its major number: "9.1" and "10.0"
+        /// give 2.7.1, "7.0" gives 2.6; a version without a number is compared as text with "8.0".
+        /// </summary>
+        internal static string SmbiosVersionLabel(string firmwareVersion)
+        {
+            int major;
+            bool isNewSmbios = int.TryParse((firmwareVersion ?? string.Empty).Split('.')[0], out major)
+                ? major >= 8
+                : String.Compare(firmwareVersion, "8.0") >= 0;
+            return isNewSmbios ? "2.7.1" : "2.6";
+        }
+
         #endregion
     }
 }

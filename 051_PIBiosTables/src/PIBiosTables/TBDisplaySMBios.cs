@@ -225,8 +225,7 @@ namespace PIBiosTables
                     string description;
                     // Picks the version label by the major version number. For example, "9.1"
                     // gives 2.7.1 and "7.0" gives 2.6.
-                    int major;
-                    string ver = (int.TryParse((ConfigMeBlock.MeInfo.FirmwareVersion ?? "").Split('.')[0], out major) ? major >= 8 : String.Compare(ConfigMeBlock.MeInfo.FirmwareVersion, "8.0") >= 0) ? "2.7.1" : "2.6";
+                    string ver = Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion);
                     biosTablesUI.AppendData("System Management BIOS (SMBIOS) Version " + ver + "\n",
                         _titleFont, _titleColor);
 

@@ -207,12 +207,7 @@ namespace PIBiosTables
                 string description;
                 // Same version label rule as the display step: "8.0" or higher gives 2.7.1,
                 // otherwise 2.6.
-                string fwVersion = ConfigMeBlock.MeInfo.FirmwareVersion;
-                int fwMajor;
-                bool isNewSmbios = int.TryParse((fwVersion ?? string.Empty).Split('.')[0].Trim(), out fwMajor)
-                    ? fwMajor >= 8
-                    : String.Compare(fwVersion, "8.0") >= 0;
-                string ver = isNewSmbios ? "2.7.1" : "2.6";
+                string ver = Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion);
 
                 appendLog.AppendFormat("System Management BIOS (SMBIOS) Version " + ver + "\n");
                 appendLog.AppendFormat("\nSummary of SMBIOS Structure Tables\n");

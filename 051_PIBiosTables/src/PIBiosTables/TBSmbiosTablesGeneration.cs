@@ -1021,8 +1021,7 @@ namespace PIBiosTables {
           uint iType;
           string desc;
 
-          int fwMajor;
-          string smBiosVersion = (int.TryParse((ConfigMeBlock.MeInfo.FirmwareVersion ?? "").Split('.')[0], out fwMajor) ? fwMajor >= 8 : String.Compare(ConfigMeBlock.MeInfo.FirmwareVersion,"8.0")>=0) ? "2.7.1" : "2.6";
+          string smBiosVersion = Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion);
           ui.AppendData("System Management BIOS (SMBIOS) Version " + smBiosVersion + "\n", _titleFont, _titleColor);
 
           ui.AppendData("\nSummary of SMBIOS Structure Tables\n", _subTitleFont, _subTitleColor);
