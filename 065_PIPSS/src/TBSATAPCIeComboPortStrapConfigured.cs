@@ -667,20 +667,7 @@ namespace  PIPSS
                                                 // The fifth choice on port 1 expects 0 for TGL-LP
                                                 // (Disabled) and 8 for the other platforms in this
                                                 // group.
-                                                if (LPH == "TGL-LP")
-                                                {
-                                                    if (SATAPCIeComboPort1Strap == 0)
-                                                    {
-                                                        logger.LogResult("Pass, SATA / PCIe Combo Port 1 Strap value is 0x{0:X}.", Convert.ToString(SATAPCIeComboPort1Strap, 2));
-                                                        isPass = true;
-                                                    }
-                                                    else
-                                                    {
-                                                        logger.LogResult("Fail, SATA / PCIe Combo Port 1 Strap value is 0x{0:X}.", Convert.ToString(SATAPCIeComboPort1Strap, 2));
-                                                        return false;
-                                                    }
-                                                }
-                                                else if (SATAPCIeComboPort1Strap == 8)
+                                                if (SATAPCIeComboPort1Strap == (LPH == "TGL-LP" ? 0 : 8))
                                                 {
                                                     logger.LogResult("Pass, SATA / PCIe Combo Port 1 Strap value is 0x{0:X}.", Convert.ToString(SATAPCIeComboPort1Strap, 2));
                                                     isPass = true;
