@@ -30,6 +30,7 @@ namespace RemoteUtils
 
         public string Arguments = "";
         public int Timeout = -1;
+        private bool _lastRunResult;
         public RemoteTxeManuf(TxeEntity txeEntity, string args = "", int timeout = -1)
         {
             this.Arguments = args;
@@ -114,14 +115,15 @@ namespace RemoteUtils
                 result = proxy.RunCommandLine(_txeManufPath, COMMONAD, this.Arguments, this.Timeout, out this.TxeManufOutput, out TxeManufErrOutput);
                 this.ExitCode = proxy.ExitCode;
             });
+            _lastRunResult = result;
             return result;
         }
 
         public bool CheckIfTestPassed()
         {
-            // Pass is defined as the absence of "failed" in standard output, ignoring case. Exit
-            // code and error output are not consulted, and empty output counts as a pass.
-            return !TxeManufOutput.ToLower().Contains("failed");
+            // Pass requires a successful run, a zero exit code, non-empty standard output and the
+            // absence of "failed" in standard output, ignoring case.
+            return _lastRunResult && ExitCode == 0 && !string.IsNullOrEmpty(TxeManufOutput) && !TxeManufOutput.ToLower().Contains("failed");
         }
     }
 }
