@@ -147,14 +147,14 @@ namespace Reports
                                     {
                                         deslectedTestStep = true;
                                     }
-                                    // This tests testStep, the sub-test's first step, not
-                                    // tb.Steps[tbIndex], so the aborted and not-run flags only
-                                    // depend on that first step's status.
-                                    if (testStep.Status == _statusAborted)
+                                    // This tests tb.Steps[tbIndex], the step just walked, so the
+                                    // aborted and not-run flags depend on each walked step's
+                                    // status.
+                                    if (tb.Steps[tbIndex].Status == _statusAborted)
                                     {
                                         abortedTestStep = true;
                                     }
-                                    else if (testStep.Status == _statusNotRunTB)
+                                    else if (tb.Steps[tbIndex].Status == _statusNotRunTB)
                                     {
                                         notRunTestStep = true;
                                     }

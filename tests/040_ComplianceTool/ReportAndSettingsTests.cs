@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using APSCommon.General;
 using ComplianceTool;
 using ConfigCore.ConfigEngine;
@@ -92,6 +93,82 @@ namespace Tests.MainWindow
                         string html = File.ReadAllText(Path.ChangeExtension(Path.Combine(target, name, name), "htm"));
                         Assert.Contains("UFS LUNs", html);
                         Assert.Contains("ConfigTestSut", html);
+                        return true;
+                    });
+            }
+            finally
+            {
+                Directory.Delete(target, true);
+            }
+        }
+
+        /// <summary>
+        /// A run stopped in the second step of a sub-test whose first step passed: the exported
+        /// spreadsheet's PreWork sheet gives the sub-test as aborted.
+        /// </summary>
+        [Fact]
+        public void SubTestStoppedAfterItsFirstStepIsExportedAsAborted()
+        {
+            string target = Path.Combine(Path.GetTempPath(), "mainwin-export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(target);
+            string package = Path.Combine(Path.GetDirectoryName(Package("UfsLuns.pkg")), "SubTest.pkg");
+            File.WriteAllText(package, "<Package><Testcases><Testcase name=\"SubTest\" description=\"\"><Testblocks>" +
+                "<Testblock name=\"Test\" plugin=\"PIGeneral\" subTestName=\"Preparation\"><Parameters><Parameter name=\"Delay\" value=\"100\" /></Parameters></Testblock>" +
+                "<Testblock name=\"CheckForExitAsync\" plugin=\"PIGeneral\"><Parameters><Parameter name=\"TimeOut\" value=\"20000\" /></Parameters></Testblock>" +
+                "</Testblocks></Testcase></Testcases></Package>");
+            string report = null;
+            DateTime waiting = DateTime.MaxValue;
+            try
+            {
+                Run(package,
+                    () => TestGrid.RowCount == 1 && Click("btnRun"),
+                    () =>
+                    {
+                        waiting = DateTime.Now;
+                        return TestCasesLib.TestCaseManager.Instance.TestCases[0].TestBlocks[1].CurrentStatus == Intel.PeTS.TDK.Status.INPROGRESS;
+                    },
+                    () => DateTime.Now > waiting.AddSeconds(2) && Click("btnAbort"),
+                    () => Get<Button>("btnRun").Enabled && Click("btnReport"),
+                    () =>
+                    {
+                        LogViewer viewer = Dialog<LogViewer>();
+                        if (viewer == null)
+                        {
+                            return false;
+                        }
+                        report = Get<Reports.IReport>("_report").ReportDirectory;
+                        CheckedListBox list = Find<CheckedListBox>(viewer, "lstReports");
+                        int run = list.Items.IndexOf(new LogNode { DirName = report });
+                        Assert.True(run >= 0, "the run is not listed");
+                        typeof(LogViewer).GetProperty("auth", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewer, true);
+                        list.SetItemChecked(run, true);
+                        viewer.updateSelectedItem();
+                        Button export = Find<Button>(viewer, "btnExport");
+                        viewer.BeginInvoke(new Action(export.PerformClick));
+                        return true;
+                    },
+                    () =>
+                    {
+                        ExportReportFormatForm dialog = Dialog<ExportReportFormatForm>();
+                        if (dialog == null)
+                        {
+                            return false;
+                        }
+                        Find<TextBox>(dialog, "txtTargetDir").Text = target;
+                        Find<RadioButton>(dialog, "rdbXSLFormat").Checked = true;
+                        Button ok = Find<Button>(dialog, "btnOk");
+                        dialog.BeginInvoke(new Action(ok.PerformClick));
+                        return true;
+                    },
+                    () => CloseMessage(text => Assert.Equal("The selected log directory has been exported successfully.", text)),
+                    () =>
+                    {
+                        XNamespace ss = "urn:schemas-microsoft-com:office:spreadsheet";
+                        XDocument sheet = XDocument.Load(Directory.GetFiles(target, "*Spreadsheet.xls", SearchOption.AllDirectories).Single());
+                        XElement preWork = sheet.Descendants(ss + "Worksheet").Single(w => (string)w.Attribute(ss + "Name") == "PreWork");
+                        string[] subTest = preWork.Descendants(ss + "Row").Select(r => r.Elements(ss + "Cell").Select(c => (string)c.Element(ss + "Data")).ToArray())
+                            .Single(cells => cells.Length > 3 && cells[1] == "Preparation");
+                        Assert.Equal("Aborted", subTest[3]);
                         return true;
                     });
             }
