@@ -91,9 +91,9 @@ namespace SensorViewer.Common.PropertiesViewModels
             {
                 return;
             }
-            // The cast throws InvalidCastException when the API returns a boxed type other than T,
-            // for example a float for a double property.
-            _value = (T) result;
+            // When the API returns a boxed type other than T, for example a float for a double
+            // property, the value is converted to T.
+            _value = result is T ? (T) result : (T) Convert.ChangeType(result, typeof(T), CultureInfo.InvariantCulture);
             RaisePropertyChanged("Value");
             RaisePropertyChanged("ValueAsString");
         }
