@@ -99,6 +99,11 @@ namespace SensorViewer.Common.Utils
             // lock.
             lock (this._lock)
             {
+                if (this._disposed)
+                {
+                    return;
+                }
+
                 // The first reading received sets the start time used for the duration reported in
                 // Dispose.
                 this._recordingStartTime = this._recordingStartTime ?? sensorDataEventArgs.SensorRecord.TimeStamp;
