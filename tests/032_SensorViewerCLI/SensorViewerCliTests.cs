@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
 using Xunit;
 
@@ -156,6 +157,45 @@ namespace Tests.Sensors
                     .Select(line => DateTime.ParseExact(line.Split(',')[1], "dd-MMM-yy HH:mm:ss.ffffff", CultureInfo.InvariantCulture)).ToList();
                 Assert.InRange(received.Count, 5, 9);
                 Assert.All(received.Zip(received.Skip(1), (first, next) => (next - first).TotalMilliseconds), gap => Assert.InRange(gap, 100, 900));
+            }
+        }
+
+        // The log is written while the sensors stream, not only when the run ends (here by Enter).
+        [Fact]
+        public void ReadingsReachTheCsvLogWhileTheRunGoesOn()
+        {
+            EnableInConfig(CreateConfig("Windows7"), "IsStreaming", logging: true);
+
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SensorViewerCLI.exe") + "\" -c config.xml -t 120")
+            {
+                WorkingDirectory = _folder,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var process = Process.Start(info))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                int rows = 0;
+                for (var until = DateTime.Now.AddSeconds(60); rows < 3 && DateTime.Now < until && !process.HasExited; Thread.Sleep(500))
+                {
+                    var csv = Directory.GetFiles(_folder, "SensorData-Accelerometer3D.csv", SearchOption.AllDirectories).SingleOrDefault();
+                    if (csv != null)
+                    {
+                        using (var reader = new StreamReader(new FileStream(csv, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                        {
+                            rows = reader.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length - 1;
+                        }
+                    }
+                }
+
+                bool running = !process.HasExited;
+                process.StandardInput.WriteLine();
+                Assert.True(process.WaitForExit(60000), "the command line did not end");
+                Assert.True(running, "the command line ended early: " + output.Result);
+                Assert.True(rows >= 3, "readings in the log during the run: " + rows);
+                Assert.Equal(0, process.ExitCode);
             }
         }
 

@@ -43,6 +43,7 @@ namespace SensorViewer.Common.Utils
                     // pattern.
                     _sensorDataFile = new SensorDataFile(_fileName, false, false) { TimestampFormat = "{0:" + CultureInfo.DefaultThreadCurrentCulture.DateTimeFormat.FullDateTimePattern + "}" };
 
+                    _isCollecting = true;
                     _updateQueueTask = Task.Factory.StartNew(() =>
                     {
                         while (_isCollecting)
@@ -67,8 +68,12 @@ namespace SensorViewer.Common.Utils
                 }
 
                 _isCollecting = false;
+            }
 
-                _updateQueueTask.Wait();
+            _updateQueueTask.Wait();
+
+            lock (_locker)
+            {
                 // Writes records still queued after the loop's last pass, so they reach the file
                 // before it is closed.
                 ParseRecords();
