@@ -189,7 +189,7 @@ namespace SensorViewer.Common.ViewModels
 
         private void CreateNewListOfData(List<SensorRecord> tempList)
         {
-            ListOfData.Clear();
+            ListOfData = new ObservableCollection<LineViewModel>();
 
             var newlist = new ObservableCollection<LineViewModel>();
 
