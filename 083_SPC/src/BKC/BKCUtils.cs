@@ -322,7 +322,11 @@ namespace SPC.BKC
             else
                 ME_STACK_GENERAL_ERROR = $". Please install the expected {driver} driver version '{expectedVersion}' ";
             
-            System.Version versionFromConfig = new System.Version(version);
+            if (!System.Version.TryParse(version, out System.Version versionFromConfig))
+            {
+                logger.LogResult("Version cannot be retrieved");
+                return BKCResults.FAIL;
+            }
             System.Version versionFromWmi = new System.Version(expectedVersion);
             logger.LogAction("Compare Versions");
             // Positive means expected is newer, i.e. the installed version is older.
