@@ -133,7 +133,7 @@ namespace SystemBlockUI
                             {
                                 (control as CheckBox).Checked = true;
                             }
-                            if (lstFeatures.Any(r => r.IsSelected))
+                            if (lstFeatures.Any(r => r.IsSelected && r.PrerequisitName == control.Name))
                             {
                                 (control as CheckBox).Checked = true;
                             }
