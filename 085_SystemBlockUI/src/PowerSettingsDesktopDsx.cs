@@ -100,6 +100,7 @@ namespace SystemBlockUI
                         break;
 
                     case LowPowerConfiguration.SUS_WELL_UP_DOWN_ENABLE:
+                    case LowPowerConfiguration.DISABLE_SUS_WELL_UP_DOWN:
                         // Checking this clears rb_DeepSx, and its handler runs first and disables
                         // the panel. This button's own handler then runs and enables the panel, so
                         // the panel ends up enabled.
@@ -108,7 +109,8 @@ namespace SystemBlockUI
                         btnRefresh.Enabled = false;
                         // Any policy other than DISABLE_LOW_POWER_POLICY counts as SUS well down
                         // enabled.
-                        if (localBlock.PlatformData.LowPower.LowPowerPolicyInBios != LowPowerPolicy.DISABLE_LOW_POWER_POLICY)
+                        if (localBlock.PlatformData.LowPower.LowPowerEnabled == LowPowerConfiguration.SUS_WELL_UP_DOWN_ENABLE &&
+                            localBlock.PlatformData.LowPower.LowPowerPolicyInBios != LowPowerPolicy.DISABLE_LOW_POWER_POLICY)
                         {
                             rb_SUSWellDownEnabled.Checked = true;
                             rb_SUSWellDownDisabled.Checked = false;
@@ -127,7 +129,13 @@ namespace SystemBlockUI
                         UpdateGuIonSusWellUsageChange(rb_SUSWellDownDisabled.Checked);
                         break;
 
-                    // LOW_POWER_DISABLE and every other value land here. The exception is only
+                    case LowPowerConfiguration.LOW_POWER_DISABLE:
+                        // Shown as Deep Sx with the DISABLED policy set above.
+                        panelSUSradioButtons.Enabled = false;
+                        rb_DeepSx.Checked = true;
+                        break;
+
+                    // Every other value lands here. The exception is only
                     // logged, and the method still returns true.
                     default:
                         throw new ArgumentOutOfRangeException("entity");

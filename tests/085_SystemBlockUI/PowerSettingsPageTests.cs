@@ -51,5 +51,34 @@ namespace Tests.SystemBlockUI
             Assert.Equal(LowPowerPolicy.S5_S4_AC_DESKTOP_Workstation, saved.SystemBlock.PlatformData.LowPower.LowPowerPolicyInBios);
             Assert.Equal(LowPowerConfiguration.S4_S5_LOW_POWER_ENABLE, saved.SystemBlock.PlatformData.LowPower.LowPowerEnabled);
         }
+
+        /// <summary>
+        /// A server SUT saved with SUS well down disabled (as this page saves it) opens with that
+        /// choice shown, and saving it again keeps it.
+        /// </summary>
+        [Fact]
+        public void SusWellDownDisabledIsShownAndSavedAgain()
+        {
+            MeEntity sut = EditorDriver.NewMeSut("PowerSut");
+            sut.SystemBlock.PlatformData.Platform = APSCommon.General.PlatformVersion.MTL;
+            sut.SystemBlock.PlatformData.PlatformType = PlatformType.Server;
+            sut.SystemBlock.PlatformData.LowPower.LowPowerEnabled = LowPowerConfiguration.DISABLE_SUS_WELL_UP_DOWN;
+            sut.SystemBlock.PlatformData.LowPower.LowPowerPolicyInBios = LowPowerPolicy.DISABLE_LOW_POWER_POLICY;
+            EditorDriver.WriteSuts(sut);
+            object before = null;
+            EditorDriver.Run(PAGE,
+                () =>
+                {
+                    before = ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("PowerSut");
+                    Assert.True(EditorDriver.Find<RadioButton>("rb_SUSWellDown").Checked);
+                    Assert.True(EditorDriver.Find<RadioButton>("rb_SUSWellDownDisabled").Checked);
+                    return EditorDriver.Click(() => EditorDriver.Editor.ButtonSave);
+                },
+                () => ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("PowerSut") != before && EditorDriver.CloseEditor());
+
+            MeEntity saved = EditorDriver.ReadSut<MeEntity>("PowerSut");
+            Assert.Equal(LowPowerConfiguration.DISABLE_SUS_WELL_UP_DOWN, saved.SystemBlock.PlatformData.LowPower.LowPowerEnabled);
+            Assert.Equal(LowPowerPolicy.DISABLE_LOW_POWER_POLICY, saved.SystemBlock.PlatformData.LowPower.LowPowerPolicyInBios);
+        }
     }
 }
