@@ -127,9 +127,9 @@ namespace SystemConfigReportPlugin
             generalInfo.AddItem("Description", entity.Description);
 
             var meEntity = entity as MeEntity;
-            // This checks only PlatformData. SystemBlock, MeBlock and NetworkSkuData are
+            // This checks SystemBlock and PlatformData. MeBlock and NetworkSkuData are
             // dereferenced without checks and must not be null here.
-            if (meEntity != null && meEntity.SystemBlock.PlatformData != null)
+            if (meEntity != null && meEntity.SystemBlock != null && meEntity.SystemBlock.PlatformData != null)
             {
                 generalInfo.AddItem("Platform Version", meEntity.SystemBlock.PlatformData.Platform.ToString().ToUpper());
 
@@ -161,7 +161,7 @@ namespace SystemConfigReportPlugin
             else
             {
                 var txeEntity = entity as TxeEntity;
-                if (txeEntity != null)
+                if (txeEntity != null && txeEntity.SystemBlock != null)
                 {
                     if (txeEntity.SystemBlock.PlatformData != null)
                     {
