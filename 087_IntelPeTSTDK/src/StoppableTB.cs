@@ -31,6 +31,7 @@ namespace Intel.PeTS.TDK
 
             if(disposing)
             {
+                Notifications.NotifyEvent -= new EventHandler<NotifyEventArgs>(Notify);
                 if(this._stopEvent != null)
                 {
                     this._stopEvent.Dispose();
@@ -79,7 +80,11 @@ namespace Intel.PeTS.TDK
                 // A zero timeout tells listeners that the current wait is ending now.
                 OnTimeoutUpdate(this, new MyEventArgs(0));
             }
-            _stopEvent.Set();
+            AutoResetEvent stopEvent = _stopEvent;
+            if (stopEvent != null)
+            {
+                stopEvent.Set();
+            }
         }
     }
 }
