@@ -272,7 +272,7 @@ namespace TestCasesLib
                     sutEntity.RunOverLocal = true;
                     var isOsViaWireless = false;
                     //me45 remote wake test case is not dependent on testrig interface. it default takes the wired interface
-                    bool condition46 = TestCaseManager.Instance.CurrentPacakgeFileName.ToLower().Contains("power_gating") || TestCaseManager.Instance.CurrentPacakgeFileName.ToLower().Contains("power_rst") && Parent.Name.ToLower().Contains("me_pm_46");
+                    bool condition46 = (TestCaseManager.Instance.CurrentPacakgeFileName.ToLower().Contains("power_gating") || TestCaseManager.Instance.CurrentPacakgeFileName.ToLower().Contains("power_rst")) && Parent != null && Parent.Name.ToLower().Contains("me_pm_46");
                     if (sutEntity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_AND_WIRELESS || sutEntity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRELESS_ONLY)
                     {
                         // The first parameter whose key contains "hostnetwork", ignoring case,
@@ -366,12 +366,12 @@ namespace TestCasesLib
             {
                 // Operator notes are collected only when the setting is on, the step failed, and
                 // none of the package, this step or the parent test case has its failure behavior
-                // set to Ignore. Parent is dereferenced here, so this block runs only for steps
-                // with a parent.
+                // set to Ignore. A step without a parent is checked against the package and
+                // step settings only.
                 if (Utils.Properties.Settings.Default.CollectTestOperatorDataOnFailure && !IsPass 
                     && TestCaseManager.Instance.PacakgeFailureBehavior != TestItemFailureBehavior.Ignore
                     && this.FailureBehavior != TestItemFailureBehavior.Ignore 
-                    && Parent.FailureBehavior != TestItemFailureBehavior.Ignore)
+                    && (Parent == null || Parent.FailureBehavior != TestItemFailureBehavior.Ignore))
                 {
                     // Change in the logic to ignore the operator notes in case of PIGeneral.Question TS (its dialog takes the notes)
                     if(!(this.TestSetPlugin == "PIGeneral" && this.Name == "Question"))
