@@ -741,6 +741,10 @@ namespace TestCasesLib
                                 tempPkgTCTestBlocks.RemoveAt(0);
                                 orginalPkgTCTestBlocks[indexToReplace] = new TestBlock();
                             }
+                            else
+                            {
+                                tempPkgTCTestBlocks.RemoveAt(0);
+                            }
                         }
                     }
                     else

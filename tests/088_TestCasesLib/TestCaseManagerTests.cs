@@ -6,9 +6,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ConfigCore.ConfigEngine;
+using ConfigCore.DataStructure.Entiteis;
 using Intel.PeTS.TDK;
 using Intel.PeTS.TDK.Plugins;
 using PackagesManagerLib;
+using Prerequisites.Core;
 using TestCasesLib;
 using TestSetPluginsInterface;
 using Utils;
@@ -99,6 +101,39 @@ namespace Tests.TestCases
             }
             finally
             {
+                File.Delete(copy);
+            }
+        }
+
+        /// <summary>
+        /// A package loaded for the SUT, as the main window does once a SUT is selected, with one of
+        /// its steps hidden by the SUT's prerequisites (one step asks for APS, the next for no APS),
+        /// and the description of a shown step edited, is saved: the save ends, and the file keeps
+        /// every step, the hidden one too.
+        /// </summary>
+        [Fact]
+        public void PackageWithAHiddenStepAndAnEditedStepIsSaved()
+        {
+            string copy = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pkg");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "088_TestCasesLib", "ApsSteps.pkg"), copy);
+            try
+            {
+                PrerequisitesManager.Initialize(ConfigRepository.Instance.GetEntityByName("ConfigTestSut") as SystemEntity);
+                _manager.Load(copy, PrerequisitesManager.Instance.SupportedPrerequisites);
+                Assert.Equal(2, Test.TestBlocks.Length);
+                Step(0).Description = "The SUT's card";
+
+                _manager.UpdatePackageManager(copy, true);
+                Task save = Task.Run(() => _manager.Save(copy, true));
+                Assert.True(save.Wait(10000), "the save did not end");
+                _manager.Load(copy);
+
+                Assert.Equal(new[] { "PIUFS.ReadCardInfo", "PIUFS.GetLunParamValue", "PIUFS.GetLunParamValue" }, Test.TestBlocks.Select(tb => tb.Fullname));
+                Assert.Equal(new[] { "1", "0" }, Test.TestBlocks.Skip(1).Select(tb => tb.GetParameterValue("LUNId")));
+            }
+            finally
+            {
+                PrerequisitesManager.Clear();
                 File.Delete(copy);
             }
         }
