@@ -69,14 +69,14 @@ namespace tutilities
         }
         /// <summary>
         /// Reads four bytes from startIndex little-endian; the loop stops at four or at
-        /// data.Length, so a short array leaves the high bytes zero.
+        /// the end of data, so a short array leaves the high bytes zero.
         /// </summary>
         public static int ByteArrayToInt32(byte[] data, int startIndex)
         {
             try
             {
                 byte[] _data = new byte[4];
-                for (int i = 0; i < data.Length; i++)
+                for (int i = 0; i < data.Length - startIndex; i++)
                 {
                     if (i == 4)
                         break;
@@ -115,7 +115,7 @@ namespace tutilities
             try
             {
                 byte[] _data = new byte[4];
-                for (int i = 0; i < data.Length; i++)
+                for (int i = 0; i < data.Length - startIndex; i++)
                 {
                     if (i == 4)
                         break;
