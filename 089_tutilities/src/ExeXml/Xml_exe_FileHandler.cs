@@ -192,13 +192,13 @@ namespace ExeXml
                     try
                     {
                         // While the other program is writing, the file can be locked or missing.
-                        // Those errors retry after 500 ms, but a malformed document ends
-                        // monitoring.
+                        // Those errors, and a partly written document, retry after 500 ms.
                         xml.Load(xmlPath);
                     }
                     catch (XmlException)
                     {
-                        throw;
+                        Thread.Sleep(500);
+                        continue;
                     }
                     catch (Exception)
                     {
@@ -208,13 +208,12 @@ namespace ExeXml
 
                     done = IsDone(xml);
                     XmlNodeList messagesPerTime = xml.SelectNodes("//msg");
-                    // lastMessageHandled counts messages from earlier passes, so i -
-                    // lastMessageHandled indexes the current list. This assumes each reload lists
-                    // only messages not yet seen.
+                    // lastMessageHandled counts messages already logged in earlier passes, so the
+                    // loop starts at the first new message of the reloaded list.
                     int i = lastMessageHandled;
-                    for (; i < messagesPerTime.Count + lastMessageHandled; i++)
+                    for (; i < messagesPerTime.Count; i++)
                     {
-                        XmlNode node = messagesPerTime[i - lastMessageHandled];
+                        XmlNode node = messagesPerTime[i];
                         //If fail - add failMessage
                         if (xml["test"].Attributes["status"].Value.ToLower() == xml_exe_ConstNames.FAIL)
                         {
@@ -234,7 +233,7 @@ namespace ExeXml
                         else
                             m.wtinfo(message);
                     }
-                    if (failMessage != string.Empty)
+                    if (failMessage != string.Empty && i > lastMessageHandled)
                         m.wterror(failMessage);
 
                     lastMessageHandled = i;
@@ -293,6 +292,13 @@ namespace ExeXml
             {
                 if (args == null)
                 {
+                    XmlDocument resetXml = new XmlDocument();
+                    resetXml.XmlResolver = null;
+                    resetXml.Load(_xmlPath);
+                    resetXml.SelectSingleNode("//messages").InnerXml = "";
+                    resetXml["test"].Attributes["done"].Value = "0";
+                    resetXml["test"].Attributes["status"].Value = "PASS";
+                    resetXml.Save(_xmlPath);
                     return;
                 }
                 XmlDocument xml = new XmlDocument();
