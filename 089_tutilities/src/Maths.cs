@@ -19,13 +19,13 @@ namespace tutilities
 
         public static double CalculateAVG(uint[] _params)
         {
-            uint cntr = 0;
+            double cntr = 0;
             for (int i = 0; i < _params.Length; i++)
             {
                 cntr +=_params[i];
             }
-            // Uses integer division and a uint sum that can wrap, so the fraction is lost; {1, 2}
-            // gives 1.
+            // Sums in double so the division keeps the fraction; {1, 2}
+            // gives 1.5.
             return (cntr / _params.Length);
 
         }
@@ -45,12 +45,12 @@ namespace tutilities
 
         public static double CalculateAVG(int[] _params)
         {
-            int cntr = 0;
+            double cntr = 0;
             for (int i = 0; i < _params.Length; i++)
             {
                 cntr += _params[i];
             }
-            // Integer division in an int sum; the cast comes after truncation.
+            // Sums in double so the division keeps the fraction.
             return (double)(cntr / _params.Length);
 
         }
