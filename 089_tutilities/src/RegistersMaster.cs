@@ -44,7 +44,7 @@ namespace tutilities
             uint zeroF = 0xffffffff;
             try
             {
-                if (register == 0 || register == zeroF)
+                if (register == 0 || (uint)register == zeroF)
                 {
                     isError = true;
                     m.wterror(String.Format("Register validation error! It can't be '0x0' or 0xFFFFFFFF! Current val = {0:x8}", register));
@@ -64,7 +64,7 @@ namespace tutilities
             uint zeroF = 0xffffffff;
             try
             {
-                if (register == 0 || register == zeroF)
+                if (register == 0 || (uint)register == zeroF)
                 {
                     isError = true;
                     m.wterror(String.Format("Register validation error! The register: '{0} can't be '0x0' or 0xFFFFFFFF! Current val = {1:x8}", registerName, register));
