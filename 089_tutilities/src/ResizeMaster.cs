@@ -24,7 +24,7 @@ namespace tutilities
             {
 
                 // divide by 4 = 1byte*4 
-                int[] sections = new int[(bytes.Length / 4)];
+                int[] sections = new int[((bytes.Length + 3) / 4)];
                 int sum = 0;
                 int j = 0;
                 int k = -1;
@@ -33,19 +33,22 @@ namespace tutilities
                 {
                     if (i % 4 == 0)
                     {
-                        sections[i] = sum;
+                        if (i > 0)
+                        {
+                            sections[k] = sum;
+                        }
                         j = 0;
                         sum = 0;
                         k++;
                     }
 
-                    sum = (int)((bytes[i]) * (Math.Pow(2, j))) + sum;
+                    sum = (bytes[i] << (8 * j)) + sum;
                     j++;
                 }
 
-                if (bytes.Length % 4 != 0)
+                if (k >= 0)
                 {
-                    sections[++k] = sum;
+                    sections[k] = sum;
                 }
 
                 return sections;
