@@ -86,6 +86,10 @@ namespace tutilities
                 {
                     // Sections are read as Device1..DeviceN. Values here keep any "0x" prefix,
                     // unlike GetDevices, which removes it.
+                    if (IniControl.IniReadValue(PathToIni, "Device" + (i + 1).ToString(), "DeviceID") == string.Empty)
+                    {
+                        continue;
+                    }
                     deviceSec = GetDevicesSectionTemplate("Device" + (i + 1).ToString());
 
                     deviceName = deviceSec.DeviceName;
@@ -194,9 +198,9 @@ namespace tutilities
                 strNumDevices = iniObj.IniReadValue("General", "Devices");
                 if (strNumDevices == "")
                 {
-                    // An empty or missing Devices key causes the whole file to be replaced with an
-                    // empty [General] section. Any device sections that were in it are lost.
-                    CreateEmptySystemIniFile();
+                    // An empty or missing Devices key is written as 0. Any device sections that
+                    // are in the file are kept.
+                    UpdateNumberOfDevicesInGeneralSection(0);
                     strNumDevices = "0";
                 }
                 // A non-numeric Devices value throws FormatException here.
@@ -719,8 +723,8 @@ namespace tutilities
                 // GetNumberOfDevices does.
                 int totalDevices = GetNumberOfDevices();
                 string strValue = iniObj.IniReadValue(sectionName, "DeviceID");
-                // A section without DeviceID is treated as missing. In LoadDevices this aborts the
-                // whole load, not just that entry.
+                // A section without DeviceID is treated as missing. LoadDevices skips such
+                // sections before calling here.
                 if (strValue == string.Empty)
                 {
                     throw new Exception(string.Format("Can not find section: {0}", sectionName));
@@ -914,6 +918,7 @@ namespace tutilities
         {
             string returnValue = string.Empty;
             ulong value = 0;
+            bool found = false;
 
             try
             {
@@ -922,7 +927,7 @@ namespace tutilities
                 device = Converter.Remove0x(device);
                 function = Converter.Remove0x(function);
                 // This check looks at the device id only. If no section also matches bus, device
-                // and function, the loop finds nothing and 0 is returned, not an error.
+                // and function, the loop finds nothing and an exception is thrown below.
                 if (!IsDeviceExist(devid))
                 {
                     throw new Exception("Can not find device with deviceID: " + devid);
@@ -941,6 +946,7 @@ namespace tutilities
                     // stripped "0x" from the cached values, and the inputs are stripped above.
                     if (tempDeviceID == devid && tempBus == bus && device == tempDevice && function == tempFunction)
                     {
+                        found = true;
                         switch (key)
                         {
                             case "BaseAddress0":
@@ -998,8 +1004,10 @@ namespace tutilities
                 throw exc;
             }
 
-            // 0 is returned when no section matched the filters, so callers cannot tell this apart
-            // from a stored value of 0.
+            if (!found)
+            {
+                throw new Exception(string.Format("Can not find device with deviceID: {0} at bus {1}, device {2}, function {3}", devid, bus, device, function));
+            }
             return value;
         }
 
@@ -1290,8 +1298,8 @@ namespace tutilities
         /// <param name="device">tutilities.DeviceSectionTemplate</param>
         public static void AppendDevice(DeviceSectionTemplate device)
         {
-            // If the file or its Devices key is missing, this call creates a new file with zero
-            // devices before anything is appended.
+            // If the file is missing, this call creates a new file with zero devices before
+            // anything is appended. A missing Devices key is set to 0.
             int numOfDevices = GetNumberOfDevices();
 
             //
@@ -1957,9 +1965,9 @@ namespace tutilities
                     // accepts only "target".
                     if (templates[i].MemSpace == "target" || templates[i].MemSpace == "t")
                     {
-                        // This takes the id from templates[0] on every pass, not from
-                        // templates[i]. Only the MemSpace test uses the current entry.
-                        devID1 = UInt32.Parse(Converter.Remove0x(templates[0].DeviceID), System.Globalization.NumberStyles.HexNumber) & 0xff00;
+                        // This takes the id from the current entry, the same one the MemSpace
+                        // test uses.
+                        devID1 = UInt32.Parse(Converter.Remove0x(templates[i].DeviceID), System.Globalization.NumberStyles.HexNumber) & 0xff00;
                         if (devID1 == 0x9d00 || devID1 == 0xa100)
                         {
                             bar = SytemINIoperations.GetBarsByBusDeviceFunction(0, 0x1F, 4);
@@ -2144,10 +2152,12 @@ namespace tutilities
 
                 for (int i = 0; i < devicesList.Count; i++)
                 {
-                    // Every cached entry is parsed until a match is found, so an entry with an
-                    // empty or non-hex Bus, Device or Function throws before later entries are
-                    // checked.
-                    if (uint.Parse(devicesList[i].Bus, System.Globalization.NumberStyles.HexNumber) == bus &&
+                    // Entries with an empty Bus, Device or Function are skipped. A non-hex value
+                    // still throws before later entries are checked.
+                    if (!string.IsNullOrEmpty(devicesList[i].Bus) &&
+                        !string.IsNullOrEmpty(devicesList[i].Device) &&
+                        !string.IsNullOrEmpty(devicesList[i].Function) &&
+                        uint.Parse(devicesList[i].Bus, System.Globalization.NumberStyles.HexNumber) == bus &&
                         uint.Parse(devicesList[i].Device, System.Globalization.NumberStyles.HexNumber) == device &&
                         uint.Parse(devicesList[i].Function, System.Globalization.NumberStyles.HexNumber) == function)
                     {
@@ -2439,14 +2449,16 @@ namespace tutilities
                 for (int i = 0; i < list.Count; i++)
                 {
                     arrItem1 = list[i];
-                    // Removing an entry shifts later ones down while j keeps counting. The list
-                    // passed in is changed in place and is also the one returned.
-                    for (int j = 0; j < list.Count; j++)
+                    // Only later entries are compared, and j steps back after a removal so the
+                    // shifted entry is checked. The list passed in is changed in place and is
+                    // also the one returned.
+                    for (int j = i + 1; j < list.Count; j++)
                     {
                         if (i != j && arrItem1.DeviceID == list[j].DeviceID && arrItem1.VendorID == list[j].VendorID &&
                             arrItem1.Bus == list[j].Bus && arrItem1.Device == list[j].Device)
                         {
                             list.RemoveAt(j);
+                            j--;
                         }
                     }
 

@@ -35,5 +35,59 @@ namespace Tests.Tutilities
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void DeviceSectionsStayWhenTheDevicesCountIsMissing()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "system-" + Path.GetRandomFileName() + ".ini");
+            File.WriteAllLines(path, new[]
+            {
+                "[general]", "Date=01/02/2026 10:00:00", "",
+                "[Device1]", "Name=host-1", "Bus=0x0", "Device=0x1F", "Function=0x3", "DeviceID=0x8C22", "VendorID=0x8086",
+                "MemSpace=Memory", "BaseAddress4=0xF040",
+            });
+            try
+            {
+                SytemINIoperations.PathToIni = path;
+                SytemINIoperations.DevicesList = null;
+
+                DeviceSectionTemplate device = SytemINIoperations.GetDevicesSectionTemplate("Device1");
+
+                Assert.Equal("0x8C22", device.DeviceID);
+                Assert.Contains("DeviceID=0x8C22", File.ReadAllLines(path));
+            }
+            finally
+            {
+                SytemINIoperations.DevicesList = null;
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void LoadDevicesSkipsASectionWithoutDeviceId()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "system-" + Path.GetRandomFileName() + ".ini");
+            File.WriteAllLines(path, new[]
+            {
+                "[general]", "devices=2", "",
+                "[Device1]", "Name=bridge-1", "Bus=0x0", "Device=0x1C", "Function=0x0", "VendorID=0x8086", "MemSpace=Memory", "",
+                "[Device2]", "Name=host-1", "Bus=0x0", "Device=0x1F", "Function=0x3", "DeviceID=0x8C22", "VendorID=0x8086",
+                "MemSpace=Memory", "BaseAddress4=0xF040",
+            });
+            try
+            {
+                SytemINIoperations.PathToIni = path;
+                SytemINIoperations.DevicesList = null;
+
+                var devices = SytemINIoperations.LoadDevices();
+
+                Assert.Equal("0x8C22", Assert.Single(devices).DeviceID);
+            }
+            finally
+            {
+                SytemINIoperations.DevicesList = null;
+                File.Delete(path);
+            }
+        }
     }
 }
