@@ -64,10 +64,10 @@ namespace tutilities
             {
                 object[] arr = new object[] { message, expectedVal, deviationInPercents, validateVal };
 
-                // With a negative expectedVal, the upper bound falls below the lower one, so every
-                // value fails. With expectedVal 0, only an exact 0 passes.
-                if (validateVal > (expectedVal + ((expectedVal * deviationInPercents) / 100)) ||
-                    validateVal < (expectedVal - ((expectedVal * deviationInPercents) / 100)))
+                // The band width uses the magnitude of expectedVal, so a negative expectedVal still
+                // gives a valid band. With expectedVal 0, only an exact 0 passes.
+                if (validateVal > (expectedVal + (Math.Abs(expectedVal * deviationInPercents) / 100)) ||
+                    validateVal < (expectedVal - (Math.Abs(expectedVal * deviationInPercents) / 100)))
                 {
                     error = true;
                     m.wterror(string.Format("Error! {0}, expected value: {1:0.00} +-{2:0.00}% , got: {3:0.00}", arr));
