@@ -209,11 +209,11 @@ public class APSUsbManager : IUsbManager, IDisposable
         {
             throw new Exception("Failed to identify a USB device connected to the PETS power provider");
         }
-        PetsPowerProvider.CurrentProvider.SetActiveUsbSwitchOut(initialOut);
         if (!_usbPortsDetermined)
         {
             setOuts(initialOutDrives.Length, secondOutDrives.Length, initialOut);
         }
+        PetsPowerProvider.CurrentProvider.SetActiveUsbSwitchOut(_MCOut);
         // The larger list is taken with the key on this machine, so the set difference holds only
         // the key's drives.
         DriveInfo[] first = ((initialOutDrives.Length > secondOutDrives.Length) ? initialOutDrives : secondOutDrives);

@@ -521,6 +521,20 @@ namespace Tests.CommandLineInterface
             Assert.Contains("UsbSwitch=Out2", File.ReadAllText(Path.Combine(_dir, "aps.state")));
         }
 
+        /// <summary>
+        /// Identifying the USB key's path while the key is on the SUT takes it to the console,
+        /// where the drive it names is.
+        /// </summary>
+        [Fact]
+        public void UsbKeyPathStepTakesTheKeyToTheConsole()
+        {
+            File.Copy(Path.Combine(Bin, "TestData", "092_UsbManager", "UsbKeyPath.pkg"), Path.Combine(_dir, "UsbKeyPath.pkg"));
+            string key = Directory.CreateDirectory(Path.Combine(_dir, "usbkey")).FullName;
+            File.WriteAllText(Path.Combine(_dir, "aps.state"), "UsbSwitch=Out1\nConsoleOut=Out2\n");
+            Run("-package UsbKeyPath.pkg -sutselect ConfigTestSut -run", key);
+            Assert.Contains("UsbSwitch=Out2", File.ReadAllText(Path.Combine(_dir, "aps.state")));
+        }
+
         private void UsePackage(string name)
         {
             File.Copy(Path.Combine(Bin, "TestData", "010_CommandLineInterface", name), Path.Combine(_dir, name));
