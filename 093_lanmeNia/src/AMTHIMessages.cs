@@ -547,7 +547,10 @@ namespace lanmeNia
                 try
                 {
                     byte[] message = new byte[GetMessageLength()];
-                    Array.Copy(this.Value, 0, message, 0, 2 * 46);
+                    for (int index = 0; index < this.Value.Length; index++)
+                    {
+                        Utility.Copy(this.Value[index], 0, message, (uint)index, 1);
+                    }
 
                     return message;
                 }
@@ -563,7 +566,7 @@ namespace lanmeNia
             {
                 checked
                 {
-                    return (uint)(2 * Value.Length);
+                    return (uint)Value.Length;
                 }
             }
         }
@@ -2339,10 +2342,16 @@ namespace lanmeNia
                                       sizeof(uint));
 
                         messageIndex += sizeof(uint);
-                        Array.Copy(this.UserName, 0, message, (int)messageIndex, this.UserName.Length);
+                        for (int index = 0; index < this.UserName.Length; index++)
+                        {
+                            Utility.Copy(this.UserName[index], 0, message, messageIndex + (uint)index, 1);
+                        }
 
                         messageIndex += (uint)this.UserName.Length;
-                        Array.Copy(this.Password, 0, message, (int)messageIndex, this.Password.Length);
+                        for (int index = 0; index < this.Password.Length; index++)
+                        {
+                            Utility.Copy(this.Password[index], 0, message, messageIndex + (uint)index, 1);
+                        }
                     }
 
                     return message;
@@ -2549,10 +2558,10 @@ namespace lanmeNia
                 checked
                 {
                     return (uint)Header.GetMessageLength() +
-                            (uint)Marshal.SizeOf(typeof(AMT_STATUS)) +
+                            sizeof(uint) +
                             (uint)Marshal.SizeOf(typeof(UInt16)) +
-                            (uint)Marshal.SizeOf(typeof(CFG_IP_ADDR)) +
-                            (uint)Marshal.SizeOf(typeof(AMT_ANSI_STRING));
+                            ServerAddr.GetMessageLength() +
+                            FQDN.GetMessageLength();
                 }
             }
         }
@@ -2715,10 +2724,8 @@ namespace lanmeNia
                 checked
                 {
                     return (uint)Header.GetMessageLength() +
-                            (uint)Marshal.SizeOf(typeof(AMT_STATUS)) +
-                            (uint)Marshal.SizeOf(typeof(UInt16)) +
-                            (uint)Marshal.SizeOf(typeof(CFG_IP_ADDR)) +
-                            (uint)Marshal.SizeOf(typeof(AMT_ANSI_STRING));
+                            sizeof(uint) +
+                            sizeof(UInt32);
                 }
             }
         }
