@@ -250,10 +250,10 @@ namespace lanmeNia
                 public byte BoardType;
                 public byte NumberOfContainedObjectHandles;
                 /// <summary>
-                /// Sized to 255 because NumberOfContainedObjectHandles is a byte, so any count it
-                /// holds stays inside this array.
+                /// Sized to 255 two-byte handles because NumberOfContainedObjectHandles is a byte,
+                /// so any count it holds stays inside this array.
                 /// </summary>
-                [MarshalAs(UnmanagedType.ByValArray, SizeConst = 255)]
+                [MarshalAs(UnmanagedType.ByValArray, SizeConst = 255 * 2)]
                 public byte[] ContainedObjectHandles;
                 [MarshalAs(UnmanagedType.ByValArray, SizeConst = 400)]
                 private byte[] padding;
@@ -378,8 +378,8 @@ namespace lanmeNia
                 return sb.ToString();
             }
             /// <summary>
-            /// Prints the first count entries of values as a comma-separated hex list. A null array
-            /// throws even when count is 0; a count of 0 gives "None".
+            /// Prints the first count two-byte little-endian handles in values as a comma-separated
+            /// hex list. A null array throws even when count is 0; a count of 0 gives "None".
             /// </summary>
             public static string ContainedObjectHandlesToString(byte[] values, byte count)
             {
@@ -387,10 +387,10 @@ namespace lanmeNia
                 StringBuilder sb = new StringBuilder();
                 if (count == 0)
                     return "None";
-                sb.AppendFormat("0x{0:X4}", values[0]);
+                sb.AppendFormat("0x{0:X4}", values[0] | (values[1] << 8));
                 for (int i = 1; i < count; ++i)
                 {
-                    sb.AppendFormat(", 0x{0:X4}", values[i]);
+                    sb.AppendFormat(", 0x{0:X4}", values[2 * i] | (values[2 * i + 1] << 8));
                 }
                 return sb.ToString();
             }

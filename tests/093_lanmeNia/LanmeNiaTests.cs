@@ -56,6 +56,34 @@ namespace Tests.LanmeNia
             Assert.Equal(0x3Fu, ((SMBIOS_INTEL_VPRO)vpro[GetVproSpecificTableIndex(vpro)])._tableData.CPUCapabilities);
         }
 
+        /// <summary>Offset of the first structure of the given type in the structure table.</summary>
+        private static int Find(byte[] table, byte type)
+        {
+            for (int i = 0; ; )
+            {
+                if (table[i] == type) return i;
+                i += table[i + 1];
+                while (table[i] != 0 || table[i + 1] != 0) i++;
+                i += 2;
+            }
+        }
+
+        [Fact]
+        public void BaseBoardContainedObjectHandlesPrintAsTwoByteHandles()
+        {
+            // The base board lists the processor (handle 0004h) and the memory device (0011h) as
+            // contained objects: the count at 0Eh, then one word per handle after the 15 fixed bytes.
+            byte[] data = SmbiosStructures();
+            int at = Find(data, 2);
+            data[at + 1] = 0x13;
+            data[at + 0x0E] = 2;
+            data = data.Take(at + 0x0F).Concat(new byte[] { 0x04, 0x00, 0x11, 0x00 }).Concat(data.Skip(at + 0x0F)).ToArray();
+            string bin = Write("smbios.bin", data);
+
+            var board = (SMBIOS_BASE_BOARD_INFORMATION)GetSmbiosTables(SMBIOS_TABLE_TYPE.BASE_BOARD_INFORMATION, bin, SMBIOSTableFactory.Factory)[0];
+            Assert.Contains("Contained Object Handles           : 0x0004, 0x0011\n", board.ToString());
+        }
+
         [Fact]
         public void SmbiosStructureWithZeroLengthIsRejected()
         {
