@@ -512,7 +512,7 @@ public static partial class BiosTables
         }
         /// <summary>
         /// There must be 16 labels, one per bit of the ushort. Bit 0 is reserved and gets a note
-        /// when it is set. Bits 1-12 are printed as True/False.
+        /// when it is set. Bits 1-14 are printed as True/False.
         /// </summary>
         public static string TypeDetailToString(ushort value)
         {
@@ -542,17 +542,17 @@ public static partial class BiosTables
             {
                 sb.AppendFormat("   {0,-10}: {1,-6} - {2}\n", "Bit 0", Utility.GetBitField(value, 0, 1, 16), bitString[0] + " (NOTE: Value not set to 0)");
             }
-            // The loop ends with position equal to 13. The 3-bit read that follows therefore
-            // covers bits 13-15.
+            // The loop ends with position equal to 15. The 1-bit read that follows therefore
+            // covers bit 15.
             uint position = 1;
-            for (; position <= 12; position++)
+            for (; position <= 14; position++)
             {
                 sb.AppendFormat("   {0,-10}: {1,-6} - {2}\n", "Bit " + position, (Utility.GetBitField(value, position, 1, 16) == 1u), bitString[position]);
             }
 
-            // Three bits give a maximum of 7, so one hex digit is enough.
-            uint invalidReservedBit = checked((uint)Utility.GetBitField(value, position, 3, 16));   //must be zero
-            sb.AppendFormat("   {0,-10}: {1,-6} - {2}\n", "Bits 13-15", string.Format("0x{0:X1}", invalidReservedBit), bitString[position] + (invalidReservedBit != 0 ? " (NOTE: Value not set to 0)" : ""));
+            // One bit gives a maximum of 1, so one hex digit is enough.
+            uint invalidReservedBit = checked((uint)Utility.GetBitField(value, position, 1, 16));   //must be zero
+            sb.AppendFormat("   {0,-10}: {1,-6} - {2}\n", "Bit 15", string.Format("0x{0:X1}", invalidReservedBit), bitString[position] + (invalidReservedBit != 0 ? " (NOTE: Value not set to 0)" : ""));
 
             return sb.ToString();
         }

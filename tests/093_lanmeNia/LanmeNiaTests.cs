@@ -85,6 +85,21 @@ namespace Tests.LanmeNia
         }
 
         [Fact]
+        public void RegisteredMemoryDeviceShowsItsTypeDetailFlag()
+        {
+            // Type Detail (13h) of the memory device: synchronous (bit 7) and registered (bit 13).
+            byte[] data = SmbiosStructures();
+            data[Find(data, 17) + 0x14] = 0x20;
+            string bin = Write("smbios.bin", data);
+
+            string text = GetSmbiosTables(SMBIOS_TABLE_TYPE.MEMORY_DEVICE, bin, SMBIOSTableFactory.Factory)[0].ToString();
+            Assert.Contains("Type Detail                        : 0x2080\n", text);
+            Assert.Contains("   Bit 13    : True   - Registered\n", text);
+            Assert.Contains("   Bit 14    : False  - Unbuffered\n", text);
+            Assert.DoesNotContain("Value not set to 0", text);
+        }
+
+        [Fact]
         public void SmbiosStructureWithZeroLengthIsRejected()
         {
             byte[] data = SmbiosStructures();
