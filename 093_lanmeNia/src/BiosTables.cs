@@ -1024,9 +1024,9 @@ namespace lanmeNia
                     // structure header.
                     Marshal.Copy(smbiosReader.ReadBytes((Int32)tableLength), 0, tablePtr, (Int32)tableLength);
 
-                    UInt32 tableAddress = (UInt32)tablePtr.ToInt32();
-                    UInt32 tableBoundary = tableAddress + (UInt32)tableLength;
-                    UInt32 headerSize = (UInt32)Marshal.SizeOf(new SMBIOS_TABLE_HEADER());
+                    UInt64 tableAddress = (UInt64)tablePtr.ToInt64();
+                    UInt64 tableBoundary = tableAddress + (UInt64)tableLength;
+                    UInt64 headerSize = (UInt64)Marshal.SizeOf(new SMBIOS_TABLE_HEADER());
 
                     // get a SMBIOS table and determine if it matches passed in type.
                     SMBIOS_TABLE_HEADER tableHeader;
@@ -1036,7 +1036,7 @@ namespace lanmeNia
                     while (tableAddress < tableBoundary && tableBoundary - tableAddress >= headerSize)
                     {
 
-                        tableHeader = new SMBIOS_TABLE_HEADER(new IntPtr((Int32)tableAddress),
+                        tableHeader = new SMBIOS_TABLE_HEADER(new IntPtr((Int64)tableAddress),
                                                 (UInt32)Marshal.SizeOf(new SMBIOS_TABLE_HEADER()));
 
                         // corrupted table or we can not figure out next table header type since no size of existing table.
@@ -1047,7 +1047,7 @@ namespace lanmeNia
                         }
 
                         // The size is limited to the bytes left in the buffer.
-                        tableSize = GetSmbiosTableSize( new IntPtr( (Int64)tableAddress), tableBoundary - tableAddress);
+                        tableSize = GetSmbiosTableSize( new IntPtr( (Int64)tableAddress), (UInt32)(tableBoundary - tableAddress));
 
                         // found match.
                         if (tableHeader.Type == (Byte)type)
