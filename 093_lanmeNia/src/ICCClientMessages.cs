@@ -373,7 +373,6 @@ namespace lanmeNia
                 {
                     byte[] message = new byte[GetMessageLength()];
                     Utility.Copy(IccProfileId, 0, message, 0, sizeof(byte));
-                    Utility.Copy(Reserved, 0, message, 1, sizeof(byte));
                     return message;
                 }
                 catch (Exception e)
@@ -638,8 +637,8 @@ namespace lanmeNia
                 try
                 {
                     UInt32 startIndex = 0;
-                    // The buffer is sized from GetMessageLength, which indexes IccProfileDesc, so
-                    // that array must be set before this call.
+                    // The buffer is sized from GetMessageLength, which counts the entries in
+                    // IccProfileDesc.
                     byte[] iccGetProfileResponseMessage = new byte[GetMessageLength()];
                     Array.Copy(Header.GetMessage(), 0, iccGetProfileResponseMessage, startIndex, Header.GetMessageLength());
                     startIndex += Header.GetMessageLength();
@@ -654,7 +653,7 @@ namespace lanmeNia
                     // Descriptors are written in array order. IccNumOfProfiles is written
                     // separately above, so it should match IccProfileDesc.Length for the message
                     // to parse back the same way.
-                    for (int i = 0; i < IccProfileDesc.Length; i++)
+                    for (int i = 0; i < (IccProfileDesc?.Length ?? 0); i++)
                     {
                         Array.Copy(IccProfileDesc[i].GetMessage(), 0, iccGetProfileResponseMessage, startIndex, IccProfileDesc[i].GetMessageLength());
                         startIndex += IccProfileDesc[i].GetMessageLength();
@@ -669,12 +668,12 @@ namespace lanmeNia
             public UInt32 GetMessageLength()
             {
                 // The 3 counts the single bytes IccNumOfProfiles, OemParams and Reserved. The
-                // descriptor total is the size of the first descriptor times the count, because
+                // descriptor total is the size of one descriptor times the count, because
                 // every descriptor has the same fixed size of 48 bytes.
                 return Header.GetMessageLength() +
                        3 +
                        CurrentlyActiveProfileIndex.GetMessageLength() +
-                       ((UInt32)IccProfileDesc[0].GetMessageLength() * (uint)IccProfileDesc.Length);
+                       ((UInt32)new ICC_PROFILE_DESC().GetMessageLength() * (uint)(IccProfileDesc?.Length ?? 0));
             }
         }
         #endregion
