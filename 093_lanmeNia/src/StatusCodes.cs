@@ -6,6 +6,7 @@ namespace lanmeNia
     /// <summary>
     /// This public structure describes a status code.
     /// </summary>
+    [Serializable()]
     public struct StatusCode
     {
         /// <summary>
@@ -98,7 +99,7 @@ namespace lanmeNia
         /// <param name="streamingContext">
         /// Serialized instance
         /// </param>
-        protected StatusCodeException(SerializationInfo serializationInfo, StreamingContext streamingContext)
+        protected StatusCodeException(SerializationInfo serializationInfo, StreamingContext streamingContext) : base(serializationInfo, streamingContext)
         {
             // When no serialization data is given, both fields keep their defaults: a zeroed
             // status code and a null debug message.
@@ -109,6 +110,16 @@ namespace lanmeNia
                 statusCode = (StatusCode)serializationInfo.GetValue("statusCode", typeof(StatusCode));
                 debugMessage = (string)serializationInfo.GetValue("debugMessage", typeof(string));
             }
+        }
+
+        /// <summary>
+        /// Writes the status code and debug message along with the base exception data.
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("statusCode", statusCode, typeof(StatusCode));
+            info.AddValue("debugMessage", debugMessage, typeof(string));
         }
     }
 
