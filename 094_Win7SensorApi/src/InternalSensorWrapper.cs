@@ -466,6 +466,7 @@ namespace Win7SensorApi
                         {
                             propVar.Clear();
                             Marshal.FreeHGlobal(propVarInnerPtr);
+                            propVarInnerPtr = IntPtr.Zero;
                         }
 
                         var pk = new PortableDeviceApiLib._tagpropertykey();
@@ -582,6 +583,7 @@ namespace Win7SensorApi
                         // value the first time it fails and is only traced after that.
                         propVar.Clear();
                         Marshal.FreeHGlobal(propVarInnerPtr);
+                        propVarInnerPtr = IntPtr.Zero;
                         if (dataField != null)
                         {
                             string fieldErrorMessage = string.Format("Unknown field type \"{2}\" when reading field {0} in source {1}", sourceDataField, index, dataField);
