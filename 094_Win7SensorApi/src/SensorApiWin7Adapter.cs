@@ -183,15 +183,10 @@ namespace Win7SensorApi
             }
             catch (Exception exception)
             {
-                // Errors are observed and rethrown only when a SpecialEvents handler exists.
-                // Without one, the exception is swallowed and the call returns as if it had
-                // succeeded.
-                if (SpecialEvents != null)
-                {
-                    SpecialEvents(this, new EventArgs.ExceptionEventArgs(exception, generalSensor, "Property setting"));
-                    // "throw exception" resets the stack trace to this method.
-                    throw exception;
-                }
+                // Errors are reported to a SpecialEvents handler when one exists, and are always
+                // rethrown.
+                SpecialEvents?.Invoke(this, new EventArgs.ExceptionEventArgs(exception, generalSensor, "Property setting"));
+                throw;
             }
         }
 
