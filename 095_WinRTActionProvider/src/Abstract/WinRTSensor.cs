@@ -121,8 +121,11 @@ namespace WinRTActionProvider.Abstract
         public void Dispose()
         {
             // Set before Clear so that a poll starting afterwards returns null.
-            _isDisposed = true;
-            this.Clear();
+            lock (_lock)
+            {
+                _isDisposed = true;
+                this.Clear();
+            }
         }
 
         protected abstract void Clear();
