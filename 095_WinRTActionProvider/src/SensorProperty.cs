@@ -46,8 +46,8 @@ namespace WinRTActionProvider
 
         /// <summary>
         /// Keys are bare uppercase GUIDs without braces, unlike the PnP keys above. The default
-        /// comparer is case-sensitive, so a lowercase GUID string finds no entry; one key here
-        /// already carries lowercase hex digits. Category and type names share this one table.
+        /// comparer is case-sensitive, so a lowercase GUID string finds no entry. Category and
+        /// type names share this one table.
         /// </summary>
         public static Dictionary<string, string> TypeCategoryDictionary = new Dictionary<string, string>
         {
@@ -75,7 +75,7 @@ namespace WinRTActionProvider
             { "09485F5A-759E-42C2-BD4B-A349B75C8643", "SensorType_Gyrometer3D" },
             { "5C72BF67-BD7E-4257-990B-98A3BA3B400A", "SensorType_Humidity" },
             { "038B0283-97B4-41C8-BC24-5FF1AA48FEC7", "SensorType_LinearAccelerometer" },
-            { "55E5EFFB-15C7-40df-8698-A84B7C863C53", "SensorType_Magnetometer3D" },
+            { "55E5EFFB-15C7-40DF-8698-A84B7C863C53", "SensorType_Magnetometer3D" },
             { "CDB5D8F7-3CFD-41C8-8542-CCE622CF5D6E", "SensorType_Orientation" },
             { "B19F89AF-E3EB-444B-8DEA-202575A71599", "SensorType_Pedometer" },
             { "5220DAE9-3179-4430-9F90-06266D2A34DE", "SensorType_Proximity" },
