@@ -32,5 +32,55 @@ namespace Tests.XmlManager
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void SavedCardGivesTheBitsOfItsFieldsAsWritten()
+        {
+            string design = Path.Combine(Path.GetTempPath(), "design-" + Path.GetRandomFileName() + ".xml");
+            string saved = Path.Combine(Path.GetTempPath(), "card-" + Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(design,
+                "<chip><register name=\"CTRL\"><size>32</size><address_offset>32'h1C</address_offset>" +
+                "<bit name=\"HIGH\"><range>15:12</range><access_type>rw</access_type><reset type=\"default_reset\">4'b1010</reset></bit>" +
+                "</register></chip>");
+            try
+            {
+                Card card = XMLRegisterFieldsPropertyRead.XmlToCard(design);
+                card.Name = "Board";
+                XMLRegisterFieldsPropertyRead.SaveCardStructureToXml(saved, card);
+
+                var reader = new XMLRegisterFieldsPropertyRead(saved);
+                Assert.Equal(12, reader.GetFieldPropertyAsInt("CTRL", "HIGH", XML.XMLmanager.EasXml.Properties.startBit));
+                Assert.Equal(15, reader.GetFieldPropertyAsInt("CTRL", "HIGH", XML.XMLmanager.EasXml.Properties.endBit));
+            }
+            finally
+            {
+                File.Delete(design);
+                File.Delete(saved);
+            }
+        }
+
+        [Fact]
+        public void CardSavedAgainKeepsTheSizeOfARegisterGivenInBits()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "card-" + Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(path,
+                "<Card Name=\"Board\"><Unit Name=\"DMA\">" +
+                "<Register Name=\"DESC\" Offset=\"0x40\" Size=\"24\" BufferSizeInBytes=\"8\" Access=\"RW\" DefaultValue=\"0x0\">" +
+                "<Field Name=\"LEN\" StartBit=\"0\" EndBit=\"23\" Access=\"RW\" DefaultValue=\"0x0\" /></Register>" +
+                "</Unit></Card>");
+            try
+            {
+                Card card = XMLRegisterFieldsPropertyRead.XmlToCard(path);
+                XMLRegisterFieldsPropertyRead.SaveCardStructureToXml(path, card);
+
+                Register reg = Assert.Single(Assert.Single(XMLRegisterFieldsPropertyRead.XmlToCard(path).Units).Registers);
+                Assert.Equal("24", reg.Size);
+                Assert.Equal("8", reg.BufferSizeInBytes);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }

@@ -1226,12 +1226,8 @@ namespace XML.XMLmanager.EasXml
 
             try
             {
-                // Any existing file is deleted before the new document is built, so an exception
-                // after this point leaves no file at the path.
-                if (File.Exists(pathToXml))
-                {
-                    File.Delete(pathToXml);
-                }
+                // Any existing file is deleted only after the new document is built, so an
+                // exception while building leaves the old file in place.
                 xDoc = new XmlDocument(); // Create an XML document object
 
                 XmlNode docNode = xDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
@@ -1336,6 +1332,10 @@ namespace XML.XMLmanager.EasXml
                 xDoc.AppendChild(cardNode);
 
                 // Write the new xml file to disk
+                if (File.Exists(pathToXml))
+                {
+                    File.Delete(pathToXml);
+                }
                 xDoc.Save(pathToXml);
             }
             catch (Exception ex)
@@ -1433,14 +1433,17 @@ namespace XML.XMLmanager.EasXml
             }
             registerNode.Attributes.Append(att);
             att = xmlDoc.CreateAttribute("BufferSizeInBytes");
-            // BufferSizeInBytes is written from SizeInBytes. Because SizeInBytes is always
-            // written, a reload takes the first branch in GetRegisterStructure and ignores both
-            // Size and BufferSizeInBytes.
-            att.Value = r.SizeInBytes.ToString();
+            // BufferSizeInBytes is written from the register's own value when it has one, else
+            // from SizeInBytes. SizeInBytes is omitted for Size-based registers, so a reload
+            // takes the second branch in GetRegisterStructure and keeps Size and BufferSizeInBytes.
+            att.Value = String.IsNullOrEmpty(r.BufferSizeInBytes) ? r.SizeInBytes.ToString() : r.BufferSizeInBytes;
             registerNode.Attributes.Append(att);
-            att = xmlDoc.CreateAttribute("SizeInBytes");
-            att.Value = r.SizeInBytes.ToString();
-            registerNode.Attributes.Append(att);
+            if (r.SizeInBytes != 0 || String.IsNullOrEmpty(r.Size))
+            {
+                att = xmlDoc.CreateAttribute("SizeInBytes");
+                att.Value = r.SizeInBytes.ToString();
+                registerNode.Attributes.Append(att);
+            }
             att = xmlDoc.CreateAttribute("Type");
             att.Value = r.Type;
             registerNode.Attributes.Append(att);
@@ -1688,8 +1691,14 @@ namespace XML.XMLmanager.EasXml
         /// <returns>The property accurding to the preset XML as a int</returns>
         public int GetFieldPropertyAsInt(string regName, string fieldName, Properties property)
         {
-            // The field property is read as hex after an optional 0x prefix is removed.
-            return int.Parse(Remove0x(this.GetFieldPropertyAsString(regName, fieldName, property)), NumberStyles.HexNumber);
+            // StartBit and EndBit are read as decimal. Other field properties are read as hex
+            // after an optional 0x prefix is removed.
+            string value = Remove0x(this.GetFieldPropertyAsString(regName, fieldName, property));
+            if (property == Properties.startBit || property == Properties.endBit)
+            {
+                return int.Parse(value, CultureInfo.InvariantCulture);
+            }
+            return int.Parse(value, NumberStyles.HexNumber);
         }
 
         //PRIVATE Methods
