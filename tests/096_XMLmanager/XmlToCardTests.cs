@@ -1,5 +1,6 @@
 using System.IO;
 using XML.XMLmanager.EasXml;
+using XML.XMLmanager.RegXMLDBHandler;
 using XMLmanager.EAS_XML;
 using Xunit;
 
@@ -76,6 +77,44 @@ namespace Tests.XmlManager
                 Register reg = Assert.Single(Assert.Single(XMLRegisterFieldsPropertyRead.XmlToCard(path).Units).Registers);
                 Assert.Equal("24", reg.Size);
                 Assert.Equal("8", reg.BufferSizeInBytes);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void RegisterValueSetAsNumberReadsBackTheSame()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "regdb-" + Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(path, "<Registers><Register name=\"GPIO_CFG\" value=\"0x10\" /></Registers>");
+            try
+            {
+                RegXMLDBHandler.XMLPath = path;
+                RegXMLDBHandler.SetSingleValue("GPIO_CFG", 26);
+                RegXMLDBHandler.SetValues("LANES", 300);
+
+                Assert.Equal(26, RegXMLDBHandler.GetSingleValueInt32("GPIO_CFG"));
+                Assert.Equal(new[] { 300 }, RegXMLDBHandler.GetValuesInt32("LANES"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void RegisterDatabaseWithACommentIsRead()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "regdb-" + Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(path,
+                "<Registers>\n  <!-- board A0 -->\n  <Register name=\"GPIO_CFG\" value=\"0x1A\" />\n</Registers>");
+            try
+            {
+                RegXMLDBHandler.XMLPath = path;
+
+                Assert.Equal(0x1A, RegXMLDBHandler.GetSingleValueInt32("GPIO_CFG"));
             }
             finally
             {

@@ -69,6 +69,8 @@ namespace XML.XMLmanager.RegXMLDBHandler
 
             foreach (XmlNode node in root.ChildNodes)
             {
+                if (node.NodeType != XmlNodeType.Element)
+                    continue;
                 if (node.Attributes["name"].Value.ToLower() == RegName.ToLower())
                 {
                     if (node.Attributes["value"].Value.ToLower().StartsWith("0x"))
@@ -111,6 +113,8 @@ namespace XML.XMLmanager.RegXMLDBHandler
 
             foreach (XmlNode node in root.ChildNodes)
             {
+                if (node.NodeType != XmlNodeType.Element)
+                    continue;
                 if (node.Attributes["name"].Value.ToLower() == RegName.ToLower())
                 {
                     // In hex mode the value gets a 0x prefix so it parses as hex on read. Example:
@@ -146,7 +150,7 @@ namespace XML.XMLmanager.RegXMLDBHandler
         /// <param name="value"></param>
         public static void SetSingleValue(string RegName, int value)
         {
-            SetSingleValue(RegName, value.ToString());
+            SetSingleValue(RegName, isValueInHex ? "0x" + value.ToString("X") : value.ToString());
 
         }
 
@@ -207,6 +211,8 @@ namespace XML.XMLmanager.RegXMLDBHandler
 
             foreach (XmlNode node in root.ChildNodes)
             {
+                if (node.NodeType != XmlNodeType.Element)
+                    continue;
                 if (node.Attributes["name"].Value.ToLower() == RegName.ToLower())
                 {
                     if (node.Attributes["value"].Value.ToLower().StartsWith("0x"))
@@ -252,6 +258,8 @@ namespace XML.XMLmanager.RegXMLDBHandler
             bool foundFlag = false;
             foreach (XmlNode node in root.ChildNodes)
             {
+                if (node.NodeType != XmlNodeType.Element)
+                    continue;
                 if (node.Attributes["name"].Value.ToLower() == RegName.ToLower())
                 {
                     if (value.ToLower().StartsWith("0x") || (isValueInHex == false))
@@ -289,7 +297,7 @@ namespace XML.XMLmanager.RegXMLDBHandler
         /// <param name="value"></param>
         public static void SetValues(string RegName, int value)
         {
-            SetValues(RegName, value.ToString());
+            SetValues(RegName, isValueInHex ? "0x" + value.ToString("X") : value.ToString());
         }
 
         /// <summary>
