@@ -98,8 +98,8 @@ namespace tutilities
             {
                 object[] arr = new object[] { message, expectedVal, deviationInPercents, validateVal };
 
-                if (validateVal > (expectedVal + ((expectedVal * deviationInPercents) / 100)) ||
-                    validateVal < (expectedVal - ((expectedVal * deviationInPercents) / 100)))
+                if (validateVal > (expectedVal + (Math.Abs(expectedVal * deviationInPercents) / 100)) ||
+                    validateVal < (expectedVal - (Math.Abs(expectedVal * deviationInPercents) / 100)))
                 {
                     error = true;
                     m.wtmessage(string.Format("Error! {0}, expected value: {1:0.00} +-{2:0.00}% , got: {3:0.00}", arr), type);
@@ -176,8 +176,8 @@ namespace tutilities
 
                 object[] arr = new object[] { message, expectedVal, deviationInPercents, validateVal };
 
-                if (validateVal > (expectedVal + ((expectedVal * deviationInPercents) / 100)) ||
-                    validateVal < (expectedVal - ((expectedVal * deviationInPercents) / 100)))
+                if (validateVal > (expectedVal + (Math.Abs(expectedVal * deviationInPercents) / 100)) ||
+                    validateVal < (expectedVal - (Math.Abs(expectedVal * deviationInPercents) / 100)))
                 {
                     error = true;
                     m.wterror(string.Format("Error! {0}, expected value: {1" + zeroStr + "} +-{2" + zeroStr + "}% , got: {3" + zeroStr + "}", arr));
@@ -220,8 +220,8 @@ namespace tutilities
                     strexpectedVal += string.Format("{0:0.0000} ", expectedVal[i]);
                     strdeviationInPercents += string.Format("{0:0.0000} ", deviationInPercents[i]);
 
-                    if (validateVal <= (expectedVal[i] + ((expectedVal[i] * deviationInPercents[i]) / 100)) &&
-                        validateVal >= (expectedVal[i] - ((expectedVal[i] * deviationInPercents[i]) / 100)))
+                    if (validateVal <= (expectedVal[i] + (Math.Abs(expectedVal[i] * deviationInPercents[i]) / 100)) &&
+                        validateVal >= (expectedVal[i] - (Math.Abs(expectedVal[i] * deviationInPercents[i]) / 100)))
                     {
                         validateOk = true;
                         // With infoMessage set, a pass line is logged for each band that matches,
