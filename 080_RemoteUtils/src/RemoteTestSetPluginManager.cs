@@ -39,7 +39,8 @@ namespace RemoteUtils
 
         /// <summary>
         /// The configured value counts minutes, e.g. 5 gives 00:05:00. With no setting at all there
-        /// is no limit (TimeSpan.MaxValue).
+        /// is no limit: the longest time a socket takes (int.MaxValue ms, about 24 days), as Mono's
+        /// net.tcp channel casts the timeout to int milliseconds, which TimeSpan.MaxValue overflows.
         /// </summary>
         public static TimeSpan Timeout
         {
@@ -50,7 +51,7 @@ namespace RemoteUtils
                     return new TimeSpan(0, 0, TcpBindingTimeout.Value, 0);
                 }
 
-                return TimeSpan.MaxValue;
+                return TimeSpan.FromMilliseconds(int.MaxValue);
             }
         }
 
