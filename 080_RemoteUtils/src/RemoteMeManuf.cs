@@ -77,6 +77,8 @@ namespace RemoteUtils
 
         public bool CheckIfNFCTestPassed()
         {
+            if (String.IsNullOrEmpty(MeManufOutput))
+                return false;
             var messageArray = MeManufOutput.ToLower().Split(new char[] { '\r', '\n' });
             foreach (var msg in messageArray)
             {
