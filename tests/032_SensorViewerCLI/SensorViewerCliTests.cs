@@ -27,7 +27,7 @@ namespace Tests.Sensors
             Directory.Delete(_folder, true);
         }
 
-        private int Run(out string output, params string[] args)
+        private Process Start(params string[] args)
         {
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SensorViewerCLI.exe");
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args))
@@ -38,7 +38,12 @@ namespace Tests.Sensors
                 RedirectStandardOutput = true
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var process = Process.Start(info))
+            return Process.Start(info);
+        }
+
+        private int Run(out string output, params string[] args)
+        {
+            using (var process = Start(args))
             {
                 // Standard input stays open, so only the timeout ends a monitoring run.
                 output = process.StandardOutput.ReadToEnd();
@@ -166,15 +171,7 @@ namespace Tests.Sensors
         {
             EnableInConfig(CreateConfig("Windows7"), "IsStreaming", logging: true);
 
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SensorViewerCLI.exe") + "\" -c config.xml -t 120")
-            {
-                WorkingDirectory = _folder,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true
-            };
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var process = Process.Start(info))
+            using (var process = Start("-c", "config.xml", "-t", "120"))
             {
                 var output = process.StandardOutput.ReadToEndAsync();
                 int rows = 0;

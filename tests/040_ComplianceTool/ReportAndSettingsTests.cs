@@ -22,6 +22,45 @@ namespace Tests.MainWindow
     {
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
 
+        /// <summary>In the report list, the run's report (its folder) is checked and exported.</summary>
+        private static Func<bool> ExportChecked(Func<string> report) => () =>
+        {
+            LogViewer viewer = Dialog<LogViewer>();
+            if (viewer == null)
+            {
+                return false;
+            }
+            CheckedListBox list = Find<CheckedListBox>(viewer, "lstReports");
+            int run = list.Items.IndexOf(new LogNode { DirName = report() });
+            Assert.True(run >= 0, "the run is not listed");
+            // A click in the check box column of the row.
+            typeof(LogViewer).GetProperty("auth", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewer, true);
+            list.SetItemChecked(run, true);
+            viewer.updateSelectedItem();
+            Button export = Find<Button>(viewer, "btnExport");
+            viewer.BeginInvoke(new Action(export.PerformClick));
+            return true;
+        };
+
+        /// <summary>The export dialog writes to the target folder in the formats named (their buttons).</summary>
+        private static Func<bool> ExportAs(string target, params string[] formats) => () =>
+        {
+            ExportReportFormatForm dialog = Dialog<ExportReportFormatForm>();
+            if (dialog == null)
+            {
+                return false;
+            }
+            // As the folder browser sets it; choosing the format checks the form.
+            Find<TextBox>(dialog, "txtTargetDir").Text = target;
+            foreach (string format in formats)
+            {
+                Find<RadioButton>(dialog, format).Checked = true;
+            }
+            Button ok = Find<Button>(dialog, "btnOk");
+            dialog.BeginInvoke(new Action(ok.PerformClick));
+            return true;
+        };
+
         [Fact]
         public void RunsReportIsListedItsStepShownAndExported()
         {
@@ -53,39 +92,8 @@ namespace Tests.MainWindow
                         viewer.Close();
                         return Click("btnReport");
                     },
-                    () =>
-                    {
-                        LogViewer viewer = Dialog<LogViewer>();
-                        if (viewer == null)
-                        {
-                            return false;
-                        }
-                        CheckedListBox list = Find<CheckedListBox>(viewer, "lstReports");
-                        int run = list.Items.IndexOf(new LogNode { DirName = report });
-                        Assert.True(run >= 0, "the run is not listed");
-                        // A click in the check box column of the row.
-                        typeof(LogViewer).GetProperty("auth", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewer, true);
-                        list.SetItemChecked(run, true);
-                        viewer.updateSelectedItem();
-                        Button export = Find<Button>(viewer, "btnExport");
-                        viewer.BeginInvoke(new Action(export.PerformClick));
-                        return true;
-                    },
-                    () =>
-                    {
-                        ExportReportFormatForm dialog = Dialog<ExportReportFormatForm>();
-                        if (dialog == null)
-                        {
-                            return false;
-                        }
-                        // As the folder browser sets it; choosing the format checks the form.
-                        Find<TextBox>(dialog, "txtTargetDir").Text = target;
-                        Find<RadioButton>(dialog, "rdbXMLFormat").Checked = true;
-                        Find<RadioButton>(dialog, "rdbHTMLFormat").Checked = true;
-                        Button ok = Find<Button>(dialog, "btnOk");
-                        dialog.BeginInvoke(new Action(ok.PerformClick));
-                        return true;
-                    },
+                    ExportChecked(() => report),
+                    ExportAs(target, "rdbXMLFormat", "rdbHTMLFormat"),
                     () => CloseMessage(text => Assert.Equal("The selected log directory has been exported successfully.", text)),
                     () =>
                     {
@@ -116,7 +124,6 @@ namespace Tests.MainWindow
                 "<Testblock name=\"Test\" plugin=\"PIGeneral\" subTestName=\"Preparation\"><Parameters><Parameter name=\"Delay\" value=\"100\" /></Parameters></Testblock>" +
                 "<Testblock name=\"CheckForExitAsync\" plugin=\"PIGeneral\"><Parameters><Parameter name=\"TimeOut\" value=\"20000\" /></Parameters></Testblock>" +
                 "</Testblocks></Testcase></Testcases></Package>");
-            string report = null;
             DateTime waiting = DateTime.MaxValue;
             try
             {
@@ -129,37 +136,8 @@ namespace Tests.MainWindow
                     },
                     () => DateTime.Now > waiting.AddSeconds(2) && Click("btnAbort"),
                     () => Get<Button>("btnRun").Enabled && Click("btnReport"),
-                    () =>
-                    {
-                        LogViewer viewer = Dialog<LogViewer>();
-                        if (viewer == null)
-                        {
-                            return false;
-                        }
-                        report = Get<Reports.IReport>("_report").ReportDirectory;
-                        CheckedListBox list = Find<CheckedListBox>(viewer, "lstReports");
-                        int run = list.Items.IndexOf(new LogNode { DirName = report });
-                        Assert.True(run >= 0, "the run is not listed");
-                        typeof(LogViewer).GetProperty("auth", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewer, true);
-                        list.SetItemChecked(run, true);
-                        viewer.updateSelectedItem();
-                        Button export = Find<Button>(viewer, "btnExport");
-                        viewer.BeginInvoke(new Action(export.PerformClick));
-                        return true;
-                    },
-                    () =>
-                    {
-                        ExportReportFormatForm dialog = Dialog<ExportReportFormatForm>();
-                        if (dialog == null)
-                        {
-                            return false;
-                        }
-                        Find<TextBox>(dialog, "txtTargetDir").Text = target;
-                        Find<RadioButton>(dialog, "rdbXSLFormat").Checked = true;
-                        Button ok = Find<Button>(dialog, "btnOk");
-                        dialog.BeginInvoke(new Action(ok.PerformClick));
-                        return true;
-                    },
+                    ExportChecked(() => Get<Reports.IReport>("_report").ReportDirectory),
+                    ExportAs(target, "rdbXSLFormat"),
                     () => CloseMessage(text => Assert.Equal("The selected log directory has been exported successfully.", text)),
                     () =>
                     {

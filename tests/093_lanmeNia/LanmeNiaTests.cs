@@ -6,6 +6,7 @@ using Intel.Manageability.HardwareAssets;
 using lanmeNia;
 using Xunit;
 using static lanmeNia.BiosTables;
+using static Tests.PIBiosTables.PIBiosTablesTests;
 
 namespace Tests.LanmeNia
 {
@@ -54,18 +55,6 @@ namespace Tests.LanmeNia
 
             ArrayList vpro = GetSmbiosTables(SMBIOS_TABLE_TYPE.INTEL_VPRO, bin, SMBIOSTableFactory.Factory);
             Assert.Equal(0x3Fu, ((SMBIOS_INTEL_VPRO)vpro[GetVproSpecificTableIndex(vpro)])._tableData.CPUCapabilities);
-        }
-
-        /// <summary>Offset of the first structure of the given type in the structure table.</summary>
-        private static int Find(byte[] table, byte type)
-        {
-            for (int i = 0; ; )
-            {
-                if (table[i] == type) return i;
-                i += table[i + 1];
-                while (table[i] != 0 || table[i + 1] != 0) i++;
-                i += 2;
-            }
         }
 
         [Fact]
