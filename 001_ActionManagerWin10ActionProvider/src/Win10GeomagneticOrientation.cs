@@ -153,8 +153,8 @@ namespace ActionManager.Win10ActionProvider.Sensors
                         // The value must be the name of a DisplayOrientations member, matched
                         // ignoring case; a non-string or unknown name ends as
                         // PropertyValueNotValid.
-                        var disorientation = (DisplayOrientations)Enum.Parse(typeof(DisplayOrientations), (string)value, true);
-                        _sensor.ReadingTransform = disorientation;
+                        var displayOrientation = (DisplayOrientations)Enum.Parse(typeof(DisplayOrientations), (string)value, true);
+                        _sensor.ReadingTransform = displayOrientation;
                         break;
 
                     case ReadWriteSensorProperty.ReportInterval:
@@ -251,13 +251,13 @@ namespace ActionManager.Win10ActionProvider.Sensors
             if (propertiesInfo != null)
             {
                 var propertiesValue = (IReadOnlyDictionary<string, object>)propertiesInfo.GetValue(reading, null);
-                foreach (var tmp in propertiesValue)
+                foreach (var customProperty in propertiesValue)
                 {
                     // Known property keys are shown under their friendly name; unknown keys keep
                     // their raw name. Field names and values are added in pairs, so the two lists
                     // stay the same length.
-                    dataFields.Add(CustomeProperty.CustomValueDictionary.ContainsKey(tmp.Key) ? CustomeProperty.CustomValueDictionary[tmp.Key] : tmp.Key);
-                    dataString.Add(tmp.Value.ToString());
+                    dataFields.Add(CustomeProperty.CustomValueDictionary.ContainsKey(customProperty.Key) ? CustomeProperty.CustomValueDictionary[customProperty.Key] : customProperty.Key);
+                    dataString.Add(customProperty.Value.ToString());
                 }
             }
 

@@ -177,15 +177,15 @@ namespace ActionManager.Win10ActionProvider.Sensors.InheritedFromWin8Sensors
         protected override SensorRecord GetSensorRecord(CompassReading reading)
         {
             var accu = reading.HeadingAccuracy;
-            var heading1 = reading.HeadingMagneticNorth;
+            var magneticHeading = reading.HeadingMagneticNorth;
             // A missing true-north heading is recorded as 0, so a real 0° reading and an absent
             // one cannot be told apart in Data.
-            double heading2 = reading.HeadingTrueNorth ?? 0;
+            double trueHeading = reading.HeadingTrueNorth ?? 0;
             SensorRecord rec = new SensorRecord
             {
                 Data = new[] {
-                                heading1,
-                                heading2
+                                magneticHeading,
+                                trueHeading
                              },
                 Sensor = new GeneralSensor(SensorType, SensorId, PersistentUniqueId)
                 {

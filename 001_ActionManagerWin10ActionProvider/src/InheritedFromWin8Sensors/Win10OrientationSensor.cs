@@ -220,9 +220,9 @@ namespace ActionManager.Win10ActionProvider.Sensors.InheritedFromWin8Sensors
                             // ReportLatency and MaxBatchSize are looked up by reflection, so this
                             // code still runs where the loaded sensor type does not have them. If
                             // either one is missing, the change fails as PropertyChangeFailed.
-                            var property1 = _sensor.GetType().GetProperty("ReportLatency", BindingFlags.Public | BindingFlags.SetProperty | BindingFlags.Instance);
+                            var reportLatencyProperty = _sensor.GetType().GetProperty("ReportLatency", BindingFlags.Public | BindingFlags.SetProperty | BindingFlags.Instance);
                             var maxBatchSizeProp = _sensor.GetType().GetProperty("MaxBatchSize", BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty);
-                            if (property1 != null && maxBatchSizeProp != null)
+                            if (reportLatencyProperty != null && maxBatchSizeProp != null)
                             {
                                 var latency = (uint)value;
                                 var maxBatchSize = maxBatchSizeProp.GetValue(_sensor, null);
@@ -234,7 +234,7 @@ namespace ActionManager.Win10ActionProvider.Sensors.InheritedFromWin8Sensors
                                 {
                                     throw new Exception();
                                 }
-                                property1.SetValue(_sensor, latency);
+                                reportLatencyProperty.SetValue(_sensor, latency);
                             }
                             else
                             {
