@@ -253,8 +253,7 @@ namespace ActionManager.Win10ActionProvider.Sensors
                 return "";
             }
             // Pads a single digit to two, for example "5" becomes "0x05" and "1A" becomes "0x1A".
-            var deviceIdWithDescription = (_customSensorId.Length == 1) ? "0x0" + _customSensorId : "0x" + _customSensorId;
-            return deviceIdWithDescription;
+            return (_customSensorId.Length == 1) ? "0x0" + _customSensorId : "0x" + _customSensorId;
         }
 
         private string GetDeviceIDFromGUID(DeviceInformation customSensorDevice)

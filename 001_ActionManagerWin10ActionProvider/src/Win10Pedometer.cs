@@ -161,8 +161,7 @@ namespace ActionManager.Win10ActionProvider.Sensors
 			// instant.
 			var systemTimeSTamp = SensorViewerCommonUtils.GetHighPrecisionLocalTime();
 			var records = pedometerReading.Select(keyValuePair => GetSensorRecord(keyValuePair.Value, systemTimeSTamp));
-			var record = new AggregateSensorRecord(records);
-			return record;
+			return new AggregateSensorRecord(records);
 		}
 
 		public override bool StartEvent()
