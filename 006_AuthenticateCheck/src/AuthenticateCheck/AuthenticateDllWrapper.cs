@@ -338,8 +338,8 @@ namespace AuthenticateCheck
 
             for (int i = 0; i < pData.numSets; i++)
             {
-                var temp = IntPtr.Add(pData.setData, i * Marshal.SizeOf(typeof(SetData)));
-                sets.Add((SetData)Marshal.PtrToStructure(temp, typeof(SetData)));
+                var setDataPtr = IntPtr.Add(pData.setData, i * Marshal.SizeOf(typeof(SetData)));
+                sets.Add((SetData)Marshal.PtrToStructure(setDataPtr, typeof(SetData)));
             }
 
             return ret;

@@ -337,16 +337,16 @@ namespace AuthenticateCheck
                                     ret.Add(str, string.Empty);
 
                                     AuthenticateDllWrapper.GetSetList(res[i], out var set);
-                                    string temp = "";
+                                    string setFactorNames = "";
                                     foreach (var s in set)
                                     {
-                                        if (temp != "")
+                                        if (setFactorNames != "")
                                         {
-                                            temp += ",";
+                                            setFactorNames += ",";
                                         }
-                                        temp += GetFactorDisplayName(s);
+                                        setFactorNames += GetFactorDisplayName(s);
                                     }
-                                    ret[str] = temp;
+                                    ret[str] = setFactorNames;
                                 }
                             }
                         }
