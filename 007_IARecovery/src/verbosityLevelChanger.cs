@@ -36,7 +36,6 @@ class verbosityLevelChanger
         // The level range is not checked here; any uint is stored as a DWORD.
         Registry.SetValue(REG_KEY_PATH_FULL, VERBOSITY_LEVEL_ARG, desiredLevel, RegistryValueKind.DWord);
 
-        Restarter dllTester = new Restarter();
-        dllTester.Restart();
+        new Restarter().Restart();
     }
 }

@@ -225,9 +225,7 @@ namespace IA_Recovery
         {
             get
             {
-                Assembly _assembly8 = Assembly.GetExecutingAssembly();
-                FileVersionInfo _fileVersionInfo = FileVersionInfo.GetVersionInfo(_assembly8.Location);
-                return _fileVersionInfo.ProductVersion;
+                return FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).ProductVersion;
 
             }
         }
