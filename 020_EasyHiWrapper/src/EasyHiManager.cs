@@ -99,7 +99,7 @@ namespace EasyHiWrapper
             {
                 // Replies are keyed by CommandID, so a repeated ID keeps only the last reply, and
                 // one failing command aborts the whole batch.
-                Dictionary<string, XmlNode> returnS = new Dictionary<string, XmlNode>();
+                Dictionary<string, XmlNode> replies = new Dictionary<string, XmlNode>();
                 foreach (HiCommand command in Commands) {
                     CommandDetails cmdDetails = GetCommandDetails(command);
                     XmlNode output = null;
@@ -111,9 +111,9 @@ namespace EasyHiWrapper
                     {
                         output = hapi.Invoke(command.Client, cmdDetails.FriendlyName);
                     }
-                    returnS[command.CommandID] = output;
+                    replies[command.CommandID] = output;
                 }
-                return returnS;
+                return replies;
             }
             catch
             {
