@@ -228,7 +228,7 @@ namespace ConfigGuiUtils
 			return;
 		}
 
-		private static void TestLocalAgentConnectivity(object obj, DoWorkEventArgs e, BackgroundWorker tmpBabkWorker)
+		private static void TestLocalAgentConnectivity(object obj, DoWorkEventArgs e, BackgroundWorker worker)
 		{
 			var connectingWork = (ConnectingWork)obj;
 			// Starts as Cancel so an early return, such as a missing SUT, leaves Cancel; only a
@@ -274,7 +274,7 @@ namespace ConfigGuiUtils
 			
 
 			// cancel request
-			if (tmpBabkWorker.CancellationPending)
+			if (worker.CancellationPending)
 			{
 				e.Cancel = true;
 				return;
@@ -324,7 +324,7 @@ namespace ConfigGuiUtils
 			}
 
 			// cancel request
-			if (tmpBabkWorker.CancellationPending)
+			if (worker.CancellationPending)
 			{
 				e.Cancel = true;
 				return;
