@@ -244,12 +244,12 @@ namespace ConsoleUninstall
             InstallerLogger.Instance.Info("Run RunCertificates");
             try
             {
-                var cert1 = Path.Combine(certfolder, RootCert);
-                var cert2 = Path.Combine(certfolder, ChildCert);
+                var rootCertPath = Path.Combine(certfolder, RootCert);
+                var childCertPath = Path.Combine(certfolder, ChildCert);
                 // Opening a certificate file starts the shell's certificate dialog; waiting makes
                 // the root certificate finish before the child one is opened.
-                Process.Start(cert1).WaitForExit();
-                Process.Start(cert2).WaitForExit();
+                Process.Start(rootCertPath).WaitForExit();
+                Process.Start(childCertPath).WaitForExit();
             }
             catch (Exception ex)
             {
