@@ -196,13 +196,13 @@ namespace ResultAnalyzers
             // Any expected value at or below 0.00001, including negatives and zero, is divided by
             // 0.00001. The result is capped at maxReletiveError. For example, expected 2 and
             // actual 2.5 give 0.25.
-            var t = Math.Abs((actual - expected) / (expected > 0.00001 ? expected : 0.00001));
+            var relativeError = Math.Abs((actual - expected) / (expected > 0.00001 ? expected : 0.00001));
 
-            if (t >= maxReletiveError)
+            if (relativeError >= maxReletiveError)
             {
                 return maxReletiveError;
             }
-            return t;
+            return relativeError;
             
         }
     }
