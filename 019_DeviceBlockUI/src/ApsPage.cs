@@ -495,8 +495,7 @@ namespace DeviceBlockUI
         {
             // The rate box is editable only while tracing is enabled. Loading and both provider
             // handlers rely on this handler when they set the checkbox.
-            bool b = chkEnable.Checked;
-            txtRefreshRate.Enabled=b;
+            txtRefreshRate.Enabled = chkEnable.Checked;
         }
 
         private void chkEnable_Click(object sender, EventArgs e)
