@@ -24,8 +24,7 @@ namespace FactorCheckLibrary.Checker
 
             if (!CheckOSSupport(factor))
             {
-                String unknownFactor = ErrorStrings.UnsupportedOS;
-                factor.AddReason(new FactorOutputMessage(FactorOutputMessage.Verbosity.Low, unknownFactor));
+                factor.AddReason(new FactorOutputMessage(FactorOutputMessage.Verbosity.Low, ErrorStrings.UnsupportedOS));
                 //If not supported set status to not supported.
                 factor.status = Factor.FactorStatus.NotSupported;
                 return false;
