@@ -20,13 +20,13 @@ namespace Amt.WsmanCommands
                     "AMT_SetupAndConfigurationService",
                     "Name='Intel(r) AMT Setup and Configuration Service'"));
 
-            IManagedInstance params1 = amtSetupAndConfigurationServiceRef.CreateMethodInput("Unprovision");
+            IManagedInstance methodInput = amtSetupAndConfigurationServiceRef.CreateMethodInput("Unprovision");
             // The value goes as a string because SetProperty is given text for this property.
-            params1.SetProperty("ProvisioningMode", "0"); // Unprovision from any mode
+            methodInput.SetProperty("ProvisioningMode", "0"); // Unprovision from any mode
 
             // int.Parse throws when ReturnValue is missing or not numeric, so callers see an
             // exception, not a code.
-            return int.Parse(amtSetupAndConfigurationServiceRef.InvokeMethod(params1).GetProperty("ReturnValue").ToString());
+            return int.Parse(amtSetupAndConfigurationServiceRef.InvokeMethod(methodInput).GetProperty("ReturnValue").ToString());
         }
     }
 }

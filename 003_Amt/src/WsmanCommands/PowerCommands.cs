@@ -48,12 +48,12 @@ namespace Amt.WsmanCommands
                     "CIM_ComputerSystem",
                     "Name='ManagedSystem'"));
 
-            IManagedInstance params1 = powerManagementServiceRef.CreateMethodInput("RequestPowerStateChange");
-            params1.SetProperty("PowerState", powerState);
-            params1.SetProperty("ManagedElement", powerMgmtSystemRef);
+            IManagedInstance methodInput = powerManagementServiceRef.CreateMethodInput("RequestPowerStateChange");
+            methodInput.SetProperty("PowerState", powerState);
+            methodInput.SetProperty("ManagedElement", powerMgmtSystemRef);
 
             // A missing or non-numeric ReturnValue makes int.Parse throw.
-            return int.Parse(powerManagementServiceRef.InvokeMethod(params1).GetProperty("ReturnValue").ToString());
+            return int.Parse(powerManagementServiceRef.InvokeMethod(methodInput).GetProperty("ReturnValue").ToString());
         }
     }
 }
