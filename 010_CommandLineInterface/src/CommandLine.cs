@@ -1535,8 +1535,8 @@ namespace CommandLineInterface
             {
                 // The HTML file is named after the report folder and written to logPath, while its
                 // source data is always read from the default report folder.
-                string csv = Path.Combine(logPath, $@"{_report.DirectoryName}.htm");
-                _report.GenerateHTMLReport(reportDirectory, csv);
+                string htmlPath = Path.Combine(logPath, $@"{_report.DirectoryName}.htm");
+                _report.GenerateHTMLReport(reportDirectory, htmlPath);
                 System.Console.WriteLine("\nHTML log was generated in path: {0}", logPath);
             }
             // The report is closed only after the optional spreadsheet and HTML outputs have been
