@@ -234,12 +234,12 @@ namespace ActionManager.Win10ActionProvider.Sensors
             #region optional
 
             //Verify the type of reading has PerformanceCount or Properties will cause issue
-            var performancecounter = reading.GetType().GetProperty("PerformanceCount", BindingFlags.Public | BindingFlags.Instance);
-            if (performancecounter != null)
+            var performanceCountProperty = reading.GetType().GetProperty("PerformanceCount", BindingFlags.Public | BindingFlags.Instance);
+            if (performanceCountProperty != null)
             {
                 // PerformanceCount is nullable and may be absent on the reading type, so it is
                 // added only when both the property and a value exist.
-                var performanceValue = (TimeSpan?)performancecounter.GetValue(reading, null);
+                var performanceValue = (TimeSpan?)performanceCountProperty.GetValue(reading, null);
                 if (performanceValue != null)
                 {
                     dataFields.Add("PerformanceCount");
