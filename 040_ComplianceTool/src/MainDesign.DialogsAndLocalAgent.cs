@@ -413,11 +413,6 @@ namespace ComplianceTool
             }
         }
 
-        #region K0804
-
-         #region K0804
-
-
         /// <summary>
         /// Handles the Activated event of the MainDesign control.
         /// </summary>
@@ -427,9 +422,6 @@ namespace ComplianceTool
         {
         }
 
-        #endregion
-
-        #region K0766
         /// <summary>
         /// Updates the size of the form.
         /// </summary>
@@ -455,7 +447,6 @@ namespace ComplianceTool
                 panelDown.Height = Convert.ToInt32((float)panelDown.Height / formHight.Value * this.Height);
             updateFormSize();
         }
-        #endregion
         /// <summary>
         /// Handles the TextChanged event of the labelSut control.
         /// </summary>
@@ -530,7 +521,6 @@ namespace ComplianceTool
             }
         }
 
-    #endregion
         #region APS
 
         /// <summary>
