@@ -633,8 +633,7 @@ namespace ComplianceTool
                 return;
             bool isWarning = currentRowTB.isWarning;
             int my_TextY = e.CellBounds.Y + (e.CellBounds.Height - imageListProgressIcons.ImageSize.Height) / 2;
-            string esStat = e.Value.ToString();
-            Status currentCellStatus = (Status)Enum.Parse(typeof(Status), esStat);
+            Status currentCellStatus = (Status)Enum.Parse(typeof(Status), e.Value.ToString());
             // The processing picture is hidden on every status paint. ShowRunningIcon shows it
             // again only for the row that is Running.
             pictureBoxProcessing_step.Visible = false;

@@ -526,8 +526,7 @@ namespace ComplianceTool
         private void UpdateTestInfoTitle(Guid testCaseUuid)
         {
             ITestCase testCase = TestCasesLib.TestCaseManager.Instance.GetTestCase(testCaseUuid);
-            var tcName = testCase.Name;
-            innerGrid2.ChangeHeaderLabelText(string.Format("\"{0}\" Test, {1} Test Steps", tcName, testCase.TestBlocks.Length));
+            innerGrid2.ChangeHeaderLabelText(string.Format("\"{0}\" Test, {1} Test Steps", testCase.Name, testCase.TestBlocks.Length));
         }
 
         /// <summary>

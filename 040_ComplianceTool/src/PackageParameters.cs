@@ -496,8 +496,7 @@ namespace ComplianceTool
 
         public static DialogResult ShowErrorMessage(string text, string caption)
         {
-            DialogResult result = AMT_SW_GUI.MessageManager.ShowErrorMessage(text, caption);
-            return result;
+            return AMT_SW_GUI.MessageManager.ShowErrorMessage(text, caption);
         }
 
         private bool DisplayYesNoQuestion(string questionMsg, string testBlockTitle)
