@@ -155,13 +155,13 @@ namespace ComplianceTool
         {
             // A path that contains neither folder name falls back to "Packages", gets -1 here and
             // goes on to the length check.
-            var tmp = filePath.Contains("ProjectsXmls") ? "ProjectsXmls" : "Packages";
-            var idx = filePath.LastIndexOf(tmp);
+            var folderName = filePath.Contains("ProjectsXmls") ? "ProjectsXmls" : "Packages";
+            var idx = filePath.LastIndexOf(folderName);
             if (idx != -1)
             {
                 // For example, "C:\w\ProjectsXmls\a\p.xml" is shown as "..a\p.xml"; the +1 skips
                 // the path separator.
-                return ".." + filePath.Substring(idx + tmp.Length + 1);
+                return ".." + filePath.Substring(idx + folderName.Length + 1);
             }
 
             if (filePath.Length - DEFAULT_MAX_LENGTH > 0)

@@ -184,13 +184,13 @@ namespace ComplianceTool
                 }
             }
 
-            var x = System.IO.Path.GetInvalidFileNameChars();
-            var y = new String(x);
+            var invalidChars = System.IO.Path.GetInvalidFileNameChars();
+            var invalidCharsText = new String(invalidChars);
 
             // Builds the list for the error message only. Characters outside printable ASCII are
             // dropped and the rest are separated by two spaces. The check itself still uses the
-            // full set in x.
-            var result = string.Join<char>("  ", System.Text.RegularExpressions.Regex.Replace(y, @"[^\x20-\x7E]+", ""));
+            // full set in invalidChars.
+            var result = string.Join<char>("  ", System.Text.RegularExpressions.Regex.Replace(invalidCharsText, @"[^\x20-\x7E]+", ""));
             string errMsg = "";
             // The checks run in order and only the first failure's message is shown.
             if (string.IsNullOrEmpty(testName.Trim()))
@@ -205,7 +205,7 @@ namespace ComplianceTool
             {
                 errMsg = "The length of the encoded test name must not exceed the limit.";
             }
-            else if (testName.IndexOfAny(x) != -1)
+            else if (testName.IndexOfAny(invalidChars) != -1)
             {
                 errMsg = "Test name cannot contain invalid characters which are " + result;
             }
