@@ -267,7 +267,7 @@ namespace ComplianceTool
                 }
 
                 ITestCase ITC = TestCaseManager.Instance.GetTestCase(testUuid);
-                var selectedTB = ITC.GetTestBlock((Int32)DGV_TestBlocks.Rows[DGV_TestBlocks.SelectedRows[0].Index].Index);
+                var selectedTB = ITC.GetTestBlock(DGV_TestBlocks.Rows[DGV_TestBlocks.SelectedRows[0].Index].Index);
 
                 IEnumerable<ILogicTestBlock> blocks = ITC.TestBlocks.Where(r => r.ID < selectedTB.ID);
                 List<EditModetTBParameter> tbNameAndParameter = new List<EditModetTBParameter>();
