@@ -404,8 +404,8 @@ namespace ComplianceTool
                 foreach (string Report in Directories)
                 {
 
-                    DirectoryInfo rep1 = new DirectoryInfo(Report);
-                    FileInfo[] logsFiles = rep1.GetFiles(AppConfig.ResultsLogsBaseFileName);
+                    DirectoryInfo reportDirectory = new DirectoryInfo(Report);
+                    FileInfo[] logsFiles = reportDirectory.GetFiles(AppConfig.ResultsLogsBaseFileName);
 
                     // Only subfolders that hold at least one base log file are listed; the first
                     // match's write time is passed to ListLog for sorting.

@@ -273,10 +273,10 @@ namespace ComplianceTool
                 List<EditModetTBParameter> tbNameAndParameter = new List<EditModetTBParameter>();
                 foreach (var item in blocks)
                 {
-                    foreach (var item2 in item.GetEditableParameters())
+                    foreach (var editableParameter in item.GetEditableParameters())
                     {
                         EditModetTBParameter editTbParameter = new EditModetTBParameter();
-                        editTbParameter.ParameterName = item2.Key;
+                        editTbParameter.ParameterName = editableParameter.Key;
                         editTbParameter.TestBlockName = item.Name;
                         editTbParameter.TestBlockIndex = item.ID;
                         tbNameAndParameter.Add(editTbParameter);
