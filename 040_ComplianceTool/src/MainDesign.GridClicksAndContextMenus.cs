@@ -297,11 +297,11 @@ namespace ComplianceTool
             try
             {
                 var index = DGV_TestBlocks.SelectedRows[0].Index;
-                DGV_TestBlocks.Rows[index].Cells[3].Value = tb.Description;
-                DGV_TestBlocks.Rows[index].Cells[5].Value = tb.FailureBehavior.ToString();
-                DGV_TestBlocks.Rows[index].Cells[4].Value = HasDelayInTb(tb) ? ComplianceTool.Properties.Resources.information : new Bitmap(1, 1);
-                DGV_TestBlocks.Rows[index].Cells[7].Value = tb.SubTestName;
-                DGV_TestBlocks.Rows[index].Cells[6].Value = Status.Paused;
+                DGV_TestBlocks.Rows[index].Cells[(int)DgvBlocksColumns.Description].Value = tb.Description;
+                DGV_TestBlocks.Rows[index].Cells[(int)DgvBlocksColumns.FailureBahavior].Value = tb.FailureBehavior.ToString();
+                DGV_TestBlocks.Rows[index].Cells[(int)DgvBlocksColumns.Delay].Value = HasDelayInTb(tb) ? ComplianceTool.Properties.Resources.information : new Bitmap(1, 1);
+                DGV_TestBlocks.Rows[index].Cells[(int)DgvBlocksColumns.SubTestName].Value = tb.SubTestName;
+                DGV_TestBlocks.Rows[index].Cells[(int)DgvBlocksColumns.Status].Value = Status.Paused;
                 DGV_TestBlocks.InvalidateRow(index);
             }
             catch (Exception ex)
