@@ -69,10 +69,10 @@ public abstract class LoggingSettingsDataModel : BaseViewModel, ISerializable
     {
         get
         {
-            // Despite its name this is true when the setting has a value; only then is it used,
+            // True when the setting has a value; only then is it used,
             // otherwise the working directory is.
-            var isEmpty = !ConfigurationManager.AppSettings["LogRootPath"].IsNullOrEmpty();
-            return isEmpty ? ConfigurationManager.AppSettings["LogRootPath"] : Directory.GetCurrentDirectory();
+            var hasLogRootPath = !ConfigurationManager.AppSettings["LogRootPath"].IsNullOrEmpty();
+            return hasLogRootPath ? ConfigurationManager.AppSettings["LogRootPath"] : Directory.GetCurrentDirectory();
         }
     }
 
@@ -105,8 +105,8 @@ public abstract class LoggingSettingsDataModel : BaseViewModel, ISerializable
     {
         get
         {
-            var isEmpty = !ConfigurationManager.AppSettings["LogRecordName"].IsNullOrEmpty();
-            return isEmpty ? ConfigurationManager.AppSettings["LogRecordName"] : "log";
+            var hasLogRecordName = !ConfigurationManager.AppSettings["LogRecordName"].IsNullOrEmpty();
+            return hasLogRecordName ? ConfigurationManager.AppSettings["LogRecordName"] : "log";
         }
     }
 
