@@ -486,7 +486,7 @@ namespace ComplianceTool
                     execResult = BackgroundWorkerTestingResult.Completed;
                 }
 
-                bool shouldFailToSaveReport = false;
+                bool reportSaveFailed = false;
                 if (_runMultiple)
                 {
                     // Every finished package counts toward _noPackagesToRun, skipped or not, so
@@ -502,7 +502,7 @@ namespace ComplianceTool
                 if ((!_runMultiple) || (_runMultiple && IsSkipped == false))
                 {
                     // SaveReports returns true when saving failed, despite its name.
-                    shouldFailToSaveReport = this.SaveReports();
+                    reportSaveFailed = this.SaveReports();
 
                     if (_runMultiple)
                     {
@@ -559,7 +559,7 @@ namespace ComplianceTool
                     }
                 }
 
-                if (shouldFailToSaveReport && !_runMultiple)
+                if (reportSaveFailed && !_runMultiple)
                 {
                     btnReport.Enabled = false;
                     toolStripViewTCReport.Enabled = false;
