@@ -198,19 +198,19 @@ namespace ComplianceTool
         {
             // Skipped, PreRequisitesFailed and TestNotRun all count as skipped; when every test
             // case is in one of these, the whole package is shown as skipped.
-            int flagSkiped = 0;
+            int skippedCount = 0;
 
             foreach (ITestCase test in TestCaseManager.Instance.TestCases)
             {
                 if (test.CurrentStatus == Status.Skipped || test.CurrentStatus == Status.NOTRUN_FAILURE || test.CurrentStatus == Status.NotRun)
                 {
-                    flagSkiped++;
+                    skippedCount++;
                 }
             }
 
             // With zero test cases the count 0 equals the length 0, so an empty package is marked
             // skipped too.
-            if (flagSkiped == TestCaseManager.Instance.TestCases.Length)
+            if (skippedCount == TestCaseManager.Instance.TestCases.Length)
             {
                 // IsSkipped is only ever set here and never cleared, so a true value left from
                 // CheckIfSkipped or an earlier package stays until IntializeStatus runs.
