@@ -73,12 +73,12 @@ namespace SensorViewer.App.Behaviors
             plot.InvalidatePlot(true);
         }
 
-        private static System.Windows.Media.Color GetNextColor(Plot plot, AddListPointsBehavior d)
+        private static System.Windows.Media.Color GetNextColor(Plot plot, AddListPointsBehavior behavior)
         {
             var list = plot.DefaultColors;
             // The counter is never reset, so colours keep cycling across rebuilds; with 12 colours
             // the 13th line reuses the first.
-            return list[d._color++ % list.Count];
+            return list[behavior._color++ % list.Count];
         }
 
     }
