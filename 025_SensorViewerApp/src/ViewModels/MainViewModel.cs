@@ -241,9 +241,7 @@ namespace SensorViewer.App.ViewModels
 			// evaluated.
 			if (!CanShowHelp(null))
 			{ 
-				string str = $"Documentation file {DOCUMENATION_FILE_NAME} not found.";
-
-				MessageBox.Show(str, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+				MessageBox.Show($"Documentation file {DOCUMENATION_FILE_NAME} not found.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
 
 				return;
 			}
@@ -252,11 +250,9 @@ namespace SensorViewer.App.ViewModels
 			{
 				SettingsDataModel.LastMessage = "Opening documentation file.";
 
-				var docFile = DOCUMENATION_FILE_NAME;
-
 				// The relative name resolves against the current directory and opens in the
 				// associated application; a Win32Exception is raised if that fails.
-				Process.Start(docFile);
+				Process.Start(DOCUMENATION_FILE_NAME);
 			}
 			catch (Win32Exception e)
 			{
