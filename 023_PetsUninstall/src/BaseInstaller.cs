@@ -37,8 +37,8 @@ namespace PetsUninstall
         {
             get
             {
-                string flg = Context.Parameters["UILevel"];
-                return !string.IsNullOrWhiteSpace(flg) && flg == "2";
+                string uiLevel = Context.Parameters["UILevel"];
+                return !string.IsNullOrWhiteSpace(uiLevel) && uiLevel == "2";
             }
         }
     }

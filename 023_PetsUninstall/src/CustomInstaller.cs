@@ -120,13 +120,13 @@ namespace PetsUninstall
             InstallerLogger.Instance.Info("Run KillProcess");
             try
             {
-                var p = Process.GetProcessesByName(name);
-                if (p.Length > 0 && !isAgent)
+                var processes = Process.GetProcessesByName(name);
+                if (processes.Length > 0 && !isAgent)
                 {
                     if (!this.SilentInstaller)
                         TopMostMessageBox.Show($"{name} is running and needs to close in order to finish installation. Please make sure you finish any tests that are currently in progress to avoid any data corruption, then press OK.",
                        name, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    KillProcessTree(p[0].Id);
+                    KillProcessTree(processes[0].Id);
                 }
             }
             catch (Exception ex)
