@@ -253,7 +253,7 @@ namespace ISHRead.Utill
                     Record.SensorsRecord.Add(accelrometerRecord);
                     if (DateTime.UtcNow >= pollingEnd)
                         return;
-                    Thread.Sleep((int)ReportInterval);
+                    Thread.Sleep(ReportInterval);
                 }
             }
             SensorStatusLogs.AppendLine("Read Accelerometer Does not Exist");

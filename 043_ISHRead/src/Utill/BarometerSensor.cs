@@ -139,7 +139,7 @@ namespace ISHRead.Utill
 
                 if ((DateTime.Now - start).TotalMilliseconds >= ReadingPeriod)
                     return;
-                Thread.Sleep((int)ReportInterval);
+                Thread.Sleep(ReportInterval);
             }
             SensorStatusLogs.AppendLine("Read " + SensorFriendlyName + " Does not Exist");
         }

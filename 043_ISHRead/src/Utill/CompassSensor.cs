@@ -82,7 +82,7 @@ namespace ISHRead.Utill
                 // Uses the device minimum only when it exceeds ReportInterval; otherwise the
                 // interval is set to 200 ms, not to ReportInterval. With a minimum of 16 and
                 // ReportInterval 100, the result is 200.
-                this.Sensor.ReportInterval = (uint)minReportInterval > ReportInterval ? minReportInterval : 200;
+                this.Sensor.ReportInterval = minReportInterval > ReportInterval ? minReportInterval : 200;
             }
         }
         public override async Task ReadDataAsync()
@@ -199,7 +199,7 @@ namespace ISHRead.Utill
                 }
                 else
                     this.Status = Sensor_Status.Initialized_Fail;
-                Thread.Sleep((int)this.ReportInterval);
+                Thread.Sleep(this.ReportInterval);
             }
         }
         public override async Task GetSensorAsync()

@@ -57,7 +57,7 @@ namespace ISHRead.Utill
                 // Uses the device minimum only when it exceeds ReportInterval; otherwise the
                 // interval is 200 ms. For example, a minimum of 16 with ReportInterval 100 gives
                 // 200.
-                this.Sensor.ReportInterval = (uint)minReportInterval > ReportInterval ? minReportInterval : 200;
+                this.Sensor.ReportInterval = minReportInterval > ReportInterval ? minReportInterval : 200;
             }
             
         }
@@ -103,7 +103,7 @@ namespace ISHRead.Utill
                 if (customSensorReading == null)
                     break;
                 this.CustomSensorRecord.SensorsRecord.Add(customSensorReading);
-                Thread.Sleep((int)this.ReportInterval);
+                Thread.Sleep(this.ReportInterval);
             }
             this.SensorStatusLogs.AppendLine("Read " + SensorFriendlyName + " Does not Exist");
         }

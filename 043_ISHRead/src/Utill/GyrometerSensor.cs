@@ -136,7 +136,7 @@ namespace ISHRead.Utill
                 // Uses the device minimum only when it exceeds ReportInterval; otherwise the
                 // interval is 200 ms. For example, a minimum of 10 with ReportInterval 100 gives
                 // 200.
-                this.Sensor.ReportInterval = (uint)minReportInterval > ReportInterval ? minReportInterval : 200;
+                this.Sensor.ReportInterval = minReportInterval > ReportInterval ? minReportInterval : 200;
             }
 
         }
@@ -186,7 +186,7 @@ namespace ISHRead.Utill
                 // checked for null.
                 if (Sensor.GetCurrentReading() != null)
                     Record.SensorsRecord.Add(Sensor.GetCurrentReading());
-                Thread.Sleep((int)this.ReportInterval);
+                Thread.Sleep(this.ReportInterval);
             }
             this.SensorStatusLogs.AppendLine("Read Accelerometer Does not Exist");
         }
