@@ -35,15 +35,14 @@ namespace OSUtils
           // This must be read straight after the failed call. It is only kept because LogonUser is
           // declared with SetLastError.
           int lastWin32Error = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
-          throw new Exception(string.Format("Win32 Error {0}: {1}", (object) lastWin32Error, (object) new Win32Exception(lastWin32Error).Message));
+          throw new Exception(string.Format("Win32 Error {0}: {1}", lastWin32Error, new Win32Exception(lastWin32Error).Message));
         }
         this.newId = new WindowsIdentity(this.tokenHandle);
-        this.impersonatedUser = (WindowsImpersonationContext) null;
+        this.impersonatedUser = null;
       }
       catch (Exception ex)
       {
-        string str = "Failed to create WindowsUserImpersonation object due to the following:\n" + ex.ToString();
-        throw ex.AddMessage(str);
+        throw ex.AddMessage("Failed to create WindowsUserImpersonation object due to the following:\n" + ex.ToString());
       }
     }
 
@@ -69,8 +68,7 @@ namespace OSUtils
       }
       catch (Exception ex)
       {
-        string str = "Failed to impersonate windows user due to the following:\n" + ex.ToString();
-        throw ex.AddMessage(str);
+        throw ex.AddMessage("Failed to impersonate windows user due to the following:\n" + ex.ToString());
       }
     }
 
@@ -81,19 +79,18 @@ namespace OSUtils
         if (this.impersonatedUser == null)
           return;
         this.impersonatedUser.Undo();
-        this.impersonatedUser = (WindowsImpersonationContext) null;
+        this.impersonatedUser = null;
       }
       catch (Exception ex)
       {
-        string str = "Failed to stop impersonating windows user due to the following:\n" + ex.ToString();
-        throw ex.AddMessage(str);
+        throw ex.AddMessage("Failed to stop impersonating windows user due to the following:\n" + ex.ToString());
       }
     }
 
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     private void Dispose(bool disposing)
