@@ -29,7 +29,7 @@ namespace PelteRex.CommonResources.CSVDataFiles
 
         #region Private constants
 
-        private const int ASCII_SPACE = (int)' ';
+        private const int ASCII_SPACE = ' ';
         private const int ASCII_EOF = -1;
         private const int ASCII_EOL = 0x0d;
         private const int ASCII_LF = 0x0a;
