@@ -882,7 +882,7 @@ namespace PETSServicesServer
 
         public ConnectionInfoEX CreateConnectionInfoEX(PETSServicesCommon.ConnectionInfoEXRequest request)
         {
-            ConnectionInfoEX.SocksProxy? socksProxy = request.Proxy == null ? (ConnectionInfoEX.SocksProxy?)null : new ConnectionInfoEX.SocksProxy
+            ConnectionInfoEX.SocksProxy? socksProxy = request.Proxy == null ? null : new ConnectionInfoEX.SocksProxy
             {
                 Host = request.Proxy.Host,
                 UserName = request.Proxy.UserName,
@@ -891,7 +891,7 @@ namespace PETSServicesServer
                 DropAtEnd = request.Proxy.DropAtEnd,
             };
 
-            ConnectionInfoEX.SocksProxy? redirectionProxy = request.RedirectionProxy == null ? (ConnectionInfoEX.SocksProxy?)null : new ConnectionInfoEX.SocksProxy
+            ConnectionInfoEX.SocksProxy? redirectionProxy = request.RedirectionProxy == null ? null : new ConnectionInfoEX.SocksProxy
             {
                 Host = request.RedirectionProxy.Host,
                 UserName = request.RedirectionProxy.UserName,
@@ -900,7 +900,7 @@ namespace PETSServicesServer
                 DropAtEnd = request.RedirectionProxy.DropAtEnd,
             };
 
-            ConnectionInfoEX.TcpForwarder? forwarder = request.Forwarder == null ? (ConnectionInfoEX.TcpForwarder?)null : new ConnectionInfoEX.TcpForwarder(request.Forwarder.Host, request.Forwarder.MainPort, request.Forwarder.RedirectPort, request.Forwarder.RFBPort);
+            ConnectionInfoEX.TcpForwarder? forwarder = request.Forwarder == null ? null : new ConnectionInfoEX.TcpForwarder(request.Forwarder.Host, request.Forwarder.MainPort, request.Forwarder.RedirectPort, request.Forwarder.RFBPort);
 
             return new ConnectionInfoEX(request.Host, request.UserName, request.Password, request.Secure, string.IsNullOrEmpty(request.Certificate) ? null : request.Certificate, (ConnectionInfoEX.AuthMethod)request.Auth, socksProxy, redirectionProxy, forwarder);
         }
