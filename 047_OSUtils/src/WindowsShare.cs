@@ -240,13 +240,13 @@ statusCode));
                         security["ControlFlags"] = 4; // acl present
                         security["DACL"] = new object[] { ace };
 
-                        ManagementClass mc2 = null;
-                        using (mc2 = new ManagementClass("Win32_Share"))
+                        ManagementClass shareClass = null;
+                        using (shareClass = new ManagementClass("Win32_Share"))
                         {
-                            ManagementObject mc3 = null;
-                            using (mc3 = new ManagementObject(mc2.Path.ToString() + ".Name='" + name + "'"))
+                            ManagementObject shareObject = null;
+                            using (shareObject = new ManagementObject(shareClass.Path.ToString() + ".Name='" + name + "'"))
                             {
-                                mc3.InvokeMethod("SetShareInfo", new Object[] { Int32.MaxValue, description, security });
+                                shareObject.InvokeMethod("SetShareInfo", new Object[] { Int32.MaxValue, description, security });
                             }
                         }
                     }
@@ -314,13 +314,13 @@ statusCode));
                 security["ControlFlags"] = 4; // acl present
                 security["DACL"] = new object[] { ace };
 
-                ManagementClass mc2 = null;
-                using (mc2 = new ManagementClass("Win32_Share"))
+                ManagementClass shareClass = null;
+                using (shareClass = new ManagementClass("Win32_Share"))
                 {
-                    ManagementObject mc3 = null;
-                    using (mc3 = new ManagementObject(mc2.Path.ToString() + ".Name='" + name + "'"))
+                    ManagementObject shareObject = null;
+                    using (shareObject = new ManagementObject(shareClass.Path.ToString() + ".Name='" + name + "'"))
                     {
-                        mc3.InvokeMethod("SetShareInfo", new Object[] { Int32.MaxValue, description, security });
+                        shareObject.InvokeMethod("SetShareInfo", new Object[] { Int32.MaxValue, description, security });
                     }
                 }
 
