@@ -849,28 +849,24 @@ namespace Intel.Ipc
 
         public static implicit operator BitData(IPC_BitData bitData)
         {
-            BitData retBitData = new BitData(bitData);
-            return retBitData;
+            return new BitData(bitData);
 
         }
 
         public static implicit operator BitData(String str)
         {
-            BitData retBitData = new BitData(str);
-            return retBitData;
+            return new BitData(str);
         }
 
         public static implicit operator BitData(Int64 value)
         {
-            BitData retBitData = new BitData(sizeof(Int64) * 8, (ulong)value);
-            return retBitData;
+            return new BitData(sizeof(Int64) * 8, (ulong)value);
         }
 
         public static implicit operator BitData(Byte[] rawData)
         {
             // The bit count is the byte count times 8. For example, 3 bytes give 24 bits.
-            BitData retBitData = new BitData(rawData, rawData.Length * 8, rawData.Length);
-            return retBitData;
+            return new BitData(rawData, rawData.Length * 8, rawData.Length);
         }
 
         public static Boolean operator ==(BitData left, BitData right)
