@@ -47,9 +47,7 @@ namespace PelteRex.CommonResources
 
             using (var reader = new StringReader(nodeFound.ToString()))
             {
-                var data = (T)xmlSerializer.Deserialize(reader);
-
-                return data;
+                return (T)xmlSerializer.Deserialize(reader);
             }
 
         }

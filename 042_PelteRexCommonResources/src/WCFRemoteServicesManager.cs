@@ -232,8 +232,7 @@ namespace PelteRex.CommonResources
             }
 
             var uri = new Uri(epUri);
-            var serviceEndpoint = new EndpointAddress(uri);
-            return serviceEndpoint;
+            return new EndpointAddress(uri);
         }
 
         /// <summary>

@@ -61,9 +61,7 @@ namespace PelteRex.CommonResources.CSVDataFiles
 
             // Keeps only letters, digits and '-', so different sensors whose names differ only in
             // other characters share one file.
-            var fileName = "SensorData-" + String.Join(String.Empty, sensorNameString.Where(ch => Char.IsLetterOrDigit(ch) || ch == '-')) + ".csv";
-            
-            return fileName;
+            return "SensorData-" + String.Join(String.Empty, sensorNameString.Where(ch => Char.IsLetterOrDigit(ch) || ch == '-')) + ".csv";
         }
 
         public void AppendData(SensorRecord record)

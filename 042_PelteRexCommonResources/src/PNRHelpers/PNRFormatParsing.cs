@@ -404,8 +404,7 @@ namespace PelteRex.CommonResources.PNRHelpers
             ulong time = BitConverter.ToUInt64(dataBytes, 0);
             // The timestamp field counts thousandths of a millisecond. For example, 1500 becomes
             // 1.5 ms. SensorRecordToPNR multiplies by 1000 to reverse this.
-            double d = Convert.ToDouble(time) / 1000;
-            return d;
+            return Convert.ToDouble(time) / 1000;
         }
 
         /// <summary> 
