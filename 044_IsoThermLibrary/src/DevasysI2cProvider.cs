@@ -58,11 +58,9 @@ namespace IsoThermLibrary
         private void CheckError()
         {
             char []debugstring = new char [MAX_I2C_DATA_SIZE];
-            int i = DAPI_ReadDebugBuffer(debugstring, inst, MAX_I2C_DATA_SIZE);
-            if (i >= 0)
+            if (DAPI_ReadDebugBuffer(debugstring, inst, MAX_I2C_DATA_SIZE) >= 0)
             {
-                string errmsg = new string(debugstring);
-                throw new System.OperationCanceledException("Devasys I2C Error, debug message:"+errmsg);
+                throw new System.OperationCanceledException("Devasys I2C Error, debug message:"+new string(debugstring));
             }
             throw new System.OperationCanceledException("Devasys I2C Error, debug message unavaible");
         }
