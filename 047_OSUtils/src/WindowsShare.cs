@@ -135,8 +135,7 @@ namespace OSUtils
             }
             catch (Exception e)
             {
-                string message = string.Format("Failed to create WindowsShare object due to the following:\n" + e.ToString());
-                throw e.AddMessage(message);
+                throw e.AddMessage(string.Format("Failed to create WindowsShare object due to the following:\n" + e.ToString()));
             }
         }
 
@@ -181,8 +180,7 @@ statusCode));
             }
             catch (Exception e)
             {
-                string message = string.Format("Failed to create WindowsShare object due to the following:\n" + e.Message);
-                throw e.AddMessage(message);
+                throw e.AddMessage(string.Format("Failed to create WindowsShare object due to the following:\n" + e.Message));
             }
         }
 
@@ -363,13 +361,11 @@ statusCode));
                         name));
                 }
 
-                WindowsShare windowsShare = new WindowsShare(WindowsShare.GetShare(name));
-                return windowsShare.Delete();
+                return new WindowsShare(WindowsShare.GetShare(name)).Delete();
             }
             catch (Exception e)
             {
-                string message = string.Format("Failed to create WindowsShare object due to the following:\n" + e.ToString());
-                throw e.AddMessage(message);
+                throw e.AddMessage(string.Format("Failed to create WindowsShare object due to the following:\n" + e.ToString()));
             }
         }
 
@@ -401,8 +397,7 @@ statusCode));
             }
             catch (Exception e)
             {
-                string message = string.Format("Failed to create WindowsShare object due to the following:\n" + e.ToString());
-                throw e.AddMessage(message);
+                throw e.AddMessage(string.Format("Failed to create WindowsShare object due to the following:\n" + e.ToString()));
             }
         }
 
@@ -434,8 +429,7 @@ statusCode));
             }
             catch (Exception e)
             {
-                string message = string.Format("Failed to create WindowsShare object due to the following:\n" + e.ToString());
-                throw e.AddMessage(message);
+                throw e.AddMessage(string.Format("Failed to create WindowsShare object due to the following:\n" + e.ToString()));
             }
         }
 
