@@ -254,24 +254,24 @@ namespace PelteRex.CommonResources
             {
                 // This value hashes every field, so two sensors that Equals calls equal, for
                 // example one with an unknown ID, can still get different unique IDs.
-                int a = 17;
-                a = (a * 23) + SensorID.GetHashCode();
-                a = (a * 23) + this.SensorType.GetHashCode();
-                a = (a * 23) + SensorGuid.GetHashCode();
+                int hash = 17;
+                hash = (hash * 23) + SensorID.GetHashCode();
+                hash = (hash * 23) + this.SensorType.GetHashCode();
+                hash = (hash * 23) + SensorGuid.GetHashCode();
                 // Null and empty device IDs contribute nothing, so both give the same unique ID.
                 if (!DeviceId.IsNullOrEmpty())
                 {
-                    a = (a * 23) + DeviceId.GetHashCode();
+                    hash = (hash * 23) + DeviceId.GetHashCode();
                 }
 
                 if (this.LocalLUID != null)
                 {
-                    a = (a * 23) + LocalLUID.GetHashCode();
+                    hash = (hash * 23) + LocalLUID.GetHashCode();
                 }
 
                 // The sum is not in an unchecked block; in a checked build an overflow throws
                 // instead of wrapping.
-                return (uint)a;
+                return (uint)hash;
             }
         }
 

@@ -58,8 +58,8 @@ namespace PelteRex.CommonResources
             {
                 // Compares the raw platform enum values instead of named members. 4 and 128 both
                 // count as Unix.
-                int p = (int)Environment.OSVersion.Platform;
-                return (p == 4) || (p == 6) || (p == 128);
+                int platform = (int)Environment.OSVersion.Platform;
+                return (platform == 4) || (platform == 6) || (platform == 128);
             }
         }
     }

@@ -210,17 +210,17 @@ namespace PelteRex.CommonResources.PNRHelpers
         {
             // FNV-1a style constants with multiply-then-xor, wrapping inside unchecked; the fields
             // hashed are the same ones Equals compares, so equal LUIDs hash alike.
-            int a = -2128831035;
+            int hash = -2128831035;
             unchecked
             {
-                a = (a * 16777619) ^ this.SensorTypeID.GetHashCode();
-                a = (a * 16777619) ^ this.VendorID.GetHashCode();
-                a = (a * 16777619) ^ this.ModelID.GetHashCode();
-                a = (a * 16777619) ^ this.instance.GetHashCode();
-                a = (a * 16777619) ^ this.flag.GetHashCode();
+                hash = (hash * 16777619) ^ this.SensorTypeID.GetHashCode();
+                hash = (hash * 16777619) ^ this.VendorID.GetHashCode();
+                hash = (hash * 16777619) ^ this.ModelID.GetHashCode();
+                hash = (hash * 16777619) ^ this.instance.GetHashCode();
+                hash = (hash * 16777619) ^ this.flag.GetHashCode();
             }
 
-            return a;
+            return hash;
         }
 
         /// <summary>
