@@ -55,7 +55,7 @@ namespace ISHRead.Utill
         }
         public override bool InitializeSensor()
         {
-            bool flag = false;
+            bool sensorFound = false;
             // Retries every 500 ms until a default compass appears or Status turns to
             // Initialized_Fail, which GetSensorAsync sets when its timeout elapses; without that
             // external change the loop never ends on a device with no compass.
@@ -67,12 +67,12 @@ namespace ISHRead.Utill
                     this.SetSensorReportInterval();
                     this.Status = Sensor_Status.Initilaized_Success;
                     this.SensorStatusLogs.AppendLine("Compass Exists");
-                    flag = true;
+                    sensorFound = true;
                 }
                 Thread.Sleep(500);
             }
 
-            return flag;
+            return sensorFound;
         }
         private void SetSensorReportInterval()
         {

@@ -111,7 +111,7 @@ namespace ISHRead.Utill
 
         public override bool InitializeSensor()
         {
-            bool flag = false;
+            bool sensorFound = false;
             // Retries every 500 ms until a gyrometer is found or GetSensorAsync sets
             // Initialized_Fail on timeout; Status is not set to success here.
             while (this.Sensor == null && this.Status != Sensor_Status.Initialized_Fail)
@@ -121,12 +121,12 @@ namespace ISHRead.Utill
                 {
                     this.SetSensorReportInterval();
                     this.SensorStatusLogs.AppendLine("Gyrometer Exists");
-                    flag = true;
+                    sensorFound = true;
                 }
                 Thread.Sleep(500);
             }
 
-            return flag;
+            return sensorFound;
         }
         protected void SetSensorReportInterval()
         {
