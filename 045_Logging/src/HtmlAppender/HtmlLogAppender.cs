@@ -77,10 +77,10 @@ namespace HtmlAppender
 
         static public HtmlNode CreateTableCell(this HtmlDocument htmlDoc, String innerHtml, String[] attributes = null, String[] attributesValues = null)
         {
-            HtmlNode td1 = htmlDoc.CreateElement("td");
-            td1.InnerHtml = innerHtml;
-            AddAttributes(td1, attributes, attributesValues);
-            return td1;
+            HtmlNode td = htmlDoc.CreateElement("td");
+            td.InnerHtml = innerHtml;
+            AddAttributes(td, attributes, attributesValues);
+            return td;
         }
 
         static public HtmlNode CreateTableFromRows(this HtmlDocument htmlDoc, System.Collections.Generic.IEnumerable<HtmlNode> trs,

@@ -318,9 +318,9 @@ namespace HtmlAppender
 
                 string testDescriptionTemp = TestDescription;
                 testDescriptionTemp = TestDescriptionFixString(testDescriptionTemp);
-                var tmp = _htmlDocument.CreateElement(HTML_P_ELEMENT);
-                tmp.InnerHtml = testDescriptionTemp;
-                center.AppendChild(tmp);
+                var testDescription = _htmlDocument.CreateElement(HTML_P_ELEMENT);
+                testDescription.InnerHtml = testDescriptionTemp;
+                center.AppendChild(testDescription);
 
                 // title
                 HtmlNode pageTable;
@@ -409,9 +409,9 @@ namespace HtmlAppender
 
                 center.AppendChild(_htmlDocument.CreateElement(HTML_HR_ELEMENT));
 
-                var tmp = _htmlDocument.CreateElement(HTML_H2_ELEMENT);
-                tmp.InnerHtml = MESSAGE_LOG;
-                center.AppendChild(tmp);
+                var messageLogHeading = _htmlDocument.CreateElement(HTML_H2_ELEMENT);
+                messageLogHeading.InnerHtml = MESSAGE_LOG;
+                center.AppendChild(messageLogHeading);
 
                 var mainTable = ConstructMainTable();
                 center.AppendChild(mainTable);
@@ -529,7 +529,7 @@ namespace HtmlAppender
                                             new[] { "Caption" });
 
             // The header order is Time, Logger, Severity, Activity, Message.
-            // ConstructSingleMessageRow must build its cells in that same order: time, th, level,
+            // ConstructSingleMessageRow must build its cells in that same order: time, flowLoggerCell, level,
             // logger, message.
             var rowHeaders = new List<HtmlNode> { time, logger, level, act, msg };
             var row = _htmlDocument.CreateTableRowFromCells(rowHeaders, null, null);
@@ -785,9 +785,9 @@ namespace HtmlAppender
                 string tmpLogger = msg.MessageObject as string ?? msg.RenderedMessage ?? string.Empty;
                 // The text is split at the first colon. For example, "Net:link up: ok" gives
                 // logger "Net" and message "link up: ok".
-                var firstColumn = tmpLogger.IndexOf(':');
-                theMessage = tmpLogger.Substring(firstColumn + 1);
-                theLogger = firstColumn < 0 ? "" : tmpLogger.Substring(0, firstColumn);
+                var firstColon = tmpLogger.IndexOf(':');
+                theMessage = tmpLogger.Substring(firstColon + 1);
+                theLogger = firstColon < 0 ? "" : tmpLogger.Substring(0, firstColon);
             }
             // Comment markers are removed so that message text cannot open an HTML comment that
             // hides the rest of the page.
@@ -802,7 +802,7 @@ namespace HtmlAppender
             if (ind < 0)
                 ind = theLogger.Length;
 
-            var th = _htmlDocument.CreateTableCell("FlowLogger", null, null); //hard-coded name for the logger of FlowApp
+            var flowLoggerCell = _htmlDocument.CreateTableCell("FlowLogger", null, null); //hard-coded name for the logger of FlowApp
             var level = _htmlDocument.CreateTableCell(msg.Level.Name, null, null);
             var logger = _htmlDocument.CreateTableCell(theLogger.Length > 0 ? theLogger.Substring(0, ind).Replace("<", "&lt;").Replace(">", "&gt;") : "", null, null);
             var message = _htmlDocument.CreateTableCell(theMessage, null, null);
@@ -830,7 +830,7 @@ namespace HtmlAppender
             time.AppendChild(timeRef);
 
             //add all cells of the row to a list, and create the row
-            var msgRowCells = new List<HtmlNode> { time, th, level, logger, message };
+            var msgRowCells = new List<HtmlNode> { time, flowLoggerCell, level, logger, message };
             
             // Rows for user messages are rendered in bold. The row class is the level name, which
             // selects the row colour in STYLE_CSS.
@@ -899,16 +899,16 @@ namespace HtmlAppender
                     else
                     {
                         string tmpLogger = le.MessageObject as string ?? le.RenderedMessage ?? string.Empty;
-                        var firstColumn = tmpLogger.IndexOf(':');
-                        theLogger = firstColumn < 0 ? "" : tmpLogger.Substring(0, firstColumn);
+                        var firstColon = tmpLogger.IndexOf(':');
+                        theLogger = firstColon < 0 ? "" : tmpLogger.Substring(0, firstColon);
                     }
                     var ind = theLogger.IndexOf(':');
                     if (ind < 0)
                         ind = theLogger.Length;
                     // The title's logger part is built exactly as the Logger cell is, then
                     // followed by the time. For example, "Db 13:05:07".
-                    var th = theLogger.Length > 0 ? theLogger.Substring(0, ind).Replace("<", "&lt;").Replace(">", "&gt;") : "";
-                    titles.Add(th + " " + GetTimeOfDayStringFromTimesptamp(le.TimeStamp));
+                    var loggerTitle = theLogger.Length > 0 ? theLogger.Substring(0, ind).Replace("<", "&lt;").Replace(">", "&gt;") : "";
+                    titles.Add(loggerTitle + " " + GetTimeOfDayStringFromTimesptamp(le.TimeStamp));
                 }
             }
             return titles.ToArray();
