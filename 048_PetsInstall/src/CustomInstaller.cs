@@ -58,15 +58,15 @@ namespace PetsInstall
             AddProductSize(targitFolder, ConsoleTitle);
             try
             {
-                string combain_file0 = Path.Combine(targitFolder, "ConfigMe.dll");
-                if (File.Exists(combain_file0))
+                string configMeFile = Path.Combine(targitFolder, "ConfigMe.dll");
+                if (File.Exists(configMeFile))
                 {
-                    File.Delete(combain_file0);
+                    File.Delete(configMeFile);
                 }
-                string combain_file1 = Path.Combine(targitFolder, "ConfigTxe.dll");
-                if (File.Exists(combain_file1))
+                string configTxeFile = Path.Combine(targitFolder, "ConfigTxe.dll");
+                if (File.Exists(configTxeFile))
                 {
-                    File.Delete(combain_file1);
+                    File.Delete(configTxeFile);
                 }
             }
             catch (Exception exp)
@@ -132,19 +132,19 @@ namespace PetsInstall
                 }
 
                 const string x64ZipFile = "x64.zip";
-                string x64SourceFolder = Path.Combine(targitFolder, x64ZipFile);
+                string x64ZipPath = Path.Combine(targitFolder, x64ZipFile);
                 string x64Targit = Path.Combine(targitFolder, Properties.Resources.Extensions, Properties.Resources.X64);
                 // On a 32-bit system x64.zip is not extracted but is still deleted below.
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    Extract(x64SourceFolder, x64Targit);
+                    Extract(x64ZipPath, x64Targit);
                     // The extracted 64-bit files are copied over the root folder, overwriting
                     // same-named files there.
                     Installx64Files(targitFolder, x64Targit);
                 }
                 // This runs on every system, so a missing x64.zip throws into the outer catch and
                 // skips the shortcuts.
-                File.Delete(x64SourceFolder);
+                File.Delete(x64ZipPath);
                 var sutXml = Path.Combine(targitFolder, "DefaultSut.xml");
                 if (File.Exists(sutXml))
                 {
@@ -171,14 +171,14 @@ namespace PetsInstall
             InstallerLogger.Instance.Info("Run CreateShortcuts");
             // This is the common desktop, not the start menu; the start-menu shortcut uses
             // programsPath.
-            string startMenuPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
+            string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
 
             string programsPath = Path.Combine(Environment.GetFolderPath(
                                         Environment.SpecialFolder.CommonPrograms), ConsoleStartMenu);
             // The start-menu subfolder may not exist yet and the shortcut save needs it.
             Directory.CreateDirectory(programsPath);
 
-            CreateShortcut(startMenuPath, targitfolder);
+            CreateShortcut(desktopPath, targitfolder);
             CreateShortcut(programsPath, targitfolder);
             InstallerLogger.Instance.Info("Finished CreateShortcuts");
         }
@@ -203,7 +203,7 @@ namespace PetsInstall
             InstallerLogger.Instance.Info("Run DisableFlowManagerEditMode");
             // The result is true whether or not the config file exists, so callers cannot tell
             // from it that the file was patched.
-            bool isActiveSenario1Exists = true;
+            bool succeeded = true;
 
             string configFilePath = Path.Combine(flowManagerPath, configFile);
             if (File.Exists(configFilePath))
@@ -227,10 +227,10 @@ namespace PetsInstall
                 configFileContent = configFileContent.Replace("</Config>", enableServicesFlag);
 
                 File.WriteAllText(configFilePath, configFileContent);
-                isActiveSenario1Exists = true;
+                succeeded = true;
             }
             InstallerLogger.Instance.Info("Finished DisableFlowManagerEditMode");
-            return isActiveSenario1Exists;
+            return succeeded;
         }
 
 
