@@ -124,10 +124,10 @@ namespace PETSServicesServer
         {
             PETSServicesCommon.Int32Parameter resultParam = new PETSServicesCommon.Int32Parameter();
             resultParam.ParameterValue = -1; // not available
-            using (var pluginBasedMethods = new ManagementObjectSearcher("root\\CIMV2",
+            using (var searcher = new ManagementObjectSearcher("root\\CIMV2",
             "select * from Win32_Battery"))
             {
-                foreach (ManagementObject queryObj in pluginBasedMethods.Get())
+                foreach (ManagementObject queryObj in searcher.Get())
                 {
                     if (queryObj["DesignVoltage"] != null)
                     {
@@ -351,9 +351,9 @@ namespace PETSServicesServer
             StringBuilder messageBuilder = new StringBuilder();
 
             string message;
-            using (var pluginBasedMethods = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PnPEntity WHERE ConfigManagerErrorCode <> 0"))
+            using (var searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PnPEntity WHERE ConfigManagerErrorCode <> 0"))
             {
-                foreach (ManagementObject queryObj in pluginBasedMethods.Get())
+                foreach (ManagementObject queryObj in searcher.Get())
                 {
                     var name = Convert.ToString(queryObj["Name"]);
                     var code = Convert.ToInt32(queryObj["ConfigManagerErrorCode"]);
@@ -779,9 +779,9 @@ namespace PETSServicesServer
             bool isInitialized = false;
             uint FWSTS1Reg = 0x40;
             // FWSTS1 + 4 * 2
-            uint FWSTS3Reg = 0x48;
+            uint FWSTS2Reg = 0x48;
             // FWSTS1 + 4 * 8
-            uint FWSATAReg = 0x60;
+            uint FWSTS3Reg = 0x60;
             // FWSTS1 + 4 * 9
             uint FWSTS4Reg = 0x64;
             // FWSTS1 + 4 * 10
@@ -798,11 +798,11 @@ namespace PETSServicesServer
                 uint FWSTS1 = lanmeNia.PciConfigSpace.Read(0u, 22u,
                 0u, FWSTS1Reg / 4u);
 
+                uint FWSTS2 = lanmeNia.PciConfigSpace.Read(0u, 22u,
+                0u, FWSTS2Reg / 4u);
+
                 uint FWSTS3 = lanmeNia.PciConfigSpace.Read(0u, 22u,
                 0u, FWSTS3Reg / 4u);
-
-                uint FWSATA = lanmeNia.PciConfigSpace.Read(0u, 22u,
-                0u, FWSATAReg / 4u);
 
                 uint FWSTS4 = lanmeNia.PciConfigSpace.Read(0u, 22u,
                 0u, FWSTS4Reg / 4u);
@@ -814,8 +814,8 @@ namespace PETSServicesServer
                  0u, FWSTS6Reg / 4u);
 
                 fwStatus = $"FW Status Register1: 0x{FWSTS1:X8}\n" +
-                    $"FW Status Register2: 0x{FWSTS3:X8}\n" +
-                    $"FW Status Register3: 0x{FWSATA:X8}\n" +
+                    $"FW Status Register2: 0x{FWSTS2:X8}\n" +
+                    $"FW Status Register3: 0x{FWSTS3:X8}\n" +
                     $"FW Status Register4: 0x{FWSTS4:X8}\n" +
                     $"FW Status Register5: 0x{FWSTS5:X8}\n" +
                     $"FW Status Register6: 0x{FWSTS6:X8}\n";
