@@ -869,8 +869,7 @@ namespace PETSServicesServer
 
             if (filePath[0] == '"')
             {
-                int length = filePath.Length;
-                filePath = filePath.Substring(1, length - 2);
+                filePath = filePath.Substring(1, filePath.Length - 2);
             }
 
             if (_logger.IsDebugEnabled)
