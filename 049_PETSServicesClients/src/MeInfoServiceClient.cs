@@ -311,12 +311,12 @@ namespace PETSServicesClients
 
         public string GetFWVersionOfImageFile(string imagePath)
         {
-            StringParameter fwImageFile = new StringParameter();
+            StringParameter imageFwVersion = new StringParameter();
             _clientUtils.Using<MeInfoGrpcClient>((proxy) =>
             {
-                fwImageFile = proxy.GetFWVersionOfImageFile(new StringParameter { ParameterValue = imagePath });
+                imageFwVersion = proxy.GetFWVersionOfImageFile(new StringParameter { ParameterValue = imagePath });
             });
-            return fwImageFile.ParameterValue;
+            return imageFwVersion.ParameterValue;
         }
 
         /// <summary>
@@ -445,39 +445,39 @@ namespace PETSServicesClients
         /// <summary>
         /// Maps the ConnectionInfoEX onto the gRPC request shape, one field at a time.
         /// </summary>
-        private ConnectionInfoEXRequest CreateConnectionInfoEXRequest(Intel.Manageability.ConnectionInfoEX request)
+        private ConnectionInfoEXRequest CreateConnectionInfoEXRequest(Intel.Manageability.ConnectionInfoEX connection)
         {
-            SocksProxyRequest socksProxy = !request.Proxy.HasValue ? null : new SocksProxyRequest
+            SocksProxyRequest socksProxy = !connection.Proxy.HasValue ? null : new SocksProxyRequest
             {
-                Host = request.Proxy.Value.Host,
-                UserName = request.Proxy.Value.UserName,
-                Password = request.Proxy.Value.Password,
-                Port = request.Proxy.Value.Port,
-                DropAtEnd = request.Proxy.Value.DropAtEnd
+                Host = connection.Proxy.Value.Host,
+                UserName = connection.Proxy.Value.UserName,
+                Password = connection.Proxy.Value.Password,
+                Port = connection.Proxy.Value.Port,
+                DropAtEnd = connection.Proxy.Value.DropAtEnd
             };
-            SocksProxyRequest redirectionProxy = !request.RedirectionProxy.HasValue ? null : new SocksProxyRequest
+            SocksProxyRequest redirectionProxy = !connection.RedirectionProxy.HasValue ? null : new SocksProxyRequest
             {
-                Host = request.RedirectionProxy.Value.Host,
-                UserName = request.RedirectionProxy.Value.UserName,
-                Password = request.RedirectionProxy.Value.Password,
-                Port = request.RedirectionProxy.Value.Port,
-                DropAtEnd = request.RedirectionProxy.Value.DropAtEnd
+                Host = connection.RedirectionProxy.Value.Host,
+                UserName = connection.RedirectionProxy.Value.UserName,
+                Password = connection.RedirectionProxy.Value.Password,
+                Port = connection.RedirectionProxy.Value.Port,
+                DropAtEnd = connection.RedirectionProxy.Value.DropAtEnd
             };
-            TcpForwarderRequest forwarder = !request.Forwarder.HasValue ? null : new TcpForwarderRequest
+            TcpForwarderRequest forwarder = !connection.Forwarder.HasValue ? null : new TcpForwarderRequest
             {
-                Host = request.Forwarder.Value.Host,
-                MainPort = request.Forwarder.Value.MainPort,
-                RedirectPort = request.Forwarder.Value.RedirectPort,
-                RFBPort = request.Forwarder.Value.RFBPort
+                Host = connection.Forwarder.Value.Host,
+                MainPort = connection.Forwarder.Value.MainPort,
+                RedirectPort = connection.Forwarder.Value.RedirectPort,
+                RFBPort = connection.Forwarder.Value.RFBPort
             };
             ConnectionInfoEXRequest connectionRequest = new ConnectionInfoEXRequest
             {
-                Host = request.Host,
-                UserName = request.UserName,
-                Password = request.Password,
-                Secure = request.Secure,
-                Certificate = request.Certificate ?? string.Empty,
-                Auth = (int)request.Auth,
+                Host = connection.Host,
+                UserName = connection.UserName,
+                Password = connection.Password,
+                Secure = connection.Secure,
+                Certificate = connection.Certificate ?? string.Empty,
+                Auth = (int)connection.Auth,
                 Proxy = socksProxy,
                 RedirectionProxy = redirectionProxy,
                 Forwarder = forwarder
