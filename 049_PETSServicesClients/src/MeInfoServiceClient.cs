@@ -470,7 +470,7 @@ namespace PETSServicesClients
                 RedirectPort = connection.Forwarder.Value.RedirectPort,
                 RFBPort = connection.Forwarder.Value.RFBPort
             };
-            ConnectionInfoEXRequest connectionRequest = new ConnectionInfoEXRequest
+            return new ConnectionInfoEXRequest
             {
                 Host = connection.Host,
                 UserName = connection.UserName,
@@ -482,7 +482,6 @@ namespace PETSServicesClients
                 RedirectionProxy = redirectionProxy,
                 Forwarder = forwarder
             };
-            return connectionRequest;
         }
     }
 }
