@@ -62,13 +62,13 @@ namespace PETSServicesServer
 
         private string getHKEY_USER()
         {
-            string[] temps = Microsoft.Win32.Registry.Users.GetSubKeyNames();
-            for (int i = 0; i < temps.Length; i++)
+            string[] userSids = Microsoft.Win32.Registry.Users.GetSubKeyNames();
+            for (int i = 0; i < userSids.Length; i++)
             {
-                if (temps[i].Contains("S-1-5-21-") && !temps[i].Contains("S-1-5-21-12") && !temps[i].Contains("S-1-5-21-13"))
+                if (userSids[i].Contains("S-1-5-21-") && !userSids[i].Contains("S-1-5-21-12") && !userSids[i].Contains("S-1-5-21-13"))
                 {
 
-                    return temps[i];
+                    return userSids[i];
                 }
             }
             return "";
@@ -148,8 +148,8 @@ namespace PETSServicesServer
                 request.EntryPath = updateRegistryEntryPath(request.EntryPath);
             }
 
-            var value = openRegistryKey(request.EntryPath);
-            if (value == null)
+            var key = openRegistryKey(request.EntryPath);
+            if (key == null)
             {
                 response.IsExist = false;
             }
