@@ -109,8 +109,7 @@ namespace Intel.Ipc
                         //for old v4 probes with old firmware
                         if (strPropertyNames[index] == "ProbeDiagnosticInfo")
                         {
-                            string propertyValue = IpcConnection.DeviceService.GetDeviceProperty(deviceIdOfTDebugport[0], strPropertyNames[index]);
-                            probeDiagnosticInfo = propertyValue;
+                            probeDiagnosticInfo = IpcConnection.DeviceService.GetDeviceProperty(deviceIdOfTDebugport[0], strPropertyNames[index]);
 
                             //new v4 firmware settings
                             string[] debugPortProperties = probeDiagnosticInfo.Split(new[] { ',' });
