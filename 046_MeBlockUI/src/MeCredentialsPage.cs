@@ -174,12 +174,12 @@ namespace MeBlockUI
                         TCPDataPanel.Location = new Point(6, WLAN_Panel.Location.Y + WLAN_Panel.Size.Height + 6);
                         alertProvider.SetError(button_testWLANMeConnectivity, TEST_ME_CONNECTIVITY_TIP);
 
-                        NetworkDetails n = _systemBlock.OsData.HostNetworks.Find(NetworkInterface.WLAN);
+                        NetworkDetails wlanNetwork = _systemBlock.OsData.HostNetworks.Find(NetworkInterface.WLAN);
                         // If the host has no wireless entry, the WLAN field stays editable and
                         // keeps its text.
-                        if (n != null)
+                        if (wlanNetwork != null)
                         {
-                            txtWLANIP.Text = n.Address;
+                            txtWLANIP.Text = wlanNetwork.Address;
                             txtWLANIP.Enabled = false;
                         }
                         infoProvider.SetError(txtWLANIP, "In wireless networks, ME inherits it's address from the host address.");
