@@ -203,8 +203,7 @@ namespace Logging
                     // and Part2 with 500; exactly 1000 records give only Part0.
                     if (lineCount >= MAX_RECORDS)
                     {
-                        string fileName = String.Format("{0}-Part{1}.{2}", fPath, fileCount, FILE_NAME_SUFIX);
-                        logger.WriteLogFile(fileName);
+                        logger.WriteLogFile(String.Format("{0}-Part{1}.{2}", fPath, fileCount, FILE_NAME_SUFIX));
                         // Actions are cleared per part, so an Id spanning a boundary appears in
                         // both parts, each with its own Result.
                         logger.Clear();
@@ -216,9 +215,8 @@ namespace Logging
                 }
 
                 //write the remaining lines, if any
-                string finalfName = String.Format("{0}-Part{1}.{2}", fPath, fileCount, FILE_NAME_SUFIX);
                 // Always written, so a CSV with no records still yields an empty Part0.
-                logger.WriteLogFile(finalfName);
+                logger.WriteLogFile(String.Format("{0}-Part{1}.{2}", fPath, fileCount, FILE_NAME_SUFIX));
             }
         }
 
