@@ -229,7 +229,7 @@ namespace Logging
                 fileName = _xmlFileName;
             }
 
-            WorkflowLog wl = new WorkflowLog
+            WorkflowLog workflowLog = new WorkflowLog
             {
                 Name = TestName,
                 Description = TestDescription,
@@ -238,20 +238,20 @@ namespace Logging
 
             XmlSerializer xmlSer = new XmlSerializer(typeof(WorkflowLog));
 
-            XmlWriterSettings xwsets = new XmlWriterSettings
+            XmlWriterSettings writerSettings = new XmlWriterSettings
             {
                 Encoding = Encoding.UTF8,
                 Indent = true,
                 IndentChars = "   "
             };
 
-            XmlWriter writer = XmlWriter.Create(fileName, xwsets);
+            XmlWriter writer = XmlWriter.Create(fileName, writerSettings);
             // The stylesheet instruction precedes the root element, and its href is relative to
             // the XML file's folder.
             writer.WriteProcessingInstruction("xml-stylesheet", XSL_STR);
             try
             {
-                xmlSer.Serialize(writer, wl);
+                xmlSer.Serialize(writer, workflowLog);
             }
             catch (Exception e)
             {
