@@ -64,11 +64,11 @@ namespace ISHRead.Utill.DataRecord
                     int propIdx = 0;
                     // Each IncludedField must name a public property of the reading's runtime
                     // type, or GetProperty returns null and GetValue throws.
-                    object obj = sensorsRecord.GetType().GetProperty(IncludedField).GetValue(sensorsRecord);
+                    object fieldValue = sensorsRecord.GetType().GetProperty(IncludedField).GetValue(sensorsRecord);
                     var valuestr = "";
-                    if (obj != null)
+                    if (fieldValue != null)
                     {
-                        valuestr = obj.ToString();
+                        valuestr = fieldValue.ToString();
                         // Line breaks inside a value become spaces so a single reading stays on
                         // one CSV line.
                         if (valuestr.Contains("\r"))

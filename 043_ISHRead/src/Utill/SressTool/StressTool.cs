@@ -27,9 +27,9 @@ namespace ISHRead.Utill.SressTool
             WaveOutEvent waveOutEvent = new WaveOutEvent();
             // Plays each frequency at each amplitude for about one second, 10 x 5 = 50 tones in
             // all.
-            foreach (int f in FrequencyArray)
+            foreach (int frequency in FrequencyArray)
             {
-                foreach (float a in AmplitudeArray)
+                foreach (float amplitude in AmplitudeArray)
                 {
                     // Leaves only the amplitude loop; the outer loop still advances through the
                     // remaining frequencies without playing anything.
@@ -39,8 +39,8 @@ namespace ISHRead.Utill.SressTool
                     }
                     SineWaveProvider32 sineWaveProvider = new SineWaveProvider32
                     {
-                        Frequency = f,
-                        Amplitude = a
+                        Frequency = frequency,
+                        Amplitude = amplitude
                     };
 
                     // The previous output is disposed before a new one is created, so only one
