@@ -119,7 +119,7 @@ namespace PelteRex.CommonResources.PNRHelpers
                 // below and reported as a record error.
                 if (9 < data.Length)
                 {
-                    luid = new LUID(data.SubArray(1, 8));
+                    luid = new LUID(data.SubArray(PNRMessage.LUID_POSITION, LUID.LuidLenght));
                 }
                 else
                 {
@@ -144,7 +144,7 @@ namespace PelteRex.CommonResources.PNRHelpers
                 var sensorRecord = new SensorRecord
                 {
                     Sensor = new GeneralSensor(sensorType, luid, uint.MaxValue),
-                    MilliSeconds = GetMilliseconds(data.SubArray(9, 8))
+                    MilliSeconds = GetMilliseconds(data.SubArray(PNRMessage.TIME_STAMP_POSITION, PNRMessage.TIME_STAMP_LENGHT))
                 };
 
                 sensorRecord.CsvSensorName = sensorInfo.SensorName;
@@ -343,7 +343,7 @@ namespace PelteRex.CommonResources.PNRHelpers
                 LUID luid;
                 if (9 < data.Length)
                 {
-                    luid = new LUID(data.SubArray(1, 8));
+                    luid = new LUID(data.SubArray(PNRMessage.LUID_POSITION, LUID.LuidLenght));
                 }
                 else
                 {
@@ -372,7 +372,7 @@ namespace PelteRex.CommonResources.PNRHelpers
                 var sensorRecord = new SensorRecord
                 {
                     Sensor = new GeneralSensor(sensorInfo.Type, luid, uint.MaxValue),
-                    MilliSeconds = GetMilliseconds(data.SubArray(9, 8))
+                    MilliSeconds = GetMilliseconds(data.SubArray(PNRMessage.TIME_STAMP_POSITION, PNRMessage.TIME_STAMP_LENGHT))
                 };
 
                 // A physical sensor payload is AxisCount consecutive 4-byte values, read starting
@@ -734,7 +734,7 @@ namespace PelteRex.CommonResources.PNRHelpers
         {
             // Casting to ulong drops the fraction. For example, a raw timestamp of 1500 gives 1.5
             // ms, which is returned as 1.
-            return (ulong)GetMilliseconds(data.SubArray(9, 8));
+            return (ulong)GetMilliseconds(data.SubArray(PNRMessage.TIME_STAMP_POSITION, PNRMessage.TIME_STAMP_LENGHT));
         }
     }
 }

@@ -54,7 +54,7 @@ namespace PelteRex.CommonResources.PNRHelpers
         {
             // Layout: byte 0 is the total length, 1-8 the LUID, 9-16 the timestamp, from 17 the
             // sensor data; byte 0 is not read here.
-            Luid = new LUID(data.SubArray(LUID_POSITION, 8));
+            Luid = new LUID(data.SubArray(LUID_POSITION, LUID.LuidLenght));
             // BitConverter uses the machine byte order, which must match the writer;
             // ConvertToByteArray uses the same call.
             MicroSeconds     = BitConverter.ToUInt64(data.SubArray(TIME_STAMP_POSITION, TIME_STAMP_LENGHT), 0);
