@@ -103,7 +103,7 @@ namespace Intel.Ipc
             {
                 // Each buffer starts with a capacity of 64 characters for the native side to write
                 // a level name into.
-                levelNames[i] = new StringBuilder(64);
+                levelNames[i] = new StringBuilder(Consts.IPC_AUTH_MAX_LEVEL_LENGTH);
             }
                
             IPC_Error_Codes retVal = _service.GetAuthorizationLevels(deviceId, numLevelNamess, levelNames);
@@ -128,7 +128,7 @@ namespace Intel.Ipc
         public String QueryAuthorizationLevel(UInt32 deviceId)
         {
             // This buffer also starts with a capacity of 64 characters to receive the level name.
-            StringBuilder levelName = new StringBuilder(64);
+            StringBuilder levelName = new StringBuilder(Consts.IPC_AUTH_MAX_LEVEL_LENGTH);
 
             IPC_Error_Codes retVal = _service.QueryAuthorizationLevel(deviceId, levelName);
             Util.CheckError(retVal);
@@ -146,7 +146,7 @@ namespace Intel.Ipc
             // The builder starts with the requested level name. The native call may write into it,
             // and the method returns whatever the builder holds after the call, which can differ
             // from levelName.
-            StringBuilder levelToAuthorized = new StringBuilder(levelName, 64);
+            StringBuilder levelToAuthorized = new StringBuilder(levelName, Consts.IPC_AUTH_MAX_LEVEL_LENGTH);
 
             IPC_Error_Codes retVal = _service.Authorize(deviceId, levelToAuthorized);
             Util.CheckError(retVal);

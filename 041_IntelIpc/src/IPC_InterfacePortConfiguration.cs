@@ -19,12 +19,12 @@ namespace Intel.Ipc
 
         /// The name of the file that data capture is being routed to when dataCaptureType is set to IPC_InterfacePortDataCaptureType_File
         /// Will be null if not configured for File-based data capture
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Consts.IPC_IP_MAX_FILENAME_LENGTH)]
         public string fileName;
 
         /// The full file path that data capture is being routed to when dataCaptureType is set to IPC_InterfacePortDataCaptureType_File
         /// Will be null if not configured for File-based data capture
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Consts.IPC_IP_MAX_PATH_LENGTH)]
         public string filePath;
 
         /// The Port access modes available on this port - examples: Read, Write, Atomic, Dynamic, WriteMask, etc

@@ -100,8 +100,8 @@ namespace Intel.Ipc
             StringBuilder[] ipcConfigUnits = new StringBuilder[maxNumConfigs];
             for (int i = 0; i < maxNumConfigs; i++)
             {
-                ipcConfigNames[i] = new StringBuilder(64);
-                ipcConfigUnits[i] = new StringBuilder(16);
+                ipcConfigNames[i] = new StringBuilder(Consts.IPC_MAX_JTAG_CONFIG_NAME_LENGTH);
+                ipcConfigUnits[i] = new StringBuilder(Consts.IPC_MAX_JTAG_CONFIG_UNIT_LENGTH);
             }
 
             IPC_Error_Codes ipcError = _service.GetConfigNames(jtagChainId, (UInt32)maxNumConfigs, ipcConfigNames, ipcConfigUnits);
@@ -122,7 +122,7 @@ namespace Intel.Ipc
         public String GetConfig(UInt32 jtagChainId, String configName)
         {
             // The returned value must fit in the 64 characters preallocated here.
-            StringBuilder sb = new StringBuilder(64);
+            StringBuilder sb = new StringBuilder(Consts.IPC_MAX_JTAG_CONFIG_VALUE_LENGTH);
 
             IPC_Error_Codes ipcError = _service.GetConfig(jtagChainId, new StringBuilder(configName), sb);
             Util.CheckError(ipcError);
@@ -228,7 +228,7 @@ namespace Intel.Ipc
             // entries. Entries the native side leaves unwritten come back as empty strings.
             for (int i = 0; i < maxNumConfigs; i++)
             {
-                ipcConfigNames[i] = new StringBuilder(64);
+                ipcConfigNames[i] = new StringBuilder(Consts.IPC_MAX_JTAG_CONFIG_NAME_LENGTH);
             }
 
             // Execute ipc to get config names
