@@ -211,7 +211,7 @@ namespace PelteRex.CommonResources.CSVDataFiles
             // CSV name; other types use the generic header's BaseWindowsUnit.
             if (record.Sensor.SensorType == SensorType.Custom)
             {
-                var header = (CustomSensorLookup?.CustomSensors?.CustomSensorsArray ?? Enumerable.Empty<CustomSensorList>()).FirstOrDefault(header2 => header2.Name.Equals(record.CsvSensorName, StringComparison.OrdinalIgnoreCase) && header2.SupportedSystemType == CustomSensorOsType.Windows);
+                var header = (CustomSensorLookup?.CustomSensors?.CustomSensorsArray ?? Enumerable.Empty<CustomSensorList>()).FirstOrDefault(customSensor => customSensor.Name.Equals(record.CsvSensorName, StringComparison.OrdinalIgnoreCase) && customSensor.SupportedSystemType == CustomSensorOsType.Windows);
 
                 if (header == null)
                 {
@@ -232,7 +232,7 @@ namespace PelteRex.CommonResources.CSVDataFiles
             }
             else
             {
-                var header = DefinedHeaders.FirstOrDefault(header2 => header2.Type.Equals(record.Sensor.SensorType.GetDescriptionOrDefault(), StringComparison.OrdinalIgnoreCase));
+                var header = DefinedHeaders.FirstOrDefault(definedHeader => definedHeader.Type.Equals(record.Sensor.SensorType.GetDescriptionOrDefault(), StringComparison.OrdinalIgnoreCase));
 
                 if (header == null)
                 {
