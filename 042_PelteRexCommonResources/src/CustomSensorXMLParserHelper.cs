@@ -34,9 +34,7 @@ namespace PelteRex.CommonResources
 
         public static bool CheckIfOnCustomList(string description, CustomSensorOsType customSensorOsType)
         {
-            CustomSensorList matchedResult = GetSensorsByIdOrName(description, customSensorOsType);
-
-            return matchedResult != null;
+            return GetSensorsByIdOrName(description, customSensorOsType) != null;
         }
 
         public static string ConvertNameToDescription(string sensorName, CustomSensorOsType customSensorOsType)

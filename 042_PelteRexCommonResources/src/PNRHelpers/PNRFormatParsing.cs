@@ -42,8 +42,7 @@ namespace PelteRex.CommonResources.PNRHelpers
         /// <returns> The extracted sensor records.</returns>
         public static List<SensorRecord> ParsePNRData(byte[] rawData, out string errorMessage)
         {
-            var sensorSource = XMLParser.PhysicalSensors.Sensors;
-            return ParsePNRData(rawData, sensorSource, out errorMessage);
+            return ParsePNRData(rawData, XMLParser.PhysicalSensors.Sensors, out errorMessage);
         }
 
         /// <summary>
@@ -56,8 +55,7 @@ namespace PelteRex.CommonResources.PNRHelpers
         {
             // This overload uses the format definitions, whose data fields can vary in size,
             // instead of the fixed 4-byte axes used by the physical sensor definitions.
-            var sensorSource = PNRSensorFormatXMLParser.PNRSensorDefinitions.Sensors;
-            return ParsePNRData(rawData, sensorSource, out errorMessage);
+            return ParsePNRData(rawData, PNRSensorFormatXMLParser.PNRSensorDefinitions.Sensors, out errorMessage);
         }
 
         /// <summary>
