@@ -231,8 +231,7 @@ namespace PelteRex.CommonResources
                     throw new ArgumentOutOfRangeException("bindingType");
             }
 
-            var uri = new Uri(epUri);
-            return new EndpointAddress(uri);
+            return new EndpointAddress(new Uri(epUri));
         }
 
         /// <summary>
