@@ -427,15 +427,15 @@ namespace PIBiosTables
                         {
                             // A null ASF_INFO slot casts to null, and the field read then throws;
                             // the catch reports that as a failure.
-                            ASF_INFO tmpStr = (ASF_INFO)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_INFO];
+                            ASF_INFO asfInfo = (ASF_INFO)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_INFO];
 
-                            string systemIdCurrValStr = string.Format("  {0,-10}: {1} (0x{2:X4})", "System ID", tmpStr._tableData.SystemId, tmpStr._tableData.SystemId);
+                            string systemIdCurrValStr = string.Format("  {0,-10}: {1} (0x{2:X4})", "System ID", asfInfo._tableData.SystemId, asfInfo._tableData.SystemId);
 
                             if (UseAnswerSheet)
                             {
                                 // Compared as decimal text, so the answer sheet must hold, for
                                 // example, "4660" rather than "0x1234".
-                                string curSystemId = tmpStr._tableData.SystemId.ToString();
+                                string curSystemId = asfInfo._tableData.SystemId.ToString();
                                 string expSystemId = AnswerSheet.ASFAnswerSheet.SystemId.Value;
                                 testPass = expSystemId == curSystemId;
 
@@ -472,12 +472,12 @@ namespace PIBiosTables
                         failureStr = "";
                         try
                         {
-                            ASF_INFO tmpStr = (ASF_INFO)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_INFO];
+                            ASF_INFO asfInfo = (ASF_INFO)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_INFO];
 
                             // Converted from network byte order before it is displayed or
                             // compared. The answer sheet holds the converted value as decimal
                             // text.
-                            uint ianaId = lanmeNia.Utility.NetworkToHostByteOrder(tmpStr._tableData.IANAManufacturerID);
+                            uint ianaId = lanmeNia.Utility.NetworkToHostByteOrder(asfInfo._tableData.IANAManufacturerID);
 
                             if (UseAnswerSheet)
                             {
@@ -750,10 +750,10 @@ namespace PIBiosTables
                         failureStr = "";
                         try
                         {
-                            ASF_RMCP tmpStr = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
+                            ASF_RMCP asfRmcp = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
                             // Converted from network byte order for display. This step has no
                             // answer-sheet path and always asks the operator.
-                            string currValStr = string.Format("  {0,-25}: {1} (0x{2:X4})", "RMCP IANA Enterprise ID", Utility.NetworkToHostByteOrder(tmpStr._tableData.RMCPIANA), Utility.NetworkToHostByteOrder(tmpStr._tableData.RMCPIANA));
+                            string currValStr = string.Format("  {0,-25}: {1} (0x{2:X4})", "RMCP IANA Enterprise ID", Utility.NetworkToHostByteOrder(asfRmcp._tableData.RMCPIANA), Utility.NetworkToHostByteOrder(asfRmcp._tableData.RMCPIANA));
                             testPass = validateAsfInfoData(ref logger, ref failureStr, "ASF_RMCP", currValStr,
                                                                 "Is the RMCP IANA Enterprise ID correct?");
                         }
@@ -1027,10 +1027,10 @@ namespace PIBiosTables
 
             // Entries whose Desc is "Reserved" are skipped; the reserved bits are covered by
             // autoVerifyAsfRMCPReservedBootCapabilities instead.
-            ASF_RMCP tmpStr = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
+            ASF_RMCP asfRmcp = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
             //Verifying the RMCP Boot Options Capabilities Bit Mask from ASF_RMCP table data, reserved fields skipped
             Utility.BIT_DESC[] BootCapabiliteis = ASF_RMCP._bootCapabiliteisBitMap;
-            UInt32 data = (UInt32)lanmeNia.Utility.ConvertBytesToUInt(tmpStr._tableData.RemoteControlCapabilities, 0, 4);
+            UInt32 data = (UInt32)lanmeNia.Utility.ConvertBytesToUInt(asfRmcp._tableData.RemoteControlCapabilities, 0, 4);
             // Walks the bitmap from its last entry to its first, so the logged lines come out in
             // that reverse order.
             for (int i = BootCapabiliteis.Length - 1; i >= 0; --i)
@@ -1136,14 +1136,14 @@ namespace PIBiosTables
                 ui.AppendData(string.Format("{0,-8}{1,-15}{2,-15}{3,-15}\n", "", "Match", "BIOS", "AMT"), this._headingFont, this._headingColor);
 
                 //Start extracting Remote Control Capabilities (RMCP)
-                ASF_RMCP tmpStr = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
+                ASF_RMCP asfRmcp = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
                 // Bytes 0 to 3 of RemoteControlCapabilities are read as a 32-bit mask, bytes 4 and
                 // 5 as a 16-bit mask, and byte 6 as the power-state mask. The answer-sheet and
                 // automatic RMCP checks in this class read the same offsets, so all of them must
                 // change together.
-                UInt32 rmcpCapVal = (UInt32)lanmeNia.Utility.ConvertBytesToUInt(tmpStr._tableData.RemoteControlCapabilities, 0, 4);
-                UInt16 boootOptCapVal = (UInt16)lanmeNia.Utility.ConvertBytesToUInt(tmpStr._tableData.RemoteControlCapabilities, 4, 2);
-                byte powerStatesSupBitMask = tmpStr._tableData.RemoteControlCapabilities[6];
+                UInt32 rmcpCapVal = (UInt32)lanmeNia.Utility.ConvertBytesToUInt(asfRmcp._tableData.RemoteControlCapabilities, 0, 4);
+                UInt16 boootOptCapVal = (UInt16)lanmeNia.Utility.ConvertBytesToUInt(asfRmcp._tableData.RemoteControlCapabilities, 4, 2);
+                byte powerStatesSupBitMask = asfRmcp._tableData.RemoteControlCapabilities[6];
 
                 string[] remoteControlCapabilitiesNames = new String[13];
                 string[] remoteControlCapabilitiesBios = new String[13];
@@ -1330,15 +1330,15 @@ namespace PIBiosTables
             // returns false.
             outStr = "illegal watchdog timer: \n";
 
-            ASF_INFO tmpStr = (ASF_INFO)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_INFO];
+            ASF_INFO asfInfo = (ASF_INFO)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_INFO];
             // Support must go together with a nonzero MinWatchdogResetValue. Yes with 0 fails and
             // No with a nonzero value fails. Yes with, say, 30 passes, as does No with 0.
-            if ((result == DialogResponse.Yes) && (tmpStr._tableData.MinWatchdogResetValue == 0))
+            if ((result == DialogResponse.Yes) && (asfInfo._tableData.MinWatchdogResetValue == 0))
             {
                 status = false;
                 outStr += "minimum timer value is 0 while watchdog timer is supported";
             }
-            else if ((result == DialogResponse.No) && (tmpStr._tableData.MinWatchdogResetValue != 0))
+            else if ((result == DialogResponse.No) && (asfInfo._tableData.MinWatchdogResetValue != 0))
             {
                 status = false;
                 outStr += "minimum timer value is NOT 0 while watchdog timer is NOT supported";
@@ -1616,12 +1616,12 @@ namespace PIBiosTables
         /// </summary>
         private bool UIVerifyAsfRMCPBootOptions(ref IResultLogger logger)
         {
-            ASF_RMCP tmpStr = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
-            UInt32 data = (UInt32)lanmeNia.Utility.ConvertBytesToUInt(tmpStr._tableData.RemoteControlCapabilities, 0, 4);
+            ASF_RMCP asfRmcp = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
+            UInt32 data = (UInt32)lanmeNia.Utility.ConvertBytesToUInt(asfRmcp._tableData.RemoteControlCapabilities, 0, 4);
             string failureStr = "";
             bool Gui_res = false;
 
-            tmpStr.RMCPBootOptionsCapabilitiesToString(false);
+            asfRmcp.RMCPBootOptionsCapabilitiesToString(false);
             ThreadContextManager.RunFromMainThread(() =>
             {
                 BiosTablesUI1 ui = new BiosTablesUI1(this.testBlockTitle, "Review and verify ASF_RMCP Boot Option Capabilities listed below",
@@ -1632,7 +1632,7 @@ namespace PIBiosTables
 
                 try
                 {
-                    string temp = tmpStr.RMCPBootOptionsCapabilitiesToString(false);
+                    string temp = asfRmcp.RMCPBootOptionsCapabilitiesToString(false);
                     ui.AppendData("\n" + temp, this._normalFont, this._normalColor);
                 }
                 catch (Exception e)
@@ -1675,8 +1675,8 @@ namespace PIBiosTables
 
         private bool UIVerifyAsfRMCPSpecialCommands(ref IResultLogger logger)
         {
-            ASF_RMCP tmpStr = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
-            UInt16 data = (UInt16)lanmeNia.Utility.ConvertBytesToUInt(tmpStr._tableData.RemoteControlCapabilities, 4, 2);
+            ASF_RMCP asfRmcp = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
+            UInt16 data = (UInt16)lanmeNia.Utility.ConvertBytesToUInt(asfRmcp._tableData.RemoteControlCapabilities, 4, 2);
             string failureStr = "";
             bool Gui_res = false;
             ThreadContextManager.RunFromMainThread(() =>
@@ -1690,7 +1690,7 @@ namespace PIBiosTables
                 //get and display ASF_RMCP Special Commands Data from ASF_RMCP structure
                 try
                 {
-                    string temp = tmpStr.RMCPSpeicalCommandsToString(false);
+                    string temp = asfRmcp.RMCPSpeicalCommandsToString(false);
                     ui.AppendData("\n" + temp, this._normalFont, this._normalColor);
                 }
                 catch (Exception e)
@@ -1726,8 +1726,8 @@ namespace PIBiosTables
         /// </summary>
         private bool UIVerifyAsfRMCPSystemCapbilities(ref IResultLogger logger)
         {
-            ASF_RMCP tmpStr = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
-            UInt16 data = (UInt16)lanmeNia.Utility.ConvertBytesToUInt(tmpStr._tableData.RemoteControlCapabilities, 4, 2);
+            ASF_RMCP asfRmcp = (ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP];
+            UInt16 data = (UInt16)lanmeNia.Utility.ConvertBytesToUInt(asfRmcp._tableData.RemoteControlCapabilities, 4, 2);
             
             string failureStr = "";
             bool Gui_res = false;
@@ -1742,7 +1742,7 @@ namespace PIBiosTables
                 //get and display ASF_RMCP System Capabilities Data from ASF_RMCP structure
                 try
                 {
-                    string temp = tmpStr.RMCPSystemCapabilitiesToString(false);
+                    string temp = asfRmcp.RMCPSystemCapabilitiesToString(false);
                     ui.AppendData("\n" + temp, this._normalFont, this._normalColor);
                 }
                 catch (Exception e)
