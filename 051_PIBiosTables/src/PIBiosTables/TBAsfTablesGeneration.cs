@@ -1632,8 +1632,7 @@ namespace PIBiosTables
 
                 try
                 {
-                    string temp = asfRmcp.RMCPBootOptionsCapabilitiesToString(false);
-                    ui.AppendData("\n" + temp, this._normalFont, this._normalColor);
+                    ui.AppendData("\n" + asfRmcp.RMCPBootOptionsCapabilitiesToString(false), this._normalFont, this._normalColor);
                 }
                 catch (Exception e)
                 {
@@ -1690,8 +1689,7 @@ namespace PIBiosTables
                 //get and display ASF_RMCP Special Commands Data from ASF_RMCP structure
                 try
                 {
-                    string temp = asfRmcp.RMCPSpeicalCommandsToString(false);
-                    ui.AppendData("\n" + temp, this._normalFont, this._normalColor);
+                    ui.AppendData("\n" + asfRmcp.RMCPSpeicalCommandsToString(false), this._normalFont, this._normalColor);
                 }
                 catch (Exception e)
                 {
@@ -1742,8 +1740,7 @@ namespace PIBiosTables
                 //get and display ASF_RMCP System Capabilities Data from ASF_RMCP structure
                 try
                 {
-                    string temp = asfRmcp.RMCPSystemCapabilitiesToString(false);
-                    ui.AppendData("\n" + temp, this._normalFont, this._normalColor);
+                    ui.AppendData("\n" + asfRmcp.RMCPSystemCapabilitiesToString(false), this._normalFont, this._normalColor);
                 }
                 catch (Exception e)
                 {
