@@ -286,13 +286,13 @@ namespace PIBiosTables {
             // Keep this text in step with SmbiosTablesCheckExists; the numbers are the SMBIOS type
             // numbers of its entries.
             logger.LogAction("Verify that tables with types: 0,1,2,3,4,17,19 exist ");
-            string rr = "";
-            result = checkTableExist(ref rr);
+            string missingTables = "";
+            result = checkTableExist(ref missingTables);
 
             if (result) {
               logger.LogResult("SUCCESS");
             } else {
-              logger.LogResult("FAIL: " + rr);
+              logger.LogResult("FAIL: " + missingTables);
             }
 
             break;
@@ -304,9 +304,9 @@ namespace PIBiosTables {
             }
 
             logger.LogAction("Verify ASF Table(129)feilds are correct");
-            string rrr = "Incorrct Fields: ";
-            result = VerifyASFTable(ref rrr);
-            logger.LogResult(result ? "SUCCESS" : "Failure: " + rrr);
+            string asfFieldErrors = "Incorrct Fields: ";
+            result = VerifyASFTable(ref asfFieldErrors);
+            logger.LogResult(result ? "SUCCESS" : "Failure: " + asfFieldErrors);
             break;
           case 5://SmbiosTables 130
             if (_smbiosTables == null) {
@@ -316,9 +316,9 @@ namespace PIBiosTables {
             }
 
             logger.LogAction("Verify AMT Table(130) feilds are correct");
-            string r = "Incorrct Fields: ";
-            result = VerifyAMTTable(ref r);
-            logger.LogResult(result ? "SUCCESS" : "Failure: " + r);
+            string amtFieldErrors = "Incorrct Fields: ";
+            result = VerifyAMTTable(ref amtFieldErrors);
+            logger.LogResult(result ? "SUCCESS" : "Failure: " + amtFieldErrors);
             break;
           case 6://get Hw Asset Info
             try {

@@ -547,19 +547,19 @@ namespace PIBiosTables
             ui.AppendData($"{"# of Types Found", -60}", _headingFont, _headingColor);
             Intel.Manageability.HardwareAssets.VproVerificationTable hwvProInfo = AmttOriginatedHAInfo.VproTable;
             var smbiosvProInfoArray = SMBiosTables[smbiosType];
-            ArrayList smbiosvProInfoArray2 = new ArrayList();
+            ArrayList vProEntries = new ArrayList();
 
-            foreach (var x in smbiosvProInfoArray)
+            foreach (var smbiosEntry in smbiosvProInfoArray)
             {
                 // Keeps only Type 131 entries whose StructureIdentifier equals this fixed value.
                 // Other structures sharing the OEM type number are dropped before the single-entry
                 // check.
                 if (
-                   ((SMBIOS_INTEL_VPRO)x)._tableData.StructureIdentifier == 1869762678u
+                   ((SMBIOS_INTEL_VPRO)smbiosEntry)._tableData.StructureIdentifier == 1869762678u
                     )
-                    smbiosvProInfoArray2.Add(x);
+                    vProEntries.Add(smbiosEntry);
             }
-            smbiosvProInfoArray = smbiosvProInfoArray2;
+            smbiosvProInfoArray = vProEntries;
             ui.AppendData($"{(1 == smbiosvProInfoArray.Count),-10}{1,-40}{smbiosvProInfoArray.Count,-40}\n", _normalFont, _normalColor);
             numErrors += (1 == smbiosvProInfoArray.Count) ? 0 : 1;
             ui.AppendData($"\n{"Type Entry " + 1.ToString() + " Fields:"}\n", _headingFont, _headingColor);

@@ -55,19 +55,19 @@ namespace PIBiosTables {
 			SmbiosBinFileName = Path.Combine(AppConfig.ResultsLogsLocation, TestContext.TestLogDirectory, SmbiosBinFileName);
 
 			SmbiosBinFileName = Helper.GetFullPath(SmbiosBinFileName);
-			ArrayList[] al = Helper.GetSmbiosTables(SmbiosBinFileName, BiosTables.SmbiosTableTypesDesc, true);
+			ArrayList[] smbiosTables = Helper.GetSmbiosTables(SmbiosBinFileName, BiosTables.SmbiosTableTypesDesc, true);
 			for (int i = 0; i < SmbiosTablesCheckExists.Length; i++)
 			{
 				// The enum value is used directly as an index into the per-type lists, so each
 				// checked type must fall inside the array returned by GetSmbiosTables.
-				uint t = (byte)SmbiosTablesCheckExists[i];
-				if (al[t].Count == 0)
+				uint type = (byte)SmbiosTablesCheckExists[i];
+				if (smbiosTables[type].Count == 0)
 				{
 					// A separator goes in only after the first missing type, giving text such as
 					// "Missing Tables: 3, 17".
 					if (exist == false)
 						missingTables.Append(", ");
-					missingTables.Append(t);
+					missingTables.Append(type);
 					exist = false;
 				}
 			}
