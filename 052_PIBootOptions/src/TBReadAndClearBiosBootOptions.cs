@@ -160,11 +160,11 @@ namespace PIBootOptions
 
                 var connInfoEx = ConfigMeBlock.GetConnectionEx();
 
-                using (var amt1 = AMTInstanceFactory.CreateEX(connInfoEx))
+                using (var amt = AMTInstanceFactory.CreateEX(connInfoEx))
                 {
                     // Resets with no SetNextBoot call first, to check that the settings from step
                     // 1 did not carry over to this boot.
-                    amt1.Power.Reset();
+                    amt.Power.Reset();
                     logger.LogResult("Done");
                 }
 

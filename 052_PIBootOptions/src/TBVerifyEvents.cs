@@ -311,68 +311,68 @@ namespace PIBootOptions
         {
             string[] lines = File.ReadAllLines(fileName);
 
-            List<string> tc = new List<string>();
+            List<string> eventLines = new List<string>();
 
-            tc = lines.ToList();
+            eventLines = lines.ToList();
 
             // Files with fewer than three lines are treated as holding no events.
-            if (tc.Count < 3)
+            if (eventLines.Count < 3)
             {
                 return;
             }
             // Each pass drops the separator, reads lines 0 to 14 and removes them, so the next
             // block starts at index 0. A final partial block raises an index error.
-            while (tc.Count > 1)
+            while (eventLines.Count > 1)
             {
                 PetDefinition pet = new PetDefinition();
-                tc.RemoveAt(0);
+                eventLines.RemoveAt(0);
                 // Only the text after the first colon is taken; any later colon in the value cuts
                 // it short.
-                pet.Name = tc[0].Split(':')[1]; // name
-                pet.EventSensorType = PetDefinition.Parse(tc[1].Split(':')[1]);
+                pet.Name = eventLines[0].Split(':')[1]; // name
+                pet.EventSensorType = PetDefinition.Parse(eventLines[1].Split(':')[1]);
                 // Events read from the log compare on every field, so all Ignore flags are
                 // cleared.
                 pet.IgnoreEventSensorType = false;
 
-                pet.EventType = PetDefinition.Parse(tc[2].Split(':')[1]);
+                pet.EventType = PetDefinition.Parse(eventLines[2].Split(':')[1]);
                 pet.IgnoreEventType = false;
 
-                pet.EventOffset = PetDefinition.Parse(tc[3].Split(':')[1]);
+                pet.EventOffset = PetDefinition.Parse(eventLines[3].Split(':')[1]);
                 pet.IgnoreEventOffset = false;
 
-                pet.EventSourceType = PetDefinition.Parse(tc[4].Split(':')[1]).ToString();
+                pet.EventSourceType = PetDefinition.Parse(eventLines[4].Split(':')[1]).ToString();
                 pet.IgnoreEventSourceType = false;
 
-                pet.EventSeverity = PetDefinition.Parse(tc[5].Split(':')[1]);
+                pet.EventSeverity = PetDefinition.Parse(eventLines[5].Split(':')[1]);
                 pet.IgnoreEventSeverity = false;
 
-                pet.DeviceAddress = PetDefinition.Parse(tc[6].Split(':')[1]);
+                pet.DeviceAddress = PetDefinition.Parse(eventLines[6].Split(':')[1]);
                 pet.IgnoreDeviceAddress = false;
 
-                pet.SensorNumber = PetDefinition.Parse(tc[7].Split(':')[1]);
+                pet.SensorNumber = PetDefinition.Parse(eventLines[7].Split(':')[1]);
                 pet.IgnoreSensorNumber = false;
 
-                pet.Entity = PetDefinition.Parse(tc[8].Split(':')[1]);
+                pet.Entity = PetDefinition.Parse(eventLines[8].Split(':')[1]);
                 pet.IgnoreEntity = false;
 
-                pet.EntityInstance = PetDefinition.Parse(tc[9].Split(':')[1]);
+                pet.EntityInstance = PetDefinition.Parse(eventLines[9].Split(':')[1]);
                 pet.IgnoreEntityInstance = false;
 
-                pet.EventData[0] = PetDefinition.Parse(tc[10].Split(':')[1]);
+                pet.EventData[0] = PetDefinition.Parse(eventLines[10].Split(':')[1]);
                 pet.IgnoreEventData1 = false;
 
-                pet.EventData[1] = PetDefinition.Parse(tc[11].Split(':')[1]);
+                pet.EventData[1] = PetDefinition.Parse(eventLines[11].Split(':')[1]);
                 pet.IgnoreEventData2 = false;
 
-                pet.EventData[2] = PetDefinition.Parse(tc[12].Split(':')[1]);
+                pet.EventData[2] = PetDefinition.Parse(eventLines[12].Split(':')[1]);
                 pet.IgnoreEventData3 = false;
 
-                pet.EventData[3] = PetDefinition.Parse(tc[13].Split(':')[1]);
+                pet.EventData[3] = PetDefinition.Parse(eventLines[13].Split(':')[1]);
                 pet.IgnoreEventData4 = false;
 
-                pet.EventData[4] = PetDefinition.Parse(tc[14].Split(':')[1]);
+                pet.EventData[4] = PetDefinition.Parse(eventLines[14].Split(':')[1]);
                 pet.IgnoreEventData5 = false;
-                tc.RemoveRange(0, 15);
+                eventLines.RemoveRange(0, 15);
                 listOfEvents.Add(pet);
             }
         }
