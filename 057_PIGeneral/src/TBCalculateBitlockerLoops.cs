@@ -40,8 +40,8 @@ namespace PIGeneral
                 {
                     // The result is whole gigabytes plus ten, e.g. a 476 GB drive gives 486 loops.
                     Int64 OneGB = 1024 * 1024 * 1024;
-                    long DriveInfo = drive.TotalSize / OneGB;
-                    Loops = (Int32) DriveInfo + 10;
+                    long driveSizeInGB = drive.TotalSize / OneGB;
+                    Loops = (Int32) driveSizeInGB + 10;
                     StringLoops = Loops.ToString();
                     break;
                 }

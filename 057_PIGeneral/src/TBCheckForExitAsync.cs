@@ -61,14 +61,14 @@ namespace PIGeneral
             }
             catch (Exception ex)
             {
-               string s  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
+               string message  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
                 if (logger.WaitingAction != true)
                 {
-                    logger.LogActionAndResult("Error has been found while running the Test Step", s);
+                    logger.LogActionAndResult("Error has been found while running the Test Step", message);
                 }
                 else
                 {
-                    logger.LogResult(s);
+                    logger.LogResult(message);
                 }
                 return false;
             }

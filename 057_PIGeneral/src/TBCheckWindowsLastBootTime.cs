@@ -63,9 +63,9 @@ namespace PIGeneral
             {
                 DateTime parsedTime = default(DateTime);
 
-                foreach (var Object in Searcher.Get())
+                foreach (var operatingSystem in Searcher.Get())
                 {
-                    parsedTime = ManagementDateTimeConverter.ToDateTime(((ManagementObject)Object).Properties["LastBootUpTime"].Value.ToString());
+                    parsedTime = ManagementDateTimeConverter.ToDateTime(((ManagementObject)operatingSystem).Properties["LastBootUpTime"].Value.ToString());
                 }
 
                 // A default DateTime here means no row was returned, so there is nothing to store

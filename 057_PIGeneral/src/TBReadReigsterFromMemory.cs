@@ -75,16 +75,16 @@ namespace PIGeneral
                // Braces in the exception text are replaced with parentheses because the message
                // goes through format-style logging calls, where stray braces would break
                // formatting.
-               string s  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
+               string message  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
                 // If an action is already open, only its result is logged, so the action and
                 // result entries stay paired.
                 if (logger.WaitingAction != true)
                 {
-                    logger.LogActionAndResult("Error has been found while running the Test Step", s);
+                    logger.LogActionAndResult("Error has been found while running the Test Step", message);
                 }
                 else
                 {
-                    logger.LogResult(s);
+                    logger.LogResult(message);
                 }
                 return false;
 
@@ -300,14 +300,14 @@ namespace PIGeneral
             }
             catch (Exception ex)
             {
-               string s  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
+               string message  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
                 if (logger.WaitingAction != true)
                 {
-                    logger.LogActionAndResult("Error has been found while running the Test Step", s);
+                    logger.LogActionAndResult("Error has been found while running the Test Step", message);
                 }
                 else
                 {
-                    logger.LogResult(s);
+                    logger.LogResult(message);
                 }
                 return false;
 
