@@ -61,7 +61,7 @@ namespace PIGeneral
             }
             catch (Exception ex)
             {
-               string message  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
+               string message  = String.Format("Test Step Failed [{0}]", ex.Message.Replace('{', '(').Replace('}', ')'));
                 if (logger.WaitingAction != true)
                 {
                     logger.LogActionAndResult("Error has been found while running the Test Step", message);

@@ -75,7 +75,7 @@ namespace PIGeneral
                // Braces in the exception text are replaced with parentheses because the message
                // goes through format-style logging calls, where stray braces would break
                // formatting.
-               string message  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
+               string message  = String.Format("Test Step Failed [{0}]", ex.Message.Replace('{', '(').Replace('}', ')'));
                 // If an action is already open, only its result is logged, so the action and
                 // result entries stay paired.
                 if (logger.WaitingAction != true)
@@ -228,7 +228,7 @@ namespace PIGeneral
             }
             catch (Exception ex)
             {
-                string message = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
+                string message = String.Format("Test Step Failed [{0}]", ex.Message.Replace('{', '(').Replace('}', ')'));
                 if (logger.WaitingAction != true)
                 {
                     logger.LogActionAndResult("Error has been found while running the Test Step", message);
@@ -300,7 +300,7 @@ namespace PIGeneral
             }
             catch (Exception ex)
             {
-               string message  = String.Format("Test Step Failed [{0}]", (object)ex.Message.Replace('{', '(').Replace('}', ')'));
+               string message  = String.Format("Test Step Failed [{0}]", ex.Message.Replace('{', '(').Replace('}', ')'));
                 if (logger.WaitingAction != true)
                 {
                     logger.LogActionAndResult("Error has been found while running the Test Step", message);
