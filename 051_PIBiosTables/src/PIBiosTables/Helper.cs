@@ -54,8 +54,7 @@ namespace PIBiosTables
         {
             // Resolves against the executable's folder; an absolute path argument replaces it
             // entirely in Path.Combine.
-            var currDir = new FileInfo(System.Windows.Forms.Application.ExecutablePath).Directory.FullName;
-            return Path.Combine(currDir,path);
+            return Path.Combine(new FileInfo(System.Windows.Forms.Application.ExecutablePath).Directory.FullName,path);
         }
 
         /// <summary>

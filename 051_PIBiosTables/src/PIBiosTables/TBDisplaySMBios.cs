@@ -225,8 +225,7 @@ namespace PIBiosTables
                     string description;
                     // Picks the version label by the major version number. For example, "9.1"
                     // gives 2.7.1 and "7.0" gives 2.6.
-                    string ver = Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion);
-                    biosTablesUI.AppendData("System Management BIOS (SMBIOS) Version " + ver + "\n",
+                    biosTablesUI.AppendData("System Management BIOS (SMBIOS) Version " + Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion) + "\n",
                         _titleFont, _titleColor);
 
                     biosTablesUI.AppendData("\nSummary of SMBIOS Structure Tables\n",

@@ -207,9 +207,7 @@ namespace PIBiosTables
                 string description;
                 // Same version label rule as the display step: "8.0" or higher gives 2.7.1,
                 // otherwise 2.6.
-                string ver = Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion);
-
-                appendLog.AppendFormat("System Management BIOS (SMBIOS) Version " + ver + "\n");
+                appendLog.AppendFormat("System Management BIOS (SMBIOS) Version " + Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion) + "\n");
                 appendLog.AppendFormat("\nSummary of SMBIOS Structure Tables\n");
                 // Same 35/10/15 column layout as the display step, giving 60-character rows in the
                 // text log.
@@ -226,8 +224,7 @@ namespace PIBiosTables
                 }
                 appendLog.AppendFormat("\nSMBIOS Entry Point Structure\n",
                     _subTitleFont, _subTitleColor);
-                BiosTables.SMBIOS_ENTRY_POINT Entrypoint = BiosTables.GetSmbiosEntryPoint(tmsSmbiosBinFileName);
-                appendLog.AppendFormat(string.Format("\n{0}", Entrypoint.ToString()));
+                appendLog.AppendFormat(string.Format("\n{0}", BiosTables.GetSmbiosEntryPoint(tmsSmbiosBinFileName).ToString()));
                 for (int i = 0; i < BiosTables.SmbiosTableTypesDesc.Length; ++i)
                 {
                     type = BiosTables.SmbiosTableTypesDesc[i].Value;

@@ -1021,8 +1021,7 @@ namespace PIBiosTables {
           uint iType;
           string desc;
 
-          string smBiosVersion = Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion);
-          ui.AppendData("System Management BIOS (SMBIOS) Version " + smBiosVersion + "\n", _titleFont, _titleColor);
+          ui.AppendData("System Management BIOS (SMBIOS) Version " + Helper.SmbiosVersionLabel(ConfigMeBlock.MeInfo.FirmwareVersion) + "\n", _titleFont, _titleColor);
 
           ui.AppendData("\nSummary of SMBIOS Structure Tables\n", _subTitleFont, _subTitleColor);
           ui.AppendData(string.Format("\n{0,-35}{1,10}{2,15}\n", "Table Type Name", "Table Type", "Number Found"), _headingFont, _headingColor);
