@@ -50,8 +50,7 @@ namespace PIBootOptions {
         // Main execution
         public bool Exec(ref IResultLogger logger) {
             try {
-                IPAddress localHost = IPAddress.Loopback;
-                string _localHostAddress = localHost.ToString();
+                string _localHostAddress = IPAddress.Loopback.ToString();
                 List<Record> Logs;
                 // The connection is opened against the loopback address, so this step reads from
                 // firmware on the local machine.
