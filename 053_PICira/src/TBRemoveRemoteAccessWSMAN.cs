@@ -183,8 +183,7 @@ namespace PICira
             IWsmanConnection wsmanConnection = ConfigMeEntity.MeBlock.GetWsmanConnection(amtIP, false);
 
             // Get instance user initiated admin process policy rule instance
-            string amTUIServiceInstanceQueryString = "SELECT * FROM AMT_UserInitiatedConnectionService WHERE Name='Intel(r) AMT User Initiated Connection Service'";
-            IManagedReference documentRef = wsmanConnection.NewReference(amTUIServiceInstanceQueryString);
+            IManagedReference documentRef = wsmanConnection.NewReference("SELECT * FROM AMT_UserInitiatedConnectionService WHERE Name='Intel(r) AMT User Initiated Connection Service'");
             Trigger trigger = null;
 
             try
