@@ -32,8 +32,7 @@ namespace PIConfiguration
                      
                     if (AMT_Settings.Status != AMTHIMessages.AMT_STATUS.SUCCESS)
                     {
-                        var errorMsg = AMT_Settings.Status.ToString();
-                        logger.LogActionAndResult("Cancel activation", " failed.\n\r error code: " + errorMsg + "\n\r For more details about the error, you can refer to the AMT SDK API reference.");
+                        logger.LogActionAndResult("Cancel activation", " failed.\n\r error code: " + AMT_Settings.Status.ToString() + "\n\r For more details about the error, you can refer to the AMT SDK API reference.");
                         return false;
                     }
                     

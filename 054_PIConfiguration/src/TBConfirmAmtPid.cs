@@ -40,8 +40,7 @@ namespace PIConfiguration
                 // 2053 is logged as "0x805".
                 if (getPIDReturnValue != 0)
                 {
-                    string errorMsg = string.Format("0x{0}", getPIDReturnValue.ToString("x"));
-                    logger.LogActionAndResult("Get PID from SUT", " failed.\n\r error code: " + errorMsg + "\n\r For more details about the error, you can refer to the AMT SDK API reference.");
+                    logger.LogActionAndResult("Get PID from SUT", " failed.\n\r error code: " + string.Format("0x{0}", getPIDReturnValue.ToString("x")) + "\n\r For more details about the error, you can refer to the AMT SDK API reference.");
                     return false;
                 }
 

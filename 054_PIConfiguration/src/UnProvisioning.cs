@@ -246,8 +246,7 @@ namespace PIConfiguration
                 }
                 else
                 {
-                    var mperr = (PT_STATUS)status;
-                    logger.LogResult("Failed with Error code: {0}", mperr.ToString());
+                    logger.LogResult("Failed with Error code: {0}", ((PT_STATUS)status).ToString());
                     result = false;
                 }
 
