@@ -60,8 +60,7 @@ namespace PIEmulator
             {
                 // Message for the target state: waiting for S0 reads "is not in S0", waiting for
                 // shutdown reads "is in S0".
-                string s0 = (S0) ? " not" : "";
-                logger.LogActionAndResult("Polling system state", "Failed, SUT is{0} in S0 state", s0);
+                logger.LogActionAndResult("Polling system state", "Failed, SUT is{0} in S0 state", (S0) ? " not" : "");
             }
             
             return isInNewState;
