@@ -36,8 +36,7 @@ namespace PIGeneral
             {
                 PlatformInfo = false;
                 // Braces are replaced because the logger may treat the text as a format string.
-                string strException = String.Format("Test Step Failed [{0}]", e.Message.Replace('{', '(').Replace('}', ')'));
-                logger.LogActionAndResult("Error has been found while running the Test Step", strException);
+                logger.LogActionAndResult("Error has been found while running the Test Step", String.Format("Test Step Failed [{0}]", e.Message.Replace('{', '(').Replace('}', ')')));
 
             }
             return PlatformInfo;

@@ -32,8 +32,7 @@ namespace PIGeneral
                     if (File.Exists(fullPath))
                     {
                         System.Windows.Media.MediaPlayer player = new System.Windows.Media.MediaPlayer();
-                        Uri mediaLocation = new Uri(fullPath);
-                        player.Open(mediaLocation);
+                        player.Open(new Uri(fullPath));
                         player.Play();
 
                         // The delay is given in whole seconds as text, e.g. "5" gives 5000 ms.

@@ -106,8 +106,7 @@ namespace PIGeneral
                 logger.LogAction("Programming chip");
                 // The full image path is quoted so that paths containing spaces reach the tool as
                 // a single argument.
-                string programOptions = String.Format("-p {0}", "\"" + Path.GetFullPath(ImagePath) + "\"");
-                dediProgSpiWrapper.RunSpi(programOptions);
+                dediProgSpiWrapper.RunSpi(String.Format("-p {0}", "\"" + Path.GetFullPath(ImagePath) + "\""));
                 logger.LogResult("Programming- Success");               
             }
             catch (Exception e)

@@ -327,8 +327,7 @@ namespace PIGeneral
             remote.Using(
                      delegate(Utils.Wmi.IWmi proxy)
                      {
-                         Utils.Wmi.WMIInfoParser OsTypeInfo = new Utils.Wmi.WMIInfoParser(proxy);
-                         osBits = OsTypeInfo.OsBits;
+                         osBits = new Utils.Wmi.WMIInfoParser(proxy).OsBits;
                      });
 
             ConfigSystemEntity.SystemBlock.OsData.OsBits = osBits;

@@ -90,8 +90,7 @@ namespace PIGeneral
 
             // Searches all subfolders; an inaccessible subfolder makes GetFiles throw, which Exec
             // does not catch.
-            var tempFullpaths = Directory.GetFiles(path, "*.exe", SearchOption.AllDirectories).ToList();
-            return tempFullpaths.Exists(r => r.Contains("PrivacyIconClient.exe"));
+            return Directory.GetFiles(path, "*.exe", SearchOption.AllDirectories).ToList().Exists(r => r.Contains("PrivacyIconClient.exe"));
 
         }
 

@@ -34,8 +34,7 @@ namespace PIGeneral
             {
                 result = false;
 
-                string sResult = string.Format("Test Step Failed [{0}]", e.Message.Replace('{', '(').Replace('}', ')'));
-                logger.LogActionAndResult("Error has been found while running the Test Step", sResult);
+                logger.LogActionAndResult("Error has been found while running the Test Step", string.Format("Test Step Failed [{0}]", e.Message.Replace('{', '(').Replace('}', ')')));
             }
 
             return result;

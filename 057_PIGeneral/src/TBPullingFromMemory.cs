@@ -91,8 +91,7 @@ namespace PIGeneral
                             tb.StdOutput = tb.StdOutput.Remove(0, 2);
                             // Parsed as a signed int, so the hex value must fit in 8 digits; the
                             // cast to uint keeps the bit pattern.
-                            int rvInt = int.Parse(tb.StdOutput, NumberStyles.HexNumber);
-                            RegisterValue = (uint) rvInt;
+                            RegisterValue = (uint) int.Parse(tb.StdOutput, NumberStyles.HexNumber);
                             registerAddress = RegisterValue;
                         }
                     }

@@ -148,8 +148,7 @@ namespace PIGeneral
                         sb.Append("1");
                 }
 
-                UInt32 FinalValue = Convert.ToUInt32(sb.ToString(), 2);
-                return FinalValue.ToString();
+                return Convert.ToUInt32(sb.ToString(), 2).ToString();
             }
             catch (Exception ex)
             {

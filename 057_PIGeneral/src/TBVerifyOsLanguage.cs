@@ -46,8 +46,7 @@ namespace PIGeneral
             }
             else
             {
-                string languages = string.Join(",  ", osConfigs.SupportedOsLanguages);
-                logger.LogResult("Failure. The supported cultures are: {0} ", languages);
+                logger.LogResult("Failure. The supported cultures are: {0} ", string.Join(",  ", osConfigs.SupportedOsLanguages));
                 _debugLog.Info("VerifyOsLanguage end: fail");
                 return false;
 
