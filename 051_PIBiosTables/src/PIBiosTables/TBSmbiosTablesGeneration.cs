@@ -1138,13 +1138,13 @@ namespace PIBiosTables {
 
     private bool VerifyASFTable(ref string resString) {
       // 129 is the ASF type number, and only the first entry of that type is checked.
-      if (_smbiosTables[129].Count == 0) {
+      if (_smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_ASF].Count == 0) {
         resString = "Missing ASF Table";
         return false;
       }
       resString = "Incorrct Fields: ";
       bool result = true;
-      BiosTables.SMBIOS_INTEL_ASF smbiosTable = (BiosTables.SMBIOS_INTEL_ASF)_smbiosTables[129][0];
+      BiosTables.SMBIOS_INTEL_ASF smbiosTable = (BiosTables.SMBIOS_INTEL_ASF)_smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_ASF][0];
       // The strings follow the formatted area, whose size is Header.Length. Description and
       // SystemID hold string numbers that are looked up in this set.
       string[] smbiosTextStrings = BiosTables.GetSmbiosTableTextStrings(smbiosTable, (int)smbiosTable._tableData.Header.Length);
@@ -1179,13 +1179,13 @@ namespace PIBiosTables {
 
     private bool VerifyAMTTable(ref string resString) {
       // 130 is the AMT type number, and only the first entry of that type is checked.
-      if (_smbiosTables[130].Count == 0) {
+      if (_smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_AMT].Count == 0) {
         resString = "Missing AMT Table";
         return false;
       }
       resString = "Incorrct Fields: ";
       bool result = true;
-      BiosTables.SMBIOS_INTEL_AMT smbiosTable = (BiosTables.SMBIOS_INTEL_AMT)_smbiosTables[130][0];
+      BiosTables.SMBIOS_INTEL_AMT smbiosTable = (BiosTables.SMBIOS_INTEL_AMT)_smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_AMT][0];
       string[] smbiosTextStrings = BiosTables.GetSmbiosTableTextStrings(smbiosTable, (int)smbiosTable._tableData.Header.Length);
 
       if (smbiosTable._tableData.Header.Type != BiosTables.SMBIOS_INTEL_AMT.TableExpectedData._type) {

@@ -48,7 +48,7 @@ namespace PIGeneral
             ArrayList[] smbiosTables = Helper.GetSmbiosTables(SmbiosBinName, BiosTables.SmbiosTableTypesDesc, true);
 
             // Table 129 is the ASF table; a missing table yields a failure without throwing.
-            if (smbiosTables[129].Count == 0)
+            if (smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_ASF].Count == 0)
             {
                 resString = "Missing ASF Table";
                 return false;
@@ -60,7 +60,7 @@ namespace PIGeneral
             resString = "Incorrct Fields: ";
 
             bool ret = true;
-            SMBIOS_INTEL_ASF asfTable = (SMBIOS_INTEL_ASF)smbiosTables[129][0];
+            SMBIOS_INTEL_ASF asfTable = (SMBIOS_INTEL_ASF)smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_ASF][0];
             // Text fields in the table are indexes into these trailing strings, resolved below for
             // Description and SystemID.
             string[] _strings = BiosTables.GetSmbiosTableTextStrings(asfTable, asfTable._tableData.Header.Length);

@@ -50,7 +50,7 @@ namespace PIGeneral
 
             // Table 130 is the AMT table; the helper's array is sized so this index exists, but
             // the entry is null unless 130 appears in the type description list.
-            if (smbiosTables[130].Count == 0)
+            if (smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_AMT].Count == 0)
             {
                 resString = "Missing AMT Table";
                 return false;
@@ -62,7 +62,7 @@ namespace PIGeneral
             var ret = true;
 
             // Only the first table of type 130 is checked; any further copies are ignored.
-            SMBIOS_INTEL_AMT amtTable = (SMBIOS_INTEL_AMT)smbiosTables[130][0];
+            SMBIOS_INTEL_AMT amtTable = (SMBIOS_INTEL_AMT)smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_AMT][0];
             // The returned strings are discarded; the AMT checks below compare only numeric
             // fields.
             BiosTables.GetSmbiosTableTextStrings(amtTable, amtTable._tableData.Header.Length);
