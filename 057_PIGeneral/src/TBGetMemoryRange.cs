@@ -42,14 +42,14 @@ namespace PIGeneral
                                 {
                                     if (device != null)
                                     {
-                                        string s = "";
+                                        string caption = "";
 
                                         if (device["Caption"] != null)
                                         {
-                                            s = device["Caption"].ToString();
+                                            caption = device["Caption"].ToString();
                                         }
 
-                                        if (s.Contains(DeviceName))
+                                        if (caption.Contains(DeviceName))
                                         {
                                             // A match with no Name value breaks the inner loop but
                                             // leaves MemoryRange empty, so the search keeps going.
