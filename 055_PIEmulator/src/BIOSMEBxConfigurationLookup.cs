@@ -222,11 +222,11 @@ namespace PIEmulator
         /// <returns></returns>
         public bool ConfigureSOLandIDER(ref IResultLogger logger, string menuValue)
         {
-            bool result = ConfigureIDER(ref logger, menuValue);
-            bool result2 = ConfigureSOL(ref logger, menuValue);
+            bool iderChangeNeeded = ConfigureIDER(ref logger, menuValue);
+            bool solChangeNeeded = ConfigureSOL(ref logger, menuValue);
 
             // A change is needed if either IDER or SOL differs from the requested state.
-            return result || result2;
+            return iderChangeNeeded || solChangeNeeded;
         }
         public bool ConfigureIDER(ref IResultLogger logger, string menuValue)
         {
