@@ -64,7 +64,7 @@ namespace PIGeneral
                 RegisterValue = PointerStructureManager.GetValueFromPointer<uint>(ptr);
 
                 // For example, StartBit 4 and BitLength 8 keep bits 4 to 11 of the read value.
-                RegisterValue = (uint)Utility.GetBitField((ulong)RegisterValue, (uint)StartBit, (uint)BitLength, RegisterSize);
+                RegisterValue = (uint)Utility.GetBitField(RegisterValue, StartBit, BitLength, RegisterSize);
                 logger.LogResult("Register {0} has a value {1:X}.", RegisterName, RegisterValue);
 
                 result = true;
@@ -169,7 +169,7 @@ namespace PIGeneral
 
                 // The read-back value is bit-field extracted, so verification compares
                 // ValueToWrite with only the configured field.
-                RegisterValue = (uint)Utility.GetBitField((ulong)RegisterValue, (uint)StartBit, (uint)BitLength, RegisterSize);
+                RegisterValue = (uint)Utility.GetBitField(RegisterValue, StartBit, BitLength, RegisterSize);
                 logger.LogActionAndResult("Reading from memory result", "Register {0} has a value {1:X}.", RegisterName, RegisterValue);
                 this.Wait(1);
 
@@ -214,7 +214,7 @@ namespace PIGeneral
                     retValue = this.ReadFromMemory(ref logger);
                     // With a partial bit field, the same field of the written value is compared
                     // against the extracted field.
-                    if ((uint)Utility.GetBitField((ulong)ValueToWrite, (uint)StartBit, (uint)BitLength, RegisterSize) != retValue)
+                    if ((uint)Utility.GetBitField(ValueToWrite, StartBit, BitLength, RegisterSize) != retValue)
                     {
                         logger.LogActionAndResult("Result of writing to memory", "Write operation failed");
                         return false;
@@ -285,7 +285,7 @@ namespace PIGeneral
                 logger.LogAction("Reading bitField ");
 
                 // Overwrites the input property with the extracted field.
-                RegisterValue = (uint)Utility.GetBitField((ulong)RegisterValue, (uint)StartBit, (uint)BitLength, RegisterSize);
+                RegisterValue = (uint)Utility.GetBitField(RegisterValue, StartBit, BitLength, RegisterSize);
                 logger.LogResult("Register {0} has a value {1:X}.", RegisterName, RegisterValue);
 
                 if (ExpectedValue != Int32.MaxValue)
