@@ -996,7 +996,7 @@ namespace PIBiosTables
             {
                 // The current value is lowercase "true" or "false" and is compared as text.
                 // Answer-sheet values must use the same spelling, since "True" never matches.
-                string bitVal = Utility.GetBitField((UInt64)data, specialCommands[i].Value, 1, 16) == 0x1 ? "true" : "false";
+                string bitVal = Utility.GetBitField(data, specialCommands[i].Value, 1, 16) == 0x1 ? "true" : "false";
                 string specialCommandDesc = specialCommands[i].Description;
                 // List.Find returns null when no answer-sheet command has this description, and
                 // reading Value then throws. Exec's step handler catches the exception and fails
@@ -1040,7 +1040,7 @@ namespace PIBiosTables
                     // GetBitField returns the whole field, so a multi-bit entry reads "true" only
                     // when its value is exactly 1. Example: a 2-bit field holding 3 renders
                     // "false".
-                    string bitVal = Utility.GetBitField((UInt64)data, BootCapabiliteis[i].StartBit, BootCapabiliteis[i].Length, 32) == 0x1 ? "true" : "false";
+                    string bitVal = Utility.GetBitField(data, BootCapabiliteis[i].StartBit, BootCapabiliteis[i].Length, 32) == 0x1 ? "true" : "false";
                     string bootOptionDesc = BootCapabiliteis[i].Desc;
                     // A boot option that is not in the answer sheet makes Find return null, and
                     // reading Value throws. The expected text must be lowercase "true" or "false".
@@ -1162,19 +1162,19 @@ namespace PIBiosTables
                 // i here must cover the same bits as remoteControlCapabilitiesNames[i] and AMT
                 // cell i. Example: rmcpCapVal 0x00000803 gives "True" for rows 0, 1 and 7 and zero
                 // text for the three reserved rows.
-                remoteControlCapabilitiesBios[0] = (Utility.GetBitField((UInt64)rmcpCapVal, 0, 1, 32) == (UInt64)0x1).ToString();
-                remoteControlCapabilitiesBios[1] = (Utility.GetBitField((UInt64)rmcpCapVal, 1, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[2] = (Utility.GetBitField((UInt64)rmcpCapVal, 2, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[3] = string.Format("0x{0:X1}", Utility.GetBitField((UInt64)rmcpCapVal, 3, 2, 32));
-                remoteControlCapabilitiesBios[4] = (Utility.GetBitField((UInt64)rmcpCapVal, 5, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[5] = (Utility.GetBitField((UInt64)rmcpCapVal, 6, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[6] = string.Format("0x{0:X1}", Utility.GetBitField((UInt64)rmcpCapVal, 7, 4, 32));
-                remoteControlCapabilitiesBios[7] = (Utility.GetBitField((UInt64)rmcpCapVal, 11, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[8] = (Utility.GetBitField((UInt64)rmcpCapVal, 12, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[9] = (Utility.GetBitField((UInt64)rmcpCapVal, 13, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[10] = (Utility.GetBitField((UInt64)rmcpCapVal, 14, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[11] = (Utility.GetBitField((UInt64)rmcpCapVal, 15, 1, 32) == 0x1).ToString();
-                remoteControlCapabilitiesBios[12] = string.Format("0x{0:X4}", Utility.GetBitField((UInt64)rmcpCapVal, 16, 16, 32));
+                remoteControlCapabilitiesBios[0] = (Utility.GetBitField(rmcpCapVal, 0, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[1] = (Utility.GetBitField(rmcpCapVal, 1, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[2] = (Utility.GetBitField(rmcpCapVal, 2, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[3] = string.Format("0x{0:X1}", Utility.GetBitField(rmcpCapVal, 3, 2, 32));
+                remoteControlCapabilitiesBios[4] = (Utility.GetBitField(rmcpCapVal, 5, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[5] = (Utility.GetBitField(rmcpCapVal, 6, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[6] = string.Format("0x{0:X1}", Utility.GetBitField(rmcpCapVal, 7, 4, 32));
+                remoteControlCapabilitiesBios[7] = (Utility.GetBitField(rmcpCapVal, 11, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[8] = (Utility.GetBitField(rmcpCapVal, 12, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[9] = (Utility.GetBitField(rmcpCapVal, 13, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[10] = (Utility.GetBitField(rmcpCapVal, 14, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[11] = (Utility.GetBitField(rmcpCapVal, 15, 1, 32) == 0x1).ToString();
+                remoteControlCapabilitiesBios[12] = string.Format("0x{0:X4}", Utility.GetBitField(rmcpCapVal, 16, 16, 32));
 
 
                 // The reserved AMT cells are fixed at zero, in the same hex width as the BIOS
@@ -1220,13 +1220,13 @@ namespace PIBiosTables
                 // the five forced-boot flags. Example: 0x1100 sets bits 8 and 12, giving "True"
                 // for Force PXE Boot and Force CD/DVD Boot, with "0x00" and "0x0" in the reserved
                 // rows.
-                bootCapabilitiesBios[0] = string.Format("0x{0:X2}", Utility.GetBitField((UInt64)boootOptCapVal, 0, 8, 16));
-                bootCapabilitiesBios[1] = (Utility.GetBitField((UInt64)boootOptCapVal, 8, 1, 16) == 0x1).ToString();
-                bootCapabilitiesBios[2] = (Utility.GetBitField((UInt64)boootOptCapVal, 9, 1, 16) == 0x1).ToString();
-                bootCapabilitiesBios[3] = (Utility.GetBitField((UInt64)boootOptCapVal, 10, 1, 16) == 0x1).ToString();
-                bootCapabilitiesBios[4] = (Utility.GetBitField((UInt64)boootOptCapVal, 11, 1, 16) == 0x1).ToString();
-                bootCapabilitiesBios[5] = (Utility.GetBitField((UInt64)boootOptCapVal, 12, 1, 16) == 0x1).ToString();
-                bootCapabilitiesBios[6] = string.Format("0x{0:X1}", Utility.GetBitField((UInt64)boootOptCapVal, 13, 3, 16));
+                bootCapabilitiesBios[0] = string.Format("0x{0:X2}", Utility.GetBitField(boootOptCapVal, 0, 8, 16));
+                bootCapabilitiesBios[1] = (Utility.GetBitField(boootOptCapVal, 8, 1, 16) == 0x1).ToString();
+                bootCapabilitiesBios[2] = (Utility.GetBitField(boootOptCapVal, 9, 1, 16) == 0x1).ToString();
+                bootCapabilitiesBios[3] = (Utility.GetBitField(boootOptCapVal, 10, 1, 16) == 0x1).ToString();
+                bootCapabilitiesBios[4] = (Utility.GetBitField(boootOptCapVal, 11, 1, 16) == 0x1).ToString();
+                bootCapabilitiesBios[5] = (Utility.GetBitField(boootOptCapVal, 12, 1, 16) == 0x1).ToString();
+                bootCapabilitiesBios[6] = string.Format("0x{0:X1}", Utility.GetBitField(boootOptCapVal, 13, 3, 16));
 
                 // These use the same hex widths as the BIOS cells, "0x00" and "0x0". If either
                 // side used a different format string, the row would fail even when all bits are
@@ -1261,10 +1261,10 @@ namespace PIBiosTables
                 // n+4 both map to capability n, so either bit being set reports true. Example:
                 // mask 0x11 sets bits 0 and 4 and gives true for Power Cycle Reset only. Mask 0x48
                 // sets bits 3 and 6 and gives true for Power-Up and Reset.
-                systemCapabilitiesBios[0] = Utility.GetBitField((UInt64)powerStatesSupBitMask, 0, 1, 8) == 1 || Utility.GetBitField((UInt64)powerStatesSupBitMask, 4, 1, 8) == 1;
-                systemCapabilitiesBios[1] = Utility.GetBitField((UInt64)powerStatesSupBitMask, 1, 1, 8) == 1 || Utility.GetBitField((UInt64)powerStatesSupBitMask, 5, 1, 8) == 1;
-                systemCapabilitiesBios[2] = Utility.GetBitField((UInt64)powerStatesSupBitMask, 2, 1, 8) == 1 || Utility.GetBitField((UInt64)powerStatesSupBitMask, 6, 1, 8) == 1;
-                systemCapabilitiesBios[3] = Utility.GetBitField((UInt64)powerStatesSupBitMask, 3, 1, 8) == 1 || Utility.GetBitField((UInt64)powerStatesSupBitMask, 7, 1, 8) == 1;
+                systemCapabilitiesBios[0] = Utility.GetBitField(powerStatesSupBitMask, 0, 1, 8) == 1 || Utility.GetBitField(powerStatesSupBitMask, 4, 1, 8) == 1;
+                systemCapabilitiesBios[1] = Utility.GetBitField(powerStatesSupBitMask, 1, 1, 8) == 1 || Utility.GetBitField(powerStatesSupBitMask, 5, 1, 8) == 1;
+                systemCapabilitiesBios[2] = Utility.GetBitField(powerStatesSupBitMask, 2, 1, 8) == 1 || Utility.GetBitField(powerStatesSupBitMask, 6, 1, 8) == 1;
+                systemCapabilitiesBios[3] = Utility.GetBitField(powerStatesSupBitMask, 3, 1, 8) == 1 || Utility.GetBitField(powerStatesSupBitMask, 7, 1, 8) == 1;
 
                 // An AMT cell is true only when the paired PowerStates value is in the list that
                 // GetRcCapabilities gathered. The pairs are Power Cycle Reset with
@@ -1607,7 +1607,7 @@ namespace PIBiosTables
             // Passes only when bits 3-4, 7-10 and 16-31 of the 32-bit mask are all zero; no other
             // bit is inspected. Example: 0x00000867 (bits 0, 1, 2, 5, 6 and 11) passes. 0x00000008
             // fails on bit 3, and 0x00010000 fails on bit 16.
-            return (Utility.GetBitField((UInt64)data, 16, 16, 32) == 0) && (Utility.GetBitField((UInt64)data, 7, 4, 32) == 0) && (Utility.GetBitField((UInt64)data, 3, 2, 32) == 0);
+            return (Utility.GetBitField(data, 16, 16, 32) == 0) && (Utility.GetBitField(data, 7, 4, 32) == 0) && (Utility.GetBitField(data, 3, 2, 32) == 0);
         }
 
         /// <summary>
@@ -1668,8 +1668,8 @@ namespace PIBiosTables
             UInt16 data = (UInt16)lanmeNia.Utility.ConvertBytesToUInt(((ASF_RMCP)_asfInfoRecords[(int)ASF_RECORD_TYPE.ASF_RMCP])._tableData.RemoteControlCapabilities, 4, 2);
             // Only bits 8 to 12 of the 16-bit value may be set for this to pass. Example: 0x1F00
             // passes, 0x2100 fails on bit 13, and 0x0101 fails on bit 0.
-            return  lanmeNia.Utility.GetBitField((UInt64)data, 13, 3, 32) == 0 &&
-                    lanmeNia.Utility.GetBitField((UInt64)data, 0, 8, 32) == 0;
+            return  lanmeNia.Utility.GetBitField(data, 13, 3, 32) == 0 &&
+                    lanmeNia.Utility.GetBitField(data, 0, 8, 32) == 0;
         }
 
         private bool UIVerifyAsfRMCPSpecialCommands(ref IResultLogger logger)
