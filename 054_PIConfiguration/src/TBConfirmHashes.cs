@@ -35,16 +35,16 @@ namespace PIConfiguration {
                     throw new Exception("Get EnabledHashes from inputResults file");
                 }
 
-                var sep = new string[1] { "-hash-name-" };
-                var sep2 = new string[3] { "-name", "-hash", "-default" };
+                var hashSeparator = new string[1] { "-hash-name-" };
+                var fieldSeparators = new string[3] { "-name", "-hash", "-default" };
                 StringBuilder hashesDataSB = new StringBuilder();
                 // Only the text before the first "-hash-name-" is used.
-                var EnabledHashesSplit = EnabledHashes.TrimStart().Split(sep, StringSplitOptions.None);
+                var EnabledHashesSplit = EnabledHashes.TrimStart().Split(hashSeparator, StringSplitOptions.None);
                 // Expected layout per hash is "-name<name>-hash<hash>-default<flag>", so after the
                 // split index 0 is the leading text and hash i occupies indices 3i+1 (name), 3i+2
                 // (hash) and 3i+3 (default flag). Fewer entries than HashCount throw
                 // IndexOutOfRange, which the catch reports.
-                var hashesInfo = EnabledHashesSplit[0].Trim().Split(sep2, StringSplitOptions.None);
+                var hashesInfo = EnabledHashesSplit[0].Trim().Split(fieldSeparators, StringSplitOptions.None);
 
                 //Fill hashesDataSB with all the hashes data
                 for (int i = 0; i< HashCount; i++) {
