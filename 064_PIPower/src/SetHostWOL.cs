@@ -29,7 +29,7 @@ namespace PIPower
             /*******  1 - Enable/Disable  ****/
             string actionString = string.Format("Update Host Wake On Lan mode to : " + s) ;                       
             logger.LogActionAndResult(actionString, "");
-            ((IOsStateManager)remotePowerManagment).setHostWakeOnLan(Enable);
+            remotePowerManagment.setHostWakeOnLan(Enable);
 
             // A fixed wait, during which the network driver on the DUT may restart after the
             // wake-on-LAN change.
@@ -67,7 +67,7 @@ namespace PIPower
             /********          2 - Verify        *********/
             if (!isRestarted) // if not restarted we can check the new values 
             {
-                  WakeOnLanSucceed = ((IOsStateManager)new RemotePowerManagment(ConfigSystemEntity)).isSetWakeOnLanSucceed();
+                  WakeOnLanSucceed = new RemotePowerManagment(ConfigSystemEntity).isSetWakeOnLanSucceed();
                   logger.LogResult(WakeOnLanSucceed.ToString());
             }
             else

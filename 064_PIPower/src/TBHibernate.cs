@@ -34,7 +34,7 @@ namespace PIPower
 
             logger.LogAction("Hibernate the SUT via the Host OS");
 
-            ((IOsStateManager)pm).S4();
+            pm.S4();
             logger.LogResult("Done");
 
             return true;

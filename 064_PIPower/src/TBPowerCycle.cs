@@ -56,7 +56,7 @@ namespace PIPower
 
         public bool Exec(ref IResultLogger logger)
         {
-            RemotePowerManagment rpm = new RemotePowerManagment((SystemEntity)ConfigMeEntity);
+            RemotePowerManagment rpm = new RemotePowerManagment(ConfigMeEntity);
             // A zero ApsDelay is replaced by the 10000 ms default, and the replacement is written
             // back to the property.
             ApsDelay = ApsDelay.ToString() == 0.ToString() ? DEFAULT_APS_DELAY : ApsDelay;

@@ -27,7 +27,7 @@ namespace PIPower
         {
             RemotePowerManagment pm = new RemotePowerManagment(ConfigSystemEntity, UseWirelessAddress);
             logger.LogAction("Shutdown the SUT via the Host OS");
-            ((IOsStateManager)pm).S5();
+            pm.S5();
             logger.LogResult("Done");
             return true;
         }

@@ -63,9 +63,9 @@ namespace PIPower
                     // With the wireless option, the default network address in the shared
                     // configuration is overwritten with the wireless address, which also affects
                     // later steps that use this entity.
-                    if (UseWirelessAddress && ((SystemEntity)ConfigMeEntity).SystemBlock.OsData.HostNetworks.Default != null)
+                    if (UseWirelessAddress && ConfigMeEntity.SystemBlock.OsData.HostNetworks.Default != null)
                     {
-                        ((SystemEntity)ConfigMeEntity).SystemBlock.OsData.HostNetworks.Default.Address = ((SystemEntity)ConfigMeEntity).SystemBlock.OsData.HostNetworks.Wireless.Address;
+                        ConfigMeEntity.SystemBlock.OsData.HostNetworks.Default.Address = ConfigMeEntity.SystemBlock.OsData.HostNetworks.Wireless.Address;
                     }
                     if (this.CheckProvisioning)
                     {

@@ -34,7 +34,7 @@ namespace PIPower
             // With IgnoreWait, a fixed 5000 ms wait comes before the reset and none after it.
             if (IgnoreWait) Wait(5000);
 
-            ((IOsStateManager)remotePowerManagment).Reset();
+            remotePowerManagment.Reset();
 
             if (IgnoreWait) Wait(0);
             else Wait((int)RestartDelay);

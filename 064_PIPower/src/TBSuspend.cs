@@ -43,7 +43,7 @@ namespace PIPower
                 {
                     logger.LogAction("Suspending, attempt {0}", tries + 1);
                     RemotePowerManagment rpm = new RemotePowerManagment(this.ConfigSystemEntity);
-                    ((IOsStateManager)rpm).S3();
+                    rpm.S3();
                     successful = true;
                     logger.LogResult("Success");
                     // The first successful S3 call returns at once, so the check after the loop is
@@ -68,7 +68,7 @@ namespace PIPower
                     // Final attempt after all retries fail or an abort; its failure is what makes
                     // the step return false.
                     RemotePowerManagment rpm = new RemotePowerManagment(this.ConfigSystemEntity);
-                    ((IOsStateManager)rpm).S3();
+                    rpm.S3();
                     return true;
                 }
                 catch (System.Exception ex)

@@ -245,7 +245,7 @@ namespace PIPower
                     // and the 4000 ms default, a full round takes about 8 seconds. The timeout is
                     // checked only between rounds, so a run can overshoot Timeout by up to one
                     // round.
-                    Wait((int)ConsistencyInterval);  
+                    Wait(ConsistencyInterval);  
                     state = PetsPowerProvider.CurrentProvider.GetSystemState(); 
                     pollingTime = DateTime.Now - startTime;
                     // This is a bitwise test: any overlap between the read state and the expected
@@ -310,7 +310,7 @@ namespace PIPower
             // log as "1".
             consistencyStartString = string.Format("Start checking consistency. {0}, for {1} sec", description, ConsistencyInterval / 1000);
             logger.LogAction(consistencyStartString);
-            Wait((int)ConsistencyInterval);
+            Wait(ConsistencyInterval);
             // There is a single read after one interval, not continuous sampling. A drop out of
             // the state and back again within the interval goes unnoticed.
             state = PetsPowerProvider.CurrentProvider.GetSystemState();     
