@@ -64,7 +64,7 @@ namespace PIGeneralInfo
         {
             try
             {
-                MeStateValidator validator = new MeStateValidator(((SystemEntity)ConfigMeEntity).SystemBlock.PlatformData.Platform);
+                MeStateValidator validator = new MeStateValidator(ConfigMeEntity.SystemBlock.PlatformData.Platform);
                 if (MeStateValidatorWrapper.ExpectedMeState(validator, MeOperation.NONE, ConfigMeEntity, InputPowerPackage, CurrentPowerPackage).Item2 == MeConnectivity.OFF)
                 {
                     logger.LogActionAndResult("ME is not supposed to be on with current configuration", "Pass - No ME check required");

@@ -79,7 +79,7 @@ namespace PIManageabilityInfo
         {
             // The settings are changed on a deep copy, so the loopback address and the local
             // credentials do not leak into the shared configuration.
-            MeEntity localEntity = (MeEntity)((GenericEntity)ConfigMeEntity).DeepClone();
+            MeEntity localEntity = (MeEntity)ConfigMeEntity.DeepClone();
 
             // UserName and Password are expected from GetLocalSystemAccount. Missing values throw
             // instead of returning false.
