@@ -477,7 +477,7 @@ namespace  PIPSS
                                 // dialog's answers have to be in place by the time it returns.
                                 // questions and Choices must already hold the current port's text,
                                 // because the dialog is built from them.
-                                UserDialogManager.Me.DisplayGUIFromTB((ITBHandleGUI)this, new GUIEventArgs(1));
+                                UserDialogManager.Me.DisplayGUIFromTB(this, new GUIEventArgs(1));
                             }
 
                             // Element 0 of _formAnswers holds the chosen position in Choices, with
@@ -1798,7 +1798,7 @@ namespace  PIPSS
                                 }
                                 else
                                 {
-                                    UserDialogManager.Me.DisplayGUIFromTB((ITBHandleGUI)this, new GUIEventArgs(1));
+                                    UserDialogManager.Me.DisplayGUIFromTB(this, new GUIEventArgs(1));
                                 }
 
                                 // Same reading rule as in the first loop: element 0 is the

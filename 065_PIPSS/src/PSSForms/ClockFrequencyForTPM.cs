@@ -63,7 +63,7 @@ namespace PIPSS.PSSForms
                 this.rdb1X2_2X1
             })
             {
-                if (((RadioButton)amt_RadioButton).Checked)
+                if (amt_RadioButton.Checked)
                 {
                     // One Tag is an int (2) and the others are strings ("1", "0"). ToString lets
                     // both parse.
