@@ -87,8 +87,7 @@ namespace PIPSS
                 // prompting or comparing below happens for them.
                 case TestAnswersSource.ImageValues:
                     {
-                        Utils.FIT.TestFlow testFlow = new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.FlexibleIOTestPCIeController1, ImagePath, this);
-                        return testFlow.Exec(ref logger);
+                        return new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.FlexibleIOTestPCIeController1, ImagePath, this).Exec(ref logger);
                     }
                 default:
                     {

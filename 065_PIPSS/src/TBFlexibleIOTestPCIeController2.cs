@@ -82,8 +82,7 @@ namespace PIPSS
                 // checks below run for them.
                 case TestAnswersSource.ImageValues:
                     {
-                        Utils.FIT.TestFlow testFlow = new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.FlexibleIOTestPCIeController2, ImagePath, this);
-                        return testFlow.Exec(ref logger);
+                        return new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.FlexibleIOTestPCIeController2, ImagePath, this).Exec(ref logger);
                     }
                 default:
                     {

@@ -78,8 +78,7 @@ namespace PIPSS
                 // Image-value runs are handed entirely to the FIT test flow.
                 case TestAnswersSource.ImageValues:
                     {
-                        Utils.FIT.TestFlow testFlow = new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.FlexibleIOTestPCIeController3, ImagePath, this);
-                        return testFlow.Exec(ref logger);
+                        return new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.FlexibleIOTestPCIeController3, ImagePath, this).Exec(ref logger);
                     }
                 default:
                     {

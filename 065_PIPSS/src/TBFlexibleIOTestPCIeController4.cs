@@ -95,8 +95,7 @@ namespace PIPSS
                     {
                         // The image-driven flow replaces all of the checks below; this class is
                         // passed in so the flow can read its strap properties.
-                        Utils.FIT.TestFlow TestFlowEx = new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.Flexible_I_O_Controller_4, ImagePath, this);
-                        return TestFlowEx.Exec(ref logger);
+                        return new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.Flexible_I_O_Controller_4, ImagePath, this).Exec(ref logger);
                     }
                 case TestAnswersSource.QuestionsToUser:
                 default:

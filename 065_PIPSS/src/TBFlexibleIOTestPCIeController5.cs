@@ -87,8 +87,7 @@ namespace PIPSS
                 case TestAnswersSource.ImageValues:
                     {
                         // The image flow bypasses the question and verification below completely.
-                        Utils.FIT.TestFlow TestFlowEx = new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.Flexible_I_O_Controller_5, ImagePath, this);
-                        return TestFlowEx.Exec(ref logger);
+                        return new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.Flexible_I_O_Controller_5, ImagePath, this).Exec(ref logger);
                     }
                 case TestAnswersSource.QuestionsToUser:
                 default:

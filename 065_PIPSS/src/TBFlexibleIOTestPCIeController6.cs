@@ -94,8 +94,7 @@ namespace PIPSS
                     {
                         // The image-driven flow replaces the question and verification below; this
                         // object is passed in so the flow can read the strap values.
-                        Utils.FIT.TestFlow TestFlowEx = new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.Flexible_I_O_Controller_6, ImagePath, this);
-                        return TestFlowEx.Exec(ref logger);
+                        return new Utils.FIT.TestFlow(TestFlowSheetPath, Utils.FIT.FitStepsName.StepsName.Flexible_I_O_Controller_6, ImagePath, this).Exec(ref logger);
                     }
 
                 case TestAnswersSource.QuestionsToUser:

@@ -90,8 +90,7 @@ namespace PIPSS
                 case TestAnswersSource.ImageValues:
                     // The image flow runs the whole flash descriptor soft strap step, not a check
                     // for this controller alone.
-                    TestFlow tf = new TestFlow(TestFlowSheetPath, FitStepsName.StepsName.FlashDescriptorSoftStrap, ImagePath,this);
-                    return tf.Exec(ref logger);
+                    return new TestFlow(TestFlowSheetPath, FitStepsName.StepsName.FlashDescriptorSoftStrap, ImagePath,this).Exec(ref logger);
                 //In case of manual testing
                 default:
 

@@ -84,8 +84,7 @@ namespace PIPSS
                 //In case it is from Image
                 case TestAnswersSource.ImageValues:
                     // The image flow covers the whole flash descriptor soft strap step.
-                    TestFlow tf = new TestFlow(TestFlowSheetPath, FitStepsName.StepsName.FlashDescriptorSoftStrap, ImagePath, this);
-                    return tf.Exec(ref logger);
+                    return new TestFlow(TestFlowSheetPath, FitStepsName.StepsName.FlashDescriptorSoftStrap, ImagePath, this).Exec(ref logger);
                 //In case of manual testing
                 default:
 

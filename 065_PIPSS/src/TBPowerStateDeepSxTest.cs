@@ -71,8 +71,7 @@ namespace PIPSS
                 case TestAnswersSource.ImageValues:
                     // This instance is passed in so the flow can reach its paths and the IsManual
                     // property through IManualOrAutomatedTeststep.
-                    TestFlow testFlow = new TestFlow(this.TestFlowSheetPath, FitStepsName.StepsName.PowerStateDeepSx, this.ImagePath, this);
-                    return testFlow.Exec(ref logger);
+                    return new TestFlow(this.TestFlowSheetPath, FitStepsName.StepsName.PowerStateDeepSx, this.ImagePath, this).Exec(ref logger);
 
                 // Every source other than ImageValues uses the answer sheet or the yes/no dialog.
                 default:

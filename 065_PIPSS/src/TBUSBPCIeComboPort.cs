@@ -87,8 +87,7 @@ namespace PIPSS
                     // USBPCIeComboPortName must match a FitStepsName.StepsName member, ignoring
                     // case; otherwise Enum.Parse throws here, outside any try, and the exception
                     // leaves Exec.
-                    TestFlow steps = new TestFlow(TestFlowSheetPath, (FitStepsName.StepsName)Enum.Parse(typeof(FitStepsName.StepsName), USBPCIeComboPortName, true), ImagePath, this);
-                    return steps.Exec(ref logger);
+                    return new TestFlow(TestFlowSheetPath, (FitStepsName.StepsName)Enum.Parse(typeof(FitStepsName.StepsName), USBPCIeComboPortName, true), ImagePath, this).Exec(ref logger);
 
                 case TestAnswersSource.QuestionsToUser:
                 // Any source other than image values falls back to asking, either from the answer

@@ -95,8 +95,7 @@ namespace PIPSS
                 case TestAnswersSource.ImageValues:
                     // The step name is parsed from USBPCIeComboPortName, ignoring case. A name
                     // that is not a StepsName member throws here, outside any try in this method.
-                    TestFlow tf = new TestFlow(TestFlowSheetPath, (FitStepsName.StepsName)Enum.Parse(typeof(FitStepsName.StepsName), USBPCIeComboPortName, true), ImagePath, this);
-                    return tf.Exec(ref logger);
+                    return new TestFlow(TestFlowSheetPath, (FitStepsName.StepsName)Enum.Parse(typeof(FitStepsName.StepsName), USBPCIeComboPortName, true), ImagePath, this).Exec(ref logger);
                 //In case of manual testing
                 default:
                     PassResult = false;

@@ -49,8 +49,7 @@ namespace PIPSS
         // The image-values path hands the whole step to TestFlow at Step2, and the manual or
         // answer-sheet logic below does not run.
         case TestAnswersSource.ImageValues:
-          TestFlow fit = new TestFlow(TestFlowSheetPath, FitStepsName.StepsName.Step2, ImagePath, this);
-          return fit.Exec(ref logger);
+          return new TestFlow(TestFlowSheetPath, FitStepsName.StepsName.Step2, ImagePath, this).Exec(ref logger);
 
         // Every other answer source, including an unparsed one, falls back to the dialog or the
         // answer sheet.
