@@ -145,8 +145,7 @@ namespace PIPower
         {
             // The name says it updates, but this only reports whether the provider is manual and
             // leaves the assignment to the caller.
-            bool retVal = PowerProviderHelper.IsManualProvider(apsDevice.ProviderType);
-            return retVal;
+            return PowerProviderHelper.IsManualProvider(apsDevice.ProviderType);
         }
         #endregion
 

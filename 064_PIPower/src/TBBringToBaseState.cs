@@ -512,8 +512,7 @@ namespace PIPower
         {
             // There is no Connectivity with Host
             logger.LogActionAndResult("Recovery", "Reset Host");
-            TBResetButton resetButton = new TBResetButton();
-            resetButton.Exec(ref logger);
+            new TBResetButton().Exec(ref logger);
         }
 
         /// <summary>

@@ -35,8 +35,7 @@ namespace PIPower
                 isS0 = false;
 
                 // The actual state is read only on failure, to help find out why the check failed.
-                SystemState ss = PetsPowerProvider.CurrentProvider.GetSystemState();
-                logger.LogActionAndResult("Actual power State:", ss.ToString());
+                logger.LogActionAndResult("Actual power State:", PetsPowerProvider.CurrentProvider.GetSystemState().ToString());
             }
 
             return isS0;

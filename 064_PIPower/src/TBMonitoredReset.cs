@@ -120,8 +120,7 @@ namespace PIPower
                 case PowerCommandType.ApsM3Reset:
                     // The remote M3 reset reports no status, so this path always returns true if
                     // no exception is thrown.
-                    IOsStateManager remoteM3Reset = new RemotePowerManagment(ConfigMeEntity);
-                    remoteM3Reset.Reset();
+                    new RemotePowerManagment(ConfigMeEntity).Reset();
                     return true;
                 case PowerCommandType.WarmReset:
                     RCOPowerReset tbRCO = new RCOPowerReset { ConfigMeBlock = ConfigMeEntity.MeBlock };

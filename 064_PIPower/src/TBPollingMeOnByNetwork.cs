@@ -114,8 +114,7 @@ namespace PIPower
 
                         Wait((int)PollingInterval);
                         wsman = ConfigMeEntity.MeBlock.GetWsmanConnection(address, UseWirelessAddress);
-                        IManagedReference res = wsman.NewReference(CimClassesUtils.GetQueryString(CimClassesUtils.CIM_SOFTWARE_IDENTITY_NAME, CimClassesUtils.CIM_SOFTWARE_IDENTITY_CORE_VERSION_KEY));
-                        res.Get();
+                        wsman.NewReference(CimClassesUtils.GetQueryString(CimClassesUtils.CIM_SOFTWARE_IDENTITY_NAME, CimClassesUtils.CIM_SOFTWARE_IDENTITY_CORE_VERSION_KEY)).Get();
 
                         logger.LogResult("Success! ME is alive and responding, closing connection now.");
                         wsman.Close();

@@ -89,8 +89,7 @@ namespace PIPower
                     // Gives the SUT ApsDelay milliseconds to boot before the S0 check decides the
                     // step result.
                     Wait((int)ApsDelay);
-                    TBCheckS0 tb = new TBCheckS0();
-                    return tb.Exec(ref logger);    
+                    return new TBCheckS0().Exec(ref logger);    
                 }
 
 

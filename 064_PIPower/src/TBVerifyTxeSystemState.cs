@@ -185,8 +185,7 @@ namespace PIPower
             if (expectedState.Count == 1)
             {
                 logger.LogAction("Expected System State");
-                string stateText = "System State: " + expectedState[0].Item1.ToString().ToUpper();
-                logger.LogResult(stateText);
+                logger.LogResult("System State: " + expectedState[0].Item1.ToString().ToUpper());
             }
             return expectedState;
         }
