@@ -25,7 +25,7 @@ namespace PIPower
 
         public double PollingInterval { get; set; }
 
-        private bool UpdatePollingInterval(ApsDevice apsDevice)
+        private bool UpdatePollingIntervalNeeded(ApsDevice apsDevice)
         {
             return PowerProviderHelper.IsManualProvider(apsDevice.ProviderType);
         }
@@ -39,7 +39,7 @@ namespace PIPower
         {
             try
             {
-                if (UpdatePollingInterval(ConfigSystemEntity.DeviceBlock.Aps))
+                if (UpdatePollingIntervalNeeded(ConfigSystemEntity.DeviceBlock.Aps))
                 {
                     PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
                 }

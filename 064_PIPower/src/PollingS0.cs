@@ -50,7 +50,7 @@ namespace PIPower
         const double DEFAULT_POLLING_INTERVAL = 250;
 
         private const double DEFAULT_MANUAL_POLLING_INTERVAL = 2000;
-        private bool UpdatePollingInterval(ApsDevice apsDevice)
+        private bool UpdatePollingIntervalNeeded(ApsDevice apsDevice)
         {
             return PowerProviderHelper.IsManualProvider(apsDevice.ProviderType);
         }
@@ -83,7 +83,7 @@ namespace PIPower
                 try
                 {
                     bool res = true;
-                    if (UpdatePollingInterval(ConfigSystemEntity.DeviceBlock.Aps))
+                    if (UpdatePollingIntervalNeeded(ConfigSystemEntity.DeviceBlock.Aps))
                     {
                         PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
                     }

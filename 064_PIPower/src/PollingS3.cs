@@ -39,7 +39,7 @@ namespace PIPower
         [ConfigMember]
         public DeviceBlock ConfigDeviceBlock { get; set; }
 
-        private bool UpdatePollingInterval(ApsDevice apsDevice)
+        private bool UpdatePollingIntervalNeeded(ApsDevice apsDevice)
         {
             return PowerProviderHelper.IsManualProvider(apsDevice.ProviderType);
         }
@@ -69,7 +69,7 @@ namespace PIPower
 
             // A manual provider forces a 2000 ms interval, but a zero value is still replaced with
             // 250 below.
-            if (UpdatePollingInterval(ConfigDeviceBlock.Aps))
+            if (UpdatePollingIntervalNeeded(ConfigDeviceBlock.Aps))
             {
                 PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
             }

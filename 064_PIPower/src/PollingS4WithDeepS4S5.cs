@@ -33,7 +33,7 @@ namespace PIPower
         public SystemBlock ConfigSystemBlock { get; set; }
 
 
-        private static bool UpdatePollingInterval(ApsDevice apsDevice)
+        private static bool UpdatePollingIntervalNeeded(ApsDevice apsDevice)
         {
             return PowerProviderHelper.IsManualProvider(apsDevice.ProviderType);
         }
@@ -52,7 +52,7 @@ namespace PIPower
 
         public bool Exec(ref IResultLogger logger)
         {
-            if (UpdatePollingInterval(ConfigMeEntity.DeviceBlock.Aps))
+            if (UpdatePollingIntervalNeeded(ConfigMeEntity.DeviceBlock.Aps))
             {
                 PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
             }

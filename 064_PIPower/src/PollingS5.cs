@@ -38,7 +38,7 @@ namespace PIPower
 
         const double DEFAULT_POLLING_INTERVAL = 250;
         private const double DEFAULT_MANUAL_POLLING_INTERVAL = 2000;
-        private bool UpdatePollingInterval(ApsDevice apsDevice)
+        private bool UpdatePollingIntervalNeeded(ApsDevice apsDevice)
         {
             return PowerProviderHelper.IsManualProvider(apsDevice.ProviderType);
         }
@@ -67,7 +67,7 @@ namespace PIPower
            
             
 
-            if (UpdatePollingInterval(ConfigDeviceBlock.Aps))
+            if (UpdatePollingIntervalNeeded(ConfigDeviceBlock.Aps))
             {
                 PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
             }

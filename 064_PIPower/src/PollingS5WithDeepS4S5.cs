@@ -141,10 +141,9 @@ namespace PIPower
         /// </summary>
         /// <param name="apsDevice">Aps Entity for getting the provider type</param>
         /// <returns>wether the polling interval was update to DEFAULT_MANUAL_POLLING_INTERVAL</returns>
-        private bool UpdatePollingInterval(ApsDevice apsDevice)
+        private bool UpdatePollingIntervalNeeded(ApsDevice apsDevice)
         {
-            // The name says it updates, but this only reports whether the provider is manual and
-            // leaves the assignment to the caller.
+            // This only reports whether the provider is manual and leaves the assignment to the caller.
             return PowerProviderHelper.IsManualProvider(apsDevice.ProviderType);
         }
         #endregion
@@ -159,7 +158,7 @@ namespace PIPower
         {
             // The manual-provider override runs before the zero check, so with a manual provider
             // the configured PollingInterval is always replaced by 2000.
-            if (UpdatePollingInterval(ConfigMeEntity.DeviceBlock.Aps))
+            if (UpdatePollingIntervalNeeded(ConfigMeEntity.DeviceBlock.Aps))
             {
                 PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
             }

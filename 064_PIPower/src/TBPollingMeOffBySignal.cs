@@ -33,7 +33,7 @@ namespace PIPower
         const double DefaultPollingInterval = 250;//ms
         const double DEFAULT_MANUAL_POLLING_INTERVAL = 2000; // ms Polling interval for manual Syscalls
 
-        private bool UpdatePollingInterval(DeviceBlock configDeviceBlock)
+        private bool UpdatePollingIntervalNeeded(DeviceBlock configDeviceBlock)
         {
             if (PowerProviderHelper.IsManualProvider(configDeviceBlock.Aps.ProviderType))
             {
@@ -61,7 +61,7 @@ namespace PIPower
 
             Timeout = Timeout.ToString() == 0.ToString() ? DefaultTimeout : Timeout;
             
-            if (UpdatePollingInterval(ConfigMeEntity.DeviceBlock))
+            if (UpdatePollingIntervalNeeded(ConfigMeEntity.DeviceBlock))
             {
                 PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
             }

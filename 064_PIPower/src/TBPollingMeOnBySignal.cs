@@ -34,7 +34,7 @@ namespace PIPower
         const double DefaultPollingInterval = 250;//ms
         const double DEFAULT_MANUAL_POLLING_INTERVAL = 2000; // ms Polling interval for manual Syscalls
 
-        private bool UpdatePollingInterval(DeviceBlock configDeviceBlock)
+        private bool UpdatePollingIntervalNeeded(DeviceBlock configDeviceBlock)
         {
             if (PowerProviderHelper.IsManualProvider(configDeviceBlock.Aps.ProviderType))
             {
@@ -67,7 +67,7 @@ namespace PIPower
             logger.LogActionAndResult("Expected ME Signal", expectedMeState.Item1.ToString());
             bool result = false;
 
-            if (UpdatePollingInterval(ConfigMeEntity.DeviceBlock))
+            if (UpdatePollingIntervalNeeded(ConfigMeEntity.DeviceBlock))
             {
                 PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
             }
