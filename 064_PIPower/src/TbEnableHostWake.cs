@@ -462,12 +462,12 @@ namespace PIPower
                                 // caption line. Array.IndexOf returns the first matching line, so
                                 // two identical caption lines both map to the first block.
                                 string[] networkAdapterInfo = lines2.Skip(Array.IndexOf(lines2, searchResult)).Take(40).ToArray();
-                                string result3 = Array.Find(networkAdapterInfo, prm => prm.Contains("Description"));
+                                string descriptionLine = Array.Find(networkAdapterInfo, prm => prm.Contains("Description"));
                                 // A device line matches when it is a substring of the whole
                                 // Description line, so a short device name can match several
                                 // adapters. Empty lines are skipped because an empty string is
                                 // contained in every description.
-                                string[] foundDevices = lines.Where(device => result3.Contains(device) == true && device.Length > 0).ToArray();
+                                string[] foundDevices = lines.Where(device => descriptionLine.Contains(device) == true && device.Length > 0).ToArray();
                                 foreach (string device_name in foundDevices)
                                 {
                                     // PnPCapabilities is compared as the string form of the
@@ -478,7 +478,7 @@ namespace PIPower
                                     string disable = "0";
                                     // The description text comes from the part of the line after
                                     // the ipconfig dotted label.
-                                    string networkDescription = parseString.parseInfoOutput(result3, adaptorDescriptionWin10).Trim();
+                                    string networkDescription = parseString.parseInfoOutput(descriptionLine, adaptorDescriptionWin10).Trim();
                                     string newNetworkDescription = networkDescription;
                                     // now I need to remove the last occurrence of # from the network description
                                     if (networkDescription.Contains("#"))
@@ -698,13 +698,13 @@ namespace PIPower
                             {
                                 // The adapter's block is taken as the 40 lines starting at its
                                 // caption line, so a Description line further down than that is
-                                // not found and result3 stays null.
+                                // not found and descriptionLine stays null.
                                 string[] networkAdapterInfo = lines2.Skip(Array.IndexOf(lines2, searchResult)).Take(40).ToArray();
-                                string result3 = Array.Find(networkAdapterInfo, prm => prm.Contains("Description"));
+                                string descriptionLine = Array.Find(networkAdapterInfo, prm => prm.Contains("Description"));
                                 // A device line matches when it is a substring of the whole
                                 // Description line. Empty lines are skipped because every string
                                 // contains the empty string.
-                                string[] foundDevices = lines.Where(device => result3.Contains(device) == true && device.Length > 0).ToArray();
+                                string[] foundDevices = lines.Where(device => descriptionLine.Contains(device) == true && device.Length > 0).ToArray();
                                 foreach (string device_name in foundDevices)
                                 {
                                     // This count is updated but never read.
@@ -716,7 +716,7 @@ namespace PIPower
                                     string enable = "1";
                                     string disable = "0";
 
-                                    string networkDescription = parseString.parseInfoOutput(result3, adaptorDescriptionWin10).Trim();
+                                    string networkDescription = parseString.parseInfoOutput(descriptionLine, adaptorDescriptionWin10).Trim();
                                     string newNetworkDescription = networkDescription;
                                     // now I need to remove the last occurrence of # from the network description
                                     if (networkDescription.Contains("#"))
