@@ -64,7 +64,7 @@ namespace PIPSS.PSSForms
       private void BiosBlockSize_FormClosing(object sender, FormClosingEventArgs e)
       {
          // Determine the selected boot block size
-         int lpo = -1;
+         int blockSizeCode = -1;
          List<AMT_SW_GUI.AMT_RadioButton> RbtnList = new List<AMT_SW_GUI.AMT_RadioButton>();
          RbtnList.Add(this.rdb1X2_2X1);
          RbtnList.Add(this.rdb1X4);
@@ -87,7 +87,7 @@ namespace PIPSS.PSSForms
             {
                // Tag is an int on the first three buttons and a string on the rest, so ToString
                // before Parse accepts both. Codes run from 0 (64 KB) to 7 (8 MB).
-               lpo = int.Parse(button.Tag.ToString());
+               blockSizeCode = int.Parse(button.Tag.ToString());
                break;
             }
          }
@@ -95,7 +95,7 @@ namespace PIPSS.PSSForms
 
          // This runs on every close, including the window's close box, so each close appends one
          // entry: the code, or -1 when nothing is checked.
-         this.Answers.Add(lpo);
+         this.Answers.Add(blockSizeCode);
       }
 
       private void amT_RadioButton1_CheckedChanged(object sender, EventArgs e)
