@@ -48,8 +48,8 @@ namespace PIPower
                 // Compared as strings, so a configured interval of exactly zero becomes 250 ms;
                 // the manual setting above already overrides any configured value.
                 PollingInterval = PollingInterval.ToString() == 0.ToString() ? DEFAULT_POLLING_INTERVAL : PollingInterval;
-                logger.LogActionAndResult("G3 Timeout", string.Format("{0} seconds", Timeout/1000));
-                logger.LogActionAndResult("G3 Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval/1000));
+                logger.LogActionAndResult("G3 Timeout", string.Format("{0} seconds", Timeout/Const.SECOND));
+                logger.LogActionAndResult("G3 Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval/Const.SECOND));
                 logger.LogAction("Start Polling");
                 DateTime start = DateTime.Now;
                 TimeSpan pollingTime = default(TimeSpan);

@@ -96,8 +96,8 @@ namespace PIPower
 
                     //Add the initial state of the test step
 
-                    logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
-                    logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+                    logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
+                    logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / Const.SECOND));
                     logger.LogAction("Start Polling S0 Signal");
 
                     DateTime startTime = DateTime.Now;

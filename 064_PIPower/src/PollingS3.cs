@@ -78,8 +78,8 @@ namespace PIPower
 
             PollingInterval = PollingInterval.ToString() == 0.ToString() ? DEFAULT_POLLING_INTERVAL : PollingInterval;
             //Add the initial state of the test step
-            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
-            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
+            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / Const.SECOND));
             logger.LogAction("Start Polling");
             DateTime startTime = DateTime.Now;
             // Logged as the S3 polling time, then reused below for the time S3 held.
@@ -121,7 +121,7 @@ namespace PIPower
             TimeSpan s3PollingTime = pollingTime;
 
             logger.LogResult("Done, SUT is in S3. Polling time {0}", pollingTime.ToString());
-            logger.LogActionAndResult("Start checking consistency staying in S3 for ", string.Format("{0} seconds", ConsistancyInterval / 1000));
+            logger.LogActionAndResult("Start checking consistency staying in S3 for ", string.Format("{0} seconds", ConsistancyInterval / Const.SECOND));
             // The consistency window starts now and is not counted against Timeout.
             startTime = DateTime.Now;
             sys3 = true;
@@ -141,8 +141,8 @@ namespace PIPower
                 }
                 else if (!sys3)
                 {
-                    if (_debugLog.IsDebugEnabled) { _debugLog.Debug(string.Format("Consistency Error: SUT didn't stay in S3 for {0} seconds", ConsistancyInterval / 1000)); }
-                    logger.LogActionAndResult("Consistency Error: SUT didn't stay in S3 for", string.Format("{0} seconds", ConsistancyInterval / 1000));
+                    if (_debugLog.IsDebugEnabled) { _debugLog.Debug(string.Format("Consistency Error: SUT didn't stay in S3 for {0} seconds", ConsistancyInterval / Const.SECOND)); }
+                    logger.LogActionAndResult("Consistency Error: SUT didn't stay in S3 for", string.Format("{0} seconds", ConsistancyInterval / Const.SECOND));
                     return false;
                 }
             }
@@ -151,7 +151,7 @@ namespace PIPower
 
             if (AbortPending)
             {
-                logger.LogResult("Polling stopped before S3 was held for {0} seconds", ConsistancyInterval / 1000);
+                logger.LogResult("Polling stopped before S3 was held for {0} seconds", ConsistancyInterval / Const.SECOND);
                 return false;
             }
 

@@ -69,8 +69,8 @@ namespace PIPower
             PollingInterval = PollingInterval.ToString() == 0.ToString() ? DEFAULT_POLLING_INTERVAL : PollingInterval;
 
             //Add the initial state of the test step
-            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
-            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
+            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / Const.SECOND));
 
             // The target state is fixed once, from the power source read at the start of the step.
             SystemState state = msuState ? SystemState.S4 : SystemState.DeepSx;

@@ -97,9 +97,9 @@ namespace PIPower
 
 
             //Add the initial state of the test step
-            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
+            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
             logger.LogActionAndResult("Polling Interval (time to wait before each try)",
-                    string.Format("{0} seconds", PollingInterval / 1000));
+                    string.Format("{0} seconds", PollingInterval / Const.SECOND));
 
             SystemState state = msuState ? SystemState.S5 : SystemState.DeepSx;
 

@@ -42,7 +42,7 @@ namespace PIPower
                 Wait(_restartDelay);
 
                 // Integer division truncates, so 1500 ms logs as 1 second.
-                logger.LogActionAndResult("Polling timeout for {0} seconds", "Done", _restartDelay / 1000);
+                logger.LogActionAndResult("Polling timeout for {0} seconds", "Done", _restartDelay / Const.SECOND);
                 return true;
             }
             catch (Exception ex)

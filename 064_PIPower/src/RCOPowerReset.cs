@@ -72,7 +72,7 @@ namespace PIPower
                     Wait(_restartDelay, false);
 
                     // Integer division means a delay below 1000 ms is logged as 0 seconds.
-                    logger.LogActionAndResult("Polling timeout for {0} seconds", "Done", _restartDelay / 1000);
+                    logger.LogActionAndResult("Polling timeout for {0} seconds", "Done", _restartDelay / Const.SECOND);
 
                     return true;
                 }

@@ -59,7 +59,7 @@ namespace PIPower
             // before any packet is sent.
             if (PreS0TransitionDelay > 0)
             {
-                logger.LogActionAndResult("Delay Before moving to S0", $"{PreS0TransitionDelay / 1000} seconds");
+                logger.LogActionAndResult("Delay Before moving to S0", $"{PreS0TransitionDelay / Const.SECOND} seconds");
                 Wait((int)PreS0TransitionDelay);
             }
             logger.LogAction("Checking for User Input MAC Address");
@@ -92,7 +92,7 @@ namespace PIPower
 
             logger.LogAction("Polling Interval (time to wait before sending next magic packet)");
             // Integer division: 2000 ms logs as 2 seconds.
-            logger.LogResult("{0} seconds", POLLING_INTERVAL / 1000);
+            logger.LogResult("{0} seconds", POLLING_INTERVAL / Const.SECOND);
 
             Wait(1);
 

@@ -33,7 +33,7 @@ namespace PIPower
                 {
                     logger.LogActionAndResult("Creating AMT instance", "Succeeded");
                     // Timeout is in milliseconds, so 30000 is logged as 30 seconds.
-                    logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
+                    logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
                     DateTime start = DateTime.Now;
                     TimeSpan ts = DateTime.Now - start;
 

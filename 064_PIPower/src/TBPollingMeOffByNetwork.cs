@@ -82,8 +82,8 @@ namespace PIPower
                 // configured values unless they are exactly zero.
                 Timeout = (Timeout.ToString() == 0.ToString()) ? DefaultTimeout : Timeout;
 
-                logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
-                logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+                logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
+                logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / Const.SECOND));
 
                 logger.LogAction("Check if ME is Off");
 

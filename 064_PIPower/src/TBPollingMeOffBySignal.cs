@@ -65,8 +65,8 @@ namespace PIPower
             {
                 PollingInterval = DEFAULT_MANUAL_POLLING_INTERVAL;
             }
-            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
-            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
+            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / Const.SECOND));
 
             logger.LogAction("Start Polling");
             var startPollingTime = DateTime.Now;

@@ -97,8 +97,8 @@ namespace PIPower
                 PollingInterval = PollingInterval.ToString() == 0.ToString() ? DEFAULT_POLLING_INTERVAL : PollingInterval;
                 Timeout = Timeout.ToString() == 0.ToString() ? DEFAULT_TIMEOUT : Timeout;
 
-                logger.LogActionAndResult("Polling ME On By Network Timeout", string.Format("{0} seconds", Timeout / 1000));
-                logger.LogActionAndResult("Polling ME On By Network Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+                logger.LogActionAndResult("Polling ME On By Network Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
+                logger.LogActionAndResult("Polling ME On By Network Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / Const.SECOND));
 
 
                 logger.LogAction("Checking if ME is up and AMT is configured");

@@ -76,8 +76,8 @@ namespace PIPower
 
             Timeout = Timeout.ToString() == 0.ToString() ? DefaultTimeout : Timeout;
 
-            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
-            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
+            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / Const.SECOND));
             logger.LogAction("Start Polling");
             var startPollingTime = DateTime.Now;
             TimeSpan diff = default(TimeSpan);

@@ -33,7 +33,7 @@ namespace PIPower
 
             if (PreS0TransitionDelay > 0)
             {
-                logger.LogActionAndResult("Delay Before moving to S0", $"{PreS0TransitionDelay / 1000} seconds");
+                logger.LogActionAndResult("Delay Before moving to S0", $"{PreS0TransitionDelay / Const.SECOND} seconds");
                 Wait((int)PreS0TransitionDelay);
             }
             // String comparison means only a delay that formats as "0" takes the short-press path;

@@ -109,8 +109,8 @@ namespace PIPower
             TimeSpan PollingTime = new TimeSpan();
             try
             {
-                logger.LogActionAndResult(@"Timeout for reading PPFEAR0 and PPFEAR1 register values", string.Format(@"{0} seconds", TIMEOUT_READING / 1000));
-                _debugLog.Info("Timeout for reading : " + (TIMEOUT_READING / 1000).ToString());
+                logger.LogActionAndResult(@"Timeout for reading PPFEAR0 and PPFEAR1 register values", string.Format(@"{0} seconds", TIMEOUT_READING / Const.SECOND));
+                _debugLog.Info("Timeout for reading : " + (TIMEOUT_READING / Const.SECOND).ToString());
                 // PWRMBASE is read once before the loop. On newer platforms it stays 0 and is
                 // never used.
                 if (PchSpiFlash.PlatformVersion < (uint)PlatformVersion.ExtremePeak1) GetPWRMBASE(logger, out PWRMBASERegisterValue); // Newer platforms will be using other value from memory4k(0XFE010000)

@@ -107,8 +107,8 @@ namespace PIPower
 
             
 
-            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / 1000));
-            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / 1000));
+            logger.LogActionAndResult("Timeout", string.Format("{0} seconds", Timeout / Const.SECOND));
+            logger.LogActionAndResult("Polling Interval (time to wait before each try)", string.Format("{0} seconds", PollingInterval / Const.SECOND));
             logger.LogActionAndResult("Trigger", Trigger.ToString());
             logger.LogAction("Configured Low Power Details");
             logger.LogResult("LowPowerConfiguration: {0},  LowPowerPolicy: {1},  LowPowerSourcePolicy:{2} ",
@@ -264,7 +264,7 @@ namespace PIPower
             {
                 Wait((int)PollingDelay);
                 startTime = DateTime.Now;
-                logger.LogActionAndResult("Polling Delay Time", string.Format("{0} seconds", PollingDelay/1000));
+                logger.LogActionAndResult("Polling Delay Time", string.Format("{0} seconds", PollingDelay/Const.SECOND));
             }
 
             string result = string.Empty;
@@ -355,8 +355,8 @@ namespace PIPower
             if (_debugLog.IsDebugEnabled) _debugLog.Debug("Done Polling");
 
             result = deepSxSignalSupported ?
-                string.Format("Succeeded, SUT is in {0}, Deep Sleep State {1} . Polling time for Expected State is {2} sec.", systemState, deepSx, pollingTime.TotalMilliseconds / 1000) :
-                string.Format("Succeeded, SUT is in {0}. Polling time for Expected State is {1} sec.", systemState, pollingTime.TotalMilliseconds / 1000);
+                string.Format("Succeeded, SUT is in {0}, Deep Sleep State {1} . Polling time for Expected State is {2} sec.", systemState, deepSx, pollingTime.TotalMilliseconds / Const.SECOND) :
+                string.Format("Succeeded, SUT is in {0}. Polling time for Expected State is {1} sec.", systemState, pollingTime.TotalMilliseconds / Const.SECOND);
 
             logger.LogResult(result);
             //save systems state in proper powerstate.
@@ -400,7 +400,7 @@ namespace PIPower
             {
                 expectedString = expectedString.Remove(expectedString.Length - 4, 4);  //remove last " or "
             }
-            result = string.Format("Start checking consistency. {0}, for {1} sec", expectedString, ConsistencyInterval / 1000);
+            result = string.Format("Start checking consistency. {0}, for {1} sec", expectedString, ConsistencyInterval / Const.SECOND);
 
             logger.LogAction(result);
 
@@ -427,8 +427,8 @@ namespace PIPower
                     if (!deepSxSignalSupported || (deepSx == pair.Item2))
                     {
                         result = deepSxSignalSupported ? 
-                            string.Format("Succeeded, SUT stays in {0} for {1} sec", pair, ConsistencyInterval / 1000) : 
-                            string.Format("Succeeded, SUT stays in {0} for {1} sec", pair.Item1, ConsistencyInterval / 1000);
+                            string.Format("Succeeded, SUT stays in {0} for {1} sec", pair, ConsistencyInterval / Const.SECOND) : 
+                            string.Format("Succeeded, SUT stays in {0} for {1} sec", pair.Item1, ConsistencyInterval / Const.SECOND);
 
                         logger.LogResult(result);
                         return true;

@@ -277,8 +277,8 @@ namespace PIPower
             // Both branches produce the same text, so deepSxSignalSupported has no effect on this
             // message.
             polingStartString = deepSxSignalSupported ?
-                String.Format("Succeeded, SUT is in {0}. Polling time for Expected State is {1} sec.",state, pollingTime.TotalMilliseconds / 1000) :
-                String.Format("Succeeded, SUT is in {0}. Polling time for Expected State is {1} sec.",state, pollingTime.TotalMilliseconds / 1000);
+                String.Format("Succeeded, SUT is in {0}. Polling time for Expected State is {1} sec.",state, pollingTime.TotalMilliseconds / Const.SECOND) :
+                String.Format("Succeeded, SUT is in {0}. Polling time for Expected State is {1} sec.",state, pollingTime.TotalMilliseconds / Const.SECOND);
             logger.LogResult(polingStartString);
             SystemPowerState = state;
             PollingTime = pollingTime;
@@ -307,7 +307,7 @@ namespace PIPower
             }
             // ConsistencyInterval / 1000 is integer division, so 4000 logs as "4" and 1500 would
             // log as "1".
-            consistencyStartString = string.Format("Start checking consistency. {0}, for {1} sec", description, ConsistencyInterval / 1000);
+            consistencyStartString = string.Format("Start checking consistency. {0}, for {1} sec", description, ConsistencyInterval / Const.SECOND);
             logger.LogAction(consistencyStartString);
             Wait(ConsistencyInterval);
             // There is a single read after one interval, not continuous sampling. A drop out of
@@ -319,8 +319,8 @@ namespace PIPower
                 if ((state & exState.Item1) != 0)//only S0, S4 or S5 are allowed to be passed here
                 {
                     consistencyStartString = deepSxSignalSupported ?
-                        string.Format("Succeeded, SUT stays in {0} for {1} sec", exState, ConsistencyInterval / 1000) : 
-                        string.Format("Succeeded, SUT stays in {0} for {1} sec", exState.Item1, ConsistencyInterval / 1000);
+                        string.Format("Succeeded, SUT stays in {0} for {1} sec", exState, ConsistencyInterval / Const.SECOND) : 
+                        string.Format("Succeeded, SUT stays in {0} for {1} sec", exState.Item1, ConsistencyInterval / Const.SECOND);
                     logger.LogResult(consistencyStartString);
                     return true;
                 }
