@@ -124,7 +124,7 @@ namespace PIPower
                     catch (PowerPackagesManageabilityException ex)
                     {
                         _debugLog.Error(ex);
-                        // Fix for HSDES article 1504321417, set power pack = AC raise exception but operation successful
+                        // Set power pack = AC raises an exception although the operation succeeds
                         if ((SetPowerPackage == SupportedSetPowerPackage.AC) && !PetsPowerProvider.CurrentProvider.IsSystemInState(PowerDataStructure.SystemState.S5))
                         {
                             logger.LogResult("Success Set {0}", PowerPackage);
