@@ -78,10 +78,10 @@ namespace PIPSS
             {
                 logger.LogResult("Failed: Worng AnswersSource was given in Automation Configuration Window " + AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "AnswerSource"), System.Array.Empty<object>());
             }
-            // flag is computed before LPH gets its "LP" default, so a null LPH gives false here.
+            // gpd11Inverted is computed before LPH gets its "LP" default, so a null LPH gives false here.
             // The GPD11 checks read it, and for these four values the expected GPD11 value is the
             // inverse of every other value: 0 when the controller is used, 1 when it isn't.
-            bool flag = LPH == "CNL-LP" || LPH == "CFL-H" || LPH == "ICL-LP" || LPH == "TGL-LP";
+            bool gpd11Inverted = LPH == "CNL-LP" || LPH == "CFL-H" || LPH == "ICL-LP" || LPH == "TGL-LP";
             bool Pass = false;
             // A null LPH falls back to "LP". No branch below tests for "LP", so it follows the
             // generic path: the default port list and the 3-bit GBEPCIePortSelect check.
@@ -748,7 +748,7 @@ namespace PIPSS
                             #region Check If Intel wired LAN is used
                             if (isIntelIntegratedLanEnabled)
                             {
-                                if (flag)
+                                if (gpd11Inverted)
                                 {
                                     logger.LogAction("Check if LAN PHY Power Control GPD11 Signal Configuration is Enabled?");
                                     if (GPD11 == 0)
@@ -781,7 +781,7 @@ namespace PIPSS
                             #region Check If Intel wired LAN is not used
                             else
                             { 
-                                if (flag)
+                                if (gpd11Inverted)
                                 {
                                     logger.LogAction("Check if LAN PHY Power Control GPD11 Signal Configuration is Disabled?");
                                     if (GPD11 == 1)
@@ -821,7 +821,7 @@ namespace PIPSS
                             {
 
                                 logger.LogAction("Check if LAN PHY Power Control GPD11 Signal Configuration is Disabled?");
-                                if(flag)
+                                if(gpd11Inverted)
                                 {
                                     if (GPD11 == 1)
                                     {
