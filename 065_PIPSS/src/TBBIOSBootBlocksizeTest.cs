@@ -71,8 +71,7 @@ namespace PIPSS
                         logger.LogAction("What size is your SPI flash BIOS boot block?");
                         if (LoadAnswerSheetEnabled)
                         {
-                            AnswerSheet answerSheet = new AnswerSheet(this.AnswerSheetPath);
-                            _formAnswers = answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.BiosBlockSize);
+                            _formAnswers = new AnswerSheet(this.AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.BiosBlockSize);
                         }
                         else
                         {

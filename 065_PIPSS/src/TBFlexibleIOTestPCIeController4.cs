@@ -120,8 +120,7 @@ namespace PIPSS
 
                             if (LoadAnswerSheetEnabled)
                             {
-                                AnswerSheet _answerSheet = new AnswerSheet(AnswerSheetPath);
-                                _formAnswers = _answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.FlexibleIOTestPCIeController4);
+                                _formAnswers = new AnswerSheet(AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.FlexibleIOTestPCIeController4);
                             }
                             else
                             {

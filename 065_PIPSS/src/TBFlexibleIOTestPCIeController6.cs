@@ -110,8 +110,7 @@ namespace PIPSS
 
                             if (LoadAnswerSheetEnabled)
                             {
-                                AnswerSheet _answerSheet = new AnswerSheet(AnswerSheetPath);
-                                _formAnswers = _answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.FlexibleIOTestPCIeController6);
+                                _formAnswers = new AnswerSheet(AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.FlexibleIOTestPCIeController6);
                             }
                             else
                             {

@@ -76,8 +76,7 @@ namespace PIPSS
                         };
                         if (LoadAnswerSheetEnabled)
                         {
-                            AnswerSheet answerSheet = new AnswerSheet(this.AnswerSheetPath);
-                            _formAnswers = answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController1);
+                            _formAnswers = new AnswerSheet(this.AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController1);
                         }
                         else
                         {

@@ -50,8 +50,7 @@ namespace PIPSS
 
         if (LoadAnswerSheetEnabled)
         {
-          var loadedStepAns5 = new AnswerSheet(AnswerSheetPath);
-          var ans5NYSCFlag   = loadedStepAns5.LoadAnswersFromFile(AnswerSheet.SKLStepNames.UsePCHPCIePort3AsUSB3Port10);
+          var ans5NYSCFlag   = new AnswerSheet(AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.UsePCHPCIePort3AsUSB3Port10);
           // The stored flag is inverted: "0" means yes and "1" means no. A non-numeric entry
           // throws and the step fails. Any nonzero number also reads as no.
           userAnswrNYReqSc = !Convert.ToBoolean(Convert.ToInt32(ans5NYSCFlag[0]));
