@@ -140,8 +140,7 @@ namespace PIPower
                 return false;
 
             // Only reached when the expected state was found.
-            var message = string.Format("Done, SUT is in {1}, DeepS4/S5 signal: {2}, powerSource: {3}, polling time {0}.", ts, actualResult, deepLowPowerS4Signal, source);
-            logger.LogResult(message);
+            logger.LogResult(string.Format("Done, SUT is in {1}, DeepS4/S5 signal: {2}, powerSource: {3}, polling time {0}.", ts, actualResult, deepLowPowerS4Signal, source));
             SystemPowerState = actualResult;
             PollingTime = ts;
             return true;

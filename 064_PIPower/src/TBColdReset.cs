@@ -27,8 +27,7 @@ namespace PIPower
 
                 // Runs on a separate thread so Exec can return and the pass is recorded before the
                 // machine resets.
-                var vThrdToggle = new Thread(WriteToIO);
-                vThrdToggle.Start();
+                new Thread(WriteToIO).Start();
                 
             }
             catch (Exception ex)

@@ -19,8 +19,7 @@ namespace PIPower
                 logger.LogActionAndResult(string.Format("Perform a Global Reset by writing {0:X}h to I/O register {1:X}", Value, PORT_CF9), "Done");
                 // The port write runs on its own thread so that Exec can return true and the step
                 // result can be logged before the platform resets.
-                Thread th = new Thread(new ThreadStart(WriteToIO));
-                th.Start();
+                new Thread(new ThreadStart(WriteToIO)).Start();
                 return true;
             }
             catch (Exception ex)
