@@ -82,8 +82,7 @@ namespace PIKVM
 
             using (StreamWriter sw = new  StreamWriter(VNCViewerConfigFilePath))
             {
-                FileSecurity fs = new  FileSecurity(VNCViewerConfigFilePath, AccessControlSections.Access);
-                File.SetAccessControl(VNCViewerConfigFilePath, fs);
+                File.SetAccessControl(VNCViewerConfigFilePath, new FileSecurity(VNCViewerConfigFilePath, AccessControlSections.Access));
 
                 for (int i = 0; i < lines.Length; i++)
                 {
@@ -122,8 +121,7 @@ namespace PIKVM
         {
             try
             {
-                PrerequisiteInstallManager prereqInstaller = new  PrerequisiteInstallManager();
-                VNCViewerExecutablePath = prereqInstaller.GetPrerequisiteInstallPath("VNCViewer");
+                VNCViewerExecutablePath = new PrerequisiteInstallManager().GetPrerequisiteInstallPath("VNCViewer");
                 
                 if (!File.Exists(VNCViewerExecutablePath))
                 {
