@@ -84,8 +84,7 @@ namespace PIGeneralInfo
 
                 using (IAMTInstance amt = AMTInstanceFactory.CreateEX(ConfigMeEntity.MeBlock.GetConnectionEx()))
                 {
-                    Version fwVersion = amt.GeneralInfo.GetFWVersion();
-                    logger.LogActionAndResult("Trying to get AMT Core version", "Version: {0}", fwVersion.ToString());
+                    logger.LogActionAndResult("Trying to get AMT Core version", "Version: {0}", amt.GeneralInfo.GetFWVersion().ToString());
                 }
                 return true;
             }

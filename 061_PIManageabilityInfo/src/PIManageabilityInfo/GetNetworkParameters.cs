@@ -97,8 +97,7 @@ namespace PIManageabilityInfo
                     // but still add the indent.
                     foreach (IWsmanItem value in wsmanObject.Object.GetProperty("LinkPolicy"))
                     {
-                        string property = value.ToString();
-                        switch (property)
+                        switch (value.ToString())
                         {
                             case "1":
                                 linkPolicyList.Append("available on S0 AC\n");
