@@ -53,8 +53,7 @@ namespace PINewSpiFlash
                     }
                 }
 
-                XmlNodeList results = xmlDoc.GetElementsByTagName("result");
-                foreach (XmlNode node in results)
+                foreach (XmlNode node in xmlDoc.GetElementsByTagName("result"))
                 {
                     // This indexer returns null for a result element that has no name attribute,
                     // and .Value on that null throws. The catch below turns the throw into
@@ -86,8 +85,7 @@ namespace PINewSpiFlash
                 SPIAnswerSheetSKL answerSheetSkl = XmlUtils.Deserialize<SPIAnswerSheetSKL>(AnswerSheetPath, null);
                 // If no step matches, Find returns null, and building the ArrayList then throws.
                 // That error is rewrapped below as "Unable to load answers sheet".
-                StepSKL answerSheetStep = answerSheetSkl.Steps.Find(step => step.StepName.Equals(stepName));
-                return new ArrayList(answerSheetStep.AnswersList);
+                return new ArrayList(answerSheetSkl.Steps.Find(step => step.StepName.Equals(stepName)).AnswersList);
             }
             catch (Exception ex)
             {
