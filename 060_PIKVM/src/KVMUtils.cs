@@ -179,17 +179,17 @@ namespace PIKVM
                 if (lastState == VNCViewerStatus.Unknown)
                 {
                     // check Timeout which is 5 minutes
-                    DateTime dt1 = DateTime.Now;
-                    TimeSpan diff1 = DateTime.Now - dt1;
+                    DateTime startTime = DateTime.Now;
+                    TimeSpan elapsed = DateTime.Now - startTime;
                     int count = 1;
                     // as long as timeout didnt occur and LastState is unknown
-                    while (diff1.TotalMilliseconds <= Timeout && lastState == VNCViewerStatus.Unknown)
+                    while (elapsed.TotalMilliseconds <= Timeout && lastState == VNCViewerStatus.Unknown)
                     {
                         Thread.Sleep(ReadLogsTimeoutBeforeNextTry);
                         _debugLog.Debug($"Getting VNC Status from Logs Trial # {count}");
                         SetLastState();
                         count++;
-                        diff1 = DateTime.Now - dt1;
+                        elapsed = DateTime.Now - startTime;
                     }
                 }
 
