@@ -609,14 +609,14 @@ namespace PIPower
 
         /// <summary>
         /// Registry changes take effect only after the adapter is restarted, so each changed
-        /// adapter is disabled and then re-enabled through netsh. countSuccessful counts disable
-        /// runs and countTries counts enable runs. A run counts when neither output nor error
+        /// adapter is disabled and then re-enabled through netsh. Disable and enable
+        /// runs are counted apart. A run counts when neither output nor error
         /// mentions "permission".
         /// </summary>
         private bool DisableWakeWithPowerCfg(IResultLogger logger, string ipConfigCaption)
         {
-            int countSuccessful = 0;
-            int countTries = 0;
+            int disableRunCount = 0;
+            int enableRunCount = 0;
             int adapters = 0;
             string registryPath =
                 @"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\Class\{4D36E972-E325-11CE-BFC1-08002BE10318}";
@@ -686,8 +686,8 @@ namespace PIPower
                                     // values are passed as strings.
                                     int new_value = Convert.ToInt32(@"272");
                                     // "0" turns off a wake setting and "1" turns on an offload.
-                                    string rec_value = @"0";
-                                    string rec_value1 = @"1";
+                                    string disable = @"0";
+                                    string enable = @"1";
 
                                     // Separating Driver name.
                                     string networkDescriptionStr =
@@ -720,26 +720,26 @@ namespace PIPower
                                         if (wakeOnMagicPacketEnabled)
                                         {
                                             reg.SetValueAtRegistry(registryName, "*WakeOnMagicPacket",
-                                                rec_value, out regValue);
+                                                disable, out regValue);
                                         }
 
                                         // ARP offload.
                                         if (!arbOffloadEnabled)
                                         {
-                                            reg.SetValueAtRegistry(registryName, @"*PMARPOffload", rec_value1,
+                                            reg.SetValueAtRegistry(registryName, @"*PMARPOffload", enable,
                                                 out regValue);
                                         }
 
                                         // NS Offload.
                                         if (!nsOffloadEnabled)
                                         {
-                                            reg.SetValueAtRegistry(registryName, @"*PMNSOffload", rec_value1,
+                                            reg.SetValueAtRegistry(registryName, @"*PMNSOffload", enable,
                                                 out regValue);
                                         }
 
                                         if (wakeOnPatternMatchEnabled)
                                         {
-                                            reg.SetValueAtRegistry(registryName, "*WakeOnPattern", rec_value,
+                                            reg.SetValueAtRegistry(registryName, "*WakeOnPattern", disable,
                                                 out regValue);
                                         }
 
@@ -767,9 +767,9 @@ namespace PIPower
                                             // The batch file is rewritten for every adapter.
                                             // Disable has to finish before enable is written and
                                             // run.
-                                            StreamWriter sw4 = new StreamWriter(File.Create(workingDirectory + DisableDeviceCommandPath));
-                                            sw4.WriteLine(disableCommand);
-                                            sw4.Close();
+                                            StreamWriter disableCommandFile = new StreamWriter(File.Create(workingDirectory + DisableDeviceCommandPath));
+                                            disableCommandFile.WriteLine(disableCommand);
+                                            disableCommandFile.Close();
                                             using (CMD cmd = new CMD())
                                             {
                                                 cmd.RunCommandLine(workingDirectory, DisableDeviceCommandPath, null,
@@ -780,14 +780,14 @@ namespace PIPower
                                             // fails.
                                             if (!output.Contains(@"permission") && !error.Contains(@"permission"))
                                             {
-                                                countSuccessful++;
+                                                disableRunCount++;
                                             }
 
                                             // Enabling Ethernet \ Ethernet instance0.
                                             string enableCommand =  DisableEnableDeviceCommand + "\"" + interfaceName + "\" enable";
-                                            StreamWriter sw3 = new StreamWriter(File.Create(workingDirectory + EnableDeviceCommandPath));
-                                            sw3.WriteLine(enableCommand);
-                                            sw3.Close();
+                                            StreamWriter enableCommandFile = new StreamWriter(File.Create(workingDirectory + EnableDeviceCommandPath));
+                                            enableCommandFile.WriteLine(enableCommand);
+                                            enableCommandFile.Close();
                                             using (CMD cmd = new CMD())
                                             {
                                                 cmd.RunCommandLine(workingDirectory, EnableDeviceCommandPath, null,
@@ -796,7 +796,7 @@ namespace PIPower
 
                                             if (!output.Contains("permission") && !error.Contains("permission"))
                                             {
-                                                countTries++;
+                                                enableRunCount++;
                                             }
                                         }
                                     }
@@ -805,7 +805,7 @@ namespace PIPower
                             // The step fails only if no adapter was restarted in both directions.
                             // When every adapter is skipped, for example because none is found in
                             // the registry, the count is 0 and the step fails.
-                            if (countSuccessful == 0 || countTries == 0)
+                            if (disableRunCount == 0 || enableRunCount == 0)
                             {
                                 logger.LogActionAndResult(@"Disable Host Wake on magic packet only",
                                     $"Unable to disable any {HostNetwork} device to enable wake on {HostNetwork}");

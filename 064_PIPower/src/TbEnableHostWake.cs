@@ -656,8 +656,8 @@ namespace PIPower
         /// <returns>success or failure</returns>
         private bool EnableWakeWithPowerCfg(IResultLogger logger, string ipConfigCaption)
         {
-            int runCount = 0;
-            int runCount2 = 0;
+            int disableRunCount = 0;
+            int enableRunCount = 0;
             int deviceNum = 0;
             string guid = "HKEY_LOCAL_MACHINE\\SYSTEM\\CurrentControlSet\\Control\\Class\\{4D36E972-E325-11CE-BFC1-08002BE10318}";
 
@@ -834,9 +834,9 @@ namespace PIPower
                                             // Each adapter rewrites the same batch file, so the
                                             // disable and enable steps must stay back to back per
                                             // adapter.
-                                            StreamWriter file = new StreamWriter(File.Create(Path.Combine(misc, DisableDeviceCommandPath)));
-                                            file.WriteLine(disableCommand);
-                                            file.Close();
+                                            StreamWriter disableCommandFile = new StreamWriter(File.Create(Path.Combine(misc, DisableDeviceCommandPath)));
+                                            disableCommandFile.WriteLine(disableCommand);
+                                            disableCommandFile.Close();
                                             using (CMD runCommand2 = new CMD())
                                             {
                                                 bool disableResult = runCommand2.RunCommandLine(misc, DisableDeviceCommandPath, null, null, out result, out strOut);
@@ -847,13 +847,13 @@ namespace PIPower
                                             // only logged.
                                             if (!(result.Contains("permission") || strOut.Contains("permission")))
                                             {
-                                                runCount = runCount + 1;
+                                                disableRunCount = disableRunCount + 1;
                                             }
                                             // create enable batch file
                                             var enableCommand = DisableEnableDeviceCommand + "\"" + adapterName + "\"" + " enable";
-                                            StreamWriter file2 = new StreamWriter(File.Create(Path.Combine(misc, EnableDeviceCommandPath)));
-                                            file2.WriteLine(enableCommand);
-                                            file2.Close();
+                                            StreamWriter enableCommandFile = new StreamWriter(File.Create(Path.Combine(misc, EnableDeviceCommandPath)));
+                                            enableCommandFile.WriteLine(enableCommand);
+                                            enableCommandFile.Close();
                                             using (CMD runCommand3 = new CMD())
                                             {
                                                // If enabling fails after a successful disable, the
@@ -864,7 +864,7 @@ namespace PIPower
                                             }
                                             if (!(result.Contains("permission") || strOut.Contains("permission")))
                                             {
-                                                runCount2 = runCount2 + 1;
+                                                enableRunCount = enableRunCount + 1;
                                             }
                                         }
                                     }
@@ -873,7 +873,7 @@ namespace PIPower
                             // Failure is reported when no adapter got past the disable step or
                             // none got past the enable step. One restarted adapter is enough to
                             // pass.
-                            if (runCount == 0 || runCount2 == 0)
+                            if (disableRunCount == 0 || enableRunCount == 0)
                             {
                                 logger.LogActionAndResult("Enable Host Wake on magic packet only", string.Format("Unable to enable any {0} device to enable wake on {0}", HostNetwork));
                                 overallResult = false;
