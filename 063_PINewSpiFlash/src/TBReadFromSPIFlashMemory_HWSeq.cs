@@ -228,7 +228,7 @@ namespace PINewSpiFlash
 		private void DoHWSeqOperations(ref IResultLogger logger, ref Boolean init, out IntPtr buffer)
 		{
 			UInt32 registerValue = 0;
-			UInt32 bitShiftOperatorResult = 0;
+			UInt32 newRegisterValue = 0;
 			UInt32 valueToWrite = 0;
 
 			#region reset all registers bits (read,write,read)
@@ -257,9 +257,9 @@ namespace PINewSpiFlash
 			}
 			// Keeps only the bits in 0x4000E000 and writes zeros everywhere else, so every other
 			// bit of the register is written as zero, not left as it was.
-			bitShiftOperatorResult = (UInt32)(registerValue & (0x4000E000));
+			newRegisterValue = (UInt32)(registerValue & (0x4000E000));
 			buffer = Marshal.AllocHGlobal(0x8);
-			PointerStructureManager.SetValueToPointer(buffer, bitShiftOperatorResult);
+			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -313,9 +313,9 @@ namespace PINewSpiFlash
 				}
 
 
-				bitShiftOperatorResult = (UInt32)(registerValue & 0xFFFFFFFE);
+				newRegisterValue = (UInt32)(registerValue & 0xFFFFFFFE);
 				buffer = Marshal.AllocHGlobal(0x8);
-				PointerStructureManager.SetValueToPointer(buffer, bitShiftOperatorResult);
+				PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 				KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
 				Marshal.FreeHGlobal(buffer);
 				if (ShowVerboseLog)
@@ -366,9 +366,9 @@ namespace PINewSpiFlash
 
 
 				// Masks out bit 1 (FCERR); all other bits are written back as they were just read.
-				bitShiftOperatorResult = (UInt32)(registerValue & 0xFFFFFFFD);
+				newRegisterValue = (UInt32)(registerValue & 0xFFFFFFFD);
 				buffer = Marshal.AllocHGlobal(0x8);
-				PointerStructureManager.SetValueToPointer(buffer, bitShiftOperatorResult);
+				PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 				KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
 				Marshal.FreeHGlobal(buffer);
 				if (ShowVerboseLog)
@@ -441,14 +441,14 @@ namespace PINewSpiFlash
 			UInt32 valueToCheckExpectedRegister = 0;
 			valueToWrite = 0x04000000;
 
-			bitShiftOperatorResult = (UInt32)(registerValue | valueToWrite);
+			newRegisterValue = (UInt32)(registerValue | valueToWrite);
 			// The expected pattern has every bit set outside 24:29 and the cycle field set to
 			// 0x04000000. For example, 0xFFFFFFFF ^ 0x3F000000 is 0xC0FFFFFF, and OR 0x04000000
 			// gives 0xC4FFFFFF.
 			valueToCheckExpectedRegister = (UInt32)((0xFFFFFFFF ^ 0x3F000000) | (valueToWrite));
 			
 			buffer = Marshal.AllocHGlobal(0x8);
-			PointerStructureManager.SetValueToPointer(buffer, bitShiftOperatorResult);
+			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
 
 			Marshal.FreeHGlobal(buffer);
@@ -498,9 +498,9 @@ namespace PINewSpiFlash
 			valueToWrite = 0x10000;
 			// Built on the value just read back, so the cycle field written in the step above is
 			// written again together with the start bit (bit 16).
-			bitShiftOperatorResult = (UInt32)(registerValue | valueToWrite);
+			newRegisterValue = (UInt32)(registerValue | valueToWrite);
 			buffer = Marshal.AllocHGlobal(0x8);
-			PointerStructureManager.SetValueToPointer(buffer, bitShiftOperatorResult);
+			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -645,12 +645,12 @@ namespace PINewSpiFlash
 			{
 				logger.LogAction("Write to memory, reset HSFS register");
 			}
-			UInt32 bitShiftOperatorResult = 0;
+			UInt32 newRegisterValue = 0;
 			// Unlike the mask in DoHWSeqOperations, 0xE000 keeps only bits 13 to 15, so bit 30 is
 			// written as zero here too.
-			bitShiftOperatorResult = (UInt32)(registerValue & 0xE000);
+			newRegisterValue = (UInt32)(registerValue & 0xE000);
 			buffer = Marshal.AllocHGlobal(0x8);
-			PointerStructureManager.SetValueToPointer(buffer, bitShiftOperatorResult);
+			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -698,9 +698,9 @@ namespace PINewSpiFlash
 			{
 				logger.LogAction("Write to memory, reset SPIBAR + 0x10 register");
 			}
-			bitShiftOperatorResult = 0;
+			newRegisterValue = 0;
 			buffer = Marshal.AllocHGlobal(0x8);
-			PointerStructureManager.SetValueToPointer(buffer, bitShiftOperatorResult);
+			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + 0x10), buffer, 0x4);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
