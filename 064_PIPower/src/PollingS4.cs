@@ -49,10 +49,9 @@ namespace PIPower
         {
             
             logger.LogAction("Get ACDC/DC state (for SUSWell on check) : ");
-            // This holds the power source even though it is named meState; it decides below
-            // whether DeepSx is expected in place of S4.
-            PowerSource meState = PetsPowerProvider.CurrentProvider.GetPowerSource();
-            logger.LogResult(meState.ToString());
+            // The power source decides below whether DeepSx is expected in place of S4.
+            PowerSource powerSource = PetsPowerProvider.CurrentProvider.GetPowerSource();
+            logger.LogResult(powerSource.ToString());
 
             // With low power enabled for AC and DC and the policy set to AC, DeepSx is expected on
             // either source.
@@ -61,7 +60,7 @@ namespace PIPower
 
             // msuState is false, meaning DeepSx is the target, under the AC policy above, or on DC
             // power when the policy is DC; in every other case S4 is the target.
-            bool msuState = !((meState == PowerSource.DC &&
+            bool msuState = !((powerSource == PowerSource.DC &&
                         ConfigMeEntity.SystemBlock.PlatformData.LowPower.LowPowerEnabled == LowPowerConfiguration.AcDcOn &&
                         ConfigMeEntity.SystemBlock.PlatformData.LowPower.LowPowerSourcePolicy == PowerSource.DC)
                         || poIsAC_ME_OFF);

@@ -79,10 +79,9 @@ namespace PIPower
             logger.LogActionAndResult("Get platform signals", "Start checking using (Intel® APS)");
 
             logger.LogAction("Get ACDC/DC state (for SUSWell on check) : ");
-            // This is the power source, despite the name; it drives the choice between S5 and
-            // DeepSx below.
-            PowerSource meState = PetsPowerProvider.CurrentProvider.GetPowerSource();
-            logger.LogResult(meState.ToString());
+            // The power source drives the choice between S5 and DeepSx below.
+            PowerSource powerSource = PetsPowerProvider.CurrentProvider.GetPowerSource();
+            logger.LogResult(powerSource.ToString());
 
             bool poIsAC_ME_OFF = ConfigSystemBlock.PlatformData.LowPower.LowPowerEnabled == LowPowerConfiguration.AcDcOn &&
                                 ConfigSystemBlock.PlatformData.LowPower.LowPowerSourcePolicy == PowerSource.AC;
@@ -90,7 +89,7 @@ namespace PIPower
 
             // This is the same rule PollingS4 uses: DeepSx replaces S5 under the AC policy, or on
             // DC power when the policy is DC.
-            bool msuState = !((meState == PowerSource.DC &&
+            bool msuState = !((powerSource == PowerSource.DC &&
                 ConfigSystemBlock.PlatformData.LowPower.LowPowerEnabled == LowPowerConfiguration.AcDcOn &&
                                 ConfigSystemBlock.PlatformData.LowPower.LowPowerSourcePolicy == PowerSource.DC)
                                 || poIsAC_ME_OFF);
