@@ -80,7 +80,7 @@ namespace PINewSpiFlash
                     Initialize();
                 }
                 RegisterValue = ReadProtectedPhysicalMemory(RegisterValue + Offset, (uint)4);
-                RegisterValue = (uint)Utility.GetBitField((ulong)RegisterValue, StartBit, BitLength, RegisterSize);
+                RegisterValue = (uint)Utility.GetBitField(RegisterValue, StartBit, BitLength, RegisterSize);
 
                 if (!NoLogs)
                 {

@@ -282,7 +282,7 @@ namespace PINewSpiFlash
 
             // The bit at position 0 is tested here, and the write below happens only when it reads
             // as 1.
-            if (((int)Utility.GetBitField((ulong)hwRegValue, 0, 1, 32)) == 0)
+            if (((int)Utility.GetBitField(hwRegValue, 0, 1, 32)) == 0)
             {
                 logger.LogResult("Flash Cycle Done (FDONE) bit value is 0 ");
             }
@@ -373,7 +373,7 @@ namespace PINewSpiFlash
 
             // If bit 14 is not 1, the hardware sequencing registers cannot be used, so this
             // exception stops the remaining steps before any cycle is started.
-            if (((int)Utility.GetBitField((ulong)hwRegValue, 14, 1, 32)) == 1)
+            if (((int)Utility.GetBitField(hwRegValue, 14, 1, 32)) == 1)
             {
                 logger.LogResult("Flash Descriptor Valid (FDV) bit value is 1 ");
             }
@@ -524,7 +524,7 @@ namespace PINewSpiFlash
             logger.LogAction("Reading SPI Cycle In Progress (SCIP) bit value ");
 
             // Check the status of the cycle.
-            if (((int)Utility.GetBitField((ulong)hwRegValue, 5, 1, 32)) == 0)
+            if (((int)Utility.GetBitField(hwRegValue, 5, 1, 32)) == 0)
             {
                 logger.LogResult("SPI Cycle In Progress (SCIP) bit value is set to 0 ");
             }
@@ -552,7 +552,7 @@ namespace PINewSpiFlash
 
                     // Each poll reads the full register again, so the last value read is kept in
                     // hwRegValue when the loop ends.
-                    if (((int)Utility.GetBitField((ulong)hwRegValue, 5, 1, 32)) == 0)
+                    if (((int)Utility.GetBitField(hwRegValue, 5, 1, 32)) == 0)
                     {
                         cycleFinished = true;
                         continue;

@@ -297,7 +297,7 @@ namespace PINewSpiFlash
 			// Bit 0 (FDONE) is cleared by writing the register back with only that bit masked out.
 			// The register is read again before the next check so FCERR is tested on the current
 			// value.
-			if (Utility.GetBitField((ulong)registerValue, 0, 1, 0x20) == 0)
+			if (Utility.GetBitField(registerValue, 0, 1, 0x20) == 0)
 			{
 				if (ShowVerboseLog)
 				{
@@ -348,7 +348,7 @@ namespace PINewSpiFlash
 				logger.LogAction("Reading Flash Cycle Error (FCERR) bit value ");
 			}
 
-			if (Utility.GetBitField((ulong)registerValue, 1, 1, 0x20) == 0)
+			if (Utility.GetBitField(registerValue, 1, 1, 0x20) == 0)
 			{
 				if (ShowVerboseLog)
 				{
@@ -402,7 +402,7 @@ namespace PINewSpiFlash
 
 			// Bit 14 (FDV) must be 1 before a hardware sequencing cycle is started; otherwise the
 			// step stops by throwing, before any cycle is set up.
-			if (Utility.GetBitField((ulong)registerValue, 14, 1, 0x20) == 1)
+			if (Utility.GetBitField(registerValue, 14, 1, 0x20) == 1)
 			{
 				if (ShowVerboseLog)
 				{
@@ -534,7 +534,7 @@ namespace PINewSpiFlash
 
 			// Bit 5 (SCIP) is polled only when it is still set on the first read after the start
 			// bit is written.
-			if (Utility.GetBitField((ulong)registerValue, 5, 1, 0x20) == 0)
+			if (Utility.GetBitField(registerValue, 5, 1, 0x20) == 0)
 			{
 				if (ShowVerboseLog)
 				{
@@ -559,7 +559,7 @@ namespace PINewSpiFlash
 					#endregion get HSFSTS register
 
 					#region check if the bit zero
-					if (Utility.GetBitField((ulong)registerValue, 5, 1, 0x20) == 0)
+					if (Utility.GetBitField(registerValue, 5, 1, 0x20) == 0)
 					{
 						success = true;
 						break;

@@ -46,7 +46,7 @@ namespace PINewSpiFlash
                     logger.LogAction("Expected Value of {0} is {1:X}", this.RegisterName, this.ExpectedValue);
                     // Only the selected field is compared, but the whole dword is changed and
                     // written back.
-                    uint currentValue = (uint)Utility.GetBitField((ulong)this.RegisterValue, (uint)this.StartBit, (uint)this.BitLength, this.RegisterSize);
+                    uint currentValue = (uint)Utility.GetBitField(this.RegisterValue, this.StartBit, this.BitLength, this.RegisterSize);
                     logger.LogResult("The register {0} has a value {1:X}", this.RegisterName, currentValue);
                     if (this.ExpectedValue != currentValue)
                     {
