@@ -137,7 +137,7 @@ namespace PINewSpiFlash
 					logger.LogActionAndResult("Strat writing to memory", "write 0x{0:X} to address 0x{1:X}, offset 0x{2:X}", valueToWrite, address, offset);
 				}
 
-				KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(address + offset), ptr, 0x4);
+				KernelMemorySpace.WriteProtectedPhysicalMemory(address + offset, ptr, 0x4);
 
 				// The write is checked by reading the register back; any difference returns false
 				// without throwing.
@@ -196,7 +196,7 @@ namespace PINewSpiFlash
 
 				IntPtr dataIntPtr = Marshal.AllocHGlobal(0x8);
 
-				KernelMemorySpace.ReadProtectedPhysicalMemory(dataIntPtr, (ulong)(address + offset), 0x4);
+				KernelMemorySpace.ReadProtectedPhysicalMemory(dataIntPtr, address + offset, 0x4);
 
 				UInt32 value = PointerStructureManager.GetValueFromPointer<UInt32>(dataIntPtr);
 				// Takes all 32 bits starting at bit 0, so the value comes out unchanged.
@@ -241,7 +241,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -260,7 +260,7 @@ namespace PINewSpiFlash
 			newRegisterValue = (UInt32)(registerValue & (0x4000E000));
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
-			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
+			KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
 			{
@@ -276,7 +276,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -316,7 +316,7 @@ namespace PINewSpiFlash
 				newRegisterValue = (UInt32)(registerValue & 0xFFFFFFFE);
 				buffer = Marshal.AllocHGlobal(0x8);
 				PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
-				KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
+				KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
 				Marshal.FreeHGlobal(buffer);
 				if (ShowVerboseLog)
 				{
@@ -332,7 +332,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -369,7 +369,7 @@ namespace PINewSpiFlash
 				newRegisterValue = (UInt32)(registerValue & 0xFFFFFFFD);
 				buffer = Marshal.AllocHGlobal(0x8);
 				PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
-				KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
+				KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
 				Marshal.FreeHGlobal(buffer);
 				if (ShowVerboseLog)
 				{
@@ -385,7 +385,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -423,7 +423,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -449,7 +449,7 @@ namespace PINewSpiFlash
 			
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
-			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
+			KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
 
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -465,7 +465,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 
@@ -501,7 +501,7 @@ namespace PINewSpiFlash
 			newRegisterValue = (UInt32)(registerValue | valueToWrite);
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
-			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
+			KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
 			{
@@ -517,7 +517,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -553,7 +553,7 @@ namespace PINewSpiFlash
 					#region get HSFSTS register
 					buffer = new IntPtr();
 					buffer = Marshal.AllocHGlobal(0x8);
-					KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+					KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 					registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 					Marshal.FreeHGlobal(buffer);
 					#endregion get HSFSTS register
@@ -631,7 +631,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -651,7 +651,7 @@ namespace PINewSpiFlash
 			newRegisterValue = (UInt32)(registerValue & 0xE000);
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
-			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + HWSeqOffset), buffer, 0x4);
+			KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
 			{
@@ -667,7 +667,7 @@ namespace PINewSpiFlash
 			}
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + HWSeqOffset), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + HWSeqOffset, 0x4);
 			registerValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -684,7 +684,7 @@ namespace PINewSpiFlash
 			UInt32 registerBiosIntfValue = 0;
 			buffer = new IntPtr();
 			buffer = Marshal.AllocHGlobal(0x8);
-			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, (ulong)(SPIBAR + 0x10), 0x4);
+			KernelMemorySpace.ReadProtectedPhysicalMemory(buffer, SPIBAR + 0x10, 0x4);
 			registerBiosIntfValue = PointerStructureManager.GetValueFromPointer<UInt32>(buffer);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
@@ -701,7 +701,7 @@ namespace PINewSpiFlash
 			newRegisterValue = 0;
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
-			KernelMemorySpace.WriteProtectedPhysicalMemory((ulong)(SPIBAR + 0x10), buffer, 0x4);
+			KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + 0x10, buffer, 0x4);
 			Marshal.FreeHGlobal(buffer);
 			if (ShowVerboseLog)
 			{
