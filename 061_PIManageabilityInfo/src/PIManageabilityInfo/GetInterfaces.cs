@@ -73,7 +73,7 @@ namespace PIManageabilityInfo
             // Parse throws if the property is missing or not numeric; the exception is not caught
             // here and ends the block.
             uint webUIEnabledState = UInt32.Parse(wsmanConnectionObject.NewReference(CimClassesUtils.GetQueryString(query, selector)).Get().GetProperty("EnabledState").ToString());
-            sb.AppendFormat("WebUI: {0}\n", (webUIEnabledState == (uint)ENABLED) ? "\tEnabled" : "\tDisabled");
+            sb.AppendFormat("WebUI: {0}\n", (webUIEnabledState == ENABLED) ? "\tEnabled" : "\tDisabled");
 
             query = @"AMT_RedirectionService";
             selector = "Name='Intel(r) AMT Redirection Service'";
