@@ -330,8 +330,7 @@ namespace PIPSS
 
                             if (LoadAnswerSheetEnabled)
                             {
-                                var answerSheet = new AnswerSheet(AnswerSheetPath);
-                                _formAnswers = answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.IntelIntegratedLan);
+                                _formAnswers = new AnswerSheet(AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.IntelIntegratedLan);
                                 // The answer sheet row for this step is read by position. Index 0
                                 // is the "LAN used" answer, index 1 is the port index into temp,
                                 // and index 2 is the GPD11 routing answer. Reordering the sheet

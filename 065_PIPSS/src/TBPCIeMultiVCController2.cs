@@ -118,10 +118,9 @@ namespace PIPSS
                         #region AnswerSheet
                         if (LoadAnswerSheetEnabled)
                         {
-                            AnswerSheet a = new AnswerSheet(this.AnswerSheetPath);
                             // The answer sheet result takes the place of the dialog answers. Its
                             // first element is read as the choice index, just as the form's is.
-                            _formAnswers = a.LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController2);
+                            _formAnswers = new AnswerSheet(this.AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController2);
                         }
                         else
                         {

@@ -109,10 +109,9 @@ namespace PIPSS
                         #region AnswerSheet
                         if (LoadAnswerSheetEnabled)
                         {
-                            AnswerSheet a = new AnswerSheet(this.AnswerSheetPath);
                             // The loaded list is used in place of the form answers, with the same
                             // layout: element 0 is the choice index.
-                            _formAnswers = a.LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController3);
+                            _formAnswers = new AnswerSheet(this.AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.PCIeMultiVCController3);
                         }
                         else
                         {
