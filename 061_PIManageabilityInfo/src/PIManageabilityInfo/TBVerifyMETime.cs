@@ -22,16 +22,16 @@ namespace PIManageabilityInfo
             logger.LogAction("Trying to get Me Time");
             using (IAMTInstance amtInstance = AMTInstanceFactory.CreateEX(ConfigMeBlock.GetConnectionEx()))
             {
-                DateTime t = amtInstance.TimeSynchronization.GetNetworkTime();
+                DateTime meTime = amtInstance.TimeSynchronization.GetNetworkTime();
                 logger.LogResult("Success");
                 // For a positive delta begin is the later bound, for example 12:00:00 with 30
                 // gives begin 12:00:30 and end 11:59:30.
                 DateTime begin = verifyTime.AddSeconds(delta);
                 DateTime end = verifyTime.AddSeconds(0 - delta);
-                logger.LogAction("Verifying that {0} is in [{1}, {2}]", t, begin, end);
+                logger.LogAction("Verifying that {0} is in [{1}, {2}]", meTime, begin, end);
                 // Both bounds count as inside. With a negative delta begin is earlier than end and
                 // no time passes.
-                if ((begin >= t) && (t >= end))
+                if ((begin >= meTime) && (meTime >= end))
                 {
                     logger.LogResult("Success");
                     return true;
