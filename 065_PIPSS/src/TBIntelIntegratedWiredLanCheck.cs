@@ -293,10 +293,10 @@ namespace PIPSS
                             // returns. The per-platform switches below map that index to a port,
                             // so list order and case numbers must stay in step. For example, on
                             // CFL-H index 2 is "Port 12" and checks GBEPCIePort12Select.
-                            var temp = new List<string>() { "Port 3", "Port 4", "Port 5", "Port 9", "Port 10", "Reserved" };
+                            var portNames = new List<string>() { "Port 3", "Port 4", "Port 5", "Port 9", "Port 10", "Reserved" };
 
                             if (LPH == "CML-V") {
-                                temp = new List<string>() { "Port 4", "Port 5", "Port 9", "Port 12", "Port 13"};
+                                portNames = new List<string>() { "Port 4", "Port 5", "Port 9", "Port 12", "Port 13"};
                             }
                             // This is an if, not else-if. The TGL-LP chain that follows begins a
                             // new chain, so each LPH value still matches exactly one list. New
@@ -304,27 +304,27 @@ namespace PIPSS
                             // will not be replaced.
                             if (LPH == "ICL-LP")
                             {
-                                temp = new List<string>() { "Port 7", "Port 8", "Port 9", "Port 13", "Port 14" };
+                                portNames = new List<string>() { "Port 7", "Port 8", "Port 9", "Port 13", "Port 14" };
                             }
                             if (LPH == "TGL-LP")
                             {
-                                temp = new List<string>() { "Port 7", "Port 8", "Port 9" };
+                                portNames = new List<string>() { "Port 7", "Port 8", "Port 9" };
                             }
                             else if (LPH == "H")
                             {
-                                temp = new List<string>() { "Port 4", "Port 5", "Port 9", "Port 12", "Port 13", "Reserved" };
+                                portNames = new List<string>() { "Port 4", "Port 5", "Port 9", "Port 12", "Port 13", "Reserved" };
                             }
                             else if (LPH == "CFL-H")
                             {
-                                temp = new List<string>() { "Port 5", "Port 9", "Port 12", "Port 13" };
+                                portNames = new List<string>() { "Port 5", "Port 9", "Port 12", "Port 13" };
                             }
                             else if (LPH == "CNL-LP")
                             {
-                                temp = new List<string>() { "Port 7", "Port 8", "Port 9", "Port 13", "Port 14" };
+                                portNames = new List<string>() { "Port 7", "Port 8", "Port 9", "Port 13", "Port 14" };
                             }
                             else if (LPH == "Purley")
                             {
-                                temp = new List<string>() { "Port 3", "Port 4", "Port 5","Port 8","Port 11", "Reserved" };
+                                portNames = new List<string>() { "Port 3", "Port 4", "Port 5","Port 8","Port 11", "Reserved" };
                             }
                             
 
@@ -332,7 +332,7 @@ namespace PIPSS
                             {
                                 _formAnswers = new AnswerSheet(AnswerSheetPath).LoadAnswersFromFile(AnswerSheet.SKLStepNames.IntelIntegratedLan);
                                 // The answer sheet row for this step is read by position. Index 0
-                                // is the "LAN used" answer, index 1 is the port index into temp,
+                                // is the "LAN used" answer, index 1 is the port index into portNames,
                                 // and index 2 is the GPD11 routing answer. Reordering the sheet
                                 // columns changes what each check reads.
                                 portNumber = Convert.ToInt32(_formAnswers[1]);
@@ -348,18 +348,18 @@ namespace PIPSS
                             }
 
                             // -1 means the user closed the form without choosing. Any other value
-                            // is used directly as an index into temp, so it must be below
-                            // temp.Count or the lookup throws.
+                            // is used directly as an index into portNames, so it must be below
+                            // portNames.Count or the lookup throws.
                             if (portNumber != -1)
                             {
-                                logger.LogResult(temp[portNumber]);
+                                logger.LogResult(portNames[portNumber]);
                             }
                             else
                             {
                                 logger.LogResult("USER DIDNOT ENTER INPUT");
                                 return false;
                             }
-                            logger.LogAction("Verify PCIe* port is the Intel® PHY attached as '{0}'; check softstrap(s):", temp[portNumber]);
+                            logger.LogAction("Verify PCIe* port is the Intel® PHY attached as '{0}'; check softstrap(s):", portNames[portNumber]);
                             if (LPH == "TGL-LP")
                             {
                                 switch (portNumber)
