@@ -151,11 +151,11 @@ namespace PIKVM
                 else
                 {
                     // check Timeout which is 5 minutes
-                    DateTime dt = DateTime.Now;
-                    TimeSpan diff = DateTime.Now - dt;
+                    DateTime startTime = DateTime.Now;
+                    TimeSpan elapsed = DateTime.Now - startTime;
 
                     // as long as timeout didnt occur
-                    while (diff.TotalMilliseconds <= Timeout)
+                    while (elapsed.TotalMilliseconds <= Timeout)
                     {
                         _debugLog.Debug($"VNC process ID : {proc.Id}");
 
@@ -169,8 +169,8 @@ namespace PIKVM
                         }
                         Thread.Sleep(TimeoutBeforeNextTry);
 
-                        diff = DateTime.Now - dt;
-                        _debugLog.Debug($"diff time in seconds: {diff.TotalSeconds}");
+                        elapsed = DateTime.Now - startTime;
+                        _debugLog.Debug($"diff time in seconds: {elapsed.TotalSeconds}");
                     }
                 }
                 // Each call may block up to the five-minute timeout waiting for the log file to
@@ -215,9 +215,9 @@ namespace PIKVM
         private static void ReadVNCViewerLogFile()
         {
             // check Timeout which is 5 minutes
-            DateTime dt = DateTime.Now;
-            TimeSpan diff = DateTime.Now - dt;
-            while (diff.TotalMilliseconds <= Timeout)
+            DateTime startTime = DateTime.Now;
+            TimeSpan elapsed = DateTime.Now - startTime;
+            while (elapsed.TotalMilliseconds <= Timeout)
             {
                 if (File.Exists(VNCViewerLogFilePath))
                 {
@@ -236,7 +236,7 @@ namespace PIKVM
                     }
                 }
                 Thread.Sleep(TimeoutBeforeNextTry);
-                diff = DateTime.Now - dt;
+                elapsed = DateTime.Now - startTime;
             }
         }
 
