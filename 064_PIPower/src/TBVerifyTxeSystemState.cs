@@ -305,7 +305,7 @@ namespace PIPower
             {
                 description.Remove(description.Length - 4, 4);
             }
-            // ConsistencyInterval / 1000 is integer division, so 4000 logs as "4" and 1500 would
+            // ConsistencyInterval / Const.SECOND is integer division, so 4000 logs as "4" and 1500 would
             // log as "1".
             consistencyStartString = string.Format("Start checking consistency. {0}, for {1} sec", description, ConsistencyInterval / Const.SECOND);
             logger.LogAction(consistencyStartString);
