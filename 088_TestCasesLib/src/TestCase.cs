@@ -1189,7 +1189,7 @@ namespace TestCasesLib
                                             CurrentTestBlock.Logger.LogActionAndResult("Test Operator Notes", l_frm.OperatorNotes);
                                         }
                                         #region new code user mode
-                                        var httmp = currentTb.Clone();//we hold for history to know when do start loop 
+                                        var preRetryClone = currentTb.Clone();//we hold for history to know when do start loop 
                                         bool hadRetry = false;//to know if do clone only once 
                                         // Each pass of this loop is one retry of the failed block
                                         // that the operator asked for. The pre-retry clone goes
@@ -1215,14 +1215,14 @@ namespace TestCasesLib
                                             tbManual = true;
                                             if (!hadRetry)
                                             {
-                                                TestBlocksForHistory.Add(httmp.Clone());
+                                                TestBlocksForHistory.Add(preRetryClone.Clone());
                                                 hadRetry = true;
                                             }
                                             IsFailed = true;
                                             currentTb?.Reset();
                                             ((ITestItem)currentTb).isWarning = false;
-                                            bool x = playlist.ExecuteCurrent();
-                                            IsPass = x;
+                                            bool retryPassed = playlist.ExecuteCurrent();
+                                            IsPass = retryPassed;
                                             ((ITestItem)currentTb).IsPass = IsPass;
 
                                             //tp made some changes  UserModeFrm will comfirm the failure
@@ -1244,13 +1244,13 @@ namespace TestCasesLib
 
                                             ILogicTestBlock tbclone = currentTb.Clone();
                                             tbclone.Description = string.Format("{0} - Retry {1}", tbclone.Description, attempt.ToString());
-                                            if (x)
+                                            if (retryPassed)
                                             {
                                                 TestBlocksForHistory.Add(tbclone.Clone());
                                                 break;
                                             }
 
-                                            Action a1 = new Action(() => { l_frm.ShowDialog(); });
+                                            Action showUserModeForm = new Action(() => { l_frm.ShowDialog(); });
                                             // If the case was paused or aborted during the retry,
                                             // the attempt is recorded and the dialog is not shown
                                             // again.
@@ -1259,7 +1259,7 @@ namespace TestCasesLib
                                                 TestBlocksForHistory.Add(tbclone.Clone());
                                                 break;
                                             }
-                                            ThreadContextManager.RunFromMainThread(a1);
+                                            ThreadContextManager.RunFromMainThread(showUserModeForm);
                                             if (l_frm != null && !string.IsNullOrEmpty(l_frm.OperatorNotes))
                                             {
                                                 tbclone.Logger.LogActionAndResult("Test Operator Notes", l_frm.OperatorNotes);
