@@ -920,7 +920,7 @@ namespace TestCasesLib
             // The copy constructor carries over identity, parent and condition. The initializer
             // then copies the run state. Log records are copied, not shared, so the clone's log is
             // separate from this one.
-            LogicTestBlock clone = new LogicTestBlock((ILogicTestBlock)this)
+            LogicTestBlock clone = new LogicTestBlock(this)
             {
                 ID = ID,
                 CurrentStatus = CurrentStatus,

@@ -33,7 +33,7 @@ namespace TestCasesLib
                 // RunTest false are removed.
                 TestCaseManager.Instance.PrepareSubtestIndex(items);
                 SubTestIndexes = TestCaseManager.Instance.SubTestIndex;
-                _items.RemoveAll((ILogicTestBlock step) => !((ITestItem)step).RunTest);
+                _items.RemoveAll((ILogicTestBlock step) => !step.RunTest);
                 _subTestIndexes = new int[SubTestIndexes.Count];
                 // The array copy is trimmed separately from the list while jumping.
                 SubTestIndexes.CopyTo(_subTestIndexes);
@@ -213,7 +213,7 @@ namespace TestCasesLib
         public bool ExecuteCurrent()
         {
             // Throws when the index is past the end.
-            return ((ITestItem)_items[_currentIndex]).Exec();
+            return _items[_currentIndex].Exec();
         }
 
         public void Reset()

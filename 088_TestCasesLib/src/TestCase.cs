@@ -1084,8 +1084,8 @@ namespace TestCasesLib
                     }
                     if (currentTb?.CurrentStatus == Status.Wait)
                     {
-                        ((ITestItem)currentTb).isWarning = false;
-                        ((ITestItem)currentTb).IsPass = false;
+                        currentTb.isWarning = false;
+                        currentTb.IsPass = false;
                         conditionSkip = true;
                     }
                     // tb manual: because user mode optiosn 4,5,6,8 are opportunity windows for subtests, we won't want history to repeat all the tries (just result in 1 column in MS Excel)
@@ -1121,10 +1121,10 @@ namespace TestCasesLib
                         // A non-mandatory block that failed, other than with a Wait result,
                         // overrides the chosen policy. The case goes on to the next block and the
                         // block is kept as a warning.
-                        if (currentTb != null && !currentTb.isMandatory && ((ITestItem)currentTb).CurrentStatus != Status.Wait)
+                        if (currentTb != null && !currentTb.isMandatory && currentTb.CurrentStatus != Status.Wait)
                         {
                             ActualFailureBehavior = TestItemFailureBehavior.SkipAndContinue;
-                            ((ITestItem)currentTb).isWarning = true;
+                            currentTb.isWarning = true;
                         }
 
                         #endregion
@@ -1220,10 +1220,10 @@ namespace TestCasesLib
                                             }
                                             IsFailed = true;
                                             currentTb?.Reset();
-                                            ((ITestItem)currentTb).isWarning = false;
+                                            currentTb.isWarning = false;
                                             bool retryPassed = playlist.ExecuteCurrent();
                                             IsPass = retryPassed;
-                                            ((ITestItem)currentTb).IsPass = IsPass;
+                                            currentTb.IsPass = IsPass;
 
                                             //tp made some changes  UserModeFrm will comfirm the failure
                                             TestItemFailureBehavior NotifyBehavior = TestCaseManager.Instance.PacakgeFailureBehavior;
@@ -1233,13 +1233,13 @@ namespace TestCasesLib
                                             // plain pass.
                                             if (!IsPass == true)
                                             {
-                                                NotificationManager.HandleNotificaiton((ITestItem)currentTb, NotifyBehavior);
+                                                NotificationManager.HandleNotificaiton(currentTb, NotifyBehavior);
                                             }
                                             // in case retry passed mark as warning and notify failure
                                             else if (IsPass == true)
                                             {
-                                                ((ITestItem)currentTb).isWarning = true;
-                                                NotificationManager.HandleNotificaiton((ITestItem)currentTb, NotifyBehavior);
+                                                currentTb.isWarning = true;
+                                                NotificationManager.HandleNotificaiton(currentTb, NotifyBehavior);
                                             }
 
                                             ILogicTestBlock tbclone = currentTb.Clone();
@@ -1270,7 +1270,7 @@ namespace TestCasesLib
                                             {
                                                 if (!conditionSkip)
                                                 {
-                                                    ((ITestItem)tbclone).isWarning = true;
+                                                    tbclone.isWarning = true;
                                                 }
                                             }
 
@@ -1298,7 +1298,7 @@ namespace TestCasesLib
                                         IsPass = false;
                                         isAction = true;
                                         // mark as fail  and continue 
-                                        ((ITestItem)currentTb).IsPass = false;
+                                        currentTb.IsPass = false;
                                         IsLastPassed = false;
 
                                         _currentUserModeOption = UserModeOptions.FailContinue;
@@ -1322,9 +1322,9 @@ namespace TestCasesLib
                                         if (!conditionSkip)
                                         {
                                             IsPass = true;
-                                            ((ITestItem)currentTb).IsPass = true;
+                                            currentTb.IsPass = true;
                                             IsLastPassed = true;
-                                            ((ITestItem)currentTb).isWarning = true;
+                                            currentTb.isWarning = true;
 
                                             IsFailed = false; // TPE9088
                                         }
