@@ -242,11 +242,9 @@ namespace TestCasesLib
 
                 if (!string.IsNullOrEmpty(SubTestName))
                 {
-                    SubTestStartEventArgs subTestStartArgs = new SubTestStartEventArgs(this);
-                    EventUtils.OnSubTestStart(this, subTestStartArgs);
+                    EventUtils.OnSubTestStart(this, new SubTestStartEventArgs(this));
                 }
-                StepStartEventArgs stepStartArgs = new StepStartEventArgs(this);
-                EventUtils.OnStepStart(this, stepStartArgs);
+                EventUtils.OnStepStart(this, new StepStartEventArgs(this));
 
                 bool pass = false;
                 if (supportAPSRefresh)
@@ -514,8 +512,7 @@ namespace TestCasesLib
         private void RaiseEndStepEvent()
         {
             ILoggerRecord[] loggerRecords = _logger != null ? ((IResultReader)_logger).RecordsCopy : null;
-            StepEndEventArgs args = new StepEndEventArgs(this, loggerRecords);
-            EventUtils.OnStepEnd(this, args);
+            EventUtils.OnStepEnd(this, new StepEndEventArgs(this, loggerRecords));
         }
 
         /// <summary>
@@ -1000,11 +997,9 @@ namespace TestCasesLib
                 {
                     CurrentStatus = Status.SKIPPED;
                     this.IsPass = true;
-                    StepStartEventArgs startEventArgs = new StepStartEventArgs(this);
-                    EventUtils.OnStepStart(this, startEventArgs);
+                    EventUtils.OnStepStart(this, new StepStartEventArgs(this));
 
-                    StepEndEventArgs endEventArgs = new StepEndEventArgs(this, null);
-                    EventUtils.OnStepEnd(this, endEventArgs);
+                    EventUtils.OnStepEnd(this, new StepEndEventArgs(this, null));
 
                     return true;
                 }
@@ -1075,8 +1070,7 @@ namespace TestCasesLib
                         // SaveAllParametersForNextSteps set. The lookup here needs the test block
                         // type and a property with this parameter's name.
                         Type propertyType = TestSetPluginsManager.Me.GetTestBlockInfo(Fullname).Type.GetProperty(param.Key).PropertyType;
-                        string newValue = TestStepCommunicator.Me.GetValueByPackageCommand(param.Value.Value, propertyType);
-                        param.Value.Value = newValue;
+                        param.Value.Value = TestStepCommunicator.Me.GetValueByPackageCommand(param.Value.Value, propertyType);
                     }
                 }
             }

@@ -319,8 +319,7 @@ namespace TestCasesLib
                 _testBlocks.Insert(place, testblock);
                 for (int i = place + 1; i < _testBlocks.Count; i++)
                 {
-                    var curTB = _testBlocks[i] as ITestItem;
-                    curTB.ID++;
+                    _testBlocks[i].ID++;
                 }
 
                 testblock.Parent = this;
@@ -384,8 +383,7 @@ namespace TestCasesLib
                         LoopIteration = loop + 1;
                         CurrentStatus = Status.Running;
 
-                        TestStartEventArgs eventArgs = new TestStartEventArgs(this);
-                        EventUtils.OnTestStart(this, eventArgs);
+                        EventUtils.OnTestStart(this, new TestStartEventArgs(this));
                         bool shouldQuitLoop = false;
                         foreach (ILogicTestBlock item in TestBlocks)
                         {
@@ -517,8 +515,7 @@ namespace TestCasesLib
 
                         // Once retries have recorded per-attempt entries, history uses those;
                         // otherwise it uses the live blocks.
-                        TCHistory history = new TCHistory(passed, CurrentStatus, TestBlocksForHistory.Count > 0 ? TestBlocksForHistory.ToArray() : TestBlocks, LoopIteration);
-                        _history = history;
+                        _history = new TCHistory(passed, CurrentStatus, TestBlocksForHistory.Count > 0 ? TestBlocksForHistory.ToArray() : TestBlocks, LoopIteration);
                         // Static, so it holds the result of whichever test case finished an
                         // iteration last.
                         LastIterationStatus = _history.Pass;
@@ -536,8 +533,7 @@ namespace TestCasesLib
                             CurrentStatus = Status.Fail;
                         }
 
-                        TestEndEventArgs eventArgs2 = new TestEndEventArgs(this);
-                        EventUtils.OnTestEnd(this, eventArgs2);
+                        EventUtils.OnTestEnd(this, new TestEndEventArgs(this));
 
                         if (shouldQuitLoop)
                         {
@@ -581,19 +577,16 @@ namespace TestCasesLib
 
             // Raises the start and end events and records one passing history entry with the given
             // status, without running any block.
-            TestStartEventArgs eventArgs = new TestStartEventArgs(this);
-            EventUtils.OnTestStart(this, eventArgs);
+            EventUtils.OnTestStart(this, new TestStartEventArgs(this));
 
             foreach (ILogicTestBlock item in TestBlocks)
             {
                 item.Reset();
             }
 
-            TCHistory history = new TCHistory(true, status, TestBlocks, 1);
-            _history = history;
+            _history = new TCHistory(true, status, TestBlocks, 1);
 
-            TestEndEventArgs eventArgs2 = new TestEndEventArgs(this);
-            EventUtils.OnTestEnd(this, eventArgs2);
+            EventUtils.OnTestEnd(this, new TestEndEventArgs(this));
         }
 
         /// <summary>
@@ -868,8 +861,7 @@ namespace TestCasesLib
                 _testBlocks.RemoveAt(place);
                 for (int i = place; i < _testBlocks.Count; i++)
                 {
-                    var curTB = _testBlocks[i] as ITestItem;
-                    curTB.ID--;
+                    _testBlocks[i].ID--;
                 }
             }
         }
@@ -1037,8 +1029,7 @@ namespace TestCasesLib
                             currentTb = playlist.CurrentItem;
                             UpdateCurrentTestBlock(currentTb);
                             currentTb?.Reset();
-                            var exist = TestBlocksForHistory.FirstOrDefault(x => x.ID == currentTb.ID);
-                            TestBlocksForHistory.Remove(exist);
+                            TestBlocksForHistory.Remove(TestBlocksForHistory.FirstOrDefault(x => x.ID == currentTb.ID));
                         }
                     }
 
@@ -1503,8 +1494,7 @@ namespace TestCasesLib
                 {
                     CurrentStatus = Status.Skipped;
                     IsPass = true;
-                    TCHistory history = new TCHistory(IsPass, CurrentStatus, TestBlocks, 1);
-                    _history = history;
+                    _history = new TCHistory(IsPass, CurrentStatus, TestBlocks, 1);
                     return true;
                 }
 

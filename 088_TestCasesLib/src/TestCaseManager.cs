@@ -213,14 +213,12 @@ namespace TestCasesLib
 
         public void RemoveTestCase(Guid uuid)
         {
-            var tc = GetTestCase(uuid);
-            _remoteTestcaseFromList(tc);
+            _remoteTestcaseFromList(GetTestCase(uuid));
         }
 
         public void RemoveTestCase(string name)
         {
-            var tc = GetTestCase(name);
-            _remoteTestcaseFromList(tc);
+            _remoteTestcaseFromList(GetTestCase(name));
         }
 
         public ITestCase GetTestCase(Guid uuid)
@@ -792,14 +790,12 @@ namespace TestCasesLib
 
         public void Move(string name, int index)
         {
-            ITestCase tc = GetTestCase(name);
-            moveTestcase(index, tc);
+            moveTestcase(index, GetTestCase(name));
         }
 
         public void Move(Guid uuid, int index)
         {
-            ITestCase tc = GetTestCase(uuid);
-            moveTestcase(index, tc);
+            moveTestcase(index, GetTestCase(uuid));
         }
 
         public ConfigRepository ConfigRep
@@ -818,8 +814,7 @@ namespace TestCasesLib
             // the run.
             this.Reset();
 
-            Plugins.PackageStartEventArgs psea = new Plugins.PackageStartEventArgs(CurrentPacakgeFileName);
-            this.EventUtils.OnPackageStart(this, psea);
+            this.EventUtils.OnPackageStart(this, new Plugins.PackageStartEventArgs(CurrentPacakgeFileName));
 
             var testCases = (skipManualTests)? TestCases.Where(s => !s.Manual) : TestCases;
             // testCases enumerates one snapshot from TestCases, so cases added or removed during
@@ -897,8 +892,7 @@ namespace TestCasesLib
             Interlocked.Exchange(ref _stopFailureRunning, FALSE);
             Interlocked.Exchange(ref _abortRunning, FALSE);
 
-            Plugins.PackageEndEventArgs pfea = new Plugins.PackageEndEventArgs(CurrentPacakgeFileName);
-            this.EventUtils.OnPackageEnd(this, pfea);
+            this.EventUtils.OnPackageEnd(this, new Plugins.PackageEndEventArgs(CurrentPacakgeFileName));
         }
 
         public void Abort()

@@ -43,8 +43,7 @@ namespace TestCasesLib.Evaluator
             // Matches "!GetValue(a, b)" with an optional third argument and an optional trailing
             // "!" or "?". Match searches the whole string, so surrounding text does not prevent a
             // match.
-            Regex getValuePattern = new Regex(@"! *GetValue *\( *(\w+) *, *(\w+) *(, *(\w+))? *\)([!?])?");
-            return getValuePattern.Match(expressionStr).Success;
+            return new Regex(@"! *GetValue *\( *(\w+) *, *(\w+) *(, *(\w+))? *\)([!?])?").Match(expressionStr).Success;
         }
 
         private bool GetValCommandStringValidator(string getValCommandStr)
@@ -212,8 +211,7 @@ namespace TestCasesLib.Evaluator
                 {
                     return false;
                 }
-                ParameterValueTypes paramType = GlobalParameterManager.Instance.getTypeByName(LValue[0]);
-                return GlobalParameterManager.Instance.IsValid(paramType, RValue);
+                return GlobalParameterManager.Instance.IsValid(GlobalParameterManager.Instance.getTypeByName(LValue[0]), RValue);
             }
             catch
             {
@@ -336,8 +334,7 @@ namespace TestCasesLib.Evaluator
             {
                 // The command result is fetched as a string and compared ordinally with RValue, so
                 // "5" and "05" differ.
-                Type valueType = Type.GetType("System.String");
-                string actVal = TestStepCommunicator.Me.GetValueByPackageCommand(LValue[0], valueType);
+                string actVal = TestStepCommunicator.Me.GetValueByPackageCommand(LValue[0], Type.GetType("System.String"));
                 if(actVal == RValue)
                     return true;
             }
@@ -396,8 +393,7 @@ namespace TestCasesLib.Evaluator
                 TypeConverter converter = TypeDescriptor.GetConverter(propInfo.PropertyType);
                 if (converter == null)
                     return false;
-                object expectedObjectValue = converter.ConvertFromString(RValue);
-                return curObj.Equals(expectedObjectValue);
+                return curObj.Equals(converter.ConvertFromString(RValue));
             }
             catch
             {
