@@ -17,11 +17,11 @@ namespace RemoteUtils
         {
             string URI = (new UriBuilder() { Scheme = "net.tcp", Host = IPAddress, Port = communicationPort, Path = servicename, }).ToString();
             var endpointAddress = new EndpointAddress(URI);
-            var b = LessLimitedNewNetTcpBinding(Int32.MaxValue, Int32.MaxValue, Int32.MaxValue);
-            b.ReaderQuotas.MaxStringContentLength = int.MaxValue;    
+            var binding = LessLimitedNewNetTcpBinding(Int32.MaxValue, Int32.MaxValue, Int32.MaxValue);
+            binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;    
             // This line is very important, it encrypt the login data and the stream
-            b.Security.Mode = SecurityMode.Transport;
-            var factory = new ChannelFactory<T>(b, endpointAddress);
+            binding.Security.Mode = SecurityMode.Transport;
+            var factory = new ChannelFactory<T>(binding, endpointAddress);
             KnownTypesSerializerBehavior.Apply(factory.Endpoint);
 
 
