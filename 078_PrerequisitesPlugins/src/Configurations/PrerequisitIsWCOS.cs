@@ -13,16 +13,16 @@ namespace Prerequisites.Plugins.Configurations
         {
             // Starts true, so a missing publisher entry, or an OS other than MCFW (WCOS), still reports a
             // match; the entity argument is ignored.
-            bool r = true;
+            bool matched = true;
 
             var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity;
 
             if (data != null && data.SystemBlock.OsData.OsType == ConfigCore.DataStructure.Info.OsInfo.OSType.MCFW)
             {
-                r = false;
+                matched = false;
             }
 
-            return r;
+            return matched;
         }
 
         /// <summary>

@@ -15,18 +15,18 @@ namespace Prerequisites.Plugins.Configurations
         /// </summary>
         public bool IsMatched(SystemEntity entity)
         {
-            bool r = false;
+            bool matched = false;
 
             var data = ConfigRepository.Instance.GetSelectedOrFirstEntity(EntityRole.SUT) as SystemEntity;
 
             // No publisher entry, or an OS other than MCFW (WCOS), leaves the result false.
             if (data != null&&data.SystemBlock.OsData.OsType == ConfigCore.DataStructure.Info.OsInfo.OSType.MCFW)
             {
-                r = true;
+                matched = true;
 
             }
 
-            return r;
+            return matched;
         }
 
         public bool IsAvailable(SystemEntity entity)
