@@ -16,10 +16,10 @@ namespace Prerequisites.Plugins.Configurations
         {
             // TryParse overwrites this initial value and sets it to false when parsing fails. A
             // missing or invalid "BurnImage" entry therefore makes this method return true.
-            bool isDump = true;
+            bool isBurn = true;
             // Despite the variable's name, the value read is ImageOptions/BurnImage.
-            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("ImageOptions", "BurnImage"), out isDump);
-            return !isDump;
+            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("ImageOptions", "BurnImage"), out isBurn);
+            return !isBurn;
         }
 
         public bool IsAvailable(SystemEntity entity)

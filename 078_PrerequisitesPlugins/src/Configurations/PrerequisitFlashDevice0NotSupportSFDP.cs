@@ -13,10 +13,10 @@ namespace Prerequisites.Plugins.Configurations
         {
             // Defaults to false when parsing fails. This returns the raw IsFlashDevice0SupportSFDP
             // value, the inverse of the SFDP-support check.
-            bool isNotSFDP = false;
-            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "IsFlashDevice0SupportSFDP"), out isNotSFDP);
+            bool supportsSFDP = false;
+            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "IsFlashDevice0SupportSFDP"), out supportsSFDP);
 
-            return isNotSFDP;
+            return supportsSFDP;
         }
 
         public bool IsAvailable(SystemEntity entity)

@@ -12,12 +12,12 @@ namespace Prerequisites.Plugins.Configurations
         public bool IsMatched(SystemEntity entity)
         {
             // Defaults to false, so this returns false when the entry is absent or not a boolean.
-            bool noDumpImage = false;
+            bool isDump = false;
             // Reads the DediProg section, whereas PrerequisitDumpImage reads the ImageOptions
             // section.
-            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("DediProg", "DumpImage"), out noDumpImage);
+            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("DediProg", "DumpImage"), out isDump);
 
-            return noDumpImage;
+            return isDump;
         }
 
         public bool IsAvailable(SystemEntity entity)

@@ -12,10 +12,10 @@ namespace Prerequisites.Plugins.Configurations
         public bool IsMatched(SystemEntity entity)
         {
             // Defaults to false when parsing fails, so a missing entry makes this return true.
-            bool isNotSFDP = false;
-            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "IsFlashDevice0SupportSFDP"), out isNotSFDP);
+            bool supportsSFDP = false;
+            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "IsFlashDevice0SupportSFDP"), out supportsSFDP);
 
-            return !isNotSFDP;
+            return !supportsSFDP;
         }
 
         public bool IsAvailable(SystemEntity entity)

@@ -15,11 +15,11 @@ namespace Prerequisites.Plugins.Configurations
     {
         public bool IsMatched(SystemEntity entity)
         {
-            bool isTrueOrFalse;
+            bool isJamper;
             // TryParse leaves the value false when the setting is missing or is not "true"/"false"
             // in any letter case, so only an explicit true counts.
-            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "UseJumperConnector"), out isTrueOrFalse);
-            return isTrueOrFalse;
+            bool.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "UseJumperConnector"), out isJamper);
+            return isJamper;
         }
 
         public bool IsAvailable(SystemEntity entity)
