@@ -503,15 +503,15 @@ namespace TestSetPluginsInterface
                 if (_debugLog.IsDebugEnabled)
                     _debugLog.DebugFormat("Trying to Load assemlby: {0}", filename);
 
-                Assembly a = Assembly.LoadFrom(filename);
+                Assembly assembly = Assembly.LoadFrom(filename);
 
                 // The file name is the default plugin name. AssemblyTitle, when present, replaces
                 // it below.
                 TestSetPluginInfo info = new TestSetPluginInfo(System.IO.Path.GetFileNameWithoutExtension(filename));
 
-                if (a != null)
+                if (assembly != null)
                 {
-                    this.FillTestSetPluginInfoFromAssembly(ref info, a);
+                    this.FillTestSetPluginInfoFromAssembly(ref info, assembly);
 
                     if (_debugLog.IsDebugEnabled)
                         // LOG
@@ -520,7 +520,7 @@ namespace TestSetPluginsInterface
 
                     try
                     {
-                        foreach (Type type in a.GetTypes())
+                        foreach (Type type in assembly.GetTypes())
                         {
                             if (_debugLog.IsDebugEnabled)
                                 _debugLog.DebugFormat("Checking if the test block is obsolet,  Class Name: {0} [{1}]", type.Name, type.Namespace);
@@ -917,8 +917,7 @@ namespace TestSetPluginsInterface
 
             // "SutEntity" must be present. Its platform is written to a static setting before the
             // step runs, so the setting holds for later steps too.
-            Object o = parameters["SutEntity"].ToSerializedObject();
-            ConfigCore.DataStructure.Entiteis.SystemEntity se = o as ConfigCore.DataStructure.Entiteis.SystemEntity;
+            ConfigCore.DataStructure.Entiteis.SystemEntity se = parameters["SutEntity"].ToSerializedObject() as ConfigCore.DataStructure.Entiteis.SystemEntity;
             lanmeNia.PchSpiFlash.PlatformVersion = (uint)se.SystemBlock.PlatformData.Platform;
             try
             {
