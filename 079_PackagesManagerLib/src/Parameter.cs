@@ -94,9 +94,9 @@ namespace PackagesManagerLib
                 var custSer = new XmlSerializer(SerializedObjectType);
                 using (var sr = new StringReader(_serializedObjectAsXml))
                 {
-                    var ns = new XmlReaderSettings();
-                    ns.XmlResolver = null;
-                    using (var newReader = XmlReader.Create(sr, ns))
+                    var settings = new XmlReaderSettings();
+                    settings.XmlResolver = null;
+                    using (var newReader = XmlReader.Create(sr, settings))
                     {
                         SerializedObject = custSer.Deserialize(newReader);
                     }
