@@ -663,20 +663,20 @@ namespace TestCasesLib
             // save always overwrites.
             if ((HasSomeHiddenTestItems) && (!HasEditedTestItems))
             {
-                XmlSerializer s = new XmlSerializer(typeof(Package));
+                XmlSerializer serializer = new XmlSerializer(typeof(Package));
                 Package pkg;
 
                 // Reads filename before it is replaced by saveAsFileName, so a save-as still
                 // merges with the file at the original path.
-                using (FileStream r = new FileStream(filename, FileMode.Open))
+                using (FileStream stream = new FileStream(filename, FileMode.Open))
                 {
                     XmlReaderSettings settings = new XmlReaderSettings();
                     // With no resolver, DTDs and external entities named in the file are not
                     // fetched.
                     settings.XmlResolver = null;
-                    using (XmlReader XReader = XmlReader.Create(r, settings))
+                    using (XmlReader XReader = XmlReader.Create(stream, settings))
                     {
-                        pkg = (Package)s.Deserialize(XReader);
+                        pkg = (Package)serializer.Deserialize(XReader);
                     }
                 }
                 // remove all visiable test items not available to the test runner and add them back to the package level
