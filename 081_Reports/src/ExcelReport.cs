@@ -391,8 +391,7 @@ namespace Reports
                 {
                     foreach (var item in key.Items)
                     {
-                        RowTypes rowtype = RowTypes.TestStep;
-                        SutTable.Add(CreateSutXElement(item.Key, item.Value, rowtype, ss, false));
+                        SutTable.Add(CreateSutXElement(item.Key, item.Value, RowTypes.TestStep, ss, false));
                     }
                     SutTable.Add(CreateSutXElement(null, null, RowTypes.TestCase, ss, true));  // Empty Row (i.e Valuse ="" , No style)
                 }
@@ -413,8 +412,7 @@ namespace Reports
                 {
                     foreach (var item in key.Items)
                     {
-                        RowTypes rowtype = RowTypes.TestStep;
-                        mcTable.Add(CreateSutXElement(item.Key, item.Value, rowtype, ss, false));
+                        mcTable.Add(CreateSutXElement(item.Key, item.Value, RowTypes.TestStep, ss, false));
                     }
                     mcTable.Add(CreateSutXElement(null, null, RowTypes.TestCase, ss, true));
                 }
@@ -446,8 +444,7 @@ namespace Reports
                 {
                     foreach (var item in key.Items)
                     {
-                        RowTypes rowtype = RowTypes.TestStep;
-                        paramTable.Add(CreateSutXElement(item.Key, item.Value, rowtype, ss, false));
+                        paramTable.Add(CreateSutXElement(item.Key, item.Value, RowTypes.TestStep, ss, false));
                     }
                     paramTable.Add(CreateSutXElement(null, null, RowTypes.TestCase, ss, true));    // Empty Row (i.e Valuse ="" , No style)
                 }
