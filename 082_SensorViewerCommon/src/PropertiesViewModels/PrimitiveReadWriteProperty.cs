@@ -60,8 +60,7 @@ namespace SensorViewer.Common.PropertiesViewModels
 
         public override Config Serialize()
         {
-            var pConfig = new PrimitivePropertyConfig<T> { PropertyType = PropertyType, Value = this.Value };
-            return pConfig;
+            return new PrimitivePropertyConfig<T> { PropertyType = PropertyType, Value = this.Value };
         }
 
         public override void Deserialize(Config config)

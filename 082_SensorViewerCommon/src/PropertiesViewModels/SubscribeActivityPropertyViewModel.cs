@@ -64,8 +64,7 @@ namespace SensorViewer.Common.PropertiesViewModels
             {
                 // When the API returns some other type, the as cast gives null and Values becomes
                 // null, after which ValueAsString throws.
-                var toSet = value as IEnumerable<ObservableActivityProperty>;
-                Values = toSet;
+                Values = value as IEnumerable<ObservableActivityProperty>;
             }
         }
 

@@ -56,8 +56,7 @@ namespace SensorViewer.Common.Utils
             // Max over nullable ints returns null for no matches instead of throwing.
             int? maxNumber = matches.Max<Match>(m => (int?)int.Parse(m.Groups[1].Value));
 
-            int result = maxNumber ?? -1;
-            return result;
+            return maxNumber ?? -1;
         }
 
     }

@@ -173,8 +173,7 @@ namespace SensorViewer.Common.Utils
                     var recorder1 = recorder;
                     // Recorders are stopped in parallel. WaitAll blocks until all have stopped and
                     // rethrows any failure as an AggregateException.
-                    var task = Task.Factory.StartNew(()=> recorder1.Value.StopRecording());
-                    tasks.Add(task);
+                    tasks.Add(Task.Factory.StartNew(()=> recorder1.Value.StopRecording()));
                 }
 
                 Task.WaitAll(tasks.ToArray());
