@@ -65,7 +65,7 @@ namespace RemoteUtils
             }
 
             _address = _address ?? systemBlock.OsData.HostNetworks.Default?.Address;
-            _communicationPort = agentBlock.Agent.CommunicationPort == 0 ? 12000 : agentBlock.Agent.CommunicationPort;
+            _communicationPort = agentBlock.Agent.CommunicationPort == 0 ? RemoteTestSetPluginManager.DefaultPort : agentBlock.Agent.CommunicationPort;
             _userName = systemBlock.OsData.Users.DefaultUser.UserName;
             _password = systemBlock.OsData.Users.DefaultUser.Password;
         }
