@@ -213,12 +213,12 @@ namespace TestCasesLib
 
         public void RemoveTestCase(Guid uuid)
         {
-            _remoteTestcaseFromList(GetTestCase(uuid));
+            _removeTestcaseFromList(GetTestCase(uuid));
         }
 
         public void RemoveTestCase(string name)
         {
-            _remoteTestcaseFromList(GetTestCase(name));
+            _removeTestcaseFromList(GetTestCase(name));
         }
 
         public ITestCase GetTestCase(Guid uuid)
@@ -1065,7 +1065,7 @@ namespace TestCasesLib
             return Status.NOTRUN_FULLYMANUAL;
         }
 
-        private void _remoteTestcaseFromList(ITestCase tc)
+        private void _removeTestcaseFromList(ITestCase tc)
         {
             if (tc == null)
             {
