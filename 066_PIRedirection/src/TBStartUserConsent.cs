@@ -119,12 +119,12 @@ namespace PIRedirection
                 var tempLogger = logger;
                 try
                 {
-                    UserConsentSettings tmp = amt.UserConsent.GetSettings();
+                    UserConsentSettings consentSettings = amt.UserConsent.GetSettings();
                     // Both timeouts are raised to 900 seconds before the code is requested, which
                     // matches the 15 minutes reported after the code is sent.
-                    tmp.DisplayTimeout = 900;
-                    tmp.SessionTimeout = 900;
-                    amt.UserConsent.SetSettings(tmp);
+                    consentSettings.DisplayTimeout = 900;
+                    consentSettings.SessionTimeout = 900;
+                    amt.UserConsent.SetSettings(consentSettings);
                     amt.UserConsent.DisplayConsentCode(status => 
                 {
                     switch (status)
@@ -192,7 +192,7 @@ namespace PIRedirection
                 {
                     if (!(args is EventArgs<IResultLogger>))
                         return;
-                    var tmp = (args as EventArgs<IResultLogger>).arg;
+                    var argLogger = (args as EventArgs<IResultLogger>).arg;
                     using (var userConsentCodeForm = new UserConsentCodeForm())
                     {
                         var codestring = "";
@@ -201,7 +201,7 @@ namespace PIRedirection
                         try
                         {
                             code = uint.Parse(codestring);
-                            tmp.LogResult("Code: {0}", codestring);
+                            argLogger.LogResult("Code: {0}", codestring);
                         }
                         catch (Exception e)
                         {
