@@ -71,15 +71,15 @@ namespace PIUFS
                 return false;
             }
             // With the default factor 0.5, an input of "0x100" (256) gives 128, output as "0x80".
-            var temp = (long)(size * _factor);
-            if (temp == 0)
+            var decreasedSize = (long)(size * _factor);
+            if (decreasedSize == 0)
             {
-                logger.LogActionAndResult("Decrease Lun Size fail ", "output Size value {0} is invalid", temp);
+                logger.LogActionAndResult("Decrease Lun Size fail ", "output Size value {0} is invalid", decreasedSize);
                 return false;
             }
             // Only whole results parse back, so the result is truncated; an odd size such as 5
             // gives 2.
-            OutputSize = LUNUtil.GetHex(temp.ToString());
+            OutputSize = LUNUtil.GetHex(decreasedSize.ToString());
             logger.LogActionAndResult("Decrease Lun Size completed ", "Success");
             return true;
         }
