@@ -68,7 +68,7 @@ namespace TestCasesLib
             foreach (var next in other.TestBlocks)
             {
                 this._testBlocks.Add(new LogicTestBlock(next));
-                this._testBlocks[i].SetParameters((next as ITestItem).GetParameters());
+                this._testBlocks[i].SetParameters(next.GetParameters());
                 this._testBlocks[i].SaveAllParametersForNextSteps = next.SaveAllParametersForNextSteps;
                 this._testBlocks[i].ConditionSkipBehavior = next.ConditionSkipBehavior;
                 this._testBlocks[i].PrerequisitesRaw = next.PrerequisitesRaw;
@@ -1375,9 +1375,8 @@ namespace TestCasesLib
                         // While the case or the block is paused, the playlist is not advanced.
                         // After resume the same block comes up again at the top of the loop and is
                         // handled there.
-                        ITestItem currentItem = (currentTb as ITestItem);
                         // halt executing if TC is paused
-                        if (currentItem?.CurrentStatus != Status.Paused && CurrentStatus != Status.Paused)
+                        if (currentTb?.CurrentStatus != Status.Paused && CurrentStatus != Status.Paused)
                         {
                             playlist.MoveNext();
                         }
