@@ -135,11 +135,11 @@ namespace Power.ApsPowerProvider
 
             ParseString parser = new ParseString();
 
-            string sstring = parser.parseInfoOutput(output, "ME State:");
-            sstring = parser.RemoveCharsFromString(sstring);
+            string meStateText = parser.parseInfoOutput(output, "ME State:");
+            meStateText = parser.RemoveCharsFromString(meStateText);
             // A failed TryParse still assigns, setting the state to the enum's default value (0),
             // not keeping the last value. The same holds for the power source and deep-sleep parses below.
-            Enum.TryParse(sstring, out MeState);
+            Enum.TryParse(meStateText, out MeState);
 
             string ss = parser.parseInfoOutput(output, "System State:");
             ss = parser.RemoveCharsFromString(ss);
