@@ -413,10 +413,10 @@ namespace PreCheckLibrary
                     // Both results are taken while redirection is still disabled, so File.Exists
                     // looks at the native path. File.Exists returns false for a null or empty
                     // path.
-                    var reason1 = String.IsNullOrEmpty(jhiDllPath);
-                    var reason2 = !File.Exists(jhiDllPath);
+                    var noDllPath = String.IsNullOrEmpty(jhiDllPath);
+                    var dllFileMissing = !File.Exists(jhiDllPath);
                     OperatingSystemUtils.Wow64RevertWow64FsRedirection();
-                    if (reason1 || reason2)
+                    if (noDllPath || dllFileMissing)
                     {
                         ResultCode |= CheckType.JHI;
                         AddMessageWithDetail(new PreCheckOutputMessage(PreCheckOutputMessage.Type.Error, CheckType.JHI, OutputMessages.MISSING_DEPENDENCY, false),
