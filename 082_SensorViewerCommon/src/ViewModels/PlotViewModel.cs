@@ -265,9 +265,9 @@ namespace SensorViewer.Common.ViewModels
 
         public void Deserialize(Config config)
         {
-            var config2 = config as PlotConfig ;
+            var plotConfig = config as PlotConfig ;
             
-            if (config2==null)
+            if (plotConfig==null)
             {
                 return;
             }
@@ -281,7 +281,7 @@ namespace SensorViewer.Common.ViewModels
             }
             _knownDisabledAxesInChart.Clear();
             // Lines not yet created pick up these names in CreateNewListOfData.
-            _knownDisabledAxesInChart.UnionWith(config2.DisabledAxesInChart);
+            _knownDisabledAxesInChart.UnionWith(plotConfig.DisabledAxesInChart);
             foreach (var line in ListOfData)
             {
                 line.IsVisible = !_knownDisabledAxesInChart.Contains(line.LineName);
