@@ -488,7 +488,7 @@ namespace PackagesManagerLib
 
         public string CheckWherePkgParamUsed(string packagePath, string parameterName)
         {
-            string bRet = "";
+            string errorMessage = "";
             System.Xml.XmlDocument loaded = new System.Xml.XmlDocument() { XmlResolver = null };
             using (var textReader = new System.IO.StreamReader(packagePath))
             {
@@ -515,8 +515,8 @@ namespace PackagesManagerLib
                     // name sits four levels up, on Testcase, which follows the XPath above.
                     string testStepName = xn.ParentNode.ParentNode.Attributes.GetNamedItem("name").InnerText;
                     string testName = xn.ParentNode.ParentNode.ParentNode.ParentNode.Attributes.GetNamedItem("name").InnerText;
-                    bRet = $"You Can't delete this parameter. It's used by Test Name: {testName}, Test Step: {testStepName}, Parameter: {paramName}.";
-                    return bRet;
+                    errorMessage = $"You Can't delete this parameter. It's used by Test Name: {testName}, Test Step: {testStepName}, Parameter: {paramName}.";
+                    return errorMessage;
                 }
             }
 
@@ -524,11 +524,11 @@ namespace PackagesManagerLib
             {
                 if (CheckIfExist(xn, parameters))
                 {
-                    bRet = $"You Can't delete this parameter. It's used in this package.";
-                    return bRet;
+                    errorMessage = $"You Can't delete this parameter. It's used in this package.";
+                    return errorMessage;
                 }
             }
-            return bRet;
+            return errorMessage;
         }
         /// <summary>
         /// The inverse test of CheckExistance: true only when the value references one of the given
@@ -557,7 +557,7 @@ namespace PackagesManagerLib
         /// </summary>
         public string CheckIfTestBlockPackageParametersIsValid(Package pkg)
         {
-            string bRet = String.Empty;
+            string errorMessage = String.Empty;
             System.Xml.XmlDocument loaded = new System.Xml.XmlDocument() { XmlResolver = null };
             System.Xml.XmlDocument pkgXml = PackageToXmlDocument(pkg);
             System.Xml.XmlNodeList xnlTestCases = pkgXml.SelectNodes("/Package/Testcases/Testcase/Testblocks/Testblock/Parameters/Parameter");
@@ -581,10 +581,10 @@ namespace PackagesManagerLib
                     string testName = xn.ParentNode.ParentNode.ParentNode.ParentNode.Attributes.GetNamedItem("name").InnerText;
                     string testBlockPackageParameter = TestStepCommunicator.Me.ParsePakageParameterValue(parameterValue);
 
-                    bRet = "You can't save this package." + Environment.NewLine +
+                    errorMessage = "You can't save this package." + Environment.NewLine +
                                     $"The test step {testStepName} in {testName} has an invaild parmeter value ({parameterName}, {parameterValue})" + Environment.NewLine +
                                     $"{testBlockPackageParameter} doesn't exist in package parameters.";
-                    return bRet;
+                    return errorMessage;
                 }
             }
 
@@ -593,11 +593,11 @@ namespace PackagesManagerLib
                 if (CheckExistance(xn, macroNameList) == false)
                 {
                     string parameterName = xn.Attributes.GetNamedItem("name").InnerText;
-                    bRet = $"You can't save this package. {parameterName} doesn exist in package parameters.";
-                    return bRet;
+                    errorMessage = $"You can't save this package. {parameterName} doesn exist in package parameters.";
+                    return errorMessage;
                 }
             }
-            return bRet;
+            return errorMessage;
         }
 
         /// <summary>
@@ -635,7 +635,7 @@ namespace PackagesManagerLib
             }
 
             const string communicationSymbol = "!GetValue(";
-            string bRet = string.Empty;
+            string errorMessage = string.Empty;
 
             for (int testBlockIndex = 0; testBlockIndex < testBlocks.Count; testBlockIndex++)
             {
@@ -664,16 +664,16 @@ namespace PackagesManagerLib
                         // asking for occurrence 3 when two earlier blocks match fails.
                         if (targetTestBlockCount <= 0 || targetTestBlockCount < un_int)
                         {
-                            bRet = "You can't save this package." + Environment.NewLine +
+                            errorMessage = "You can't save this package." + Environment.NewLine +
                                                 $"The test step {testBlock.Name} with index {testBlockIndex + 1} in {testName} has an invaild parmeter value ({parameter.Name}, {parameter.Value})" + Environment.NewLine +
                                                 $"No Test Step with name {pramValueList[0]} and order {un_int} exists in {testName}.";
-                            return bRet;
+                            return errorMessage;
                         }
                     }
                 }
             }
 
-            return bRet;
+            return errorMessage;
         }
 
         /// <summary>
