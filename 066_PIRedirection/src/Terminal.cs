@@ -36,12 +36,12 @@ namespace PIRedirection
         
         public void StartPutty(MeBlock ConfigMeBlock, string terminalPath)
         {
-            var tempStr = new StringBuilder();
-            tempStr.Append(AppConfig.GetAbsolutePath(terminalPath));
+            var puttyPath = new StringBuilder();
+            puttyPath.Append(AppConfig.GetAbsolutePath(terminalPath));
             // The terminal path is joined to the file name with no separator, so it must end with
             // a path separator.
-            tempStr.Append("putty.exe");
-            PuttyManager.TerminalPath = tempStr.ToString();
+            puttyPath.Append("putty.exe");
+            PuttyManager.TerminalPath = puttyPath.ToString();
             _amt = AmtPool.GetInstance(ConfigMeBlock);
             _amt.RedirectionSOL.OnStatusChange += new EventHandler<SOLEventArgs>(SolStatusChange);
 
