@@ -190,7 +190,7 @@ namespace PITxe
         {
             // The G3 state is captured before the power source is changed, so the 10 s settle
             // delay applies only when the system started in G3.
-            bool iSG3PowerSource = PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.G3;
+            bool startedInG3 = PetsPowerProvider.CurrentProvider.GetSystemState() == SystemState.G3;
 
             //If the SUT is on impacc/Rvp platform we need to set the power source to AC\DC. 
             if ((ConfigSystemEntity.SystemBlock.PlatformData.PlatformType == PlatformType.VProEx) ||
@@ -212,7 +212,7 @@ namespace PITxe
             }
 
 
-            if (iSG3PowerSource)
+            if (startedInG3)
             {
                 Wait(DELAY_AFTER_G3);
             }
