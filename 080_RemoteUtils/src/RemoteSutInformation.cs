@@ -118,8 +118,7 @@ namespace RemoteUtils
 
             // This OS query runs after the WMI fields are written; if it throws, those earlier
             // fields stay updated.
-            RemoteOSUtilities objOS = new RemoteOSUtilities(systemEntity);
-            OSInfo objOSI = objOS.GetOSInfo();
+            OSInfo objOSI = new RemoteOSUtilities(systemEntity).GetOSInfo();
 
             systemEntity.SystemBlock.PlatformData.Bios.ECFWVersion = objOSI.ECFWVersion;
             systemEntity.SystemBlock.OsData.OSEdition = objOSI.OSEdition;
