@@ -65,7 +65,7 @@ namespace RemoteUtils
 
         public bool RunMeManufTestOnSut()
         {
-            PETSServicesClient client = new PETSServicesClient((GenericEntity)_meEntity);
+            PETSServicesClient client = new PETSServicesClient(_meEntity);
             bool result = false;
             client.Using<ICMD>(proxy =>
             {
