@@ -93,13 +93,13 @@ public class APSUsbManager : IUsbManager, IDisposable
                 _resetEvent.Reset();
                 PetsPowerProvider.CurrentProvider.SetActiveUsbSwitchOut(usbSwitchOut);
                 // If no disk event arrives within 10 s, the drive list is read anyway.
-                _resetEvent.WaitOne(10000, exitContext: false);
+                _resetEvent.WaitOne(MAX_WAIT_FOR_USB_EVENT, exitContext: false);
                 secondOutDrives = DriveInfo.GetDrives();
                 _resetEvent.Reset();
                 // The key goes back to its starting port, so the first list is read last, once the
                 // key has returned.
                 PetsPowerProvider.CurrentProvider.SetActiveUsbSwitchOut(initialOut);
-                _resetEvent.WaitOne(10000, exitContext: false);
+                _resetEvent.WaitOne(MAX_WAIT_FOR_USB_EVENT, exitContext: false);
                 initialOutDrives = DriveInfo.GetDrives();
                 // Equal counts mean moving the key changed nothing visible here, so the ports
                 // cannot be told apart.
@@ -155,7 +155,7 @@ public class APSUsbManager : IUsbManager, IDisposable
                 int drivesNum = RemoteUtils.RemoteSutInformation.GetDrivesNum(meEntity);
                 _resetEvent.Reset();
                 PetsPowerProvider.CurrentProvider.SetActiveUsbSwitchOut(usbSwitchOut);
-                _resetEvent.WaitOne(10000, exitContext: false);
+                _resetEvent.WaitOne(MAX_WAIT_FOR_USB_EVENT, exitContext: false);
                 int num2 = DriveInfo.GetDrives().Length;
                 int drivesNum2 = RemoteUtils.RemoteSutInformation.GetDrivesNum(meEntity);
                 // Both the local and the remote drive counts must change; otherwise the cabling
@@ -234,7 +234,7 @@ public class APSUsbManager : IUsbManager, IDisposable
             // Polls up to 7 times at 1 s intervals, about 7 s in all, with the key on the
             // management console.
             PetsPowerProvider.CurrentProvider.SetActiveUsbSwitchOut(_MCOut);
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < MAX_LOOPS_FOR_DRIVE_TYPE_UPDATE; i++)
             {
                 Thread.Sleep(1000);
                 enumerable = DriveInfo.GetDrives().Except(second, new DriveComparer());
