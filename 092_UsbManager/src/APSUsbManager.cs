@@ -52,11 +52,11 @@ public class APSUsbManager : IUsbManager, IDisposable
 
     private bool identifyUsbAndDeterminePorts()
     {
-        if (!compareDrivesList(out var res1, out var res2, out var initOut))
+        if (!compareDrivesList(out var initialOutDrives, out var secondOutDrives, out var initOut))
         {
             return false;
         }
-        setOuts(res1.Length, res2.Length, initOut);
+        setOuts(initialOutDrives.Length, secondOutDrives.Length, initOut);
         return true;
     }
 
@@ -151,20 +151,20 @@ public class APSUsbManager : IUsbManager, IDisposable
                 managementEventWatcher.Start();
                 UsbSwitchOut activeUsbSwitchOut = PetsPowerProvider.CurrentProvider.GetActiveUsbSwitchOut();
                 UsbSwitchOut usbSwitchOut = ((activeUsbSwitchOut == UsbSwitchOut.Out1) ? UsbSwitchOut.Out2 : UsbSwitchOut.Out1);
-                int num = DriveInfo.GetDrives().Length;
-                int drivesNum = RemoteUtils.RemoteSutInformation.GetDrivesNum(meEntity);
+                int initialDrivesCount = DriveInfo.GetDrives().Length;
+                int initialSutDrivesCount = RemoteUtils.RemoteSutInformation.GetDrivesNum(meEntity);
                 _resetEvent.Reset();
                 PetsPowerProvider.CurrentProvider.SetActiveUsbSwitchOut(usbSwitchOut);
                 _resetEvent.WaitOne(MAX_WAIT_FOR_USB_EVENT, exitContext: false);
-                int num2 = DriveInfo.GetDrives().Length;
-                int drivesNum2 = RemoteUtils.RemoteSutInformation.GetDrivesNum(meEntity);
+                int secondDrivesCount = DriveInfo.GetDrives().Length;
+                int secondSutDrivesCount = RemoteUtils.RemoteSutInformation.GetDrivesNum(meEntity);
                 // Both the local and the remote drive counts must change; otherwise the cabling
                 // cannot be confirmed.
-                if (num == num2 || drivesNum == drivesNum2)
+                if (initialDrivesCount == secondDrivesCount || initialSutDrivesCount == secondSutDrivesCount)
                 {
                     return false;
                 }
-                setOuts(num, num2, activeUsbSwitchOut);
+                setOuts(initialDrivesCount, secondDrivesCount, activeUsbSwitchOut);
                 // On success the key is left on the management console.
                 PetsPowerProvider.CurrentProvider.SetActiveUsbSwitchOut(_MCOut);
                 return true;
