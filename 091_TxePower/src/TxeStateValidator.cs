@@ -52,7 +52,7 @@ namespace TxePower
                         continue;
                     }
 
-                    // A rule whose PowerSources is Unknown matches any power source.
+                    // A rule whose PowerSources is None matches any power source.
                     if (!rule.PowerSources.Equals(PowerSource.None) && !rule.PowerSources.HasFlag(powerSource))
                     {
                         continue;
