@@ -19,14 +19,14 @@ namespace tutilities
 
         public static double CalculateAVG(uint[] _params)
         {
-            double cntr = 0;
+            double sum = 0;
             for (int i = 0; i < _params.Length; i++)
             {
-                cntr +=_params[i];
+                sum +=_params[i];
             }
             // Sums in double so the division keeps the fraction; {1, 2}
             // gives 1.5.
-            return (cntr / _params.Length);
+            return (sum / _params.Length);
 
         }
 
@@ -35,55 +35,55 @@ namespace tutilities
         /// </summary>
         public static double CalculateAVG(uint[] _params, int from, int to)
         {
-            double cntr = 0;
+            double sum = 0;
             for (int i = from; i < to; i++)
             {
-                cntr += _params[i];
+                sum += _params[i];
             }
-            return (double)(cntr / (to - from));
+            return (double)(sum / (to - from));
         }
 
         public static double CalculateAVG(int[] _params)
         {
-            double cntr = 0;
+            double sum = 0;
             for (int i = 0; i < _params.Length; i++)
             {
-                cntr += _params[i];
+                sum += _params[i];
             }
             // Sums in double so the division keeps the fraction.
-            return (double)(cntr / _params.Length);
+            return (double)(sum / _params.Length);
 
         }
 
         public static double CalculateAVG(int[] _params, int from, int to)
         {
-            double cntr = 0;
+            double sum = 0;
             for (int i = from; i < to; i++)
             {
-                cntr += _params[i];
+                sum += _params[i];
             }
-            return (double)(cntr / (to - from));
+            return (double)(sum / (to - from));
         }
 
         public static double CalculateAVG(double[] _params)
         {
-            double cntr = 0;
+            double sum = 0;
             for (int i = 0; i < _params.Length; i++)
             {
-                cntr += _params[i];
+                sum += _params[i];
             }
-            return (double)(cntr / _params.Length);
+            return (double)(sum / _params.Length);
 
         }
 
         public static double CalculateAVG(double[] _params, int from, int to)
         {
-            double cntr = 0;
+            double sum = 0;
             for (int i = from; i < to; i++)
             {
-                cntr += _params[i];
+                sum += _params[i];
             }
-            return (double)(cntr / (to - from));
+            return (double)(sum / (to - from));
         }
 
         /// <summary>

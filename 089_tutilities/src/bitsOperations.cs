@@ -311,17 +311,17 @@ namespace tutilities
         /// </summary>
         public static int ParityBitCheck(uint register, bool IsEven)
         {
-            int an = 1;
+            int mask = 1;
             int summ = 0;
             try
             {
                 for (int i = 0; i < 32; i++)
                 {
-                    if ((register & an) != 0)
+                    if ((register & mask) != 0)
                     {
                         summ++;
                     }
-                    an <<= 1;
+                    mask <<= 1;
                 }
                 if (IsEven)
                 {
