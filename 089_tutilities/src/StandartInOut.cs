@@ -33,9 +33,7 @@ namespace tutilities
         {
             try
             {
-                StreamReader sr = p.StandardOutput;
-                String s = sr.ReadToEnd();
-                return s;
+                return p.StandardOutput.ReadToEnd();
             }
             catch (Exception e)
             {
@@ -47,9 +45,7 @@ namespace tutilities
         {
             try
             {
-                StreamReader sr = p.StandardError;
-                String s = sr.ReadToEnd();
-                return s;
+                return p.StandardError.ReadToEnd();
             }
             catch (Exception e)
             {

@@ -213,7 +213,7 @@ namespace tutilities
                     outData = outData >> 1;
                 }
                 // The unshifted width mask clears anything above the field after the shift down.
-                outData = outData & (ulong)mask_prev;
+                outData = outData & mask_prev;
                 return outData;
             }
             catch (Exception ex)
