@@ -395,8 +395,7 @@ namespace tutilities
         }
           public static string GetString(char ch, int len)
         {
-            string temp = new string(ch, len);
-            return temp;
+            return new string(ch, len);
         }
           /// <summary>
           /// Offsets startLetter by number; 'A' with 2 gives "C". There is no wraparound.
