@@ -198,7 +198,7 @@ namespace tutilities
           public static byte[] Int32ToByteArray(int data, bool IsByteArray)
         {
             Array _data = Array.CreateInstance(Type.GetType("System.Byte"), 4);
-            byte[] temp = new byte[4];
+            byte[] bytes = new byte[4];
             try
             {
                 int j = 0;
@@ -207,8 +207,8 @@ namespace tutilities
                     _data.SetValue((byte)(data % 256), j++); ;
                     data = data >> 8;
                 }
-                Buffer.BlockCopy(_data, 0, temp, 0, 4);
-                return temp;
+                Buffer.BlockCopy(_data, 0, bytes, 0, 4);
+                return bytes;
             }
             catch (Exception ex)
             {
@@ -283,17 +283,17 @@ namespace tutilities
         {
             try
             {
-                string temp = "";
+                string result = "";
                 str = str.ToLower();
                 str = Remove0x(str);
                 foreach (char c in str)
                 {
                     if ((c >= '0' && c <= '9') || (c >= 'a' && c <= 'f'))
                     {
-                        temp += c;
+                        result += c;
                     }
                 }
-                return temp;
+                return result;
             }
             catch (Exception ex)
             {
@@ -304,17 +304,17 @@ namespace tutilities
         {
             try
             {
-                string temp = "";
+                string result = "";
                 str = str.ToLower();
                 str = Remove0x(str);
                 foreach (char c in str)
                 {
                     if ((c >= '0' && c <= '9') || (c >= 'a' && c <= 'z'))
                     {
-                        temp += c;
+                        result += c;
                     }
                 }
-                return temp;
+                return result;
             }
             catch (Exception ex)
             {
@@ -580,24 +580,24 @@ namespace tutilities
             uint[] returnArray;
             uint tempUint32;
             uint j = 0;
-            byte[] tempStr2=null  ;
+            byte[] paddedBytes=null  ;
             try
             {
-                byte[] tempStr = new byte[4];
+                byte[] groupBytes = new byte[4];
                 if (array.Length % 4 != 0)
                 {
-                    tempStr2 = new byte[array.Length + (4 - array.Length % 4)];
+                    paddedBytes = new byte[array.Length + (4 - array.Length % 4)];
                 }
                 else
                 {
-                    tempStr2 = new byte[array.Length];
+                    paddedBytes = new byte[array.Length];
                 }
-                System.Buffer.BlockCopy(array, 0, tempStr2, 0, array.Length);
-                returnArray = new uint[(tempStr2.Length / 4)];
-                for (int i = 0; i < tempStr2.Length; i += 4)
+                System.Buffer.BlockCopy(array, 0, paddedBytes, 0, array.Length);
+                returnArray = new uint[(paddedBytes.Length / 4)];
+                for (int i = 0; i < paddedBytes.Length; i += 4)
                 {
-                    Buffer.BlockCopy(tempStr2, i, tempStr, 0, tempStr.Length);
-                    tempUint32 = (uint)ByteArrayToInt32(tempStr);
+                    Buffer.BlockCopy(paddedBytes, i, groupBytes, 0, groupBytes.Length);
+                    tempUint32 = (uint)ByteArrayToInt32(groupBytes);
                     returnArray[j] = tempUint32;
                     j++;
                 }
@@ -616,24 +616,24 @@ namespace tutilities
             ulong[] returnArray;
             ulong tempUlong;
             ulong j = 0;
-            byte[] tempStr2 = null;
+            byte[] paddedBytes = null;
             try
             {
-                byte[] tempStr = new byte[8];
+                byte[] groupBytes = new byte[8];
                 if (array.Length % 8 != 0)
                 {
-                    tempStr2 = new byte[array.Length + (8 - array.Length % 8)];
+                    paddedBytes = new byte[array.Length + (8 - array.Length % 8)];
                 }
                 else
                 {
-                    tempStr2 = new byte[array.Length];
+                    paddedBytes = new byte[array.Length];
                 }
-                System.Buffer.BlockCopy(array, 0, tempStr2, 0, array.Length);
-                returnArray = new ulong[(tempStr2.Length / 8)];
-                for (int i = 0; i < tempStr2.Length; i += 8)
+                System.Buffer.BlockCopy(array, 0, paddedBytes, 0, array.Length);
+                returnArray = new ulong[(paddedBytes.Length / 8)];
+                for (int i = 0; i < paddedBytes.Length; i += 8)
                 {
-                    Buffer.BlockCopy(tempStr2, i, tempStr, 0, tempStr.Length);
-                    tempUlong = BitConverter.ToUInt64(tempStr,0);
+                    Buffer.BlockCopy(paddedBytes, i, groupBytes, 0, groupBytes.Length);
+                    tempUlong = BitConverter.ToUInt64(groupBytes,0);
                     returnArray[j] = tempUlong;
                     j++;
                 }
@@ -649,24 +649,24 @@ namespace tutilities
             int[] returnArray;
             int tempInt32;
             int j = 0;
-            byte[] tempStr2 = null;
+            byte[] paddedBytes = null;
             try
             {
-                byte[] tempStr = new byte[4];
+                byte[] groupBytes = new byte[4];
                 if (array.Length % 4 != 0)
                 {
-                    tempStr2 = new byte[array.Length + (4 - array.Length % 4)];
+                    paddedBytes = new byte[array.Length + (4 - array.Length % 4)];
                 }
                 else
                 {
-                    tempStr2 = new byte[array.Length];
+                    paddedBytes = new byte[array.Length];
                 }
-                System.Buffer.BlockCopy(array, 0, tempStr2, 0, array.Length);
-                returnArray = new int[(tempStr2.Length / 4)];
-                for (int i = 0; i < tempStr2.Length; i += 4)
+                System.Buffer.BlockCopy(array, 0, paddedBytes, 0, array.Length);
+                returnArray = new int[(paddedBytes.Length / 4)];
+                for (int i = 0; i < paddedBytes.Length; i += 4)
                 {
-                    Buffer.BlockCopy(tempStr2, i, tempStr, 0, tempStr.Length);
-                    tempInt32 = ByteArrayToInt32(tempStr);
+                    Buffer.BlockCopy(paddedBytes, i, groupBytes, 0, groupBytes.Length);
+                    tempInt32 = ByteArrayToInt32(groupBytes);
                     returnArray[j] = tempInt32;
                     j++;
                 }
@@ -682,24 +682,24 @@ namespace tutilities
             int[] returnArray;
             int tempInt32;
             int j = 0;
-            byte[] tempStr2 = null;
+            byte[] paddedBytes = null;
             try
             {
-                byte[] tempStr = new byte[4];
+                byte[] groupBytes = new byte[4];
                 if (array.Length % 4 != 0)
                 {
-                    tempStr2 = new byte[array.Length + (4 - array.Length % 4)];
+                    paddedBytes = new byte[array.Length + (4 - array.Length % 4)];
                 }
                 else
                 {
-                    tempStr2 = new byte[array.Length];
+                    paddedBytes = new byte[array.Length];
                 }
-                System.Buffer.BlockCopy(array, 0, tempStr2, 0, array.Length);
-                returnArray = new int[(tempStr2.Length / 4)];
-                for (int i = 0; i < tempStr2.Length; i += 4)
+                System.Buffer.BlockCopy(array, 0, paddedBytes, 0, array.Length);
+                returnArray = new int[(paddedBytes.Length / 4)];
+                for (int i = 0; i < paddedBytes.Length; i += 4)
                 {
-                    Buffer.BlockCopy(tempStr2, i, tempStr, 0, tempStr.Length);
-                    tempInt32 = ByteArrayToInt32(tempStr);
+                    Buffer.BlockCopy(paddedBytes, i, groupBytes, 0, groupBytes.Length);
+                    tempInt32 = ByteArrayToInt32(groupBytes);
                     returnArray[j] = tempInt32;
                     j++;
                 }
@@ -715,20 +715,20 @@ namespace tutilities
           /// </summary>
           public static List<byte> SplitStringToByteArray(string _string, char[] splitter, bool isHexData)
         {
-            string[] temp;
+            string[] tokens;
             List<byte> bytes = new List<byte>();
             try
             {
                 if (string.IsNullOrEmpty(_string))
                     return bytes;
-                temp = _string.Split(splitter);
+                tokens = _string.Split(splitter);
 
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < tokens.Length; i++)
                 {
-                    if (temp[i].Trim() != string.Empty)
+                    if (tokens[i].Trim() != string.Empty)
                     {
-                                if (isHexData) { bytes.Add(byte.Parse(Remove0x(temp[i].Trim()), NumberStyles.HexNumber)); }
-                                else { bytes.Add(byte.Parse(Remove0x(temp[i].Trim()))); }
+                                if (isHexData) { bytes.Add(byte.Parse(Remove0x(tokens[i].Trim()), NumberStyles.HexNumber)); }
+                                else { bytes.Add(byte.Parse(Remove0x(tokens[i].Trim()))); }
                     }
                 }
                 return bytes;
