@@ -253,7 +253,7 @@ namespace tutilities
         /// <returns>bool</returns>
         public static bool IsDeviceExist(string deviceID, string vendorID)
         {
-            bool flag = false;
+            bool found = false;
 
             try
             {
@@ -274,11 +274,11 @@ namespace tutilities
                     // section matching both ends the search.
                     if (deviceID.ToLower() == iniDeviceID.ToLower() && vendorID.ToLower() == iniVendorID.ToLower())
                     {
-                        flag = true;
+                        found = true;
                         break;
                     }
                 }
-                return flag;
+                return found;
 
             }
             catch (Exception exc)
@@ -345,7 +345,7 @@ namespace tutilities
         public static List<List<BusDeviceFunction>> GetOrderedDevicesToNumberOfCards(List<BusDeviceFunction> bdfList, int totalDeviceOnCard)
         {
             List<List<BusDeviceFunction>> busDevFunctionTotalCards = new List<List<BusDeviceFunction>>();
-            List<BusDeviceFunction> temp = new List<BusDeviceFunction>();
+            List<BusDeviceFunction> cardDevices = new List<BusDeviceFunction>();
 
             try
             {
@@ -370,21 +370,21 @@ namespace tutilities
                     // size throws DivideByZeroException once the list has more than one entry.
                     if ((i % totalDeviceOnCard) == 0 && i != 0)
                     {
-                        busDevFunctionTotalCards.Add(temp);
-                        temp = new List<BusDeviceFunction>();
-                        temp.Add(bdfList[i]);
+                        busDevFunctionTotalCards.Add(cardDevices);
+                        cardDevices = new List<BusDeviceFunction>();
+                        cardDevices.Add(bdfList[i]);
                     }
                     else
                     {
-                        temp.Add(bdfList[i]);
+                        cardDevices.Add(bdfList[i]);
                     }
 
                 }
 
                 // This adds the last group, which may hold fewer than totalDeviceOnCard devices.
-                if (temp.Count != 0)
+                if (cardDevices.Count != 0)
                 {
-                    busDevFunctionTotalCards.Add(temp);
+                    busDevFunctionTotalCards.Add(cardDevices);
                 }
                 return busDevFunctionTotalCards;
 
@@ -878,7 +878,7 @@ namespace tutilities
         /// <returns>bool: true is deviceID exist else false</returns>
         public static bool IsDeviceExist(string deviceID)
         {
-            bool flag = false;
+            bool found = false;
 
             try
             {
@@ -890,11 +890,11 @@ namespace tutilities
                 {
                     if (deviceID.ToLower() == DevicesList[i].DeviceID.ToLower())
                     {
-                        flag = true;
+                        found = true;
                         break;
                     }
                 }
-                return flag;
+                return found;
 
             }
             catch (Exception exc)
