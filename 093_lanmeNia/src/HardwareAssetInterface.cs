@@ -409,13 +409,13 @@ namespace lanmeNia
             String _stepping = assetProcessor.Stepping;
 
             /* Create array of parameters to validate */
-            int tmp = 0;
-            // If the stepping text is not a decimal integer, TryParse leaves tmp at 0 and the
+            int steppingValue = 0;
+            // If the stepping text is not a decimal integer, TryParse leaves steppingValue at 0 and the
             // asset side shows 0x00.
-            int.TryParse(_stepping, out tmp);
+            int.TryParse(_stepping, out steppingValue);
             string[,] parametersToValidate = new String[9, 3];
             parametersToValidate[0, 0] = "Stepping";
-            parametersToValidate[0, 1] = string.Format("0x{0:X2}", tmp);
+            parametersToValidate[0, 1] = string.Format("0x{0:X2}", steppingValue);
             // Stepping is the low nibble of ProcessorID. For example, a ProcessorID ending in 0xA7
             // gives 0x07, which matches an asset stepping of "7".
             parametersToValidate[0, 2] = string.Format("0x{0:X2}", smbiosProcessor._tableData.ProcessorID & 0x0F);

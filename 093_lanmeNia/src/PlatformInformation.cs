@@ -899,8 +899,8 @@ namespace lanmeNia
             {            
                 // This builds the bit range for the error text. With 4-bit fields, index 1 gives
                 // "7:4" and index 0 gives "3:0".
-                string c = bits - 1 + (index * bits) + ":" + (index * bits).ToString();
-                throw new System.Exception(string.Format("Unable to get SPI flash component {0} size; FLCOMP register[{1}] component 1 density bit field setting, {2}, is reserved (i.e., no size is defined for that setting).", index + 1, c, FLCOMP_COMP_DENSITY));
+                string bitRange = bits - 1 + (index * bits) + ":" + (index * bits).ToString();
+                throw new System.Exception(string.Format("Unable to get SPI flash component {0} size; FLCOMP register[{1}] component 1 density bit field setting, {2}, is reserved (i.e., no size is defined for that setting).", index + 1, bitRange, FLCOMP_COMP_DENSITY));
             }           
 
             // Each density step doubles the size from a 512 KiB base, so 0 gives 524288 bytes and
