@@ -1371,7 +1371,7 @@ namespace lanmeNia
                                       (uint)Marshal.SizeOf(typeof(AMT_STATUS)));
                         messageIndex += (uint)Marshal.SizeOf(typeof(AMT_STATUS));
 
-                        Array.Copy(this.biosVersion, 0, message, (int)messageIndex, (int)this.biosVersion.Length);
+                        Array.Copy(this.biosVersion, 0, message, (int)messageIndex, this.biosVersion.Length);
                         messageIndex += (uint)this.biosVersion.Length;
 
                         Utility.Copy(this.VersionsCount,

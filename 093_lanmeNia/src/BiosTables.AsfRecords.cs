@@ -1021,7 +1021,7 @@ namespace lanmeNia
                 // the special commands mask and byte 6 the system mask.
                 uint bootOptionsBitmask = (uint)Utility.ConvertBytesToUInt(_tableData.RemoteControlCapabilities, 0, 4);
                 ushort specialCommandsBitmask = (ushort)Utility.ConvertBytesToUInt(_tableData.RemoteControlCapabilities, 4, 2);
-                byte systemCmdBitMask = (byte)_tableData.RemoteControlCapabilities[6];
+                byte systemCmdBitMask = _tableData.RemoteControlCapabilities[6];
 
                 // Each mask line is followed by its per-bit breakdown, and reserved fields are
                 // always included in this view.

@@ -72,7 +72,7 @@ namespace lanmeNia
                         String.Format("  {0,-30}: 0x{1:X8}{2:X8}{3:X8}\n{4}", "Network Device - LAN", _tableData.NetworkDevice[2], _tableData.NetworkDevice[1], _tableData.NetworkDevice[0], NetworkDeviceToString(_tableData.NetworkDevice)) +
                         String.Format("  {0,-30}: 0x{1:X8}\n{2}", "BIOS Security Capabilities", _tableData.BIOSSecurityCapabilities, BIOSSecuriyCapabilitiesToString(_tableData.BIOSSecurityCapabilities)) +
                         String.Format("  {0,-30}: 0x{1:X8} {2}\n", "Structure Identifier", _tableData.StructureIdentifier, (_tableData.StructureIdentifier != VPRO_SPECIFIC_TABLE_STRUCTURE_IDENTIFIER ? " (NOTE: Value must set to 0x6F725076 if Intel(R) vPro(TM) specific SMBIOS Type 131 structure)" : "")) +
-                        String.Format("  {0,-30}: 0x{1:X8} {2}\n", "Reserved", _tableData.Reserved1, (_tableData.Reserved1 != (uint)0 ? "(NOTE: Value must set to 0)" : ""));
+                        String.Format("  {0,-30}: 0x{1:X8} {2}\n", "Reserved", _tableData.Reserved1, (_tableData.Reserved1 != 0 ? "(NOTE: Value must set to 0)" : ""));
                 }
                 catch (Exception e)
                 {

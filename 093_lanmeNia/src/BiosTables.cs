@@ -1016,9 +1016,9 @@ namespace lanmeNia
                 using (BinaryReader smbiosReader = new BinaryReader(smbiosStream))
                 {
                     // skip the entry point structure preceding the structure table
-                    Byte structLength = (Byte)smbiosReader.ReadByte();
+                    Byte structLength = smbiosReader.ReadByte();
                     smbiosReader.ReadBytes((Int32)structLength);
-                    UInt16 tableLength = (UInt16)smbiosReader.ReadUInt16();
+                    UInt16 tableLength = smbiosReader.ReadUInt16();
                     tablePtr = Marshal.AllocHGlobal((Int32)tableLength);
                     // Only the table bytes are copied, so offset 0 of the buffer is the first
                     // structure header.

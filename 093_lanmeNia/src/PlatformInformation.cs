@@ -655,7 +655,7 @@ namespace lanmeNia
             IntPtr pData = Marshal.AllocHGlobal(8);
             try
             {
-                KernelMemorySpace.ReadProtectedPhysicalMemory(pData, (ulong)address, 4);
+                KernelMemorySpace.ReadProtectedPhysicalMemory(pData, address, 4);
                 result = PointerStructureManager.GetValueFromPointer<System.UInt32>(pData);
             }
             finally
@@ -1414,7 +1414,7 @@ namespace lanmeNia
                     for (int i = 0; i < deviceCount; i++)
                     {
                         if (i != 0)
-                            ((UnmanagedStruct)locationOfDevices).IncrementUnmanagedStructPointer(1);
+                            locationOfDevices.IncrementUnmanagedStructPointer(1);
 
                         //Read the PCI vendor and device ID dword at offset 0; the device ID is in the upper 16 bits.
                         if ((status = PCI.ReadPciConfig32(locationOfDevices, 0x0, ref data)) != StatusCodes.SUCCESS)
