@@ -42,15 +42,13 @@ namespace tutilities.Serialization
         /// <returns>a restored object</returns>
         public static object DeSerializeObject(String filename)
         {
-            object objectToSerialize;
             Stream stream = null;
 
             try
             {
                 stream = File.Open(filename, FileMode.Open);
                 BinaryFormatter bFormatter = new BinaryFormatter();
-                objectToSerialize = (object)bFormatter.Deserialize(stream);
-                return objectToSerialize;
+                return bFormatter.Deserialize(stream);
             }
             catch (Exception e)
             {
