@@ -12,11 +12,11 @@ namespace tutilities.Versions
         /// </summary>
         public static string GetFullAppVersion()
         {
-            string[] v = IniControl.IniReadValues("update.ini", "VERSION", new string[]{"software","dll","other"});
-            if (v.Length != 3)
+            string[] versionParts = IniControl.IniReadValues("update.ini", "VERSION", new string[]{"software","dll","other"});
+            if (versionParts.Length != 3)
                 return string.Empty;
-            if (v[0] != string.Empty && v[1] != string.Empty && v[2] != string.Empty)
-                return string.Format("{0}.{1}.{2}",v[0],v[1],v[2]);
+            if (versionParts[0] != string.Empty && versionParts[1] != string.Empty && versionParts[2] != string.Empty)
+                return string.Format("{0}.{1}.{2}",versionParts[0],versionParts[1],versionParts[2]);
             else
                 return string.Empty;
         }
