@@ -75,8 +75,8 @@ namespace tutilities.Clone
             {
                 // Needs a public parameterless constructor; fields are gathered from the type
                 // and each of its base types.
-                object toret = Activator.CreateInstance(obj.GetType());
-                copies[obj] = toret;
+                object copy = Activator.CreateInstance(obj.GetType());
+                copies[obj] = copy;
                 for (Type t = type; t != null; t = t.BaseType)
                 {
                 FieldInfo[] fields = t.GetFields(BindingFlags.Public |
@@ -86,10 +86,10 @@ namespace tutilities.Clone
                     object fieldValue = field.GetValue(obj);
                     if (fieldValue == null)
                         continue;
-                    field.SetValue(toret, Process(fieldValue));
+                    field.SetValue(copy, Process(fieldValue));
                 }
                 }
-                return toret;
+                return copy;
             }
             else
                 throw new ArgumentException("Unknown type");
