@@ -62,8 +62,7 @@ namespace Win7SensorApi
 
         internal void SetSensorState(PelteRex.CommonResources.SensorState sensorState)
         {
-            var sensorStateProp = SensorPropertyKeys.SensorPropertyState;
-            UpdatePrimitiveField(sensorStateProp, sensorState);
+            UpdatePrimitiveField(SensorPropertyKeys.SensorPropertyState, sensorState);
         }
 
         /// <summary>
@@ -134,8 +133,7 @@ namespace Win7SensorApi
             var sensorChgSensitivitySensorPropKey = SensorPropertyKeys.SensorPropertyChangeSensitivity;
             var sensorChgSensitivityDataField = new Win7SensorDataField(SensorPropertyKeys.SENSOR_PROPERTY_CHANGE_SENSITIVITY, SensorPropertyKeys.SensorPropertyChangeSensitivity.Name);
             _sensorFields.Remove(sensorChgSensitivityDataField);
-            var chSenProp = Win7ApiSensor.GetProperty(sensorChgSensitivitySensorPropKey.PropertyKey);
-            return ConvertSensorProperty(sensorChgSensitivityDataField, sensorChgSensitivitySensorPropKey.PropertyKey, chSenProp);
+            return ConvertSensorProperty(sensorChgSensitivityDataField, sensorChgSensitivitySensorPropKey.PropertyKey, Win7ApiSensor.GetProperty(sensorChgSensitivitySensorPropKey.PropertyKey));
         }
 
         public void SetSensitivity(IDictionary<Win7SensorDataField, object> valuesMap)
@@ -203,8 +201,7 @@ namespace Win7SensorApi
                                 return value;
                             if (!Enum.IsDefined(typeof(Windows7.Sensors.SensorState), sensorState))
                                 return value;
-                            var winSenState = (Windows7.Sensors.SensorState)sensorState;
-                            return Win7SensorApiUtils.ConvertSensorState(winSenState);
+                            return Win7SensorApiUtils.ConvertSensorState((Windows7.Sensors.SensorState)sensorState);
                         });
 
                 if (!setRelativePath)
@@ -218,8 +215,7 @@ namespace Win7SensorApi
                                 return value;
                             if (!Enum.IsDefined(typeof(SensorConnectionTypes), connectionType))
                                 return value;
-                            var winSensorConnectionType = (SensorConnectionTypes)connectionType;
-                            return winSensorConnectionType;
+                            return (SensorConnectionTypes)connectionType;
                         });
                 if (!setEvents)
                     setEvents = SensorValueUpdate<string>(SensorPropertyKeys.SENSOR_PROPERTY_TYPE, win7SensorDataField, sensorPropVal,
@@ -308,8 +304,7 @@ namespace Win7SensorApi
                     return false;
                 if (primitiveNamedValue.Value == null)
                     return true;
-                var resultObj = typeof(T) == typeof(string) ? (object)primitiveNamedValue.FriendlyString : primitiveNamedValue.Value;
-                foundValue = (T)resultObj;
+                foundValue = (T)(typeof(T) == typeof(string) ? (object)primitiveNamedValue.FriendlyString : primitiveNamedValue.Value);
                 return true;
             }
             return false;
@@ -491,8 +486,7 @@ namespace Win7SensorApi
                             }
                             else
                             {
-                                var spKeys = sensor.PropertyKeys;
-                                var foundProperty = spKeys.FirstOrDefault(spk => spk.PropertyKey.m_guid == pk.fmtid && spk.PropertyKey.m_pid == pk.pid);
+                                var foundProperty = sensor.PropertyKeys.FirstOrDefault(spk => spk.PropertyKey.m_guid == pk.fmtid && spk.PropertyKey.m_pid == pk.pid);
                                 if (foundProperty != null)
                                 {
                                     pkref = foundProperty.PropertyKey;
@@ -560,8 +554,7 @@ namespace Win7SensorApi
                                 var primValue = sensorValue as SensorPrimitiveValue;
                                 if (primValue != null)
                                 {
-                                    var prevVal = primValue.Value;
-                                    sensorValue = new SensorPrimitiveEnumerableValue(new List<Object>() { prevVal, propVarObj });
+                                    sensorValue = new SensorPrimitiveEnumerableValue(new List<Object>() { primValue.Value, propVarObj });
                                 }
                                 else
                                 {
@@ -640,9 +633,8 @@ namespace Win7SensorApi
                     return;
                 deviceValuesObj = propVal;
                 propVal.GetCount(ref numOfElements);
-                var countLimit = numOfElements;
                 int valIndex = 0;
-                while (valIndex < (int)countLimit)
+                while (valIndex < (int)numOfElements)
                 {
                     var pk = new PortableDeviceApiLib._tagpropertykey();
                     propVal.GetAt((uint)valIndex, ref pk, ref propVarInner);
@@ -656,45 +648,39 @@ namespace Win7SensorApi
 
                     if (kvp.Key != null)
                     {
-                        var variantRealType = propVar.VarType;
                         var variantSetVal = kvp.Value;
-                        switch (variantRealType)
+                        switch (propVar.VarType)
                         {
                             case VarEnum.VT_I4:
                                 {
-                                    var convVal = Convert.ToInt32(variantSetVal);
-                                    propVar.SetValue(convVal);
+                                    propVar.SetValue(Convert.ToInt32(variantSetVal));
                                     break;
                                 }
                             case VarEnum.VT_UI4:
                                 {
-                                    var convVal = Convert.ToUInt32(variantSetVal);
-                                    propVar.SetValue(convVal);
+                                    propVar.SetValue(Convert.ToUInt32(variantSetVal));
                                     break;
                                 }
                             case VarEnum.VT_R4:
                                 {
-                                    var convVal = Convert.ToSingle(variantSetVal);
-                                    propVar.SetValue(convVal);
+                                    propVar.SetValue(Convert.ToSingle(variantSetVal));
                                     break;
                                 }
                             case VarEnum.VT_R8:
                                 {
-                                    var convVal = Convert.ToDouble(variantSetVal);
-                                    propVar.SetValue(convVal);
+                                    propVar.SetValue(Convert.ToDouble(variantSetVal));
                                     break;
                                 }
                         }
 
                         //NOTE: propVar contains a pointer to a managed structure, needs to be copied as values
-                        var devValObjRef = propVal;
                         var pkRef = pk;
                         // The modified PROPVARIANT is copied back into the interop struct through
                         // unmanaged memory, because SetValue expects tag_inner_PROPVARIANT.
                         propVarPtr = Marshal.AllocHGlobal(Marshal.SizeOf(propVar));
                         Marshal.StructureToPtr(propVar, propVarPtr, false);
                         var propVarRef = (tag_inner_PROPVARIANT)Marshal.PtrToStructure(propVarPtr, typeof(tag_inner_PROPVARIANT));
-                        devValObjRef.SetValue(ref pkRef, ref propVarRef);
+                        propVal.SetValue(ref pkRef, ref propVarRef);
                         propVar.Clear();
                         Marshal.FreeHGlobal(propVarPtr);
                         propVarPtr = IntPtr.Zero;
@@ -706,8 +692,7 @@ namespace Win7SensorApi
                 }
 
                 // The sensitivity key is always used here, whatever propertykey was read above.
-                var pv = new DataFieldInfo[] { new DataFieldInfo(SensorPropertyKeys.SENSOR_PROPERTY_CHANGE_SENSITIVITY, propVal) };
-                win7ApiSensor.SetPropertiesAsIDictionary(pv);
+                win7ApiSensor.SetPropertiesAsIDictionary(new DataFieldInfo[] { new DataFieldInfo(SensorPropertyKeys.SENSOR_PROPERTY_CHANGE_SENSITIVITY, propVal) });
             }
             finally
             {

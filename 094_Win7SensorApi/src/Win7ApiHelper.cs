@@ -52,8 +52,7 @@ namespace Win7SensorApi
             // GetWrapperForGeneralSensor throw.
             _availableSensors.Clear();
 
-            var sensors = SensorManager.GetAllSensors();
-            Parallel.ForEach(sensors, sensor =>
+            Parallel.ForEach(SensorManager.GetAllSensors(), sensor =>
             {
                 try
                 {
@@ -210,8 +209,7 @@ namespace Win7SensorApi
         /// </summary>
         public uint GetReportInterval(GeneralSensor generalSensor)
         {
-            var sensorWrapper = GetWrapperForGeneralSensor(generalSensor);
-            return sensorWrapper.Value.ReportInterval;
+            return GetWrapperForGeneralSensor(generalSensor).Value.ReportInterval;
         }
 
         /// <summary>
@@ -219,8 +217,7 @@ namespace Win7SensorApi
         /// </summary>
         public void SetReportInterval(GeneralSensor generalSensor, uint value)
         {
-            var sensorWrapper = GetWrapperForGeneralSensor(generalSensor);
-            sensorWrapper.Value.ReportInterval = value;
+            GetWrapperForGeneralSensor(generalSensor).Value.ReportInterval = value;
         }
 
         public Windows7.Sensors.SensorState GetState(GeneralSensor generalSensor)
@@ -296,8 +293,7 @@ namespace Win7SensorApi
 
             // Conversion happens outside the lock so the lock is held only for the call into the
             // sensor.
-            var record = ConvertDataReportToRecord(sensorWrapper.Value.GeneralSensor, sensorWrapper.Key, dataReport);
-            return record;
+            return ConvertDataReportToRecord(sensorWrapper.Value.GeneralSensor, sensorWrapper.Key, dataReport);
         }
 
         public event EventHandler<SensorDataEventArgs> SensorDataUpdated;
@@ -369,8 +365,7 @@ namespace Win7SensorApi
             if (guidIndex > 0)
                 guidName = ((List<SensorGuid>) sensor.Guids)[guidIndex].Name;
 
-            var sensorEventArgs = new SensorEventArgs(generalSensor, guidName, record, eventID);
-            SensorEventReceived(this, sensorEventArgs);
+            SensorEventReceived(this, new SensorEventArgs(generalSensor, guidName, record, eventID));
         }
 
         /// <summary>
@@ -496,8 +491,7 @@ namespace Win7SensorApi
             {
                 return null;
             }
-            var arrayLength = byteArray.Length / 4;
-            var floatArray = new float[arrayLength];
+            var floatArray = new float[byteArray.Length / 4];
 
             var previousJ = 0;
             var k = 0;
@@ -514,8 +508,7 @@ namespace Win7SensorApi
         private static float GetFloatFromByteArray(byte[] byteArray, int startIndex)
         {
             // BitConverter uses the machine's byte order.
-            var floatValue = BitConverter.ToSingle(byteArray, startIndex);
-            return floatValue;
+            return BitConverter.ToSingle(byteArray, startIndex);
         }
 
         private static void UpdateRecord(SensorRecord sensorRecord, Sensor sensor, SensorDataReport customDataReport,
@@ -531,8 +524,7 @@ namespace Win7SensorApi
 
             try
             {
-                var sensorData = customDataReport.GetDataFieldsAsIDictionary();
-                foreach (var dataFieldAndValue in sensorData)
+                foreach (var dataFieldAndValue in customDataReport.GetDataFieldsAsIDictionary())
                 {
                     var sensorPropertyKey =
                         SensorValuesStorage.SensorKeys.FirstOrDefault(
@@ -588,8 +580,7 @@ namespace Win7SensorApi
                                 }
                                 else if (sensorPropertyKey != null && sensorPropertyKey.Vartype == VarEnum.VT_FILETIME)
                                 {
-                                    var dateTimeValue = (DateTime)dataFieldAndValue.Value;
-                                    stringValue = dateTimeValue.ToString(CultureInfo.CurrentCulture);
+                                    stringValue = ((DateTime)dataFieldAndValue.Value).ToString(CultureInfo.CurrentCulture);
                                 }
                                 else
                                 {
@@ -607,8 +598,7 @@ namespace Win7SensorApi
                 // When reading fails partway, field names gathered so far are dropped and replaced
                 // by a single error entry paired with one NaN value.
                 const int accessDeniedError = unchecked((int)0x800700E8);
-                var eHResult = ex.ErrorCode;
-                if (eHResult == accessDeniedError)
+                if (ex.ErrorCode == accessDeniedError)
                 {
                     metadataList.Clear();
                     metadataList.Add(string.Format("ACCESS DENIED:{0}", ex.Message));
@@ -637,8 +627,7 @@ namespace Win7SensorApi
             // numeric fields first and then the string fields, in the same order as Data followed
             // by DataString.
             metadataList.AddRange(stringMetadataList);
-            var rootMetadata = new Metadata(generalSensor.SensorType.ToString(), metadataList.ToArray());
-            sensorRecord.Metadata = new[] { rootMetadata };
+            sensorRecord.Metadata = new[] { new Metadata(generalSensor.SensorType.ToString(), metadataList.ToArray()) };
             sensorRecord.Data = doubleDataList.ToArray();
             sensorRecord.DataString = stringDataList.ToArray();
         }
