@@ -493,12 +493,12 @@ namespace Win7SensorApi
             }
             var floatArray = new float[byteArray.Length / 4];
 
-            var previousJ = 0;
+            var byteIndex = 0;
             var k = 0;
-            while (previousJ < byteArray.Length)
+            while (byteIndex < byteArray.Length)
             {
-                floatArray[k] = GetFloatFromByteArray(byteArray, previousJ);
-                previousJ += 4;
+                floatArray[k] = GetFloatFromByteArray(byteArray, byteIndex);
+                byteIndex += 4;
                 k++;
             }
 
