@@ -96,8 +96,7 @@ namespace WinRTActionProvider.Abstract
                 // Allowing to create the vector sensors of every Win8.1 device but keeping them disabled, 
                 //   to be able to choose if to enable them or not, and not as long as they are not really supported,
                 //   simple because the device doesn't fully support it. 
-                var sensorViewModel = new SensorViewModel(this, generalSensorAsyncInitResult.SensorInitData.Key, proprties, null);
-                sensorCreated(this, new SensorViewModelAsyncInitResult(sensorViewModel));
+                sensorCreated(this, new SensorViewModelAsyncInitResult(new SensorViewModel(this, generalSensorAsyncInitResult.SensorInitData.Key, proprties, null)));
 
             });
           
@@ -128,8 +127,7 @@ namespace WinRTActionProvider.Abstract
                     SendSensorInitializationError(generalSensor.Error.GeneralSensor.SensorType, generalSensor.Error);
                 }
                 _generalSensorMapping.Add(generalSensor.SensorInitData);
-                var properties = generalSensor.SensorInitData.Value.GetAllProperties(this, generalSensor.SensorInitData.Key).ToList();
-                result.Add(new SensorViewModel(this, generalSensor.SensorInitData.Key, properties.ToObservableCollection(), null));
+                result.Add(new SensorViewModel(this, generalSensor.SensorInitData.Key, generalSensor.SensorInitData.Value.GetAllProperties(this, generalSensor.SensorInitData.Key).ToList().ToObservableCollection(), null));
             });
             // Blocks the calling thread until every sensor has initialized or failed; each sensor
             // waits up to INITIALIZATION_TIMEOUT milliseconds in InitializeSensor.
@@ -310,9 +308,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorDataEventArgs> value2 = (EventHandler<SensorDataEventArgs>)
-                        Delegate.Combine(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorDataUpdated, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorDataUpdated, (EventHandler<SensorDataEventArgs>)Delegate.Combine(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -323,9 +319,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorDataEventArgs> value2 = (EventHandler<SensorDataEventArgs>)
-                        Delegate.Remove(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorDataUpdated, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorDataUpdated, (EventHandler<SensorDataEventArgs>)Delegate.Remove(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -343,9 +337,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorAddedEventArgs> value2 = (EventHandler<SensorAddedEventArgs>)
-                        Delegate.Combine(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorAddedEvent, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorAddedEvent, (EventHandler<SensorAddedEventArgs>)Delegate.Combine(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -356,9 +348,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorAddedEventArgs> value2 = (EventHandler<SensorAddedEventArgs>)
-                        Delegate.Remove(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorAddedEvent, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorAddedEvent, (EventHandler<SensorAddedEventArgs>)Delegate.Remove(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -373,9 +363,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorEventArgs> value2 = (EventHandler<SensorEventArgs>)
-                        Delegate.Combine(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorEventReceived, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorEventReceived, (EventHandler<SensorEventArgs>)Delegate.Combine(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -386,9 +374,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorEventArgs> value2 = (EventHandler<SensorEventArgs>)
-                        Delegate.Remove(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorEventReceived, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorEventReceived, (EventHandler<SensorEventArgs>)Delegate.Remove(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -403,9 +389,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorStateChangedEventArgs> value2 = (EventHandler<SensorStateChangedEventArgs>)
-                        Delegate.Combine(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorStateChanged, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorStateChanged, (EventHandler<SensorStateChangedEventArgs>)Delegate.Combine(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -416,9 +400,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorStateChangedEventArgs> value2 = (EventHandler<SensorStateChangedEventArgs>)
-                        Delegate.Remove(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorStateChanged, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorStateChanged, (EventHandler<SensorStateChangedEventArgs>)Delegate.Remove(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -433,8 +415,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorLeaveEventArgs> value2 = (EventHandler<SensorLeaveEventArgs>) Delegate.Combine(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorLeaveEvent, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorLeaveEvent, (EventHandler<SensorLeaveEventArgs>)Delegate.Combine(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -445,8 +426,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler<SensorLeaveEventArgs> value2 = (EventHandler<SensorLeaveEventArgs>) Delegate.Remove(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _sensorLeaveEvent, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _sensorLeaveEvent, (EventHandler<SensorLeaveEventArgs>)Delegate.Remove(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -461,8 +441,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler value2 = (EventHandler) Delegate.Combine(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _specialEvents, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _specialEvents, (EventHandler)Delegate.Combine(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }
@@ -473,8 +452,7 @@ namespace WinRTActionProvider.Abstract
                 do
                 {
                     comparand = eventHandler;
-                    EventHandler value2 = (EventHandler) Delegate.Remove(comparand, value);
-                    eventHandler = Interlocked.CompareExchange(ref _specialEvents, value2, comparand);
+                    eventHandler = Interlocked.CompareExchange(ref _specialEvents, (EventHandler)Delegate.Remove(comparand, value), comparand);
                 }
                 while (eventHandler != comparand);
             }

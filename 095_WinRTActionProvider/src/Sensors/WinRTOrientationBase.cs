@@ -113,8 +113,7 @@ namespace WinRTActionProvider.Sensors
                 rotMatrix.M32,
                 rotMatrix.M33
             };
-            var result = new DeviceOrientationSensorRecord(sample,quaternValues,rotMatrValues);
-            return result;
+            return new DeviceOrientationSensorRecord(sample,quaternValues,rotMatrValues);
         }
         #endregion
     }

@@ -90,8 +90,7 @@ namespace WinRTActionProvider.Sensors
                         // The string is matched by DisplayOrientations member name, ignoring case.
                         // A non-string value or an unknown name throws, and the general catch
                         // wraps it as PROPERTY_NOT_SUPPORTED_VALUE_TYPE.
-                        var readingTransformValue = (DisplayOrientations)Enum.Parse(typeof(DisplayOrientations), (string)value, ignoreCase: true);
-                        _sensor.ReadingTransform = readingTransformValue;
+                        _sensor.ReadingTransform = (DisplayOrientations)Enum.Parse(typeof(DisplayOrientations), (string)value, ignoreCase: true);
                         break;
                     default:
                         throw new WinRTApiException(WinRTFailureReason.PROPERTY_NOT_SUPPORTED_VALUE_TYPE, InvalidPropertyValueErrorMessage(property, value));
@@ -122,8 +121,7 @@ namespace WinRTActionProvider.Sensors
                 throw new NotSupportedException();
             }
 
-            var orientation = _sensor.GetCurrentOrientation();
-            return GetSensorRecord(orientation);
+            return GetSensorRecord(_sensor.GetCurrentOrientation());
         }
 
         /// <summary>
