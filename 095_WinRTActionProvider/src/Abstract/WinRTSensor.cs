@@ -56,17 +56,17 @@ namespace WinRTActionProvider.Abstract
                     object obj = sensorDevice.Properties[key];
                     if (obj != null)
                     {
-                        string continerID = null;
+                        string displayValue = null;
                         // These two keys are shown through TypeCategoryDictionary, looked up with
                         // the value upper-cased; every other key shows the value's own text.
                         if (key == "{D4247382-969D-4F24-BB14-FB9671870BBF},2" || key == "{D4247382-969D-4F24-BB14-FB9671870BBF},3")
                         {
-                            continerID = SensorProperty.TypeCategoryDictionary[(obj.ToString()).ToUpper()];
+                            displayValue = SensorProperty.TypeCategoryDictionary[(obj.ToString()).ToUpper()];
                         }
 
                         var pnpProperty = SensorProperty.PnpPropertyDictionary[key];
-                        continerID = continerID == null ? obj.ToString() : continerID;
-                        SensorReadOnlyProperties.Add(new ReadOnlyPropertyViewModel(pnpProperty, continerID, null));
+                        displayValue = displayValue == null ? obj.ToString() : displayValue;
+                        SensorReadOnlyProperties.Add(new ReadOnlyPropertyViewModel(pnpProperty, displayValue, null));
                     }
                 }
 
