@@ -188,7 +188,7 @@ namespace XML.XMLmanager.EasXml
         {
             // Starts from zero, so register bits that no field covers stay 0 in the computed
             // default.
-            uint orgVal = 0;
+            uint defaultValue = 0;
             uint fieldVal;
             int regBitIndex;
             for (int i = 0; i < reg.Fields.Count; i++)
@@ -208,7 +208,7 @@ namespace XML.XMLmanager.EasXml
                     // register bits 5 and 7, which gives 0xA0.
                     if ((fieldVal & ((uint)1 << fieldBitIndex)) == ((uint)1 << fieldBitIndex))
                     {
-                       orgVal |= ((uint)1 << regBitIndex);
+                       defaultValue |= ((uint)1 << regBitIndex);
                     }
                     regBitIndex++;
                     fieldBitIndex++;
@@ -216,7 +216,7 @@ namespace XML.XMLmanager.EasXml
 
             }
             // Always eight lowercase hex digits, so 0xA0 is stored as "000000a0".
-            reg.DefaultValue = String.Format("{0:x8}", orgVal);
+            reg.DefaultValue = String.Format("{0:x8}", defaultValue);
         }
         public static Card RdlXmlToCard(string pathToXml)
         {
@@ -907,12 +907,12 @@ namespace XML.XMLmanager.EasXml
                 register.Prefix = String.Empty;
             }
             // get offset
-            string tmpS = registerXnode.Attributes["Offset"].Value;
-            if (tmpS.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+            string hexValue = registerXnode.Attributes["Offset"].Value;
+            if (hexValue.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
             {
-                tmpS = tmpS.Substring(2);
+                hexValue = hexValue.Substring(2);
             }
-            register.Offset = tmpS;
+            register.Offset = hexValue;
 
             //get size
             if (registerXnode.Attributes.GetNamedItem("SizeInBytes") != null)
@@ -1000,14 +1000,14 @@ namespace XML.XMLmanager.EasXml
             }
 
             // get default value
-            tmpS = registerXnode.Attributes["DefaultValue"].Value;
+            hexValue = registerXnode.Attributes["DefaultValue"].Value;
             // The 0x prefix is stripped here, and the save methods add it back, so a round trip
             // keeps the bare hex form in memory.
-            if (tmpS.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+            if (hexValue.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
             {
-                tmpS = tmpS.Substring(2);
+                hexValue = hexValue.Substring(2);
             }
-            register.DefaultValue = tmpS;
+            register.DefaultValue = hexValue;
 
             // The live value always starts at zero, whatever the default value is.
             register.Value = "00000000";
@@ -1196,12 +1196,12 @@ namespace XML.XMLmanager.EasXml
                 }
 
                 // get default value
-                string tmpS = fieldsXnode[i].Attributes["DefaultValue"].Value;
-                if (tmpS.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+                string hexValue = fieldsXnode[i].Attributes["DefaultValue"].Value;
+                if (hexValue.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
                 {
-                    tmpS = tmpS.Substring(2);
+                    hexValue = hexValue.Substring(2);
                 }
-                field.DefaultValue = tmpS;
+                field.DefaultValue = hexValue;
 
                 field.Value = "00000000";
                 // get enumerators

@@ -23,9 +23,9 @@ namespace XML.XMLmanager.RegXMLDBHandler
         /// <returns></returns>
         public static String GetSingleValueString(string RegName)
         {
-            int x = RegXMLDBHandler.GetSingleValueInt32(RegName);
-            if (x != -1)
-                return x.ToString();
+            int value = RegXMLDBHandler.GetSingleValueInt32(RegName);
+            if (value != -1)
+                return value.ToString();
             else return string.Empty;
 
         }
@@ -38,9 +38,9 @@ namespace XML.XMLmanager.RegXMLDBHandler
         /// <returns></returns>
         public static String GetSingleValueStringHex(string RegName)
         {
-            int x = RegXMLDBHandler.GetSingleValueInt32(RegName);
-            if (x != -1)
-                return "0x" + x.ToString("X");
+            int value = RegXMLDBHandler.GetSingleValueInt32(RegName);
+            if (value != -1)
+                return "0x" + value.ToString("X");
             else return string.Empty;
 
         }
