@@ -64,8 +64,7 @@ namespace XMLmanager.EAS_XML
         /// <returns></returns>
         public object Clone()
         {
-            BlockRamDetails newBRD = (BlockRamDetails)this.MemberwiseClone();
-            return newBRD;
+            return this.MemberwiseClone();
         }
 
     }

@@ -1230,8 +1230,7 @@ namespace XML.XMLmanager.EasXml
                 // exception while building leaves the old file in place.
                 xDoc = new XmlDocument(); // Create an XML document object
 
-                XmlNode docNode = xDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
-                xDoc.AppendChild(docNode);
+                xDoc.AppendChild(xDoc.CreateXmlDeclaration("1.0", "UTF-8", null));
 
                 XmlAttribute att;
                 XmlNode cardNode = xDoc.CreateElement("Card");
@@ -1653,8 +1652,7 @@ namespace XML.XMLmanager.EasXml
             if (regName == string.Empty || regName == null)
                 throw new Exception("Invalid register name");
 
-            XmlElement root = this.xDoc.DocumentElement;
-            XmlElement chip = (XmlElement)root.FirstChild;
+            XmlElement chip = (XmlElement)this.xDoc.DocumentElement.FirstChild;
             XmlNode register;
             try
             {
