@@ -95,9 +95,9 @@ namespace Utils.FIT
         /// <summary>Numbers compare by value (0x for hex), anything else as text without case.</summary>
         private static bool SameValue(string actual, string expected)
         {
-            long a, e;
-            if (TryNumber(actual, out a) && TryNumber(expected, out e))
-                return a == e;
+            long actualNumber, expectedNumber;
+            if (TryNumber(actual, out actualNumber) && TryNumber(expected, out expectedNumber))
+                return actualNumber == expectedNumber;
             return string.Equals(actual, expected, StringComparison.OrdinalIgnoreCase);
         }
 
