@@ -240,14 +240,14 @@ namespace XMLmanager.EAS_XML
 
             if (SizeInBytes <= 4 /*ULONG32 value, aligned with prefix 0's acording to its size */)
             {
-                Int64 res = SizeInBytes * 8;
+                Int64 bitSize = SizeInBytes * 8;
 
                 // Pads on the left with '0' until the string reaches the target number of digits.
-                for (; result.Length < Math.Ceiling(res / 4.0); result = "0" + result);
+                for (; result.Length < Math.Ceiling(bitSize / 4.0); result = "0" + result);
 
                 // Removes only leading zeros, and stops at the first significant digit even if the
                 // string is still too long.
-                for (; result.Length > Math.Ceiling(res / 4.0); result = result.Remove(0, 1))
+                for (; result.Length > Math.Ceiling(bitSize / 4.0); result = result.Remove(0, 1))
                     if (result[0] != '0')
                         break;
             }

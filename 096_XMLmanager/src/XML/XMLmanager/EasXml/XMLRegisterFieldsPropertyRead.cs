@@ -465,9 +465,9 @@ namespace XML.XMLmanager.EasXml
                             {
                                 // The range text is "msb:lsb". For example, "7:4" gives EndBit "7"
                                 // and StartBit "4", which is why index 1 goes to StartBit.
-                                string[] keyValues = fieldsXnodes[k].ChildNodes[j].InnerText.Split(':');
-                                field.StartBit = keyValues[1];
-                                field.EndBit = keyValues[0];
+                                string[] rangeBounds = fieldsXnodes[k].ChildNodes[j].InnerText.Split(':');
+                                field.StartBit = rangeBounds[1];
+                                field.EndBit = rangeBounds[0];
                             }
                             else if (fieldsXnodes[k].ChildNodes[j].Name == "description")
                             {
