@@ -13,7 +13,7 @@ namespace WinRTActionProvider
         /// </summary>
         protected override System.Threading.Tasks.Task[] InitializeListOfSupportedSensors(Action<GeneralSensorAsyncInitResult> newSensorEvent)
         {
-            var tasks = new System.Threading.Tasks.Task[]
+            return new System.Threading.Tasks.Task[]
             {
                 InitializeSensor(new WinRTAccelerometer(), newSensorEvent),
                 InitializeSensor(new WinRTCompass(), newSensorEvent),
@@ -23,7 +23,6 @@ namespace WinRTActionProvider
                 InitializeSensor(new WinRTOrientationSensor(), newSensorEvent),
                 InitializeSensor(new WinRTSimpleOrientationSensor(), newSensorEvent),
             };
-            return tasks;
         }
     }
 }

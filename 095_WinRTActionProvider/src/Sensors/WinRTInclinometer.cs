@@ -197,7 +197,7 @@ namespace WinRTActionProvider.Sensors
             double roll = reading.RollDegrees;
             double yaw = reading.YawDegrees;
 
-            var sensorRecord = new SensorRecord
+            return new SensorRecord
             {
                 Data = new double[] { pitch, roll, yaw },
                 Metadata = new[] { _metadata },
@@ -208,7 +208,6 @@ namespace WinRTActionProvider.Sensors
                 TimeStamp = reading.Timestamp.LocalDateTime,
                 SystemTimeStamp = SensorViewerCommonUtils.GetHighPrecisionLocalTime()
             };
-            return sensorRecord;
         }
 
         #endregion

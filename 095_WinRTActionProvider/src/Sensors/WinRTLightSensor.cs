@@ -176,7 +176,7 @@ namespace WinRTActionProvider.Sensors
 
         protected virtual SensorRecord GetSensorRecord(LightSensorReading reading)
         {
-            var sensorRecord = new SensorRecord
+            return new SensorRecord
             {
                 Data = new double[] { reading.IlluminanceInLux },
                 Metadata = new[] { _metadata },
@@ -187,7 +187,6 @@ namespace WinRTActionProvider.Sensors
                 TimeStamp = reading.Timestamp.LocalDateTime,
                 SystemTimeStamp = SensorViewerCommonUtils.GetHighPrecisionLocalTime()
             };
-            return sensorRecord;
         }
 
         #endregion
