@@ -304,7 +304,7 @@ namespace Win7SensorApi
                     return false;
                 if (primitiveNamedValue.Value == null)
                     return true;
-                foundValue = (T)(typeof(T) == typeof(string) ? (object)primitiveNamedValue.FriendlyString : primitiveNamedValue.Value);
+                foundValue = (T)(typeof(T) == typeof(string) ? primitiveNamedValue.FriendlyString : primitiveNamedValue.Value);
                 return true;
             }
             return false;

@@ -96,7 +96,7 @@ namespace Win7SensorApi
 
 
             return new SensorViewModel(this, sensorInitData.GeneralSensor,
-                PropertyViewModelHelper.Win7CreateViewModels(sensorInitData.SensorProperties, this, sensorInitData.GeneralSensor), isStateSet ? (SensorState?)state :null);
+                PropertyViewModelHelper.Win7CreateViewModels(sensorInitData.SensorProperties, this, sensorInitData.GeneralSensor), isStateSet ? state :null);
         }
 
         public IEnumerable<SensorViewer.Common.Interfaces.ISensorViewModel> GetAllSensors()

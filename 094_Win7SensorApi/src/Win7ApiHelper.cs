@@ -645,7 +645,7 @@ namespace Win7SensorApi
 
                 var sensorStateKeyAndValue = sensorWrapper.SensorFields.FirstOrDefault(pr =>
                 {
-                    var spk = pr.Key as Win7SensorDataField;
+                    var spk = pr.Key;
                     if (spk == null)
                     {
                         return false;
