@@ -9,7 +9,7 @@ namespace Utils
         {
             using (var cmd = new CMD())
             {
-                return cmd.RunCommandLine(null, "powershell.exe", arguments, timeoutInMs < 0 ? (int?)null : timeoutInMs, out output, out errorData);
+                return cmd.RunCommandLine(null, "powershell.exe", arguments, timeoutInMs < 0 ? null : timeoutInMs, out output, out errorData);
             }
         }
     }
