@@ -48,9 +48,8 @@ namespace Win7SensorApi
 
 			// Matches on both the guid and the numeric id, since one guid can hold several
 			// property ids; returns null when no stored key matches.
-			var sensorKey = SensorValuesStorage.SensorKeys.FirstOrDefault(spk =>
+			return SensorValuesStorage.SensorKeys.FirstOrDefault(spk =>
 				 spk.PropertyKey.m_guid == guid && spk.PropertyKey.m_pid == id);
-			return sensorKey;
 		}
 		#endregion
 		#region Extension methods
