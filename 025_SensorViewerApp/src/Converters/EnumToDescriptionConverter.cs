@@ -18,7 +18,7 @@ namespace SensorViewer.App.Converters
                 return value.ToString();
             }
 
-            return ((Enum) enumValue).GetDescriptionOrDefault();
+            return enumValue.GetDescriptionOrDefault();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
