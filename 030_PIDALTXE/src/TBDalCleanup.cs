@@ -60,7 +60,7 @@ namespace PIDALTXE
                 if (numOfSessions != 0)
                 {
                     //create sessions to fill the JHI level cache
-                    uint limit = (uint)DalConsts.MAX_NUM_OF_SESSIONS - numOfSessions;
+                    uint limit = DalConsts.MAX_NUM_OF_SESSIONS - numOfSessions;
                     // The array has room for limit + 1 sessions: enough to reach
                     // MAX_NUM_OF_SESSIONS, plus one more. Example: with 2 open, limit = 5 - 2 = 3,
                     // and 4 sessions are created.
