@@ -99,7 +99,7 @@ namespace TestScreenOff
                 // Only a Monitor Power setting whose payload is exactly one Int32 is read; other
                 // notifications are swallowed without changing state.
                 if (ps.PowerSetting == MonitorPowerStatus &&
-                    (long)ps.DataLength == Marshal.SizeOf(typeof(Int32)))
+                    ps.DataLength == Marshal.SizeOf(typeof(Int32)))
                 {
                     var op = (int)Marshal.PtrToStructure(pData, typeof(Int32));
                     // ONLY Monitor State should get here.
