@@ -635,7 +635,7 @@ namespace ComplianceTool
                 string destDir = string.Empty;
                 string sourceDir = string.Empty;
 
-                using (pwindow = new ProgressWindow((Action<BackgroundWorker, DoWorkEventArgs, object[]>)((dWorker, dWork, parameters) =>
+                using (pwindow = new ProgressWindow((dWorker, dWork, parameters) =>
                 {
                     string selectedDir = dlgDirectory.SelectedPath;
                     // The chosen folder is remembered as the next default import directory only
@@ -785,7 +785,7 @@ namespace ComplianceTool
 
                     return;
 
-                }), null, title, description, true, true))
+                }, null, title, description, true, true))
                 {
                     pwindow.FormClosed += new FormClosedEventHandler(ProgressWindows_Closed);
                     pwindow.ShowDialog(this);

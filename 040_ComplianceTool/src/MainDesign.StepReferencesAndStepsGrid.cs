@@ -576,7 +576,7 @@ namespace ComplianceTool
                             DGV_TestBlocks.EditMode = DataGridViewEditMode.EditOnEnter;
                         }
 
-                        ((ITestItem)TestCaseManager.Instance.GetTestCase(uuid)).RunTest = (Boolean)DGV_TestCases.Rows[e.RowIndex].Cells[TcColumns.TestCaseRun.ToString()].Value;
+                        TestCaseManager.Instance.GetTestCase(uuid).RunTest = (Boolean)DGV_TestCases.Rows[e.RowIndex].Cells[TcColumns.TestCaseRun.ToString()].Value;
                     }
                 }
             }

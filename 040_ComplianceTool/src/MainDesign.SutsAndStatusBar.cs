@@ -660,11 +660,11 @@ namespace ComplianceTool
                 if (_selectedSuts.Count == 0)
                 {
                     _selectedSuts = new List<SystemEntity>(1);
-                    _selectedSuts.Add((SystemEntity)sut);
+                    _selectedSuts.Add(sut);
                 }
                 else
                 {
-                    _selectedSuts[0] = (SystemEntity)sut;
+                    _selectedSuts[0] = sut;
                 }
                 // Exactly one entity is marked as selected before saving, so the saved file
                 // restores this choice.

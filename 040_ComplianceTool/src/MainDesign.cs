@@ -180,7 +180,7 @@ namespace ComplianceTool
                 {
                     // A checked test with no step set to run is unchecked here and taken back out
                     // of the count, so a test with every step deselected is never started.
-                    if (!TestCaseManager.Instance.GetTestCase(testUUID).TestBlocks.Any(step => ((ITestItem)step).RunTest))
+                    if (!TestCaseManager.Instance.GetTestCase(testUUID).TestBlocks.Any(step => step.RunTest))
                     {
                         row.Cells[TcColumns.TestCaseRun.ToString()].Value = false;
                         // A checked row with status Skip was never added to n, so this decrement

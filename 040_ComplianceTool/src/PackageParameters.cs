@@ -425,7 +425,7 @@ namespace ComplianceTool
             // each of its test blocks. Package-level parameters are handled above.
             foreach (ITestCase testcase in TestCaseManager.Instance.TestCases)
             {
-                foreach (KeyValuePair<string, ParameterInfo> param in (Parameters)testcase.GetParameters())
+                foreach (KeyValuePair<string, ParameterInfo> param in testcase.GetParameters())
                 {
                     if (!string.IsNullOrEmpty(param.Value.Value) && (param.Value.Value.ToUpper().Trim() == string.Format("$({0})", oldName).ToUpper().Trim()))
                     {
@@ -435,7 +435,7 @@ namespace ComplianceTool
 
                 foreach (ILogicTestBlock tb in testcase.TestBlocks)
                 {
-                    foreach (KeyValuePair<string, ParameterInfo> param in (Parameters)tb.GetParameters())
+                    foreach (KeyValuePair<string, ParameterInfo> param in tb.GetParameters())
                     {
                         if (!string.IsNullOrEmpty(param.Value.Value) && (param.Value.Value.ToUpper().Trim() == string.Format("$({0})", oldName).ToUpper().Trim()))
                         {
