@@ -164,7 +164,7 @@ namespace Intel.Ipc
             IPC_Error_Codes retVal = _service.HasCredentials(out hasCredentials);
             Util.CheckError(retVal);
             // Any nonzero IPC_BOOL value counts as true.
-            if((UInt32)hasCredentials == 0)
+            if(hasCredentials == 0)
             {
                 return false;
             }
