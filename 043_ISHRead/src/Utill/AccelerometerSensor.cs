@@ -75,7 +75,7 @@ namespace ISHRead.Utill
             catch
             {
                 // Any probing exception falls back to the zero enum value.
-                return (AccelerometerReadingType)0;
+                return 0;
             }
         }
 
