@@ -47,7 +47,7 @@ namespace PIBiosTables
                 // The file is validated before deserializing so a malformed sheet fails before any
                 // partial object is cached.
                 XmlUtils.Validate(AnswerSheetPath);
-                _answerSheet = XmlUtils.Deserialize<ASFTableInfo>(AnswerSheetPath, (XmlAttributeOverrides)null);
+                _answerSheet = XmlUtils.Deserialize<ASFTableInfo>(AnswerSheetPath, null);
             }
             else
                 throw new FileNotFoundException("Unable to find answer sheet");

@@ -1147,7 +1147,7 @@ namespace PIBiosTables {
       BiosTables.SMBIOS_INTEL_ASF smbiosTable = (BiosTables.SMBIOS_INTEL_ASF)_smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_ASF][0];
       // The strings follow the formatted area, whose size is Header.Length. Description and
       // SystemID hold string numbers that are looked up in this set.
-      string[] smbiosTextStrings = BiosTables.GetSmbiosTableTextStrings(smbiosTable, (int)smbiosTable._tableData.Header.Length);
+      string[] smbiosTextStrings = BiosTables.GetSmbiosTableTextStrings(smbiosTable, smbiosTable._tableData.Header.Length);
 
       // Each check runs even after an earlier one fails, so all failing fields are appended.
       if (smbiosTable._tableData.Header.Length != BiosTables.SMBIOS_INTEL_ASF.TableExpectedData._length) {
@@ -1155,7 +1155,7 @@ namespace PIBiosTables {
         result = false;
       }
 
-      if (BiosTables.GetSmbiosTableTextString(smbiosTextStrings, (uint)smbiosTable._tableData.Description) != BiosTables.SMBIOS_INTEL_ASF.TableExpectedData._description) {
+      if (BiosTables.GetSmbiosTableTextString(smbiosTextStrings, smbiosTable._tableData.Description) != BiosTables.SMBIOS_INTEL_ASF.TableExpectedData._description) {
         resString += ", Description";
         result = false;
       }
@@ -1165,7 +1165,7 @@ namespace PIBiosTables {
         result = false;
       }
 
-      if (BiosTables.GetSmbiosTableTextString(smbiosTextStrings, (uint)smbiosTable._tableData.SystemID) != BiosTables.SMBIOS_INTEL_ASF.TableExpectedData._systemID) {
+      if (BiosTables.GetSmbiosTableTextString(smbiosTextStrings, smbiosTable._tableData.SystemID) != BiosTables.SMBIOS_INTEL_ASF.TableExpectedData._systemID) {
         resString += ",System ID";
         result = false;
       }
@@ -1186,7 +1186,7 @@ namespace PIBiosTables {
       resString = "Incorrct Fields: ";
       bool result = true;
       BiosTables.SMBIOS_INTEL_AMT smbiosTable = (BiosTables.SMBIOS_INTEL_AMT)_smbiosTables[(uint)BiosTables.SMBIOS_TABLE_TYPE.INTEL_AMT][0];
-      string[] smbiosTextStrings = BiosTables.GetSmbiosTableTextStrings(smbiosTable, (int)smbiosTable._tableData.Header.Length);
+      string[] smbiosTextStrings = BiosTables.GetSmbiosTableTextStrings(smbiosTable, smbiosTable._tableData.Header.Length);
 
       if (smbiosTable._tableData.Header.Type != BiosTables.SMBIOS_INTEL_AMT.TableExpectedData._type) {
         resString += " Type";

@@ -107,13 +107,13 @@ namespace PIGeneral
 
             // Reads one bit at position 0 of the 8-bit capabilities byte; for example, 0x03 gives
             // 1 here and 1 for bit 1 below.
-            if (Utility.GetBitField((ulong)amtTable._tableData.OEMCapabilities1, 0, 1, 8) != SMBIOS_INTEL_AMT.TableExpectedData._OEMCapabilities1_bit0)
+            if (Utility.GetBitField(amtTable._tableData.OEMCapabilities1, 0, 1, 8) != SMBIOS_INTEL_AMT.TableExpectedData._OEMCapabilities1_bit0)
             {
                 resStrBuilder.Append(" OEMCapabilities1 bit 0 is False");
                 ret = false;
             }
 
-            if (Utility.GetBitField((ulong)amtTable._tableData.OEMCapabilities1, 1, 1, 8) != SMBIOS_INTEL_AMT.TableExpectedData._OEMCapabilities1_bit1)
+            if (Utility.GetBitField(amtTable._tableData.OEMCapabilities1, 1, 1, 8) != SMBIOS_INTEL_AMT.TableExpectedData._OEMCapabilities1_bit1)
             {
                 resStrBuilder.Append(" OEMCapabilities1 bit 1 is False");
                 ret = false;
