@@ -33,12 +33,12 @@ namespace PIBootOptions
         /// Also used as the default Timeout, so unless configured, the timeout and the polling
         /// interval are both 250 ms.
         /// </summary>
-        private const double DEFAULT_POLLING_INTERVAL = (double)250;
+        private const double DEFAULT_POLLING_INTERVAL = 250;
 
         /// <summary>
         /// 5000 ms; the log line divides by 1000 and reports this as 5 sec.
         /// </summary>
-        private const double REMOTE_CONTROL_POWER_DELAY = (double)5000;
+        private const double REMOTE_CONTROL_POWER_DELAY = 5000;
 
         private const string testBlockTitle = "Boot Options PET Events Support Test";        
                 
@@ -152,7 +152,7 @@ namespace PIBootOptions
                 }
                 
                 // This is a workaround for Cougar Point lan PHY calibration issue which take 30 seconds
-                if (((SystemEntity)ConfigMeEntity).SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_ONLY)
+                if (ConfigMeEntity.SystemBlock.NetworkSkuData.SupportedNetworkInterface == SupportedNetworkInterfaces.WIRED_ONLY)
                 {
                     // Adds 30 s only on wired network configurations.
                     Wait(30 * 1000);
@@ -238,7 +238,7 @@ namespace PIBootOptions
                 PollingInterval = PollingInterval,
                 Timeout = Timeout,
                 SkipMeChecks = true,
-                ConfigSystemEntity = (SystemEntity)ConfigMeEntity
+                ConfigSystemEntity = ConfigMeEntity
             })
             {
                 // Both polling blocks use the same Timeout and PollingInterval as this block.
