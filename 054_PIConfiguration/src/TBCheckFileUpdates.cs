@@ -57,7 +57,7 @@ namespace PIConfiguration
                 // otherwise.
                 if (SilentMode == "true")
                 {
-                    if (BufferBeforeCall[RecordLocation + 4] != (Byte)0x02)
+                    if (BufferBeforeCall[RecordLocation + 4] != 0x02)
                     {
                         logger.LogActionAndResult("Checking record header update", "failed");
                         return false;
@@ -65,7 +65,7 @@ namespace PIConfiguration
                 }
                 else
                 {
-                    if (BufferBeforeCall[RecordLocation + 4] != (Byte)0x00)
+                    if (BufferBeforeCall[RecordLocation + 4] != 0x00)
                     {
                         logger.LogActionAndResult("Checking record header update", "failed");
                         return false;
