@@ -38,7 +38,7 @@ namespace PIGeneral
             // current block; if none is found, the check runs as usual.
             if (Utils.Properties.Settings.Default.SkipGetBatteryChargeRemainingTestStep)
             {
-                var tb = TestCasesLib.TestCaseManager.Instance.TestCases.Where(x => x.CurrentStatus == Status.Running)?.FirstOrDefault()?.CurrentTestBlock as ILogicTestBlock;
+                var tb = TestCasesLib.TestCaseManager.Instance.TestCases.Where(x => x.CurrentStatus == Status.Running)?.FirstOrDefault()?.CurrentTestBlock;
                 if (tb != null)
                 {
                     tb.isSkip = true;

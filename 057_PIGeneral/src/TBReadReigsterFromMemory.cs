@@ -59,7 +59,7 @@ namespace PIGeneral
 
                 // The input RegisterValue is used as the base address, and the result then
                 // replaces it, so the property is an address on entry and a value on exit.
-                KernelMemorySpace.ReadProtectedPhysicalMemory(ptr, (ulong)(RegisterValue + Offset), 4);
+                KernelMemorySpace.ReadProtectedPhysicalMemory(ptr, RegisterValue + Offset, 4);
 
                 RegisterValue = PointerStructureManager.GetValueFromPointer<uint>(ptr);
 
@@ -163,7 +163,7 @@ namespace PIGeneral
 
                 ptr = Marshal.AllocHGlobal(8);
 
-                KernelMemorySpace.ReadProtectedPhysicalMemory(ptr, (ulong)(Address + Offset), 4);
+                KernelMemorySpace.ReadProtectedPhysicalMemory(ptr, Address + Offset, 4);
 
                 uint RegisterValue = PointerStructureManager.GetValueFromPointer<uint>(ptr);
 
@@ -207,7 +207,7 @@ namespace PIGeneral
                 PointerStructureManager.SetValueToPointer<uint>(ptr, ValueToWrite);
                 logger.LogActionAndResult("Write to memory","Start writing to memory,  ValueToWrite=" + ValueToWrite.ToString());
                 this.Wait(1);
-                KernelMemorySpace.WriteProtectedPhysicalMemory(ptr, (ulong)(Address + Offset), 4);
+                KernelMemorySpace.WriteProtectedPhysicalMemory(ptr, Address + Offset, 4);
 
                 if (CheckAfterWrite)
                 {
