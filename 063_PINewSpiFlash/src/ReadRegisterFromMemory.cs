@@ -79,7 +79,7 @@ namespace PINewSpiFlash
                 {
                     Initialize();
                 }
-                RegisterValue = ReadProtectedPhysicalMemory(RegisterValue + Offset, (uint)4);
+                RegisterValue = ReadProtectedPhysicalMemory(RegisterValue + Offset, 4);
                 RegisterValue = (uint)Utility.GetBitField(RegisterValue, StartBit, BitLength, RegisterSize);
 
                 if (!NoLogs)

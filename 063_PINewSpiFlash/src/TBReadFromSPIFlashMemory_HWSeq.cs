@@ -257,7 +257,7 @@ namespace PINewSpiFlash
 			}
 			// Keeps only the bits in 0x4000E000 and writes zeros everywhere else, so every other
 			// bit of the register is written as zero, not left as it was.
-			newRegisterValue = (UInt32)(registerValue & (0x4000E000));
+			newRegisterValue = registerValue & (0x4000E000);
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 			KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
@@ -313,7 +313,7 @@ namespace PINewSpiFlash
 				}
 
 
-				newRegisterValue = (UInt32)(registerValue & 0xFFFFFFFE);
+				newRegisterValue = registerValue & 0xFFFFFFFE;
 				buffer = Marshal.AllocHGlobal(0x8);
 				PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 				KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
@@ -366,7 +366,7 @@ namespace PINewSpiFlash
 
 
 				// Masks out bit 1 (FCERR); all other bits are written back as they were just read.
-				newRegisterValue = (UInt32)(registerValue & 0xFFFFFFFD);
+				newRegisterValue = registerValue & 0xFFFFFFFD;
 				buffer = Marshal.AllocHGlobal(0x8);
 				PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 				KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
@@ -441,11 +441,11 @@ namespace PINewSpiFlash
 			UInt32 valueToCheckExpectedRegister = 0;
 			valueToWrite = 0x04000000;
 
-			newRegisterValue = (UInt32)(registerValue | valueToWrite);
+			newRegisterValue = registerValue | valueToWrite;
 			// The expected pattern has every bit set outside 24:29 and the cycle field set to
 			// 0x04000000. For example, 0xFFFFFFFF ^ 0x3F000000 is 0xC0FFFFFF, and OR 0x04000000
 			// gives 0xC4FFFFFF.
-			valueToCheckExpectedRegister = (UInt32)((0xFFFFFFFF ^ 0x3F000000) | (valueToWrite));
+			valueToCheckExpectedRegister = (0xFFFFFFFF ^ 0x3F000000) | (valueToWrite);
 			
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
@@ -498,7 +498,7 @@ namespace PINewSpiFlash
 			valueToWrite = 0x10000;
 			// Built on the value just read back, so the cycle field written in the step above is
 			// written again together with the start bit (bit 16).
-			newRegisterValue = (UInt32)(registerValue | valueToWrite);
+			newRegisterValue = registerValue | valueToWrite;
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 			KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);
@@ -648,7 +648,7 @@ namespace PINewSpiFlash
 			UInt32 newRegisterValue = 0;
 			// Unlike the mask in DoHWSeqOperations, 0xE000 keeps only bits 13 to 15, so bit 30 is
 			// written as zero here too.
-			newRegisterValue = (UInt32)(registerValue & 0xE000);
+			newRegisterValue = registerValue & 0xE000;
 			buffer = Marshal.AllocHGlobal(0x8);
 			PointerStructureManager.SetValueToPointer(buffer, newRegisterValue);
 			KernelMemorySpace.WriteProtectedPhysicalMemory(SPIBAR + HWSeqOffset, buffer, 0x4);

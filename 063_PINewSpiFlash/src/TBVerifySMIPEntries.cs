@@ -87,7 +87,7 @@ namespace PINewSpiFlash
                     uint offset = checked(ssmip + 16);
                     // Each SDT entry is 24 bytes: 12 name bytes, a dword read as the SMIP offset,
                     // then more bytes skipped by the 12-byte advance below.
-                    for (int j = 1; (long)j <= numberOfEntities; j++)
+                    for (int j = 1; j <= numberOfEntities; j++)
                     {
                         StringBuilder stringBuilder = new StringBuilder();
                         // Get 4 characters of BPDT entry Name. It returns hex value, need to convert to ASCII.
