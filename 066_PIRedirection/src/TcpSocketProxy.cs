@@ -48,7 +48,7 @@ namespace PIRedirection
                 {
                     var endpoint = _listener.LocalEndpoint as IPEndPoint;
                     if (endpoint != null)
-                        port = (endpoint as IPEndPoint).Port;
+                        port = endpoint.Port;
                 }
 
                 return port;
