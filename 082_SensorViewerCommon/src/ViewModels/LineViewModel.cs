@@ -66,7 +66,7 @@ namespace SensorViewer.Common.ViewModels
                 // not added anywhere.
                 if (Application.Current != null)
                 {
-                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action) (() =>
+                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, () =>
                                                                                                         {
                                                                                                             if (tempData.Count > 0)
                                                                                                             {
@@ -74,7 +74,7 @@ namespace SensorViewer.Common.ViewModels
                                                                                                                     tempData);
                                                                                                             }
                                                                                                             VisibleData.AddRange(dataPoint);
-                                                                                                        }));
+                                                                                                        });
                 }
             }
         }
@@ -92,8 +92,8 @@ namespace SensorViewer.Common.ViewModels
                 }
                 if (Application.Current != null)
                 {
-                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
-                                                                                                       RemoveOldElements(VisibleData)));
+                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, () =>
+                                                                                                       RemoveOldElements(VisibleData));
                 }
             }
         }
