@@ -62,7 +62,7 @@ namespace tutilities
                 {
                     // The power of two is cast to int, so bit 31 and above do not give a usable
                     // mask.
-                    bitVal = (int)Math.Pow(2, (float)bitNumbers[i]);
+                    bitVal = (int)Math.Pow(2, bitNumbers[i]);
                     if ((bitVal & data) == 0)//2^1 = 2
                         return false;
                 }
@@ -84,7 +84,7 @@ namespace tutilities
         {
             try
             {
-                int bitVal = (int)Math.Pow(2, (float)bitNumber);
+                int bitVal = (int)Math.Pow(2, bitNumber);
                 if ((bitVal & data) != 0)//2^1 = 2    
                     return true;
                 return false;
@@ -110,7 +110,7 @@ namespace tutilities
                 uint bitVal;
                 for (int i = 0; i < bitNumbers.Length; i++)
                 {
-                    bitVal = (uint)Math.Pow(2, (float)bitNumbers[i]);
+                    bitVal = (uint)Math.Pow(2, bitNumbers[i]);
                     // ORing with the inverted mask equals the inverted mask exactly when the
                     // tested bit in data is 0.
                     if ((~bitVal | data) != ~bitVal)//2^1 = 2
@@ -134,7 +134,7 @@ namespace tutilities
         {
             try
             {
-                uint bitVal = (uint)Math.Pow(2, (float)bitNumber);
+                uint bitVal = (uint)Math.Pow(2, bitNumber);
                 if ((~bitVal | data) == ~bitVal)//2^1 = 2 
                     return true;
                 return false;

@@ -22,7 +22,7 @@ namespace tutilities.Clone
 
         public static T DeepCopy<T>(T obj)
         {
-            if ((object)obj == null)
+            if (obj == null)
             {
                 throw new System.ArgumentNullException("Object cannot be null");
             }
