@@ -1181,7 +1181,7 @@ namespace lanmeNia
             {
                 checked
                 {
-                    return (uint)Header.GetMessageLength() +
+                    return Header.GetMessageLength() +
                             (uint)Marshal.SizeOf(typeof(AMT_STATUS)) +
                             TcpipParameters.GetMessageLength();
                 }
@@ -1291,7 +1291,7 @@ namespace lanmeNia
 
                         // The BIOS version is always read as exactly 65 bytes, with no length
                         // prefix.
-                        this.biosVersion = new byte[(uint)BIOS_VERSION_ARRAY_LENGTH];	//65
+                        this.biosVersion = new byte[BIOS_VERSION_ARRAY_LENGTH];	//65
                         Array.Copy(message, startIndex, this.biosVersion, 0, this.biosVersion.Length);
                         startIndex += (uint)this.biosVersion.Length;
 
@@ -1307,7 +1307,7 @@ namespace lanmeNia
                             // Each version entry is parsed as two fixed 20-byte string buffers,
                             // whatever their Length fields say. So every entry takes 2 + 20 + 2 +
                             // 20 = 44 bytes, and three entries take 132 bytes after the count.
-                            this.versions[counter].Description = new AMT_UNICODE_STRING((ushort)0,
+                            this.versions[counter].Description = new AMT_UNICODE_STRING(0,
                                                                                          new byte[AMT_FW_VERSION_TYPE_STRING_LENGTH]); //20
                             Utility.Copy(message,
                                           startIndex,
@@ -1323,7 +1323,7 @@ namespace lanmeNia
                                         AMT_FW_VERSION_TYPE_STRING_LENGTH);
                             startIndex += (uint)this.versions[counter].Description.Buffer.Length;
 
-                            this.versions[counter].Version = new AMT_UNICODE_STRING((ushort)0,
+                            this.versions[counter].Version = new AMT_UNICODE_STRING(0,
                                                                                     new byte[AMT_FW_VERSION_TYPE_STRING_LENGTH]);
                             Utility.Copy(message,
                                           startIndex,
@@ -1408,7 +1408,7 @@ namespace lanmeNia
                 {
                     // For example, with a 12-byte header the size is 12 + 4 + 65 + 4 = 85, plus
                     // the sum of the version entry sizes.
-                    uint messageLength = (uint)Header.GetMessageLength() + (uint)Marshal.SizeOf(typeof(AMT_STATUS)) + (uint)this.biosVersion.Length + sizeof(uint);
+                    uint messageLength = Header.GetMessageLength() + (uint)Marshal.SizeOf(typeof(AMT_STATUS)) + (uint)this.biosVersion.Length + sizeof(uint);
                     for (int counter = 0; counter < this.versions.Length; counter++)
                     {
                         messageLength += this.versions[counter].GetMessageLength();
@@ -1521,7 +1521,7 @@ namespace lanmeNia
             {
                 checked
                 {
-                    return (uint)Header.GetMessageLength() + (uint)Marshal.SizeOf(typeof(AMT_STATUS)) + sizeof(byte);
+                    return Header.GetMessageLength() + (uint)Marshal.SizeOf(typeof(AMT_STATUS)) + sizeof(byte);
                 }
             }
         }
@@ -1579,7 +1579,7 @@ namespace lanmeNia
             {
                 checked
                 {
-                    return (uint)Header.GetMessageLength() + sizeof(uint);
+                    return Header.GetMessageLength() + sizeof(uint);
                 }
             }
 
@@ -1700,7 +1700,7 @@ namespace lanmeNia
                 {
                     // For example, 12 + 4 + 4 + 4 + 64 + 1 = 89 bytes, plus the length of the name
                     // string.
-                    return (uint)Header.GetMessageLength() + sizeof(uint) + sizeof(uint) + sizeof(uint) + AMT_CERTIFICATE_HASH_LENGTH + sizeof(byte) + Name.GetMessageLength();
+                    return Header.GetMessageLength() + sizeof(uint) + sizeof(uint) + sizeof(uint) + AMT_CERTIFICATE_HASH_LENGTH + sizeof(byte) + Name.GetMessageLength();
                 }
             }
 
@@ -1812,7 +1812,7 @@ namespace lanmeNia
                                       sizeof(uint));
 
                         messageIndex += sizeof(uint);
-                        Utility.Copy((uint)this.EntriesCount,
+                        Utility.Copy(EntriesCount,
                                       0,
                                       message,
                                       messageIndex,
@@ -1846,7 +1846,7 @@ namespace lanmeNia
                 checked
                 {
                     // For example, 3 handles give 12 + 4 + 4 + 12 = 32 bytes.
-                    return (uint)Header.GetMessageLength() + sizeof(uint) + sizeof(uint) + (sizeof(uint) * (uint)Handles.Length);
+                    return Header.GetMessageLength() + sizeof(uint) + sizeof(uint) + (sizeof(uint) * (uint)Handles.Length);
                 }
             }
 
@@ -1881,7 +1881,7 @@ namespace lanmeNia
                             // bytes per handle.
                             this.Handles = new uint[this.EntriesCount];
 
-                            for (int counter = 0; counter < (uint)this.EntriesCount; counter++)
+                            for (int counter = 0; counter < EntriesCount; counter++)
                             {
                                 uint handle = 0;
                                 Utility.Copy(message,
@@ -2180,7 +2180,7 @@ namespace lanmeNia
             {
                 checked
                 {
-                    return (uint)Header.GetMessageLength() +
+                    return Header.GetMessageLength() +
                             (uint)Marshal.SizeOf(typeof(AMT_STATUS)) +
                             AMT_FW_VERSION_TYPE_STRING_LENGTH +
                             FQDN.GetMessageLength();
@@ -2267,7 +2267,7 @@ namespace lanmeNia
                 {
                     // The message size depends on the length of the caller-supplied Reserved
                     // array.
-                    return (uint)Header.GetMessageLength() + (uint)Reserved.Length;
+                    return Header.GetMessageLength() + (uint)Reserved.Length;
                 }
             }
         }
@@ -2368,7 +2368,7 @@ namespace lanmeNia
             {
                 checked
                 {
-                    return (uint)Header.GetMessageLength() +
+                    return Header.GetMessageLength() +
                             sizeof(uint) +
                             132;
                 }
@@ -2557,7 +2557,7 @@ namespace lanmeNia
             {
                 checked
                 {
-                    return (uint)Header.GetMessageLength() +
+                    return Header.GetMessageLength() +
                             sizeof(uint) +
                             (uint)Marshal.SizeOf(typeof(UInt16)) +
                             ServerAddr.GetMessageLength() +
@@ -2723,7 +2723,7 @@ namespace lanmeNia
             {
                 checked
                 {
-                    return (uint)Header.GetMessageLength() +
+                    return Header.GetMessageLength() +
                             sizeof(uint) +
                             sizeof(UInt32);
                 }
@@ -3180,7 +3180,7 @@ namespace lanmeNia
                 {
                     // For example, 12 + 4 + 25 × 4 = 116 bytes. The 25 covers every field from
                     // ProvisioningMode through Reserved.
-                    return (uint)Header.GetMessageLength() + (uint)Marshal.SizeOf(typeof(AMT_STATUS)) + (25 * sizeof(uint));
+                    return Header.GetMessageLength() + (uint)Marshal.SizeOf(typeof(AMT_STATUS)) + (25 * sizeof(uint));
                 }
             }
         }

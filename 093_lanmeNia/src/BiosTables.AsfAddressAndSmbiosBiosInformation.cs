@@ -470,7 +470,7 @@ namespace lanmeNia
                 {
                     // The 32-bit address is widened so it can use the same 64-bit physical copy
                     // path as the other tables.
-                    _entry = (EntryData)Utility.Copy((UInt64)physicalAddress, _entry.GetType(), size);
+                    _entry = (EntryData)Utility.Copy(physicalAddress, _entry.GetType(), size);
                 }
                 catch (Exception e)
                 {

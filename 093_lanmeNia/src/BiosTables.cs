@@ -152,7 +152,7 @@ namespace lanmeNia
 
                 // the RSDT physical address is stored in offset 0x10 from beginning of RSDP
                 // structure
-                KernelMemorySpace.ReadProtectedPhysicalMemory(buf, (UInt64)(rsdtAddress + 0x10), allocBytes);
+                KernelMemorySpace.ReadProtectedPhysicalMemory(buf, rsdtAddress + 0x10, allocBytes);
 
                 // decimal 16 will move the boundaryAddress to point to physical address of RSDT
                 rsdtAddress = PointerStructureManager.GetValueFromPointer<UInt32>(buf);
@@ -261,18 +261,18 @@ namespace lanmeNia
                 }
 
                 // read up to allocBytes bytes from Physical Memory BIOS_BASE_ADDRESS
-                KernelMemorySpace.ReadProtectedPhysicalMemory(buf, (UInt64)BIOS_BASE_ADDRESS, allocBytes);
+                KernelMemorySpace.ReadProtectedPhysicalMemory(buf, BIOS_BASE_ADDRESS, allocBytes);
 
                 // search in 8 byte boundaries
                 for (UInt32 i = 0; i < allocBytes; i = i + 8)
                 {
                     UInt64 value =
-                        PointerStructureManager.GetValueFromPointer<UInt64>((IntPtr)(buf.ToInt64() + (Int64)i));
+                        PointerStructureManager.GetValueFromPointer<UInt64>((IntPtr)(buf.ToInt64() + i));
                     // search for RSDP signature; 'RSD PTR ' in LSB (Little-Endian) byte ordering.
                     if (value == RSDP_SIGNATURE)
                     { 
                         // found match; return RSDP address.
-                        return ((UInt32)BIOS_BASE_ADDRESS + i);
+                        return (BIOS_BASE_ADDRESS + i);
                     }
                 }
                
@@ -339,7 +339,7 @@ namespace lanmeNia
                 asfRecordBaseAddress = (UInt32)(asfBaseAddress + Marshal.SizeOf(asfHeader));
 
                 // end (last byte) of ASF! structure table
-                UInt32 tableBoundary = (UInt32)(asfBaseAddress + asfHeader.Length);
+                UInt32 tableBoundary = asfBaseAddress + asfHeader.Length;
 
                 // start of record type.
                 UInt32 recordTypeAddress = asfRecordBaseAddress;
@@ -415,15 +415,15 @@ namespace lanmeNia
                     // Each wrapper gets the record's own Length from its header, which bounds what
                     // it reads.
                     case ASF_RECORD_TYPE.ASF_INFO:
-                        return(new ASF_INFO((UInt64)physicalAddress, (UInt32)asfInfoHeader.Length));
+                        return(new ASF_INFO(physicalAddress, asfInfoHeader.Length));
                     case ASF_RECORD_TYPE.ASF_ALRT:
-                        return(new ASF_ALRT((UInt64)physicalAddress, (UInt32)asfInfoHeader.Length ));
+                        return(new ASF_ALRT(physicalAddress, asfInfoHeader.Length));
                     case ASF_RECORD_TYPE.ASF_RCTL:
-                        return ( new ASF_RCTL( (UInt64)physicalAddress, (UInt32)asfInfoHeader.Length));
+                        return ( new ASF_RCTL(physicalAddress, asfInfoHeader.Length));
                     case ASF_RECORD_TYPE.ASF_RMCP:
-                        return (new ASF_RMCP( (UInt64)physicalAddress, (UInt32)asfInfoHeader.Length));
+                        return (new ASF_RMCP(physicalAddress, asfInfoHeader.Length));
                     case ASF_RECORD_TYPE.ASF_ADDR:
-                        return ( new ASF_ADDR((UInt64)physicalAddress, (UInt32)asfInfoHeader.Length));
+                        return ( new ASF_ADDR(physicalAddress, asfInfoHeader.Length));
                     // A type without a wrapper throws, and the throw is reported as
                     // ASF_INFO_RECORD_NOT_FOUND.
                     default:
@@ -475,7 +475,7 @@ namespace lanmeNia
                     // bytes after the prefix, so a length of 120 is rejected before any
                     // allocation.
                     if (recordLength < (UInt32)Marshal.SizeOf(typeof(BiosTables.ASF_DESCRIPTION_TABLE_HEADER)) ||
-                        (Int64)recordLength > binStream.Length - binStream.Position)
+                        recordLength > binStream.Length - binStream.Position)
                     {
                         throw new Exception(String.Format("ASF! Description Table length, {0}, is not valid for the binary file.", recordLength));
                     }
@@ -491,13 +491,13 @@ namespace lanmeNia
                                                          (UInt32)Marshal.SizeOf(typeof(BiosTables.ASF_DESCRIPTION_TABLE_HEADER)));
 
                     // starting point of ASF! system description table
-                    UInt64 asfRecordBaseAddress = (UInt64)(((UInt64)buf.ToInt64()) + (UInt64)Marshal.SizeOf(asfHeader));
+                    UInt64 asfRecordBaseAddress = ((UInt64)buf.ToInt64()) + (UInt64)Marshal.SizeOf(asfHeader);
 
                     // end of the data read from the binary file
-                    UInt64 bufferEnd = (UInt64)(((UInt64)buf.ToInt64()) + (UInt64)recordLength);
+                    UInt64 bufferEnd = ((UInt64)buf.ToInt64()) + recordLength;
 
                     // end (last byte) of ASF! structure table
-                    UInt64 tableBoundary = (UInt64)(((UInt64)buf.ToInt64()) + Math.Min((UInt64)asfHeader.Length, (UInt64)recordLength));
+                    UInt64 tableBoundary = ((UInt64)buf.ToInt64()) + Math.Min(asfHeader.Length, (UInt64)recordLength);
 
                     UInt64 infoHeaderSize = (UInt64)Marshal.SizeOf(typeof(BiosTables.ASF_INFORMATION_RECORD_HEADER));
 
@@ -524,7 +524,7 @@ namespace lanmeNia
                             // Only the header was checked to fit so far. The whole matched record
                             // must also lie inside the buffer before a wrapper reads it by its
                             // Length.
-                            if (recordTypeAddress + (UInt64)asfInfoHeader.Length > bufferEnd)
+                            if (recordTypeAddress + asfInfoHeader.Length > bufferEnd)
                             {
                                 throw new Exception(String.Format("Information record of Type {0} in ASF! Descriptor Table exceeds the length of the binary file data.",
                                     asfInfoHeader.Type));
@@ -590,15 +590,15 @@ namespace lanmeNia
                    // These cases mirror the physical-address overload, but read from process
                    // memory at the given pointer.
                    case ASF_RECORD_TYPE.ASF_INFO:
-                       return(new ASF_INFO(virtualAddress, (UInt32)asfInfoHeader.Length));
+                       return(new ASF_INFO(virtualAddress, asfInfoHeader.Length));
                    case ASF_RECORD_TYPE.ASF_ALRT:
-                       return(new ASF_ALRT(virtualAddress, (UInt32)asfInfoHeader.Length ));
+                       return(new ASF_ALRT(virtualAddress, asfInfoHeader.Length));
                    case ASF_RECORD_TYPE.ASF_RCTL:
-                       return (new ASF_RCTL(virtualAddress, (UInt32)asfInfoHeader.Length));
+                       return (new ASF_RCTL(virtualAddress, asfInfoHeader.Length));
                    case ASF_RECORD_TYPE.ASF_RMCP:
-                       return (new ASF_RMCP(virtualAddress, (UInt32)asfInfoHeader.Length));
+                       return (new ASF_RMCP(virtualAddress, asfInfoHeader.Length));
                    case ASF_RECORD_TYPE.ASF_ADDR:
-                       return ( new ASF_ADDR( virtualAddress, (UInt32)asfInfoHeader.Length));
+                       return ( new ASF_ADDR( virtualAddress, asfInfoHeader.Length));
                    default:
                        throw new Exception("ASF Information Record not supported.");
                } // switch
@@ -638,7 +638,7 @@ namespace lanmeNia
                 }
 
                 // read up to allocBytes bytes from Physical Memory 0x000E0000
-                KernelMemorySpace.ReadProtectedPhysicalMemory(buf, (UInt64)BIOS_BASE_ADDRESS, allocBytes);
+                KernelMemorySpace.ReadProtectedPhysicalMemory(buf, BIOS_BASE_ADDRESS, allocBytes);
 
                 UInt32 entryPointAddress;
                 
@@ -646,12 +646,12 @@ namespace lanmeNia
                 for (UInt32 i = 0; i < allocBytes; i = i + 4)
                 {
                     entryPointAddress = 
-                        PointerStructureManager.GetValueFromPointer<UInt32>((IntPtr)(buf.ToInt64() + (Int64)i));
+                        PointerStructureManager.GetValueFromPointer<UInt32>((IntPtr)(buf.ToInt64() + i));
                     // look for SMBIOS entry point structure signature; '_SM_'  in LSB (Little-Endian) byte ordering.
                     if (entryPointAddress == SMBIOS_SIGNATURE)
                     {
                         // the Anchor_String starts at offset 0x00 of the SMBIOS_ENTRY_POINT structure.
-                        return ((UInt32)BIOS_BASE_ADDRESS + i);
+                        return (BIOS_BASE_ADDRESS + i);
                     }
                 }
                
@@ -703,7 +703,7 @@ namespace lanmeNia
                     // The buffer is sized to the larger of the declared length byte and the
                     // managed structure size. A short dump can then still be marshalled without
                     // reading past the allocation, and a longer one is copied whole.
-                    Int32 entrySize = Math.Max((Int32)structLength, Marshal.SizeOf(typeof(BiosTables.SMBIOS_ENTRY_POINT)));
+                    Int32 entrySize = Math.Max(structLength, Marshal.SizeOf(typeof(BiosTables.SMBIOS_ENTRY_POINT)));
                     buf = System.Runtime.InteropServices.Marshal.AllocHGlobal(entrySize); 
                     // The buffer is zero-filled before the file bytes are copied in. If the file
                     // declares fewer bytes than the structure holds, the trailing fields read as
@@ -711,8 +711,8 @@ namespace lanmeNia
                     // a larger structure leaves every field past byte 20 at zero.
                     Marshal.Copy(new Byte[entrySize], 0, buf, entrySize);
                     Marshal.Copy(
-                        binReader.ReadBytes((Int32)structLength), 0, 
-                       buf , (Int32)structLength);
+                        binReader.ReadBytes(structLength), 0, 
+                       buf , structLength);
 
                     BiosTables.SMBIOS_ENTRY_POINT smbiosEntry =
                     (BiosTables.SMBIOS_ENTRY_POINT)Marshal.PtrToStructure(buf,
@@ -777,7 +777,7 @@ namespace lanmeNia
                 UInt32 tableAddress = smbiosEntry._entry.StructureTableAddress;
                 // This is one past the last structure table byte. For example, address 0x000F0000
                 // with length 0x0400 gives 0x000F0400.
-                UInt32 tableBoundary = tableAddress + (UInt32)smbiosEntry._entry.StructureTableLength;
+                UInt32 tableBoundary = tableAddress + smbiosEntry._entry.StructureTableLength;
 
                 // get a SMBIOS table and determine if it matches passed in type.
                 SMBIOS_TABLE_HEADER tableHeader;
@@ -786,7 +786,7 @@ namespace lanmeNia
                 // table end.
                 while (tableAddress < tableBoundary)
                 {
-                    tableHeader = new SMBIOS_TABLE_HEADER((UInt64)tableAddress,
+                    tableHeader = new SMBIOS_TABLE_HEADER(tableAddress,
                                             (UInt32)Marshal.SizeOf(new SMBIOS_TABLE_HEADER()));
 
                     // corrupted table or we can not figure out next table header type since no size of existing table.
@@ -798,14 +798,14 @@ namespace lanmeNia
 
                     // The size is limited to the bytes left in the table, so a structure near the
                     // end cannot reach past the boundary.
-                    tableSize = GetSmbiosTableSize((UInt64)tableAddress, tableBoundary - tableAddress);
+                    tableSize = GetSmbiosTableSize(tableAddress, tableBoundary - tableAddress);
 
                     // found match.
                     if (tableHeader.Type == (Int32)type)
                     {
                         // The factory receives the bytes left from this structure to the table end
                         // as its read limit.
-                        smbiosTableList.Add(factory.create( type, (UInt64)tableAddress, tableBoundary - tableAddress));
+                        smbiosTableList.Add(factory.create( type, tableAddress, tableBoundary - tableAddress));
                     }
 
                     // This advances by the full structure size, not just the header Length.
@@ -865,13 +865,13 @@ namespace lanmeNia
                     // The whole file is treated as the structure table, with no entry point before
                     // it.
                     UInt16 tableLength = (UInt16)smbiosReader.BaseStream.Length;
-                    tablePtr = Marshal.AllocHGlobal((Int32)tableLength);
-                    Marshal.Copy(smbiosReader.ReadBytes((Int32)tableLength), 0, tablePtr, (Int32)tableLength);
+                    tablePtr = Marshal.AllocHGlobal(tableLength);
+                    Marshal.Copy(smbiosReader.ReadBytes(tableLength), 0, tablePtr, tableLength);
 
                     // The unmanaged buffer address is used as the walking address, so table
                     // offsets become real pointers.
                     UInt64 tableAddress = UInt64.Parse(tablePtr.ToString());
-                    UInt64 tableBoundary = tableAddress + (UInt64)tableLength;
+                    UInt64 tableBoundary = tableAddress + tableLength;
                     UInt64 headerSize = (UInt64)Marshal.SizeOf(new SMBIOS_TABLE_HEADER());
 
                     // get a SMBIOS table and determine if it matches passed in type.
@@ -952,7 +952,7 @@ namespace lanmeNia
 
                 // determine the starting address of the SMBIOS structure table
                 UInt32 tableAddress = smbiosEntry._entry.StructureTableAddress;
-                UInt32 tableBoundary = tableAddress + (UInt32)smbiosEntry._entry.StructureTableLength;
+                UInt32 tableBoundary = tableAddress + smbiosEntry._entry.StructureTableLength;
 
                 // get a SMBIOS table and determine if it matches passed in type.
                 SMBIOS_TABLE_HEADER tableHeader;
@@ -960,7 +960,7 @@ namespace lanmeNia
                 while (tableAddress < tableBoundary)
                 {
 
-                    tableHeader = new SMBIOS_TABLE_HEADER((UInt64)tableAddress,
+                    tableHeader = new SMBIOS_TABLE_HEADER(tableAddress,
                                             (UInt32)Marshal.SizeOf(new SMBIOS_TABLE_HEADER()));
 
                      // corrupted table or we can not figure out next table header type since no size of existing table.
@@ -971,7 +971,7 @@ namespace lanmeNia
                     }
 
                     // The size is limited to the bytes left before the table end.
-                    tableSize = GetSmbiosTableSize( (UInt64)tableAddress, tableBoundary - tableAddress);
+                    tableSize = GetSmbiosTableSize(tableAddress, tableBoundary - tableAddress);
 
                         // found match.
                     if (tableHeader.Type == (Int32)type)
@@ -1017,15 +1017,15 @@ namespace lanmeNia
                 {
                     // skip the entry point structure preceding the structure table
                     Byte structLength = smbiosReader.ReadByte();
-                    smbiosReader.ReadBytes((Int32)structLength);
+                    smbiosReader.ReadBytes(structLength);
                     UInt16 tableLength = smbiosReader.ReadUInt16();
-                    tablePtr = Marshal.AllocHGlobal((Int32)tableLength);
+                    tablePtr = Marshal.AllocHGlobal(tableLength);
                     // Only the table bytes are copied, so offset 0 of the buffer is the first
                     // structure header.
-                    Marshal.Copy(smbiosReader.ReadBytes((Int32)tableLength), 0, tablePtr, (Int32)tableLength);
+                    Marshal.Copy(smbiosReader.ReadBytes(tableLength), 0, tablePtr, tableLength);
 
                     UInt64 tableAddress = (UInt64)tablePtr.ToInt64();
-                    UInt64 tableBoundary = tableAddress + (UInt64)tableLength;
+                    UInt64 tableBoundary = tableAddress + tableLength;
                     UInt64 headerSize = (UInt64)Marshal.SizeOf(new SMBIOS_TABLE_HEADER());
 
                     // get a SMBIOS table and determine if it matches passed in type.
@@ -1130,46 +1130,46 @@ namespace lanmeNia
                   // Each case sizes its wrapper with GetSmbiosTableSize, limited by
                   // boundaryLength. The wrapper then reads no further than that limit.
                   case SMBIOS_TABLE_TYPE.BIOS_INFORMATION:
-                      p1 =  new SMBIOS_BIOS_INFORMATION((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p1 =  new SMBIOS_BIOS_INFORMATION(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p1);
                   case SMBIOS_TABLE_TYPE.SYSTEM_INFORMATION:
-                      p2 =  new SMBIOS_SYSTEM_INFORMATION((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p2 =  new SMBIOS_SYSTEM_INFORMATION(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p2);
                   case SMBIOS_TABLE_TYPE.BASE_BOARD_INFORMATION:
-                      p3 =  new SMBIOS_BASE_BOARD_INFORMATION((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p3 =  new SMBIOS_BASE_BOARD_INFORMATION(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p3);
                   case SMBIOS_TABLE_TYPE.SYSTEM_ENCLOSURE:
-                      p4 =  new SMBIOS_SYSTEM_ENCLOSURE((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p4 =  new SMBIOS_SYSTEM_ENCLOSURE(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p4);
                   case SMBIOS_TABLE_TYPE.PROCESSOR_INFORMATION:
-                      p5 =  new SMBIOS_PROCESSOR_INFORMATION((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p5 =  new SMBIOS_PROCESSOR_INFORMATION(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p5);
                   case SMBIOS_TABLE_TYPE.MEMORY_DEVICE:
-                      p6 =  new SMBIOS_MEMORY_DEVICE((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p6 =  new SMBIOS_MEMORY_DEVICE(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p6);
                   case SMBIOS_TABLE_TYPE.MEMORY_ERROR_INFORMATION:
-                      p7 =  new SMBIOS_MEMORY_ERROR_INFORMATION((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p7 =  new SMBIOS_MEMORY_ERROR_INFORMATION(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p7);
                   case SMBIOS_TABLE_TYPE.MEMORY_ARRAY_MAPPED_ADDRESS:
-                      p8 =  new SMBIOS_MEMORY_ARRAY_MAPPED_ADDRESS((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p8 =  new SMBIOS_MEMORY_ARRAY_MAPPED_ADDRESS(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p8);
                   case SMBIOS_TABLE_TYPE.PORTABLE_BATTERY:
-                      p9 =  new SMBIOS_PORTABLE_BATTERY((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p9 =  new SMBIOS_PORTABLE_BATTERY(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p9);
                   case SMBIOS_TABLE_TYPE.COOLING_DEVICE:
-                      p10 =  new SMBIOS_COOLING_DEVICE((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p10 =  new SMBIOS_COOLING_DEVICE(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p10);
                   case SMBIOS_TABLE_TYPE.SYSTEM_POWER_SUPPLY:
-                      p11 =  new SMBIOS_POWER_SUPPLY((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p11 =  new SMBIOS_POWER_SUPPLY(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p11);
                   case SMBIOS_TABLE_TYPE.INTEL_ASF:
-                      p12 =  new SMBIOS_INTEL_ASF((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p12 =  new SMBIOS_INTEL_ASF(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p12);
                   case SMBIOS_TABLE_TYPE.INTEL_AMT:
-                      p13 =  new SMBIOS_INTEL_AMT((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                      p13 =  new SMBIOS_INTEL_AMT(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p13);
                    case SMBIOS_TABLE_TYPE.INTEL_VPRO:
-                    p14 =  new SMBIOS_INTEL_VPRO((UInt64)physicalAddress, GetSmbiosTableSize((UInt64)physicalAddress, boundaryLength));
+                    p14 =  new SMBIOS_INTEL_VPRO(physicalAddress, GetSmbiosTableSize(physicalAddress, boundaryLength));
                       return(p14);
                   // A type with no wrapper throws, and the throw is reported as
                   // SMBIOS_TABLE_NOT_FOUND.

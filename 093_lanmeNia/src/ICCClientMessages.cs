@@ -673,7 +673,7 @@ namespace lanmeNia
                 return Header.GetMessageLength() +
                        3 +
                        CurrentlyActiveProfileIndex.GetMessageLength() +
-                       ((UInt32)new ICC_PROFILE_DESC().GetMessageLength() * (uint)(IccProfileDesc?.Length ?? 0));
+                       (new ICC_PROFILE_DESC().GetMessageLength() * (uint)(IccProfileDesc?.Length ?? 0));
             }
         }
         #endregion

@@ -1028,7 +1028,7 @@ namespace lanmeNia
                     platformSpiFlashInfo.FADDR = PointerStructureManager.GetValueFromPointer<System.UInt32>(pData);
                 
                     // The mask keeps bits 26:0, so FLA can cover up to 128 MiB.
-                    platformSpiFlashInfo.FLA = platformSpiFlashInfo.FADDR & (System.UInt32)((1 << 27) - 1);
+                    platformSpiFlashInfo.FLA = platformSpiFlashInfo.FADDR & (1 << 27) - 1;
                 }
 
                 // The array has SpiFlashCount entries, which is 1 or 2, and not

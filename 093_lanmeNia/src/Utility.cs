@@ -343,7 +343,7 @@ namespace lanmeNia
                 for (uint byteIndex = 0; byteIndex < length; byteIndex++)
                 {
                     // Get byte from the source buffer and place it in the 8-byte, unsigned integer.
-                    SetBitField(ref destination, (UInt64)source[sourceIndex + byteIndex], (destinationIndex + byteIndex) * 8, 8, 64);
+                    SetBitField(ref destination, source[sourceIndex + byteIndex], (destinationIndex + byteIndex) * 8, 8, 64);
                 }
             }
             catch (Exception e)
@@ -626,7 +626,7 @@ namespace lanmeNia
         {
             // The 32-bit physical address is widened, and the full marshaled size of the type is
             // read.
-            return Copy((UInt64)source, structType, (uint)Marshal.SizeOf(structType));
+            return Copy(source, structType, (uint)Marshal.SizeOf(structType));
         }
 
         /// <summary>
@@ -735,7 +735,7 @@ namespace lanmeNia
                 int structSize = Marshal.SizeOf(structType);
 
                 // Verify input parameter size is not zero.
-                if (size == 0 || ((UInt64)size) > (UInt64)structSize)
+                if (size == 0 || size > (UInt64)structSize)
                 {
                     // ERROR: Invalid parameter.
                     throw new Exception(string.Format("Size of source virtual memory, {0}, exceeds size of {1} structure, {2}, or is equal to zero.", size, structType?.Name, structSize));
