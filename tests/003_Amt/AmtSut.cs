@@ -67,7 +67,7 @@ namespace Tests.Amt
                 TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
             TestCaseManager manager = TestCaseManager.Instance;
             manager.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", part, package));
-            (run ?? (Action)manager.Exec)();
+            (run ?? manager.Exec)();
             return manager.TestCases.Single().TestBlocks.ToList();
         }
 
@@ -116,7 +116,7 @@ namespace Tests.Amt
                     if (form == null)
                         continue;
                     answered.Add(form);
-                    form.Invoke((Action)(() => answer(form)));
+                    form.Invoke(() => answer(form));
                 }
             }) { IsBackground = true };
             operatorAtTheConsole.Start();

@@ -99,11 +99,11 @@ namespace Tests.Config
         public void TheOsBitnessIsSavedAndReadBack()
         {
             ConfigRepository rep = Load(CopyOfSutFile());
-            ((SystemEntity)rep.GetEntityByName(SUT)).SystemBlock.OsData.OsBits = "64";
+            rep.GetEntityByName(SUT).SystemBlock.OsData.OsBits = "64";
             string saved = Path.Combine(_dir, "Saved.xml");
             rep.SaveConfiguration(saved);
 
-            Assert.Equal("x64", ((SystemEntity)Load(saved).GetEntityByName(SUT)).SystemBlock.OsData.OsBits);
+            Assert.Equal("x64", Load(saved).GetEntityByName(SUT).SystemBlock.OsData.OsBits);
         }
 
         [Fact]
@@ -125,7 +125,7 @@ namespace Tests.Config
         public void AConsoleThatIsAlsoTheSutIsRejected()
         {
             ConfigRepository rep = Load(CopyOfSutFile());
-            ((SystemEntity)rep.GetEntityByName(SUT)).Role |= EntityRole.CONSOLE;
+            rep.GetEntityByName(SUT).Role |= EntityRole.CONSOLE;
 
             var error = Assert.Throws<ConfigException>(() => rep.SetProperties());
             Assert.Equal("Entity Cannot have Role type CONSOLE and SUT at the same time", error.Message);

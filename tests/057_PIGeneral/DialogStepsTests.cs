@@ -96,7 +96,7 @@ namespace Tests.PIGeneral
                 }
                 if (form != null)
                 {
-                    form.Invoke((Action)(() => answer(form)));
+                    form.Invoke(() => answer(form));
                     while (form.Visible)
                         Thread.Sleep(50);
                     return;

@@ -27,7 +27,7 @@ namespace Tests.Amt
             {
                 // The ME power rules (GetCoreVersion asks them whether the ME is on) are per platform,
                 // and GetCoreVersion asks the SUT's power box (the APS stand-in) for the system state.
-                ((SystemEntity)ConfigRepository.Instance.GetEntityByName("ConfigTestSut")).SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
+                ConfigRepository.Instance.GetEntityByName("ConfigTestSut").SystemBlock.PlatformData.Platform = PlatformVersion.TigerLake;
                 using (new Tests.Power.PowerBox("SystemState=S0\nPowerSource=AC\n"))
                 {
                     Tests.Power.PowerBox.Configure(PowerProviderType.APS3);

@@ -75,11 +75,11 @@ namespace Tests.PIRedirection
                         continue;
                     answered.Add(form);
                     string code = ReadAmt("IPS_OptInService", "OptInCode");
-                    form.Invoke((Action)(() =>
+                    form.Invoke(() =>
                     {
                         form.Controls.Find("codeTextBox", true)[0].Text = code;
                         ((Button)form.Controls.Find("okButton", true)[0]).PerformClick();
-                    }));
+                    });
                 }
             }) { IsBackground = true };
             operatorAtTheConsole.Start();

@@ -32,7 +32,7 @@ namespace Tests.Power
             }
             foreach (var entity in ConfigRepository.Instance.AllEntities)
                 entity.Selected = entity.UniqueName == name;
-            var sut = (SystemEntity)ConfigRepository.Instance.GetEntityByName(name);
+            var sut = ConfigRepository.Instance.GetEntityByName(name);
             var aps = sut.DeviceBlock.Aps;
             var (type, enabled, frequency) = (aps.ProviderType, aps.APSRefreshEnabled, aps.APSRefreshFrequencyInMilliSeconds);
             if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PIUFS"))

@@ -118,7 +118,7 @@ namespace Tests.TestCases
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "088_TestCasesLib", "ApsSteps.pkg"), copy);
             try
             {
-                PrerequisitesManager.Initialize(ConfigRepository.Instance.GetEntityByName("ConfigTestSut") as SystemEntity);
+                PrerequisitesManager.Initialize(ConfigRepository.Instance.GetEntityByName("ConfigTestSut"));
                 _manager.Load(copy, PrerequisitesManager.Instance.SupportedPrerequisites);
                 Assert.Equal(2, Test.TestBlocks.Length);
                 Step(0).Description = "The SUT's card";
@@ -262,11 +262,11 @@ namespace Tests.TestCases
                 }
                 if (form != null)
                 {
-                    form.Invoke((Action)(() =>
+                    form.Invoke(() =>
                     {
                         form.Controls.Find("txtNotes", true).Single().Text = notes;
                         ((Button)form.Controls.Find(button, true).Single()).PerformClick();
-                    }));
+                    });
                     return;
                 }
                 Thread.Sleep(100);

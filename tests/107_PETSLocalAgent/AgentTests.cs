@@ -63,7 +63,7 @@ namespace Tests.Agent
             GlobalParameterManager.Instance.SetGlobalParameter(RemoteTestSetPluginManager.TCPBindingTimeout, "1"); // minutes a call may wait for the agent
             ConfigRepository repository = ConfigRepository.Instance;
             repository.LoadConfiguration(suts);
-            Sut = (SystemEntity)repository.GetEntityByName("AgentConfigTestSut");
+            Sut = repository.GetEntityByName("AgentConfigTestSut");
         }
 
         /// <summary>
