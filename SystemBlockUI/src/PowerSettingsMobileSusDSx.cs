@@ -118,6 +118,17 @@ namespace SystemBlockUI
                             rb_SUSWellDownDisabled.Checked = true;
                         }
 
+                        // The source is set before the policy, because checking DC and ACDC
+                        // moves the policy to S4 and S5.
+                        if (_block.PlatformData.LowPower.LowPowerSourcePolicy == PowerSource.Ac_Battery)
+                        {
+                            rb_DC_n_ACDC.Checked = true;
+                        }
+                        else
+                        {
+                            rb_DCOnly.Checked = true;
+                        }
+
                         if (_block.PlatformData.LowPower.LowPowerPolicyInBios == LowPowerPolicy.S4S5)
                         {
                             rb_S4S5.Checked = true;
@@ -130,15 +141,6 @@ namespace SystemBlockUI
                         {
                             // Disabled and None both land on S5 only.
                             rb_S5Only.Checked = true;
-                        }
-                        
-                        if (_block.PlatformData.LowPower.LowPowerSourcePolicy == PowerSource.Ac_Battery)
-                        {
-                            rb_DC_n_ACDC.Checked = true;
-                        }
-                        else
-                        {
-                            rb_DCOnly.Checked = true;
                         }
 
                         // This must run after the radios above are set, because it reads

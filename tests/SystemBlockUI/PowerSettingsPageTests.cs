@@ -80,5 +80,37 @@ namespace Tests.SystemBlockUI
             Assert.Equal(LowPowerConfiguration.DISABLE_SUS_WELL_UP_DOWN, saved.SystemBlock.PlatformData.LowPower.LowPowerEnabled);
             Assert.Equal(LowPowerPolicy.DISABLE_LOW_POWER_POLICY, saved.SystemBlock.PlatformData.LowPower.LowPowerPolicyInBios);
         }
+
+        /// <summary>
+        /// A mobile SUT saved with SUS well down, S5 only and DC and ACDC (a choice the page offers)
+        /// opens with that policy shown, and saving it again keeps it.
+        /// </summary>
+        [Fact]
+        public void SusWellDownS5OnlyWithAcdcIsShownAndSavedAgain()
+        {
+            MeEntity sut = EditorDriver.NewMeSut("PowerSut");
+            sut.SystemBlock.PlatformData.Platform = APSCommon.General.PlatformVersion.Pets2_1;
+            sut.SystemBlock.PlatformData.PlatformType = PlatformType.Client;
+            sut.SystemBlock.PlatformData.LowPower.LowPowerEnabled = LowPowerConfiguration.Sus_Well_Down;
+            sut.SystemBlock.PlatformData.LowPower.LowPowerPolicyInBios = LowPowerPolicy.S5Only;
+            sut.SystemBlock.PlatformData.LowPower.LowPowerSourcePolicy = PowerSource.Ac_Battery;
+            EditorDriver.WriteSuts(sut);
+            object before = null;
+            EditorDriver.Run(PAGE,
+                () =>
+                {
+                    before = ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("PowerSut");
+                    Assert.True(EditorDriver.Find<RadioButton>("rb_SUSWellDownEnabled").Checked);
+                    Assert.True(EditorDriver.Find<RadioButton>("rb_DC_n_ACDC").Checked);
+                    Assert.True(EditorDriver.Find<RadioButton>("rb_S5Only").Checked);
+                    return EditorDriver.Click(() => EditorDriver.Editor.ButtonSave);
+                },
+                () => ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("PowerSut") != before && EditorDriver.CloseEditor());
+
+            MeEntity saved = EditorDriver.ReadSut<MeEntity>("PowerSut");
+            Assert.Equal(LowPowerConfiguration.Sus_Well_Down, saved.SystemBlock.PlatformData.LowPower.LowPowerEnabled);
+            Assert.Equal(LowPowerPolicy.S5Only, saved.SystemBlock.PlatformData.LowPower.LowPowerPolicyInBios);
+            Assert.Equal(PowerSource.Ac_Battery, saved.SystemBlock.PlatformData.LowPower.LowPowerSourcePolicy);
+        }
     }
 }
