@@ -287,13 +287,13 @@ namespace PIKVM
                     vncviewerproc.Kill();
                     vncviewerproc.WaitForExit();
                     vncviewerproc.Dispose();
-                // Deleted so the next session's status check cannot match text left by an earlier
-                // session.
-                if (File.Exists(VNCViewerLogFilePath))
-                {
-                    _debugLog.DebugFormat("Deleting the log for the killed process");
-                    File.Delete(VNCViewerLogFilePath);
-                }
+            }
+            // Deleted so the next session's status check cannot match text left by an earlier
+            // session, also when that viewer has already exited by itself.
+            if (File.Exists(VNCViewerLogFilePath))
+            {
+                _debugLog.DebugFormat("Deleting the log of the last session");
+                File.Delete(VNCViewerLogFilePath);
             }
             _debugLog.Info($"finished exe CloseVNCViewer()");
 
