@@ -5,6 +5,8 @@ using Utils.ResultsLog;
 using Power;
 using System.ServiceProcess;
 using APSCommon.General;
+using System;
+using System.Threading;
 
 namespace PIPower
 {
@@ -18,6 +20,13 @@ namespace PIPower
       Description = "Check if SUTs power source is DC using PETS power provider")]
   public class TBCheckDC : ITestBlock
   {
+    /// <summary>
+    /// How long a platform woken by the press may take to leave G3 (as PowerCycle waits after its
+    /// press), and how often it is read meanwhile (as the polling steps do), in milliseconds.
+    /// </summary>
+    private const int WAKE_TIMEOUT = 10000;
+    private const int POLLING_INTERVAL = 250;
+
     #region Public Methods and Events
     /// <returns>True - if SUT is in DC mode, false if not.</returns>
     public bool Exec(ref IResultLogger logger)
@@ -35,9 +44,16 @@ namespace PIPower
           PetsPowerProvider.CurrentProvider.ShortPowerButton(); 
         }
         
-        // The state is read again right after the press with no delay, so a slow wake may still
-        // read as G3.
-        if(PetsPowerProvider.CurrentProvider.GetSystemState() != SystemState.G3)
+        // The platform takes a moment to wake after the press, so the state is read again until it
+        // leaves G3 or WAKE_TIMEOUT passes.
+        DateTime start = DateTime.Now;
+        SystemState state;
+        while ((state = PetsPowerProvider.CurrentProvider.GetSystemState()) == SystemState.G3 && (DateTime.Now - start).TotalMilliseconds < WAKE_TIMEOUT)
+        {
+          Thread.Sleep(POLLING_INTERVAL);
+        }
+
+        if(state != SystemState.G3)
         {
           logger.LogResult("SUT is in DC mode");
           wasOk = true;

@@ -73,6 +73,16 @@ namespace Tests.PIPower
         }
 
         [Fact]
+        public void ASutOnBatteryInG3IsWokenByTheDcCheck()
+        {
+            var steps = Run("BatteryWake.pkg", "PowerSource=DC\nSystemState=G3");
+
+            string log = Packages.Log(steps);
+            Assert.True(steps.Single().IsPass, log);
+            Assert.Contains("SUT is in DC mode", log);
+        }
+
+        [Fact]
         public void MagicPacketsWakeTheSutsMacAddress()
         {
             var network = Packages.Sut().SystemBlock.OsData.HostNetworks.Default;
