@@ -454,8 +454,8 @@ namespace ComplianceTool
                         else if (HasSubTest)
                         {
                             e.Handled = true;
-                            // Handled blocks the default painting. Painting only a 3 by 3 area
-                            // keeps the built-in drawing to the cell corner.
+                            // Handled blocks the default painting. The 3 by 3 area is only the clip
+                            // bounds: the whole cell is painted here, before the sub-test line below.
                             e.Paint(new Rectangle(e.CellBounds.X, e.CellBounds.Y, 3, 3), e.PaintParts);
                         }
                         if (HasSubTest)

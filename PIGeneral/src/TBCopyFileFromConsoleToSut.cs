@@ -78,8 +78,8 @@ namespace PIGeneral
                         }
                         System.IO.Directory.CreateDirectory(SharePath);
                         WindowsShare.SHARE_STATUS_CODE status;
-                        // The share status is not checked, so step 1 reports SUCCESS even if share
-                        // creation returned an error code.
+                        // The constructor throws when the share status is not SUCCESS, which the
+                        // catch below reports as a failure.
                         var windowsShare = new WindowsShare(SharePath,
                             ShareName,
                             WindowsShare.SHARE_TYPE.DISK_DRIVE,

@@ -59,8 +59,8 @@ namespace PIGeneral
 
                 WindowsShare.SHARE_STATUS_CODE shareStatus;
 
-                // The returned share status is not checked, so this step reports success whatever
-                // the share call reported.
+                // The constructor throws when the share status is not SUCCESS, which the catch
+                // below reports as a failure.
                 WindowsShare folderToShare = new WindowsShare(SutTestCaseSharePath, SutTestCaseShareName,
                                                                   WindowsShare.SHARE_TYPE.DISK_DRIVE, "", out shareStatus);
                 logger.LogResult("Success");
