@@ -7,6 +7,8 @@ using System.Text;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
+using ConfigCore.DataStructure.Blocks;
+using ConfigCore.DataStructure.Entiteis;
 using Utils;
 using GlobalParameter = Utils.GlobalParameter;
 
@@ -120,6 +122,12 @@ namespace PackagesManagerLib
                 if (SerializedObjectType == null)
                 {
                     throw new Exception($"{customValue} type is not found");
+                }
+                // Object parameters hold the configuration entities and blocks that steps take;
+                // the file may name no other type to deserialize.
+                if (!typeof(GenericEntity).IsAssignableFrom(SerializedObjectType) && !typeof(IBlock).IsAssignableFrom(SerializedObjectType))
+                {
+                    throw new Exception($"{customValue} is not a configuration entity or block");
                 }
             }
         }
