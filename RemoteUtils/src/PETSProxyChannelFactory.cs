@@ -40,7 +40,7 @@ namespace RemoteUtils
             }
             X509CertificatesUtils.CreateInstallSelfSignedCertificate();
             factory.Credentials.ClientCertificate.SetCertificate(StoreLocation.CurrentUser, StoreName.My, X509FindType.FindBySubjectName, X509CertificatesUtils.PetsCertificateName);
-            factory.Credentials.ServiceCertificate.Authentication.CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.None;
+            factory.Credentials.ServiceCertificate.Authentication.CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.ChainTrust;
             //Added to avoid verification of service certificate revocation list
             factory.Credentials.ServiceCertificate.Authentication.RevocationMode = X509RevocationMode.NoCheck;
             factory.Credentials.ServiceCertificate.Authentication.TrustedStoreLocation = StoreLocation.CurrentUser;
