@@ -445,6 +445,9 @@ namespace SensorViewer.Mediator
             // progress display.
             CountOfLoadedSensors = 0;
             CountOfAllPossibleSensors = 0;
+            // Cleared before InitializationCompleted is raised, so a handler subscribed too late for
+            // the event finds the load ended.
+            IsInitializationInProgress = false;
 
             if (isSuccessfull)
             {
@@ -458,8 +461,6 @@ namespace SensorViewer.Mediator
                 _cancelInitialization.Cancel();
                 PrintLog("Initialization stopped", MessageType.Warning);
             }
-
-            IsInitializationInProgress = false;
         }
 
         private void NewSensorInitialized(ISensorsApi sender, SensorViewModelAsyncInitResult obj)

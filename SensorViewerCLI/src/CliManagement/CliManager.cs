@@ -15,6 +15,7 @@ namespace SensorViewer.CLI.CliManagement
         private MainCliDataModel _mainCliDataModel;
         private string _outputFilePath;
         private AutoResetEvent _waitHandle;
+        private int _completionHandled;
 
         public CliManager()
         {
@@ -56,7 +57,13 @@ namespace SensorViewer.CLI.CliManagement
 
         private void MainCliDataModelOnInitializationCompleted(object sender, EventArgs eventArgs)
         {
-            // Unsubscribes first so that a repeated completion cannot save the file a second time.
+            // Completion ending on the API's thread can reach here both through the event and through
+            // the check in Run; only the first call saves the file.
+            if (Interlocked.Exchange(ref _completionHandled, 1) != 0)
+            {
+                return;
+            }
+
             _mainCliDataModel.InitializationCompleted -= MainCliDataModelOnInitializationCompleted;
 
             _mainCliDataModel.SettingsDataModel.ConfigDataModel.SaveToFile(_outputFilePath);
