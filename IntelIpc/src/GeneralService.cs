@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using Intel.Ipc.Interop;
 
 namespace Intel.Ipc
@@ -58,12 +59,11 @@ namespace Intel.Ipc
         /// <returns></returns>
         public string GetImplementationIdentifier()
         {
-            // An empty string is passed in by value, so anything the native call writes into it
-            // does not come back. This method returns that same empty string.
-            string implIdentifiers = string.Empty;
+            // The native call writes the identifier into this buffer.
+            StringBuilder implIdentifiers = new StringBuilder(Consts.IPC_MAX_IDENTIFIER_LENGTH);
             IPC_Error_Codes ret = _service.GetImplementationIdentifier(implIdentifiers);
             Util.CheckError(ret);
-            return implIdentifiers;
+            return implIdentifiers.ToString();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace Intel.Ipc.Interop
 {
@@ -14,10 +15,11 @@ namespace Intel.Ipc.Interop
         public delegate IPC_Error_Codes GetImplementationVersionDelegate([In, Out]ref IPC_Version version);
 
         /// <summary>
-        /// The identifier is marshalled as an ANSI string in the out direction.
+        /// The identifier is marshalled as an ANSI string in the out direction, into the caller's
+        /// buffer.
         /// </summary>
         public delegate IPC_Error_Codes GetImplementationIdentifierDelegate(
-        [Out, MarshalAs(UnmanagedType.LPStr)] string identifier);
+        [Out, MarshalAs(UnmanagedType.LPStr)] StringBuilder identifier);
 
 
         /// <summary>
