@@ -150,9 +150,9 @@ namespace PelteRex.CommonResources
                         serviceHost = null;
                     }
                 }
-            }
 
-            return null;
+                throw;
+            }
         }
 
         private static Binding CreateHighPerformanceBinding(BindingType bindingType)
