@@ -93,21 +93,22 @@ namespace RemoteUtils
 
         /// <summary>
         /// Temporaries are needed because ref/out parameters cannot be captured by an anonymous
-        /// delegate. exceptionOccur is a value parameter, so what the proxy reports for it never
-        /// reaches the caller.
+        /// delegate.
         /// </summary>
-        public bool ExecTestBlock(string TestSetName, string testblockName, ref Intel.PeTS.TDK.Parameters parameters, out ILoggerRecord[] logRecords, bool exceptionOccur, bool runRemotely)
+        public bool ExecTestBlock(string TestSetName, string testblockName, ref Intel.PeTS.TDK.Parameters parameters, out ILoggerRecord[] logRecords, out bool exceptionOccur, bool runRemotely)
         {
             bool res = false;
             Intel.PeTS.TDK.Parameters parametersTemp = parameters;
             ILoggerRecord[] logRecordsTemp = Array.Empty<ILoggerRecord>(); // Initialize with empty array
+            bool exceptionOccurTemp = false;
             _client.Using(delegate (ITestSetPluginsManager proxy)
             {
-                res = proxy.ExecTestBlock(TestSetName, testblockName, ref parametersTemp, out logRecordsTemp, out exceptionOccur, runRemotely);
+                res = proxy.ExecTestBlock(TestSetName, testblockName, ref parametersTemp, out logRecordsTemp, out exceptionOccurTemp, runRemotely);
             });
 
             parameters = parametersTemp;
             logRecords = logRecordsTemp;
+            exceptionOccur = exceptionOccurTemp;
             return res;
         }
     }

@@ -525,8 +525,7 @@ namespace TestCasesLib
             PrintParametersToTheLog(parms);
 
             bool pass = false;
-            // This flag is passed to the remote call but is never set to true in this method, so
-            // the ERROR branch below depends only on its initial value.
+            // Set by the remote call when the step raised an exception on the agent.
             bool offLineAndPauseOrstop = false;
             
             try
@@ -541,7 +540,7 @@ namespace TestCasesLib
                         {
                             if (remoteTestSetPluginManager != null)
                             {
-                                pass = remoteTestSetPluginManager.ExecTestBlock(TestSetPlugin, Name, ref parms, out loggerRecords, offLineAndPauseOrstop, UseLocalAgent);
+                                pass = remoteTestSetPluginManager.ExecTestBlock(TestSetPlugin, Name, ref parms, out loggerRecords, out offLineAndPauseOrstop, UseLocalAgent);
                             }
                         }
                         catch (Exception ex)

@@ -9,9 +9,13 @@ using Amt;
 using ConfigCore.ConfigEngine;
 using ConfigCore.DataStructure.Entiteis;
 using ConfigMe.DataStructure.Entiteis;
+using Intel.PeTS.TDK;
 using PETSServicesClients;
 using RemoteUtils;
+using TestCasesLib;
+using TestSetPluginsInterface;
 using Utils;
+using Utils.Configuration;
 using Utils.FileSystemService;
 using Utils.GlobalParameter;
 using Utils.MeInfo;
@@ -291,6 +295,33 @@ namespace Tests.Agent
             Assert.Contains("read: " + Path.Combine(_agent.Folder, "power"), report);
             Assert.Equal(File.ReadAllText(_agent.SutsFile), File.ReadAllText(Path.Combine(_agent.Folder, "back", "copy.xml")));
             Assert.False(Directory.Exists(Path.Combine(_agent.Folder, "onSut")));
+        }
+
+        [Fact]
+        public void StepRaisingOnTheAgentEndsInError()
+        {
+            // A step run on the agent whose delay is no number: setting it raises there, as it does when
+            // the step runs on the console, and the step ends in error as it does there.
+            string package = Path.Combine(_agent.Folder, "AgentError.pkg");
+            File.WriteAllText(package, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Package><Testcases><Testcase name=\"Agent error\" description=\"A wait of no number on the agent\"><Testblocks>" +
+                "<Testblock name=\"Test\" plugin=\"PIGeneral\" useLocalAgent=\"true\"><Parameters><Parameter name=\"Delay\" value=\"soon\" /></Parameters></Testblock>" +
+                "</Testblocks></Testcase></Testcases></Package>");
+            TestCaseManager manager = TestCaseManager.Instance; // it starts from the program's SUTs file: the agent's SUT is put back
+            if (ConfigRepository.Instance.GetEntityByName(_agent.Sut.UniqueName) == null)
+                ConfigRepository.Instance.AllEntities.Add(_agent.Sut);
+            foreach (var entity in ConfigRepository.Instance.AllEntities)
+                entity.Selected = entity == _agent.Sut;
+            if (!TestSetPluginsManager.Me.IsTestSetPluginExists("PIGeneral"))
+                TestSetPluginsManager.Me.AddTestSetPlugins(AppConfig.PluginsDir);
+            manager.Load(package);
+            Status ended = Status.Unknown;
+            bool passed = true;
+            manager.EventUtils.StepEnd += (sender, e) => { ended = e.Step.CurrentStatus; passed = e.Step.IsPass; };
+
+            manager.Exec();
+
+            Assert.False(passed);
+            Assert.Equal(Status.ERROR, ended);
         }
 
         [Fact]
