@@ -19,11 +19,11 @@ namespace ActionManager.Win10ActionProvider.Sensors
     /// <summary>
     /// Wraps a Windows OrientationSensor opened with absolute reading type and turns each reading
     /// into a record carrying metadata, a quaternion and a rotation matrix. Reports itself as
-    /// GameRotationVector, not as an absolute or geomagnetic type.
+    /// GeomagneticOrientation.
     /// </summary>
     class Win10GeomagneticOrientation : WinRTOrientationBase
     {
-        private const SensorType SENSOR_TYPE = SensorType.GameRotationVector;
+        private const SensorType SENSOR_TYPE = SensorType.GeomagneticOrientation;
 
         protected OrientationSensor _sensor;
         protected NewSensorDataReceived _dataReceived;
