@@ -10,8 +10,8 @@ using Windows.Foundation;
 namespace ISHRead.Utill
 {
     /// <summary>
-    /// Reads the platform gyrometer by polling or events into Record. Its SensorID is set to
-    /// Accelerometer_Sensor, and the log messages name the compass and the accelerometer.
+    /// Reads the platform gyrometer by polling or events into Record. The log messages name the
+    /// compass and the accelerometer.
     /// </summary>
     class GyrometerSensor : SensorBase
     {
@@ -28,7 +28,7 @@ namespace ISHRead.Utill
             // Printed headers line up one to one with IncludedFields, so both lists must keep the
             // same order and length.
             this.Record.FieldsToPrint = new List<string>() { "Timestamp", "Gyroscope.X", "Gyroscope.Y", "Gyroscope.Z" };
-            this.SensorID = SensorID.Accelerometer_Sensor;
+            this.SensorID = SensorID.Gyrometer_Sensor;
             this.TimeoutGettingSensor = 5000;
             this.ReportInterval = 100;
             this.ReadingPeriod = 10000;
