@@ -55,7 +55,14 @@ namespace OSUtils
             }
             else if (majorVer == 6 && minorVer == 2)
             {
-                return OsVersionName.SERVER_2012;
+                if (productType == OSProductType.VER_NT_WORKSTATION)
+                {
+                    return OsVersionName.WIN8;
+                }
+                else
+                {
+                    return OsVersionName.SERVER_2012;
+                }
             }
             else if (majorVer == 6 && minorVer == 1)
             {
