@@ -168,6 +168,8 @@ namespace PIPSS
             PCIeMultiVCController1,
             PCIeMultiVCController2,
             PCIeMultiVCController3,
+            SATAPCIeComboPort8,
+            SATAPCIeComboPort9,
         }
         #endregion USER STEPS NAME
     }

@@ -439,9 +439,6 @@ namespace  PIPSS
                                 // questionIndex selects which answers come back from the sheet.
                                 var answerSheet = new AnswerSheet(this.AnswerSheetPath);
 
-                                // Only ports 0 to 7 have step names here. For ports 8 and 9 this
-                                // switch loads nothing, so _formAnswers is not reloaded from the
-                                // sheet for them.
                                 switch (questionIndex)
                                 {
                                     case 0:
@@ -467,6 +464,12 @@ namespace  PIPSS
                                         break;
                                     case 7:
                                         this._formAnswers = answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.SATAPCIeComboPort7);
+                                        break;
+                                    case 8:
+                                        this._formAnswers = answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.SATAPCIeComboPort8);
+                                        break;
+                                    case 9:
+                                        this._formAnswers = answerSheet.LoadAnswersFromFile(AnswerSheet.SKLStepNames.SATAPCIeComboPort9);
                                         break;                                  
                                 }
                             }

@@ -163,6 +163,16 @@ namespace Tests.PIPSS
                 ("Combo Port 4 Strap", new[] { 1 }), ("Combo Port 5 Strap", new[] { 0 }), ("Combo Port 6 Strap", new[] { 2 }), ("Combo Port 7 Strap", new[] { 1 }));
         }
 
+        // A ten-port platform: ports 8 and 9 are checked against their own answers (0: SATA, 3: by pin mode), not port 7's (1: PCIe).
+        [Fact]
+        public void PortsEightAndNineOfATenPortPlatformAreCheckedAgainstTheirAnswers()
+        {
+            ILogicTestBlock step = RunPackage(true, "TenPorts.pkg").Single();
+            Assert.True(step.IsPass, Log(step));
+            Assert.Contains("Pass, SATA / PCIe Combo Port 8 Strap value is 0b.", Log(step));
+            Assert.Contains("Pass, SATA / PCIe Combo Port 9 Strap value is 11b.", Log(step));
+        }
+
         [Fact]
         public void TpmSmbusAndWiredLanAreChecked()
         {
