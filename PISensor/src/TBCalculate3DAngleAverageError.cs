@@ -78,8 +78,9 @@ namespace PISensor
             logger.LogActionAndResult("Expected Data File:", "{0}", expectedDataFile);
             logger.LogActionAndResult("ActualData file:", "{0}", ActualDataFile);
             // ActualDataFile is treated as a folder name under the sensor viewer path. The lines
-            // below replace it with the first CSV found there, when there is one.
-            var directory = new DirectoryInfo(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _sensorViewerPath, ActualDataFile));
+            // below replace it with the first CSV found there, when there is one. The viewer path's
+            // leading separator is dropped, so that it stays under the base directory.
+            var directory = new DirectoryInfo(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _sensorViewerPath.TrimStart('\\', '/'), ActualDataFile));
             logger.LogActionAndResult("Actual Data file:", "{0}", directory);
 
             // If the folder is missing or holds no CSV, ActualDataFile keeps its configured value

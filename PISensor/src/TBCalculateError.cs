@@ -21,7 +21,8 @@ namespace PISensor
         public string ActualDataFile { get; set; }
         public string ExpectedDataFile { get; set; }
         /// <summary>
-        /// Joined with the base directory and the data folder names to find the CSV folders.
+        /// Joined with the base directory and the data folder names to find the CSV folders; a
+        /// leading separator is dropped, so that it stays under the base directory.
         /// </summary>
         public string _sensorViewerPath { get; set; }
         public string SensorName { get; set; }
@@ -48,8 +49,8 @@ namespace PISensor
             string outputString = "";
             bool passed = false;
 
-            DirectoryInfo actualdataDirectory = new DirectoryInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _sensorViewerPath, ActualDataFile));
-            DirectoryInfo expectedDataDirectory = new DirectoryInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _sensorViewerPath, ExpectedDataFile));
+            DirectoryInfo actualdataDirectory = new DirectoryInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _sensorViewerPath.TrimStart('\\', '/'), ActualDataFile));
+            DirectoryInfo expectedDataDirectory = new DirectoryInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _sensorViewerPath.TrimStart('\\', '/'), ExpectedDataFile));
 
             try
             {

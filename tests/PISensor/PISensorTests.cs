@@ -116,5 +116,19 @@ namespace Tests.PISensor
             Assert.Contains("The Calculation Output is: 30 .", Packages.Log(steps.Skip(1).Take(1)));
             Assert.False(steps[2].IsPass, "a 30 degree error against a 29.5 degree limit");
         }
+
+        // The sensor viewer path in the program's own form, from the root of the program's folder (\Extensions\SensorViewer):
+        // the recordings are still read under the base directory.
+        [Fact]
+        public void ErrorsAreCalculatedWithTheViewerPathFromTheProgramsFolder()
+        {
+            string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "PISensor");
+            File.WriteAllText(Path.Combine(data, "ErrorsFromRoot.pkg"), File.ReadAllText(Path.Combine(data, "Errors.pkg")).Replace("\"Extensions\\SensorViewer\"", "\"\\Extensions\\SensorViewer\""));
+            var steps = Packages.Run("PISensor", "ErrorsFromRoot.pkg", "PISensor");
+
+            Assert.True(steps[0].IsPass, Packages.Log(steps));
+            Assert.True(steps[1].IsPass, Packages.Log(steps));
+            Assert.Contains("The Calculation Output is: 30 .", Packages.Log(steps.Skip(1).Take(1)));
+        }
     }
 }
