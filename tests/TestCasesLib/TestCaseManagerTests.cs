@@ -138,6 +138,29 @@ namespace Tests.TestCases
             }
         }
 
+        /// <summary>
+        /// The SUT's prerequisites, as the main window reads them to load a package, where the automation settings lack
+        /// the SPI/PSS answer source: they are read, the answers not taken from the image.
+        /// </summary>
+        [Fact]
+        public void PrerequisitesAreReadWithoutAnAnswerSource()
+        {
+            List<AutomationParameter> section = AutomationParameters.Instance.Single(s => s.SectionName == "SPI/PSS Automation").AutomationParameter;
+            AutomationParameter source = section.Single(p => p.Name == "AnswerSource");
+            int index = section.IndexOf(source);
+            section.Remove(source);
+            try
+            {
+                PrerequisitesManager.Initialize(ConfigRepository.Instance.GetEntityByName("ConfigTestSut"));
+                Assert.Contains(PrerequisitesManager.Instance.SupportedPrerequisites, p => p.Name == "Configurations_Use_ImageValues");
+            }
+            finally
+            {
+                section.Insert(index, source);
+                PrerequisitesManager.Clear();
+            }
+        }
+
         [Fact]
         public void StepOutputReachesTheNextStepAndResultsAreLogged()
         {

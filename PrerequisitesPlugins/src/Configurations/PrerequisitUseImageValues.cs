@@ -12,9 +12,9 @@ namespace Prerequisites.Plugins.Configurations
     {
         public bool IsMatched(SystemEntity entity)
         {
-            // Enum.Parse throws an ArgumentNullException when AnswerSource is null, and an
-            // ArgumentException when the name is empty or unrecognised. It is case-sensitive.
-            var answerSource = (TestAnswersSource)System.Enum.Parse(typeof(TestAnswersSource), AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "AnswerSource"));
+            // A missing, empty or unrecognised AnswerSource (the match is case-sensitive) reads as
+            // QuestionsToUser, as ManualOrAutomatedTeststep reads it.
+            var answerSource = System.Enum.TryParse(AutomationParameters.Instance.GetValuesBySectionAndName("SPI/PSS Automation", "AnswerSource"), out TestAnswersSource parsed) ? parsed : TestAnswersSource.QuestionsToUser;
             bool imageAnswerSource = false;
 
             // Returns false only when the answer source is Image, and true for every other parsed
