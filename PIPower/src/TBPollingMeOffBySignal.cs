@@ -80,7 +80,7 @@ namespace PIPower
                 if (result)
                 {
                     logger.LogResult("Done, ME state is OFF. Polling Time {0}", diff.ToString());
-                    return result;
+                    break;
                 }
                 if (_debugLog.IsDebugEnabled) _debugLog.DebugFormat("Got {0}", result);
                 if (Timeout.ToString() != 0.ToString() && diff.TotalMilliseconds >= Timeout)
@@ -98,7 +98,7 @@ namespace PIPower
                 logger.LogResult("Polling stopped, ME state is not OFF");
                 return false;
             }
-            MState = "M0/M3";
+            MState = "Moff";
             PollingTime = diff;
             return true;
         }
