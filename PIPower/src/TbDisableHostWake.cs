@@ -160,6 +160,7 @@ namespace PIPower
             catch (Exception e)
             {
                 _logger.Error("CheckNonProsetSettingsNetworkType fail: " + e.Message);
+                overallResult = false;
             }
         }
 
