@@ -113,6 +113,8 @@ namespace PIPower
                     {
                         SetPowerPackage = GetSuppoertedSetPowerPackage(PowerPackage);
                     }
+                    // A toggle reports the package it applies; otherwise the parameter is reported.
+                    var reportedPowerPackage = Toggle ? (PowerPackage)Enum.Parse(typeof(PowerPackage), SetPowerPackage.ToString()) : PowerPackage;
 
                     logger.LogResult("Success");
                     logger.LogAction("Setting Power Package to :{0}", SetPowerPackage.ToString());
@@ -127,10 +129,8 @@ namespace PIPower
                         // Set power pack = AC raises an exception although the operation succeeds
                         if ((SetPowerPackage == SupportedSetPowerPackage.AC) && !PetsPowerProvider.CurrentProvider.IsSystemInState(PowerDataStructure.SystemState.S5))
                         {
-                            logger.LogResult("Success Set {0}", PowerPackage);
-                            // When Toggle is set, OutputPowerPackage holds the PowerPackage
-                            // parameter rather than the package actually applied.
-                            OutputPowerPackage = PowerPackage;
+                            logger.LogResult("Success Set {0}", SetPowerPackage);
+                            OutputPowerPackage = reportedPowerPackage;
                             return true;
                         }
                         else 
@@ -140,7 +140,7 @@ namespace PIPower
                     }
              
                     logger.LogResult("Success");
-                    OutputPowerPackage = PowerPackage;
+                    OutputPowerPackage = reportedPowerPackage;
                     return true;
 
                 }
