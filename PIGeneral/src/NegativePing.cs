@@ -93,17 +93,16 @@ namespace PIGeneral
                         logger.LogActionAndResult("Using Host and ME Address for ping",
                             $"{ConfigSystemBlock?.OsData?.HostNetworks?.Default?.Address} and {ConfigMeBlock?.Networks?.Default?.Address}");
 
-                        // In the Both case the ME address is only taken when the host default
-                        // network exists; otherwise both addresses stay empty and only
-                        // pingedAddress is pinged.
+                        // In the Both case the ME address is always taken; the host address is
+                        // added only when the host default network exists.
                         NetworkDetails hostNewtork = ConfigSystemBlock.OsData.HostNetworks.Default;
+                        NetworkDetails meDefaultNetwork = ConfigMeBlock.Networks.Default;
+                        if (meDefaultNetwork != null)
+                        {
+                            pingedAddress = meDefaultNetwork.Address;
+                        }
                         if (hostNewtork != null)
                         {
-                            NetworkDetails meDefaultNetwork = ConfigMeBlock.Networks.Default;
-                            if (meDefaultNetwork != null)
-                            {
-                                pingedAddress = meDefaultNetwork.Address;
-                            }
                             extraAddress = hostNewtork.Address;
                         }
                         break;

@@ -22,5 +22,14 @@ namespace Tests.PIGeneral
             Assert.False(steps[3].IsPass, "negative ping of an answering host");
             Assert.True(watch.ElapsedMilliseconds >= 300, "delay of 300 ms");
         }
+
+        [Fact]
+        public void WithoutAHostNetworkTheNegativePingOfBothPingsTheMe()
+        {
+            // A SUT whose host has no network configured; its ME (127.0.0.1) answers.
+            Assert.False(Tests.Amt.AmtSut.Run(typeof(global::PIGeneral.NegativePing), "NegativePing", out var log,
+                ("ConfigMeBlock", Tests.PIPower.Packages.Sut().MeBlock), ("ConfigSystemBlock", new ConfigCore.DataStructure.Blocks.SystemBlock()),
+                ("PingDestination", Utils.Pinger.PingDestination.Both), ("Timeout", 2000.0)), "negative ping of an answering ME");
+        }
     }
 }
