@@ -44,8 +44,7 @@ namespace PIGeneral
             ITestCase testCase = TestCaseManager.Instance.TestCases.Where(x => x.CurrentStatus == Intel.PeTS.TDK.Status.Running).FirstOrDefault();
 
             // With both flags set, only iteration 1 and the last iteration run; iteration numbers
-            // start at 1. With only RunOnFirstIteration set, no branch applies and every iteration
-            // runs.
+            // start at 1. With only one flag set, only that iteration runs.
             if ((testCase != null) && RunOnLastIteration && RunOnFirstIteration)
             {
                 if (testCase.LoopIteration != testCase.LoopCounter && testCase.LoopIteration != 1)
@@ -59,6 +58,14 @@ namespace PIGeneral
             else if ((testCase != null) && RunOnLastIteration)
             {
                 if (testCase.LoopIteration != testCase.LoopCounter)
+                {
+                    testCase.CurrentTestBlock.isSkip = true;
+                    return true;
+                }
+            }
+            else if ((testCase != null) && RunOnFirstIteration)
+            {
+                if (testCase.LoopIteration != 1)
                 {
                     testCase.CurrentTestBlock.isSkip = true;
                     return true;

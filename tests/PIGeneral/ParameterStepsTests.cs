@@ -39,6 +39,15 @@ namespace Tests.PIGeneral
         }
 
         [Fact]
+        public void CompareSetForTheFirstIterationIsSkippedOnTheNext()
+        {
+            var steps = PackageRun.Run("CompareFirstIteration.pkg");
+
+            Assert.True(steps[0].IsPass, PackageRun.Log(steps[0]));
+            Assert.Equal(Intel.PeTS.TDK.Status.Skip, steps[0].CurrentStatus);
+        }
+
+        [Fact]
         public void ToolPathIsThatOfThePlatformsTool()
         {
             var platform = Tests.PIPower.Packages.Sut().SystemBlock.PlatformData;
