@@ -151,8 +151,13 @@ namespace RemoteUtils
             }
 
             // In case the caller want to change the ServiceName for a given contract using this method.
-            _serviceName = GetServiceNameByContractType<T>();
-            if (string.IsNullOrWhiteSpace(_serviceName))
+            // A contract without the name attribute takes the serviceName given to the constructor.
+            var serviceName = GetServiceNameByContractType<T>();
+            if (string.IsNullOrWhiteSpace(serviceName))
+            {
+                serviceName = _serviceName;
+            }
+            if (string.IsNullOrWhiteSpace(serviceName))
             {
                 throw new Exception(string.Format("Couldn't detect the serviceName for the give {0} type. Either pass a value for the  serviceName or decorate the interface with ServiceNameAttribute", typeof(T).ToString()));
             }
@@ -163,7 +168,7 @@ namespace RemoteUtils
                 throw new PETSAgentNotAvailableException(connectionAttemptTimeoutInMs, numberOfRetreis);
             }
 
-            using (var channel = PETSProxyChannelFactory.GetChannel<T>(_address, _communicationPort, _userName, _password, _serviceName))
+            using (var channel = PETSProxyChannelFactory.GetChannel<T>(_address, _communicationPort, _userName, _password, serviceName))
             {
                 _activeChannel = channel.CreateChannel() as ICommunicationObject;
 

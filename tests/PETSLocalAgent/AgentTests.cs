@@ -99,6 +99,13 @@ namespace Tests.Agent
         }
     }
 
+    /// <summary>The agent's MeInfo contract in part, with no ContractServiceName.</summary>
+    [ServiceContract(Name = "IMeInfo", Namespace = "http://namespaces.pets.intel.com", SessionMode = SessionMode.Required)]
+    public interface IAgentVersion
+    {
+        string AgentVersion { [OperationContract] get; }
+    }
+
     public class AgentTests : IClassFixture<AgentFixture>
     {
         private readonly AgentFixture _agent;
@@ -117,6 +124,14 @@ namespace Tests.Agent
             _client.Using<IMeInfo>(proxy => version = proxy.AgentVersion);
             Assert.Equal(AssemblyVersions.GetVersion(), version);
             Assert.Equal(version, new MeInfoServiceClient(_agent.Sut).AgentVersion);
+        }
+
+        [Fact]
+        public void ServiceNameGivenToTheClientReachesAContractWithoutOne()
+        {
+            string version = null;
+            new PETSServicesClient(_agent.Sut, "MeInfo").Using<IAgentVersion>(proxy => version = proxy.AgentVersion);
+            Assert.Equal(AssemblyVersions.GetVersion(), version);
         }
 
         [Fact]
