@@ -79,5 +79,26 @@ namespace Tests.Sensors
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void WatcherReportsTheRowAfterABlankLine()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "sensors-" + Guid.NewGuid() + ".csv");
+            File.WriteAllText(path, "X,Y\r\n");
+            try
+            {
+                using (var rowAfterBlank = new ManualResetEventSlim())
+                using (var watcher = new CsvFileWatcher(50, path))
+                {
+                    watcher.NewCsvFileData += (sender, e) => { if (e.Data.TryGetValue("X", out var x) && x == "1") rowAfterBlank.Set(); };
+                    File.AppendAllText(path, "\r\n1,2\r\n");
+                    Assert.True(rowAfterBlank.Wait(5000));
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }

@@ -178,12 +178,11 @@ namespace PelteRex.CommonResources.CSVDataFiles
 
                             var lineData = new CsvDataEventArgs { Data = new Dictionary<string, string>() };
 
-                            for (var i = 0; i < _headers.Length; i++)
+                            for (var i = 0; i < _headers.Length && i < record.Length; i++)
                             {
-                                // Assumes every row has at least as many fields as there are
-                                // headers; a shorter row throws IndexOutOfRangeException, and
-                                // extra fields are ignored.
-                                lineData.Data.Add(_headers[i], record[i]);
+                                // A shorter row, such as a blank line, gives only the fields it has;
+                                // extra fields are ignored, and a repeated header keeps its last field.
+                                lineData.Data[_headers[i]] = record[i];
                             }
 
                             OnNewCsvFileData(lineData);
