@@ -42,7 +42,8 @@ namespace PelteRex.CommonResources
         /// <param name="port">Service port, used in case no matching configuration is found</param>
         /// <param name="validateChannel">Validate channel flag</param>
         /// <param name="throwCreationException">When true, the exception raised while creating the channel is rethrown</param>
-        public T CreateRemoteService(WcfLocalServicesManager.BindingType bindingType = WcfLocalServicesManager.BindingType.Tcp, string address = null, int port = 0, bool validateChannel = true, bool throwCreationException = false)
+        /// <param name="serviceName">The service's publish name, needed for the TCP binding, used in case no matching configuration is found</param>
+        public T CreateRemoteService(WcfLocalServicesManager.BindingType bindingType = WcfLocalServicesManager.BindingType.Tcp, string address = null, int port = 0, bool validateChannel = true, bool throwCreationException = false, string serviceName = null)
         {
             T channel = default(T);
             try {
@@ -59,7 +60,7 @@ namespace PelteRex.CommonResources
                 // Neither config lists an endpoint for T, so the binding is built from bindingType
                 // and the endpoint is found by discovery or from address and port.
                 if (factory == null) {
-                    factory = new ChannelFactory<T>(SetBinding(bindingType), SetEndPoint(bindingType, address, port));
+                    factory = new ChannelFactory<T>(SetBinding(bindingType), SetEndPoint(bindingType, address, port, serviceName));
                 }
 
                 // The factory is kept so CloseChannel can close it, including after a failed
@@ -213,8 +214,7 @@ namespace PelteRex.CommonResources
 
             switch (bindingType) {
                 case WcfLocalServicesManager.BindingType.Tcp:
-                    // CreateRemoteService never passes a service name, so with no discovery answer
-                    // the TCP path always throws here.
+                    // The service name is the publish name given to WcfLocalServicesManager.CreateAndRunService.
                     if (string.IsNullOrEmpty(serviceName)) {
                         throw new ArgumentException("Service name cannot be empty for TCP binding.", "serviceName");
                     }
