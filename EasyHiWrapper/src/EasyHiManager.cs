@@ -4,17 +4,20 @@ using System.Xml;
 using System.IO;
 using System.Runtime;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using EasyHI;
 
 namespace EasyHiWrapper
 {
     /// <summary>
-    /// The native handle is static, so every instance shares one library load and disposing any
-    /// instance releases it for all of them.
+    /// The native handle is static, so every instance shares one library load, which the last
+    /// instance disposed releases.
     /// </summary>
     public class EasyHiManager : IDisposable
     {
         private static EasyHIapi hapi;
+        private static int liveInstances;
+        private bool disposed;
         public static uint MajorVersion;
         public static uint MinorVersion;
         
@@ -34,6 +37,7 @@ namespace EasyHiWrapper
                         hapi = null;
                     }
                     hapi = new EasyHIapi(file);
+                    Interlocked.Increment(ref liveInstances);
                     MajorVersion = hapi.FwMajorVersion;
                     MinorVersion = hapi.FwMinorVersion;
                 }
@@ -135,6 +139,11 @@ namespace EasyHiWrapper
 
         public void Dispose()
         {
+            if (disposed)
+                return;
+            disposed = true;
+            if (Interlocked.Decrement(ref liveInstances) > 0)
+                return;
             if (hapi != null)
             {
                 hapi.Dispose();

@@ -61,6 +61,17 @@ namespace Tests.EasyHi
         }
 
         [Fact]
+        public void DisposingOneManagerKeepsTheHandleOfAnotherInUse()
+        {
+            var version = new HiCommand("0x1", HiClient.MRC.ToString());
+            using (new EasyHiManager())
+            {
+                new EasyHiManager().Dispose();
+                Assert.Equal("MECP_STATUS_SUCCESS", Status(EasyHiManager.Invoke(new List<HiCommand> { version })["0x1"]));
+            }
+        }
+
+        [Fact]
         public void MeRndisAdapterIsCreatedAndFoundAmongTheHostDevices()
         {
             // A Tiger Lake whose ME firmware (15.x, from the MEInfo stand-in over the agent started on
