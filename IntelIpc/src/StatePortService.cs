@@ -129,7 +129,7 @@ namespace Intel.Ipc
         public UInt64[] BulkWrite(UInt32 deviceId, string statePort, UInt64[] addrFieldsFrom,
             UInt64[] addrFieldsTo, UInt64[] values)
         {
-            UInt64[] operationTokens = null;
+            UInt64[] operationTokens = new UInt64[values.Length];
 
             StringBuilder p_statePort = new StringBuilder(statePort);
             UInt32 fieldsFromNumber = (UInt32)addrFieldsFrom.Length;
