@@ -270,12 +270,11 @@ namespace Intel.Ipc
         /// <returns>Returns singly-linked list of bitdata as IntPtr</returns>
         public IntPtr GetAddressFieldValidValues(UInt32 deviceId, string statePort, string addressField)
         {
-            // Starts at IntPtr.Zero and is passed by value, so the method hands back this same
-            // value.
+            // The native side sets the pointer to the list it returns.
             IntPtr list = IntPtr.Zero;
 
             IPC_Error_Codes ret = _service.GetAddressFieldValidValues(deviceId
-                , new StringBuilder(statePort), new StringBuilder(addressField), list);
+                , new StringBuilder(statePort), new StringBuilder(addressField), out list);
             Util.CheckError(ret);
             return list;
         }

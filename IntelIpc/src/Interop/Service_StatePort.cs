@@ -136,13 +136,13 @@ namespace Intel.Ipc.Interop
             out IPC_StatePortAddressFieldEnum IPC_StatePortAddressFieldEnum);
 
         /// <summary>
-        /// indexList is an unmanaged buffer the caller allocates and frees.
+        /// indexList is set to the unmanaged list the native side returns.
         /// </summary>
         public delegate IPC_Error_Codes GetAddressFieldValidValuesDelegate(
             [In] uint deviceId,
             [In] StringBuilder statePortName,
             [In] StringBuilder addressFieldName,
-            [Out] IntPtr indexList);
+            out IntPtr indexList);
 
         /// <summary>
         /// Pair with GetNumAddressFields to size maxNumAddressFields.
