@@ -383,7 +383,7 @@ namespace ApplicationToolsBlockUI
                     SystemBlock sb = _entity?.Blocks.GetBlock(typeof(SystemBlock)) as SystemBlock;
                     if (me != null && sb != null)
                     {
-                        var meNetwork = me.MeBlock.Networks.Find(sb.NetworkSkuData.DefaultNetworkInterface);
+                        var meNetwork = me.MeBlock.Networks.Find(NetworkInterface.WLAN);
                         if (meNetwork != null)
                         {
                             me.MeBlock.Networks.Wireless.Address = wireless.Address;

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using ConfigCore.DataStructure.Info;
 using ConfigMe.DataStructure.Entiteis;
 using Tests.ConfigEditor;
 using Xunit;
@@ -42,6 +43,31 @@ namespace Tests.ApplicationToolsBlockUI
             Assert.Equal(12345, saved.ApplicationToolsBlock.Agent.CommunicationPort);
             // The stored LAN entry is updated, not added again.
             Assert.Single(saved.SystemBlock.OsData.HostNetworks.List);
+        }
+
+        /// <summary>
+        /// An ME SUT on LAN and WLAN (LAN the default) whose ME has only a LAN network is saved,
+        /// with the host's WLAN entry.
+        /// </summary>
+        [Fact]
+        public void SutOnLanAndWlanWithoutMeWlanIsSaved()
+        {
+            MeEntity sut = EditorDriver.NewMeSut("OsSut");
+            sut.SystemBlock.NetworkSkuData.SupportedNetworkInterface = SupportedNetworkInterfaces.WIRED_AND_WIRELESS;
+            sut.SystemBlock.OsData.HostNetworks.List.Add(new NetworkDetails(NetworkInterface.WLAN, "127.0.0.1", null, null));
+            sut.MeBlock.Networks.List.Add(new NetworkDetails(NetworkInterface.LAN, "127.0.0.1", null, null));
+            EditorDriver.WriteSuts(sut);
+            object before = null;
+            EditorDriver.Run(PAGE,
+                () =>
+                {
+                    before = ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("OsSut");
+                    return EditorDriver.Click(() => EditorDriver.Editor.ButtonSave);
+                },
+                () => ConfigCore.ConfigEngine.ConfigRepository.Instance.GetEntityByName("OsSut") != before && EditorDriver.CloseEditor());
+
+            MeEntity saved = EditorDriver.ReadSut<MeEntity>("OsSut");
+            Assert.Equal("127.0.0.1", saved.SystemBlock.OsData.HostNetworks.Wireless.Address);
         }
     }
 }
