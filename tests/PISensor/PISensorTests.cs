@@ -104,7 +104,8 @@ namespace Tests.PISensor
         }
 
         // Expected (1,0,0); actual (1,0,0), (1,0,0), (0,1,0): the largest error per axis is 1, 1, 0,
-        // and the mean angle to the expected vector is (0 + 0 + 90) / 3 = 30 degrees.
+        // and the mean angle to the expected vector is (0 + 0 + 90) / 3 = 30 degrees, which is also the
+        // step's AngleError output for the steps after it.
         [Fact]
         public void ErrorsOfARecordingAgainstTheExpectedOne()
         {
@@ -115,6 +116,7 @@ namespace Tests.PISensor
             Assert.True(steps[1].IsPass, Packages.Log(steps));
             Assert.Contains("The Calculation Output is: 30 .", Packages.Log(steps.Skip(1).Take(1)));
             Assert.False(steps[2].IsPass, "a 30 degree error against a 29.5 degree limit");
+            Assert.Equal("30", GlobalParameterManager.Instance["AngleError"]);
         }
 
         // The sensor viewer path in the program's own form, from the root of the program's folder (\Extensions\SensorViewer):
