@@ -1675,11 +1675,9 @@ namespace CommandLineInterface
                 return CLIExitCode.CodeError;
             }
 
-            // CodePassed requires all of these: a successful LAN ping, a configured WLAN network
-            // that also answered a ping, a connected agent, and a matching version. A SUT with no
-            // WLAN network therefore always ends with CodeFailed here, even when everything else
-            // succeeded.
-            if ((isLAPinged && systemEntity.SystemBlock.OsData.HostNetworks.Wireless != null && isSUCPinged) &&
+            // CodePassed requires all of these: a successful LAN ping, a WLAN ping that answered
+            // when a WLAN network is configured, a connected agent, and a matching version.
+            if ((isLAPinged && (systemEntity.SystemBlock.OsData.HostNetworks.Wireless == null || isSUCPinged)) &&
                 isLAVersionMatches && isLAConnected)
             {
                 return CLIExitCode.CodePassed;

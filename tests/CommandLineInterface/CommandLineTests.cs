@@ -262,16 +262,16 @@ namespace Tests.CommandLineInterface
         }
 
         /// <summary>
-        /// The SUT has no WLAN, so the command ends with code 1 even when the agent answers (the
-        /// code asks for both networks).
+        /// The SUT has no WLAN: the command passes when the LAN ping, the agent and its version do.
         /// </summary>
         [Fact]
         public void TestConnReachesTheAgent()
         {
             var (code, output) = WithAgent(() => Run("-testconn -sutselect ConfigTestSut"));
-            Assert.True(code == 1, output);
+            Assert.True(code == 0, output);
             Assert.Contains("Ping local agent host - LAN: Succeeded", output);
             Assert.Contains("Verify communication with Local Agent: Succeeded", output);
+            Assert.Contains("Local Agent version matches to PETS version: Succeeded", output);
         }
 
         /// <summary>
