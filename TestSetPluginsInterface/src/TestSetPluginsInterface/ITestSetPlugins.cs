@@ -75,10 +75,10 @@ namespace TestSetPluginsInterface
         /// <returns></returns>
         public override string ToString()
         {
-            // Type is not a data member, so after deserialization it is null and this call throws
-            // NullReferenceException.
+            // Type is not a data member, so after deserialization it is null (as it is for an
+            // external step's info); its name then prints as empty.
             return string.Format("Name={0},Description={1},Type Name={2},Manual={3}, Mandetory={4}",
-                                 Name, Description, Type.FullName, Manual, Mandatory);
+                                 Name, Description, Type?.FullName, Manual, Mandatory);
         }
     }
 
