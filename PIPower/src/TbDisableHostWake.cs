@@ -441,7 +441,7 @@ namespace PIPower
                                         // and gets rewritten.
                                         if (wakeOnMagicPacket == "0")
                                         {
-                                            wakeOnMagicPacketEnabled = false;
+                                            wakeOnMagicPacketEnabled = needDisable && wakeOnMagicPacketEnabled;
                                             logger.LogActionAndResult(@"Wake on Magic Packet",
                                                 @"Disabled, no change required");
                                         }
@@ -454,7 +454,7 @@ namespace PIPower
 
                                         if (patternMatch == "0")
                                         {
-                                            wakeOnPatternMatchEnabled = false;
+                                            wakeOnPatternMatchEnabled = needDisable && wakeOnPatternMatchEnabled;
                                             logger.LogActionAndResult(@"Wake on Pattern Match",
                                                 @"Disabled, no change required");
                                         }
@@ -471,7 +471,7 @@ namespace PIPower
                                         // one, counts as checked and needing a change.
                                         if (allowThisDevice == "272")
                                         {
-                                            wakeOnMagicPacketPowerOffEnabled = false;
+                                            wakeOnMagicPacketPowerOffEnabled = needDisable && wakeOnMagicPacketPowerOffEnabled;
                                             logger.LogActionAndResult(@"Allow this device to wake the computer",
                                                 @"UnChecked, no change is required");
                                         }
@@ -492,7 +492,7 @@ namespace PIPower
                                         }
                                         else
                                         {
-                                            arbOffloadEnabled = true;
+                                            arbOffloadEnabled = !needDisable || arbOffloadEnabled;
                                             logger.LogActionAndResult(@"Protocol ARP Offload",
                                                 @"Enabled, no change is required");
                                         }
@@ -505,15 +505,14 @@ namespace PIPower
                                         }
                                         else
                                         {
-                                            nsOffloadEnabled = true;
+                                            nsOffloadEnabled = !needDisable || nsOffloadEnabled;
                                             logger.LogActionAndResult(@"Protocol NS Offload",
                                                 @"Enabled, no change is required");
                                         }
 
-                                        // This is recomputed for every matching adapter, so
-                                        // needDisable reflects only the last adapter whose
-                                        // registry key was read, not every adapter.
-                                        needDisable = !(!wakeOnMagicPacketEnabled && !wakeOnMagicPacketPowerOffEnabled &&
+                                        // The flags and needDisable keep a change found on an earlier
+                                        // adapter, so they cover every adapter whose registry key was read.
+                                        needDisable = needDisable || !(!wakeOnMagicPacketEnabled && !wakeOnMagicPacketPowerOffEnabled &&
                                                         !wakeOnPatternMatchEnabled && arbOffloadEnabled &&
                                                         nsOffloadEnabled);
                                     }

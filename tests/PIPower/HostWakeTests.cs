@@ -119,6 +119,28 @@ namespace Tests.PIPower
             }
         }
 
+        [Fact]
+        public void WakeOnLanIsDisabledThoughAnAdapterListedAfterItNeedsNoChange()
+        {
+            // Listed after the test's adapter (ipconfig lists them by name), already set as the step sets them.
+            string ready = "zwol" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            AddAdapter(ready, "0", "0", "1", "1", 272);
+            ForgetAgentSuts();
+            using (var agent = new AgentFixture())
+            try
+            {
+                var steps = Packages.Run("PIPower", "HostWakeDisable.pkg", "PIPower", Packages.AgentSut(agent));
+
+                Assert.True(steps.Single().IsPass, Packages.Log(steps));
+                Assert.Equal(new[] { "0", "0", "1", "1", "272" }, SettingsOnceWritten(agent, "0", "0", "1", "1", "272"));
+            }
+            finally
+            {
+                ForgetAgentSuts();
+                Registry.LocalMachine.DeleteSubKeyTree(AdapterClass + "\\" + ready, false);
+            }
+        }
+
         private static void ForgetAgentSuts() => ConfigRepository.Instance.AllEntities.RemoveAll(sut => sut.UniqueName.StartsWith("Agent"));
 
         public void Dispose()
