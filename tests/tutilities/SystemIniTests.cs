@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Intel.SSR.Formats.Ini;
 using tutilities;
 using Xunit;
 
@@ -52,6 +54,22 @@ namespace Tests.Tutilities
 
             Assert.Equal("0x8C22", device.DeviceID);
             Assert.Contains("DeviceID=0x8C22", File.ReadAllLines(_path));
+        }
+
+        [Fact]
+        public void CardIndexesNumberTheDuplicatesOfTheFirstDeviceAsThoseOfAnother()
+        {
+            WriteIni(
+                "[general]", "devices=4", "",
+                "[Device1]", "Name=nic-1", "DeviceID=0x10D3", "VendorID=0x8086", "",
+                "[Device2]", "Name=nic-2", "DeviceID=0x10D3", "VendorID=0x8086", "",
+                "[Device3]", "Name=host-1", "DeviceID=0x8C22", "VendorID=0x8086", "",
+                "[Device4]", "Name=host-2", "DeviceID=0x8C22", "VendorID=0x8086");
+
+            SytemINIoperations.AppendCardIndex();
+
+            Assert.Equal(new[] { "0", "1", "0", "1" },
+                new[] { 1, 2, 3, 4 }.Select(i => IniControl.IniReadValue(_path, "Device" + i, "CardIndx")));
         }
 
         [Fact]

@@ -1442,11 +1442,9 @@ namespace tutilities
                     return;
                 }
 
-                // Entry 0 is preset to 1, so the outer loop never starts a group from the first
-                // device. Groups are numbered only from later unmarked entries. For ids B, A, A: B
-                // keeps 1; at i=1, A gets 1 and the A at index 2 gets 2. The values written are 0,
-                // 0, 1.
-                cardIndexes[0] = 1;
+                // Each unmarked entry starts a group of its own id, the first device included. For
+                // ids B, A, A: B gets 1; at i=1, A gets 1 and the A at index 2 gets 2. The values
+                // written are 0, 0, 1.
                 for (int i = 0; i < list.Count; i++)
                 {
                     item1 = list[i];
