@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace tutilities.Downloader
 {
@@ -38,13 +39,13 @@ namespace tutilities.Downloader
             }
         }
 
-        public static void UploadFileAsync(String address, String fileName)
+        public static Task UploadFileAsync(String address, String fileName)
         {
             try
             {
                 WebClient webClient = new WebClient();
                 webClient.Credentials = CredentialCache.DefaultCredentials;
-                webClient.UploadFileAsync(new Uri(address), fileName);
+                return webClient.UploadFileTaskAsync(new Uri(address), fileName);
                 
             }
             catch (Exception e)
