@@ -33,7 +33,7 @@ namespace tutilities
         {
             try
             {
-                return p.StandardOutput.ReadToEnd();
+                return p.StandardError.ReadToEnd();
             }
             catch (Exception e)
             {
@@ -45,7 +45,7 @@ namespace tutilities
         {
             try
             {
-                return p.StandardError.ReadToEnd();
+                return p.StandardOutput.ReadToEnd();
             }
             catch (Exception e)
             {
