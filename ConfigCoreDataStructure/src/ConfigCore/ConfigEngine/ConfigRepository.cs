@@ -287,9 +287,8 @@ namespace ConfigCore.ConfigEngine
             
             if(entity != null )
             {
-                // IsContainsBlock accepts subclasses but GetBlock needs the exact type, so a
-                // subclass-only match yields false.
-                block = entity.Blocks.GetBlock(configBlockType);
+                // The block is taken as IsContainsBlock matched it: the type or a subclass of it.
+                block = entity.Blocks.Find(candidate => candidate.GetType() == configBlockType || candidate.GetType().IsSubclassOf(configBlockType));
 
                 return block != null;
 
